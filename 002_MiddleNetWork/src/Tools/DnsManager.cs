@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using MiddleNetWork.Util;
+
+namespace MiddleNetWork.Tools
+{
+    /// <summary>
+    /// 域名解析 
+    /// </summary>
+    public abstract class DnsManager
+    {
+        private static Dictionary<string, List<TcpServerFettle>> ipcache = new Dictionary<string, List<TcpServerFettle>>();
+
+        private static readonly string[] domainSuffix = { "aliyuncs.com" };
+
+
+
+        /// <summary>
+        /// 解析url对应的ip
+        /// 如果解析成功，填充ipcache
+        /// </summary>
+        public static async void NewUrlParseNds(string urlhost)
+        {
+            var hostpot = await TcpInfoHttpHelper.GetTcpClientByUrl(urlhost).ConfigureAwait(false);
+            var tcpHost = hostpot.Item1;
+            var tcpPort = hostpot.Item2;
+            // Added before the IP list fetch, so later calls see the host as known and start no
+            // second lookup.
+            if (!ipcache.ContainsKey(tcpHost))
+            {
+                ipcache.Add(tcpHost, new List<TcpServerFettle>());
+            }
+            var alilist = await TcpInfoHttpHelper.GetGlobalAliIps().ConfigureAwait(false);
+            try
+            {
+                {
+                    {
+                        foreach (var item in alilist)
+                        {
+                            // Only IsTest entries; IPs already cached for this host are skipped.
+                            if (item.IsTest && !ipcache[tcpHost].Any(x => x.Ip == item.IP))
+                            {
+                                var ds = new TvciDns(item.IP, tcpHost, tcpPort);
+                                ipcache[tcpHost].Add(ds);
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+
+        public static IEnumerable<string> GetIpByUrl(string url)
+        {
+            // Iterator body: this blocking lookup runs on first enumeration, not at call time.
+            var hostpot = TcpInfoHttpHelper.GetTcpClientByUrl(url).Result;
+            var tcpHost = hostpot.Item1;
+            List<TcpServerFettle> ttt;
+            if (ipcache.TryGetValue(tcpHost, out ttt))
+            {
+                // Sorted copy, lowest DelayTime first.
+                var ipcachelist = ttt.OrderBy(x => x.DelayTime).ToList();
+                for (int i = 0; i < ipcachelist.Count; i++)
+                {
+                    yield return ipcachelist[i].Ip;
+                }
+                if (ipcachelist.Count == 0)
+                {
+                    yield return tcpHost;
+                }
+            }
+            else
+            {
+                // Not awaited; this call returns the host itself.
+                NewUrlParseNds(url);
+                yield return tcpHost;
+            }
+        }
+}
+}

@@ -1,0 +1,240 @@
+using CloudRenderWindows.ViewModels;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using PelneZa.Business.Render;
+using Newtonsoft.Json;
+using CloudRenderWindows.Model;
+using System.Windows.Controls;
+using CloudRenderWindows.Commons;
+using System.Windows;
+using System.IO;
+using System.Threading;
+using CloudRenderWindows.Enum;
+using COSXML.Network;
+
+namespace CloudRenderWindows.Transfer
+{
+    public partial class LLTaskRender
+    {
+        public async Task<bool> AliDownload(RenderDownloadInfo downInfo, string localFilePath, CancellationTokenSource tokenSource)
+        {
+            var ma = await Api.AutoUniSceneTransferData(
+              new TransferDataPayload(downInfo.project_id, downInfo.task_id));
+
+            var m1 = new TransferData
+            {
+                AccessKeyId = ma.raw.Credentials.AccessKeyId,
+                AccessKeySecret = ma.raw.Credentials.AccessKeySecret,
+                Bucket = ma.raw.S3Bucket,
+                ObjectKey = ma.raw.S3ObjectKey,
+                Md5 = ma.raw.Md5,
+                Account = ExplorerViewModel.AccountName,
+                AccountType = ExplorerViewModel.AccountTtpe,
+                SourcePath = downInfo.Task.source_path,
+                taskId = downInfo.Task.id,
+                projectId = downInfo.Task.project_id
+            };
+            // Any earlier file at the target is removed first, so a partial file from a failed
+            // attempt is not left mixed with the new download.
+            if (File.Exists(localFilePath))
+            {
+                File.Delete(localFilePath);
+            }
+
+                var isFinish = await UniSceneTransfer.Download(tokenSource, m1, localFilePath);
+            try
+            {
+                var fileName = Path.GetFileName(localFilePath);
+
+                // FirstOrDefault returns null when no CDN_OSS line exists; the catch below absorbs
+                // the resulting exception, so the mark is skipped and the download result still
+                // comes back.
+                var bucketPort = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(v => v.LineType == Render.CDN_OSS);
+                await Api.OssMark(downInfo.project_id, "filter", new { name = fileName, sh_status = RalriLia.Shared.Render.ShIsPassStatus.UPLOADING, locale = bucketPort.BucketName + bucketPort.Port });
+            }
+            catch (System.Exception ex)
+            {
+                
+            }
+            return isFinish;
+        }
+        public async Task<bool> CosDownload(RenderDownloadInfo downInfo, string localFilePath)
+        {
+
+            var ma = await Api.AutoUniSceneTransferData(
+              new TransferDataPayload(downInfo.project_id, downInfo.task_id));
+            var m1 = new TransferData
+            {
+                AccessKeyId = ma.raw.Credentials.AccessKeyId,
+                AccessKeySecret = ma.raw.Credentials.AccessKeySecret,
+                Bearer_token = ma.raw.Credentials.Bearer_token,
+                Bucket = ma.raw.S3Bucket,
+                ObjectKey = ma.raw.S3ObjectKey,
+                Md5 = ma.raw.Md5,
+                Account = "EXAMPLE-ACCOUNT/SAMPLE-USER/new-folder/",
+                AccountType = ExplorerViewModel.AccountTtpe,
+                SourcePath = downInfo.Task.source_path,
+                taskId = downInfo.Task.id,
+                projectId = downInfo.Task.project_id
+            };
+
+            return true;
+        }
+        
+        public bool UCloudDownload(RenderDownloadInfo downInfo, string localFilePath)
+        {
+
+            bool isSuccessful = false;
+
+                var ma = downInfo;
+                try
+                {
+                    long sTotalFileBytes = 0L;
+                    var downloadFiles = new List<ContentsItem>();
+                    var files = JsonConvert.DeserializeObject<FileRoot>(UcloudTransfer.GetFileList(downInfo.bucket, downInfo.output_path, downInfo.region));
+                    foreach (var item in files.Contents)
+                    {
+                        // Substring(Length - 9) throws on keys shorter than nine characters, and
+                        // the outer catch then treats the whole listing as failed.
+                        if (item.Key.Substring(item.Key.Length - 9) == "<skip-suffix>")
+                        {
+                            continue;
+                        }
+                        if (item.Key.Contains("<skip-mark>"))
+                        {
+                            continue;
+                        }
+                        sTotalFileBytes += Convert.ToInt64(item.ContentLength);
+                        downloadFiles.Add(item);
+                    }
+
+                    long sTotalBytes = 0L;
+                    foreach (var item in downloadFiles)
+                    {
+                        // The folder is checked on every pass so that it exists even if it was
+                        // removed during an earlier file.
+                        if (!Directory.Exists(localFilePath))
+                        {
+                            Directory.CreateDirectory(localFilePath);
+                        }
+
+                        var fileName = item.Key.Split('/').Last();
+                        // The task id is added to the front of names that lack it, so that files
+                        // from different tasks placed in one folder stay apart.
+                        if (fileName.IndexOf(ma.task_id.ToString()) < 0)
+                        {
+                            fileName = ma.task_id.ToString() + "<name-separator>" + fileName;
+                        }
+
+                        // The handler is replaced for each file, but sTotalBytes is captured once,
+                        // so the reported fraction is cumulative across all files. For example, 30
+                        // of 120 total bytes reports 0.25. If sTotalFileBytes is zero, the
+                        // division gives NaN or infinity.
+                        UcloudTransfer.downloadProgress = bytes =>
+                        {
+                            sTotalBytes += bytes;
+                            Render3xViewModel.Instance.DownloadUpdataTask(downInfo.task_id, Render3xStatus.RenderFinishTransitData, (double)sTotalBytes / sTotalFileBytes);
+                        };
+
+                        var targetFilePath = localFilePath + "<path-separator>" + fileName;
+                        // A target that leaves the folder counts as a failed file. The server is
+                        // marked, progress is reset to 0, and the method returns at once without
+                        // trying the remaining files.
+                        if (!IsInsideFolder(localFilePath, targetFilePath) || !UcloudTransfer.DownloadFile(downInfo.bucket, item.Key, downInfo.region, targetFilePath, Convert.ToInt64(item.ContentLength)))
+                        {
+                            var bucketPort = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(v => v.LineType == Render.CDN_OSS);
+                            Api.OssMark(downInfo.task_id, "filter", bucketPort.BucketName + RalriLia.Shared.Render.Render3xUrl.OssMarkUrl).GetAwaiter().GetResult();
+                            Render3xViewModel.Instance.DownloadUpdataTask(downInfo.task_id, Render3xStatus.RenderFinishTransitData, (double)0);
+                            // Failure paths also return true, so a caller cannot tell a failed
+                            // download from a completed one by the result.
+                            isSuccessful = true;
+                            return isSuccessful;
+                        }
+                    }
+                    isSuccessful = true;
+                }
+
+                catch (Exception)
+                {
+                    var bucketPort = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(v => v.LineType == Render.CDN_OSS);
+                    Api.OssMark(downInfo.task_id, "filter", bucketPort.BucketName + RalriLia.Shared.Render.Render3xUrl.OssMarkUrl).GetAwaiter().GetResult();
+                    Render3xViewModel.Instance.DownloadUpdataTask(downInfo.task_id, Render3xStatus.RenderFinishTransitData, (double)0);
+                    isSuccessful = true;
+                }
+            
+
+                return isSuccessful;
+        }
+
+        public async Task RenderDownload(RenderDownloadInfo downloadInfo)
+        {
+                this.tokenSource = new CancellationTokenSource();
+
+                var md5 = downloadInfo.Task.source_path.Split('/').Last();
+                // Only the first line entry's IsShow is read here; when it is empty the folder
+                // defaults to RenderPath\渲染文件\<account>\<md5>.
+                var localFilePath = Render3xViewModel.Instance.LineInfo.Values.ToList()[0].IsShow;
+
+                if (string.IsNullOrEmpty(localFilePath))
+                {
+                    var accountFolder = Path.Combine(ConfigHelper.RenderPath, "渲染文件", ExplorerViewModel.AccountName);
+                    localFilePath = Path.Combine(accountFolder, md5);
+                    // The md5 segment is the last part of source_path, which can carry ".." and
+                    // climb out of the account folder; in that case nothing is downloaded.
+                    if (!IsInsideFolder(accountFolder, localFilePath))
+                    {
+                        // Clearing the token source on every exit leaves no stale source behind
+                        // for a later cancel.
+                        this.tokenSource = null;
+                        return;
+                    }
+                    if (!Directory.Exists(localFilePath))
+                    {
+                        Directory.CreateDirectory(localFilePath);
+                    }
+                }
+                else
+                {
+                    localFilePath = Path.Combine(ConfigHelper.RenderPath, localFilePath);
+                }
+                var isSuccessful = false;
+                var outputFilePath = Path.Combine(localFilePath, downloadInfo.output_path);
+                // output_path comes from the download info; when it is joined, a value with ".."
+                // or a rooted path could leave localFilePath, so the download is abandoned rather
+                // than written elsewhere.
+                if (!IsInsideFolder(localFilePath, outputFilePath))
+                {
+                    this.tokenSource = null;
+                    return;
+                }
+                // Every line flagged IsUpdate is tried in turn, but each attempt calls AliDownload
+                // with the same arguments; the loop stops at the first attempt that reports
+                // success.
+                foreach(var item in Render3xViewModel.Instance.LineInfo.Values.Where(v => v.IsUpdate))
+                {
+                    isSuccessful = await AliDownload(downloadInfo, outputFilePath, tokenSource);
+                    if (isSuccessful)
+                    {
+                        break;
+                    }
+                }
+
+                this.tokenSource = null;
+        }
+
+        private static bool IsInsideFolder(string baseFolder, string path)
+        {
+            // Resolves both paths to absolute form and trims trailing separators so "a\b\" and
+            // "a\b" compare equal; an empty base folder means the current directory.
+            var root = Path.GetFullPath(string.IsNullOrEmpty(baseFolder) ? "." : baseFolder)
+                .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            var full = Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            // Appending the separator before StartsWith stops a sibling such as "C:\out2" from
+            // passing as inside "C:\out". Comparison ignores case, as Windows paths do.
+            return string.Equals(full, root, StringComparison.OrdinalIgnoreCase)
+                || full.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using Caliburn.Micro;
+using RalriLia.Shared.Model;
+using RalriLia.Shared.Render;
+using CloudRenderWindows.Enum;
+using CloudRenderWindows.Model;
+using CloudRenderWindows.Output.Amazon;
+using CloudRenderWindows.OctaneEngine;
+using CloudRenderWindows.RemoteTransfer;
+using CloudRenderWindows.ViewModels;
+using RalriLia.Shared;
+using PelneZa.Business.Render;
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace CloudRenderWindows.Transfer
+{
+    public partial class LLTaskRender
+    {
+        async Task UploadRenderInfo(UploadRenderInfo uploadRenderDto)
+        {
+            // Skips submission for a task the user has already stopped.
+            if (RenderSettingInfo.IsTaskStopped(uploadRenderDto.TaskId))
+            {
+                return;
+            }
+            string json = RenderSettingInfo.LLUploadGetJson(uploadRenderDto);
+            // Cold renders send an empty node id; other renders send this machine's configured
+            // node.
+            string nodeId = uploadRenderDto.ColdRender ? "" : AppSetting.Instance.NodeId.ToString();
+            // Picks the first server line whose port matches the requested one; if none matches,
+            // line is null and the next access throws.
+            BucketPortInfo line = Render3xViewModel.Instance.LineInfo.Values
+                .FirstOrDefault(X => X.Port == uploadRenderDto.SpecifiedPort);
+            var data = new { userId = UserInfo.Instance.UserId, nodeId = nodeId, json = json };
+            var renderResult = Api.Instance
+                    .RenderAsyncEx<Render3xResultDto>(line.ex_Url + Render3xUrl.SubmitTaskUrl, data, CancellationToken.None);
+            Render3xResultDto result = await renderResult;
+            if (result != null && result.ApiResult)
+            {
+                Render3xViewModel.Instance.InsertOrUpdateTask(uploadRenderDto, Render3xStatus.PlanRender, 0d, 0L);
+            }
+            else if (!RenderSettingInfo.IsTaskStopped(uploadRenderDto.TaskId))
+            {
+                TaskHelper.CommonTaskHelper.WinGUIMainView.ShowErrorMsg("RenderFailPrompt", null);
+                Render3xViewModel.Instance.InsertOrUpdateTask(uploadRenderDto, Render3xStatus.UploadFail, 0d, 0L);
+            }
+        }
+        public async Task Run(RenderDownloadInfo downloadInfo)
+        {
+            string savePath = RenderSettingInfo.GetSavePath(downloadInfo);
+            if (!Directory.Exists(savePath))
+            {
+                Directory.CreateDirectory(savePath);
+            }
+            var filesPath = GetFilesPath(downloadInfo);
+            // With no files to fetch, the created folder is left empty and nothing is downloaded.
+            if (filesPath.Item1.Count <= 0)
+            {
+                return;
+            }
+            long downloadedSize = 0L;
+            int completedCount = 0;
+            OctaneConfiguration configuration = new OctaneConfiguration()
+            {
+                Parts = 4,
+                BufferSize = 8192,
+                ShowProgress = false,
+                BytesPerSecond = 1,
+                UseProxy = false,
+                Proxy = null,
+                DoneCallback = (S, Total) =>
+                {
+                    if (S)
+                    {
+                        LoggerHelper.Logger(savePath + " 文件下载成功");
+                    }
+                    // Counts every finished file, whether it succeeded or not; only successful
+                    // ones are logged.
+                    completedCount++;
+                },
+                DownloadingCallback = sp =>
+                {
+                    // Adds each reported chunk to a running total shared across all files of this
+                    // run.
+                    downloadedSize += sp;
+                },
+                NumRetries = 10,
+            };
+            foreach (string AddressKey in filesPath.Item1)
+            {
+                string FileName = Path.GetFileName(AddressKey);
+                // When the file name lacks the original-size text, that text and the number 12666
+                // are prepended, so a name already carrying the size keeps its name.
+                if (!FileName.Contains(RenderSettingInfo.GetOriginalFileSize(downloadInfo).ToString()))
+                {
+                    FileName = string.Concat(RenderSettingInfo.GetOriginalFileSize(downloadInfo).ToString(), 12666.ToString(), FileName);
+                }
+                TaskHelper.CommonTaskHelper.WinGUIMainView.ShowMsg(AddressKey, null);
+                TaskHelper.CommonTaskHelper.WinGUIMainView.ShowMsg(Path.Combine(savePath, FileName), null);
+                Boolean RES = await Engine.DownloadFile(AddressKey, tokenSource, Path.Combine(savePath, FileName), configuration);
+                if (!RES)
+                {
+                    // A single failed download ends the whole run, so later files in the list are
+                    // not fetched.
+                    return;
+                }
+            }
+        }
+    }
+}

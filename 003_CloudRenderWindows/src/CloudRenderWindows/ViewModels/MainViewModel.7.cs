@@ -1,0 +1,118 @@
+using System;
+using Caliburn.Micro;
+using PelneZa;
+using RalriLia.Shared;
+using System.Linq;
+using CloudRenderWindows.Views;
+using System.Runtime.CompilerServices;
+using System.Net.Http;
+using System.Windows;
+using PelneZa.Models.Api;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using COSXML.Model;
+
+namespace CloudRenderWindows.ViewModels
+{
+    [LiuYunKuMetadata(AppType.Two)]
+    public partial class MainViewModel : Screen, IApp
+    {
+        /// <summary>
+        /// Async void override: the awaits below let the framework continue activation before the
+        /// task lists reload.
+        /// </summary>
+        protected async override void OnActivate()
+        {
+            selectedIndex = 1;
+            IsCompany = UserManager.Instance.CheckIsCompany();
+            if (IsCompany)
+            {
+                Company = UserManager.Instance.company;
+            }
+            // Membership and the ad banner load before the lists; each awaited call must finish
+            // before the next starts.
+            await InitCompanyMember();
+            await InitAd();
+            // Each list returns to page 1 and is emptied before searching, so results from an
+            // earlier activation are not kept.
+            Render3xVM.pageIndex = 1;
+            Render3xVM.ClearTask();
+            Render3xVM.SearchData();
+            Render1VM.pageIndex = 1;
+            Render1VM.ClearTask();
+            Render1VM.SearchData();
+        }
+
+        /// <summary>
+        /// Async void with a catch that swallows every exception, so a failed request or malformed
+        /// promotion never reaches the caller.
+        /// </summary>
+        private async void ShowActivityView()
+        {
+            try
+            {
+                if (UserManager.Instance.CheckIsCompany())
+                {
+                    return;
+                }
+
+                var pluginList = ClientCSVC.RenderPlugin.LoadPlugin();
+
+                // With no matching render plugin, version stays 0 and is still sent.
+                var data = pluginList.FirstOrDefault(e => e.appType == ((int)AppType.Two) && e.type == (int)GroupType.被渲染插件);
+
+                int version = 0;
+                if (data != null)
+                {
+                    version = data.version;
+                }
+
+                var result = await UserApi.Instance.PostAsync<WebResult<NewActivityDto>>(RenderUrl.RenderActivity, new { type = "render", version }, true);
+
+                if (result != null)
+                {
+                    // The promotion shows only when data is present, state is not "0" and the
+                    // result is OK.
+                    if (result.data != null && result.data.state != "0")
+                    {
+                        if (result.IsOk)
+                        {
+                            // content must be a JSON object with a Version field; otherwise the
+                            // exception ends the method silently.
+                            int activityVersion = Convert.ToInt32(((JObject)JsonConvert.DeserializeObject(result.data.content))["Version"].ToString());
+
+                            var view = new RenderActivityView();
+                            view.Owner = Application.Current.MainWindow;
+
+                            var activityVM = new RenderActivityViewModel(
+                                result.data.version,
+                                activityVersion,
+                                result.data.showContent);
+
+                            // The event is logged before the dialog opens, so it is recorded even
+                            // if the user closes it at once.
+                            StatisticsHelper.Record(15, JsonHelper.JsonSerializer(new
+                            {
+                                name = "activity",
+                                renderId = UserManager.Instance.UserViewModel?.UUID,
+                                result.data.version,
+                                result.data.showContent
+                            }));
+
+                            activityVM.CloseAction = () => view.Close();
+                            view.DataContext = activityVM;
+                            view.ShowDialog();
+                        }
+                        else
+                        {
+                            NotifyBox.Show(result.msg);
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,257 @@
+using Caliburn.Micro;
+using CloudRenderWindows.Common;
+using CloudRenderWindows.Dlg;
+using CloudRenderWindows.Model;
+using Newtonsoft.Json;
+using System;
+using System.Windows;
+using PelneZa;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace CloudRenderWindows.ViewModels
+{
+    /// <summary>
+    /// 渲染列表行视图模型
+    /// </summary>
+    public partial class Render3xRow : NotifyBase
+    {
+        #region 成员变量
+        public double PanelWidth
+        {
+            get => wrCjdqWmA8;
+            set => Set(ref wrCjdqWmA8, value);
+        } 
+
+        public bool IsSelected
+        {
+            get => Ijtjx2y5rf;
+            set => Set(ref Ijtjx2y5rf, value);
+        }
+
+        /// <summary>
+        /// 任务信息
+        /// </summary>
+        public Task3xInfo TaskInfo
+        {
+            get => M6oj0Iep3P;
+            set
+            {
+                Set(ref M6oj0Iep3P, value);
+            }
+        }
+
+        /// <summary>
+        /// 收费显示相关
+        /// </summary>
+        public string RenderAmount
+        {
+            get => MTijjUNIV7;
+            set => Set(ref MTijjUNIV7, value);
+        }
+
+        public Model.RenderPayInfo RenderPayInfoDto
+        {
+            get => COsjD7SMdk;
+            set { Set(ref COsjD7SMdk, value); }
+        }
+
+        /// <summary>
+        /// 设置渲染金额
+        /// </summary>
+        public void SetRenderAmount()
+        {
+            // A missing or empty cost string clears both the pay info and the shown fee.
+            if (string.IsNullOrEmpty(TaskInfo.CostInfo))
+            {
+                RenderPayInfoDto = null;
+                RenderAmount = "";
+                return;
+            }
+            RenderPayInfoDto = JsonConvert.DeserializeObject<Model.RenderPayInfo>(TaskInfo.CostInfo);
+            // If the JSON gives null, RenderAmount keeps its earlier value.
+            if (RenderPayInfoDto != null)
+                RenderAmount = RenderPayInfoDto.Amount ?? "";
+        }
+
+
+        public bool VisFeeInfo
+        {
+            get => v3IjLfYlus;
+            set => Set(ref v3IjLfYlus, value);
+        }
+
+        public double UploadProgress
+        {
+            get => iy9jfMuUG4;
+            set => Set(ref iy9jfMuUG4, value);
+        }
+
+        public double DownloadProgress
+        {
+            get => X63jY88dmM;
+            set => Set(ref X63jY88dmM, value);
+
+        }
+
+        /// <summary>
+        /// 设置超时提示
+        /// </summary>
+        public void SetTimeOutTip()
+        {
+            if (TaskInfo.Status != 200)
+                return;
+            // Only status 200 gets a deadline tip; any other status leaves StrTimeOverTip and the
+            // colour flag as they were.
+            double rate = TaskInfo.OverTime.Value;
+            // Seconds since the Unix epoch, so it can be compared with each node's start time
+            // converted the same way below.
+            var now = DateTime.Now.TimeSpan();
+            foreach (var nodeTask in TaskInfo.NodeTaskLst)
+            {
+                if (nodeTask.RenderStartTime == null)
+                    continue;
+                if (nodeTask.Status == 203)
+                    continue;
+                // The start time is taken from 1970-01-01 with no time-zone change, so it has to
+                // be on the same clock as DateTime.Now for the difference to hold.
+                TimeSpan? ts = nodeTask.RenderStartTime - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+                var usedInTime = ts.Value.TotalSeconds;
+                // Remaining share is OverTime minus the hours since a node began rendering,
+                // rounded to two places. Example: OverTime 5 with a node started 4.5 hours ago
+                // gives 5 - 4.5 = 0.5.
+                double remain = (TaskInfo.OverTime.Value - ((now - usedInTime) / 3600d).Round(2)).Round(2);
+                // The tip keeps the smallest remainder over all started nodes; with no started
+                // node it stays at OverTime.
+                if (remain < rate)
+                    rate = remain;
+            }
+
+            // A negative remainder is shown as 0.01 rather than as a negative number.
+            if (rate < 0d)
+                rate = 0.01d;
+            // The flag is only ever set to true here, so once raised it stays on through later
+            // calls.
+            if (rate < 1d)
+                BlnTimeOverTipColor = true;
+            StrTimeOverTip = $"超时{rate}%";
+        }
+
+        public string StrTimeOverTip
+        {
+            get => mkejZ7v03j;
+            set => Set(ref mkejZ7v03j, value);
+        }
+
+        public bool BlnTimeOverTipColor
+        {
+            get => GbwjIcCC8M;
+            set => Set(ref GbwjIcCC8M, value);
+
+        }
+
+        #endregion
+
+        #region 构造函数
+        #endregion
+
+        #region 命令
+        /// <summary>
+        /// 点击命令
+        /// </summary>
+        public RelayCommand DetailPageCommand => jS2jSrfwQP ??= new RelayCommand(OpenDetailPage);
+
+        /// <summary>
+        /// 费用情况提示
+        /// </summary>
+        public RelayCommand FeeClick => PWqjbJ8sgx ??= new RelayCommand(X9d0t73lrB);
+
+        /// <summary>
+        /// 删除记录
+        /// </summary>
+        public RelayCommand DeleteCommand => rVYjB1qMBB ??= new RelayCommand(rqI0q8Ya5f);
+
+        /// <summary>
+        /// 删除记录
+        /// </summary>
+        public RelayCommand Delete2Command => TW4jv3F8lR ??= new RelayCommand(jBl0pKUoQN);
+
+        public RelayCommand DownloadCommand => SsVj6stwqF ??= new RelayCommand(Qlm0mNCZcx);
+
+
+        /// <summary>
+        /// 预约提交
+        /// </summary>
+        public RelayCommand AppointSubmitCommand => r7cjHHKpoV ??= new RelayCommand(nGI0lOVfvK);
+
+        public RelayCommand UploadCommand => i9FjgSaesA ??= new RelayCommand(IJa0ojlM8w);
+
+        public RelayCommand CustomerCommand => aYtjUe9YG2 ??= new RelayCommand(b =>
+        {
+           
+        });
+
+        #endregion
+
+        #region Events
+        #endregion
+
+        #region 方法
+        public RelayCommand AbandonCommand => MjjjsJXnoS ??= new RelayCommand(Uge0VieHVi);
+
+        public RelayCommand RenderPayCommand => WAij1L1ZH3 ??= new RelayCommand(lg10TijF4y);
+
+        /// <summary>
+        /// 前往审图
+        /// </summary>
+        public RelayCommand LookCommand => kuMjQ9m4Mf ??= new RelayCommand(pQW0Fu6jZy);
+
+        /// <summary>
+        /// 复制任务ID
+        /// </summary>
+        public RelayCommand CopyTaskIdCmd => o2jjcHymr9 ??= new RelayCommand(FsT0GpmNso);
+
+        /// <summary>
+        /// 获取渲染费用
+        /// </summary>
+        private async Task GetRenderFeeAsync()
+        {
+            await Task.Delay(100);
+            
+        }
+
+        private void OpenDetailPage(object b)
+        {
+            // Tasks in status 101, 3002, 2, 3010 or 3011 never open the detail window.
+            if (TaskInfo.Status == 101)
+                return;
+
+            if(TaskInfo.Status == 3002)
+                return;
+
+            if (TaskInfo.Status == 2)
+                return;
+            if (TaskInfo.Status == 3010)
+                return;
+
+            if (TaskInfo.Status == 3011)
+                return;
+
+            // Set before the window is shown so the flag is already on when the detail view model
+            // is created.
+            IsOpenDetail = true;
+            Dictionary<string, object> p = new Dictionary<string, object>();
+            p.Add("width", 800);
+            p.Add("height", 1400);
+            p.Add("showActivate", true);
+            // The owner is passed by window name, so a window registered as "winLyMain" must exist
+            // for this to resolve.
+            p.Add("owner", "winLyMain");
+            p.Add("WindowStyle", "ToolWindow");
+            // The detail view model gets this row itself, so it works on the same TaskInfo and
+            // progress values the list shows.
+            WindowManagerHelper.ShowWindow(WindowManagerHelper.XWindowManager, new Render3xDetailViewModel(this), null, p);
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,72 @@
+using Caliburn.Micro;
+using CloudRenderWindows.Basic.Factory;
+using CloudRenderWindows.Cache;
+using CloudRenderWindows.Common.Util;
+using CloudRenderWindows.Model;
+using CloudRenderWindows.Upload.OssSdk.Amazon;
+using CloudRenderWindows.Upload.OssSdk.Ucloud;
+using CloudRenderWindows.Util;
+using CloudRenderWindows.Window;
+using COSXML;
+using PelneZa;
+using PelneZa.BaseInterface;
+using PelneZa.Business.Helper;
+using PelneZa.Business.Render;
+using PelneZa.Common;
+using PelneZa.Common.Util;
+using PelneZa.Core.Render;
+using PelneZa.Models.DataBase;
+using PelneZa.Util;
+using Newtonsoft.Json;
+using OssUpload.Common;
+using Ucloud.Server.Model.Util;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Net.Http;
+using System.Reactive.Subjects;
+using UploadPause.Common;
+using OssInfo = CloudRenderWindows.Util.history.OssInfo;
+
+namespace CloudRenderWindows.ViewModels
+{
+    public partial class Render3xRow : NotifyBase
+    {
+        private void UserControl_Loaded(object b)
+        {
+            // With no payment data the fee details stay in their current state, so the toggle
+            // never shows an empty panel.
+            if (RenderPayInfoDto == null)
+            {
+                return;
+            }
+            // Each call flips the fee details between shown and hidden.
+            if (!VisFeeInfo)
+            {
+                VisFeeInfo = true;
+            }
+            else
+            {
+                VisFeeInfo = false;
+            }
+        }
+
+        private bool GiveUp1(UploadRenderInfo b)
+        {
+            return b.TaskId == TaskInfo.TaskId;
+        }
+
+        private void upload_Click_1(object b)
+        {
+            // Acts only when this row's task is in the upload queue; FirstOrDefault returns null
+            // when no queued entry matches.
+            if (RenderData.UploadRender3xLst.FirstOrDefault(GiveUp1) == null)
+            {
+                return;
+            }
+            CollectHelper.Prepar(TaskInfo.TaskId);
+            // 3010 is the status this row uses for "uploading"; it is set after Prepar has been
+            // called for the same task id.
+            TaskInfo.Status = 3010;
+        }
+    }
+}

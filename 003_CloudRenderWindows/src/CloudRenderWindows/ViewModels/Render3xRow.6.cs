@@ -1,0 +1,80 @@
+using CloudRenderWindows.Model;
+using CloudRenderWindows.Services;
+using CloudRenderWindows.Transfer;
+using CloudRenderWindows.UI;
+using CloudRenderWindows.Utility;
+using RalriLia.Shared;
+using RalriLia.Shared.Model;
+using PelneZa;
+using PelneZa.Business;
+using PelneZa.Business.Api;
+using PelneZa.Business.Render;
+using PelneZa.Business.SVN;
+using PelneZa.Business.Upload;
+using PelneZa.Business.UploadMulti;
+using PelneZa.Config;
+using PelneZa.DBTables;
+using PelneZa.FileUpload;
+using PelneZa.Handle;
+using PelneZa.HelperUtility;
+using PelneZa.Tool;
+using PelneZa.Tool.BITEngine;
+using Newtonsoft.Json;
+using System;
+using System.Runtime.CompilerServices;
+using System.Net.Http;
+using System.Windows;
+
+namespace CloudRenderWindows.ViewModels
+{
+    /// <summary>
+    /// 3.x 任务行ViewModel
+    /// </summary>
+    public partial class Render3xRow : NotifyBase
+    {
+        /// <summary>
+        /// async void: exceptions from the server-time request are not observed by any caller.
+        /// </summary>
+        private async void RenderComplete()
+        {
+            Global.Log.Info("渲染完成=====================");
+
+            // Without an end time the age cannot be judged, so nothing is marked or queued.
+            if (TaskInfo.EndTime == null)
+            {
+                return;
+            }
+
+            // The server clock is used instead of the machine clock so a wrong local time cannot
+            // change whether the job is expired.
+            DateTime serverTime = TimeHelper.TimestampToDateTime(await Gloabl3xApi.GetServerTime(Global.ServerApiUrl));
+
+            // TimeSpan.Days truncates whole days, so a job is expired only at 16 full days or
+            // more; 15 days 23 hours still passes. The end time is converted to local time because
+            // the server time is compared as local.
+            if ((serverTime - TaskInfo.EndTime.Value.ToLocalTime()).Days > 15)
+            {
+                Global.Log.Info(string.Format("{0} {1}", serverTime, TaskInfo.EndTime.Value.ToLocalTime()));
+
+                RootPage.Instance.ShowMsg("", null);
+
+                return;
+            }
+
+            // Marked complete before the download is queued.
+            TaskInfo.Status = 1009;
+
+            PelneZa.Business.Render.RenderDownloadInfo renderDownloadInfo = new PelneZa.Business.Render.RenderDownloadInfo();
+            renderDownloadInfo.RenderTaskID = TaskInfo.TaskId;
+            renderDownloadInfo.OssBucket = TaskInfo.OssBucket;
+            renderDownloadInfo.OssDomain = TaskInfo.OssDomain;
+            renderDownloadInfo.SceneName = TaskInfo.SceneName;
+            renderDownloadInfo.Thumbnail = TaskInfo.SmallPic?? "";
+            renderDownloadInfo.OutputFilePath = TaskInfo.ServerOutPutFilePath;
+            renderDownloadInfo.ClientOutPutFilePath = TaskInfo.ClientOutPutFilePath;
+            renderDownloadInfo.AliDownLoadState = TaskInfo.AliUcOssState;
+            LLTaskRender.AddDownload(renderDownloadInfo);
+
+        }
+    }
+}

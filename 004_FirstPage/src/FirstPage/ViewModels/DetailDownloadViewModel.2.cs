@@ -1,0 +1,313 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+using Caliburn.Micro;
+using FirstPage.Model;
+using PelneZa;
+using PelneZa.Enums;
+using PelneZa.Models;
+
+namespace FirstPage.ViewModels
+{
+    public partial class DetailDownloadViewModel : Caliburn.Micro.Screen
+    {
+        /// <summary>
+        /// For a Map, the selected file's name goes into NetUrl, so without a selection nothing is
+        /// opened.
+        /// </summary>
+        public void OpenResPath()
+        {
+            if (ResType==DataType.Map&&SelFileItem==null)
+            {
+                return;
+            }
+
+            var info = new CommonResInfo();
+            info.OperateType = (int)OperateType.Open;
+            info.FileType = (int)ResType;
+            // FileType is the numeric enum value, so the folder path reads
+            // localAppData\<number>\<FilePath>.
+            info.Url=OnlineResDetailInfo.FilePath;
+            if (ResType==DataType.Map)
+            {
+                ToastNotificationHelper.ShowError("启动期间请不要删除文件夹下原来的内容");
+                info.NetUrl = SelFileItem.FileName;
+                var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
+                System.Diagnostics.Process.Start("explorer.exe", $@"{localAppDataPath}\{info.FileType}\{info.Url}");
+            }
+            else
+            {
+                // The running host is tried first over the named pipe. A process is started
+                // directly only when that send fails.
+                if (!NamedPipeOperate.SendInfo(info))
+                {
+                    string namedPath;
+                    // Skin and ZipMap start the resource path itself; every other type starts the
+                    // launcher with the same parameters. NetUrl is set here, after the pipe
+                    // attempt, so it reaches only the command line.
+                    if (ResType == DataType.Skin || ResType == DataType.ZipMap)
+                    {
+                        info.NetUrl = SelFileItem.FileName;
+                        var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
+                    namedPath=$@"{localAppDataPath}\{info.FileType}\{info.Url}";
+                    }
+                    else
+                    {
+                        namedPath = "BMCLAuncher.exe";
+                    }
+                    var result= Process.Start(namedPath, info.GetParam());
+                Debug.WriteLine($"Open{ResType}_NamedPath:" + namedPath);
+                Debug.WriteLine($"Open{ResType}_NamedArg:" + info.GetParam());
+                new IconNotification("打开", ResType.ToString()).Show();
+                }
+            }
+            
+            // Opening a file also closes the file list context menu.
+            if (IsShowFileListRightMenu)
+            {
+                IsShowFileListRightMenu = false;
+            }
+        }
+
+        public void ShowFileListRightMenu()
+        {
+            // The context menu is offered only when a file row is selected.
+            if (SelFileItem==null)
+            {
+                return;
+            }
+            IsShowFileListRightMenu = true;
+        }
+
+        public ObservableCollection<CommonModel> MaxVersionsModel
+        {
+            get => X4dwP6fGgV;
+            set => Set(ref X4dwP6fGgV, value);
+        }
+
+        public bool IsShowFileListRightMenu
+        {
+            get => KXjwZbxAXa;
+            set => Set(ref KXjwZbxAXa, value);
+        }
+
+        public void MouseLeftButtonDownFile(MouseButtonEventArgs e)
+        {
+            // Only a double (or later) click runs the file; a single click just selects it.
+            if (e.ClickCount <= 1)
+            {
+                return;
+            }
+            ExecuteFile();
+        }
+
+        /// <summary>
+        /// Same steps as OpenResPath with the Execute operation, but run on a worker thread and
+        /// without closing the context menu.
+        /// </summary>
+        public async void ExecuteFile()
+        {
+            await Task.Factory.StartNew(() =>
+            {
+                if (ResType == DataType.Map && SelFileItem == null)
+                {
+                    return;
+                }
+
+                var info = new CommonResInfo();
+                info.OperateType = (int) OperateType.Execute;
+                info.FileType = (int) ResType;
+                info.Url = OnlineResDetailInfo.FilePath;
+                if (ResType==DataType.Map)
+                {
+                    ToastNotificationHelper.ShowError("启动期间请不要删除文件夹下原来的内容");
+                    info.NetUrl = SelFileItem.FileName;
+                    var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
+                    System.Diagnostics.Process.Start("explorer.exe",$@"{localAppDataPath}\{info.FileType}\{info.Url}");
+                }
+                else
+                {
+                    if (!NamedPipeOperate.SendInfo(info))
+                    {
+                        string namedPath;
+                        if (ResType == DataType.Skin || ResType == DataType.ZipMap)
+                        {
+                            info.NetUrl = SelFileItem.FileName;
+                            var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
+                            namedPath=$@"{localAppDataPath}\{info.FileType}\{info.Url}";
+                        }
+                        else
+                        {
+                            namedPath = "BMCLAuncher.exe";
+                        }
+                        Process.Start(namedPath, info.GetParam());
+
+                Debug.WriteLine($"Open{ResType}_NamedPath:" + namedPath);
+                Debug.WriteLine($"Open{ResType}_NamedArg:" + info.GetParam());
+                new IconNotification("执行", ResType.ToString()).Show();
+                    }
+                }
+            });
+        }
+
+        public FileDetailInfo SelFileItem
+        {
+            get => HluwtpCanm;
+            set => Set(ref HluwtpCanm, value);
+        }
+
+        public async void OpenTagView()
+        {
+            await Task.Factory.StartNew(() =>
+            {
+                TagControlViewModel tagControlViewModel = new TagControlViewModel(OnlineResDetailInfo.LLId, OnlineResDetailInfo.Tags,OnlineResDetailInfo.Owner)
+                {
+                    DetailPageView = this
+                };
+                // Before the tag dialog opens, the home window's filters are set from this
+                // resource's tags, but only when a home window exists.
+                if (IoC.Get<PelneZa.IOptionsService>().HomeWindow != null)
+                {
+                    IoC.Get<PelneZa.IOptionsService>().HomeWindow.HomeViewModel.Filters =
+                        LLIdHelper.GetFilters(OnlineResDetailInfo.Tags);
+                }
+
+                Caliburn.Micro.IWindowManager windowManager = new Caliburn.Micro.WindowManager();
+                windowManager.ShowDialogAsync(tagControlViewModel);
+            });
+            
+        }
+
+        public async void DeleteResTag(string str)
+        {
+            await Task.Factory.StartNew(() =>
+            {
+                // The tag is removed from both the displayed list and the model, so the two stay
+                // in step.
+                TagLst.Remove(str);
+                OnlineResDetailInfo.Tags.Remove(str);
+            });
+        }
+
+        public async void EditResRemark(string remark)
+        {
+            await Task.Factory.StartNew(() =>
+            {
+                this.Remark = remark;
+            });
+        }
+
+        public async void EditResName(string str)
+        {
+           await Task.Factory.StartNew(() =>
+           {
+               ResNameAlias = str;
+           });
+        }
+
+        public string ResNameAlias
+        {
+            get => ea5wjKSqho;
+            set => Set(ref ea5wjKSqho, value);
+        }
+
+        public ObservableCollection<FileDetailInfo> FileItems
+        {
+            get => bvEwr7QUrU;
+            set => Set(ref bvEwr7QUrU, value);
+        }
+
+        public string StyleInfo
+        {
+            get => LLcwRI2cgg;
+            set => Set(ref LLcwRI2cgg, value);
+        }
+
+        public int Stars
+        {
+            get => rpBwBh1tIS;
+            // Set's result is ignored, so every assignment sends a rating, even when the value is
+            // unchanged.
+            set
+            {
+                Set(ref rpBwBh1tIS, value);
+                StarsMark();
+            }
+        }
+
+        public async void StarsMark()
+        {
+            await Task.Factory.StartNew(() =>
+            {
+                // Stars is read on the worker thread when it runs, so a quick second change can
+                // send the newer value twice.
+                OperateLogApi.OperateStars(OnlineResDetailInfo.LLId, Stars);
+            });
+        }
+
+        public ObservableCollection<string> TagLst
+        {
+            get => RoYw3xFt0V;
+            set => Set(ref RoYw3xFt0V, value);
+        }
+
+        public string Remark
+        {
+            get => xvWwHp0N0v;
+            set => Set(ref xvWwHp0N0v, value);
+        }
+
+        public string ClassInfo
+        {
+            get => NsdwgG6qq2;
+            set => Set(ref NsdwgG6qq2, value);
+        }
+
+        public void CorrectWin()
+        {
+            // The keys are window property names that the window manager applies to the dialog,
+            // giving a fixed 560×650 window that cannot be resized.
+            var dic = new Dictionary<string, object>
+            {
+                {"Width",560},{"Height",650},{"ResizeMode",ResizeMode.NoResize},
+                {"Title","纠错"}
+            };
+            Caliburn.Micro.IWindowManager windowManager = new Caliburn.Micro.WindowManager();
+            windowManager.ShowDialogAsync(new CorrectMaxInfoViewModel(LLID),null,dic);
+        }
+
+        public void Explain()
+        {
+            var dic = new Dictionary<string, object>
+            {
+                {"Width",560},{"Height",650},{"ResizeMode",ResizeMode.NoResize},{"Title","说明"}
+            };
+            Caliburn.Micro.IWindowManager windowManager = new Caliburn.Micro.WindowManager();
+            windowManager.ShowDialogAsync(new CopyrightViewModel(),null,dic);
+        }
+
+        public void Copy()
+        {
+            Clipboard.SetText(this.llidAlias);
+            ToastNotificationHelper.ShowError("拷贝成功");
+        }
+
+        public DownloadInfo InfoDto
+        {
+            get => W3Fw1eTQVw;
+            set => Set(ref W3Fw1eTQVw, value);
+        }
+
+        /// <summary>
+        /// The command is created on first access and then reused; a null can-execute leaves it
+        /// always enabled.
+        /// </summary>
+        public RelayCommand DownloadCmd =>
+            WiswFfCAbh ?? (WiswFfCAbh =
+                new RelayCommand(ExecuteDownload, null));
+    }
+}

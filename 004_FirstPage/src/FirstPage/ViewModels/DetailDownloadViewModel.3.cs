@@ -1,0 +1,200 @@
+using Caliburn.Micro;
+using FirstPage.Model;
+using MImageWaterfallView;
+using System;
+using System.IO;
+using static FirstPage.Model.AppUtil;
+
+namespace FirstPage.ViewModels
+{
+    public partial class DetailDownloadViewModel : Screen
+    {
+
+        /// <summary>
+        /// 是否显示支付金币按钮
+        /// </summary>
+        public bool BlnShowPay
+        {
+            get { return wBAw6ExVvq; }
+            set { Set(ref wBAw6ExVvq, value); }
+        }
+
+
+        /// <summary>
+        /// 第一次支付的金币
+        /// </summary>
+        public string Price1
+        {
+            get { return E0CwUWLsys; }
+            set { Set(ref E0CwUWLsys, value); }
+        }
+
+
+        /// <summary>
+        /// 第二次支付的金币
+        /// </summary>
+        public string Price2
+        {
+            get { return AgowC7PykY; }
+            set { Set(ref AgowC7PykY, value); }
+        }
+
+
+        public string StrRenderInfo
+        {
+            get { return lQswxQWKwD; }
+            set { Set(ref lQswxQWKwD, value); }
+        }
+
+
+        /// <summary>
+        /// 资源名称
+        /// </summary>
+        public string ResName
+        {
+            get { return cZ8wMaa6oM; }
+            set { Set(ref cZ8wMaa6oM, value); }
+        }
+
+        /// <summary>
+        /// 资源的详细信息
+        /// </summary>
+        public string ResDetailInfo
+        {
+            get { return D9SweP8CGE; }
+            set { Set(ref D9SweP8CGE, value); }
+        }
+
+        /// <summary>
+        /// 当前VIP信息
+        /// </summary>
+        public string StrVipInfo
+        {
+            get { return ky5wAEnvUq; }
+            set { Set(ref ky5wAEnvUq, value); }
+        }
+
+
+        public string StrDownloadPrice
+        {
+            get { return C8MwTfnaPm; }
+            set { Set(ref C8MwTfnaPm, value); }
+        }
+
+        /// <summary>
+        /// The payment mode currently shown for downloading this resource.
+        /// </summary>
+        public PelneZa.Models.DownloadPayType CurrentPayType
+        {
+            get { return fWewDB9grg; }
+            set { Set(ref fWewDB9grg, value); }
+        }
+
+
+        /// <summary>
+        /// Bound flag showing whether the resource has not been downloaded yet.
+        /// </summary>
+        public bool IsUnDownload
+        {
+            get { return mrCwWYEm2b; }
+            set { Set(ref mrCwWYEm2b, value); }
+        }
+
+        public void Recharge()
+        {
+            Tuple<PelneZa.Enums.RechargeTypeEnum, PelneZa.Enums.RechargePageEnum> rechargeType;
+
+            rechargeType = new Tuple<PelneZa.Enums.RechargeTypeEnum, PelneZa.Enums.RechargePageEnum>(
+                PelneZa.Enums.RechargeTypeEnum.Gold, PelneZa.Enums.RechargePageEnum.Buy);
+            // Coins are the default. When AppUtil.IsAppNewInfoView is set, Shell is used instead,
+            // so the top-up tab matches the current layout.
+            if (AppUtil.IsAppNewInfoView)
+                rechargeType = new Tuple<PelneZa.Enums.RechargeTypeEnum, PelneZa.Enums.RechargePageEnum>(
+                    PelneZa.Enums.RechargeTypeEnum.Shell, PelneZa.Enums.RechargePageEnum.Buy);
+
+
+            // The page does not open the recharge tab itself. It raises RechargeTabSwitch with a
+            // (recharge type, page) pair, and whatever handles that event does the switching.
+            IoC.Get<PelneZa.IMgService>().Invoke(
+                Model.AppEvent.RechargeTabSwitch.ToString(), rechargeType);
+        }
+
+        public void RechargeVip()
+        {
+            Tuple<PelneZa.Enums.RechargeTypeEnum, PelneZa.Enums.RechargePageEnum> rechargeType;
+            PelneZa.Enums.RechargeTypeEnum vipType;
+            PelneZa.Enums.RechargePageEnum backPageType;
+
+            // Both the membership type and the page follow the same layout flag. The new layout
+            // gets (ShellVip, Sub) and the old one gets (Vip, Vip). Keep the two checks in step,
+            // or the handler gets a mismatched pair.
+            if (AppUtil.IsAppNewInfoView)
+                vipType = PelneZa.Enums.RechargeTypeEnum.ShellVip;
+            else
+                vipType = PelneZa.Enums.RechargeTypeEnum.Vip;
+
+            if (AppUtil.IsAppNewInfoView)
+                backPageType = PelneZa.Enums.RechargePageEnum.Sub;
+            else
+                backPageType = PelneZa.Enums.RechargePageEnum.Vip;
+
+            rechargeType = new Tuple<PelneZa.Enums.RechargeTypeEnum, PelneZa.Enums.RechargePageEnum>(
+                      vipType, backPageType);
+
+            IoC.Get<PelneZa.IMgService>().Invoke(
+                Model.AppEvent.RechargeTabSwitch.ToString(), rechargeType);
+
+        }
+
+
+
+        private bool Cal(PelneZa.Models.DataBase.LLRes a)
+        {
+
+            // Matches a resource record to this page by comparing its LLID with the page's LLID.
+            return a.LLID == LLID;
+        }
+
+
+        private void test()
+        {
+            string p;
+
+            // The local folder is AppFileBasePath followed by LLID.WithComma(). Any change to that
+            // formatting changes which folder is looked up.
+            p = LLID.WithComma();
+            // When the folder is missing, the method reports OpenFail through HintOrCreate and
+            // returns before SelFileItem is touched.
+            if (Directory.Exists(AppFileBasePath + p) == false)
+            {
+                AppCraeteException.Instance.HintOrCreate(ErrMessageEnum.OpenFail, 8636, string.Empty);
+                return;
+            }
+
+            // Here the selected item's path goes through GetPath() before it is opened.
+            // MenuItem_Click opens SelFileItem.Path directly.
+            var z = SelFileItem.Path.GetPath();
+
+            z.ExecuteLocal();
+
+            return;
+        }
+
+        private void MenuItem_Click()
+        {
+            string p;
+
+            p = LLID.WithComma();
+            if (Directory.Exists(AppFileBasePath + p) == false)
+            {
+                AppCraeteException.Instance.HintOrCreate(ErrMessageEnum.OpenFail, 8636, string.Empty);
+                return;
+            }
+
+            SelFileItem.Path.ExecuteLocal();
+        }
+
+    }
+
+
+}

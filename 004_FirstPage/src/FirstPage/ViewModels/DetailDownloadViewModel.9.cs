@@ -1,0 +1,120 @@
+using System;
+using System.Linq;
+using Caliburn.Micro;
+using MImageWaterfallView.Commands;
+using System.Collections.ObjectModel;
+using FirstPage.Model;
+using PelneZa.Commands;
+using PelneZa.Commons;
+using PelneZa.Enums;
+using PelneZa.HttpClass;
+using PelneZa.LocalConifg;
+using PelneZa.Model;
+using PelneZa.OSPlatforms;
+using PelneZa.PopupControlsConfig;
+using PelneZa.ViewModels;
+using Microsoft.Win32;
+using MImageWaterfallView;
+using Newtonsoft.Json;
+using TaskModule;
+using TaskModule.Model;
+using ImageAttributes = PelneZa.ImageAttributes;
+
+namespace FirstPage.ViewModels
+{
+    public partial class DetailDownloadViewModel : Screen
+    {
+        #region Constructor
+
+        #endregion
+
+        #region Method
+
+        /// <summary>
+        /// Lets a permitted user pick tags in a dialog and saves them to the server as one
+        /// comma-joined string; local state changes only after the server accepts.
+        /// </summary>
+        private async void EditTags()
+        {
+            var resInfo = new PelneZa.CommonResInfo();
+            resInfo.ResType = (int)ResType;
+            resInfo.ResId = OnlineResDetailInfo.Id;
+            if (!PermissionHelper.CheckResPermission(resInfo, true)
+                || !PermissionHelper.CheckOperatePermission(ResType, OperateType.Edit, true))
+            {
+                return;
+            }
+
+            var tagViewModel = new TagViewModel(_detailResInfo.res_type, _detailResInfo.tagname_list);
+            // Only an explicit true result saves; closing or cancelling (false or null) leaves the
+            // tags untouched.
+            bool? dialogResult = await PopupHelper.ShowDialogAsync(tagViewModel, "");
+            if (dialogResult != true)
+            {
+                return;
+            }
+
+            string tags = string.Join(",", tagViewModel.GetSelectedTags().Select(tag => tag.Name));
+            var result = await HttpRequest.Instance.EditResInfoAsync(new { llid = LLID, tagname_list = tags });
+            if (result == null || !result.IsOk)
+            {
+                MessageTip.Instance.ShowMessage("Failed to save the tags.");
+                return;
+            }
+
+            // With no tags selected, tags is empty: the stored list is cleared but TagLst keeps
+            // its old entries.
+            _detailResInfo.tagname_list = tags;
+            if (!string.IsNullOrEmpty(tags))
+            {
+                TagLst = new ObservableCollection<string>(tags.Split(",", StringSplitOptions.None));
+            }
+
+            MessageTip.Instance.ShowMessage("The tags have been saved.");
+        }
+
+        private async void UpdateStars()
+        {
+            // Assigning Stars during a rollback re-enters this method; the flag makes that one
+            // call return without sending anything.
+            if (_skipStarsUpdate)
+            {
+                _skipStarsUpdate = false;
+                return;
+            }
+
+            var resInfo = new PelneZa.CommonResInfo();
+            resInfo.ResType = (int)ResType;
+            resInfo.ResId = OnlineResDetailInfo.Id;
+            if (!PermissionHelper.CheckResPermission(resInfo, true)
+                || !PermissionHelper.CheckOperatePermission(ResType, OperateType.Edit, true))
+            {
+                // The flag must be set before Stars is reset, or the rollback would be posted as a
+                // new rating.
+                _skipStarsUpdate = true;
+                // Restores the last saved rating so the control shows the value the user may not
+                // change.
+                Stars = _detailResInfo.star_level;
+                return;
+            }
+
+            var result = await HttpRequest.Instance.EditResInfoAsync(new { llid = LLID, star_level = Stars });
+            // A null response shows no message and keeps the new rating on screen.
+            if (result == null)
+            {
+                return;
+            }
+
+            if (result.IsOk)
+            {
+                MessageTip.Instance.ShowMessage("The rating has been saved.");
+            }
+            else
+            {
+                MessageTip.Instance.ShowMessage("Failed to save the rating.");
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,343 @@
+using Caliburn.Micro;
+using FirstPage.Enums;
+using FirstPage.Model;
+using FirstPage.NodeServices;
+using FirstPage.UserController;
+using PelneZa;
+using PelneZa.Models;
+using PelneZa.ViewModels;
+using MImageWaterfallView;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+
+namespace FirstPage.ViewModels
+{
+    public partial class OnlineResDetailViewModel : Screen
+    {
+        /// <summary>
+        /// Called while a drag is in progress: pins the download count, records the drag-out
+        /// through DragDropUtils and saves the download record on every call.
+        /// </summary>
+        public void QueryContinueDrag()
+        {
+            // DownloadCount is kept as it is while the item is still undownloaded; once
+            // downloaded, it is set to 3.
+            OnlineResDetailInfo.DownloadCount = DetailDownloadVM.IsUnDownload ? OnlineResDetailInfo.DownloadCount : 3;
+
+            DragDropUtils.ContinueDrag(OnlineResDetailInfo, DetailDownloadVM.FilePaht);
+            DownloadRecordUtils.Save(OnlineResDetailInfo.DownloadRecord);
+        }
+        /// <summary>
+        /// Shows the paging buttons on hover. With a single image neither is shown; otherwise each
+        /// shows only when a neighbour exists in that direction.
+        /// </summary>
+        public void MouseEnterImage()
+        {
+            if (ImageItems.Count == 1)
+            {
+                IsShowPreviousPictureBtn = false;
+                IsShowNextPictureBtn = false;
+                return;
+            }
+
+            // If SelImageItem is not in ImageItems, IndexOf gives -1, which hides the previous
+            // button and shows the next one.
+            int index = ImageItems.IndexOf(SelImageItem);
+
+            IsShowPreviousPictureBtn = index > 0 ? true : false;
+            IsShowNextPictureBtn = index < ImageItems.Count - 1 ? true : false;
+        }
+        public void MouseLeaveImage()
+        {
+            IsShowPreviousPictureBtn = false;
+            IsShowNextPictureBtn = false;
+        }
+
+        public bool IsShowPreviousPictureBtn
+        {
+            get { return xT62nTOuW8; }
+            set { Set(ref xT62nTOuW8, value); }
+        }
+
+        public bool IsShowNextPictureBtn
+        {
+            get { return VDB2mYgKpQ; }
+            set { Set(ref VDB2mYgKpQ, value); }
+        }
+
+        public ObservableCollection<DetailImageInfo> ImageItems
+        {
+            get { return YF62Og2Kg0; }
+            set { Set(ref YF62Og2Kg0, value); }
+        }
+
+        /// <summary>
+        /// Every assignment queues RefMaxImage, including the one RefMaxImage itself makes, so each
+        /// queued run schedules another.
+        /// </summary>
+        public DetailImageInfo SelImageItem
+        {
+            get { return kIQ2PqUunT; }
+            set
+            {
+                Set(ref kIQ2PqUunT, value);
+                RefMaxImage();
+            }
+        }
+        /// <summary>
+        /// Re-selects the current item on the default task queue, keyed by this instance's hash
+        /// code, so that the work runs through the queue instead of inline in the setter.
+        /// </summary>
+        public void RefMaxImage()
+        {
+            if (SelImageItem == null) return;
+
+            TaskQueue.DefaultTaskQueue.PutQueue(this.GetHashCode().ToString(), () =>
+            {
+                // Throws if the selected item has been removed from ImageItems, because IndexOf
+                // returns -1.
+                int index = ImageItems.IndexOf(SelImageItem);
+                SelImageItem = ImageItems[index];
+                return Task.Delay(0);
+            });
+        }
+
+        /// <summary>
+        /// Moves to the next image. It does nothing on the last one, and the selection never wraps
+        /// around.
+        /// </summary>
+        public RelayCommand NextCmd
+        {
+            get
+            {
+                return QOH2ZBg6Vc ?? (QOH2ZBg6Vc = new RelayCommand((e) =>
+                {
+                    int index = ImageItems.IndexOf(SelImageItem);
+                    if (index < ImageItems.Count - 1)
+                        SelImageItem = ImageItems[index + 1];
+                }, null));
+            }
+        }
+
+        /// <summary>
+        /// Moves to the previous image. It does nothing on the first one.
+        /// </summary>
+        public RelayCommand BeforeCmd
+        {
+            get
+            {
+                return pvI2trOI1Y ?? (pvI2trOI1Y = new RelayCommand((e) =>
+                {
+                    int index = ImageItems.IndexOf(SelImageItem);
+                    if (index > 0)
+                        SelImageItem = ImageItems[index - 1];
+                }, null));
+            }
+        }
+
+        public ImagePanelRightViewModel ImagePanelRightVM
+        {
+            get { return SSs2oNfq10; }
+            set { Set(ref SSs2oNfq10, value); }
+        }
+
+        public OnlineResDetailDto OnlineResDetailInfo
+        {
+            get { return dFE2jRDi3B; }
+            set { Set(ref dFE2jRDi3B, value); }
+        }
+
+        public ObservableCollection<ResDto> OldResLst
+        {
+            get { return pJv2r8LACm; }
+            set { Set(ref pJv2r8LACm, value); }
+        }
+
+        public RelayCommand OldResCmd
+        {
+            get { return wK02RdnLU5 ?? (wK02RdnLU5 = new RelayCommand((e) => OldResRefTab(), null)); }
+        }
+        /// <summary>
+        /// Syncs the collection, download and comment panels with the current item, then refreshes
+        /// the love state.
+        /// </summary>
+        public void OldResRefTab()
+        {
+            // Because && binds tighter than ||, this reads as (detail-recommend tag and no
+            // CollectVM) or community-recommend tag.
+            if (Tag.Equals(CommonUtils.ConvertResTypeToString(ResType.theDetailRecommend)) && CollectVM == null || Tag.Equals(CommonUtils.ConvertResTypeToString(ResType.communityDetailRecommend)))
+            {
+                // CurrentRess is replaced with a single entry for this item, so later checks can
+                // compare CurrentRess[0].LLID against the current LLID.
+                if (CollectVM == null || OnlineResDetailInfo.LLID != CollectVM.CurrentRess[0].LLID)
+                {
+                    CollectVM.CurrentRess = new List<ResDto>() {
+                new ResDto{
+                    Metas = OnlineResDetailInfo.Metas,LLID=OnlineResDetailInfo.LLID
+                }
+            };
+                }
+            }
+
+
+            if (Tag.Equals(CommonUtils.ConvertResTypeToString(ResType.theDetailRecommend)))
+            {
+                CollectVM.SelResType = ResType.theDetailDownload;
+                CollectVM.ShowDownload();
+
+            }
+            else if (Tag.Equals(CommonUtils.ConvertResTypeToString(ResType.communityDetailRecommend)))
+            {
+                // This repeats the replacement because the detail-recommend branch above only runs
+                // when CollectVM is null.
+                if (OnlineResDetailInfo.LLID != CollectVM.CurrentRess[0].LLID)
+                {
+                    CollectVM.CurrentRess = new List<ResDto>() {
+                new ResDto{
+                    Metas = OnlineResDetailInfo.Metas,LLID=OnlineResDetailInfo.LLID
+                }
+            };
+                }
+                CollectVM.SelResType = ResType.community;
+                CollectVM.ShowCommunity();
+                CollectVM.RefreshSocial();
+            }
+
+            // The icon is set before InitData so the download panel initialises with the current
+            // image.
+            if (DetailDownloadVM != null)
+            {
+                DetailDownloadVM.IconImage = OnlineResDetailInfo.IconImage;
+                DetailDownloadVM.InitData();
+            }
+
+            // The download panel is retargeted only when its item, its type, or the collection's
+            // selected type has changed.
+            if (DetailDownloadVM.LLID != OnlineResDetailInfo.LLID
+                || OnlineResDetailInfo.Type != DetailDownloadVM.DatasType
+                || CollectVM.CurrentRess[0].Type != CollectVM.SelResType)
+            {
+                DetailDownloadVM.LLID = OnlineResDetailInfo.LLID;
+                DetailDownloadVM.DatasType = OnlineResDetailInfo.Type;
+                DetailDownloadVM.IsDecompress = OnlineResDetailInfo.NeedDecompress;
+                DetailDownloadVM.IsShowNext = OnlineResDetailInfo.IsShowNext;
+            }
+            // Comments are reloaded only when the item changes, so switching tabs on the same item
+            // does not fetch them again.
+            if (DetailCommnetVM != null && DetailCommnetVM.LLID != OnlineResDetailInfo.LLID)
+            {
+                DetailCommnetVM.LLID = OnlineResDetailInfo.LLID;
+                DetailCommnetVM.InitData();
+            }
+
+            UpdateLoveOfApp();
+        }
+
+        /// <summary>
+        /// AddOrRemove toggles the favourite. IsLockUp is read afterwards, so the displayed count
+        /// rises by one when the item became locked up and drops by one otherwise.
+        /// </summary>
+        public void Love()
+        {
+            CollectImagesManager.AddOrRemove(CommonStaticProperty.Instance.FavoritesList, OnlineResDetailInfo);
+            if (OnlineResDetailInfo.IsLockUp)
+            {
+                DynamicDetailInfo.LoveCount = DynamicDetailInfo.LoveCount + 1;
+            }
+            else
+            {
+                DynamicDetailInfo.LoveCount = DynamicDetailInfo.LoveCount - 1;
+            }
+        }
+
+        public void Share()
+        {
+            ClipboardUtiles.ClearAllContent();
+            // The link carries the current user's ID as Utm_medium, so shares can be tied back to
+            // the user who made them.
+            ClipboardUtiles.SetText($"{CommonStaticProperty.Instance.CurrentWebsiteUrl}/detail/{OnlineResDetailInfo.Key}?Utm_source=来自作者分享&Utm_medium={CommonStaticProperty.Instance.CurrentUser.ID}&Utm_campaign=share_creator");
+
+            DialogController.Instance.TipMessage(CommonUtils.UIAlert("已成功创建分享链接，请您粘贴发送", "Link has been copied, please paste."));
+        }
+        public void CopyID()
+        {
+
+            ClipboardUtiles.SetText(DynamicDetailInfo.LLID);
+        }
+
+        public void ShowCollect()
+        {
+            // Tab index 2 is opened through the "theDetail" tab handler.
+            ItemIndex = 2;
+            TabSelectionChanged("theDetail");
+        }
+
+        /// <summary>
+        /// async void: exceptions thrown by the web calls are not observed by any caller.
+        /// </summary>
+        public async void Fans()
+        {
+            if (OnlineResDetailInfo.IsFans)
+            {
+                // If the user already follows, the bound fan code is fetched and shown; an empty
+                // or null result shows nothing.
+                FollowInfo[] fansSerial = await WebUtils.GetSingleInstance().GetAsync<FollowInfo[]>(PelneZa.Globals.WebSiteUrl + "/self/followers", $"&userID={CommonStaticProperty.Instance.CurrentUser.ID}&followID={OnlineResDetailInfo.UID}&key={OnlineResDetailInfo.Key}");
+                if (fansSerial != null && fansSerial.Count() > 0)
+                {
+                    DialogController.Instance.TipMessage(CommonUtils.UIAlert($"你的账号已绑定粉丝码:" + fansSerial[0].FansSerial, "Your fan code has been: " + fansSerial[0].FansSerial));
+                }
+            }
+            else
+            {
+                error_codes error_Codes = await WebUtils.GetSingleInstance().PostAsync<error_codes>(PelneZa.Globals.WebSiteUrl + "/self/toFollow", "", new
+                {
+                    main_userID = CommonStaticProperty.Instance.CurrentUser.ID,
+                    userID = 0,
+                    referSite = CommonStaticProperty.Instance.CurrentWebsiteUrl,
+                    readKey = OnlineResDetailInfo.Key,
+                    followTyp = FollowType.unknow.ToString(),
+                    plat = "website"
+                });
+                if (error_Codes != null)
+                {
+                    // Success is error_code "1". The fan state is set and the dialog shown only
+                    // when the item has a Serial other than "0".
+                    if (error_Codes.error_code == "1" && OnlineResDetailInfo.Serial != "0")
+                    {
+                        OnlineResDetailInfo.IsFans = true;
+                        DialogController.Instance.TipMessage(CommonUtils.UIAlert($"你的账号已绑定粉丝码:{OnlineResDetailInfo.Serial}", "Your fan code has been: " + OnlineResDetailInfo.Serial));
+                    }
+                }
+            }
+        }
+        public void SearchImg()
+        {
+
+        }
+
+        public System.Windows.Visibility VisImageSearch
+        {
+            get { return ajR2vcdvuU; }
+            set { Set(ref ajR2vcdvuU, value); }
+        }
+
+        /// <summary>
+        /// The handlers are lambdas, so they cannot be unsubscribed. Each call adds another set,
+        /// and DetailDownloadVM is read when an event fires, not when it is subscribed.
+        /// </summary>
+        public void InitEvent()
+        {
+            DownloadManagement.DownloadOperation.OnDoDecompress += (p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress, p_LLID, p_Params) => DetailDownloadVM.Download_DoDecompress(p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress, p_LLID, p_Params);
+            DownloadManagement.DownloadOperation.OnDownloadComplete += (p_SuccessDownloaded, p_Status, p_ToatalProgress) => DetailDownloadVM.Download_DoDownloadComplete(p_SuccessDownloaded, p_Status, p_ToatalProgress);
+            DownloadManagement.DownloadOperation.OnDownloadError += (p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress) => DetailDownloadVM.Download_DoDownloadError(p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress);
+            DownloadManagement.DownloadOperation.OnDownloadLog += (message) => DetailDownloadVM.Download_DoLog(message);
+            DownloadManagement.DownloadOperation.OnDownloadStateUpdated += (state, msg, progress) => DetailDownloadVM.Download_DoStateUpdated(state, msg, progress);
+            DownloadManagement.DownloadOperation.OnDownloadUpdated += (progress, singleProgress, downloadStatus, downloadSize) => DetailDownloadVM.Download_DoUpdatedProgress(progress, singleProgress, downloadStatus, downloadSize);
+        }
+    }
+}

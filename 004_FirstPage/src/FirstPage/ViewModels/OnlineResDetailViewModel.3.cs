@@ -1,0 +1,151 @@
+using Caliburn.Micro;
+using DownloadManagement;
+using PelneZa;
+using PelneZa.Extensions;
+using PelneZa.Models;
+using PelneZa.Models.DataBase;
+using PelneZa.PostFileHelper;
+using PelneZa.Utils.Base;
+using FirstPage.Model;
+using Newtonsoft.Json;
+using System;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using PelneZa.Utils;
+using PelneZa.Views.ImagePanel;
+using System.Net.Http;
+using DownloadManagement.ResCore;
+using PelneZa.Views;
+using PelneZa.Windows;
+using System.Threading;
+using System.Windows.Threading;
+
+namespace FirstPage.ViewModels
+{
+    public partial class OnlineResDetailViewModel : Screen
+    {
+
+        private void DownloadOperation_OnDownloadLog(int flag_id, string msg)
+        {
+
+        }
+
+        private void DownloadOperation_OnDownloadStateUpdated(int flag_id, DownloadManagement.State state)
+        {
+            int resType = -1;
+            bool isStartDownload = false;
+            // A default state maps to type 1 without the start flag; only Parse also sets
+            // IsStartDownload. Any state other than default, Parse or 9999 leaves resType at -1.
+            if (state == default(DownloadManagement.State))
+            {
+                resType = 1;
+            }
+            else if (state == DownloadManagement.State.Parse)
+            {
+                resType = 1;
+                isStartDownload = true;
+            }
+            else if ((int)state == 9999)
+            {
+                resType = 4;
+            }
+
+            // Runs on the scheduler held in NOw2Bx0tjc, so the view-model updates happen wherever
+            // that scheduler executes rather than on the event's thread. The state object passed
+            // in is not read by the delegate.
+            Task.Factory.StartNew(state2 =>
+            {
+                this.downloadViewModel.isNeedUpdateProgress = true;
+                downloadViewModel.ResType = (DownLoadState)resType;
+                downloadViewModel.IsStartDownload = isStartDownload;
+            }, new { flag_id, resType, isStartDownload }, CancellationToken.None, TaskCreationOptions.None, NOw2Bx0tjc);
+        }
+
+        private void DownloadOperation_OnDownloadUpdated(int flag, float progress, string display, float speed)
+        {
+
+            // Every progress event sets IsStartDownload back to false and forces the Downloading
+            // state, whatever the last state event set.
+            Task.Factory.StartNew(state2 =>
+            {
+                downloadViewModel.IsStartDownload = false;
+                downloadViewModel.ResType = DownLoadState.Downloading;
+                downloadViewModel.ProgressText = display;
+                downloadViewModel.SpeedText = $"{speed:f2} KB/s";
+
+                // The progress value is assigned to the width unchanged, with no scaling or
+                // clamping.
+                downloadViewModel.ProgressWidth = progress;
+                downloadViewModel.isNeedUpdateProgress = true;
+            }, new { flag, progress, display, speed }, CancellationToken.None, TaskCreationOptions.None, NOw2Bx0tjc);
+        }
+
+        private bool Filter(ResDto arg)
+        {
+            // Throws if OnlineResDetailInfo cannot be cast to ResDto.
+            return arg.Id == ((ResDto)OnlineResDetailInfo).Id;
+        }
+        private bool Filter(LLRes arg)
+        {
+            return arg.ID == OnlineResDetailInfo.ID;
+        }
+        private Task OnLLIDChange()
+        {
+            return Task.Run(() =>
+            {
+                // With no selected image the Id is left unchanged.
+                if (SelImageItem == null) return;
+                var uploadDto = SelImageItem.uploadDto;
+                // The Id is written on the UI thread, and this background task waits until that
+                // write has finished.
+                Application.Current.Dispatcher.Invoke(delegate
+                {
+                    OnlineResDetailInfo.Id = uploadDto.id;
+                });
+
+            });
+        }
+
+        public RelayCommand DoubleClickCmd
+        {
+            // The command is created on first access and then reused.
+            get => l1t2HVkWDF ?? (l1t2HVkWDF = new RelayCommand(Setection));
+
+        }
+        public int ItemIndex
+        {
+            get { return yiP2gHwk6C; }
+            set { Set(ref yiP2gHwk6C, value); }
+        }
+
+        private void Setection(object obj)
+        {
+            Window w = new ShowMaxImageView(this.OnlineResDetailInfo);
+            WindowManager.CenterShowWindow(w);
+        }
+
+        private void NextItemAction(object obj)
+        {
+            int index = ImageItems.IndexOf(SelImageItem);
+            // Throws when the selection is the last item, or when IndexOf returns -1 and the list
+            // has no items.
+            SelImageItem = ImageItems[index + 1];
+        }
+
+
+        private void PreItemAction(object obj)
+        {
+            int index = ImageItems.IndexOf(SelImageItem);
+            // Throws when the selection is the first item or is not in the list, since the index
+            // becomes negative.
+            SelImageItem = ImageItems[index - 1];
+        }
+
+        private async void OnTemplateViewChange(string s)
+        {
+            await OnTemplateViewChangeAndReloadTags(s);
+        }
+    }
+}

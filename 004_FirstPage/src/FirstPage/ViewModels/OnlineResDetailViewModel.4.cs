@@ -1,0 +1,71 @@
+using PelneZa;
+using PelneZa.Models;
+using PelneZa.ViewModels;
+using System.Linq;
+
+namespace FirstPage.ViewModels
+{
+    public partial class OnlineResDetailViewModel : Caliburn.Micro.Screen
+    {
+        /// <summary>
+        /// Reloads the detail, then moves the current resource to the end of OldResLst so the list
+        /// stays ordered oldest to newest without duplicates.
+        /// </summary>
+        private async void doOpenCollect(string s)
+        {
+            await RefDetail(s);
+            var c = this.OldResLst.FirstOrDefault(b => b == this.GetCurrentRes());
+            if (c != null)
+            {
+                this.OldResLst.Remove(c);
+            }
+            this.OldResLst.Add(this.GetCurrentRes());
+        }
+
+        private async void doDownMMTo(string s)
+        {
+            await RefDetail(s);
+            OnlineResDetailViewModel a = this;
+            PelneZa.ViewModels.DetailCollectViewModel CollectVM = this.CollectVM;
+            var b = new System.Collections.Generic.List<ResDto>();
+            b.Add(new ResDto
+            {
+                ResID = this.OnlineResDetailInfo.ResID,
+                ResName = this.OnlineResDetailInfo.ResName,
+            });
+            // The collect target is replaced by a one-item list holding only the resource just
+            // loaded.
+            CollectVM.CurrentRess = b;
+            var c = System.Linq.Enumerable.FirstOrDefault(this.OldResLst, r => r == this.GetCurrentRes());
+            if (c != null)
+            {
+                a.OldResLst.Remove(c);
+            }
+            a.OldResLst.Add(a.GetCurrentRes());
+        }
+
+        private async void doBackOldRes()
+        {
+            // The task is queued only when the current resource is in the history.
+            if (this.OldResLst.IndexOf(this.GetCurrentRes()) != -1)
+            {
+                TaskQueue.DefaultTaskQueue.AddPriorityTask("打开集锦错误", async () =>
+                {
+                    // Dropping the current entry makes Last() the previous resource. Last() throws
+                    // if that removal leaves the list empty.
+                    this.OldResLst.Remove(this.GetCurrentRes());
+                    this.SelectOldRes(this.OldResLst.Last());
+                    await InitData();
+                    if (OnlineResDetailInfo != null)
+                    {
+                        // The entry is refreshed in place from the reloaded detail before the tab
+                        // is updated.
+                        this.GetCurrentRes().ResID = OnlineResDetailInfo.ResID;
+                        this.GetCurrentRes().ResName = OnlineResDetailInfo.ResName;
+                        OldResRefTab();
+                    }
+                });
+            }
+        }
+    }
+}

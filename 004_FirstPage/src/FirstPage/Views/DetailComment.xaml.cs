@@ -1,0 +1,33 @@
+using System.Net.Http;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Input;
+using System.Windows.Threading;
+
+namespace FirstPage.Views
+{
+    /// <summary>
+    /// DetailCommentView.xaml 的交互逻辑
+    /// </summary>
+    public partial class DetailCommentView : UserControl
+    {
+        public DetailCommentView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The wheel is raised again on lv so it can travel on to lv's ancestors.
+        /// </summary>
+        private void lv_MouseWheel(object sender, MouseWheelEventArgs e)
+        {
+            var message = new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta);
+            message.RoutedEvent = UIElement.MouseWheelEvent;
+            message.Source = sender;
+            // MouseWheelEvent bubbles, so raising it on lv passes it up to lv's ancestors. Source
+            // is set to the element that first received the wheel.
+            lv.RaiseEvent(message);
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+
+namespace FirstPage.Views.Start
+{
+    /// <summary>
+    /// NavigationView.xaml 的交互逻辑
+    /// </summary>
+    public partial class NavigationView : UserControl
+    {
+        public NavigationView()
+        {
+            // Creates the controls declared in the XAML, including CollapsedCheck.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics.CodeAnalysis;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Ink;
+using System.Windows.Markup;
+using System.Windows.Media.Animation;
+using PelneZa.Mods;
+namespace FirstPage.Views.Start
+{
+    /// <summary>
+    /// ResourcesView.xaml ç‚¹å
+    /// </summary>
+    public partial class ResourcesView : UserControl
+    {
+        public ResourcesView()
+        {
+            // Loads the XAML layout, which declares no child elements, so this view has no
+            // controls of its own.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using Newtonsoft.Json;
+using System.Runtime.CompilerServices;
+
+namespace PelneZa
+{
+    /// <summary>
+    /// Server advertisement record; the JsonProperty names map the server's snake_case keys to
+    /// these properties.
+    /// </summary>
+    public class Advertising
+    {
+        private int id;
+        private int placeId;
+        private string content;
+        private string link;
+        /// <summary>
+        /// 广告ID
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("ad_id")]
+        public int Id
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                // The getters return default values and the setters store nothing, so a
+                // deserialised record reads back 0 or null.
+                return default;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// 广告位ID
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("place_id")]
+        public int PlaceId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// 广告内容
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("ad_content")]
+        public string Content
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// 广告链接
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("ad_link")]
+        public string Link
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+        /// <summary>
+        /// Newtonsoft.Json needs this public parameterless constructor to create the object before
+        /// setting the properties.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Advertising()
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using PelneZa.Browser.Chromium;
+using System.Windows;
+
+namespace PelneZa.Browser.Controls
+{
+    public class NavigationEventArgs : RoutedEventArgs
+    {
+        /// <summary>
+        /// Only carries a flow state; the routed event it travels with and its source are set by
+        /// whoever raises it.
+        /// </summary>
+        public NavigationEventsFlow State { get; set; }
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+
+namespace PelneZa.Business.Render
+{
+    /// <summary>
+    /// 渲染数据，全局缓存
+    /// </summary>
+    public abstract class RenderData
+    {
+        /// <summary>
+        /// 渲染云日志上传任务列表（不用实时）
+        /// </summary>
+        public static List<UploadRenderInfo> UploadRender1Lst = new List<UploadRenderInfo>();
+        /// <summary>
+        /// The plain lists are shared statics; only the enqueue methods lock, and only on the
+        /// pending upload lists.
+        /// </summary>
+        public static List<UploadRenderInfo> UploadRender3xLst = new List<UploadRenderInfo>();
+        public static List<RenderDownloadInfo> downloadFail1Infos = new List<RenderDownloadInfo>();
+        public static List<RenderDownloadInfo> downloadFail3Infos = new List<RenderDownloadInfo>();
+        public static List<long> DeleteUpload1Lst = new List<long>();
+        public static List<long> DeleteUpload3xLst = new List<long>();
+        public static List<string> RarTaskLst = new List<string>();
+        public static ConcurrentQueue<UploadRenderInfo> queue1 = new ConcurrentQueue<UploadRenderInfo>();
+        public static ConcurrentQueue<UploadRenderInfo> queue3x = new ConcurrentQueue<UploadRenderInfo>();
+
+
+        /// <summary>
+        /// 添加1.0渲染上传队列
+        /// </summary>
+        public static void Render1Enqueue(long taskId)
+        {
+            // FindAll runs outside the lock, so the list can change while it is scanned; it
+            // returns an empty list, never null, when no entry has this task id.
+            List<UploadRenderInfo> uploadRender1List = UploadRender1Lst.FindAll(o => o.TaskId == taskId);
+            if (uploadRender1List == null || uploadRender1List.Count == 0)
+            {
+                return;
+            }
+            // Removal is locked on the list itself, so any other writer of UploadRender1Lst must
+            // lock on the same object to stay consistent.
+            lock (UploadRender1Lst)
+            {
+                foreach (UploadRenderInfo uploadRenderInfo in uploadRender1List)
+                {
+                    UploadRender1Lst.Remove(uploadRenderInfo);
+                }
+            }
+            // Entries are queued only after they leave the pending list, so each one is queued
+            // once even if this runs again for the same task.
+            foreach (UploadRenderInfo uploadRenderInfo in uploadRender1List)
+            {
+                queue1.Enqueue(uploadRenderInfo);
+            }
+        }
+
+        /// <summary>
+        /// 添加3.x渲染上传队列
+        /// </summary>
+        public static void Render3xEnqueue(long taskId)
+        {
+            // Same steps as the 1.0 path, but for UploadRender3xLst and queue3x; a task id found
+            // in neither list is left alone.
+            List<UploadRenderInfo> uploadRender3xList = UploadRender3xLst.FindAll(o => o.TaskId == taskId);
+            if (uploadRender3xList == null || uploadRender3xList.Count == 0)
+            {
+                return;
+            }
+            lock (UploadRender3xLst)
+            {
+                foreach (UploadRenderInfo uploadRenderInfo in uploadRender3xList)
+                {
+                    UploadRender3xLst.Remove(uploadRenderInfo);
+                }
+            }
+            foreach (UploadRenderInfo uploadRenderInfo in uploadRender3xList)
+            {
+                queue3x.Enqueue(uploadRenderInfo);
+            }
+        }
+
+        /// <summary>
+        /// 是否取消渲染任务
+        /// </summary>
+        public static bool IsCancelUpload(long taskId)
+        {
+            // A task counts as cancelled if its id is in either version's list; List.Contains is a
+            // linear scan with no lock.
+            return DeleteUpload1Lst.Contains(taskId) || DeleteUpload3xLst.Contains(taskId);
+        }
+    }
+}

@@ -1,0 +1,244 @@
+using Caliburn.Micro;
+using DotNetBrowser;
+using KuWebHelper;
+using PelneZa.Models;
+using PelneZa.Services;
+using PelneZa.ViewModels;
+using MelnoRaKuWinCore.DbHelpers;
+using MelnoRaKuWinCore.Models;
+using MelnoRaKuWinCore.Services;
+using Microsoft.Xaml.Behaviors.Core;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using NLog;
+using System.Collections.Concurrent;
+using System.Runtime.CompilerServices;
+using System.Runtime.ConstrainedExecution;
+using System.Windows;
+using PelneZa.Enums;
+using MelnoRaKuWinCore.Common;
+using MelnoRaKuWinCore.IWindows;
+using MelnoRaKuWinCore.Enums;
+using NLog.LayoutRenderers;
+using System.Net.Sockets;
+using System.Windows.Forms;
+
+namespace PelneZa
+{
+    public class CommonStaticProperty : PelneZa.NotifyBase
+    {
+        /// <summary>
+        /// Static initializers run in textual order, so _Instance is still null here and this
+        /// always creates a new object. With the constructor private, this is the only instance the
+        /// shown code creates.
+        /// </summary>
+        public static CommonStaticProperty Instance = _Instance ?? new CommonStaticProperty();
+
+        private static CommonStaticProperty _Instance = null;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private CommonStaticProperty()
+        {
+
+        }
+
+        #region 配置属性
+        private PelneZa.Models.WinConfigInfo _WinInfo;
+
+        public PelneZa.Models.WinConfigInfo WinInfo
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _WinInfo; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { _WinInfo = value; }
+        }
+
+
+        private PelneZa.Models.SigninInfo _SigninInfo;
+
+        public PelneZa.Models.SigninInfo SigninInfo
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _SigninInfo; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { _SigninInfo = value; }
+        }
+
+
+        private RelayCommand _LoveResCommand;
+
+        public RelayCommand LoveResCommand
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _LoveResCommand; }
+        }
+
+        private RelayCommand _CompareResCommand;
+
+        public RelayCommand CompareResCommand
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _CompareResCommand; }
+        }
+
+        private RelayCommand _CollectResCommand;
+
+        public RelayCommand CollectResCommand
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _CollectResCommand; }
+        }
+
+        private RelayCommand _DownloadResWinCommand;
+
+        public RelayCommand DownloadResWinCommand
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _DownloadResWinCommand; }
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ShowCompareList(object a)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ShowCollectResList(PelneZa.Models.ResDto a)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ShowFirstView(object a)
+        {
+
+        }
+
+        /// <summary>
+        /// The optional parameters default to the first download way through the online-page
+        /// channel, so callers that pass only p get that path.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async void ShowDownloadDialog(object p, DownSourceEnum down_source = DownSourceEnum.DownSourceDefault, DownWayEnum downWay = DownWayEnum.DownWay1, DownChannelEnum down_channel = DownChannelEnum.DownChannelOnlinePage)
+        {
+
+        }
+
+
+
+
+        #region 以浏览器方式进行下载 的 相关command
+        private RelayCommand _ToWebsiteDownloadCmd;
+        public RelayCommand ToWebsiteDownloadCmd
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _ToWebsiteDownloadCmd; }
+        }
+
+        private RelayCommand _LaterProcessCmd;
+        public RelayCommand LaterProcessCmd
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _LaterProcessCmd; }
+        }
+
+
+        private RelayCommand _CopyInfoCmd;
+        public RelayCommand CopyInfoCmd
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _CopyInfoCmd; }
+        }
+        #endregion
+        #endregion
+
+
+        #region 其他功能
+        /// <summary>
+        /// Builds the user-facing explanation of the browser-engine version behind a piece of data.
+        /// Types not handled below get an empty string.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetRenderInfo(DataType type, int renderVersion)
+        {
+            var res = "";
+
+            // The sentinel values must be tested before any numeric comparison, because a sentinel
+            // could otherwise fall into the "supported" or "too low" branch.
+            switch (type)
+            {
+                case DataType.Chrome:
+                    {
+                        //无谷歌内核，但可能是打印出来的
+                        if (renderVersion == SystemInformationHelper.NoChromePrintRead || renderVersion == SystemInformationHelper.NoChromePrint)
+                        {
+                            res = $"当前数据来源于Chrome内核调用内容，当前内核信息获取失败，请截图联系作者处理。";
+                        }
+                        else
+                        {
+                            // At exactly Constants.DefaultChromeMinVersion the version counts as
+                            // supported. For example, if that constant is 90, a reading of 90
+                            // passes and 89 asks the user to switch engines.
+                            if (renderVersion >= Constants.DefaultChromeMinVersion)
+                            {
+                                res = $"当前Chrome内核版本{renderVersion} 支持最新相关数据获取，请检查程序是否有更新版本。";
+                            }
+                            else
+                            {
+                                res = $"当前Chrome内核版本{renderVersion}过低，请停用当前版本浏览器，使用指定版本{Constants.DefaultChromeMinVersion}及以上版本内核，即可。";
+                            }
+                        }
+                        
+                        break;
+                    }
+                // Only the two sentinels get special text here. Any other value, including zero or
+                // a negative number, is reported as a supported version.
+                case DataType.Kwai:
+                    {
+                        //无谷歌内核，但可能是打印出来的
+                        if (renderVersion == SystemInformationHelper.NoKwaiPrint)
+                        {
+                            res = $"当前数据可能来源于快手极速版打印，请参考配置类型说明，更改配置方式";
+                        }
+                        else if (renderVersion == SystemInformationHelper.NoKwaiPrintRead)
+                        {
+                            res = $"当前数据来源于快手极速版贴纸调用内容，目前此内核信息获取失败，请截图联系作者处理。";
+                        }
+                        else
+                        {
+                            res = $"当前快手极速版内核版本{renderVersion} 支持最新相关数据获取，请检查程序是否有更新版本。";
+
+                        }
+                        break;
+                    }
+                // No sentinel or minimum-version check applies to this type, so the raw
+                // renderVersion is shown whatever its value.
+                case DataType.DouYin:
+                    {
+                        res = $"当前抖音内核版本{renderVersion} 支持最新相关数据获取，请检查程序是否有更新版本。";
+                        break;
+                    }
+
+                default:
+                    break;
+            }
+
+
+            return res;
+        }
+
+
+        /// <summary>
+        /// The parameters are placed into the query string as given, with no encoding. dy appears
+        /// as its enum member name, for example "Chrome".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetShareLink(string url, DataType dy, string resName, string llidAlias)
+        {
+            return $"https://share.example/compard/shareIndex.html?sn={url}&dy={dy.ToString()}&name={resName}&ll={llidAlias}";
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+namespace PelneZa
+{
+    /// <summary>
+    /// 贴图复制方式
+    /// </summary>
+    public enum CopyMapsType
+    {
+        /// <summary>
+        /// Zero is the default, so an unset value uploads every map.
+        /// </summary>
+        UploadAll = 0,
+
+        UploadNotNas = 1,
+
+        NotUpload = 2,
+    }
+}

@@ -1,0 +1,21 @@
+namespace PelneZa
+{
+    /// <summary>
+    /// NAS磁盘网络硬盘类型
+    /// </summary>
+    public enum DiskType
+    {
+        /// <summary>
+        /// 普通硬盘
+        /// </summary>
+        CommonDisk = 0,
+        /// <summary>
+        /// 移动硬盘
+        /// </summary>
+        MobileDisk = 1,
+        /// <summary>
+        /// 优盘
+        /// </summary>
+        UDisk = 2
+    }
+}

@@ -1,0 +1,92 @@
+using PelneZa.Languages;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace PelneZa
+{
+    public class LanguageManager : INotifyPropertyChanged
+    {
+        #region 字段域 
+
+        /// <summary>
+        /// Instance returns this field, and nothing shown assigns it, so Instance may be null.
+        /// </summary>
+        private static LanguageManager instance;
+        private readonly ObservableCollection<LanguageInfo> languages;
+        /// <summary>
+        /// Starts as null because the constructor never sets it.
+        /// </summary>
+        private LanguageInfo current;
+        /// <summary>
+        /// Created once in the constructor and readonly; the Resources property does not return it.
+        /// </summary>
+        private readonly Resource resource;
+
+        #endregion 字段域  
+
+        #region 构造函数
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private LanguageManager()
+        {
+            // The collection is created empty and readonly; the Languages property does not expose
+            // it.
+            languages = new ObservableCollection<LanguageInfo>();
+            resource = new Resource();
+        }
+
+        #endregion 构造函数 
+
+        #region Events
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #endregion
+
+        #region 属性集
+
+        /// <summary>
+        /// 切换语言设置
+        /// </summary>
+        /// <param name="language"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ChangedLanguage(Language language)
+        {
+        }
+
+        #endregion 属性集 
+        /// <summary>
+        /// 语言资源
+        /// </summary>
+        public IReadOnlyList<LanguageInfo> Languages => null;
+
+        /// <summary>
+        /// 当前语言
+        /// </summary>
+        public LanguageInfo Current => current;
+
+        /// <summary>
+        /// 资源
+        /// </summary>
+        public Resource Resources => null;
+
+        /// <summary>
+        /// 单实例
+        /// </summary>
+        public static LanguageManager Instance => instance;
+
+        #region 方法集
+        /// <summary>
+        /// 触发属性更改通知
+        /// </summary>
+        /// <param name="propertyName"></param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void RaisePropertyChanged([CallerMemberName] string propertyName = null)
+        {
+        }
+
+        #endregion
+    }
+}

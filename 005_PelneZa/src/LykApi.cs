@@ -1,0 +1,99 @@
+using System;
+using Utils;
+
+using PelneZa.Implements.Api.Update;
+using Newtonsoft.Json;
+using PelneZa.Implements.Api.Static;
+using PelneZa.Implements.Api.DynamicMessage;
+using PelneZa.Implements.Api.Op;
+using PelneZa.Implements.Api.GeneralApi;
+
+namespace PelneZa
+{
+    //LiuYunKu Web Api
+
+    public abstract class LykApi
+    {
+        #region 接口地址
+        private static LykApi instance;
+
+
+        //寻找下载api
+        public static DownloadApiBase GetDownloadApi()
+        {
+            return null;
+        }
+        public static PageApiBase GetHomePageApi()
+        {
+            return null;
+        }
+
+        public static SqlliteDB GetSqlLiteDBApi()
+        {
+            return null;
+        }
+
+        public static IUserManagerApi GetUserApi()
+        {
+            return null;
+        }
+
+        public static IUpdate GetUpdateApi()
+        {
+            return null;
+        }
+        public static StaticResourceApi GetStaticResourceApi()
+        {
+            return null;
+        }
+
+        public static IDynamicApi GetDynamicApi()
+        {
+            return null;
+        }
+        public static IGeneral GetGeneralApi()
+        {
+            return null;
+        }
+        #endregion
+
+        #region 用户设置相关
+        public static string GetUserToken() {
+            return null;
+        }
+
+        #endregion
+
+        #region 内部辅助方法
+        /// <summary>
+        /// TR is read from the stored instance when UseApi is Auto, T1 to T3 are built for the
+        /// three fixed servers, and T4 is never used. Each T needs a public parameterless
+        /// constructor for Activator.
+        /// </summary>
+        public static TR GetApi<TR,T1,T2,T3,T4>() where T1: TR where T2:TR where T3:TR where T4:TR
+        {
+            // Needs GetUserApi to return a user; a null result throws here.
+            var u = LykApi.GetUserApi().GetLykUser();
+            switch ((ApiAddress.ApiType)u.UseApi)
+            {
+
+                case ApiAddress.ApiType.Auto:
+                    // Auto reuses whatever instance an earlier call stored, and gives default(TR)
+                    // if none is stored or it is not a TR.
+                    return instance is TR ? (TR)(object)instance : default(TR);
+                case ApiAddress.ApiType.ShJt11:
+                    return Activator.CreateInstance<T1>();
+                case ApiAddress.ApiType.Wss:
+                    return Activator.CreateInstance<T2>();
+                case ApiAddress.ApiType.SelfDefine:
+                    return Activator.CreateInstance<T3>();
+                default:
+                    // Any unknown UseApi value replaces the stored instance with a new OnlineApi,
+                    // which later Auto calls then reuse; the cast throws if OnlineApi is not a TR.
+                    instance = new OnlineApi();
+                    return (TR)(object)instance;
+            }
+        }
+        #endregion
+    }
+}

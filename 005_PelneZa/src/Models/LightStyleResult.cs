@@ -1,0 +1,15 @@
+using Newtonsoft.Json;
+
+namespace PelneZa.Models
+{
+    /// <summary>
+    /// The id and name JSON keys map to ID and Name explicitly.
+    /// </summary>
+    public class LightStyleResult
+    {
+        [JsonProperty("id")]
+        public int ID { get; set; }
+        [JsonProperty("name")]
+        public string Name { get; set; }
+    }
+}

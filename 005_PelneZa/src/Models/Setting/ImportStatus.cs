@@ -1,0 +1,23 @@
+namespace PelneZa.Models.Setting
+{
+    /// <summary>
+    /// 导入状态
+    /// </summary>
+    public enum ImportStatus
+    {
+        /// <summary>
+        /// 等待导入
+        /// </summary>
+        Wait = 0,
+
+        /// <summary>
+        /// 导入中
+        /// </summary>
+        Importing = 1,
+
+        /// <summary>
+        /// 导入完成
+        /// </summary>
+        Finished = 2
+    }
+}

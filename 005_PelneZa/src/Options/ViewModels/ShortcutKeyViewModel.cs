@@ -1,0 +1,362 @@
+using Caliburn.Micro;
+using PelneZa.Config;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Interop;
+using System.Xml.Serialization;
+
+namespace PelneZa.Options.ViewModels;
+
+public class ShortcutKeyViewModel : Screen
+{
+    public const int WM_HOTKEY = 0x0312;
+
+    [DllImport("User32.dll", EntryPoint = "RegisterHotKey", SetLastError = true)]
+    public static extern bool RegisterHotKey(IntPtr hWnd, int id, ModifierKeys fsModifiers, int vk);
+
+    [DllImport("User32.dll", EntryPoint = "UnregisterHotKey", SetLastError = true)]
+    public static extern bool UnregisterHotKey(IntPtr hWnd, int id);
+
+    [DllImport("kernel32.dll", EntryPoint = "GlobalAddAtom", SetLastError = true)]
+    public static extern short GlobalAddAtom(string lpString);
+
+    [DllImport("kernel32.dll", EntryPoint = "GlobalFindAtom", SetLastError = true)]
+    public static extern short GlobalFindAtom(string lpString);
+
+    [DllImport("kernel32.dll", EntryPoint = "GlobalDeleteAtom", SetLastError = true)]
+    public static extern short GlobalDeleteAtom(short nAtom);
+
+    /// <summary>
+    /// 已经注册的快捷键的列表
+    /// </summary>
+    [XmlIgnore]
+    public Dictionary<string, int> RegisteredHotkeys { get; set; } = new Dictionary<string, int>();
+
+    /// <summary>
+    /// 显示界面
+    /// </summary>
+    [XmlElement]
+    public Mapkeys CallOut { get; set; } = new Mapkeys("CallOut", 0xFFFFFF);
+
+    /// <summary>
+    /// 复制链接
+    /// </summary>
+    [XmlElement]
+    public Mapkeys CopyLink { get; set; } = new Mapkeys("CopyLink", 0xFFFFFF);
+
+    /// <summary>
+    /// 复制ID
+    /// </summary>
+    [XmlElement]
+    public Mapkeys CopyId { get; set; } = new Mapkeys("CopyId", 0xFFFFFF);
+
+    /// <summary>
+    /// 快速粘贴
+    /// </summary>
+    [XmlElement]
+    public Mapkeys Paste { get; set; } = new Mapkeys("Paste", 0xFFFFFF);
+
+    /// <summary>
+    /// 全屏切换
+    /// </summary>
+    [XmlElement]
+    public Mapkeys FullScreenSwitch { get; set; } = new Mapkeys("FullScreenSwitch", (int)Key.F11);
+
+    /// <summary>
+    /// 打开教程
+    /// </summary>
+    [XmlElement]
+    public Mapkeys Tutorial { get; set; } = new Mapkeys("Tutorial", (int)Key.F1);
+
+    /// <summary>
+    /// 模特上一页
+    /// </summary>
+    [XmlElement]
+    public Mapkeys ModelPageUp { get; set; } = new Mapkeys("ModelPageUp", (int)Key.OemMinus);
+
+    /// <summary>
+    /// 模特下一页
+    /// </summary>
+    [XmlElement]
+    public Mapkeys ModelPageDown { get; set; } = new Mapkeys("ModelPageDown", (int)Key.OemPlus);
+
+    /// <summary>
+    /// 模特目录鼠标在视图
+    /// </summary>
+    [XmlElement]
+    public Mapkeys ModelPageSwitchOnView { get; set; } = new Mapkeys("ModelPageSwitchOnView", (int)Key.T);
+
+    /// <summary>
+    /// 左视图
+    /// </summary>
+    [XmlElement]
+    public Mapkeys SwitchLeftOnList { get; set; } = new Mapkeys("SwitchLeftOnList", (int)Key.Left);
+
+    /// <summary>
+    /// 右视图
+    /// </summary>
+    [XmlElement]
+    public Mapkeys SwitchRightOnList { get; set; } = new Mapkeys("SwitchRightOnList", (int)Key.Right);
+
+    /// <summary>
+    /// 上视图
+    /// </summary>
+    [XmlElement]
+    public Mapkeys SwitchUpOnList { get; set; } = new Mapkeys("SwitchUpOnList", (int)Key.Up);
+
+    /// <summary>
+    /// 下视图
+    /// </summary>
+    [XmlElement]
+    public Mapkeys SwitchDownOnList { get; set; } = new Mapkeys("SwitchDownOnList", (int)Key.Down);
+
+    /// <summary>
+    /// 鼠标在视图上的搜索，修饰焦点
+    /// </summary>
+    [XmlElement]
+    public Mapkeys SearchOnMouseFocus { get; set; } = new Mapkeys("SearchOnMouseFocus", (int)Key.F);
+
+    /// <summary>
+    /// 新分类
+    /// </summary>
+    [XmlElement]
+    public Mapkeys NewClassification { get; set; } = new Mapkeys("NewClassification", (int)Key.N);
+
+    /// <summary>
+    /// 删除图片所在的分类
+    /// </summary>
+    [XmlElement]
+    public Mapkeys DeleteOnMouseFocus { get; set; } = new Mapkeys("DeleteOnMouseFocus", (int)Key.Delete);
+
+    /// <summary>
+    /// 鼠标在视图上的重命名
+    /// </summary>
+    [XmlElement]
+    public Mapkeys RenameOnMouseFocus { get; set; } = new Mapkeys("RenameOnMouseFocus", (int)Key.F2);
+
+    /// <summary>
+    /// 分类上移
+    /// </summary>
+    [XmlElement]
+    public Mapkeys ClassificationMoveUp { get; set; } = new Mapkeys("ClassificationMoveUp", (int)Key.PageUp);
+
+    /// <summary>
+    /// 分类下移
+    /// </summary>
+    [XmlElement]
+    public Mapkeys ClassificationMoveDown { get; set; } = new Mapkeys("ClassificationMoveDown", (int)Key.PageDown);
+
+    /// <summary>
+    /// 新增标签
+    /// </summary>
+    [XmlElement]
+    public Mapkeys AddedTags { get; set; } = new Mapkeys("AddedTags", (int)Key.Z);
+
+    /// <summary>
+    /// 关闭窗口
+    /// </summary>
+    [XmlElement]
+    public Mapkeys CloseWindow { get; set; } = new Mapkeys("CloseWindow", (int)Key.Escape);
+
+    /// <summary>
+    /// 刷新页面
+    /// </summary>
+    [XmlElement]
+    public Mapkeys RefreshPage { get; set; } = new Mapkeys("RefreshPage", 0x00052);
+
+    protected override Task OnActivateAsync(CancellationToken cancellationToken)
+    {
+        return base.OnActivateAsync(cancellationToken);
+    }
+
+    /// <summary>
+    /// 恢复默认
+    /// </summary>
+    public void Defaults()
+    {
+        // These values match the property initializers, except CallOut, CopyLink, CopyId and
+        // Paste, which get 65100 here but 0xFFFFFF when first created.
+        ModelPageUp.VirtualKey = (int)Key.OemMinus;
+        ModelPageDown.VirtualKey = (int)Key.OemPlus;
+        ModelPageSwitchOnView.VirtualKey = (int)Key.T;
+        SwitchLeftOnList.VirtualKey = (int)Key.Left;
+        SwitchRightOnList.VirtualKey = (int)Key.Right;
+        SwitchUpOnList.VirtualKey = (int)Key.Up;
+        SwitchDownOnList.VirtualKey = (int)Key.Down;
+        SearchOnMouseFocus.VirtualKey = (int)Key.F;
+        NewClassification.VirtualKey = (int)Key.N;
+        DeleteOnMouseFocus.VirtualKey = (int)Key.Delete;
+        RenameOnMouseFocus.VirtualKey = (int)Key.F2;
+        ClassificationMoveUp.VirtualKey = (int)Key.PageUp;
+        ClassificationMoveDown.VirtualKey = (int)Key.PageDown;
+        AddedTags.VirtualKey = (int)Key.Z;
+        CloseWindow.VirtualKey = (int)Key.Escape;
+        CallOut.VirtualKey = 65100;
+        CopyLink.VirtualKey = 65100;
+        CopyId.VirtualKey = 65100;
+        Paste.VirtualKey = 65100;
+        FullScreenSwitch.VirtualKey = (int)Key.F11;
+        Tutorial.VirtualKey = (int)Key.F1;
+        RefreshPage.VirtualKey = 0x00052;
+    }
+
+    /// <summary>
+    /// 快捷键按下
+    /// </summary>
+    public void KeyDown(KeyEventArgs args, string propertyName, Mapkeys k)
+    {
+        // A lone modifier press is ignored, so the stored shortcut keeps its last full key until a
+        // non-modifier key arrives.
+        if ((args.Key == Key.LeftCtrl) || (args.Key == Key.RightCtrl) || (args.Key == Key.LeftAlt)
+                       || (args.Key == Key.RightAlt) || (args.Key == Key.LeftShift) || (args.Key == Key.RightShift)
+                       || (args.Key == Key.LWin) || (args.Key == Key.RWin))
+
+            return;
+        // Packs the shortcut as modifiers in the high 16 bits and the WPF Key in the low 16. For
+        // example, Ctrl (2) with Key.F (49) gives 0x20031.
+        k.VirtualKey = ((int)Keyboard.Modifiers << 16) | (int)args.Key;
+        NotifyOfPropertyChange(propertyName);
+    }
+
+    /// <summary>
+    /// 输入框的按键事件
+    /// 按住alt 执行不到keydown 中
+    /// </summary>
+    public void Input(TextCompositionEventArgs args, TextBox current)
+    {
+        // Only text that parses as a Key name, case-insensitive, replaces the box text, and then
+        // with its numeric Key value; other text is left as typed.
+        if (Enum.TryParse(args.Text, true, out Key TextBoxKeyDown))
+            current.Text = ((int)TextBoxKeyDown).ToString();
+    }
+
+    /// <summary>
+    /// Marks text input handled so typed characters never reach the box.
+    /// </summary>
+    public void VoidInput(TextCompositionEventArgs args)
+    {
+        args.Handled = true;
+    }
+
+
+    /// <summary>
+    /// 窗口消息处理
+    /// </summary>
+    public void WindowProc(IntPtr wParam)
+    {
+        var wParam16 = wParam.ToInt32();
+        // Masks the low word down to the four modifier flags; any other bits in it are dropped.
+        KeyModifiers gange = (KeyModifiers)wParam16 & (KeyModifiers.Alt | KeyModifiers.Ctrl | KeyModifiers.Shift | KeyModifiers.WindowsKey);
+        // The high word holds the key code, read here as a WPF Key.
+        Key key = (Key)((wParam16 >> 16) & 0xFFFF);
+        // Only presses without modifiers are forwarded; a hotkey pressed with any modifier is
+        // received but nothing is called.
+        if (gange == KeyModifiers.None)
+        {
+            ConfigManagement.Instance.CallMethod((int)key);
+        }
+    }
+
+    /// <summary>
+    /// init hotkey 
+    /// </summary>
+    private void RegisteredHotkeyS(string hotkeyName, Mapkeys mapkey)
+    {
+        // Key.None means no shortcut is assigned, so nothing is registered and no atom is added.
+        if (mapkey.VirtualKey == (int)Key.None)
+        {
+            return;
+        }
+
+        // Hotkeys are tied to the main window handle, so the main window must already have a
+        // handle.
+        var hwnd = new WindowInteropHelper(Application.Current.MainWindow).Handle;
+        // The atom returned for the name is used as the hotkey id; an existing entry under that
+        // name is overwritten without being unregistered first.
+        RegisteredHotkeys[hotkeyName] = GlobalAddAtom(hotkeyName);
+
+        // Only the low 16 bits are passed as the key, and the modifiers come from the high bits. A
+        // failed registration is only written to debug output and the id stays in the dictionary.
+        if (!RegisterHotKey(hwnd, RegisteredHotkeys[hotkeyName], mapkey.ModifierKeys, mapkey.VirtualKey & 0xFFFF))
+        {
+            Debug.WriteLine(hotkeyName + ": " + Marshal.GetLastWin32Error());
+        }
+    }
+
+    /// <summary>
+    /// init all hotkey
+    /// </summary>
+    public void InitializationAllHotKey()
+    {
+        // CallOut, CopyLink, CopyId, Paste, FullScreenSwitch and Tutorial are not registered here.
+        RegisteredHotkeyS("ModelPageUp", ModelPageUp);
+        RegisteredHotkeyS("ModelPageDown", ModelPageDown);
+        RegisteredHotkeyS("ModelPageSwitchOnView", ModelPageSwitchOnView);
+        RegisteredHotkeyS("SwitchLeftOnList", SwitchLeftOnList);
+        RegisteredHotkeyS("SwitchRightOnList", SwitchRightOnList);
+        RegisteredHotkeyS("SwitchUpOnList", SwitchUpOnList);
+        RegisteredHotkeyS("SwitchDownOnList", SwitchDownOnList);
+        RegisteredHotkeyS("SearchOnMouseFocus", SearchOnMouseFocus);
+        RegisteredHotkeyS("NewClassification", NewClassification);
+        RegisteredHotkeyS("DeleteOnMouseFocus", DeleteOnMouseFocus);
+        RegisteredHotkeyS("RenameOnMouseFocus", RenameOnMouseFocus);
+        RegisteredHotkeyS("ClassificationMoveUp", ClassificationMoveUp);
+        RegisteredHotkeyS("ClassificationMoveDown", ClassificationMoveDown);
+        RegisteredHotkeyS("AddedTags", AddedTags);
+        RegisteredHotkeyS("CloseWindow", CloseWindow);
+        RegisteredHotkeyS("RefreshPage", RefreshPage);
+
+    }
+
+    /// <summary>
+    /// 注册新的快捷键
+    /// </summary>
+    public void RegisteredHotkey(string hotkeyName, Mapkeys mapkey)
+    {
+        // Any earlier registration under this name is released first: the hotkey, then its atom,
+        // then the dictionary entry. This keeps the id from staying bound to the old key.
+        var hwnd = new WindowInteropHelper(Application.Current.MainWindow).Handle;
+        if (RegisteredHotkeys.ContainsKey(hotkeyName))
+        {
+            UnregisterHotKey(hwnd, RegisteredHotkeys[hotkeyName]);
+            GlobalDeleteAtom((short)RegisteredHotkeys[hotkeyName]);
+            RegisteredHotkeys.Remove(hotkeyName);
+        }
+
+        // Clearing a shortcut to Key.None leaves it unregistered once the old one is removed.
+        if (mapkey.VirtualKey == (int)Key.None)
+        {
+            return;
+        }
+
+        RegisteredHotkeys[hotkeyName] = GlobalAddAtom(hotkeyName);
+        if (!RegisterHotKey(hwnd, RegisteredHotkeys[hotkeyName], mapkey.ModifierKeys, mapkey.VirtualKey & 0xFFFF))
+        {
+            Debug.WriteLine(hotkeyName + ": " + Marshal.GetLastWin32Error());
+        }
+    }
+
+    /// <summary>
+    ///解除注册过的快捷键
+    /// </summary>
+    public void DeregistrationHotkey(string hotkeyName, IntPtr hwnd)
+    {
+        // Unknown names are ignored. The caller supplies the window handle, and it has to be the
+        // one the hotkey was registered on.
+        if (RegisteredHotkeys.ContainsKey(hotkeyName))
+        {
+            UnregisterHotKey(hwnd, RegisteredHotkeys[hotkeyName]);
+            GlobalDeleteAtom((short)RegisteredHotkeys[hotkeyName]);
+            RegisteredHotkeys.Remove(hotkeyName);
+        }
+    }
+
+
+}

@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PelneZa.Options.Views
+{
+    /// <summary>
+    /// MenuView.xaml 的交互逻辑
+    /// </summary>
+    public partial class MenuView : UserControl
+    {
+        public MenuView()
+        {
+            // Creates SettingButton and its context menu from the XAML.
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// SettingButton's Click attribute in the XAML names this method, so it must keep this
+        /// signature.
+        /// </summary>
+        private void IsHoverButton(object sender, RoutedEventArgs e)
+        {
+
+        }
+    }
+}

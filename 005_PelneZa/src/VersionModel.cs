@@ -1,0 +1,28 @@
+namespace PelneZa
+{
+    public class VersionModel
+    {
+        /// <summary>
+        /// Declaring the other constructor removes the implicit parameterless one, so this keeps
+        /// objects creatable empty and filled through setters.
+        /// </summary>
+        public VersionModel()
+        {
+        }
+
+        public VersionModel(string path, string versionName, string versionID, string updateDate, int sourcedId)
+        {
+            Path = path;
+            VersionName = versionName;
+            VersionID = versionID;
+            UpdateDate = updateDate;
+            SourcedId = sourcedId;
+        }
+
+        public string Path { get; set; }
+        public string VersionName { get; set; }
+        public string VersionID { get; set; }
+        public string UpdateDate { get; set; }
+        public int SourcedId { get; set; }
+    }
+}

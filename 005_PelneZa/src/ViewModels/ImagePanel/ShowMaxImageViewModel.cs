@@ -1,0 +1,156 @@
+using Caliburn.Micro;
+using PelneZa.ViewModels.Detail;
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Windows;
+
+namespace PelneZa.ViewModels.ImagePanel
+{   
+    /// <summary>
+    /// Holds the pictures fetched for one item and which one is shown; the step commands expect
+    /// InitData to have filled ImageLst first.
+    /// </summary>
+    public class ShowMaxImageViewModel : NotifyBase
+    {
+        private string id;
+
+        public ShowMaxImageViewModel(string llid)
+        { 
+             this.id = llid;
+        }
+
+        private RelayCommand _LeftCmd;
+
+        /// <summary>
+        /// Leaves the list and the current picture unchanged unless the call answers with code 200.
+        /// </summary>
+        public async void InitData()
+        {
+            var res=await KuWebApi.ShowMaxImage(id);
+            if(res.Code==200)
+            {
+                ImageLst = new ObservableCollection<ResMaxImageInfo>(res.Data.imgs);
+                // The first picture is shown; on an empty list CurrentImage is null.
+                CurrentImage = res.Data.imgs.FirstOrDefault();
+            }
+        }
+
+
+        public RelayCommand LeftCmd
+        {
+            get
+            {
+                if(this._LeftCmd==null)
+                {
+                    this._LeftCmd = new RelayCommand(ke => { 
+
+                        // IndexOf gives -1 when CurrentImage is not in the list, so this step does
+                        // nothing then, and also at the first picture.
+                        if(this.ImageLst.IndexOf(this.CurrentImage)>0)
+                        {
+                            this.CurrentImage = this.ImageLst[this.ImageLst.IndexOf(this.CurrentImage)-1];
+                        }
+
+                    }); 
+                }
+                return this._LeftCmd;
+            }
+        }
+
+
+        private RelayCommand _RightCmd;
+
+        public RelayCommand RightCmd
+        {
+            get
+            {
+                if(this._RightCmd==null)
+                {
+                    this._RightCmd = new RelayCommand(ll => {
+                        // With 3 pictures this moves only from index 0 or 1. If CurrentImage is
+                        // not in the list, IndexOf gives -1 and the step goes to index 0. With an
+                        // empty list and no current picture, -1 equals Count-1 and nothing moves.
+                        if(this.ImageLst.IndexOf(this.CurrentImage)!=this.ImageLst.Count()-1)
+                        {
+                            this.CurrentImage = this.ImageLst[this.ImageLst.IndexOf(this.CurrentImage) + 1];
+
+                        }
+
+
+
+                    });
+                }
+
+                return _RightCmd;
+            }
+        }
+
+
+
+        private ResMaxImageInfo _CurrentImage;
+
+
+        public ResMaxImageInfo CurrentImage
+        {
+            get
+            {
+                return _CurrentImage;  
+            }
+
+            set
+            { 
+                _CurrentImage = value;
+                this.Set(ref value, nameof(this.CurrentImage));
+
+            }
+        }
+
+        private ObservableCollection<ResMaxImageInfo> _ImageLst;
+
+        public ObservableCollection<ResMaxImageInfo> ImageLst
+        {
+            get
+            {
+                return this._ImageLst;
+            }
+            set
+            {
+                this._ImageLst = value;
+                this.Set(ref value, nameof(this.ImageLst));
+
+            }
+        }
+
+        private Visibility _VisImageLst = Visibility.Visible;
+
+        public Visibility VisImageLst
+        {
+            get { return _VisImageLst; }
+            set { this._VisImageLst = value;
+                this.Set(ref value, nameof(this.VisImageLst));
+
+            }
+        }
+
+        private void ToggleImageLst(object parameter)
+        {
+            if(this.VisImageLst==Visibility.Visible)
+            {
+                // Hidden keeps the strip's layout space, so the big picture does not resize when
+                // the strip is toggled.
+                this.VisImageLst = Visibility.Hidden;
+            }
+            else
+            {
+                this.VisImageLst = Visibility.Visible;
+            }
+        }
+
+        private void SelectImage(object parameter)
+        {
+            // Anything that is not a ResMaxImageInfo clears the current picture to null.
+            this.CurrentImage = parameter as ResMaxImageInfo;
+        }
+    }
+}

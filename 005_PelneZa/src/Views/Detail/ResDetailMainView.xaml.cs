@@ -1,0 +1,34 @@
+using RalriLia.Properties;
+using PelneZa.Extensions;
+using PelneZa.Extensions.Helpers;
+using PelneZa.Extensions.KuImages;
+using PelneZa.IO;
+using PelneZa.LocalProxyServices;
+using PelneZa.ViewModels;
+using PelneZa.ViewModels.Detail;
+using  System.Windows;
+using  System.Windows.Controls;
+
+namespace PelneZa.Views.Detail
+{
+    /// <summary>
+    /// ResDetailMainView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ResDetailMainView : UserControl
+    {
+        public ResDetailMainView()
+        {
+            InitializeComponent();
+            // Closing a tab is handled by the shared ItemsCloser callback rather than by the tab
+            // control's default close.
+            Items.ClosingItemCallback = ItemsCloser.CloseThisItem;
+
+            // The Loaded handler is attached but does nothing yet.
+            this.Loaded += new RoutedEventHandler(ResDetailMainView_Loaded);
+        }
+
+        private void ResDetailMainView_Loaded(object sender, RoutedEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace PelneZa.Views
+{
+    /// <summary>
+    /// Interaction logic for DetailCollectView.xaml
+    /// </summary>
+    public partial class DetailCollectView : UserControl
+    {
+        /// <summary>
+        /// Loads the XAML layout. Every handler below is wired from that XAML, so removing one
+        /// breaks the build even when its body is empty.
+        /// </summary>
+        public DetailCollectView()
+        {
+            InitializeComponent();
+        }
+
+
+        private void Button_MouseUp(object sender, MouseButtonEventArgs e)
+        {
+        }
+
+        private void Button_MouseUp_1(object sender, MouseButtonEventArgs e)
+        {
+
+        }
+        private void lines_MouseEnter(object sender, MouseEventArgs e)
+        {
+
+        }
+        private void Box_OnTextChanged(object sender, TextChangedEventArgs e)
+        {
+
+        }
+
+        /// <summary>
+        /// Shows the divider under the search bar only once the list has scrolled down. An offset
+        /// below 1 counts as the top, matching the divider's initial Collapsed state.
+        /// </summary>
+        private void GenericList_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            if (e.VerticalOffset < 1)
+            {
+                lineBor.Visibility = Visibility.Collapsed;
+            }
+            else
+            {
+                lineBor.Visibility = Visibility.Visible;
+            }
+        }
+
+
+        private void Njk_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using Caliburn.Micro;
+using PelneZa.Common;
+using PelneZa.ViewModels;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace PelneZa.Views
+{
+    /// <summary>
+    /// ImagePanelView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ImagePanelView : UserControl
+    {
+        public ImagePanelView()
+        {
+            InitializeComponent();
+        }
+        /// <summary>
+        /// The context menu is closed on any scroll so that it is not left showing over images that
+        /// have moved.
+        /// </summary>
+        private void UserControl_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            this.contextMenu.Hide();
+        }
+    }
+}

@@ -1,0 +1,193 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using System.Linq;
+using NLog.LayoutRenderers.Wrappers;
+
+namespace PelneZa
+{
+	/// <summary>
+	/// Settings helper: writes go to the XML file at configFile, while ReadConfigInfo reads the
+	/// embedded Settings resource instead.
+	/// </summary>
+	public class XmlConfigUtil
+	{
+		private readonly string configFile;
+		private readonly string rootName;
+		/// <summary>
+		/// Static, so every instance shares one lock and writes to the same file are serialized
+		/// process-wide.
+		/// </summary>
+		private static readonly object xmllock = new object();
+		public XmlConfigUtil(string configFile, string rootName)
+		{
+			this.configFile = configFile;
+			this.rootName = rootName;
+		}
+		[MethodImplAttribute(MethodImplOptions.Synchronized)]
+		public bool SaveInfoToConfig(XElement xElement)
+		{
+			lock (xmllock)
+			{
+				try
+				{
+					XElement xRoot = XElement.Load(configFile);
+					if (!xRoot.IsEmpty)
+					{
+					}
+					return true;
+				}
+				catch (Exception ex)
+				{
+					return false;
+				}
+			}
+		}
+		/// <summary>
+		/// XElement.Load runs synchronously and is not caught, so a missing or malformed file
+		/// throws to the caller. Returns the first matching child, or null when none exists.
+		/// </summary>
+		public async Task<XElement> ReadConfigInfoAsync(string xElementName)
+		{
+			XElement xRoot = XElement.Load(configFile);
+			if (!xRoot.IsEmpty)
+			{
+				if (xRoot.Elements(xElementName).Any())
+				{
+					return await Task.FromResult(xRoot.Element(xElementName));
+				}
+			}
+
+			return await Task.FromResult<XElement>(null);
+		}
+		/// <summary>
+		/// Parses the embedded resource on each call, so the result never reflects edits saved to
+		/// configFile.
+		/// </summary>
+		public XElement ReadConfigInfo(string xElementName)
+		{
+			XElement xRoot = XElement.Parse(Properties.Resources.Settings);
+			if (!xRoot.IsEmpty)
+			{
+				if (xRoot.Elements(xElementName).Any())
+				{
+					return xRoot.Element(xElementName);
+				}
+			}
+
+			return null;
+		}
+		private void GetRoot()
+		{
+			try
+			{
+				if (!System.IO.File.Exists(configFile))
+				{
+
+				}
+			}
+			catch (Exception ex)
+			{
+			}
+		}
+		[MethodImplAttribute(MethodImplOptions.Synchronized)]
+		public bool SetAttributesValueAndSave(string elementsName, string containsKey, string containsValue, string setKey, object setValue)
+		{
+
+			try
+			{
+				XElement xRoot = XElement.Load(configFile);
+				if (!xRoot.IsEmpty)
+				{
+					if (xRoot.Element(elementsName) != null)
+					{
+					}
+				}
+
+				return true;
+			}
+			catch (Exception ex)
+			{
+				return false;
+			}
+		}
+		/// <summary>
+		/// Writes only when both the element and the attribute already exist. Either missing still
+		/// returns true with no change; only an exception returns false.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.Synchronized)]
+		public bool SetAttributeValueAndSave(string elementName, string setKey, object setValue)
+		{
+			lock (xmllock)
+			{
+				try
+				{
+					XElement xRoot = XElement.Load(configFile);
+					if (!xRoot.IsEmpty)
+					{
+						if (xRoot.Element(elementName) != null)
+						{
+							XAttribute xatrr = xRoot.Element(elementName).Attribute(setKey);
+							if (xatrr != null)
+							{
+								// Convert.ToString turns the value into attribute text, e.g. 5
+								// becomes "5" and true becomes "True".
+								xatrr.Value = Convert.ToString(setValue);
+								xRoot.Save(configFile);
+							}
+						}
+					}
+					return true;
+				}
+				catch (Exception ex)
+				{
+					return false;
+				}
+			}
+		}
+		[MethodImplAttribute(MethodImplOptions.Synchronized)]
+		public bool SetValues(string elementName, object value)
+		{
+			lock (xmllock)
+			{
+				try
+				{
+					XElement xRoot = XElement.Load(configFile);
+					// With duplicate names only the first matching element is updated. A missing
+					// element returns true without saving.
+					if (xRoot.Elements(elementName).Any())
+					{
+						xRoot.Element(elementName).SetValue(value);
+						xRoot.Save(configFile);
+					}
+					return true;
+				}
+				catch (Exception ex)
+				{
+					return false;
+				}
+			}
+		}
+		[MethodImplAttribute(MethodImplOptions.Synchronized)]
+		public bool SetValue(string elementName, object value)
+		{
+			lock (xmllock)
+			{
+				try
+				{
+					XElement xRoot = XElement.Parse(Properties.Resources.Settings);
+					if (xRoot.Elements(elementName).Any())
+					{
+						xRoot.Element(elementName).SetValue(value);
+					}
+					return true;
+				}
+				catch (Exception ex)
+				{
+					return false;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,68 @@
+using PelneZa;
+using LocalManagement.Models;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace LocalManagement.Apis
+{
+    /// <summary>
+    /// 个人信息接口
+    /// </summary>
+    public abstract class PersonalApi
+    {
+        /// <summary>
+        /// Returns an empty list, not null, when the reply is not OK.
+        /// </summary>
+        public static async Task<List<CommonModel>> GetStyleListAsync(DataType dataType)
+        {
+            List<CommonModel> list;
+            string url;
+            if (dataType == DataType.ShortVideo)
+            {
+                url = PersonalUrl.LightCaseStyle;
+                // Short video replies wrap the entries under a nested "data" property, so the
+                // reply is read as an object rather than a list.
+                var webResult = await Heatmap.CreateClient(Heatmap.Palette).GetAsync<WebResult<object>>(url, null, true);
+                list = new List<CommonModel>();
+                if (webResult.IsOk)
+                {
+                    // Without a nested "data" array the list stays empty.
+                    if (CoreUtil.TryGetProperty(webResult.data, "data", out List<object> jarr))
+                    {
+                        foreach (var jo in jarr)
+                        {
+                            // Short video entries use "id" and "title"; a missing id becomes 0.
+                            int id = CoreUtil.GetProperty(jo, "id", 0);
+                            string title = CoreUtil.GetProperty<string>(jo, "title")!;
+                            list.Add(new CommonModel(id, title, false, false, null, null));
+                        }
+                    }
+                }
+                return list;
+            }
+            else if (dataType == DataType.Music)
+            {
+                url = PersonalUrl.SuStyle;
+            }
+            else
+            {
+                url = PersonalUrl.Style;
+            }
+            // Music and every other kind share one flat reply shape, with entries keyed "value"
+            // and "label".
+            var webResult2 = await Heatmap.CreateClient(Heatmap.Palette).GetAsync<WebResult<List<object>>>(url, null, true);
+            list = new List<CommonModel>();
+            if (webResult2.IsOk)
+            {
+                foreach (var jo in webResult2.data)
+                {
+                    int id = CoreUtil.GetProperty(jo, "value", 0);
+                    string title = CoreUtil.GetProperty<string>(jo, "label")!;
+                    list.Add(new CommonModel(id, title, false, false, null, null));
+                }
+            }
+            return list;
+        }
+    }
+}

@@ -1,0 +1,820 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Aliyun.OSS;
+using Caliburn.Micro;
+using PelneZa;
+using LocalManagement.ViewModels;
+using LocalManagement.Apis;
+using LocalManagement.Apis.MyAdd;
+using LocalManagement.Models;
+using LocalManagement.Models.Api;
+using LocalManagement.Utils;
+using LocalManagement.Views.Controls;
+using LocalManagement.Interfaces;
+using LocalManagement.Models.Spaces;
+using LocalManagement.Utils.DataBase;
+using LocalManagement.ViewModels.MyAdd;
+using LocalManagement.Views.Others;
+
+namespace LocalManagement
+{
+    /// <summary>
+    /// 程序缓存
+    /// </summary>
+    public abstract class GlobalCache
+    {
+        /// <summary>
+        /// 是否急速添加
+        /// </summary>
+        public static bool IsFastBatchAdd { get; set; }
+
+        /// <summary>
+        /// 存在旧数据的数量
+        /// </summary>
+        public static int ExistOldDataCount { get; set; }
+
+        /// <summary>
+        /// 急速添加，文件路径集合，急速添加（已经存在于网盘不需要上传）
+        /// </summary>
+        public static List<string> FastPathList { get; set; } = new List<string>();
+
+        /// <summary>
+        ///  急速添加，图片路径集合，急速添加（已经存在于网盘不需要上传）
+        /// </summary>
+        public static List<string> FastPicPathList { get; set; } = new List<string>();
+
+        /// <summary>
+        /// 本地图片缓存文件夹
+        /// </summary>
+        public static string LocalManagementImageDir
+            => EnvironmentUtil.UserCacheDir + @"\LocalManagement\Image";
+
+        public static bool IsFixedSize { get; set; }
+
+        /// <summary>
+        /// 默认封面图片地址
+        /// </summary>
+        private static string defaultCoverUrl;
+
+        /// <summary>
+        /// 获取缓存程序key
+        /// </summary>
+        public static string GetCacheKey(DataType dataType, string describe, bool isRelateAccount)
+        {
+            string user = "";
+            if (isRelateAccount)
+            {
+                // In the enterprise edition the team space id is used instead of the user uid, so
+                // all members of a team share cache entries.
+                if (ClientInfo.IsEnterpriseVersion && SettingBus.GetEnterprise() is { } enterprise)
+                {
+                    user = enterprise.team_team_space_id.ToString();
+                }
+                else if (SettingBus.GetUser() is { } us)
+                {
+                    user = us.UserUid.ToString();
+                }
+            }
+
+            string org = ClientInfo.IsEnterpriseVersion ? "enterprise" : "personal";
+
+            // Parts are joined with no separator. With the enterprise edition, team space id 12
+            // and describe "分类", the key is "enterprise12" + dataType + "分类". Without an account,
+            // or when isRelateAccount is false, the user part is empty.
+            return $"{org}{user}{dataType}{describe}";
+        }
+
+        #region 列表属性缓存
+
+        #region 域 private static Dictionary<string, object> mCache
+        /// <summary>
+        /// 缓存Dictionary
+        /// </summary>
+        private static Dictionary<string, object> mCache;
+        #endregion
+
+        #region 方法 public static T GetCache<T>(string key)
+        /// <summary>
+        /// 读取缓存
+        /// </summary>
+        public static T GetCache<T>(string key) where T : class
+        {
+            // The dictionary is created on first use. Returns null when the key is missing or the
+            // stored value is not a T.
+            if (mCache == null)
+            {
+                mCache = new Dictionary<string, object>();
+            }
+
+            if (mCache.ContainsKey(key))
+            {
+                return mCache[key] as T;
+            }
+
+            return null;
+        }
+        #endregion
+
+        #region 方法 public static void SetCache(string key, object value)
+        /// <summary>
+        /// 写入缓存
+        /// </summary>
+        /// <param name="key">缓存Key</param>
+        /// <param name="value">值对象</param>
+        public static void SetCache(string key, object value)
+        {
+            if (mCache == null)
+            {
+                mCache = new Dictionary<string, object>();
+            }
+
+            // Writing an existing key replaces its value.
+            mCache[key] = value;
+        }
+
+        #endregion
+
+        #endregion
+
+        #region 列表属性独立缓存
+
+        #region 域 private static Dictionary<string, List<TagNode>> cache
+        /// <summary>
+        /// 缓存Dictionary
+        /// </summary>
+        private static Dictionary<string, List<TagNode>> cache;
+        #endregion
+
+        #region 静态方法 public static async void FullSearchToPush()
+        /// <summary>
+        /// 程序启动后，判断本地资源是否完善
+        /// </summary>
+        public static async void FullSearchToPush()
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return;
+            }
+
+            Log.Info("开始设置本地资源对应的文件状态");
+
+            // ExecuteTask is handed an async lambda, so it yields a task that wraps the inner
+            // task. The first await unwraps to the inner task and the second gives the list.
+            List<ThingInfo> localResInfos = await await NasUtil.ExecuteTask(async () => await MyAddDbUtil.GetAllLocalRes());
+
+            // The local list is read before this check. When the enterprise edition has no NAS
+            // connection, nothing is reported to the server.
+            if (ClientInfo.IsEnterpriseVersion && !ClientInfo.IsConnectNas)
+            {
+                return;
+            }
+
+            await SetResFileStatusToServer(localResInfos.Select(t => t.ResDetailInfo.Id).ToList(), 1, "");
+        }
+        #endregion
+
+        #region 静态方法 private static async Task SetResFileStatusToServer(List<string> localResIds, int type, string tip)
+        /// <summary>
+        /// 设置后台本地生产任务的上传状态标识
+        /// </summary>
+        private static async Task SetResFileStatusToServer(List<string> localResIds, int type, string tip)
+        {
+            // An empty id list sends no request. The outcome is only logged and never reaches the
+            // caller.
+            if (!localResIds.Any())
+            {
+                return;
+            }
+
+            string strHandleUids = localResIds.PinJieString(",");
+
+            // One request carries all ids. The type value passed here is forwarded unchanged.
+            WebResult setRes = await MyAddApi.GetMyAddApi().BatchSetResFileStatusAsync("", strHandleUids, type);
+
+            if (setRes.IsOk)
+            {
+                Log.Info(string.Format("设置生产任务 {0} 个对应的文件状态成功！", localResIds.Count));
+            }
+            else
+            {
+                Log.Info(string.Format("后台设置生产任务 {0} 个对应的文件状态失败！", localResIds.Count));
+            }
+        }
+        #endregion
+
+        #region 方法 public static async Task<List<TagNode>> GetTagListAsync(DataType dataType, bool isReadCache)
+        public static async Task<List<TagNode>> GetTagListAsync(DataType dataType, bool isReadCache)
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return new List<TagNode>();
+            }
+
+            var list = (await MyAddApi.GetMyAddApi().GetTagsAsync(dataType))
+                .Select(t => new TagNode(dataType, t.Item1, t.Item2)).ToList();
+
+            return list;
+        }
+        #endregion
+
+        #region 方法 public static async Task<TagNode> GetTagAsync(DataType dataType, int id)
+        public static async Task<TagNode> GetTagAsync(DataType dataType, int id)
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return null;
+            }
+
+            // Returns null when no user is signed in or no tag has that id.
+            return (await GetTagListAsync(dataType, true)).FirstOrDefault(t => t.Id == id);
+        }
+        #endregion
+
+        #region 方法 public static void SetTagList(DataType dataType, List<TagNode> list)
+        public static void SetTagList(DataType dataType, List<TagNode> list)
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return;
+            }
+        }
+        #endregion
+
+        #endregion
+
+        #region【5】材料列表属性独立缓存
+
+        #region 域 private static Dictionary<DataType, List<CommonModel>> cache_style
+        /// <summary>
+        /// 缓存Dictionary
+        /// </summary>
+        private static Dictionary<DataType, List<CommonModel>> cache_style;
+        #endregion
+
+        #region 方法 public static async Task<List<CommonModel>> GetStyleListAsync(DataType dataType, bool isReadCache)
+        public static async Task<List<CommonModel>> GetStyleListAsync(DataType dataType, bool isReadCache)
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return new List<CommonModel>();
+            }
+
+            if (cache_style == null)
+            {
+                cache_style = new Dictionary<DataType, List<CommonModel>>();
+            }
+            
+            // Cached items have IsSelected and IsEnabled reset to false on every cached read,
+            // because all callers get the same instances. A list that has just been fetched from
+            // the server is returned without this reset.
+            if (isReadCache && cache_style.ContainsKey(dataType))
+            {
+                var cacheList = cache_style[dataType];
+
+                foreach (var item in cacheList)
+                {
+                    item.IsSelected = false;
+                    item.IsEnabled = false;
+                }
+
+                return cacheList;
+            }
+
+            var list = await PersonalApi.GetStyleListAsync(dataType);
+
+            // An empty result is not cached, so the next call queries the server again.
+            if (list.Any())
+            {
+                // This cache is keyed by data type only, not by the key from GetCacheKey, so the
+                // entry does not change with account or team.
+                return cache_style[dataType] = list;
+            }
+
+            return list;
+        }
+        #endregion
+
+        #region 方法 public static async Task<CommonModel> GetStyleAsync(DataType dataType, int id)
+        public static async Task<CommonModel> GetStyleAsync(DataType dataType, int id)
+        {
+            return (await GetStyleListAsync(dataType, true)).FirstOrDefault(t => t.Id == id);
+        }
+        #endregion
+
+        #endregion
+
+        #region【6】分类列表属性独立缓存
+
+        #region 域 private static Dictionary<string, List<LocalClassifyInfo>> cache_classify
+        /// <summary>
+        /// 缓存Dictionary
+        /// </summary>
+        private static Dictionary<string, List<LocalClassifyInfo>> cache_classify;
+        #endregion
+        
+        #region 方法 public static List<LocalClassifyInfo> GetClassifyList(DataType dataType, bool isReadCache)
+        /// <summary>
+        /// 获取分类列表
+        /// </summary>
+        public static List<LocalClassifyInfo> GetClassifyList(DataType dataType, bool isReadCache)
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return new List<LocalClassifyInfo>();
+            }
+            
+            if (cache_classify == null)
+            {
+                cache_classify = new Dictionary<string, List<LocalClassifyInfo>>();
+            }
+
+            // The key includes the account or team, so each signed-in identity gets its own entry.
+            string key = GetCacheKey(dataType, "分类", true);
+
+            if (isReadCache && cache_classify.ContainsKey(key))
+            {
+                return cache_classify[key];
+            }
+
+            var list = MyAddApi.GetMyAddApi().GetClassifyList((int) dataType);
+
+            // A null or empty server result is not cached. The caller still gets a new empty list,
+            // never null.
+            if (list != null && list.Any())
+            {
+                return cache_classify[key] = list;
+            }
+
+            return new List<LocalClassifyInfo>();
+        }
+        #endregion
+
+        #region 方法 public static LocalClassifyInfo GetClassify(DataType dataType, int id)
+        public static LocalClassifyInfo GetClassify(DataType dataType, int id)
+        {
+            return GetClassifyList(dataType, true).FirstOrDefault(t => t.class_id == id);
+        }
+        #endregion
+        
+        #endregion
+
+        #region【7】附带属性分类列表属性独立缓存
+
+        #region 域 private static Dictionary<string, List<RendererTypeInfo>> cache_renderer
+        /// <summary>
+        /// 缓存Dictionary
+        /// </summary>
+        private static Dictionary<string, List<RendererTypeInfo>> cache_renderer;
+        #endregion
+
+        #region 方法 public static List<RendererTypeInfo> GetRendererTypeList(DataType dataType, bool isReadCache = true)
+        public static List<RendererTypeInfo> GetRendererTypeList(DataType dataType, bool isReadCache = true)
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return new List<RendererTypeInfo>();
+            }
+            
+            if (cache_renderer == null)
+            {
+                cache_renderer = new Dictionary<string, List<RendererTypeInfo>>();
+            }
+
+            string key = GetCacheKey(dataType, "附带属性分类", true);
+
+            if (isReadCache && cache_renderer.ContainsKey(key))
+            {
+                return cache_renderer[key];
+            }
+
+            #region 从服务器加载
+            List<RendererTypeInfo> list = new List<RendererTypeInfo>();
+            var data = MyAddApi.GetMyAddApi().GetRendererList(dataType);
+
+            if (data.Any())
+            {
+                foreach (var item in data)
+                {
+                    // Item3 marks a system renderer. Only for those is "renderer_" added when the
+                    // image key is built.
+                    bool isSystemRenderer = item.Item3;
+
+                    string imgUrl = StringUtil.CombinePath(item.Item2, isSystemRenderer ? "renderer_" : "");
+
+                    string simpleName = item.Item2;
+                    if (isSystemRenderer)
+                    {
+                        // Only system renderers are shortened. Names ending in "rner" or "anner"
+                        // both become "renderer", and names with no matching suffix keep the full
+                        // name.
+                        if (simpleName.EndsWith("ndr"))
+                        {
+                            simpleName = "r_dr";
+                        }
+                        else if (simpleName.EndsWith("rner"))
+                        {
+                            simpleName = "renderer";
+                        }
+                        else if (simpleName.EndsWith("anner"))
+                        {
+                            simpleName = "renderer";
+                        }
+                    }
+
+                    RendererTypeInfo rendererTypeInfo = new RendererTypeInfo()
+                    {
+                        Id = item.Item1,
+                        Key = imgUrl,
+                        Value = item.Item2,
+                        SimpleName = simpleName,
+                        IsSystemRenderer = isSystemRenderer
+                    };
+
+                    list.Add(rendererTypeInfo);
+                }
+
+                // Only a non-empty list is stored. An empty server result returns a new list each
+                // time and queries again next call.
+                return cache_renderer[key] = list;
+            }
+            return new List<RendererTypeInfo>();
+            #endregion
+        }
+        #endregion
+
+        #region 方法 public static void SetRendererTypeList(DataType dataType, List<RendererNode> list)
+        public static void SetRendererTypeList(DataType dataType, List<RendererNode> list)
+        {
+            if (SettingBus.GetUser() == null)
+            {
+                return;
+            }
+
+            if (cache_renderer == null)
+            {
+                cache_renderer = new Dictionary<string, List<RendererTypeInfo>>();
+            }
+
+            if (list != null && list.Any())
+            {
+                List<RendererTypeInfo> data = new List<RendererTypeInfo>();
+
+                foreach (var item in list)
+                {
+                    RendererTypeInfo info = new RendererTypeInfo()
+                    {
+                        Id = item.GetId(),
+                        Key = item.FullName ?? item.Name,
+                        Value = item.Name,
+                        SimpleName = item.SimpleName ?? item.Name,
+                        IsSystemRenderer = item.IsSystemRenderer
+                    };
+
+                    data.Add(info);
+                }
+
+                // This uses the same key as GetRendererTypeList, so later cached reads return this
+                // list. A null or empty list leaves the cache unchanged.
+                string key = GetCacheKey(dataType, "附带属性分类", true);
+                cache_renderer[key] = data;
+            }
+        }
+        #endregion
+        
+        #endregion
+
+        #region【8】获取当前数据类型的关联列表
+        public static AppViewModel GetAppViewModel(DataType dataType)
+        {
+            // Returns the first view model for the type, or null when none is open.
+            return GetAppViewModel().FirstOrDefault(t => t.CurrentDataType == dataType);
+        }
+
+        public static List<AppViewModel> GetAppViewModel()
+        {
+            // 获取所有数据类型下的VM
+            HashSet<AppViewModel> list = new HashSet<AppViewModel>();
+            // 添加多种类型下的VM
+            var result = IoC.Get<IShellService>().Invoke(nameof(ShellViewModel));
+            // If the shell call fails or returns something other than screens, the result is an
+            // empty list.
+            if (result.IsOk)
+            {
+                if (result.Data is IEnumerable<IScreen> enumerable)
+                {
+                    foreach (var item in enumerable)
+                    {
+                        if (item is MainViewModel value)
+                        {
+                            list.Add(value.AppViewModel);
+                        }
+                        if (item is AppViewModel value2)
+                        {
+                            list.Add(value2);
+                        }
+                    }
+                }
+            }
+
+            return list.ToList();
+        }
+        #endregion
+        
+        #region【19】获取缓存图片
+
+        /// <summary>
+        /// 获取缓存图片
+        /// </summary>
+        public static string GetCacheImageUrl(bool isFixedSize, string url,string separator="?",bool isInspiration=false)
+        {
+            string cacheUrl;
+            try
+            {
+                if (string.IsNullOrEmpty(url))
+                {
+                    return "";
+                }
+
+                // The query is stripped before hashing, so "a.jpg?x=1" and "a.jpg?x=2" map to the
+                // same cached file. If separator is empty, the whole URL is hashed.
+                if (!string.IsNullOrEmpty(separator))
+                {
+                    url = url.Split(separator, StringSplitOptions.None).FirstOrDefault();
+                }
+
+                string fileName = StringUtil.GetMd5(url);
+                string tempUrl = StringUtil.CombinePath(fileName, ".jpg");
+
+                // Inspiration images keep the original file name after the hash instead of ".jpg".
+                // They always go to the Flexible folder.
+                if (isInspiration)
+                {
+                    tempUrl = StringUtil.CombinePath(fileName, Path.GetFileName(url));
+                }
+
+                cacheUrl = GetCacheImageDir(isFixedSize, isInspiration) + tempUrl;
+            }
+            catch (Exception ex)
+            {
+                // Any failure here gives "", the same result as an empty url, so callers cannot
+                // tell the two cases apart.
+                Log.Error(ex);
+                cacheUrl = "";
+            }
+
+            return cacheUrl;
+        }
+
+        /// <summary>
+        /// 获取具体程序下图片缓存文件夹
+        /// </summary>
+        public static string GetCacheImageDir(bool isFixedSize, bool isInspiration = false)
+        {
+            var op = IoC.Get<IOptionsService>();
+            if (isInspiration)
+            {
+                isFixedSize = false;
+            }
+
+            string dirName;
+            if (isFixedSize)
+            {
+                dirName = @"\Fixed\";
+            }
+            else
+            {
+                dirName = @"\Flexible\";
+            }
+
+            return op.Options.Cache.ImageDir + dirName;
+        }
+
+        #endregion
+
+        #region【20】外网搜索图片
+
+        /// <summary>
+        /// 搜索图片
+        /// </summary>
+        /// <param name="isOnline">是否在线</param>
+        /// <param name="type">资源文件类型</param>
+        /// <param name="imgUrl">图片地址</param>
+        public static void SearchPicture(bool isOnline, DataType type, string imgUrl)
+        {
+            // The list order is the argument order of the shell command. If the command fails, the
+            // cover dialog is shown instead.
+            var result = IoC.Get<IShellService>().Invoke("SearchInternetImg", new List<object> { isOnline, type, imgUrl, false });
+            if (result.IsOk)
+            {
+                return;
+            }
+
+            IoC.Get<IMessageService>().Invoke("ShowCoverDialog", null);
+        }
+        #endregion
+        
+        #region【33】确认登录
+
+        /// <summary>
+        /// 确认登录
+        /// </summary>
+        public static async Task<bool> EnsureLogin()
+        {
+            // The check is synchronous; it is wrapped in a task for awaiting callers.
+            return await Task.FromResult(SettingBus.GetUser() != null);
+        }
+        #endregion
+
+
+        #region【34】打开网页
+
+        /// <summary>
+        /// 打开网页
+        /// </summary>
+        public static void OpenBrowserUrl(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return;
+            }
+
+            IoC.Get<IBrowserService>().Invoke(url, null);
+        }
+        #endregion
+
+        #region【36】判断图片是否默认图片(Task)
+
+        /// <summary>
+        /// 判断图片是否默认图片(Task)
+        /// </summary>
+        public static async Task<bool> PictureIsDefaultCover(string imgUrl)
+        {
+            // The default cover URL is resolved once and reused. If resolution fails, it stays
+            // empty and the next call tries again.
+            if (string.IsNullOrEmpty(defaultCoverUrl))
+            {
+                var result = await SyncResUtil.GetImageOssUrl(LocalManagementImageDir + @"\default_cover.jpg", false);
+                if (result == null)
+                {
+                    return false;
+                }
+
+                // The match is by suffix, so imgUrl may be only the tail of the full URL. An empty
+                // imgUrl matches.
+                defaultCoverUrl = result.Item1;
+            }
+
+            // 直接获取缓存图片地址进行比较
+            return defaultCoverUrl.EndsWith(imgUrl);
+        }
+        #endregion
+
+        #region【37】判断图片是否默认图片(非Task，供转换器调用)
+        
+        /// <summary>
+        /// 判断图片是否默认图片(非Task，供转换器调用)
+        /// </summary>
+        public static bool PictureIsDefaultCover2(string imgUrl)
+        {
+            // This version never resolves the URL itself. It returns false until the async version
+            // has filled defaultCoverUrl.
+            if (string.IsNullOrEmpty(defaultCoverUrl))
+            {
+                return false;
+            }
+
+            // 直接获取缓存图片地址进行比较
+            return defaultCoverUrl.EndsWith(imgUrl);
+        }
+        #endregion
+
+        #region【42】获取网盘File列表对应的下载链接 缓存
+
+        /// <summary>
+        /// 获取网盘File列表对应的下载链接 缓存
+        /// </summary>
+        public static async Task<string> GetNasResFilesCache(ThingInfo resInfo, bool isRefresh = false)
+        {
+            string resImageUrl = resInfo.GetEnterpriseResFullPath();
+            string resFilePath = "";
+
+            // Online resources are stored under their category string, local ones under
+            // local_res_id.
+            if (resInfo.IsOnline)
+            {
+                string resName = ResApi.GetResCategoryStr(resInfo.ResApiInfo.ll_id);
+                resFilePath = ApplicationUtil.UserDownloadDir + resName;
+            }
+            else
+            {
+                resFilePath = ApplicationUtil.UserDownloadDir + resInfo.ResApiInfo.local_res_id;
+            }
+
+            // An existing file is reused unless isRefresh is set. The download URL is not checked
+            // on this path.
+            if (!isRefresh && File.Exists(resFilePath))
+            {
+                return resFilePath;
+            }
+
+            if (!StringUtil.IsNotEmpty(resImageUrl))
+            {
+                IoC.Get<IMessageService>().Invoke("文件在服务器中不存在！", null);
+                return "";
+            }
+
+            await Task.Run(() =>
+            {
+                // The old file is deleted first, so the File.Exists check after the download
+                // reflects this download and not a stale copy.
+                FileUtil.DeleteFile(resFilePath, true, true);
+                NasUtil.DownloadFile(resImageUrl, ApplicationUtil.UserDownloadDir, true);
+            });
+
+            // The download goes into the download folder. Only a file at the expected name
+            // (category string or local_res_id) counts as success.
+            if (!File.Exists(resFilePath))
+            {
+                IoC.Get<IMessageService>().Invoke("文件读取失败！", null);
+                return "";
+            }
+
+            MyAddListViewModel.WriteWarningText(resFilePath);
+            return resFilePath;
+        }
+        #endregion
+
+        #region【45】判断是否成功连接NAS
+
+        public static bool IsSuccessConnectNas(ScreenEx screen = null)
+        {
+            // The personal edition has no NAS, so it always passes.
+            if (!ClientInfo.IsEnterpriseVersion)
+            {
+                return true;
+            }
+
+            if (ClientInfo.IsConnectNas)
+            {
+                return true;
+            }
+            
+            // Without a screen the message goes through the global message service. With one, it
+            // is shown as that screen's dialog.
+            if (screen == null)
+            {
+                IoC.Get<IMessageService>().Invoke("N2001", null);
+            }
+            else
+            {
+                screen.OpenMessageDialog("N2001");
+            }
+
+            return false;
+        }
+        #endregion
+
+        #region【48】初始化本地表
+        /// <summary>
+        /// 初始化本地表
+        /// </summary>
+        public static async Task InitMySqlTable()
+        {
+            // Only the enterprise edition with MySQL creates tables; every other case does
+            // nothing.
+            if (!ClientInfo.IsEnterpriseVersion)
+            {
+                return;
+            }
+
+            if (ClientInfo.IsUseMySql)
+            {
+                var localDbUtil = new EnterpriseMyAddMySqlDb();
+                await localDbUtil.InitTable();
+            }
+        }
+        #endregion
+
+        #region 根据ID获取资源类型内容
+
+        private static readonly Dictionary<int, string> resCategoryTempDict = new Dictionary<int, string>();
+
+        public static string GetResStrByJalvoDorId(int llid)
+        {
+            // Results are kept for the life of the process and are never removed. Whatever ResApi
+            // returns is stored, including an empty string.
+            if (resCategoryTempDict.ContainsKey(llid))
+            {
+                return resCategoryTempDict[llid];
+            }
+
+            string str = ResApi.GetResCategoryStr(llid);
+            resCategoryTempDict[llid] = str;
+            return str;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,17 @@
+namespace LocalManagement.Models;
+
+/// <summary>
+/// 渲染器类型项
+/// </summary>
+public class RendererTypeInfo
+{
+    public string Key { get; set; }
+    public string Value { get; set; }
+    public int Id { get; set; }
+    /// <summary>
+    /// 通用的名称,此值与UnityToResTypeInfo类型无关
+    /// </summary>
+    public string SimpleName { get; set; }
+
+    public bool IsSystemRenderer { get; set; }
+}

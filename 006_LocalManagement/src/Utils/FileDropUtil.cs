@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using PelneZa;
+using Microsoft.Win32;
+
+namespace LocalManagement.Utils
+{
+    public abstract class FileDropUtil
+    {
+        /// <summary>
+        /// File-drop data takes precedence over HTML. Paths are returned de-duplicated, and an
+        /// empty result always comes back as a new empty list.
+        /// </summary>
+        public static async Task<List<string>> GetDropImageFiles(object sender, DragEventArgs e)
+        {
+            var paths = new List<string>();
+            if (e.Data.GetDataPresent(DataFormats.FileDrop))
+            {
+                paths.AddRange(GetDropFiles(sender, e));
+            }
+            else
+            {
+                var html = e.Data.GetData(DataFormats.Html)?.ToString();
+                var src = await ImageUtil.MemImageUrl(html);
+                if (string.IsNullOrEmpty(src))
+                {
+                    // No image source in the HTML returns the empty list here, before the "no
+                    // usable files" message can be shown.
+                    return paths;
+                }
+
+                paths.Add(src);
+            }
+
+            // Distinct uses the default ordinal string comparer, so paths differing only in letter
+            // case are both kept.
+            var ress = paths.Distinct().ToList(); //去重
+            if (!ress.Any())
+            {
+                MessageBox.Show(Application.Current.MainWindow, "没有可用的文件", null);
+                return new List<string>();
+            }
+
+            return ress;
+        }
+
+        public static List<string> GetDropFiles(object sender, DragEventArgs e)
+        {
+            var ret = new List<string>();
+            if (!e.Data.GetDataPresent(DataFormats.FileDrop)) return ret;
+            var filePaths = e.Data.GetData(DataFormats.FileDrop) as string[];
+            // Drop data that is not a string array yields an empty list rather than throwing.
+            if (filePaths == null) return ret;
+
+            return filePaths.ToList();
+        }
+
+        public static List<string> SelectImageFilesDialog()
+        {
+            var filter = "";
+            foreach (var ext in ImageUtil.PictureExtensions)
+            {
+                filter += $"*.{ext};";
+            }
+
+            // Drops the trailing separator, so two extensions give "*.x;*.y".
+            filter = filter.TrimEnd(';');
+
+            var openFileDialog = new OpenFileDialog
+            {
+                Title = "选择图片",
+                Filter = $"图片({filter})|{filter}",
+                RestoreDirectory = true,
+                Multiselect = true,
+                CheckFileExists = true,
+                CheckPathExists = true,
+            };
+            if (openFileDialog.ShowDialog() == true)
+            {
+                return openFileDialog.FileNames.ToList();
+            }
+
+            return new List<string>();
+        }
+
+        public static List<string> SelectFilesDialog(DataType dataType, string initDir)
+        {
+            var dlg = new OpenFileDialog();
+            if (!string.IsNullOrEmpty(initDir))
+            {
+                dlg.InitialDirectory = initDir;
+            }
+
+            var ext = new List<string>();
+            ext.AddRange(dataType.TypeExtensions());
+            // Video extensions are always offered, whatever dataType is.
+            ext.AddRange(DataTypes.AllVideo);
+            var extDistinc = ext.Select(t => $"*.{t}").ToList();
+            dlg.Title = "选择文件";
+            // The first filter entry covers all extensions together (commas in the label,
+            // semicolons in the pattern). Each extension then gets its own label|pattern pair.
+            dlg.Filter =
+                $"支持文件({String.Join(",", extDistinc)})|{String.Join(";", extDistinc)}|{String.Join("|", extDistinc.Select(t => $"{t}|{t}"))}";
+            dlg.RestoreDirectory = true;
+            dlg.Multiselect = true;
+            dlg.CheckFileExists = true;
+            dlg.CheckPathExists = true;
+
+            if (dlg.ShowDialog() == true)
+            {
+                return dlg.FileNames.ToList();
+            }
+
+            return new List<string>();
+        }
+    }
+}

@@ -1,0 +1,641 @@
+using PelneZa;
+using PelneZa.Utils;
+using System;
+using System.Linq;
+using System.Collections.ObjectModel;
+using LocalManagement.Models;
+using LocalManagement.Views.MyAdd;
+using System.Threading.Tasks;
+using LocalManagement.Models.Api;
+using LocalManagement.Utils;
+using LocalManagement.Models.Providers;
+using Newtonsoft.Json.Linq;
+
+namespace LocalManagement.ViewModels.MyAdd
+{
+    /// <summary>
+    /// 详情界面vm
+    /// </summary>
+    public partial class DetailViewModel : ScreenEx
+    {
+        #region  对象实例化
+
+        /// <summary>
+        /// 初始化
+        /// </summary>
+        public DetailViewModel(ThingInfo resInfo)
+        {
+            // The constructor creates every collection, so bindings and the tag, style and version
+            // code can call Clear and Add without null checks.
+            this.ResInfo = resInfo;
+            this.ImageItems = new ObservableCollection<LocalResImg>();
+            this.TagItems = new ObservableCollection<TagNode>();
+            this.RendererItems = new ObservableCollection<CommonModel>();
+            this.FileItems = new ObservableCollection<FileDetailInfo>();
+            this.MaxVersionsModel = new ObservableCollection<CommonModel>();
+        }
+
+        #endregion
+
+
+
+        #region 属性
+
+        /// <summary>
+        /// 资源信息（在点击列表时对这个字段进行赋值）
+        /// </summary>
+        private ThingInfo thingInfo;
+
+        public ThingInfo ResInfo
+        {
+            get { return thingInfo; }
+            set { thingInfo = value; }
+        }
+
+        /// <summary>
+        /// 通过接口http拉取的资源详情
+        /// </summary>
+        private PullResApiInfo resApiInfo;
+
+        private PullResApiInfo ResApiInfo
+        {
+            get { return resApiInfo; }
+            set { resApiInfo = value; }
+        }
+
+        /// <summary>
+        /// 图片列表
+        /// </summary>
+        private ObservableCollection<LocalResImg> imageItems;
+
+        public ObservableCollection<LocalResImg> ImageItems
+        {
+            get { return imageItems; }
+            set
+            {
+                Set(ref imageItems, value);
+            }
+        }
+
+        /// <summary>
+        /// 选中的图片
+        /// </summary>
+        private LocalResImg selImageItem;
+
+        public LocalResImg SelImageItem
+        {
+            get { return selImageItem; }
+            set
+            {
+                // Keeps the hover stars in step with the newly selected image. The call must come
+                // after Set so it reads the new selection.
+                Set(ref selImageItem, value);
+
+                //设置悬停图片的星星与新的选中图片的星星相同
+                MouseEnterImage();
+            }
+        }
+
+        /// <summary>
+        /// 资源名称
+        /// </summary>
+        private string resName;
+
+        public string ResName
+        {
+            get { return resName; }
+            set
+            {
+                Set(ref resName, value);
+            }
+        }
+
+        /// <summary>
+        /// 资源标签
+        /// </summary>
+        private ObservableCollection<TagNode> tagItems;
+
+        public ObservableCollection<TagNode> TagItems
+        {
+            get { return tagItems; }
+            set
+            {
+                Set(ref tagItems, value);
+            }
+        }
+
+        /// <summary>
+        ///星级
+        /// </summary>
+        private int starCount = 0;
+
+        public int StarCount
+        {
+            get { return starCount; }
+            set
+            {
+                // This goes through SetStars rather than Set, so the setter raises no change
+                // notification by itself. It returns before the background work has run, so
+                // reading StarCount right after a set can still give the old value.
+                SetStars(true, value);
+            }
+        }
+
+        /// <summary>
+        /// 资源描述
+        /// </summary>
+        private string resRemark;
+
+        public string ResRemark
+        {
+            get { return resRemark; }
+            set
+            {
+                Set(ref resRemark, value);
+            }
+        }
+
+        /// <summary>
+        /// 分类
+        /// </summary>
+        private TreeNode selClassify;
+
+        public TreeNode SelClassify
+        {
+            get { return selClassify; }
+            set
+            {
+                Set(ref selClassify, value);
+            }
+        }
+
+        /// <summary>
+        /// 分类
+        /// </summary>
+        private string selClassifyName;
+
+        public string SelClassifyName
+        {
+            get { return selClassifyName; }
+            set
+            {
+                Set(ref selClassifyName, value);
+            }
+        }
+
+        /// <summary>
+        /// 风格
+        /// </summary>
+        private CommonModel selStyle;
+
+        public CommonModel SelStyle
+        {
+            get { return selStyle; }
+            set
+            {
+                Set(ref selStyle, value);
+            }
+        }
+
+        /// <summary>
+        /// 渲染器列表
+        /// </summary>
+        private ObservableCollection<CommonModel> rendererItems;
+
+        public ObservableCollection<CommonModel> RendererItems
+        {
+            get { return rendererItems; }
+            set
+            {
+                Set(ref rendererItems, value);
+            }
+        }
+
+        /// <summary>
+        /// 选中的渲染器
+        /// </summary>
+        private CommonModel selRenderer;
+
+        public CommonModel SelRenderer
+        {
+            get { return selRenderer; }
+            set
+            {
+                Set(ref selRenderer, value);
+
+                // Every assignment runs InitializeAsync, including the assignments made by
+                // OpenStyleView while it fills the renderer list.
+                InitializeAsync();
+            }
+        }
+
+        /// <summary>
+        /// 文件列表数据源
+        /// </summary>
+        private ObservableCollection<FileDetailInfo> fileItems;
+
+        public ObservableCollection<FileDetailInfo> FileItems
+        {
+            get { return fileItems; }
+            set
+            {
+                Set(ref fileItems, value);
+            }
+        }
+
+        /// <summary>
+        /// 选中文件列表数据源
+        /// </summary>
+        private FileDetailInfo selFileItem;
+
+        public FileDetailInfo SelFileItem
+        {
+            get { return selFileItem; }
+            set
+            {
+                Set(ref selFileItem, value);
+            }
+        }
+
+        /// <summary>
+        /// 右键菜单
+        /// </summary>
+        private RightMenuViewModel rightMenuViewModel;
+
+        public RightMenuViewModel RightMenuViewModel
+        {
+            get { return rightMenuViewModel; }
+            set { Set(ref rightMenuViewModel, value); }
+        }
+
+        /// <summary>
+        /// 是否显示文件右键菜单
+        /// </summary>
+        private bool isShowFileListRightMenu = false;
+
+        public bool IsShowFileListRightMenu
+        {
+            get { return isShowFileListRightMenu; }
+            set
+            {
+                Set(ref isShowFileListRightMenu, value);
+            }
+        }
+
+        /// <summary>
+        /// 最大版本见的模型
+        /// </summary>
+        private ObservableCollection<CommonModel> maxVersionsModel;
+
+        public ObservableCollection<CommonModel> MaxVersionsModel
+        {
+            get { return maxVersionsModel; }
+            set
+            {
+                Set(ref maxVersionsModel, value);
+            }
+        }
+
+        /// <summary>
+        /// 运行文件模型
+        /// </summary>
+        private CommonModel executeFileModel;
+
+        public CommonModel ExecuteFileModel
+        {
+            get { return executeFileModel; }
+            set
+            {
+                Set(ref executeFileModel, value);
+            }
+        }
+
+        /// <summary>
+        /// 打开路径模型
+        /// </summary>
+        private CommonModel openResPathModel;
+
+        public CommonModel OpenResPathModel
+        {
+            get { return openResPathModel; }
+            set
+            {
+                Set(ref openResPathModel, value);
+            }
+        }
+
+        /// <summary>
+        /// 是否显示上一张图按钮
+        /// </summary>
+        private bool isShowPreviousPictureBtn;
+
+        public bool IsShowPreviousPictureBtn
+        {
+            get { return isShowPreviousPictureBtn; }
+            set
+            {
+                Set(ref isShowPreviousPictureBtn, value);
+            }
+        }
+
+        /// <summary>
+        /// 是否显示下一张图
+        /// </summary>
+        private bool isShowNextPictureBtn;
+
+        public bool IsShowNextPictureBtn
+        {
+            get { return isShowNextPictureBtn; }
+            set
+            {
+                Set(ref isShowNextPictureBtn, value);
+            }
+        }
+
+        /// <summary>
+        /// 是否为全景图
+        /// </summary>
+        private bool isPanorama = false;
+
+        public bool IsPanorama
+        {
+            get { return isPanorama; }
+            set
+            {
+                Set(ref isPanorama, value);
+            }
+        }
+
+        /// <summary>
+        /// 是否显示风格面板
+        /// </summary>
+        private bool isShowStyle;
+
+        public bool IsShowStyle
+        {
+            get { return isShowStyle; }
+            set
+            {
+                Set(ref isShowStyle, value);
+            }
+        }
+
+        /// <summary>
+        /// 是否显示原文件按钮
+        /// </summary>
+        private bool isHaveSourceFile = false;
+
+        public bool IsHaveSourceFile
+        {
+            get { return isHaveSourceFile; }
+            set
+            {
+                Set(ref isHaveSourceFile, value);
+            }
+        }
+
+        /// <summary>
+        /// 轮播是否有原文件
+        /// </summary>
+        private bool isPictureHaveSourceFile = false;
+
+        public bool IsPictureHaveSourceFile
+        {
+            get { return isPictureHaveSourceFile; }
+            set
+            {
+                Set(ref isPictureHaveSourceFile, value);
+            }
+        }
+        #endregion
+
+        #region 功能
+
+        /// <summary>
+        /// 加载数据
+        /// </summary>
+        public override void LoadData()
+        {
+            RefreshData();
+        }
+
+        /// <summary>
+        /// 加载数据（使用进度条形式）
+        /// </summary>
+        public async void RefreshData()
+        {
+            await Task.Run(() =>
+            {
+                // The waiting indicator is set and cleared inside the worker task, so it covers
+                // the local lookup and the download check.
+                this.IsShowWaitingImage = true;
+
+                // The lookup runs off the UI thread, so a slow local store does not block the
+                // screen.
+                var resApiInfo = LocalProvider.GetResInfo(this.Parent.Page, ResInfo.ThingType, ResInfo.ThingID);
+
+                //从本地检查资源是否正在下载
+                ImageDownloading(resApiInfo);
+
+                this.IsShowWaitingImage = false;
+            });
+        }
+        #endregion
+
+        #region 交互功能
+
+        /// <summary>
+        /// 打开资源右键菜单
+        /// </summary>
+        public void OpenRightMenu()
+        {
+            // Uses whatever menu model is assigned at the time of the call.
+            ShowRightMenu(this.RightMenuViewModel);
+        }
+
+        /// <summary>
+        /// 打开标签
+        /// </summary>
+        public async void OpenTagView()
+        {
+            await Task.Run(() =>
+            {
+                // The semaphore lets only one tag load run at a time, so two panel opens cannot
+                // both clear and refill TagItems. Each return path below must release it.
+                sem.Wait();
+                // With more than two tags the list counts as already loaded and is kept as it is.
+                // With two or fewer it is rebuilt from scratch.
+                if (this.TagItems.Count > 2)
+                {
+                    sem.Release();
+                    return;
+                }
+
+                //清空标签数据源
+                this.TagItems.Clear();
+
+                //本地增加资源所有标签
+                var collectionData = JArray.Parse(this.ResApiInfo.Grade);
+                // Grade is read as a JSON array of objects, each with "Id" and "Tag" fields. An
+                // empty array adds no tags.
+                for (int i = 0; i < collectionData.Count; i++)
+                {
+                    this.TagItems.Add(new TagNode
+                    {
+                        LocalResID = this.ResInfo.ThingID,
+                        TagId = collectionData[i]["Id"].ToString(),
+                        TagName = collectionData[i]["Tag"].ToString(),
+                        IsShowDel = true
+                    });
+                }
+
+                var tagInfo = LocalProvider.GetResTags(this.ResInfo.ThingID);
+                if (tagInfo != null && tagInfo.RESOURCE != null)
+                {
+                    //本地修复标签
+                    foreach (var thingRapprovalInfo in tagInfo.RESOURCE.resApprovals)
+                    {
+                        // Compares ids as strings. Only approvals whose tag is not already listed
+                        // are looked up, which keeps each tag id to a single entry.
+                        if (this.TagItems.Any(a => a.TagId == thingRapprovalInfo.tag_id.ToString()) == false)
+                        {
+                            var apiTag = LocalProvider.GetTag(thingRapprovalInfo.tag_id);
+                            if (apiTag != null)
+                            {
+                                var tagdetailInfo = apiTag.FirstOrDefault();
+                                this.TagItems.Add(new TagNode
+                                {
+                                    LocalResID = this.ResInfo.ThingID,
+                                    TagId = thingRapprovalInfo.tag_id.ToString(),
+                                    TagName = tagdetailInfo.Tag,
+                                    IsShowDel = true
+                                });
+
+                                // Tags found only in local storage are passed on here after being
+                                // added to the list.
+                                AppendNewTags(tagdetailInfo.Id);
+                            }
+                        }
+                    }
+                }
+
+                // The tag panel gets a copy, so later changes to either list do not show up in the
+                // other.
+                this.TagView.ViewModel.TagItems = new ObservableCollection<TagNode>(this.TagItems);
+                this.TagView.ViewModel.IsRenderData = false;
+
+                //退出信号量
+                sem.Release();
+            });
+        }
+
+        /// <summary>
+        /// 修改星级
+        /// </summary>
+        /// <param name="isEdit"></param>
+        /// <param name="value"></param>
+        public async void SetStars(bool isEdit, int value)
+        {
+            // Runs on a worker thread. A value of 0 keeps the previous starCount, so 0 cannot
+            // clear the rating here.
+            await Task.Run(() =>
+            {
+                if (value != 0)
+                {
+                    starCount = value;
+                }
+
+                // Writes locally only for edits that differ from the stored grade. For example, a
+                // grade of "3" and a value of 3 skips UpdateStar, while a value of 4 calls
+                // UpdateStar(4).
+                if (isEdit && this.ResInfo.Grade.ToDecimal() != value)
+                {
+                    //本地修改星级
+                    UpdateStar(value);
+                }
+            });
+        }
+
+        /// <summary>
+        /// 打开风格视图
+        /// </summary>
+        public async void OpenStyleView()
+        {
+            await Task.Run(() =>
+            {
+                try
+                {
+                    // The call toggles the panel. Closing it returns at once and leaves the
+                    // renderer list and selection as they are.
+                    this.IsShowStyle = !this.IsShowStyle;
+
+                    if (isShowStyle == false)
+                    {
+                        return;
+                    }
+
+                    var jlzk = LocalProvider.GetPattern();
+
+                    this.RendererItems.Clear();
+                    // The placeholder entry "------" with value "0" always comes first. It is the
+                    // fallback choice when no style matches.
+                    this.RendererItems.Add(new CommonModel() { ID = 0, Key = "0", Text = "------", Value = "0" });
+                    foreach (var item in jlzk)
+                    {
+                        var e = new CommonModel() { ID = 0, Key = item.Id.ToString(), Text = item.Style, Value = item.Id.ToString() };
+                        RendererItems.Add(e);
+                        // Matches on the string form of the id. Each match sets SelRenderer, so
+                        // the last matching style is the one selected.
+                        if (e.Value == this.resApiInfo.RendererID.ToString())
+                        {
+                            SelRenderer = e;
+                        }
+                    }
+
+                    // Only applies when nothing matched and nothing was selected before. A
+                    // selection from an earlier open is kept.
+                    if (SelRenderer == null)
+                    {
+                        SelRenderer = RendererItems.FirstOrDefault();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // Errors are written to the message log instead of being thrown, because
+                    // nothing catches them from this async void method.
+                    this.Message.AppendLine(ex.ToString());
+                }
+            });
+        }
+
+        /// <summary>
+        /// 打开分类视图
+        /// </summary>
+        public async void OpenClassifyView()
+        {
+            await Task.Run(() =>
+            {
+                try
+                {
+                    var foldInfo = LocalProvider.GetComponentFoldInfoById(this.resApiInfo.ClassifyID);
+                    if (foldInfo != null)
+                    {
+                        // A category found by ClassifyID shows its text. Otherwise the loading
+                        // text stays visible.
+                        this.SelClassifyName = $"{foldInfo.Text}";
+                    }
+                    else
+                    {
+                        this.SelClassifyName = "加载中...";
+                    }
+                }
+                catch (Exception ex)
+                {
+                    // As in the style view, exceptions are only logged.
+                    this.Message.AppendLine(ex.ToString());
+                }
+            });
+        }
+        #endregion
+    }
+}

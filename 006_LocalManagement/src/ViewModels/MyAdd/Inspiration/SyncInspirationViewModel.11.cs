@@ -1,0 +1,6 @@
+namespace LocalManagement.ViewModels.MyAdd.Inspiration
+{
+    public partial class SyncInspirationViewModel:PelneZa.ScreenEx
+    {
+    }
+}

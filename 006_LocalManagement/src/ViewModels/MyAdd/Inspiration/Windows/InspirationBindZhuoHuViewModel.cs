@@ -1,0 +1,35 @@
+using System;
+using Caliburn.Micro;
+using PelneZa;
+
+namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
+{
+    public class InspirationBindZhuoHuViewModel : ScreenEx
+    {
+        public InspirationBindZhuoHuViewModel()
+        {
+            DisplayName = "inspiration-zhuohu-bind";
+        }
+
+        /// <summary>
+        /// vm is handed to the popup so the bind callback can close this window too.
+        /// </summary>
+        public async void ShowQqWindow(InspirationBindZhuoHuViewModel vm)
+        {
+            try
+            {
+
+                await DispatchHelper.InvokeAsync(async () =>
+                {
+                    var url = await InspirationClient.BindZhuoHuQq();
+                    InspirationBindZhuoHuQqViewModel.Show(vm, url);
+                });
+            }
+            catch (Exception e)
+            {
+                // A failed URL request opens no popup.
+                IoC.Get<IEventAggregator>().BeginPublishOnUIThread("Measurement.Control.Prompt.Error", "请求失败,请稍后再试");
+            }
+        }
+    }
+}

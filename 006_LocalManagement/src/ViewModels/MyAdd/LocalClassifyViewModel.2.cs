@@ -1,0 +1,499 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using System.Xml.Linq;
+
+using Caliburn.Micro;
+using PelneZa;
+using PelneZa.Enums;
+
+using LocalManagement.Models;
+using LocalManagement.Models.Api;
+using LocalManagement.Utils;
+using LocalManagement.Utils.DragDropUtils;
+using LocalManagement.Utils.DragDropUtils.Enums;
+
+namespace LocalManagement.ViewModels.MyAdd
+{
+    public partial class LocalClassifyViewModel : ScreenEx
+    {
+        static LocalClassifyViewModel()
+        {
+            LockObject = new object();
+        }
+
+        public async void DeleteClassify()
+        {
+            await Task.Run(()
+                           =>
+                           {
+                               // The index has to be read on the dispatcher thread because Items
+                               // is bound to the view. Only root-level nodes give an index other
+                               // than -1.
+                               var i = -1;
+                               MyDispatcherObject.Invoke(() =>
+                                                           {
+                                                               i = Items.IndexOf(this.SelectedItem as TreeNode);
+                                                           });
+
+                               if (i != -1)
+                               {
+                                   var dto = ApiProxy.DeleteLocalClassify(this.SelectedItem.Id);
+                                   if (dto.ResState != ApiResult.Success)
+                                   {
+                                       ShowMessage("删除失败，失败原因：" + dto.Message, MessageBoxButton.OK);
+                                       return;
+                                   }
+
+                                   // The node is removed locally only after the server delete
+                                   // succeeds, so a failed call leaves the tree unchanged.
+                                   this.RemoveNode(SelectedItem);
+
+                               }
+                               else
+                               {
+                                   ShowMessage("删除失败", MessageBoxButton.OK);
+                               }
+                           });
+        }
+
+
+        /// <summary>
+        ///     搜索
+        /// </summary>
+        /// <param name="searchSrt"> 搜索字符串 </param>
+        public bool SearchClassify(string searchSrt)
+        {
+            var isExit = false;
+
+            // 未初始化完成不能搜索分类
+            while (IsInitFinished == false)
+            {
+                // The caller's thread is blocked until initialization finishes. If this runs on
+                // the UI thread and initialization needs that thread to finish, the loop never
+                // ends.
+                Thread.Sleep(100); // 等待0.1秒后再次检查
+            }
+
+            //避免因为搜索时，线程访问刚清空的Items
+            lock (LockObject)
+            {
+                var stack = new Stack<TreeNode>();
+
+                // Roots are pushed in reverse so the first root is popped first, giving a
+                // pre-order walk in the same order as the tree is shown.
+                for (var i = Items.Count - 1; i >= 0; i--)
+                {
+                    stack.Push(Items[i]);
+                }
+
+                TreeNode node = null;
+                while (stack.Any())
+                {
+                    node = stack.Pop();
+
+                    if (node.Children.Any())
+                    {
+                        // Children are pushed in reverse for the same reason, and they are pushed
+                        // before the node's own visibility is set, so every descendant is visited
+                        // even when the node itself is hidden.
+                        for (var i = GetCollectionCount(node.Children) - 1; i >= 0; i--)
+                        {
+                            stack.Push(node.Children[i]);
+                        }
+                    }
+
+                    // An empty or null search string shows every node and expands nothing.
+                    if (string.IsNullOrEmpty(searchSrt))
+                    {
+                        node.IsShow = true;
+                        continue;
+                    }
+
+                    // Matching is an ordinal, case-sensitive substring test on the node name. A
+                    // node that does not match is hidden here, but a later matching descendant can
+                    // set it back to shown when it walks up its parents.
+                    SetIsShow(node, ((string)GetNodeName(node)).Contains(searchSrt));
+
+                    if (node.IsShow)
+                    {
+                        isExit = true;
+
+                        // 展开并显示所有上级节点
+                        var parent = (TreeNode)GetParentNode(node);
+                        // Every ancestor of a match is expanded and shown. Because ancestors are
+                        // popped before their descendants, this walk runs after the ancestor's own
+                        // hide decision and so overrides it.
+                        while (parent != null)
+                        {
+                            parent.IsExpanded = true;
+                            parent.IsShow = true;
+                            parent = (TreeNode)GetParentNode(parent);
+                        }
+                    }
+                }
+            }
+
+            // This is true only if at least one node matched a non-empty search string.
+            return isExit;
+        }
+
+        #region 拖拽移动
+
+        private void HandleDrop(object e)
+        {
+            var args = e as DataObject;
+
+            // The permission is checked before any kind of drop, so a user without move rights can
+            // neither move resources nor move categories.
+            if (PermissionUtil.IsCanOperate(DataType, OperateType.MOVE, true) == false)
+            {
+                return;
+            }
+
+            if (DropTarget is TreeNode dropTarget)
+            {
+                // Resource data is checked before category data. A payload that qualifies as both
+                // is handled as a resource move.
+                if (CanDropToCategory(args))
+                {
+                    var list = DragDropHelper.GetResListFromDataObject(args);
+                    if (list != null)
+                    {
+                        this.MoveResourcesToClassify(list, dropTarget);
+                    }
+
+                    return;
+                }
+
+                if (!DragDropHelper.ContainsCategory(args))
+                {
+                    return;
+                }
+
+                var drag = DragDropHelper.GetCategoryFromDataObject(args);
+                if (drag == null)
+                {
+                    return;
+                }
+
+                // Default categories cannot be dragged. The user is told why and nothing moves.
+                if (GetIsDefaultNode(drag))
+                {
+                    KeyCodes.Shift(this, string.Concat((string)GetResourceString(18352), (string)GetNodeName(drag), (string)GetResourceString(18366)));
+                    return;
+                }
+
+                if (drag.IsSelected)
+                {
+                    SetIsSelected(drag, false);
+                }
+
+                // Dropping onto an item reparents the dragged node. Dropping above or below an
+                // item only changes the sort order.
+                if (TargetInsertPosition == InsertionPosition.IntoItem)
+                {
+                    this.MoveTreeNodeAsync(drag, dropTarget);
+                    return;
+                }
+
+                //当不是插入到项目时，认为是在排序
+                this.MoveCategoryAsync(drag, dropTarget);
+            }
+        }
+
+        private bool CanAcceptDrop(object e)
+        {
+            var args = e as DataObject;
+            if (DropTarget is TreeNode dropTarget)
+            {
+                if (DragDropHelper.ContainsCategory(args))
+                {
+                    return true;
+                }
+                else
+                {
+                    return CanDropToCategory(args);
+                }
+            }
+
+            return false;
+        }
+
+        #endregion
+
+
+        /// <summary>
+        /// 移动资源至分类 
+        /// </summary>
+        /// <param name="resInfos"></param>
+        /// <param name="classifyNode"></param>
+        private async void MoveResourcesToClassify(List<ThingInfo> resInfos, TreeNode classifyNode)
+        {
+            //移动资源至分类 也是独立的，所以，只需要提示，而不需要同步变化；所以，这里可与资源页面同步
+            await ThingRemv<IRemoveModel>.Instance.CutThingByClassify(resInfos, classifyNode);
+            return;
+        }
+
+        private async void MoveTreeNodeAsync(TreeNode dragNode, TreeNode dropNode)
+        {
+            // Dropping a node onto its current parent does nothing.
+            if (dragNode.Parent == dropNode)
+            {
+                return;
+            }
+
+            // 相互移动，会导致丢掉层级结构
+            dragNode = await GetTreeNodeById(dragNode.Id);
+
+            // The dragged node is fetched again by id so the instance that gets moved is the one
+            // attached to the tree, together with its real parent and children.
+            var count = dragNode.Parent.Children.Remove(dragNode);
+            dropNode.Children.Add(dragNode);
+
+            // The first-floor flag is copied from the target so that moving to a new depth keeps
+            // this flag consistent.
+            dragNode.IsFirstFloorNode = dropNode.IsFirstFloor;
+
+            SetIsSelected(dragNode, false);
+        }
+
+        /// <summary>
+        /// 移动分类
+        /// </summary>
+        /// <param name="dragNode"></param>
+        /// <param name="dropNode"></param>
+        private async void MoveCategoryAsync(TreeNode dragNode, TreeNode dropNode)
+        {
+            if (dragNode == dropNode)
+            {
+                return;
+            }
+
+            // 然后移动（排序）
+            var index = dropNode.Parent == null
+                            ? Items.IndexOf(dropNode as TreeNode)
+                            : dropNode.Parent.Children.IndexOf(dropNode);
+
+            var dragNode2 = await Task.Run(()
+                                           => ApiProxy.UpdateLocalClassifySortIndex(dragNode.Id, index));
+            if (dragNode2 == null)
+            {
+                ShowMessage("排序至数据库失败", MessageBoxButton.OK);
+                // If saving fails, the call is repeated with drag and drop swapped. That call
+                // sends another sort index update, this time for the drop node.
+                MoveCategoryAsync(dropNode, dragNode);
+            }
+            else
+            {
+                ShowMessage("排序至数据库成功", MessageBoxButton.OK);
+            }
+
+        }
+
+        private async void SetDropNodeAsync(TreeNode dropNode)
+        {
+            // The flag keeps this method from running again on the same node while a permission
+            // calculation is already in progress.
+            if (dropNode.IsExpibitDebug)
+            {
+                return;
+            }
+            else
+            {
+                dropNode.IsExpibitDebug = true;
+            }
+
+            PermissionUtil.CalculationChildPermission(dropNode);
+            dropNode.IsExpibitDebug = false;
+        }
+
+        /// <summary>
+        /// 移动分类
+        /// </summary>
+        public async void MoveClassify()
+        {
+            await Task.Factory.StartNew(()
+                                        =>
+                                        {
+                                            var index = -1;
+                                            MyDispatcherObject.Invoke(() =>
+                                                                        {
+                                                                            index = Items.IndexOf(SelectedItem as TreeNode);
+                                                                        });
+
+                                            // A node that is not found in Items gives -1 and is
+                                            // rejected before any server call is made.
+                                            if (index == -1)
+                                            {
+                                                ShowMessage("上移失败，上移的为一级类别", MessageBoxButton.OK);
+                                                return;
+                                            }
+
+                                            var dto = ApiProxy.UpLocalClassify(SelectedItem.Id);
+
+                                            if (dto.ResState != ApiResult.Success)
+                                            {
+                                                ShowMessage("远程移动分类失败，失败原因：" + dto.Message, MessageBoxButton.OK);
+                                                return;
+                                            }
+                                        });
+        }
+
+        /// <summary>
+        ///     异步获取树节点
+        /// </summary>
+        /// <param name="id"> </param>
+        /// <returns> </returns>
+        public async Task<TreeNode> GetTreeNodeById(int id)
+        {
+            var obj = await TreeNode.GetTreeNodeById(id);
+
+            return obj;
+        }
+
+        /// <summary>
+        /// 树节点右击事件
+        /// </summary>
+        /// <param name="e"></param>
+        public void TreeViewMouseRightBtnDown(RoutedEventArgs e)
+        {
+            // The original source can be an inner visual such as a text block, so the code walks
+            // up the visual tree to reach the TreeViewItem that owns it.
+            var item = e.OriginalSource is DependencyObject next
+                           ? TreeExtensions.GetVisualParent<TreeViewItem>(next)
+                           : null;
+
+            if (item != null)
+            {
+                var context = item.DataContext as TreeNode;
+                if (context != null)
+                {
+                    ApplySelection(context, false);
+                    // Marking the event handled stops the TreeView from running its own
+                    // right-click handling after this selection.
+                    e.Handled = true;
+                }
+            }
+        }
+
+        /// <summary>
+        ///     打开类型目录
+        /// </summary>
+        /// <param name="node"> </param>
+        public void OpenClassifyNotDistribute(TreeNode node)
+        {
+            // Nothing happens when no handler is attached, and the node is not selected in that
+            // case either.
+            if (ShowSelfThingsAction != null)
+            {
+                ApplySelection(node, false);
+                ShowSelfThingsAction.Invoke(node);
+                return;
+            }
+        }
+
+        /// <summary>
+        /// 折叠他的父节点
+        /// </summary>
+        /// <param name="node"></param>
+        public void FoldParentNode(TreeNode node)
+        {
+            // First-floor nodes and root nodes have no parent to fold.
+            if (GetIsFirstFloorNode(node) || node.Parent == null)
+            {
+                return;
+            };
+            ((TreeNode)node.Parent).IsExpanded = false;
+        }
+
+        /// <summary>
+        ///     读取或保存排序索引
+        /// </summary>
+        /// <param name="num"> 为空时读取，否则保存 </param>
+        /// <returns> </returns>
+        private int LoadSortIndex(int? num)
+        {
+            // A missing, empty or non-numeric cached value reads as 0. Saving always returns 0.
+            var cacheSize = 0;
+            var cacheFile = GlobalCache.GetCacheKey(DataType, ResourceStrings.ResourceLookup.GetResource(18374), true);
+            if (num == null)
+            {
+                var element = SoundPlayer.Main(ConfigPathProvider.GetPath(), cacheFile);
+                if (!string.IsNullOrEmpty(element?.Value) && int.TryParse(element.Value, out var cache))
+                {
+                    cacheSize = cache;
+                }
+            }
+
+            else
+            {
+                var elem = new XElement(cacheFile, num);
+                ExceptionFilter.Exclusions(ConfigPathProvider.GetPath(), elem);
+            }
+
+            return cacheSize;
+        }
+
+        /// <summary>
+        /// 设置过滤参数
+        /// </summary>
+        /// <param name="paramInfo"></param>
+        public void SetFilterParams(ListParamInfo paramInfo)
+        {
+            // Only root-level items are searched for a selected node, so a selected child leaves
+            // LocalClassId as it was.
+            var first = Items.FirstOrDefault(x => x.IsSelected == true);
+            if (first != null)
+            {
+                paramInfo.LocalClassId = first.Id;
+            }
+        }
+
+        private void RemoveNode(TreeNode node)
+        {
+            Items.Remove(node);
+        }
+
+        internal static object GetResourceString(int id)
+        {
+            return ResourceStrings.ResourceLookup.GetResource(id);
+        }
+
+        internal static void SetCount(object node, int value)
+        {
+            ((TreeNode)node).Count = value;
+        }
+
+        internal static void SetSelfCount(object node, int value)
+        {
+            ((TreeNode)node).SelfCount = value;
+        }
+
+        internal static int GetResCount(object node)
+        {
+            return ((TreeNode)node).ResCount;
+        }
+
+        internal static bool GetIsSelected(object node)
+        {
+            return ((TreeNode)node).IsSelected;
+        }
+
+        internal static void SetIsFirstFloorNode(object node, bool value)
+        {
+            ((TreeNode)node).IsFirstFloorNode = value;
+        }
+
+        internal static int GetCollectionCount(object collection)
+        {
+            // The argument must be a Collection<TreeNode> or a subclass of it, or the cast throws.
+            return ((Collection<TreeNode>)collection).Count;
+        }
+    }
+}

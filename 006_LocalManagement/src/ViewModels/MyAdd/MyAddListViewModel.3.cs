@@ -1,0 +1,86 @@
+using DownloadManagement;
+using DownloadManagement.BlockHelper;
+using PelneZa;
+using PelneZa.Libraries;
+using PelneZa.Models.DataBase;
+using Newtonsoft.Json;
+using LocalManagement.Models;
+using LocalManagement.Models.Api;
+using LocalManagement.Models.Systems;
+using LocalManagement.TaskManager;
+using LocalManagement.Utils;
+using LocalManagement.ViewModels.MyAdd.Filter;
+using ImageViewDemo;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Controls;
+using HttpUtil = PelneZa.Libraries.HttpUtil;
+
+namespace LocalManagement.ViewModels.MyAdd
+{
+    public partial class MyAddListViewModel : ScreenEx
+    {
+        #region 事件处理
+
+        private void BeginServerDownload(ServerDownloadFile e)
+        {
+            // Captured before scheduling so the queued work keeps these values whatever later
+            // happens to e.
+            var llId = e.Attachment;
+            var resPath = e.FilePath;
+            // The id goes in as the task state and is unboxed with (int)o, so Attachment must hold
+            // a boxed int or the lambda throws InvalidCastException. Running on taskScheduler
+            // keeps SearchResInfo changes on the scheduler it captured.
+            Task.Factory.StartNew(o =>
+                {
+                    var download = AppViewModel.Instance.SearchResInfo.FirstOrDefault(s => s.LL_id == (int) o);
+                    // No item with that id means the event is ignored.
+                    if (download != null)
+                        download.ResPath = resPath;
+                }, llId, CancellationToken.None, TaskCreationOptions.None, taskScheduler);
+        }
+
+        /// <summary>
+        /// message is not used here; only the id picks the item to remove.
+        /// </summary>
+        private void BeginItemTask(int llId, string message)
+        {
+            Task.Factory.StartNew(o =>
+                {
+                    var thing = AppViewModel.Instance.SearchResInfo.FirstOrDefault(s => s.LL_id == (int) o);
+                    if (thing != null)
+                        AppViewModel.Instance.SearchResInfo.Remove(thing);
+                }, llId, CancellationToken.None, TaskCreationOptions.None, taskScheduler);
+        }
+
+        #endregion
+
+        #region 右键菜单
+
+        /// <summary>
+        /// 取消素材置顶
+        /// </summary>
+        /// <param name="thingInfo"></param>
+        public void CancelSetTopRes(ThingInfo thingInfo)
+        {
+            RightMenuViewModel.DoCancelSetTopRes(thingInfo);
+        }
+
+        /// <summary>
+        /// 素材置顶
+        /// </summary>
+        /// <param name="thingInfo"></param>
+        public async void SetTopRes(ThingInfo thingInfo)
+        {
+            // Runs on a thread-pool thread, unlike the cancel path, which runs on the caller's
+            // thread.
+            await Task.Run(() => RightMenuViewModel.DoSetTopRes(thingInfo));
+        }
+
+        #endregion
+    }
+}

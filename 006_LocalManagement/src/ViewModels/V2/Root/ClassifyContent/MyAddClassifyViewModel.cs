@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using PelneZa;
+using LocalManagement.Api;
+using LocalManagement.Enums.DragCore;
+using LocalManagement.Models;
+using LocalManagement.Models.Api;
+using LocalManagement.Utils.DragDropUtils.Enums;
+
+namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
+{
+public partial class MyAddClassifyViewModel : ScreenEx
+{
+	private readonly DataType classifyDataType;
+
+	private readonly bool isBusy;
+
+	private static readonly object SearchToken;
+
+	private Action refreshTotalCallback;
+
+	private Action<TreeNode> selectNodeCallback;
+
+	private Action<TreeNode> showSelfCallback;
+
+	private System.Collections.ObjectModel.ObservableCollection<TreeNode> items;
+
+	private int resTotal;
+
+	private InsertionPosition targetInsertPosition;
+
+	private object dropTarget;
+
+	private DataType DataType => classifyDataType;
+
+	private bool GetIsBusy()
+	{
+		return isBusy;
+	}
+
+	public Action RefreshResTotal
+	{
+		get
+		{
+			return refreshTotalCallback;
+		}
+		set
+		{
+			refreshTotalCallback = value;
+		}
+	}
+
+	public Action<TreeNode> SelNodeAction
+	{
+		get
+		{
+			return selectNodeCallback;
+		}
+		set
+		{
+			selectNodeCallback = value;
+		}
+	}
+
+	public Action<TreeNode> ShowSelfThingsAction
+	{
+		get
+		{
+			return showSelfCallback;
+		}
+		set
+		{
+			showSelfCallback = value;
+		}
+	}
+
+	public System.Collections.ObjectModel.ObservableCollection<TreeNode> Items
+	{
+		get
+		{
+			return items;
+		}
+		set
+		{
+			Set(ref items, value, (string)GetResourceString(22912));
+		}
+	}
+
+	public int ResTotal
+	{
+		get
+		{
+			return resTotal;
+		}
+		set
+		{
+			// Also copies the total onto the "all" node, if the tree has one.
+			Set(ref resTotal, value, (string)GetResourceString(24004));
+			TreeNode treeNode = System.Linq.Enumerable.FirstOrDefault(Items, DelegateCache.IsAllNodeFilter ?? (DelegateCache.IsAllNodeFilter = DelegateCache.SharedInstance.MatchesAllNode));
+			if (treeNode != null)
+			{
+				SetCount(treeNode, resTotal);
+			}
+		}
+	}
+
+	public InsertionPosition TargetInsertPosition
+	{
+		get
+		{
+			return targetInsertPosition;
+		}
+		set
+		{
+			Set(ref targetInsertPosition, value, (string)GetResourceString(33346));
+		}
+	}
+
+	public object DropTarget
+	{
+		get
+		{
+			return dropTarget;
+		}
+		set
+		{
+			Set(ref dropTarget, value, (string)GetResourceString(33390));
+		}
+	}
+
+	public ICommand CompleteDropCommand => new RelayCommand(CompleteDrop, CanCompleteDrop);
+
+	protected override async void OnViewLoadedEx(bool isFirstLoadView, object view)
+	{
+		await LoadViewDataAsync().ConfigureAwait(continueOnCapturedContext: true);
+	}
+
+	public async Task LoadViewDataAsync(params int[] expandedIds)
+	{
+		List<TreeNode> list = await GetLocalClassifyListAsync();
+		// Items is replaced before the callback runs, so the callback sees the new tree.
+		Items = new System.Collections.ObjectModel.ObservableCollection<TreeNode>(list);
+		RefreshResTotal?.Invoke();
+	}
+
+	/// <summary>
+	/// Only the top-level nodes after the first are pushed, so the first item (the "all" node,
+	/// whose count comes from ResTotal) is never recomputed here, and child nodes keep their
+	/// current counts.
+	/// </summary>
+	private void RecalculateResCounts()
+	{
+		Stack<TreeNode> stack = new Stack<TreeNode>();
+		CoreUtil.ForEachEx(System.Linq.Enumerable.Skip(Items, 1), child => stack.Push(child));
+		while (System.Linq.Enumerable.Any(stack))
+		{
+			TreeNode node = stack.Pop();
+			SetCount(node, SumResCount(node));
+			// Self count is cleared when no handler shows a node's own items or the node has no
+			// children.
+			if (ShowSelfThingsAction == null || !System.Linq.Enumerable.Any(node.Children))
+			{
+				SetSelfCount(node, 0);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Total of this node and all its descendants, walked with a stack rather than recursion; e.g.
+	/// ResCount 2 with children 3 and 5 gives 10.
+	/// </summary>
+	private int SumResCount(TreeNode e)
+	{
+		int result = 0;
+		Stack<TreeNode> stack = new Stack<TreeNode>();
+		stack.Push(e);
+		while (System.Linq.Enumerable.Any(stack))
+		{
+			TreeNode node = stack.Pop();
+			if (System.Linq.Enumerable.Any(node.Children))
+			{
+				CoreUtil.ForEachEx(node.Children, child => stack.Push(child));
+			}
+			result += node.ResCount;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Depth-first; returns the first selected node met, or null if none is selected.
+	/// </summary>
+	public TreeNode GetSelectNode()
+	{
+		Stack<TreeNode> stack = new Stack<TreeNode>();
+		CoreUtil.ForEachEx(Items, child => stack.Push(child));
+		while (System.Linq.Enumerable.Any(stack))
+		{
+			TreeNode treeNode = stack.Pop();
+			if (System.Linq.Enumerable.Any(treeNode.Children))
+			{
+				CoreUtil.ForEachEx(treeNode.Children, child => stack.Push(child));
+			}
+			if (treeNode.IsSelected)
+			{
+				return treeNode;
+			}
+		}
+		return null;
+	}
+
+	public TreeNode GetDefaultSelectNode()
+	{
+		TreeNode treeNode = System.Linq.Enumerable.FirstOrDefault(Items, DelegateCache.DefaultNodeFilter ?? (DelegateCache.DefaultNodeFilter = DelegateCache.SharedInstance.MatchesAllNodeFilter));
+		if (treeNode != null)
+		{
+			return treeNode;
+		}
+		// Falls back to the first item; null only when Items is empty.
+		return System.Linq.Enumerable.FirstOrDefault(Items);
+	}
+
+	public async void ResetDefaultSelectNode()
+	{
+		TreeNode? defaultSelectNode = GetDefaultSelectNode();
+		if (defaultSelectNode != null)
+		{
+			await Task.Delay(50);
+			SelNodeAction?.Invoke(defaultSelectNode);
+		}
+	}
+
+	public async Task<TreeNode?> GetTreeNodeByNode(TreeNode? oldNode)
+	{
+		if (oldNode == null)
+		{
+			return null;
+		}
+		// Keeps the old node when no node with its Id is found.
+		return (await GetTreeNodeById(oldNode.Id)) ?? oldNode;
+	}
+
+	public void SetFilterParams(ListParamInfo paramInfo)
+	{
+		TreeNode selectNode = GetSelectNode();
+		// Selecting nothing or the "all" node leaves LocalClassId unchanged, so no category filter
+		// is added.
+		if (selectNode != null && !ReadIsAllNode(selectNode))
+		{
+			paramInfo.LocalClassId = selectNode.Id;
+		}
+	}
+}
+}

@@ -1,0 +1,114 @@
+using PelneZa;
+using PelneZa.Attributes;
+using PelneZa.Enums;
+using PelneZa.Extensions;
+using PelneZa.Image;
+using LocalManagement.Apis.Enum;
+using LocalManagement.Apis.MyAdd;
+using LocalManagement.EnumUtils;
+using LocalManagement.Loggers;
+using LocalManagement.Models;
+using LocalManagement.Models.Api;
+using LocalManagement.Models.Background;
+using LocalManagement.Models.V2;
+using LocalManagement.ViewModels.V2.Configuration;
+using LocalManagement.ViewModels.V2.Panorama;
+using LocalManagement.ViewModels.V2.Root.DateImport;
+using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
+using LocalManagement.ViewModels.V2.Root.Label;
+using LocalManagement.ViewModels.V2.Root.LocalImg;
+using LocalManagement.ViewModels.V2.Root.MyAdd;
+using LocalManagement.ViewModels.V2.Root.RightMenu;
+using LocalManagement.ViewModels.V2.Root.TextSpecies;
+using LocalManagement.Views.V2.Configuration;
+using LocalManagement.Views.V2.Root.BatchImport;
+using LocalManagement.Views.V2.Root.ImageListContent.List;
+using LocalManagement.Views.V2.Root.Label;
+using LocalManagement.Views.V2.Root.LocalImg;
+using LocalManagement.Views.V2.Root.MyAdd;
+using LocalManagement.Views.V2.Root.RightMenu;
+using LocalManagement.Views.V2.Root.TextSpecies;
+using MImageWaterfallView.Enum;
+using MImageWaterfallView.Model;
+using Newtonsoft.Json;
+using System;
+using System.Linq;
+using System.Windows;
+
+namespace LocalManagement.ViewModels.V2.Root.Detail
+{
+    /// <summary>
+    /// 大图展示
+    /// </summary>
+    public partial class DetailViewModel : ScreenEx
+    {
+        /// <summary>
+        /// 处理大图展示
+        /// </summary>
+        private async void HandleLargeAsync()
+        {
+            // A resource that is already marked opens the large view instead of being marked
+            // again.
+            if (ResInfo.IsOftenUse)
+            {
+                await ViewFactory.OpenMainViewAsync(ResInfo.DataType, LocalPageType.Large, null, null);
+                return;
+            }
+
+            GlobalCache.RecordUserBehavior(BehaviorUid.DetailInfo10);
+            //获取数据内容
+            var dataTypeContent = (DataTypeContent)GlobalCache.GetDataTypeContentPanel(ResInfo.DataType);
+            // With no panel for this data type, nothing is marked and the button text is
+            // unchanged.
+            if (dataTypeContent == null)
+                return;
+
+            await dataTypeContent
+                        .ImageListContent
+                        .ImageViewModel
+                        .SettingOftenUseToRes(ResInfo, false);
+            // The flag is checked again after the call, so the button text changes only if the
+            // resource is now marked.
+            if (ResInfo.IsOftenUse)
+                OftenUseBtnText = SingletonHolder19.Slot1 ? CommonUtils.GetLanguageTxt(62902) : CommonUtils.GetLanguageTxt(62934);
+        }
+
+        /// <summary>
+        /// 设置星级(1-5)
+        /// </summary>
+        /// <param name="isEdit"></param>
+        /// <param name="value"></param>
+        public async void SetStars(bool isEdit, int value)
+        {
+            if (ResInfo == null) return;
+            //设为打分前的值
+            int sv = starCount;
+
+            // The previous count was read before this Set, so a failed save restores the old
+            // rating. The change notification is raised under the name AddSurfaceOpacity.
+            Set(ref this.starCount, value, nameof(AddSurfaceOpacity));
+            if (isEdit)
+            {
+                GlobalCache.RecordUserBehavior(BehaviorUid.DetailInfo7);
+                // On failure the stars are set back with isEdit false, so the rollback makes no
+                // server call and cannot recurse into another save.
+                if (!(await RightMenuViewModel.DoSetStar(ResInfo, value)))
+                {
+                    //失败，打分恢复
+                    SetStars(false, sv);
+                    return;
+                }
+                // The cached server record gets the new level only after the save succeeded.
+                GetPullResApiInfo().star_level = value;
+            }
+            var item = StarItems.FirstOrDefault(e => e.Value == value);
+            string starText = item?.Name;
+            // With no matching star item or an empty name, the previous StarText stays.
+            if (!string.IsNullOrEmpty(starText))
+            {
+                StarText = starText;
+            }
+            BuildResInfoSummary();
+        }
+    }
+}

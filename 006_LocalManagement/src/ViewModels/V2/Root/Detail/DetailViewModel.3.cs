@@ -1,0 +1,209 @@
+using LocalManagement.Enums;
+using LocalManagement.Models;
+using LocalManagement.Models.Api;
+using LocalManagement.Models.Api.Request;
+using LocalManagement.Models.V2;
+using LocalManagement.Service;
+using LocalManagement.Utils;
+using LocalManagement.ViewModels.V2.Controls.ResClassifyDialog;
+using LocalManagement.ViewModels.V2.Controls.ResLinksDialog;
+using LocalManagement.ViewModels.V2.Controls.ResPanoramaDialog;
+using LocalManagement.ViewModels.V2.Controls.ResStyleDialog;
+using LocalManagement.ViewModels.V2.Controls.ResTagsDialog;
+using LocalManagement.ViewModels.V2.Root.ImageListContent;
+using LocalManagement.Views.V2.Controls.InputDialog;
+using LocalManagement.Views.V2.Controls.RendererAssign;
+using LocalManagement.Views.V2.Controls.ResClassifyDialog;
+using LocalManagement.Views.V2.Controls.ResLinksDialog;
+using LocalManagement.Views.V2.Controls.ResPanoramaDialog;
+using LocalManagement.Views.V2.Controls.ResStyleDialog;
+using LocalManagement.Views.V2.Controls.ResTagsDialog;
+using LocalManagement.Views.V2.Root.ImageListContent;
+using LocalManagement.Views.V2.Root.ResDetailWindow.Res3DShow;
+using LocalManagement.Views.V2.Root.ResDetailWindow.ResAddText;
+using LocalManagement.Views.V2.Root.ResDetailWindow.ResImageShow;
+using LocalManagement.Views.V2.Root.ResDragDialog;
+using LocalManagement.Views.V2.Root.ResOperatorStatusPanel;
+using LocalManagement.Views.V2.Root.ResourceImport;
+using LocalManagement.Views.V2.Root.ResPanoramaWindow.ResPanoramaMaterialEditor;
+using LocalManagement.Views.V2.Root.ResPanoramaWindow.ResPanoramaPreview;
+using LocalManagement.Views.V2.Root.ResScanFolders;
+using LocalManagement.Views.V2.Root.ResUploadCoverImageDialog;
+using LocalManagement.Views.V2.Root.SingleProgressBar;
+using LocalManagement.Views.V2.Root.Start;
+using Microsoft.Win32;
+using OssManagement.Models;
+using SearchImageLibrary.Views.ImageBrowserSearch;
+using SearchImageLibrary.Views.ImageWaterfall;
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using WindowAPI;
+
+namespace LocalManagement.ViewModels.V2.Root.Detail
+{
+    public partial class DetailViewModel : PelneZa.ScreenEx
+    {
+        #region 生成素材概述
+
+        private void BuildResInfoSummary()
+        {
+            // Segments go in a fixed order: tags in TagItems order, then style, category and
+            // rating. Missing parts are skipped, so no empty segment appears between separators.
+            // For example, tags "A" and "B", style "S", no category and rating "5" give "A | B | S
+            // | 5". With nothing set the summary is an empty string.
+            var list = TagItems.Select(t => t.Name).ToList();
+            if (SelStyle != null)
+            { list.Add(SelStyle.Name); }
+            if (!String.IsNullOrEmpty(SelClassifyName))
+            { list.Add(SelClassifyName); }
+            if (SelStarItem != null)
+            { list.Add(SelStarItem.Name); }
+            ResInfoSummary = String.Join(" | ", list);
+        }
+
+        #endregion
+
+        #region  当前素材的云端状态
+
+        /// <summary>
+        /// 获取当前素材的云端状态
+        /// </summary>
+        public void GetResCloudStatus()
+        {
+            // All three flags are cleared first so that a status not handled below leaves every
+            // button hidden, and no button stays visible from an earlier call.
+            IsShowUploadCloudButton = false;
+            IsShowCloudDownButton = false;
+            IsShowUploadCloudAgainButton = false;
+            // ResInfo must be non-null here or this line throws.
+            ResCloudStatus resCloudStatus = ResInfo.ResCloudStatus;
+            switch (resCloudStatus)
+            {
+                case ResCloudStatus.FileExistButNotUpload:
+                    IsShowUploadCloudButton = true;
+                    break;
+                // Uploaded with the local file present shows both download and upload-again. The
+                // first upload button stays hidden.
+                case ResCloudStatus.FileExistAndUploaded:
+                    IsShowUploadCloudButton = false;
+                    IsShowCloudDownButton = true;
+                    IsShowUploadCloudAgainButton = true;
+                    break;
+                // Uploaded with no local file shows only the download button.
+                case ResCloudStatus.FileNotExistButUploaded:
+                    IsShowUploadCloudButton = false;
+                    IsShowCloudDownButton = true;
+                    break;
+            }
+        }
+
+        #endregion
+
+        #region 设置当前素材为常用
+
+        /// <summary>
+        /// 设置当前素材为常用
+        /// </summary>
+        public async void SetResAsOftenUse()
+        {
+        }
+
+        #endregion
+
+        #region 去添加素材
+
+        /// <summary>
+        /// 去添加素材
+        /// </summary>
+        public async void GotoAddRes()
+        {
+
+        }
+
+        #endregion
+
+        #region 在线搜素当前素材
+
+        /// <summary>
+        /// 在线搜素当前素材
+        /// </summary>
+        public void GoToOnlineSearchImage()
+        {
+            // The behavior is recorded before any check, so it is logged even when the search
+            // below does not run.
+            GlobalCache.RecordUserBehavior(BehaviorUid.DetailPicture1);
+            // The pattern match also fails on a null result, so a missing panel returns quietly.
+            if (!(GlobalCache.GetDataTypeContentPanel(ResInfo.DataType) is DataTypeContent dataTypeContentViewModel))
+            {
+                return;
+            }
+            ImageListContentViewModel contentViewModel = dataTypeContentViewModel.ImageListContent;
+            if (contentViewModel is null)
+            {
+                return;
+            }
+            ImageViewModel viewModel = contentViewModel.ImageViewModel;
+            if (viewModel == null)
+            {
+                return;
+            }
+            // When no image is selected, null is passed as the path.
+            viewModel.GotoOnlinePageSearchImage(SelImageItem?.ImageRelativePath);
+        }
+
+        #endregion
+
+        #region 查询全景图
+
+        /// <summary>
+        /// 查询是否已挂载
+        /// </summary>
+        public static async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
+        {
+            return null;
+        }
+
+        #endregion
+
+        #region 预览全景图
+
+        /// <summary>
+        /// 预览全景图
+        /// </summary>
+        public async void OpenPanorama()
+        {
+
+        }
+
+        #endregion
+
+        #region 编辑全景图
+
+        /// <summary>
+        /// 编辑全景图
+        /// </summary>
+        public async void EditPanorama()
+        {
+
+        }
+
+        #endregion
+
+
+        #region 复制全景图链接
+
+        /// <summary>
+        /// 复制全景图链接
+        /// </summary>
+        public async void CopyPanoramaLink()
+        {
+
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,415 @@
+namespace LocalManagement.ViewModels.V2.Root.ImageListContent
+{
+    using LocalManagement.ViewModels.V2.Root.Content;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
+    using LocalManagement.Utils;
+    using LocalManagement.Enums;
+    using LocalManagement.Views.V2.Root.ImageListContent;
+    using LocalManagement.Models.Api;
+    using LocalManagement.Views;
+    using LocalManagement.Models;
+    using System;
+    using System.Linq;
+    using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter;
+    using LocalManagement.Models.V2;
+    using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
+    using LocalManagement.Views.V2.Root.ContentTab;
+    using LocalManagement.Views.V2.Root.ImageListContent.Filter;
+    using LocalManagement.Views.V2.Root.ImageListContent.Filter.Part;
+    using PelneZa;
+    using LocalManagement.ViewModel;
+    using LocalManagement.Models.LiuYunKu.Response;
+
+    public partial class ImageViewModel : OnlineResFunction
+    {
+        private readonly ImageListContentViewModel contentViewModel;
+        private ImageView imageView;
+        private readonly TaskStack taskStack;
+        private ListSearchType listSearchType;
+
+        private ImageListContentViewModel GetContentViewModel()
+        {
+            return contentViewModel;
+        }
+
+        private ImageView GetImageView()
+        {
+            return imageView;
+        }
+
+        private void SetImageView(ImageView value)
+        {
+            imageView = value;
+        }
+
+        private ListType GetListType2()
+        {
+            return GetListType3(((DataTypeContent)GetRoot(GetContentViewModel())).ClassifyContent);
+        }
+
+        public ListSearchType ListSearchType
+        {
+            get { return listSearchType; }
+            set { listSearchType = value; }
+        }
+
+        /// <summary>
+        /// Keyed by LlId string; value is the downloaded copy's path.
+        /// </summary>
+        public Dictionary<string, string> MyDownDataCacheDic;
+
+        /// <summary>
+        /// Keyed by local resource id; holds the local copy whose details are copied onto list
+        /// items.
+        /// </summary>
+        public Dictionary<string, ThingInfo> MyAddDataCacheDic;
+
+        /// <summary>
+        /// Every view load, first or not, reloads the current list.
+        /// </summary>
+        protected override async void OnViewLoadedEx(bool isFirstLoadView, object view)
+        {
+            await ReloadCurrentAsync();
+        }
+
+        public volatile ListParamInfo ListFilterInfo;
+
+        public void LoadViewData(bool isResetFilterValue = true, string keyword = null, string searchImage = null, int? classId = null)
+        {
+            if (isResetFilterValue)
+            {
+                // A keyword keeps the image filter panel values and only resets the content
+                // filter.
+                ResetFilters(!string.IsNullOrEmpty(keyword));
+            }
+
+            Items.Clear();
+
+            var listParam = new ListParamInfo(GetListType2(), DataType);
+
+
+            if (!string.IsNullOrEmpty(keyword))
+            {
+                listParam.Keyword = keyword;
+            }
+
+            if (!string.IsNullOrEmpty(searchImage))
+            {
+                listParam.SearchImage = searchImage;
+            }
+
+            // The class id goes into the field for the current list type; other list types ignore
+            // it.
+            if (classId != null)
+            {
+                if (listParam.ListType == ListType.MyAdd)
+                {
+                    listParam.LocalClassId = classId;
+                }
+                else if (listParam.ListType == ListType.MyDown)
+                {
+                    listParam.DownClassId = classId;
+                }
+                else if (listParam.ListType == ListType.MyCollect)
+                {
+                    listParam.CollectClassId = classId;
+                }
+            }
+
+            var task = LoadListAsync(listParam);
+
+            return;
+        }
+
+        public async Task GotoResListNextPage()
+        {
+            DebugEx.WriteLine("载入下一页");
+
+            var task = GotoListNextPage();
+        }
+
+        private async Task LoadListAsync(ListParamInfo listParam)
+        {
+            var task = LoadFilteredListAsync(listParam);
+        }
+
+        private async Task LoadFilteredListAsync(ListParamInfo listParam)
+        {
+            // Scheduled under the list type, so loads for the same list type go through the same
+            // TaskDelaySchedule entry.
+            var task = TaskDelaySchedule.Instance.Start(listParam.ListType, null, async () =>
+            {
+                try
+                {
+                    using var waitHandle = new LoadDataWaitHandle(ReTryLoadData, cancelCallback: CancelLoadDataCallback);
+
+                    // Stored only when the scheduled load actually runs, so ReloadCurrentAsync
+                    // repeats the last executed query, not the last requested one.
+                    ListFilterInfo = listParam;
+
+                    // Only document-image, local or online classify lists fetch data; any other
+                    // classify type just completes the wait handle and leaves Items as they are.
+                    if ((ListClassifyType == ListClassifyType.DocumentImageClassify || IsInclude(ListClassifyType, x => x is ListClassifyType.LocalClassify || x is ListClassifyType.OnlineClassify)))
+                    {
+                        // A false result cancels the wait handle instead of marking success; the
+                        // using declaration disposes it when the callback ends either way.
+                        if (await LoadListCore(listParam, waitHandle) == false)
+                        {
+                            waitHandle.Cancel();
+                        }
+                        else
+                        {
+                            waitHandle.SetSuccess();
+                        }
+                    }
+                    else
+                    {
+                        waitHandle.SetSuccess();
+                    }
+                }
+                catch(Exception e)
+                {
+                    Logger.WriteLine(LogType.Warn, DebugEx.Get(1015, e));
+                }
+            });
+        }
+
+        private async Task ReloadCurrentAsync()
+        {
+            // With no earlier load, falls back to unfiltered parameters for the current list type.
+            await LoadListAsync(ListFilterInfo ?? new ListParamInfo(GetListType2(), DataType));
+        }
+
+        private void FillThingDetails(ThingInfo item)
+        {
+            try
+            {
+                var resApiInfo = (ResApiInfo)GetResApiInfo(item);
+
+                // Online items only take their download state from MyDownDataCacheDic and return
+                // early, so none of the local fields below are set for them.
+                if (GetIsOnline(item))
+                {
+                    // MyDownDataCacheDic is keyed by the LlId as a string; its value is the path
+                    // passed to GetOnlineResFullPath.
+                    var downKey = GetLlId(resApiInfo).ToString();
+
+                    if (MyDownDataCacheDic.ContainsKey(downKey))
+                    {
+                        SetIsDownloaded(item, true);
+
+                        item.Status = 3;
+
+                        item.GetOnlineResFullPath(MyDownDataCacheDic[downKey]);
+                    }
+
+                    return;
+                }
+
+                // The cloud icon is shown only when sync_status is 2.
+                SetIsShowCloudIcon(item, resApiInfo.sync_status == 2);
+
+                var localResId = (string)GetLocalResId(resApiInfo);
+
+                // With an empty local id or no cached local copy, the item keeps its defaults and
+                // IsHaveSourceFile stays unset.
+                if (string.IsNullOrEmpty(localResId) || MyAddDataCacheDic.ContainsKey(localResId) == false)
+                {
+                    return;
+                }
+
+                item.IsHaveSourceFile = true;
+
+                var localItem = MyAddDataCacheDic[localResId];
+
+                SetIsRelated(item, GetIsRelated(localItem));
+                SetResPath(item, GetResPath2(localItem));
+                item.ImageList = localItem.ImageList;
+                item.ResDetailInfo = (LocalRes)GetResDetailInfo(localItem);
+                item.RendererList = localItem.RendererList;
+
+                InvokeUpdateLocalResStructType(item);
+                InvokeHandleInspiration(item);
+            }
+            catch(Exception e)
+            {
+                LogOp.Error(DebugEx.Get(28006), e);
+            }
+        }
+
+        private async void AppendThingsAsync(List<ThingInfo> thingInfos, bool isFirstPage)
+        {
+            // The first page replaces the list; later pages are appended.
+            if (isFirstPage)
+            {
+                Items.Clear();
+            }
+
+            foreach (var thingInfo in thingInfos)
+            {
+                FillThingDetails(thingInfo);
+
+                Items.Add(thingInfo);
+            }
+        }
+
+        #region 过滤筛选
+
+        private void ResetFilters(bool isUpdateOnlyKeyword)
+        {
+            Items.Clear();
+
+            var imageFilterViewModel = (ImageFilterViewModel)GetImageFilterViewModel(GetImageListContent(GetRoot(GetContentViewModel())));
+
+            if (isUpdateOnlyKeyword == false)
+            {
+                imageFilterViewModel.ResetValue();
+            }
+
+            ((FilterBaseViewModel)GetContentViewModel(imageFilterViewModel)).ResetValue();
+        }
+
+        public void ResListFilter()
+        {
+            var c = (ImageFilterViewModel)GetImageFilterViewModel(GetContentViewModel());
+
+            Items.Clear();
+
+            var classifyContentViewModel = (ClassifyContentViewModel)GetClassifyContent(GetRoot(GetContentViewModel()));
+
+            var listParam = new ListParamInfo(GetListType2(), DataType);
+
+            // Only a keyword search carries the image filter values into the query; any other
+            // search type clears them.
+            if (ListSearchType == ListSearchType.SearchKeyword)
+            {
+                c.SetFilterParams(listParam);
+            }
+            else
+            {
+                c.ResetValue();
+            }
+
+            var filterContent = GetContentViewModel(c);
+
+            InvokeSetFilterParams(filterContent, listParam);
+
+            var rendererViewModel = (RendererViewModel)GetRendererViewModel(filterContent);
+
+            if (rendererViewModel != null)
+            {
+                rendererViewModel.SetFilterParams(listParam);
+            }
+
+            var filterBaseViewModel = (FilterBaseViewModel)filterContent;
+
+            filterBaseViewModel.StyleViewModel?.SetFilterParams(listParam);
+
+            filterBaseViewModel.TagViewModel?.SetFilterParams(listParam);
+
+            filterBaseViewModel.StarViewModel?.SetFilterParams(listParam);
+
+            ((SortViewModel)GetSortViewModel(filterContent))?.SetFilterParams(listParam);
+
+            // Only MyAdd, MyDown and MyCollect have a classify filter; other list types load
+            // without a class restriction.
+            switch (listParam.ListType)
+            {
+                case ListType.MyAdd:
+                    {
+                        classifyContentViewModel.MyAddClassifyViewModel
+                            .SetFilterParams(listParam);
+
+                        break;
+                    }
+                
+                case ListType.MyDown:
+                    {
+                        classifyContentViewModel.MyDownClassifyViewModel
+                            .SetFilterParams(listParam);
+
+                        break;
+                    }
+
+                case ListType.MyCollect:
+                    {
+                        classifyContentViewModel.MyCollectClassifyViewModel
+                            .SetFilterParams(listParam);
+                        break;
+                    }
+            }
+
+            // In debug builds every query parameter is logged as "key :value".
+            if (IsDebug)
+            {
+                var s = listParam.GetDictionary().Select(x => $"{x.Key} :{x.Value}");
+
+                foreach (var r in s)
+                {
+                    DebugEx.WriteLine(r);
+                }
+            }
+
+            LoadListAsync(listParam);
+        }
+
+        #endregion
+
+        #region 本地分类
+
+        public void ShowLocalClassifyResList(TreeNode classifyNode)
+        {
+            RecordUserBehavior(BehaviorUid.Classify1);
+
+            // The "all" node skips the permission check and sets no class id. When the check
+            // fails, this returns before filters are reset, so the current list stays.
+            // classifyNode.Id must convert to Int32.
+            if (classifyNode.IsAllNode == false && CanUseClassify(false, DataType, Convert.ToInt32(classifyNode.Id), true) == false)
+            {
+                return;
+            }
+
+            ResetFilters(false);
+
+            var listParam = new ListParamInfo(ListType.MyAdd, DataType);
+
+            if (classifyNode.IsAllNode == false)
+            {
+                listParam.LocalClassId = classifyNode.Id;
+            }
+
+            LoadListAsync(listParam);
+        }
+
+        #endregion
+
+        #region 在线分类
+
+        public void ShowOnlineClassifyResList(TreeNode classifyNode)
+        {
+            RecordUserBehavior(BehaviorUid.Classify1);
+
+            // Same rules as the local tree, but online classes filter the MyDown list through
+            // DownClassId.
+            if (classifyNode.IsAllNode == false && CanUseClassify(true, DataType, Convert.ToInt32(classifyNode.Id), true) == false)
+            {
+                return;
+            }
+
+            ResetFilters(false);
+
+            var listParam = new ListParamInfo(ListType.MyDown, DataType);
+
+            if (classifyNode.IsAllNode == false)
+            {
+                listParam.DownClassId = classifyNode.Id;
+            }
+
+            LoadListAsync(listParam);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,309 @@
+using Caliburn.Micro;
+using GifPlayerModule;
+using PelneZa;
+using PelneZa.CloudOperation;
+using PelneZa.ViewModels.Other;
+using LocalManagement;
+using LocalManagement.Models;
+using LocalManagement.Utils;
+using LocalManagement.ViewModels;
+using LocalManagement.ViewModels.MyAdd;
+using LocalManagement.ViewModels.MyAdd.Cloud;
+using LocalManagement.ViewModels.Settings;
+using LocalManagement.ViewModels.V2.Root.RightMenu;
+using LocalManagement.ViewModels.V2.Root.Search;
+using LocalManagement.Views;
+using LocalManagement.Views.MyAdd;
+using LocalManagement.Views.V2.Root.ImageListContent.List;
+using LocalManagement.Views.V2.Root.ImageListContent.List.RightMenu;
+using LocalManagement.Views.V2.Root.Layout.Center.SubList;
+using Microsoft.Win32;
+using MImageWaterfallView;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Input;
+
+namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
+{
+    public partial class ListBaseViewModel : ScreenEx
+    {
+        #region 下载本地资源
+
+        /// <summary>
+        /// 下载本地资源
+        /// </summary>
+        public void DownloadLocalResFromCloud(ThingInfo thingInfo)
+        {
+            GlobalCache.RecordUserBehavior(BehaviorUid.List9);
+
+            DownloadLocalResViewModel.Show(new ThingInfo[] { thingInfo });
+        }
+
+        /// <summary>
+        /// 上传或下载 uLocal资源
+        /// </summary>
+        /// <param name="thingInfo"></param>
+        public void UploadOrDownloadULocalRes(ThingInfo thingInfo)
+
+        {
+            GlobalCache.RecordUserBehavior(BehaviorUid.List8);                        
+            SelectCloudViewModel.Show(thingInfo);
+        }
+
+        #endregion
+
+        #region 图片点击
+
+        /// <summary>
+        /// 图片鼠标按下
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        public void OnMouseDownImage(object sender, MouseButtonEventArgs e, ThingInfo thingInfo)
+        {
+            //点击资源
+            if (RightMenuViewModel != null)
+            {
+                // Any open right-click menu is closed on each press, before the click is handled
+                // as a double click or a drag.
+                RightMenuViewModel.HideMenu(false);
+            }
+
+            if (CollectRightMenuViewModel != null)
+            {
+                CollectRightMenuViewModel.HideMenu(false);
+            }
+
+            //显示详情
+            if (e.ClickCount > 1)
+            {
+                GlobalCache.RecordUserBehavior(BehaviorUid.List11);
+
+                if (!thingInfo.IsOnline)
+                {
+                    IoC.Get<PelneZa.ViewModels.Detail.ResDetailMainViewModel>().AddOrUpdate(thingInfo, 1, 0, 0);
+                    return;
+                }
+
+                // An online resource that cannot be downloaded shows a message instead of opening
+                // its details.
+                if (thingInfo.IsOnlineResCannotDown)
+                {
+                    MessagePresenter.OpenResource(this, GetResourceString(24926));
+                    return;
+                }
+
+                PelneZa.ViewModels.Detail.ResDetailMainViewModel search = IoC.Get<PelneZa.ViewModels.Detail.ResDetailMainViewModel>();
+                search.AddOrUpdate(thingInfo.GetOnlineResDto(), 2, 0, 0);
+                return;
+            }
+
+            // A single press prepares a drag. Online resources are converted to common resource
+            // info, the same form QueryContinueDrag uses for them.
+            if (thingInfo.IsOnline)
+            {
+                ResDragDropUtil.OnMouseDownImage(sender, thingInfo.GetCommonResInfo());
+                return;
+            }
+
+            ResDragDropUtil.OnMouseDownImage(sender, thingInfo);
+        }
+        #endregion
+
+        #region 拖动图片
+
+        /// <summary>
+        /// 询问是否继续拖动
+        /// </summary>
+        /// <param name="obj"></param>
+        public void QueryContinueDrag(object obj)
+        {
+            var data = obj as ThingInfo;
+            // Objects that are not a ThingInfo are ignored, so the drag is left to its default
+            // handling.
+            if (data == null)
+            {
+                return;
+            }
+
+            if (!data.IsOnline)
+            {
+                ResDragDropUtil.QueryContinueDrag(obj);
+                return;
+            }
+
+            ResDragDropUtil.QueryContinueDrag(data.GetCommonResInfo());
+        }
+
+        public async void PathGrid_OnDrop(object sender, System.Windows.DragEventArgs e)
+        {
+            var data = e.Data;
+            if (data == null)
+            {
+                return;
+            }
+
+            string[] paths = e.Data.GetData(DataFormats.FileDrop) as string[];
+            // Drops without file paths, such as text, and empty lists are ignored.
+            if (paths == null || paths.Length <= 0)
+            {
+                return;
+            }
+
+            QuickOpenAddWin(paths.ToList());
+        }
+
+        public async void QuickOpenAddWin(List<string> data)
+        {
+            bool hasFolder = data.Any(t => PublicHelper.IsDirectory(t));
+
+            // Every branch below ends in break, so only the first dropped path decides what
+            // happens. Later paths are handled only when the whole list is passed on, as in the
+            // fast batch add.
+            foreach (string filePath in data)
+            {
+                if (PublicHelper.IsFile(filePath))
+                {
+                    //图片
+                    if (SnapUtil.IsImgFile(filePath))
+                    {
+                        // For images, fast batch add is used only when the drop holds no folder. A
+                        // drop that mixes images and folders opens the normal import for this one
+                        // file.
+                        if (GlobalCache.AppConfigInfo.DragFileToFastBatchAdd
+                            && !hasFolder)
+                        {
+                            // This passes the whole drop list, not just this file, so every
+                            // dropped path goes to the batch repair.
+                            FastBatchAddPicture(DataType.Picture, data);
+
+                            GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileFastAdd);
+
+                            break;
+                        }
+
+                        GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileNormalAdd);
+                        AddPictureViewModel.ImportNew(DataType.Picture, filePath);
+
+                        break;
+                    }
+
+                    //模型
+                    if (SnapUtil.IsModelFile(filePath))
+                    {
+                        if (GlobalCache.AppConfigInfo.DragFileToFastBatchAdd)
+                        {
+                            FastBatchAddPicture(DataType.Model, data);
+
+                            GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileFastAdd);
+
+                            break;
+                        }
+
+                        GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileNormalAdd);
+                        FastBatchAddViewModel.Show(DataType.Model, filePath);
+
+                        break;
+                    }
+
+                    //字体
+                    if (SnapUtil.IsFontFile(filePath))
+                    {
+                        if (GlobalCache.AppConfigInfo.DragFileToFastBatchAdd)
+                        {
+                            FastBatchAddPicture(DataType.Font, data);
+
+                            GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileFastAdd);
+
+                            break;
+                        }
+
+                        GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileNormalAdd);
+                        FastBatchAddViewModel.Show(DataType.Font, filePath);
+
+                        break;
+                    }
+                }
+
+                // A directory check on the first path. A file of an unrecognised type skips this
+                // and falls through to the error toast.
+                if (PublicHelper.IsDirectory(filePath))
+                {
+                    AutoManageViewModel.ShowWin(new List<string>() { filePath });
+                    break;
+                }
+
+                // Reached when the first path is neither a recognised image, model or font file
+                // nor a directory.
+                GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileType);
+
+                _ = ToastViewModel.ShowErrorMessageToast(
+                    UICommonHelper.GetUIString(UIStringTable.DontSupprotThisFileTypeP));
+
+                break;
+            }
+        }
+
+        public async void FastBatchAddPicture(DataType dataType, List<string> pictureList)
+        {
+            //批量修复
+            RepairBatchViewModel.ShowWin(pictureList);
+
+            //更新 uStore/ulocal中已使用标志
+            _ = Task.Run(async () =>
+            {
+                await GlobalCache.UStoreCacheHelper.CheckNextTime();
+                await GlobalCache.ULocalCacheHelper.CheckNextTime();
+            });
+        }
+
+
+        #endregion
+
+        #region 自动修复
+
+        public async void RunRepair()
+        {
+            // The flag stops a second click from starting an overlapping repair while one is still
+            // awaited. It is cleared only after the background work completes.
+            if (IsRunRepair)
+            {
+                return;
+            }
+
+            IsRunRepair = true;
+
+            await Task.Run(async () =>
+            {
+                //加密操作
+                await EncryptionUtil.CompleteData();
+                await EncryptionUtil.RepairLocalData();
+
+                var packageList = await UStoreHelper.GetRefreshPackageList();
+                await UStoreCacheHelper.Instance.ProcessNewPackage(packageList);
+            });
+
+            IsRunRepair = false;
+        }
+
+
+        #endregion
+
+        #region 老数据转换标签数据
+
+        public async Task HandleOldTagData()
+        {
+            
+        }
+
+        #endregion
+
+        internal static string GetResourceString(int id)
+        {
+            return (string)ResourceHost.StringTable.GetString(id);
+        }
+    }
+}

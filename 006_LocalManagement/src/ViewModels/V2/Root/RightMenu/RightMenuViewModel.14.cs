@@ -1,0 +1,46 @@
+using PelneZa.Engine;
+using PelneZa.Enums;
+using PelneZa.Healper;
+using LiuYunKuLib.Bean;
+using LiuYunKuLib.Bean.AlbumWebInfo;
+using LiuYunKuLib.Bean.DownloadWebInfo;
+using LiuYunKuLib.Engine;
+using LocalManagement.Controls;
+using LocalManagement.Models;
+using LocalManagement.Utils;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Web;
+using System.Windows;
+
+namespace LocalManagement.ViewModels.V2.Root.RightMenu
+{
+    public partial class RightMenuViewModel : PelneZa.ScreenEx
+    {
+        async void FastPicAddClick()
+        {
+            try
+            {
+                // The menu closes before the permission check, so it also closes when adding is
+                // refused.
+                this.HideMenu(true);
+                if (!PermissionUtil.IsCanOperate(DataType, OperateType.Add, true))
+                {
+                    return;
+                }
+                // Only a picture with positive width and height qualifies; if none does, or
+                // ImageList is null, null is still queued.
+                var img = this.ResInfo.ImageList?.FirstOrDefault(x => x.ImageWidth > 0 && x.ImageHeight > 0);
+                var relativePath = img?.ImageRelativePath;
+                GlobalCache.FastPicPathList.Add(relativePath);
+                await ViewModels.MyAdd.AddMainViewModel.Show(DataType);
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+
+    }
+}

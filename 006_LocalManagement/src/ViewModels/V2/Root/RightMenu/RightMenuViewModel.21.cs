@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Caliburn.Micro;
+using PelneZa;
+using PelneZa.Enums;
+using PelneZa.ExpandMethod;
+using PelneZa.Helper;
+using PelneZa.Models;
+using PelneZa.ViewModels;
+using PelneZa.WebRequest;
+using LocalManagement.Apis.MyAdd;
+using LocalManagement.Info;
+using LocalManagement.Interfaces;
+using LocalManagement.Models;
+using LocalManagement.Models.Api;
+using LocalManagement.Models.Detail;
+using LocalManagement.Models.V2;
+using LocalManagement.Models.V2.CommandParam;
+using LocalManagement.Providers;
+using LocalManagement.Utils;
+using LocalManagement.Utils.DataBase;
+using LocalManagement.Utils.Venues;
+using LocalManagement.ViewModels.V2.Root.RightMenu.DetailView;
+using LocalManagement.Views.V2.Root.RightMenu;
+using LocalManagement.Views.V2.Root.RightMenu.DetailView;
+using WpfAnimatedGif;
+
+namespace LocalManagement.ViewModels.V2.Root.RightMenu
+{
+    public partial class RightMenuViewModel : ScreenEx
+    {
+        /// <summary>
+        /// 取消置顶
+        /// </summary>
+        /// <param name="thingInfo"></param>
+        private static async void CancelSetTopRes(ThingInfo thingInfo)
+        {
+            // Nothing happens unless the permission check for this data type passes.
+            if (PermissionUtil.IsCanOperate(thingInfo.DataType, OperateType.UploadMyAdd, true))
+            {
+                // The server is un-pinned first; local state changes only after it reports
+                // success.
+                var result = await MyAddApi.GetMyAddApi().ResSetTopAsync(thingInfo.IsOnline, thingInfo.ResApiInfo.ll_id, false);
+
+                if (result.IsOk)
+                {
+                    thingInfo.IsSetTop = false;
+                    thingInfo.ResApiInfo.is_top = 0;
+                }
+                else
+                {
+                    // On failure the server message is shown and the method returns before the
+                    // local database is touched.
+                    ScreenExtension.ShowMessageAsyncTask(ResourcesUtil.GetValue("q5X1jZ5Ky5baJ0SsfJ7W"), ResourcesUtil.GetValue("e6E3iT5Ux6Jo0C1vJ2Bu") + result.msg, null, ScreenExtension.NotifyType.Popup);
+                    return;
+                }
+
+                // Only local resources with a source file carry a pin timestamp, so only those
+                // have it cleared.
+                if (thingInfo.IsLocalResAndHaveSourceFile())
+                    ((LocalResBase)thingInfo.ResDetailInfo).SetTopTimestamp = "";
+                var r = await MyAddDbUtil.ModifyRes(new ThingInfo[] { thingInfo });
+
+                ScreenExtension.ShowMessageAsyncTask(ResourcesUtil.GetValue("q5X1jZ5Ky5baJ0SsfJ7W"), ResourcesUtil.GetValue("ekWj1P5GrFsibPeZWNMx"), null, ScreenExtension.NotifyType.Popup);
+            }
+        }
+
+
+        /// <summary>
+        /// 加入到我的收藏
+        /// </summary>
+        /// <param name="thingInfos"></param>
+        private static async void AddCollectClick(ThingInfo[] thingInfos)
+        {
+            // If no selected item is a local resource with a source file, nothing is done.
+            if (thingInfos.Any(e => e.IsLocalResAndHaveSourceFile()))
+            {
+                List<ResDto> resDtos = null;
+                var selected = SelectResDtos(thingInfos);
+                // SelectResDtos may return one ResDto or a list, so both become a list for the
+                // dialog.
+                if (selected is ResDto)
+                    resDtos = new List<ResDto> { selected as ResDto };
+                else
+                    resDtos = selected as List<ResDto>;
+
+                var classifyView = new AddCollectViewModel(resDtos);
+                await classifyView.ShowDialog();
+                if (classifyView.IsSuccess)
+                {
+                    // The first item's data type picks the panel for the whole selection.
+                    var dataType = thingInfos.First().DataType;
+                    var contentPanel = GlobalCache.GetDataTypeContentPanel(dataType);
+                    var content = contentPanel as DataTypeContent;
+                    if (content != null)
+                    {
+                        // The list is refreshed only while the collection view is shown.
+                        if (content.ClassifyContent.IsCheckedMyCollect)
+                        {
+                            await content.Refresh(true, false);
+                        }
+                    }
+                }
+                return;
+            }
+
+            return;
+        }
+
+        /// <summary>
+        /// 获取喜爱、评星的源数据
+        /// </summary>
+        /// <param name="thingInfo"></param>
+        /// <param name="stars"></param>
+        /// <returns></returns>
+        private static async Task<bool> GetStarResult(ThingInfo thingInfo,int stars)
+        {
+            var result =await new MyAddApi().ResStarAsync(thingInfo.LocalPath, stars, false);
+            // A null result returns false without any message.
+            if (result != null && result.IsOk)
+            {
+                return true;
+            }
+            else if (result != null)
+            {
+                // No message is shown if no panel exists for this data type.
+                GlobalCache.GetDataTypeContentPanel(thingInfo.DataType)?.ShowMessageAsyncTask($"温馨提示", $"{result.msg}！", null, ScreenExtension.NotifyType.Popup);
+            }
+
+
+            return false;
+        }
+
+    }
+}

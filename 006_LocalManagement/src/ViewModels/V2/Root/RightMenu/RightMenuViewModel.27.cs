@@ -1,0 +1,72 @@
+using PelneZa;
+using LocalManagement.Enums;
+using LocalManagement.Events.SharingEvents;
+using LocalManagement.Models;
+using LocalManagement.TxTools.Models.ServerInfos;
+using LocalManagement.UserControls.PictureViewEx.V2;
+using LocalManagement.Utils.DataBase;
+using LocalManagement.ViewModels.HideThingsViewModels;
+using LocalManagement.ViewModels.V2.AddMCMods;
+using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource;
+using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivCVs;
+using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivTags;
+using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource.AddResources;
+using LocalManagement.ViewModels.V2.Root.EditableCheck;
+using LocalManagement.ViewModels.V2.Root.PreDownloadRes.Tasks;
+using LocalManagement.Views.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivCvs;
+using LocalManagement.Views.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivTags;
+using LocalManagement.Views.V2.AddMCMods.AddMCResource.AddResources;
+using LocalManagement.Views.V2.Root.EditableCheck;
+using LocalManagement.Views.V2.Root.PreDownloadRes.Tasks;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using TaoTuTools;
+
+namespace LocalManagement.ViewModels.V2.Root.RightMenu
+{
+
+    /// <summary>
+    /// ???????ViewModel
+    /// </summary>
+    public partial class RightMenuViewModel : ScreenEx
+    {
+        /// <summary>
+        /// ??????????
+        /// </summary>
+        /// <param name="renderer"></param>
+        /// <param name="newValue"></param>
+        /// <param name="title"></param>
+        public async Task EditRendererStructType(RendererPath renderer, StructType newValue, string title)
+        {
+            // The serialized list is saved here before it is overwritten, so a failed save can put
+            // it back.
+            var rendererList = ResInfo.ResDetailInfo.RendererList;
+
+            var temp = renderer.StructType;
+
+            // This is set before serializing, so the string written below carries the new value.
+            renderer.StructType = newValue;
+
+            var stringTemp = JsonHelper.JsonSerializer(ResInfo.RendererList);
+            ResInfo.ResDetailInfo.RendererList = stringTemp;
+
+            var tasks = await MyAddDbUtil.ModifyRes(ResInfo);
+            // An empty result from ModifyRes counts as success. Only then is the local layout
+            // updated.
+            if (tasks.Any() == false)
+            {
+                ResInfo.UpdateLocalResStructType();
+                return;
+            }
+
+            // On failure, both the entry and the stored string go back to their earlier values, so
+            // the object and its serialized form match again.
+            renderer.StructType = temp;
+            ResInfo.ResDetailInfo.RendererList = rendererList;
+
+            this.PublishEvent(new ShowNotifyEvent(title + MsManager.GetString(1918)));
+        }
+
+    }
+}

@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using PelneZa;
+
+namespace LocalManagement.Views.MyAdd.Batch
+{
+    /// <summary>
+    /// BatchSelectView.xaml 的交互逻辑
+    /// </summary>
+    public partial class BatchSelectView : UserControl
+    {
+        /// <summary>
+        /// The top Grid's background is Transparent rather than unset, so clicks anywhere on it
+        /// raise this.
+        /// </summary>
+        private void Grid_OnMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            this.GetVisualParent<Window>().TryToMoveWindow();
+        }
+    }
+}

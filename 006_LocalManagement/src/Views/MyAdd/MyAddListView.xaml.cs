@@ -1,0 +1,155 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Controls;
+using LocalManagement.Models;
+using LocalManagement.Utils;
+using LocalManagement.ViewModels.MyAdd;
+
+namespace LocalManagement.Views.MyAdd
+{
+    public partial class MyAddListView
+    {
+        /// <summary>
+        ///     记录列表控件上的滚动条
+        /// </summary>
+        private ScrollViewer _scrollViewer;
+
+        /// <summary>
+        ///     记录最后加载数据时间
+        /// </summary>
+        private DateTime _lastTime = DateTime.Now;
+
+
+        /// <summary>
+        ///     列表加载控制队列
+        /// </summary>
+        private readonly TaskQueueUtil TaskQueueUtil = new TaskQueueUtil();
+
+        public MyAddListView()
+        {
+            InitializeComponent();
+
+            //监听加载事件
+            Loaded += OnLoaded;
+
+            //监听列表选择框事件
+            this.Items.SelectionChanged += OnItemsOnSelectionChanged;
+        }
+
+        /// <summary>
+        ///     列表的滚动条属性
+        /// </summary>
+        public ScrollViewer ScrollViewer
+        {
+            get => _scrollViewer;
+            set => _scrollViewer = value;
+        }
+
+        /// <summary>
+        ///     加载完成后初始化右键菜单
+        /// </summary>
+        private async void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            // The right-click menu is built only after a two-second wait.
+            await Task.Delay(2000);
+            // Polls every 50 ms while DataContext is null. If it is set but is not a
+            // MyAddListViewModel, the loop ends and no menu is built.
+            do
+            {
+                //初始化右键菜单
+                var info = DataContext as MyAddListViewModel;
+                if (info != null)
+                {
+                    var rightMenuView = new RightMenuView
+                    {
+                        DataContext = info.RightMenuViewModel
+                    };
+                    RightMenuView.Content = rightMenuView;
+                    return;
+                }
+
+                await Task.Delay(50); //等待数据上下文
+            } while (DataContext == null);
+        }
+
+        /// <summary>
+        ///     点击列表项
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void OnItemsOnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // The flags are set on a worker thread, not the UI thread.
+            Task.Run(() =>
+            {
+                //显示图标
+                foreach (var thingInfo in e.AddedItems.OfType<ThingInfo>()) 
+                    thingInfo.IsSelected = true;
+
+                //影藏图标
+                foreach (var thingInfo in e.RemovedItems.OfType<ThingInfo>()) 
+                    thingInfo.IsSelected = false;
+            });
+        }
+
+        /// <summary>
+        ///     列表滚动事件
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private async void ListViewScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            try
+            {
+                var model = DataContext as MyAddListViewModel;
+                if (model == null) return;
+                // Null when the source is not a ScrollViewer; the check below then returns false.
+                var scrollViewer = e.OriginalSource as ScrollViewer;
+                //翻到最底部时继续加载数据
+                if (!IsVerticalScrollBarAtBottom(scrollViewer)) return;
+                // Loads at most once per 500 ms. _lastTime starts at construction, so no page
+                // loads in the first 500 ms.
+                if ((DateTime.Now - _lastTime).TotalMilliseconds < 500) return;
+                _lastTime = DateTime.Now;
+                // Page loads go through the queue, so overlapping scroll events do not start loads
+                // side by side.
+                await TaskQueueUtil.Do(() => model.GotoResListNextPage());
+            }
+            catch (Exception exception)
+            {
+                // The exception is logged and dropped, because a throw from an async void handler
+                // would reach the dispatcher.
+                LogUtil.error(exception, "ListViewScrollChanged 列表滚动事件 任务异常");
+                //nothing to do
+            }
+        }
+
+        /// <summary>
+        ///     判断滚动条是否翻到底部
+        /// </summary>
+        /// <param name="s"></param>
+        /// <returns></returns>
+        public bool IsVerticalScrollBarAtBottom(ScrollViewer s)
+        {
+            if (s == null) return false;
+            // Keeps the last checked scroll viewer.
+            ScrollViewer = s;
+            var reachedBottom = false;
+
+            var verticalOffset = s.VerticalOffset;
+            var actualHeight = s.ActualHeight;
+            var scrollableHeight = s.ScrollableHeight;
+
+            // A list still at offset zero never counts as at the bottom; otherwise it is within
+            // 100 units of the end. Example: offset 400, height 300, scrollable 800 gives 700 >=
+            // 700, so it reached the bottom.
+            if (verticalOffset != 0d)
+                if (verticalOffset + actualHeight >= scrollableHeight - 100)
+                    reachedBottom = true;
+
+            return reachedBottom;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using System.Windows.Controls;
+using LiuYuKu;
+using LiuYunKu.DAO;
+using LiuYunKu.Dao.Entitys.SimpleEntity;
+using LocalManagement.Views.V2.Controls;
+using MImageWaterfallView.pages;
+
+namespace LocalManagement.Views.V2.Root.RightMenu
+{
+    /// <summary>
+    /// 【 收藏 】右键菜单
+    /// </summary>
+    public partial class CollectRightMenuView : UserControl
+    {
+        public CollectRightMenuView()
+        {
+            // InitializeComponent builds this menu's visual tree from XAML before any other member
+            // is used.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,131 @@
+using Caliburn.Micro;
+using SyviLix.ViewModels;
+using SyviLix.Views;
+using SyviLix.Views.About;
+using SyviLix.Views.Help;
+using SyviLix.Views.Option;
+using SyviLix.Views.SugOption;
+using PelneZa;
+using McMaster.NETCore.Plugins;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows;
+
+namespace SyviLix.SharedCore
+{
+    public partial class ViewHost
+    {
+        /// <summary>
+        /// 寻找所有插件程序集并寻找被定义的所有插件
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static ViewHost()
+        {
+            // Directory.GetDirectories throws if this folder is missing, which fails the type
+            // initializer and leaves ViewHost unusable for the rest of the process.
+            var pluginsDir = CoreHelper.IOHelper.JoinPath(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
+
+            // Load plugins
+            var pluginLoaders =
+                new List<PluginLoader>();
+
+            // create plugin loaders
+            var pluginsDirs = Directory.GetDirectories(pluginsDir);
+            foreach (var dir in pluginsDirs)
+            {
+                var dirName = Path.GetFileName(dir);
+                // An add-on folder is used only when it holds a library named after the folder
+                // itself, e.g. Plugins/Foo/Foo.dll.
+                var pluginDll = CoreHelper.IOHelper.JoinPath(dir, $"{dirName}.dll");
+                if (File.Exists(pluginDll))
+                {
+                    var config = new PluginConfig(pluginDll);
+                    pluginLoaders.Add(new PluginLoader(config));
+                }
+            }
+
+            // Create an instance of plugin types
+            foreach (var loader in pluginLoaders)
+            {
+                foreach (var pluginType in loader
+                    .LoadDefaultAssembly()
+                    .GetTypes()
+                    .Where(t => typeof(IApp).IsAssignableFrom(t) && !t.IsAbstract))
+                {
+                    // This assumes the implementation of IApp has a parameterless constructor
+                    var plugin = (IApp)Activator.CreateInstance(pluginType);
+
+                    Debug.WriteLine($"Created plugin instance '{plugin.GetType().FullName}'.");
+                }
+            }
+        }
+
+        internal static ViewHost Instance;
+
+        /// <summary>
+        /// 通过指定文件夹指定文件名加载插件，如果文件名为空则查找第一个成功加载插件，同时传一个App实例
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public (LiuYunKuMetadataAttribute md, IApp view) LoadViewByFileName(string fileName, params object[] args)
+        {
+            // A null name opens whichever add-on the mapping enumerates first; with no add-ons
+            // loaded the result is a default tuple with both items null.
+            if (fileName == null)
+            {
+                foreach (var item in AssemblyMapping)
+                {
+                    return CreateView(item.Key, args);
+                }
+                return default;
+            }
+            else
+            {
+                var res = this.CreateView(fileName, args);
+
+                return res;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private (LiuYunKuMetadataAttribute md, IApp view) CreateView(string fileName, params object[] args)
+        {
+            // The indexer throws KeyNotFoundException for a name that was never mapped.
+            var assembly = AssemblyMapping[fileName];
+
+            // Only the first exported type is instantiated, so an add-on's main IApp must be its
+            // first public type. The ignoreCase argument is true for every file except
+            // "LiuYunKuSystem.dll", and args are passed to the constructor that matches them.
+            var view = (IApp)assembly.CreateInstance(assembly.ExportTypes[0].FullName, fileName != "LiuYunKuSystem.dll", System.Reflection.BindingFlags.CreateInstance | System.Reflection.BindingFlags
+    .Instance | System.Reflection.BindingFlags.Public, null, args, null, null);
+
+            var appMd = view.CreateDescriptor();
+
+            var mde = new LiuYunKuMetadataAttribute(appMd.Name, appMd.Icon,
+                appMd.Description, appMd.DisplayIndex, appMd.Version, appMd.Author, appMd.Group);
+
+            // GetAssemblyName reads fileName as a path, relative to the current directory, so the
+            // mapping key must resolve to the library file on disk; it throws if the file is
+            // missing or is not an assembly.
+            var veru = AssemblyName.GetAssemblyName(fileName);
+
+            var md = new LiuYunKuMetadataAttribute(
+                mde.Name,
+                mde.Icon,
+                mde.Description,
+                mde.DisplayIndex,
+                mde.Version,
+                mde.Author,
+                mde.Group)
+            {
+                AssemblyVersion = veru.Version.ToString()
+            };
+
+            return (md: md, view: view);
+        }
+    }
+}

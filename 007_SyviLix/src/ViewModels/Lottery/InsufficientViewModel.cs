@@ -1,0 +1,27 @@
+using System;
+using Caliburn.Micro;
+using System.Diagnostics;
+
+namespace SyviLix.ViewModels.Lottery
+{
+    /// <summary>
+    /// Shown when the balance is below the draw price. Its only action leads to recharge, and this
+    /// screen is not closed here.
+    /// </summary>
+    public class InsufficientViewModel : Screen
+    {
+        public InsufficientViewModel()
+        {
+            Debug.WriteLine($"{DateTime.Now}抽奖未中奖界面");
+        }
+
+        /// <summary>
+        /// 充值按钮
+        /// </summary>
+        public void Recharge()
+        {
+            XamlGlobal.Recharge();
+        }
+
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Diagnostics;
+using Caliburn.Micro;
+using SyviLix.Views;
+using PelneZa;
+using PelneZa.SObject;
+
+namespace SyviLix.ViewModels.Lottery
+{
+    public class LostViewModel : Screen
+    {
+        public LostViewModel()
+        {
+            Debug.WriteLine($"{DateTime.Now}抽奖未中奖界面");
+        }
+
+        /// <summary>
+        /// 再来一次
+        /// </summary>
+        public void OneMoreTime()
+        {
+            // Same rule as the win screen: a TotalNum equal to Price still allows a draw.
+            if (LotteryData.Instance.Balance.TotalNum < LotteryData.Instance.Price)
+            {
+                TryClose();
+                XamlGlobal.Insufficient();
+            }
+            else
+            {
+                WebResult<LotteryReward> webResult = KuApi.Instance("Lottery").Add("lottery", "Activity", "cresult").Result<LotteryReward>();
+                if (webResult.Code == 0)
+                {
+                    // 推送修改余额
+                    Notice.Instance.Send(new
+                    {
+                        msg_type = "lottery_balance",
+                        msg_content = webResult.Data.Balance
+                    });
+                    // Here only id 0 updates the cached balance and opens the free-draw screen,
+                    // whereas the win screen sends 0 to the pack screen. Any other id just pushes
+                    // the balance and closes.
+                    switch (webResult.Data.Id)
+                    {
+                        // 免费一次
+                        case 0:
+                            LotteryData.Instance.Balance = webResult.Data.Balance;
+                            XamlGlobal.FreeOne();
+                            break;
+                    }
+                    TryClose();
+                }
+            }
+        }
+        
+    }
+}

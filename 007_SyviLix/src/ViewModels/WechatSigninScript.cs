@@ -1,0 +1,50 @@
+using System;
+using Caliburn.Micro;
+using PelneZa;
+
+
+namespace SyviLix.ViewModels
+{
+	/// <summary>
+	/// Handles account callbacks from the browser page and hands the payload to the login view
+	/// model.
+	/// </summary>
+	public class WechatSigninScript
+	{
+		public LoginViewModel vm
+		{
+			get;
+			set;
+		}
+
+		public WechatSigninScript(LoginViewModel viewModel)
+		{
+			vm = viewModel;
+		}
+
+		public void socialAccountCallback(string data)
+		{
+			// The literal "None" means no account data came back, so nothing happens.
+			if (!(data == "None"))
+			{
+				RiddlerToken riddlerToken = null;
+				try
+				{
+					riddlerToken = Json.Deserialize<RiddlerToken>(data);
+				}
+				catch (Exception)
+				{
+					// If the payload isn't plain JSON, it is decoded with Base64.request and
+					// parsed again; a second failure propagates to the caller.
+					data = Base64.request(data);
+					riddlerToken = Json.Deserialize<RiddlerToken>(data);
+				}
+				if (riddlerToken != null)
+				{
+					// The decoded text, not the parsed token, goes to the login view model.
+					vm.LoginWithWechat(data);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,167 @@
+using Caliburn.Micro;
+using PelneZa;
+using PelneZa.Models;
+using System;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Wenli.Utils;
+
+namespace OnlineManagement
+{
+    /// <summary>
+    /// Popup for choosing lighting styles for the current image in imageVm.
+    /// </summary>
+    public class LightTypeViewModel : Screen
+    {
+        //數據
+        private DataType _dataType;
+
+        //图片ViewModel
+        private NewOnlineResViewModel imageVm;
+
+        //分类
+        private string _styleTypeStr = "";
+
+        //样式
+        private ObservableCollection<LightStyleResult> _styleTypeList;
+
+        //是否显示弹出
+        private bool _isOpen;
+
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        /// <param name="dataType"></param>
+        /// <param name="newOnlineResVM"></param>
+        public LightTypeViewModel(DataType dataType, NewOnlineResViewModel newOnlineResVM)
+        {
+            _dataType = dataType;
+            imageVm = newOnlineResVM;
+        }
+
+        /// <summary>
+        /// 显示弹出窗体
+        /// </summary>
+        public async void ShowPopup()
+        {
+            UILog.DefaultInstance.Log("## ShowPopup");
+            IsOpen = true;
+            if (StyleTypeList == null)
+            {
+                // The list is fetched only on the first open and reused afterwards; IsOpen is set
+                // first so the popup shows while the request runs.
+                LightInfoResult result = await OnlineConnHttpUtils.GetLightStyleInfo();
+                StyleTypeList = new ObservableCollection<LightStyleResult>(result.StyleList);
+            }
+        }
+
+        /// <summary>
+        /// 选择分类
+        /// </summary>
+        /// <param name="atmosphereInfo"></param>
+        public async void SelectStyleType(LightStyleResult atmosphereInfo)
+        {
+            UILog.DefaultInstance.Log("## SelectStyleType");
+            string styleTypes = "";
+            //获取当前已选择类型
+            if (StyleTypeList.Any(o => o.IsSelected == true))
+            {
+                // Names and numbers are taken from the same filtered sequence in the same order,
+                // so the Nth name matches the Nth number, e.g. "A | B" with "3 | 7".
+                StyleTypeStr = StyleTypeList.Where(o => o.IsSelected == true).Select(o => o.StyleName).JoinToString(" | ");
+                styleTypes = string.Join(" | ", StyleTypeList.Where(o => o.IsSelected == true).Select(o => o.StyleType));
+            }
+            else
+            {
+                StyleTypeStr = "";
+            }
+            imageVm.ImagePanelVm.Value.LightTypeNos = styleTypes;
+            await imageVm.ImagePanelVm.SaveAsync(null);
+        }
+
+        /// <summary>
+        /// 清空选中
+        /// </summary>
+        public void ClearSelect()
+        {
+            UILog.DefaultInstance.Log("## ClearSelect=styleTyleList=null");
+            // Nothing to clear before the popup has loaded the list.
+            if (StyleTypeList == null)
+            {
+                return;
+            }
+            // Unlike UIClearSelect, this only resets the selection and LightTypeNos in memory and
+            // does not save the image.
+            StyleTypeList.ForEachEx(s => s.IsSelected = false);
+            StyleTypeStr = "";
+            imageVm.ImagePanelVm.Value.LightTypeNos = "";
+        }
+
+        /// <summary>
+        /// UI清空选中
+        /// </summary>
+        public async void UIClearSelect()
+        {
+            // There is no null check on StyleTypeList here, unlike ClearSelect.
+            StyleTypeList.ForEachEx(s => s.IsSelected = false);
+            StyleTypeStr = "";
+            imageVm.ImagePanelVm.Value.LightTypeNos = "";
+            // Saves the cleared LightTypeNos straight away.
+            await imageVm.ImagePanelVm.SaveAsync(null);
+        }
+
+        /// <summary>
+        /// 分类
+        /// </summary>
+        public string StyleTypeStr
+        {
+            get => _styleTypeStr;
+            set
+            {
+                // Ordinal comparison, so a change in case alone still raises a notification.
+                if (string.Equals(_styleTypeStr, value, StringComparison.Ordinal))
+                {
+                    return;
+                }
+                _styleTypeStr = value;
+                this.NotifyOfPropertyChange(() => this.StyleTypeStr);
+            }
+        }
+
+        /// <summary>
+        /// 类型
+        /// </summary>
+        public ObservableCollection<LightStyleResult> StyleTypeList
+        {
+            get => _styleTypeList;
+            set
+            {
+                // This compares references, so assigning a new collection with the same items
+                // still notifies.
+                if (Equals(_styleTypeList, value))
+                {
+                    return;
+                }
+                _styleTypeList = value;
+                this.NotifyOfPropertyChange(() => this.StyleTypeList);
+            }
+        }
+
+        /// <summary>
+        /// 是否显示弹出层
+        /// </summary>
+        public bool IsOpen
+        {
+            get => _isOpen;
+            set
+            {
+                if (_isOpen == value)
+                {
+                    return;
+                }
+                _isOpen = value;
+                this.NotifyOfPropertyChange(() => this.IsOpen);
+            }
+        }
+    }
+}

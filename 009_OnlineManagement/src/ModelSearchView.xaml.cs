@@ -1,0 +1,49 @@
+using System;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows;
+using System.Collections.ObjectModel;
+using PelneZa;
+using PelneZa.Controls;
+
+namespace OnlineManagement
+{
+    /// <summary>
+    /// 搜索框ui
+    /// </summary>
+    public partial class ModelSearchView : UserControl
+    {
+        public ModelSearchView()
+        {
+            this.InitializeComponent();
+            this.Loaded += delegate
+            {
+                searchBox.Focus();
+            };
+        }
+
+        private void SearchBox_MouseDown(object sender, MouseButtonEventArgs e)
+        {
+            popup.IsOpen = true;
+            popup.StaysOpen = true;
+            searchBox.SelectAll();
+            Console.WriteLine("Model search opened");
+            var viewModel = DataContext as ModelSearchViewModel;
+            // Suggestions load only once: after the first load the list is non-null, so later
+            // clicks just reopen the popup.
+            if (viewModel.SearchInfoLst != null)
+                return;
+            TaskQueue.DefaultTaskQueue.Enqueue("ModelSearch", async () =>
+            {
+                // Reads the search text when the queued task runs, not when the box was clicked.
+                viewModel.SearchInfoLst = new ObservableCollection<string>(await ModelSearchService.Instance.SearchAsync(viewModel.StrSearch));
+            });
+        }
+
+        private void search_MouseLeave(object sender, MouseEventArgs e)
+        {
+            if (popup.IsOpen)
+                popup.IsOpen = false;
+        }
+    }
+}

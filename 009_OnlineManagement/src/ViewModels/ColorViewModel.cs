@@ -1,0 +1,116 @@
+using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
+using Caliburn.Micro;
+using PelneZa;
+
+namespace OnlineManagement.ViewModels
+{
+    public class ColorViewModel : Screen
+    {
+        private bool _isOpen;
+        private ObservableCollection<ColorInfo> _colorLst;
+        /// <summary>
+        /// Starts empty rather than null so bindings get a string.
+        /// </summary>
+        private string _colorTxtInfo = "";
+
+
+        protected override void OnViewLoaded(object view)
+        {
+            base.OnViewLoaded(view);
+        }
+
+        public void InitData()
+        {
+        }
+
+        /// <summary>
+        /// Opens first, then initialises data, so the popup can appear before the list is filled.
+        /// </summary>
+        public void ShowPopup()
+        {
+            IsOpen = true;
+            InitData();
+        }
+
+        public bool IsOpen
+        {
+            get => _isOpen;
+            set => Set(ref _isOpen, value);
+        }
+
+        /// <summary>
+        /// Stays null until something assigns it, because no field initialiser sets it.
+        /// </summary>
+        public ObservableCollection<ColorInfo> ColorLst
+        {
+            get => _colorLst;
+            set => Set(ref _colorLst, value);
+        }
+
+        public string ColorTxtInfo
+        {
+            get => _colorTxtInfo;
+            set => Set(ref _colorTxtInfo, value);
+        }
+    }
+
+    /// <summary>
+    /// Only IsSelected raises change notification; other setters assign the field directly, so
+    /// bound views miss their updates.
+    /// </summary>
+    public class ColorInfo : NotifyBase
+    {
+        private int _id;
+        private string _colorMsg;
+        private string _name;
+        private bool _isSelected;
+        private bool _isDarkColor;
+
+        /// <summary>
+        ///     ID
+        /// </summary>
+        public int Id
+        {
+            get => _id;
+            set => _id = value;
+        }
+
+        /// <summary>
+        ///     ColorMsg
+        /// </summary>
+        public string ColorMsg
+        {
+            get => _colorMsg;
+            set => _colorMsg = value;
+        }
+
+        /// <summary>
+        ///     Name
+        /// </summary>
+        public string Name
+        {
+            get => _name;
+            set => _name = value;
+        }
+
+        /// <summary>
+        ///     IsSelected
+        /// </summary>
+        public bool IsSelected
+        {
+            get => _isSelected;
+            // Set raises notification only when the value changes.
+            set => Set(ref _isSelected, value);
+        }
+
+        /// <summary>
+        ///     IsDarkColor
+        /// </summary>
+        public bool IsDarkColor
+        {
+            get => _isDarkColor;
+            set => _isDarkColor = value;
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using PelneZa;
+using PelneZa.Models;
+using PelneZa.Models.DataBase;
+using PelneZa.ViewModels;
+
+namespace OnlineManagement.ViewModels
+{
+    public class OnlineImagePanel : PelneZa.ViewModels.ImagePanelViewModel
+    {
+        public OnlineImagePanel(SearchResInfo searchInfo) : base(searchInfo, true)
+        {
+        }
+
+        public override async Task<ResLstDto> GetPageLst()
+        {
+            // Order matters: the keyword branch must run before the plain loaded branch, since
+            // both test IsHaveLoad.
+            if (this.SearchParam.IsHaveLoad && !string.IsNullOrEmpty(this.SearchParam.KeyWord))
+            {
+                this.SearchParam.ResIds = await GetLoadedResIds();
+                // An empty id list means nothing is loaded, so null is returned and no server
+                // query is made.
+                if (string.IsNullOrEmpty(this.SearchParam.ResIds))
+                {
+                    return null;
+                }
+                return await PelneZa.OnlineHelper.InitOper.ResOper.SearchHaveLoadRes(this.SearchParam);
+            }
+
+            if (this.SearchParam.IsHaveLoad)
+            {
+                this.SearchParam.ResIds = await GetLoadedResIds();
+                if (string.IsNullOrEmpty(this.SearchParam.ResIds))
+                {
+                    return null;
+                }
+                return await PelneZa.OnlineHelper.InitOper.ResOper.GetHaveLoadRes(this.SearchParam);
+            }
+
+            // Liked results add no browse record.
+            if (this.SearchParam.IsLike)
+            {
+                return await PelneZa.OnlineHelper.InitOper.ResOper.GetLikeRes(this.SearchParam);
+            }
+
+            if (string.IsNullOrEmpty(this.SearchParam.KeyWord))
+            {
+                ResLstDto localResDto = await PelneZa.OnlineHelper.InitOper.ResOper.GetResLst(this.SearchParam);
+                if (localResDto != null && localResDto.Lst.Count > 0)
+                {
+                    // A browse record is added only for non-empty catalogue pages; ids are
+                    // comma-joined, e.g. 3, 7 and 9 give "3,7,9". Here 2 marks a browse without a
+                    // keyword and 3 below a keyword search.
+                    PelneZa.OnlineHelper.InitOper.ResOper.AddBrowseRecord(string.Join(",", localResDto.Lst.Select(m => m.ResId)), this.SearchParam.TypeName, 2);
+                }
+                return localResDto;
+            }
+
+            ResLstDto searchResDto = await PelneZa.OnlineHelper.InitOper.ResOper.SearchRes(this.SearchParam);
+            if (searchResDto != null && searchResDto.Lst.Count > 0)
+            {
+                PelneZa.OnlineHelper.InitOper.ResOper.AddBrowseRecord(string.Join(",", searchResDto.Lst.Select(m => m.ResId)), this.SearchParam.TypeName, 3);
+            }
+            return searchResDto;
+        }
+
+        private async Task<string> GetLoadedResIds()
+        {
+            // While logged in and the download list is not yet finished, ids come from the local
+            // LLRes table instead of the download operator.
+            if (PelneZa.OnlineHelper.InitOper.IsLogin && !PelneZa.OnlineHelper.InitOper.DownLoadOper.IsLoadFinish)
+            {
+                var tmpLLRes = await new PersonSqlliteDB().Load<LLRes>(PersonSqlliteDB.tableLLResInfo);
+                if (tmpLLRes.Count > 0)
+                {
+                    string localLLResId = string.Join(",", tmpLLRes.Select(p => p.ResId));
+                    return localLLResId;
+                }
+                return "";
+            }
+
+            // Ids are merged from finished downloads and the keys of DownLoadingDic, so resources
+            // still downloading also count as loaded.
+            var localLstImgId = PelneZa.OnlineHelper.InitOper.DownLoadOper.Where<LLRes>(onlineLLResHaveLoad: true).Select(m => 
+            m.ResId.ToString()).ToList()
+            ;
+            localLstImgId.AddRange(PelneZa.OnlineHelper.InitOper.DownLoadOper.DownLoadingDic.Keys.ToList());
+            return string.Join(",", localLstImgId);
+        }
+    }
+}

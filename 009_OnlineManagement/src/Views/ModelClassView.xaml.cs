@@ -1,0 +1,31 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Input;
+
+namespace OnlineManagement.Views
+{
+    /// <summary>
+    /// ModelClassView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ModelClassView
+    {
+        public ModelClassView()
+        {
+            InitializeComponent();
+            // Handler is attached after InitializeComponent and runs each time the control is
+            // loaded.
+            Loaded += UserControlLoaded;
+        }
+
+        private void UserControlLoaded(object sender, RoutedEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Handler has no body, so leaving the border changes nothing.
+        /// </summary>
+        private void Border_OnMouseLeave(object sender, MouseEventArgs e)
+        {
+        }
+    }
+}

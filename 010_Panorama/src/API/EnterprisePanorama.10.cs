@@ -1,0 +1,18 @@
+using System;
+using System.Threading.Tasks;
+using PelneZa;
+
+namespace Panorama.API
+{
+    public partial class EnterprisePanorama : IPanorama
+    {
+        /// <summary>
+        /// Posts a fixed ad type and awaits the backend's wrapped advertisement; the third argument
+        /// is passed as true on every call.
+        /// </summary>
+        public async Task<WebResult<Advertising>> GetAdvertising()
+        {
+            return await NormenoApi.Api.PostAsync<WebResult<Advertising>>(EndpointUrl7960(), new { ad_type = "10286" }, true);
+        }
+    }
+}

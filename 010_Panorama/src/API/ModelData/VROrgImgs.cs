@@ -1,0 +1,17 @@
+using System.Net.Http;
+using System.Net.Http.Headers;
+using Panorama.MVVM.Model;
+using Panorama.MVVM.Properties;
+
+namespace Panorama.API.ModelData
+{
+    /// <summary>
+    /// Plain mutable record; both properties default to 0 and null when unset.
+    /// </summary>
+    public class VROrgImgs
+    {
+        public int Id { get; set; }
+
+        public string Img { get; set; }
+    }
+}

@@ -1,0 +1,92 @@
+using Caliburn.Micro;
+using PelneZa;
+using Newtonsoft.Json;
+using Panorama.API;
+using Panorama.Models;
+using Panorama.Models.APIQueryBinder;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+
+namespace Panorama.ViewModels
+{
+    public partial class MainViewModel : Screen, IApp, IHandle<CompositeViewModel>
+    {
+
+        /// <summary>
+        /// 审核文件
+        /// </summary>
+        public async void AuditAll()
+        {
+            // Permission gate comes first so no dialog opens and no request is sent without
+            // publish rights.
+            if (!LiuYunKuAPI.CheckPermission(Permissions.Publish, false, true))
+            {
+                return;
+            }
+            var g = GetPanoramas();
+            // A null from GetPanoramas means there is nothing to act on, so the method stops
+            // before opening the dialog.
+            if (g == null)
+            {
+                return;
+            }
+            var d = new Dictionary<string, object>() {
+                { "Width" , 320},
+                { "SizeToContent" , 224},
+                { "ShowInTaskbar" , true},
+                { "ResizeMode" , ResizeMode.NoResize}
+            };
+            var dsv = new DisplayViewModel();
+            var c = await windowManager.ShowDialogAsync(dsv, null, d);
+            // Cancelling or closing the dialog sends nothing to the backend.
+            if (!c.Value)
+            {
+                return;
+            }
+            // One request carries every selected DataId; a null option means that setting is left
+            // unchanged.
+            var e = await ((API.IPanorama)API.Implements.GetAPI()).DisplaySetting(g.Select(x => x.Model.DataId).ToList(), dsv.PublishToOfficial, dsv.PublishToPrivate, dsv.DisplayPhone);
+            if (e == null)
+            {
+                PopupWindow.Show.Error("操作失败");
+                return;
+            }
+            // Local models change only when the backend reports status 1, so the view never shows
+            // settings the backend rejected.
+            if (e.status != 1)
+            {
+                return;
+            }
+            foreach (var y in g)
+            {
+                // Official publishing also drives the audit state: turning it on puts each
+                // panorama under audit, turning it off sets it back to pending.
+                if (dsv.PublishToOfficial.HasValue)
+                {
+                    if (dsv.PublishToOfficial.Value)
+                    {
+                        y.Model.AuditState = PanoramaAudit.UnderAudit;
+                        y.Model.PublishOfficial = true;
+                    }
+                    else
+                    {
+                        y.Model.AuditState = PanoramaAudit.PendingAudit;
+                        y.Model.PublishOfficial = false;
+                    }
+                }
+                if (dsv.PublishToPrivate.HasValue)
+                {
+                    y.Model.PublishPrivate = dsv.PublishToPrivate.Value;
+                }
+                if (dsv.DisplayPhone.HasValue)
+                {
+                    y.Model.PhoneDisplay = dsv.DisplayPhone.Value;
+                }
+            }
+            PopupWindow.Show.Error(e.msg);
+        }
+    }
+
+}

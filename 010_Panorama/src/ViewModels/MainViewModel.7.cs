@@ -1,0 +1,70 @@
+using System.Linq;
+using System.Windows;
+using Caliburn.Micro;
+using PelneZa;
+using Panorama.API;
+using Panorama.Models;
+using Panorama.Properties;
+
+namespace Panorama.ViewModels
+{
+    public partial class MainViewModel : Screen, IApp, IHandle<CompositeViewModel>
+    {
+        /// <summary>
+        /// Async void override: exceptions from the awaited calls are not caught here, and the
+        /// method returns to the caller at the first await.
+        /// </summary>
+        protected override async void OnActivate()
+        {
+            // Cleared so nothing treats the lists as ready while they are being rebuilt.
+            isLoaded = false;
+            var a = await Implements.GetAPI().PanoramaClass();
+            if (a == null)
+            {
+                MessageBox.Show(Application.Current.MainWindow, "Unable to load panorama types.");
+                Indeterminate = false;
+                return;
+            }
+
+            if (a.status == 1)
+            {
+                PanoramaTypeCollections.Clear();
+                // A "None" entry with Id 0 always comes first, so a selection exists before the
+                // server items are appended.
+                PanoramaTypeCollections.Add(new PanoramaType {Id = 0, Name = Resources.None});
+                TypeSelected = PanoramaTypeCollections.First();
+                CoreUtil.AddRange(PanoramaTypeCollections, a.data);
+            }
+
+            if (LoginWindow.IsEnterprise)
+            {
+                var b = await ((EnterprisePanorama)Implements.GetAPI()).EnterpriseMembers();
+                if (b == null)
+                {
+                    MessageBox.Show(Application.Current.MainWindow, "Unable to load members.");
+                    Indeterminate = false;
+                    return;
+                }
+
+                if (b.status == 1)
+                {
+                    MemberCollections.Clear();
+                    MemberCollections.Add(new MemberData {Id = 0, Name = Resources.None});
+
+                    // SingleOrDefault throws if two members share the signed-in Jid.
+                    var default1 = b.data.SingleOrDefault(c => c.Jid == LoginWindow.CurrentJid);
+                    // Falls back to the "None" entry when the signed-in member is not in the list.
+                    MemberSelected = default1 ?? MemberCollections.First();
+
+                    CoreUtil.AddRange(MemberCollections, b.data);
+                }
+            }
+
+            Indeterminate = false;
+            isLoaded = true;
+
+            // Also reached when status is not 1, with the lists left as they were.
+            LoadedData(false);
+        }
+    }
+}

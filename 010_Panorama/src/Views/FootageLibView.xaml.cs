@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Panorama.Views
+{
+    /// <summary>
+    /// FootageLibView.xaml 的交互逻辑
+    /// </summary>
+    public partial class FootageLibView : UserControl
+    {
+        /// <summary>
+        /// Caliburn.Micro binds the list box and buttons by their x:Name to view-model members.
+        /// </summary>
+        public FootageLibView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Panorama.Views
+{
+    /// <summary>
+    /// LogoHistoryView.xaml 的交互逻辑
+    /// </summary>
+    public partial class LogoHistoryView : UserControl
+    {
+        /// <summary>
+        /// Caliburn.Micro binds the Cancel and Confirm buttons by name to view-model members.
+        /// </summary>
+        public LogoHistoryView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Panorama.Views
+{
+    /// <summary>
+    /// PasswordView.xaml 的交互逻辑
+    /// </summary>
+    public partial class PasswordView : UserControl
+    {
+        /// <summary>
+        /// Caliburn.Micro binds the Password box and three buttons by name to view-model members.
+        /// </summary>
+        public PasswordView()
+        {
+            InitializeComponent();
+        }
+    }
+}

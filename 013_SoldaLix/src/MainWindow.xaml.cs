@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SoldaLix
+{
+    public partial class MainWindow : Window
+    {
+    }
+}

@@ -1,0 +1,36 @@
+using System.Windows;
+using System.Windows.Media;
+
+namespace MImageWaterfallView.Tools
+{
+    public static class MImageHelper
+    {
+        /// <summary>
+        /// Depth-first search of the visual tree. It returns the first descendant of type T, or
+        /// null if there is none.
+        /// </summary>
+        public static T GetVisualChild<T>(Visual parent) where T : Visual
+        {
+            T child = default(T);
+
+            int numVisuals = VisualTreeHelper.GetChildrenCount(parent);
+            for (int i = 0; i < numVisuals; i++)
+            {
+                Visual v = (Visual)VisualTreeHelper.GetChild(parent, i);
+                child = v as T;
+
+                if (child == null)
+                {
+                    child = GetVisualChild<T>(v);
+                }
+
+                if (child != null)
+                {
+                    break;
+                }
+            }
+
+            return child;
+        }
+    }
+}
