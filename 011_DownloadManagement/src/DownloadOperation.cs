@@ -47,6 +47,14 @@ namespace DownloadManagement
         /// </summary>
         public static event DoDecompress OnDoDecompress;
 
+        // The instance events are the static events above under the names DownloadProxy uses.
+        public event DownloadStateUpdated downloadStateUpdated { add { OnDownloadStateUpdated += value; } remove { OnDownloadStateUpdated -= value; } }
+        public event DownloadComplete downloadComplete { add { OnDownloadComplete += value; } remove { OnDownloadComplete -= value; } }
+        public event DownloadError downloadError { add { OnDownloadError += value; } remove { OnDownloadError -= value; } }
+        public event DownloadLog downloadLog { add { OnDownloadLog += value; } remove { OnDownloadLog -= value; } }
+        public event DoVerify doVerify { add { OnDoVerify += value; } remove { OnDoVerify -= value; } }
+        public event DoDecompress doDecompress { add { OnDoDecompress += value; } remove { OnDoDecompress -= value; } }
+
         private bool _stop;
         private volatile bool _stopTimer = false;
         private volatile bool _pause;
@@ -94,6 +102,14 @@ namespace DownloadManagement
                 Alis_Id = alias_id
             });
             Start();
+        }
+
+        /// <summary>
+        /// 资源初始化下载: queues url into savePath\fileName
+        /// </summary>
+        public void InitializingResourceDownloads(int kuId, string url, string savePath, string fileName)
+        {
+            Download(kuId, url, Path.Combine(savePath, fileName), 0, null);
         }
 
         /// <summary>
@@ -298,8 +314,9 @@ namespace DownloadManagement
             _stopTimer = false;
             if (_worker != null)
             {
-                _worker.Abort();
+                var worker = _worker;
                 _worker = null;
+                worker.Abort();
             }
         }
 

@@ -89,7 +89,7 @@ namespace DownloadManagement
             {
                 code_m = "temporary redirect(您应该请求客户端请求从一个不同的URI到另一个，但后来客户端恢复请求到原来的URI)";
             }
-            else if (code >= 400)
+            else if (code >= 400 && code < 500)
             {
                 // Within this branch only 400 to 417 get a message; any other code stays empty.
                 if (code == 400)

@@ -20,13 +20,7 @@ namespace SoldaLix {
                 return;
             }
             _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/SoldaLix;component/app.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\App.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
+            // There is no App.xaml: the skins are merged by SetSkin and the window is chosen in App_Startup.
         }
         
         /// <summary>

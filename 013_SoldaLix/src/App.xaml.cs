@@ -26,7 +26,7 @@ namespace SoldaLix
         {
             GlobalInfo.ClearLog();
 
-            GlobalInfo.Log($">>> 启动参数 => {string.Join(',', e.Args)}");
+            GlobalInfo.Log($">>> 启动参数 => {string.Join(",", e.Args)}");
 
             // Exactly four arguments are expected: open mode, host process id, integer open type,
             // edition. Any other count exits before a window is chosen or a handler is hooked up.
@@ -44,9 +44,8 @@ namespace SoldaLix
             Current.DispatcherUnhandledException += new DispatcherUnhandledExceptionEventHandler(App_DispatcherUnhandledException);
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
 
-            // The comparison is ordinal and case-sensitive, so only the exact text "ENTERPRISE"
-            // turns the enterprise edition on.
-            bool isEnterprise = e.Args[3].Equals("ENTERPRISE");
+            // ObreDor passes its theme flag "1" or "0" here; only "1" turns the enterprise edition on.
+            bool isEnterprise = e.Args[3].Equals("1");
 
             GlobalInfo.Log($">>> 是否为企业版 => {isEnterprise}");
 
@@ -60,15 +59,15 @@ namespace SoldaLix
             // Only modes "1", "2" and "7" open a window; any other value shuts down.
             if (e.Args[0] == "1")
             {
-                StartupUri = new System.Uri("ExportWindow.xaml", System.UriKind.RelativeOrAbsolute);
+                StartupUri = new System.Uri("Views/SaveModelView.xaml", System.UriKind.RelativeOrAbsolute);
             }
             else if (e.Args[0] == "2")
             {
-                StartupUri = new System.Uri("ExportWindow2.xaml", System.UriKind.RelativeOrAbsolute);
+                StartupUri = new System.Uri("Views/SaveMatView.xaml", System.UriKind.RelativeOrAbsolute);
             }
             else if (e.Args[0] == "7")
             {
-                StartupUri = new System.Uri("MainWindow.xaml", System.UriKind.RelativeOrAbsolute);
+                StartupUri = new System.Uri("Views/SaveLightView.xaml", System.UriKind.RelativeOrAbsolute);
             }
             else
             {

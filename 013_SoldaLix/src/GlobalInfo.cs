@@ -16,7 +16,7 @@ namespace SoldaLix
         public static string DataPath => $"{Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)}{Path.DirectorySeparatorChar}BravotiaMax{Path.DirectorySeparatorChar}";
 
 
-        public static string LykProcessName => "LMHD";
+        public static string LykProcessName => "SyviLix";
 
 
         public static IntPtr MaxIntPtr { get; set; } = IntPtr.Zero;
@@ -41,16 +41,26 @@ namespace SoldaLix
         /// <summary>
         /// 最短等待时间
         /// </summary>
-        public static int WaitMaxShortTime { get; set; } = 10;
+        public static TimeSpan WaitMaxShortTime { get; set; } = TimeSpan.FromSeconds(10);
 
         /// <summary>
         /// 操作等待时间
         /// </summary>
-        public static int WaitMaxLongTime { get; set; } = 60;
+        public static TimeSpan WaitMaxLongTime { get; set; } = TimeSpan.FromSeconds(60);
         /// <summary>
         /// 长等待
         /// </summary>
-        public static int WaitMaxLongLongTime { get; set; } = 600;
+        public static TimeSpan WaitMaxLongLongTime { get; set; } = TimeSpan.FromSeconds(600);
+
+        /// <summary>
+        /// 提示框标题
+        /// </summary>
+        public static string TipText => "提示";
+
+        /// <summary>
+        /// 与客户端交换结果的临时文件名（每次启动一个）
+        /// </summary>
+        public static string TempFileName { get; } = Guid.NewGuid().ToString("N");
 
         /// <summary>
         /// 获取临时文件夹

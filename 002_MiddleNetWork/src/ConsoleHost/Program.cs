@@ -1,9 +1,4 @@
 using HttpServerLite;
-using LiteMP;
-using LiteMP.Broker.Multiple;
-using LiteMP.Computer;
-using LiteMP.Computer.Request;
-using LiteMP.CoreInterface;
 using MiddleNetWork.Tools;
 using Newtonsoft.Json.Linq;
 using NLog;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net.Sockets;
 using MiddleNetWork.Util;
 
@@ -18,5 +19,7 @@ namespace MiddleNetWork.Tools
         private bool _IsTest = true;
 
         public bool IsTest { get => _IsTest; set => _IsTest = value; }
+
+        public List<string> Locations { get; set; } = new List<string>();
     }
 }

@@ -39,7 +39,7 @@ namespace MiddleNetWork.Tools
                 DiyiEthernetClient.client.OnMessageHandle += OnServerMessage;
                 DiyiEthernetClient.client.OnClientStatusHandle += OnClientStatus;
 
-                DiyiEthernetClient.client.ClientConnect("10.242.234.235", 880);
+                DiyiEthernetClient.client.ClientConnect(BackendIp, BackendPort);
         }
 
         private void OnServerMessage(string message, bool success, RequestMessage request)
@@ -97,7 +97,7 @@ namespace MiddleNetWork.Tools
                 else
                 {
                     DiyiEthernetClient.client.Dispose();
-                    LogHelper.Info("Client1：" + DiyiEthernetClient.client.ClientConnect("10.242.234.235", 880));
+                    LogHelper.Info("Client1：" + DiyiEthernetClient.client.ClientConnect(BackendIp, BackendPort));
                 }
             }
             catch (Exception ex)

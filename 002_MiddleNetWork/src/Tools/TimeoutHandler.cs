@@ -81,9 +81,9 @@ namespace MiddleNetWork.Tools
             var lastAttribution = MiddleNetWork.Machine.AttributionHelper.GetEndpointAttribution();
             var endpoints = oris.FirstOrDefault(n => n.Key.IndexOf(lastAttribution[0]) != -1 || n.Key.IndexOf(lastAttribution[1]) != -1 || n.Key.IndexOf(lastAttribution[2]) != -1 || n.Key.IndexOf(lastAttribution[3]) != -1 || n.Key.IndexOf(lastAttribution[4]) != -1 || n.Key.IndexOf(lastAttribution[5]) != -1);
 
-            if (endpoints.Value != null && !endpoints.Value.Any(n => n.Ip == request.RequestUri.Host))
+            if (endpoints.Value != null && !endpoints.Value.Any(n => n.IP == request.RequestUri.Host))
             {
-                var uri = new Uri("https://" + endpoints.Value.Skip(new Random(DateTime.Now.Second).Next(endpoints.Value.Count)).First().Ip + request.RequestUri.AbsolutePath);
+                var uri = new Uri("https://" + endpoints.Value.Skip(new Random(DateTime.Now.Second).Next(endpoints.Value.Count)).First().IP + request.RequestUri.AbsolutePath);
 #if DEBUG
                 Console.WriteLine("最终服务器:" + uri);
 #endif

@@ -122,7 +122,8 @@ namespace MiddleNetWork.Tools
             // Addresses containing "wss:" get a socket limited to TLS 1.2.
             if (uri.ToString().IndexOf("wss:") > -1)
             {
-                _webSocket = new WebSocket(uri.ToString(), sslProtocols: System.Security.Authentication.SslProtocols.Tls12);
+                _webSocket = new WebSocket(uri.ToString());
+                _webSocket.SslConfiguration.EnabledSslProtocols = System.Security.Authentication.SslProtocols.Tls12;
             }
             else
             {

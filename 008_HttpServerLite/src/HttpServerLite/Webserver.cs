@@ -196,21 +196,21 @@ namespace HttpServerLite
             // A second Start while listening is only logged; the token source is not replaced.
             if (_Server != null && _Server.IsListening)
             {
-                Events.Logger("WebserverBase already running; ignoring request to Start()");
+                Events.Logger?.Invoke("WebserverBase already running; ignoring request to Start()");
                 return;
             }
 
             if (!String.IsNullOrEmpty(Settings.MaxTrustedIpAddress))
             {
-                Events.Logger(_Header + "Trusted client addresses: " + Settings.MaxTrustedIpAddress);
+                Events.Logger?.Invoke(_Header + "Trusted client addresses: " + Settings.MaxTrustedIpAddress);
             }
 
             if (!String.IsNullOrEmpty(Settings.BlacklistedIpAddress))
             {
-                Events.Logger(_Header + "Blacklist addresses: " + Settings.BlacklistedIpAddress);
+                Events.Logger?.Invoke(_Header + "Blacklist addresses: " + Settings.BlacklistedIpAddress);
             }
 
-            Events.Logger(_Header + "Starting server on: http" + (Settings.Ssl.Enable ? "s" : "") + "://" + Settings.Hostname + ":" + Settings.Port);
+            Events.Logger?.Invoke(_Header + "Starting server on: http" + (Settings.Ssl.Enable ? "s" : "") + "://" + Settings.Hostname + ":" + Settings.Port);
 
             _TokenSource = new CancellationTokenSource();
             _Token = _TokenSource.Token;
@@ -263,7 +263,7 @@ namespace HttpServerLite
                 .GetTypes()
                 .SelectMany(x => x.GetMethods(BindingFlags.Static | BindingFlags.Public));
 
-            IEnumerable<MethodInfo> mis3 = Assembly.GetEntryAssembly()
+            IEnumerable<MethodInfo> mis3 = (Assembly.GetEntryAssembly() ?? _Assembly)
                 .GetTypes()
                 .SelectMany(x => x.GetMethods(BindingFlags.Static | BindingFlags.Public));
 
@@ -346,7 +346,7 @@ namespace HttpServerLite
 
                 if (ipBlacklist.MatchExists(ipPort.Split(':').FirstOrDefault()))
                 {
-                    Events.Logger(_Header + "Connection from " + ipPort + " rejected (blacklisted)");
+                    Events.Logger?.Invoke(_Header + "Connection from " + ipPort + " rejected (blacklisted)");
                     _Server.DisconnectClient(args.IpPort);
                     return;
                 }
@@ -354,7 +354,7 @@ namespace HttpServerLite
 
             #endregion
             
-            Events.ConnectionReceived(args.IpPort);
+            Events.HandleConnectionReceived(this, new ConnectionEventArgs(args.IpPort));
 
             // The token only prevents new handler tasks from being scheduled after cancellation; a
             // handler that is already running is not interrupted.

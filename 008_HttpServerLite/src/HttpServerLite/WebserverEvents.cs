@@ -5,7 +5,7 @@ namespace HttpServerLite
     /// <summary>
     /// Notifications and event data for server operation events.
     /// </summary>
-    public class WebserverEvents
+    public partial class WebserverEvents
     {
         /// <summary>
         /// Method to invoke when sending log messages.

@@ -69,9 +69,9 @@ namespace DownloadManagement.BlockHelper
         private System.Threading.CancellationTokenSource cancellationToken;
         private object syncRoot;
         private bool disposed;
-        private static int downloadCount;
-        private static int bufferSize;
-        private static int blockSize;
+        private static int downloadCount = 4;
+        private static int bufferSize = 8192;
+        private static int blockSize = 1024 * 1024;
 
         public BlockDownload()
         {
@@ -97,6 +97,7 @@ namespace DownloadManagement.BlockHelper
         {
             if (file == null) return null;
             var result = new SaveFileResult() { Result = false, Continue = true };
+            host = file.OriginUrl?.Authority ?? string.Empty;
             hasSwitchDNS = false;
             do
             {
@@ -448,7 +449,7 @@ namespace DownloadManagement.BlockHelper
                     }
                     catch (Exception ex)
                     {
-                        if (ex.HResult == -2147024891 && !FileHelper.SetFileNormal(cache.SavePath))
+                        if (ex.HResult == -2147024891 && FileHelper.SetFileNormal(cache.SavePath))
                         {
                             continue;
                         }

@@ -28,6 +28,21 @@ namespace DownloadManagement.BlockHelper
         }
 
         /// <summary>
+        /// 资源ID (same value as <see cref="Id"/>)
+        /// </summary>
+        public int ResID
+        {
+            get
+            {
+                return _id;
+            }
+            set
+            {
+                _id = value;
+            }
+        }
+
+        /// <summary>
         /// 文件大小
         /// </summary>
         public long Length

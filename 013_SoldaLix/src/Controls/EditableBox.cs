@@ -129,6 +129,7 @@ namespace SoldaLix.Controls
             // This makes the control take its template from the default style keyed by
             // EditableBox.
             DefaultStyleKey = typeof(EditableBox);
+            MouseDoubleClick += ProjectName_MouseDoubleClick;
         }
 
         private void ProjectName_MouseDoubleClick(Object sender, MouseButtonEventArgs e)

@@ -26,11 +26,16 @@ namespace SoldaLix.Controls
 		{
 			OutFileImage outFileImage = (OutFileImage)d;
 			string text = e.NewValue as string;
-			// Only a path to an existing file gives an empty picture, not the file's content. Null
-			// never matches, so it goes on to decoding, where it throws and is logged.
+			// A path to an existing file shows that file, read at once so the file stays free to
+			// delete. Null never matches, so it goes on to decoding, where it throws and is logged.
 			if (File.Exists(text))
 			{
-				outFileImage.Source = new BitmapImage();
+				BitmapImage fileImage = new BitmapImage();
+				fileImage.BeginInit();
+				fileImage.CacheOption = BitmapCacheOption.OnLoad;
+				fileImage.UriSource = new Uri(text);
+				fileImage.EndInit();
+				outFileImage.Source = fileImage;
 				return;
 			}
 			try

@@ -267,7 +267,7 @@ namespace SoldaLix.Utils
                 {
                     do
                     {
-                        var contentArray = await File.ReadAllLinesAsync(tempFilePath);
+                        var contentArray = await Task.Run(() => File.ReadAllLines(tempFilePath));
                         // Waits until the file holds exactly one non-empty line. An empty file or
                         // one with several lines counts as not ready, and polling goes on every
                         // 500 ms until WaitMaxShortTime has passed.

@@ -12,10 +12,15 @@ namespace SoldaLix.Utils
     public abstract class MaxUtil
     {
         /// <summary>
-        /// max操作结果文件
+        /// max操作结果文件（3ds Max 一侧由 ObreDor.SendResult 写入）
         /// </summary>
         public static string MaxResultFile { get; } =
-            Path.Combine(GlobalInfo.GetTempDir(), $"{Guid.NewGuid()}.txt");
+            Path.Combine(Path.GetTempPath(), "SoldaLix", "MaxExecuteResult.txt");
+
+        /// <summary>
+        /// 材质图片文件名前缀（每次启动一个）
+        /// </summary>
+        public static string tempFileName { get; } = $"{Guid.NewGuid():N}_";
 
 
         /// <summary>
@@ -147,7 +152,7 @@ namespace SoldaLix.Utils
         /// </summary>
         /// <param name="time">最大等待时间</param>
         /// <returns></returns>
-        private static async Task<bool> WaitMaxResultFile(int time)
+        private static async Task<bool> WaitMaxResultFile(TimeSpan time)
         {
             var result = false;
 
@@ -161,7 +166,7 @@ namespace SoldaLix.Utils
                 {
                     if (File.Exists(MaxResultFile))
                     {
-                        var lines = await File.ReadAllLinesAsync(MaxResultFile);
+                        var lines = await Task.Run(() => File.ReadAllLines(MaxResultFile));
 
                         // The result file must hold exactly two lines, this process id and then
                         // the outcome. Anything else counts as not yet written and polling
@@ -173,10 +178,10 @@ namespace SoldaLix.Utils
                         }
                     }
 
-                    // Polls every 500 ms. The time check comes after the delay, so with time 3000
-                    // the wait can run to about 3500 ms plus read time.
+                    // Polls every 500 ms. The time check comes after the delay, so with 3 s the
+                    // wait can run to about 3.5 s plus read time.
                     await Task.Delay(500);
-                } while (sw.Elapsed.TotalMilliseconds <= time);
+                } while (sw.Elapsed <= time);
             }
             catch (Exception err)
             {
@@ -195,7 +200,7 @@ namespace SoldaLix.Utils
         /// <param name="filePath"></param>
         /// <param name="time">最大等待时间</param>
         /// <returns></returns>
-        public static async Task<bool> WaitFileExist(string filePath, int time)
+        public static async Task<bool> WaitFileExist(string filePath, TimeSpan time)
         {
             var result = false;
 
@@ -205,7 +210,7 @@ namespace SoldaLix.Utils
 
             try
             {
-                while (!File.Exists(filePath) && sw.Elapsed.TotalMilliseconds <= time)
+                while (!File.Exists(filePath) && sw.Elapsed <= time)
                 {
                     await Task.Delay(500);
                 }

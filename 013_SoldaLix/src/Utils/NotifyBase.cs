@@ -1,4 +1,6 @@
+using System;
 using System.ComponentModel;
+using System.Linq.Expressions;
 using Newtonsoft.Json;
 
 
@@ -18,6 +20,13 @@ namespace SoldaLix.Utils {
                 return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Same as Set(string, ...), with the property named by a lambda such as () => Name.
+        /// </summary>
+        protected bool Set<T>(Expression<Func<T>> property, ref T field, T newValue) {
+            return Set(((MemberExpression)property.Body).Member.Name, ref field, newValue);
         }
 
         protected void NotifyPropertyChanged(string propertyName = null) {

@@ -14,6 +14,13 @@ namespace SoldaLix.ViewModels
     public class SaveLightViewModel : SaveModelViewModel
     {
         private bool inClick = false;
+
+        public SaveLightViewModel()
+        {
+            DataType = DataType.LightCase;
+            SaveLight = new RelayCommand(OnSaveLight);
+        }
+
         /// <summary>
         /// 获取需要初始化的数据
         /// </summary>
@@ -64,7 +71,7 @@ namespace SoldaLix.ViewModels
 
                 // A zero handle means the user is not logged in, so the save stops without a
                 // message.
-                IntPtr hwnd = await RalriLiaUtil.IsLogin();
+                IntPtr hwnd = await LiuYunKuUtil.IsLogin();
                 if (hwnd == IntPtr.Zero)
                 {
                     return;
@@ -100,7 +107,7 @@ namespace SoldaLix.ViewModels
                     return;
                 }
 
-                var dir = await RalriLiaUtil.GetResSaveDir();
+                var dir = await LiuYunKuUtil.GetResSaveDir();
                 resDir = dir;
                 if (string.IsNullOrWhiteSpace(resDir))
                 {
@@ -118,10 +125,10 @@ namespace SoldaLix.ViewModels
                 {
                     var cs = new List<string>
                     {
-                        "*.max",".max*",
-                        "*.jpg",".jpg*",
-                        "*.png",".png*",
-                        "*.jpeg",".jpeg*"};
+                        ".max",
+                        ".jpg",
+                        ".png",
+                        ".jpeg"};
                     // Only files directly in the save folder are checked, not subfolders. The
                     // selected image is always kept, and so is any file whose lower-cased
                     // extension is in the list; every other file is deleted.
@@ -150,7 +157,7 @@ namespace SoldaLix.ViewModels
 
                 resInfo.ResPath = resDir;
                 resInfo.ImageUrl = ImageUrl;
-                resInfo.ClassifyId = SelClassify.Id.ToString();
+                resInfo.ClassifyId = Convert.ToInt32(SelClassify.Id);
                 resInfo.ClassifyName = SelClassify.Name;
                 resInfo.OpenType = GlobalInfo.OpenType;
                 resInfo.ImageSourceType = ImageSourceType;
@@ -161,7 +168,7 @@ namespace SoldaLix.ViewModels
                 resInfo.RendererId = SelRenderer;
                 resInfo.MaxVersion = SelMaxVersion;
                 //保存到数据库
-                if (!await RalriLiaUtil.SaveResInfoToDb(hwnd, resInfo))
+                if (!await LiuYunKuUtil.SaveResInfoToDb(hwnd, resInfo))
                 {
                     MainMessageBox.ShowDialog("SAVE_FAILED_TIP".Tran(), "TIP".Tran());
                     return;

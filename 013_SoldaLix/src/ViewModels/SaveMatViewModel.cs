@@ -19,6 +19,19 @@ namespace SoldaLix.ViewModels
     /// </summary>
     public class SaveMatViewModel : NotifyBase
     {
+        public SaveMatViewModel()
+        {
+            RendererItems = new Dictionary<int, string>();
+            CloseWindow = new RelayCommand(OnCloseWindow);
+            SelectClassify = new RelayCommand(OnSelectClassify);
+            OpenMaterialEditor = new RelayCommand(OnOpenMaterialEditor);
+            GetSelMatImage = new RelayCommand(OnGetSelMatImage);
+            GetSelMatRenderImage = new RelayCommand(OnGetSelMatRenderImage);
+            ShowQqScreenCapture = new RelayCommand(OnShowQqScreenCapture);
+            SaveMat = new RelayCommand(OnSaveMat);
+            GetMaxSelectionRenderer();
+        }
+
         /// <summary>
         /// 图片获取来源
         /// </summary>

@@ -57,6 +57,22 @@ namespace SoldaLix.ViewModels
 
         private bool isSaving;
 
+        public SaveModelViewModel()
+        {
+            DataType = DataType.Model;
+            GammaItems = new ObservableCollection<ComBoxItemInfo>();
+            MaxVersionItems = new Dictionary<int, string>();
+            FilterStyleItems = new ObservableCollection<ComBoxItemInfo>();
+            RendererItems = new Dictionary<int, string>();
+            CopyItems = new Dictionary<int, string>();
+            StartUpScreen = new RelayCommand(OnStartUpScreen);
+            CloseWindow = new RelayCommand(OnCloseWindow);
+            ResetPhoto = new RelayCommand(OnResetPhoto);
+            SelectClassify = new RelayCommand(OnSelectClassify);
+            SaveModel = new RelayCommand(Save);
+            GetSelModelRenderImage = new RelayCommand(OnGetSelModelRenderImage);
+            ShowQqScreenCapture = new RelayCommand(OnShowQqScreenCapture);
+        }
 
         /// <summary>
         /// Expects MaxVersionItems, RendererItems, CopyItems and FilterStyleItems to be assigned
@@ -290,7 +306,7 @@ namespace SoldaLix.ViewModels
                     return;
                 }
 
-                string saveDir = await RalriLiaUtil.GetResSaveDir();
+                string saveDir = await LiuYunKuUtil.GetResSaveDir();
                 if (string.IsNullOrEmpty(saveDir))
                 {
                     return;
@@ -367,7 +383,7 @@ namespace SoldaLix.ViewModels
                 return;
             }
 
-            IntPtr loginHandle = await RalriLiaUtil.IsLogin();
+            IntPtr loginHandle = await LiuYunKuUtil.IsLogin();
             if (loginHandle == IntPtr.Zero)
             {
                 return;
@@ -417,7 +433,7 @@ namespace SoldaLix.ViewModels
             {
                 isSaving = true;
 
-                IntPtr loginHandle = await RalriLiaUtil.IsLogin();
+                IntPtr loginHandle = await LiuYunKuUtil.IsLogin();
                 if (loginHandle == IntPtr.Zero)
                 {
                     return;
@@ -452,7 +468,7 @@ namespace SoldaLix.ViewModels
                     return;
                 }
 
-                string saveDir = await RalriLiaUtil.GetResSaveDir();
+                string saveDir = await LiuYunKuUtil.GetResSaveDir();
                 if (string.IsNullOrEmpty(saveDir))
                 {
                     return;
@@ -524,7 +540,7 @@ namespace SoldaLix.ViewModels
                 resInfo.RendererId = SelRenderer;
                 resInfo.MaxVersion = SelMaxVersion;
 
-                bool isSuccess = await RalriLiaUtil.SaveResInfoToDb(loginHandle, resInfo);
+                bool isSuccess = await LiuYunKuUtil.SaveResInfoToDb(loginHandle, resInfo);
                 if (isSuccess)
                 {
                     MainMessageBox.ShowDialog("保存成功！", "提示");
@@ -630,7 +646,7 @@ namespace SoldaLix.ViewModels
             // FilterStyleItems and is replaced once the fetch returns.
             SelFilterStyle = new ComBoxItemInfo(-1, "无", "无");
 
-            List<ComBoxItemInfo> styles = await RalriLiaUtil.GetStyleListAsync();
+            List<ComBoxItemInfo> styles = await LiuYunKuUtil.GetStyleListAsync();
             // Appends without clearing, so each call adds the fetched styles again.
             foreach (ComBoxItemInfo style in styles)
             {
@@ -688,7 +704,7 @@ namespace SoldaLix.ViewModels
         {
             try
             {
-                string saveDir = await RalriLiaUtil.GetResSaveDir();
+                string saveDir = await LiuYunKuUtil.GetResSaveDir();
                 if (string.IsNullOrEmpty(saveDir))
                 {
                     return;
@@ -751,7 +767,7 @@ namespace SoldaLix.ViewModels
                     return;
                 }
 
-                string destDir = await RalriLiaUtil.GetResSaveDir();
+                string destDir = await LiuYunKuUtil.GetResSaveDir();
                 if (string.IsNullOrEmpty(destDir))
                 {
                     return;

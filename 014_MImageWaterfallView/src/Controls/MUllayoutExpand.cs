@@ -58,17 +58,19 @@ namespace MImageWaterfallView.Controls
         #region 附加属性
 
         public static readonly DependencyProperty TopContentProperty =
-           DependencyProperty.Register("TopContent", typeof(UIElement), typeof(MUllayout), new PropertyMetadata());
+           DependencyProperty.Register("TopContent", typeof(UIElement), typeof(MUllayoutExpand), new PropertyMetadata());
 
         public static readonly DependencyProperty DownContentProperty =
-           DependencyProperty.Register("DownContent", typeof(UIElement), typeof(MUllayout), new PropertyMetadata());
+           DependencyProperty.Register("DownContent", typeof(UIElement), typeof(MUllayoutExpand), new PropertyMetadata());
 
         public static readonly DependencyProperty TopMinHeightProperty =
-           DependencyProperty.Register("TopMinHeight", typeof(int), typeof(MUllayout), new PropertyMetadata(230));
+           DependencyProperty.Register("TopMinHeight", typeof(int), typeof(MUllayoutExpand), new PropertyMetadata(230));
 
         #endregion
 
         #region Construct 构造
+
+        static MUllayoutExpand() => DefaultStyleKeyProperty.OverrideMetadata(typeof(MUllayoutExpand), new FrameworkPropertyMetadata(typeof(MUllayoutExpand)));
 
         public MUllayoutExpand()
         {

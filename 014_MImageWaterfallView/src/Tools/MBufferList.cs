@@ -53,7 +53,7 @@ namespace MImageWaterfallView.Tools
         public T PopupallAtLast()
         {
             //使用这种形式来在两个缓冲队列切换，是为了避免for循环过程中有冲突导致的错误
-            var list = _top == -1 ? _secondList : _firstList;
+            var list = _top == -1 ? _firstList : _secondList;
             _top = -_top;
             // Only the last item survives and the rest are discarded. An empty list gives
             // default(T).
@@ -69,7 +69,7 @@ namespace MImageWaterfallView.Tools
         public List<T> PopupallList()
         {
             //使用这种形式来在两个缓冲队列切换，是为了避免for循环过程中有冲突导致的错误
-            var list = _top == -1 ? _secondList : _firstList;
+            var list = _top == -1 ? _firstList : _secondList;
             _top = -_top;
             // The copy is taken before Clear, so the returned list stays filled.
             var result = new List<T>(list);

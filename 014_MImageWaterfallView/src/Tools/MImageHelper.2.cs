@@ -10,7 +10,7 @@ namespace MImageWaterfallView.Tools
     /// <summary>
     /// Loading helpers that decode images at a given width, plus visual tree searches.
     /// </summary>
-    public static class MImageHelper
+    public static partial class MImageHelper
     {
         /// <summary>
         /// Creates the image source.

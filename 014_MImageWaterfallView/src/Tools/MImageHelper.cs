@@ -3,7 +3,7 @@ using System.Windows.Media;
 
 namespace MImageWaterfallView.Tools
 {
-    public static class MImageHelper
+    public static partial class MImageHelper
     {
         /// <summary>
         /// Depth-first search of the visual tree. It returns the first descendant of type T, or
@@ -31,6 +31,18 @@ namespace MImageWaterfallView.Tools
             }
 
             return child;
+        }
+
+        /// <summary>
+        /// Walks up the visual tree from the element and returns the first ancestor of type T, or
+        /// null if there is none.
+        /// </summary>
+        public static T GetVisualParent<T>(DependencyObject element) where T : DependencyObject
+        {
+            while (element != null && !(element is T))
+                element = VisualTreeHelper.GetParent(element);
+
+            return element as T;
         }
     }
 }

@@ -1,0 +1,9 @@
+namespace DownloadManagement
+{
+    /// <summary>
+    /// 下载器版本
+    /// </summary>
+    public enum Edition
+    {
+    }
+}

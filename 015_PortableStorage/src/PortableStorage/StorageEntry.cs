@@ -1,0 +1,9 @@
+namespace PortableStorage
+{
+    /// <summary>
+    /// Storage entry
+    /// </summary>
+    public class StorageEntry : StorageEntryBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PortableStorage
+{
+    /// <summary>
+    /// Storage initialization options
+    /// </summary>
+    public class StorageOptions
+    {
+    }
+}

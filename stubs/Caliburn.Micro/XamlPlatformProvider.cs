@@ -1,0 +1,72 @@
+// Stand-in for Caliburn.Micro's WPF platform provider (not served): runs Execute.OnUIThread and the like on the
+// application's dispatcher, and closes a screen's window when the screen asks to close.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+using System.Windows.Threading;
+
+namespace Caliburn.Micro
+{
+    public class XamlPlatformProvider : IPlatformProvider
+    {
+        private readonly Dispatcher dispatcher = Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher;
+
+        public bool InDesignMode => false;
+
+        public bool PropertyChangeNotificationsOnUIThread => true;
+
+        public void BeginOnUIThread(Action action) => dispatcher.BeginInvoke(action);
+
+        public Task OnUIThreadAsync(Func<Task> action) => dispatcher.InvokeAsync(action).Task.Unwrap();
+
+        public void OnUIThread(Action action)
+        {
+            if (dispatcher.CheckAccess()) action();
+            else dispatcher.Invoke(action);
+        }
+
+        public object GetFirstNonGeneratedView(object view) => view;
+
+        public void ExecuteOnFirstLoad(object view, Action<object> handler)
+        {
+            if (view is FrameworkElement element && !element.IsLoaded)
+            {
+                RoutedEventHandler loaded = null;
+                loaded = (s, e) => { element.Loaded -= loaded; handler(element); };
+                element.Loaded += loaded;
+            }
+            else handler(view);
+        }
+
+        public void ExecuteOnLayoutUpdated(object view, Action<object> handler)
+        {
+            if (view is FrameworkElement element)
+            {
+                EventHandler updated = null;
+                updated = (s, e) => { element.LayoutUpdated -= updated; handler(element); };
+                element.LayoutUpdated += updated;
+            }
+        }
+
+        public Func<CancellationToken, Task> GetViewCloseAction(object viewModel, ICollection<object> views, bool? dialogResult)
+        {
+            return ct =>
+            {
+                foreach (var view in views)
+                {
+                    if (view is Window window)
+                    {
+                        if (dialogResult != null && window.IsVisible && System.Windows.Interop.ComponentDispatcher.IsThreadModal)
+                            window.DialogResult = dialogResult;
+                        else
+                            window.Close();
+                        break;
+                    }
+                }
+                return Task.CompletedTask;
+            };
+        }
+    }
+}
