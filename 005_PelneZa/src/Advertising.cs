@@ -22,13 +22,12 @@ namespace PelneZa
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                // The getters return default values and the setters store nothing, so a
-                // deserialised record reads back 0 or null.
-                return default;
+                return id;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                id = value;
             }
         }
 
@@ -41,11 +40,12 @@ namespace PelneZa
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default;
+                return placeId;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                placeId = value;
             }
         }
 
@@ -58,11 +58,12 @@ namespace PelneZa
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default;
+                return content;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                content = value;
             }
         }
 
@@ -75,13 +76,24 @@ namespace PelneZa
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default;
+                return link;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                link = value;
             }
         }
+        /// <summary>
+        /// 文字广告的文本
+        /// </summary>
+        public string text { get; set; }
+
+        /// <summary>
+        /// 文字广告的字体
+        /// </summary>
+        public string font { get; set; }
+
         /// <summary>
         /// Newtonsoft.Json needs this public parameterless constructor to create the object before
         /// setting the properties.

@@ -64,5 +64,61 @@ namespace PelneZa
         /// 是否开启中间转发
         /// </summary>
         public static bool UseMiddleHttp = false;
+
+        /// <summary>
+        /// 灵感服务地址
+        /// </summary>
+        public static string ZhuoHu { get; set; }
+
+        /// <summary>
+        /// 个人空间地址
+        /// </summary>
+        public static string Spaces;
+
+        /// <summary>
+        /// 公共表情的地址
+        /// </summary>
+        public static string UploadPublicExpression;
+
+        /// <summary>
+        /// 充值页地址
+        /// </summary>
+        public static string Recharge;
+
+        /// <summary>
+        /// 网页登录时 token 参数的名称
+        /// </summary>
+        public static string TokenName;
+
+        /// <summary>
+        /// 网页登录时真实 token 参数的名称
+        /// </summary>
+        public static string RealTokenName;
+
+        /// <summary>
+        /// 网页快捷登录地址
+        /// </summary>
+        public static string QuickLogin;
+
+        /// <summary>
+        /// 网站地址
+        /// </summary>
+        public static string WebUrl;
+
+        /// <summary>
+        /// 参数名与值之间的等号
+        /// </summary>
+        public static string EqualSign = "=";
+
+        /// <summary>
+        /// 接口种类
+        /// </summary>
+        public enum ApiType
+        {
+            Auto,
+            ShJt11,
+            Wss,
+            SelfDefine
+        }
     }
 }

@@ -86,5 +86,16 @@ namespace PelneZa
         [Remark("Project")]
         [Description("项目文件")]
         Project = 15,
+
+        OnlineHandheldGame = 200,
+        MainModule,
+        MaxWorkshop,
+        PaymentCard,
+        Test,
+        Find,
+        CreateCenter,
+        Promote,
+        Tools,
+        PhotoEditor,
     }
 }

@@ -15,7 +15,7 @@ namespace PelneZa
             get { return this.ll_id; }
             set
             {
-                SetValue(ref ll_id, value);
+                Set(ref ll_id, value);
             }
         }
 
@@ -29,7 +29,7 @@ namespace PelneZa
             get {
                 return _res_img_324;
             }
-            set { SetValue(ref _res_img_324, value); }
+            set { Set(ref _res_img_324, value); }
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace PelneZa
             get { return ll_id_alias; }
             set
             {
-                SetValue(ref ll_id_alias, value);
+                Set(ref ll_id_alias, value);
             }
         }
 
@@ -62,7 +62,7 @@ namespace PelneZa
         public DataType ResType
         {
             get { return res_type; }
-            set { SetValue(ref res_type, value); }
+            set { Set(ref res_type, value); }
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace PelneZa
         public string TagName
         {
             get { return tag_name; }
-            set {  SetValue(ref tag_name, value); }
+            set {  Set(ref tag_name, value); }
         }
 
         private int tag_id;
@@ -21,7 +21,7 @@ namespace PelneZa
         public int TagId
         {
             get { return tag_id; }
-            set {  SetValue(ref tag_id, value); }
+            set {  Set(ref tag_id, value); }
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace PelneZa
         public DataType TagType
         {
             get { return res_type; }
-            set {  SetValue(ref res_type, value); }
+            set {  Set(ref res_type, value); }
         }
     }
 }

@@ -26,6 +26,14 @@ namespace PelneZa
         /// </summary>
         public int TypeId { get; set; }
 
+        public int ll_id { get; set; }
+
+        public int package_id { get; set; }
+
+        public int source { get; set; }
+
+        public int source_second { get; set; }
+
         #region 输出组合
 
         /// <summary>

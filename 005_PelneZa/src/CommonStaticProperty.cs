@@ -1,13 +1,9 @@
+using System;
 using Caliburn.Micro;
 using DotNetBrowser;
 using KuWebHelper;
 using PelneZa.Models;
-using PelneZa.Services;
 using PelneZa.ViewModels;
-using MelnoRaKuWinCore.DbHelpers;
-using MelnoRaKuWinCore.Models;
-using MelnoRaKuWinCore.Services;
-using Microsoft.Xaml.Behaviors.Core;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NLog;
@@ -17,8 +13,6 @@ using System.Runtime.ConstrainedExecution;
 using System.Windows;
 using PelneZa.Enums;
 using MelnoRaKuWinCore.Common;
-using MelnoRaKuWinCore.IWindows;
-using MelnoRaKuWinCore.Enums;
 using NLog.LayoutRenderers;
 using System.Net.Sockets;
 using System.Windows.Forms;
@@ -43,6 +37,21 @@ namespace PelneZa
         }
 
         #region 配置属性
+        /// <summary>
+        /// 客户端的界面设置
+        /// </summary>
+        public AppSettings MyAppSettings { get; } = new AppSettings();
+
+        /// <summary>
+        /// 当前企业
+        /// </summary>
+        public CompanyInfo CurrentEnterprise { get; set; } = new CompanyInfo();
+
+        /// <summary>
+        /// 打开单例窗口的处理
+        /// </summary>
+        public Action<object> SingletonWindowAction { get; set; }
+
         private PelneZa.Models.WinConfigInfo _WinInfo;
 
         public PelneZa.Models.WinConfigInfo WinInfo

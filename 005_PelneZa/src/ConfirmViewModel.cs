@@ -19,8 +19,8 @@ namespace PelneZa
 		public string ConfirmContent { get => confirmContent; set { confirmContent = value; OnPropertyChanged(); } }
 		public ConfirmViewModel()
 		{
-			CancelContent = Properties.Resources.Cancel;
-			ConfirmContent = Properties.Resources.Confirm;
+			CancelContent = Languages.Resource.Cancel;
+			ConfirmContent = Languages.Resource.Confirm;
 		 
 		}
 		public void Cancel()

@@ -36,7 +36,7 @@ namespace PelneZa
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error(ex);
+                GlobalInfo.Log.Error(ex);
                 return false;
             }
         }
@@ -58,7 +58,7 @@ namespace PelneZa
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error(ex);
+                GlobalInfo.Log.Error(ex);
                 return false;
             }
         }
@@ -119,7 +119,7 @@ namespace PelneZa
             }
             catch (Exception ex)
             {
-                Logger.Instance.Error(ex);
+                GlobalInfo.Log.Error(ex);
                 return false;
             }
         }

@@ -7,6 +7,57 @@ namespace PelneZa
     /// </summary>
     public class DiskInfo
     {
+        public DiskInfo()
+        {
+        }
+
+        /// <summary>
+        /// 由 Win32_LogicalDisk 的实例生成；isNeedType 时按 DriveType 给出类型
+        /// </summary>
+        public DiskInfo(System.Management.ManagementObject disk, bool isNeedType)
+        {
+            DeviceId = disk["DeviceID"]?.ToString();
+            Path = DeviceId?.TrimEnd(':');
+            Name = disk["VolumeName"]?.ToString();
+            TotalSize = Convert.ToInt64(disk["Size"] ?? 0L);
+            FreeSize = Convert.ToInt64(disk["FreeSpace"] ?? 0L);
+            UsedSize = TotalSize - FreeSize;
+            if (isNeedType)
+            {
+                switch (Convert.ToUInt32(disk["DriveType"] ?? 3u))
+                {
+                    case 2: Type = DiskType.Removable; break;
+                    case 4: Type = DiskType.Network; break;
+                    default: Type = DiskType.Local; break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// 盘符，如 "C:"
+        /// </summary>
+        public string DeviceId { get; set; }
+
+        /// <summary>
+        /// 总空间（同 TotalSize）
+        /// </summary>
+        public long MaxSpace { get => TotalSize; set => TotalSize = value; }
+
+        /// <summary>
+        /// 可用空间（同 FreeSize）
+        /// </summary>
+        public long FreeSpace { get => FreeSize; set => FreeSize = value; }
+
+        /// <summary>
+        /// 本机的 NTFS 本地磁盘
+        /// </summary>
+        public static System.Collections.Generic.List<DiskInfo> GetDiskInfo(bool isNeedType) => DiskUtil.GetDiskList(isNeedType);
+
+        /// <summary>
+        /// 程序所在的磁盘
+        /// </summary>
+        public static DiskInfo GetCurrentDisk() => DiskUtil.GetAssignPathRoot(AppDomain.CurrentDomain.BaseDirectory);
+
         private string name;
         /// <summary>
         /// 存储设备名称

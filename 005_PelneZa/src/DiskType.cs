@@ -16,6 +16,12 @@ namespace PelneZa
         /// <summary>
         /// 优盘
         /// </summary>
-        UDisk = 2
+        UDisk = 2,
+        /// <summary>本地磁盘（同 CommonDisk）</summary>
+        Local = CommonDisk,
+        /// <summary>可移动磁盘（同 UDisk）</summary>
+        Removable = UDisk,
+        /// <summary>网络驱动器</summary>
+        Network = 3
     }
 }

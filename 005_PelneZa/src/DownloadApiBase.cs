@@ -180,7 +180,7 @@ namespace PelneZa
             // Null covers both a failed parse and a missing outer Data; an inner Data that is null
             // is passed through as null too.
             if (data == null || data.Data == null) { return null; }
-            return data.Data.Data;
+            return data.Data.Datas;
         }
 
         public async Task<List<CollectTagDetails>> GetTagDetail(CollectDetailParams parsParams)
@@ -190,7 +190,7 @@ namespace PelneZa
             // two tag calls expect differently shaped payloads.
             var data = result.JsonTo<WebResult<CollectDataResult1<CollectTagDetails>>>();
             if (data == null || data.Data == null) { return null; }
-            return data.Data.Data;
+            return data.Data.Datas;
         }
 
         public async Task<WebResult> AddTagDetail(object parsParams)

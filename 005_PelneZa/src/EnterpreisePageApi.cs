@@ -5,9 +5,6 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
-using PelneZa.Api;
-using PelneZa.HttpClient;
-using PelneZa.Infrasture.Log;
 using Newtonsoft.Json;
 
 namespace PelneZa
@@ -20,7 +17,7 @@ namespace PelneZa
         public override async Task<PelneZa.Models.ResLstDto> GetOnlinePageForSearch(PelneZa.Models.SearchResInfo search)
         {
             // Online search goes through PageApi, which takes the search object as it is.
-            return await PageApi.GetAssetAsyncRes(search);
+            return (await GlobalInfo.Web.PostAsync<WebResult<PelneZa.Models.ResLstDto>>(Implements.Api.HomePage.EnterpreisePageUrl.search_res_list, search))?.data;
         }
         /// <summary>
         /// 按key搜索下载

@@ -7,10 +7,6 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
-using PelneZa.Api;
-using PelneZa.HttpClient;
-using PelneZa.Infrasture;
-using PelneZa.Infrasture.Log;
 using PelneZa.Models.Setting;
 using Newtonsoft.Json;
 
@@ -28,14 +24,14 @@ namespace PelneZa
         /// <returns></returns>
         public static async Task<WebResult<CompanyInfo>> GetCompanyInfoAsync()
         {
-            return await AppHttp.GetCompanyInfoAsync();
+            return await GlobalInfo.Web.PostAsync<WebResult<CompanyInfo>>(EnterpriseUrl.UserCompany, null);
         }
 
         public static async Task<List<NasInfo>> GetNasGroupListAsync()
         {
             // Any code other than 200 yields an empty list instead of null, so callers can
             // enumerate the result without a check.
-            WebResult<List<NasInfo>> res = await AppHttp.GetNasGroupListAsync();
+            WebResult<List<NasInfo>> res = await GlobalInfo.Web.PostAsync<WebResult<List<NasInfo>>>(EnterpriseUrl.GetNasGroup, null);
             if (res.Code != 200)
             {
                 return new List<NasInfo>(0);
@@ -50,7 +46,7 @@ namespace PelneZa
         /// <returns></returns>
         public static async Task<bool> EditNasInfoAsync(NasInfo nasInfo)
         {
-            var res =await AppHttp.EditNasInfoAsync(nasInfo);
+            var res =await GlobalInfo.Web.PostAsync<WebResult>(EnterpriseUrl.EditNasGroup, nasInfo);
             // Only code 200 counts as success; the server message is dropped, so callers learn
             // only true or false.
             return res.Code == 200;
@@ -62,12 +58,12 @@ namespace PelneZa
         /// <returns></returns>
         public static async Task<CompanyPermission> GetPermissionAsync()
         {
-            WebResult<CompanyPermission> res =await  AppHttp.GetPermissionAsync();
+            WebResult<CompanyPermission> res =await  GlobalInfo.Web.PostAsync<WebResult<CompanyPermission>>(EnterpriseUrl.Permission, null);
             if (res.Code != 200)
             {
                 // The failure is only logged; Data is still returned, so callers must handle
                 // whatever a failed result carries.
-                Log.Error($"{nameof(GetPermissionAsync)}-> {res.Message}");
+                GlobalInfo.Log.Error($"{nameof(GetPermissionAsync)}-> {res.Message}");
             }
 
             return res.Data;
@@ -79,7 +75,7 @@ namespace PelneZa
         /// <returns></returns>
         public static async Task<WebResult> GetAssetData()
         {
-            return await AppHttp.GetAssetDateAsync();
+            return await GlobalInfo.Web.PostAsync<WebResult>(EnterpriseUrl.CompanyAsset, null);
         }
     }
 }

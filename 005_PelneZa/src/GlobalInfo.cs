@@ -1,14 +1,7 @@
 using KuWebHelper;
-using KuWpfUserControls;
-using PelneZa.Api;
 using PelneZa.Models;
 using PelneZa.Models.Api;
-using PelneZa.ModulesProject.MatchingDrawing.Models;
-using PelneZa.ModulesProject.Publicized.Models;
 using PelneZa.ViewModels.UserViewModels;
-using PelneZa.ViewModels.WindowViewModels;
-using PelneZa.Views.UserViews;
-using PelneZa.Views.WindowViews;
 using NLog;
 using System;
 using System.Collections.Generic;
@@ -16,8 +9,6 @@ using System.IO;
 using System.Threading.Tasks;
 
 using PelneZa.Views;
-using RalriLiaWindowStyle;
-using RalriLiaHelper;
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
@@ -30,7 +21,7 @@ namespace PelneZa
     public class GlobalInfo
     {
 
-        private static SocketHelper socketHelper;
+        private static SocketHelper socketHelper = new SocketHelper();
         /// <summary>
         /// Socket连接辅助类
         /// </summary>
@@ -192,7 +183,15 @@ namespace PelneZa
         /// <summary>
         /// 主窗体
         /// </summary>
-        public static Window MainWindow { get; set; }
+        public static Window MainWindow { get => UiHolder.MainWindow; set => UiHolder.MainWindow = value; }
+
+        /// <summary>
+        /// 界面对象放在这里，GlobalInfo 本身只在用到它们时才需要 WPF（Mono 下的测试可用 GlobalInfo.Web/Log）
+        /// </summary>
+        private static class UiHolder
+        {
+            public static Window MainWindow;
+        }
 
         /// <summary>
         /// 启动参数(来自白板)
@@ -207,17 +206,17 @@ namespace PelneZa
         /// <summary>
         /// 任务调度
         /// </summary>
-        public static global::Utils.TaskSchedulerEx _taskEx;
+        public static global::Utils.TaskSchedulerEx _taskEx = new global::Utils.TaskSchedulerEx(5, 50);
 
         /// <summary>
         /// 在线图片任务调度
         /// </summary>
-        public static global::Utils.TaskSchedulerEx _taskExOnLineImage;
+        public static global::Utils.TaskSchedulerEx _taskExOnLineImage = new global::Utils.TaskSchedulerEx(5, 50);
 
         /// <summary>
         /// 收藏图片任务调度
         /// </summary>
-        public static global::Utils.TaskSchedulerEx _taskExCollectImage;
+        public static global::Utils.TaskSchedulerEx _taskExCollectImage = new global::Utils.TaskSchedulerEx(5, 50);
 
         /// <summary>
         /// 框架版本
@@ -337,7 +336,7 @@ namespace PelneZa
         public static async Task<bool> MsgConfirm(string context, string title)
         {
             bool ck = true;
-            var data = await Dialog.ShowDialog(new Alert { Context = context, Title = title }, false, true, true, false, 0, 0, 0, 0, -1, -1);
+            var data = Dialog.ShowDialog(new ConfirmViewModel { Content = context, DisplayName = title })?.Data;
             if (data != null)
                 ck = (bool)data;
             return ck;

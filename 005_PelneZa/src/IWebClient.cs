@@ -10,13 +10,9 @@ namespace PelneZa
     {
         #region 基础方法
 
-        /// <summary>
-        /// Default interface members: implementers that do not override them report
-        /// default(DateTime) and 0.
-        /// </summary>
-        public DateTime OpenTime => default(DateTime);
+        DateTime OpenTime { get; }
 
-        public int BootTime => 0;
+        int BootTime { get; }
 
         #endregion
 

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media.Imaging;
 using MatrixTransforms;
+using DependNetLib.FreeImageUtil;
 
 namespace PelneZa
 {

@@ -60,7 +60,7 @@ namespace PelneZa
         /// <summary>
         /// 语言资源
         /// </summary>
-        public IReadOnlyList<LanguageInfo> Languages => null;
+        public IReadOnlyList<LanguageInfo> Languages => languages;
 
         /// <summary>
         /// 当前语言
@@ -70,12 +70,17 @@ namespace PelneZa
         /// <summary>
         /// 资源
         /// </summary>
-        public Resource Resources => null;
+        public Resource Resources => resource;
 
         /// <summary>
         /// 单实例
         /// </summary>
-        public static LanguageManager Instance => instance;
+        public static LanguageManager Instance => instance ?? (instance = new LanguageManager());
+
+        /// <summary>
+        /// 按键取当前语言的文字，没有时为键本身
+        /// </summary>
+        public static string GetValue(string key) => Resource.ResourceManager.GetString(key, Resource.Culture) ?? key;
 
         #region 方法集
         /// <summary>

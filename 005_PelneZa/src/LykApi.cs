@@ -5,7 +5,6 @@ using PelneZa.Implements.Api.Update;
 using Newtonsoft.Json;
 using PelneZa.Implements.Api.Static;
 using PelneZa.Implements.Api.DynamicMessage;
-using PelneZa.Implements.Api.Op;
 using PelneZa.Implements.Api.GeneralApi;
 
 namespace PelneZa
@@ -21,45 +20,45 @@ namespace PelneZa
         //寻找下载api
         public static DownloadApiBase GetDownloadApi()
         {
-            return null;
+            return new PersonalDownloadApi();
         }
         public static PageApiBase GetHomePageApi()
         {
-            return null;
+            return GlobalInfo.IsEnterprise ? (PageApiBase)new EnterpreisePageApi() : PersonPageApi.CachedInstance;
         }
 
         public static SqlliteDB GetSqlLiteDBApi()
         {
-            return null;
+            return SqlliteDB.Instance;
         }
 
         public static IUserManagerApi GetUserApi()
         {
-            return null;
+            return new PersonalUserApi();
         }
 
         public static IUpdate GetUpdateApi()
         {
-            return null;
+            return new Update();
         }
         public static StaticResourceApi GetStaticResourceApi()
         {
-            return null;
+            return new StaticResourceApi();
         }
 
         public static IDynamicApi GetDynamicApi()
         {
-            return null;
+            return new PersonalDynamicApi();
         }
         public static IGeneral GetGeneralApi()
         {
-            return null;
+            return GlobalInfo.IsEnterprise ? (IGeneral)new EnterpriseGeneral() : new PersonalGeneral();
         }
         #endregion
 
         #region 用户设置相关
         public static string GetUserToken() {
-            return null;
+            return GlobalInfo.UserToken;
         }
 
         #endregion

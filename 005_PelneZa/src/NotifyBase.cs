@@ -11,7 +11,7 @@ namespace PelneZa
         /// Always assigns and raises the change, even when the value is equal, and always returns
         /// true.
         /// </summary>
-        protected bool Set<T>(ref T field, T newValue, string propertyName)
+        protected bool Set<T>(ref T field, T newValue, [CallerMemberName] string propertyName = null)
         {
             field = newValue;
             NotifyPropertyChanged(propertyName);

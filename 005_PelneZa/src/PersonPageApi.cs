@@ -3,7 +3,6 @@ using Utils;
 using PelneZa.Models;
 using PelneZa.Implements.Api.DynamicMessage;
 using PelneZa.Implements.Api.GeneralApi;
-using PelneZa.Implements.Api.SearchReses;
 
 namespace PelneZa
 {
@@ -20,19 +19,19 @@ namespace PelneZa
         /// Each override returns a null Task rather than a Task holding null, so awaiting the
         /// result throws.
         /// </summary>
-        public override Task<ResLstDto> GetOnlinePageForSearch(SearchResInfo search)
+        public override async Task<ResLstDto> GetOnlinePageForSearch(SearchResInfo search)
         {
-            return null;
+            return (await GlobalInfo.Web.PostAsync<WebResult<ResLstDto>>(PageUrl.search_res_list, search))?.data;
         }
 
-        public override Task<ResLstDto> GetDownloadSearchKey(SearchResInfo search)
+        public override async Task<ResLstDto> GetDownloadSearchKey(SearchResInfo search)
         {
-            return null;
+            return (await GlobalInfo.Web.PostAsync<WebResult<ResLstDto>>(PageUrl.keySearchDownload, search))?.data;
         }
 
-        public override Task<ResLstDto> GetDownloadSearch(SearchResInfo search)
+        public override async Task<ResLstDto> GetDownloadSearch(SearchResInfo search)
         {
-            return null;
+            return (await GlobalInfo.Web.PostAsync<WebResult<ResLstDto>>(PageUrl.searchDownload, search))?.data;
         }
     }
 }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ImazenWebp;
 using KuWebHelper;
 using PelneZa;
-using PelneZa.HtmlParser;
 using PelneZa.Models;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
@@ -33,7 +31,7 @@ namespace PelneZa
             // question mark and must not begin with one.
             var url = string.Format(UrlDownload.BatchSetFileStatus,param);
 
-            return await NetPlugin.PostAsyncC(url);
+            return await GlobalInfo.Web.PostAsync<WebResult>(url, null);
         }
 
         /// <summary>
@@ -49,7 +47,7 @@ namespace PelneZa
             var url = string.Format(UrlDownload.UpdateOnlineResUseCount,pars);
             var result = false;
 
-            var res = await NetPlugin.GetAsync(url);
+            var res = await GlobalInfo.Web.GetAsync<string>(url, null);
             // An empty or null reply counts as failure and false is returned without parsing.
             if (!string.IsNullOrEmpty(res))
             {
@@ -77,7 +75,7 @@ namespace PelneZa
             var url_set = new { }.ToParamString();
 
             var url = string.Format(UrlDownload.OnlineClassList,url_set);
-            var res = HttpCookies.GetJson(url);
+            var res = GlobalInfo.Web.Get<string>(url, null, false);
 
             var result = new List<PelneZa.Category>();
             if (!string.IsNullOrEmpty(res))
@@ -115,7 +113,7 @@ namespace PelneZa
             var url = UrlDownload.downloadhandle; 
             // The parameter object is passed to PostObjAsyncC as is, and its reply, failure
             // included, goes back unchanged.
-            var result = await NetPlugin.PostObjAsyncC<List<DownloadDataResult>>(url, parsParams);
+            var result = await GlobalInfo.Web.PostAsync<WebResult<List<DownloadDataResult>>>(url, parsParams);
             return result;
         }
 
@@ -128,7 +126,7 @@ namespace PelneZa
         {
             var pars = new { start_time = start_time.ToString() };
             var url = UrlDownload.downloadLogUrl;
-            var result = await NetPlugin.PostAsync(url, pars);
+            var result = await ApiClient.PostAsync(url, pars);
             // The reply has to be a JSON array of integers. An empty reply is not checked here
             // before it is deserialized.
             return JsonConvert.DeserializeObject<List<int>>(result);
@@ -149,7 +147,7 @@ namespace PelneZa
             // filling a {0} template.
             var url = UrlDownload.getDownInfo.ToParamString(queryParam);
 
-            var res = await NetPlugin.GetAsync(url);
+            var res = await GlobalInfo.Web.GetAsync<string>(url, null);
             if (!string.IsNullOrEmpty(res))
             {
                 // info is passed by ref so the parser can fill it or replace it. When the reply is
@@ -170,7 +168,7 @@ namespace PelneZa
             var parsObj = new { llid,istop=isTop };
             var param = parsObj.ToParamString();
             var url = string.Format(UrlDownload.downResTop, param);
-            return NetPlugin.PostAsyncC(url);
+            return GlobalInfo.Web.PostAsync<WebResult>(url, null);
         }
 
         /// <summary>
@@ -180,7 +178,7 @@ namespace PelneZa
         public override Task<WebResult> DownloadMark(object pars)
         {
             var url = UrlDownload.downloadMark;
-            return NetPlugin.PostObjAsyncC(url, pars);
+            return GlobalInfo.Web.PostAsync<WebResult>(url, pars);
         }
     }
 }

@@ -77,6 +77,27 @@ namespace PelneZa
         /// </summary>
         public int is_related { get; set; }
 
+        #region ProInfos 表的列
+        public int Id { get; set; }
+        public string acctid { get; set; }
+        public string hw_unitTypeID { get; set; }
+        public string proId { get; set; }
+        public string keyyy { get; set; }
+        public string pro_dbh { get; set; }
+        public int proNumber { get; set; }
+        public int targetCount { get; set; }
+        public int batchNumber { get; set; }
+        public string areaCode { get; set; }
+        public string gxprocessId { get; set; }
+        public string type { get; set; }
+        public int totalCount { get; set; }
+        public double processPrice { get; set; }
+        public int usedCount { get; set; }
+        public int userId { get; set; }
+        public string OpenGzIds { get; set; }
+        public long ctime { get; set; }
+        #endregion
+
         public string GetCreateSql()
         {
             return null;

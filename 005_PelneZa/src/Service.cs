@@ -121,8 +121,8 @@ namespace PelneZa
             var message = $"方法类型：{_funcType}";
             // The service name is logged first, so the entry shows which service failed before the
             // error line gives its delegate form.
-            CoreCommon.WriteLine($"服务{Name}启动失败。");
-            CoreCommon.WriteLine(message, EntryMessageType.Error);
+            GlobalInfo.Log.Info($"服务{Name}启动失败。");
+            GlobalInfo.Log.Error(message);
             throw new Exception(message);
         }
 

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using PelneZa.Models.DataBase;
-using PelneZa.Extentions;
 using PelneZa;
-using PelneZa.DB.SqlLiteDB;
 
 namespace PelneZa
 {
@@ -16,6 +14,11 @@ namespace PelneZa
     public abstract class SqlliteDB
     {
         public string dbPath;
+
+        /// <summary>
+        /// 数据库文件 <see cref="dbPath"/> 的连接串
+        /// </summary>
+        protected string _dbPath => $"Data Source={dbPath}";
 
         internal static SqlliteDB Instance;
 
@@ -76,9 +79,9 @@ namespace PelneZa
                 // Results come back grouped by Gender, and callers receive them in that order.
                 string SQL = $"SELECT * FROM LLReses where UserId = {userid} ORDER BY Gender";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
-                var list = sqlitehelper.ExecuteDataTable();
+                var list = sqlitehelper.ExecuteDataTable(SQL);
 
                 sqlitehelper.Close();
 
@@ -89,11 +92,11 @@ namespace PelneZa
                     {
                         LLRess.Add(new LLRes()
                         {
-                            Id = (int)row["Id"],
-                            LLID = (int)row["LLID"],
-                            SearchCount = (int)row["SearchCount"],
-                            IsEnable = ((int)row["IsEnable"]) == 0 ? false : true,
-                            Gender = (int)row["Gender"],
+                            Id = (int)(long)row["Id"],
+                            LLID = (int)(long)row["LLID"],
+                            SearchCount = (int)(long)row["SearchCount"],
+                            IsEnable = ((int)(long)row["IsEnable"]) == 0 ? false : true,
+                            Gender = (int)(long)row["Gender"],
                             UserId = (int)(long)row["UserId"],
                             LLIDCount = (int)(long)row["LLIDCount"],
                             Generation = (int)(long)row["Generation"],
@@ -121,9 +124,9 @@ namespace PelneZa
                 // have Nas set to NULL and are left out.
                 string SQL = $"SELECT * FROM LLReses where UserId = {studioId}  AND Nas <> '1' ORDER BY Gender";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
-                var list = sqlitehelper.ExecuteDataTable();
+                var list = sqlitehelper.ExecuteDataTable(SQL);
 
                 sqlitehelper.Close();
 
@@ -133,11 +136,11 @@ namespace PelneZa
                     {
                         LLRess.Add(new LLRes()
                         {
-                            Id = (int)row["Id"],
-                            LLID = (int)row["LLID"],
-                            SearchCount = (int)row["SearchCount"],
-                            IsEnable = ((int)row["IsEnable"]) == 0 ? false : true,
-                            Gender = (int)row["Gender"],
+                            Id = (int)(long)row["Id"],
+                            LLID = (int)(long)row["LLID"],
+                            SearchCount = (int)(long)row["SearchCount"],
+                            IsEnable = ((int)(long)row["IsEnable"]) == 0 ? false : true,
+                            Gender = (int)(long)row["Gender"],
                             UserId = (int)(long)row["UserId"],
                             LLIDCount = (int)(long)row["LLIDCount"],
                             Generation = (int)(long)row["Generation"],
@@ -165,9 +168,9 @@ namespace PelneZa
             {
                 string SQL = $"SELECT * FROM LLReses WHERE LLID = {llid}";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
-                var data = sqlitehelper.ExecuteDataTable();
+                var data = sqlitehelper.ExecuteDataTable(SQL);
 
                 sqlitehelper.Close();
 
@@ -189,7 +192,7 @@ namespace PelneZa
                 // this one. Any column not listed here, such as Nas, goes back to its default.
                 string SQL = "REPLACE INTO LLReses (LLID,Gender,UserId,IsEnable,LLIDCount,Generation,SearchCount) values (@LLID,@Gender,@UserId,@IsEnable,@LLIDCount,@Generation,@SearchCount)";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
                 // All inserts share one transaction, so a batch is written in a single commit
                 // instead of one commit per row.
                 sqlitehelper.BeginTransaction();
@@ -216,7 +219,7 @@ namespace PelneZa
                     // catch runs on a pool thread.
                     Execute.OnUIThread(() =>
                     {
-                        LoggerHelper.LogWriter.ErrorWriter("数据库存储错误，请联系贴子作者", ex);
+                        GlobalInfo.Log.Error("数据库存储错误，请联系贴子作者", ex);
                     });
                 }
                 finally
@@ -244,7 +247,7 @@ namespace PelneZa
                 // resending the same pairs adds nothing.
                 string SQL = $"INSERT OR IGNORE INTO LLUserReses (UserId,LLID) values (@UserId,@LLID)";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
                 // One transaction covers the whole batch, as in AddRess.
                 sqlitehelper.BeginTransaction();
@@ -261,7 +264,7 @@ namespace PelneZa
                 {
                     Execute.OnUIThread(() =>
                     {
-                        LoggerHelper.LogWriter.ErrorWriter("数据库存储错误，请联系贴子作者", ex);
+                        GlobalInfo.Log.Error("数据库存储错误，请联系贴子作者", ex);
                     });
                 }
                 finally
@@ -285,7 +288,7 @@ namespace PelneZa
             {
                 string SQL = $"INSERT OR IGNORE INTO LLUserReses (UserId,LLID) values (@UserId,@LLID)";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
                 Console.WriteLine("LLUserReses");
 
@@ -309,9 +312,9 @@ namespace PelneZa
                 // Links are returned ordered by LLID.
                 string SQL = $"SELECT * FROM LLUserReses WHERE UserId = {userId} order by LLID";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
-                var list = sqlitehelper.ExecuteDataTable();
+                var list = sqlitehelper.ExecuteDataTable(SQL);
 
                 sqlitehelper.Close();
 
@@ -322,8 +325,8 @@ namespace PelneZa
                     {
                         resList.Add(new LLUserRes()
                         {
-                            Id = (int)row["Id"],
-                            LLID = (int)row["LLID"],
+                            Id = (int)(long)row["Id"],
+                            LLID = (int)(long)row["LLID"],
                             UserId = (int)(long)row["UserId"],
                         });
                     }
@@ -343,9 +346,9 @@ namespace PelneZa
             {
                 string SQL = $"SELECT * FROM LLUserReses WHERE LLID = {llid}";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
-                var data = sqlitehelper.ExecuteDataTable();
+                var data = sqlitehelper.ExecuteDataTable(SQL);
 
                 sqlitehelper.Close();
 
@@ -368,7 +371,7 @@ namespace PelneZa
                 // new row is inserted. Nas is cleared on every update.
                 string SQL = $"UPDATE LLReses SET Gender = @Gender,UserId = @UserId, LLIDCount = @LLIDCount,IsEnable = @IsEnable,Generation = @Generation,Nas = NULL WHERE LLID =  @LLID";
 
-                SQLiteHelper sqlitehelper = new SQLiteHelper(SQL);
+                SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
                 var updateCount = sqlitehelper.ExecuteNonQuery(false, System.Data.CommandType.Text, SQL, new System.Data.SQLite.SQLiteParameter("@LLID", res.LLID)
                     , new System.Data.SQLite.SQLiteParameter("@Gender", res.Gender)
@@ -385,7 +388,7 @@ namespace PelneZa
                     // skipped, and the method then returns 0 rather than throwing.
                     string sql = $"INSERT OR IGNORE INTO LLReses (LLID,Gender,UserId,IsEnable,LLIDCount,Generation,SearchCount) values (@LLID,@Gender,@UserId,@IsEnable,@LLIDCount,@Generation,@SearchCount)";
 
-                    SQLiteHelper sqlitehelper1 = new SQLiteHelper(SQL);
+                    SQLiteHelper sqlitehelper1 = new SQLiteHelper(dbPath);
 
                     // The first argument is true here but false for the UPDATE above, so the two
                     // statements are issued with different helper settings.
@@ -411,8 +414,8 @@ namespace PelneZa
             {
             // Deletes by the table's Id, not by LLID, so res.Id must be the stored row id.
             string SQL2 = $"DELETE FROM LLReses WHERE Id = {res.Id}";
-            SQLiteHelper sqlitehelper1 = new SQLiteHelper(SQL2);
-            sqlitehelper1.ExecuteNonQuery(true);
+            SQLiteHelper sqlitehelper1 = new SQLiteHelper(dbPath);
+            sqlitehelper1.ExecuteNonQuery(true, System.Data.CommandType.Text, SQL2);
             });
         }
 

@@ -1,6 +1,5 @@
 using PelneZa.Models;
 using System.Threading.Tasks;
-using PelneZa.Util;
 
 namespace PelneZa
 {

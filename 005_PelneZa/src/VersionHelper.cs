@@ -3,8 +3,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
 using PelneZa.Models;
-using PelneZa.Models.NORMENOPlugin;
-using PelneZa.Util;
 
 namespace PelneZa
 {

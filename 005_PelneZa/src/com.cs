@@ -1,4 +1,3 @@
-using PelneZa.config;
 
 namespace PelneZa
 {
@@ -13,6 +12,11 @@ namespace PelneZa
         private int _rule_id;
 
         public int rule_id { get; set; }
+
+        /// <summary>
+        /// 企业已入驻
+        /// </summary>
+        public bool IsSettled { get; set; }
 
         /// <summary>
         /// 玩家真实姓名

@@ -12,12 +12,9 @@ using LocalManagement.Apis.MyAdd;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
-using LocalManagement.Views.Controls;
 using LocalManagement.Interfaces;
-using LocalManagement.Models.Spaces;
 using LocalManagement.Utils.DataBase;
 using LocalManagement.ViewModels.MyAdd;
-using LocalManagement.Views.Others;
 
 namespace LocalManagement
 {

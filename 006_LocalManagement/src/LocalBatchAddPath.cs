@@ -33,6 +33,12 @@ namespace LocalManagement
             Description = "";
         }
 
+        /// <summary>
+        /// Row key, numbered by the database on insert.
+        /// </summary>
+        [KeyAttr(IsKey = true)]
+        public int Id { get; set; }
+
         public string Path
         {
             get => path;

@@ -1,3 +1,4 @@
+using System;
 using PelneZa;
 
 namespace LocalManagement
@@ -21,14 +22,14 @@ namespace LocalManagement
             ResClassifyId = resClassifyId;
             ResRelativePath = resRelativePath;
             AddDate = addDate ?? TimeUtil.CurrentTimeInternational();
-            // UserSystem.User is dereferenced without a check, so a user must be loaded before
+            // GlobalInfo.UserInfo is dereferenced without a check, so a user must be loaded before
             // this constructor runs.
-            UserId = UserSystem.User.userID;
+            UserId = Convert.ToInt32(GlobalInfo.UserInfo.userId);
             // With no people config loaded, the company falls back to 0, the same value as the
             // column default.
-            CompanyID = PeopleConfigSystem.People == null 
+            CompanyID = GlobalInfo.CompanyInfo == null 
                 ? 0 
-                : PeopleConfigSystem.People.comID;
+                : GlobalInfo.CompanyInfo.company_id;
         }
 
         public int CompanyID
@@ -36,6 +37,41 @@ namespace LocalManagement
             get => companyID;
             set => companyID = value;
         }
+
+        /// <summary>
+        /// The enterprise store filters and sorts on these names: the creator is the owner (UserId)
+        /// and the creation date is AddDate.
+        /// </summary>
+        [IgnoreUpdate]
+        public int CreateUserId
+        {
+            get => UserId;
+            set => UserId = value;
+        }
+
+        [IgnoreUpdate]
+        public string CreateDate
+        {
+            get => AddDate;
+            set => AddDate = value;
+        }
+
+        /// <summary>
+        /// Null or 0 (or Ignore) for a live row.
+        /// </summary>
+        public int? DataStatus { get; set; }
+
+        public string ModifyDate { get; set; }
+
+        public bool IsEdit { get; set; }
+
+        public bool IsSync { get; set; }
+
+        /// <summary>
+        /// The resource folder, set when the enterprise store adds the resource; no column.
+        /// </summary>
+        [IgnoreInsert]
+        public string RelativePath { get; set; }
 
 
         /// <summary>

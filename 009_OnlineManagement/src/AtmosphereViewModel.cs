@@ -34,8 +34,8 @@ namespace OnlineManagement
             }
             // Loads the list only on the first open, because the check above returns once a list
             // exists, so selection state survives closing and reopening the popup.
-            var info =await CoreUtil.GetLightInfo();
-            AtmosphereList =new ObservableCollection<LightStyleResult>(info.Data);
+            var info =await LykApi.GetDownloadApi().GetLigthtStyle();
+            AtmosphereList =new ObservableCollection<LightStyleResult>(info.atmosphere_list);
         }
         public async void SelectAtmosphere(PelneZa.Models.LightStyleResult atmosphereInfo)
         {
@@ -43,19 +43,19 @@ namespace OnlineManagement
             string code = "";
             // With nothing selected, code stays empty and the label falls back to the default
             // text, so applying an empty selection clears the light style.
-            if(AtmosphereList.Any(o=>o.IsSelected))
+            if(AtmosphereList.Any(o=>o.IsCheck))
             {
                 // Names and IDs are joined in the same list order, so the label and the code list
                 // line up, e.g. two selected give "A,B" and "1,2".
-                AtmosphereStr = string.Join(",",AtmosphereList.Where(o=>o.IsSelected).Select(o=>o.Name));
-                code = string.Join(",",AtmosphereList.Where(o=>o.IsSelected).Select(o=>o.ID));
+                AtmosphereStr = string.Join(",",AtmosphereList.Where(o=>o.IsCheck).Select(o=>o.Name));
+                code = string.Join(",",AtmosphereList.Where(o=>o.IsCheck).Select(o=>o.ID));
             }
             else
             {
                 AtmosphereStr = "环境";
             }
-            _newOnlineResVM.ImagePanelVm.ImgOP.LightStyle = code;
-            await _newOnlineResVM.ImagePanelVm.UpdateImage(null);
+            _newOnlineResVM.ImagePanelVm.SearchCondition.light_atmosphere = code;
+            await _newOnlineResVM.ImagePanelVm.SearchAsync(null);
         }
         /// <summary>
         /// Resets the selection without refreshing the image, and does nothing before the list has
@@ -68,9 +68,9 @@ namespace OnlineManagement
             {
                 return;
             }
-            AtmosphereList.ForEachEx(o=>o.IsSelected=false);
+            AtmosphereList.ForEachEx(o=>o.IsCheck=false);
             AtmosphereStr = "环境";
-            _newOnlineResVM.ImagePanelVm.ImgOP.LightStyle = "";
+            _newOnlineResVM.ImagePanelVm.SearchCondition.light_atmosphere = "";
         }
         /// <summary>
         /// Same reset as ClearSelect but also refreshes the image; it assumes the list has already
@@ -78,10 +78,10 @@ namespace OnlineManagement
         /// </summary>
         public async void UIClearSelect()
         {
-            AtmosphereList.ForEachEx(o=>o.IsSelected=false);
+            AtmosphereList.ForEachEx(o=>o.IsCheck=false);
             AtmosphereStr = "环境";
-            _newOnlineResVM.ImagePanelVm.ImgOP.SetLightStyle("");
-            await _newOnlineResVM.ImagePanelVm.UpdateImage(null);
+            _newOnlineResVM.ImagePanelVm.SearchCondition.light_atmosphere = "";
+            await _newOnlineResVM.ImagePanelVm.SearchAsync(null);
         }
 
         string _atmosphereStr;

@@ -47,42 +47,42 @@ namespace OnlineManagement
             if (_dataType == DataType.M || _dataType == DataType.T)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
-                        new ModelStyleResult{ Num=1, Cost="费用选项1" , Check=false},
-                        new ModelStyleResult{ Num=2, Cost="费用选项2" , Check=false},
-                        new ModelStyleResult{ Num=3, Cost="由外部提供" , Check=false},
-                        new ModelStyleResult{ Num=0, Cost="上门提供" , Check=false }
+                        new ModelStyleResult{ ID=1, Name="费用选项1" , IsCheck=false},
+                        new ModelStyleResult{ ID=2, Name="费用选项2" , IsCheck=false},
+                        new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
+                        new ModelStyleResult{ ID=0, Name="上门提供" , IsCheck=false}
                         
                     };
             }
             else if (_dataType == DataType.P)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
-                        new ModelStyleResult{ Num=3, Cost="由外部提供" , Check=false},
-                        new ModelStyleResult{ Num=0, Cost="上门提供" , Check=false }
+                        new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
+                        new ModelStyleResult{ ID=0, Name="上门提供" , IsCheck=false}
 
                     };
             }
             else if (_dataType == DataType.W)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
-                        new ModelStyleResult{ Num=3, Cost="由外部提供" , Check=false},
-                        new ModelStyleResult{ Num=0, Cost="上门提供" , Check=false }
+                        new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
+                        new ModelStyleResult{ ID=0, Name="上门提供" , IsCheck=false}
                         
                     };
             }
             else if (_dataType == DataType.DQ)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
-                        new ModelStyleResult{ Num=3, Cost="由外部提供" , Check=false},
-                        new ModelStyleResult{ Num=0, Cost="上门提供" , Check=false }
+                        new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
+                        new ModelStyleResult{ ID=0, Name="上门提供" , IsCheck=false}
                         
                     };
             }
             else if (_dataType == DataType.C)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
-                        new ModelStyleResult{ Num=3, Cost="由外部提供" , Check=false},
-                        new ModelStyleResult{ Num=0, Cost="上门提供" , Check=false }
+                        new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
+                        new ModelStyleResult{ ID=0, Name="上门提供" , IsCheck=false}
                         
                     };
             }
@@ -93,28 +93,28 @@ namespace OnlineManagement
             var cost_num = "";
             // Summary labels and codes are joined in list order, not tick order, so the two
             // strings always line up item for item.
-            if (Costs.Any(o => o.Check == true))
+            if (Costs.Any(o => o.IsCheck == true))
             {
-                CostInfoStr = string.Join(",", Costs.Where(o => o.Check == true).Select(o => o.Cost));
-                cost_num = string.Join(",", Costs.Where(o => o.Check == true).Select(o => o.Num));
+                CostInfoStr = string.Join(",", Costs.Where(o => o.IsCheck == true).Select(o => o.Name));
+                cost_num = string.Join(",", Costs.Where(o => o.IsCheck == true).Select(o => o.ID));
             }
             else
             {
                 CostInfoStr = "";
             }
 
-            if (Costs.Count(o => o.Check == true) == 1)
+            if (Costs.Count(o => o.IsCheck == true) == 1)
             {
                 // With exactly one tick, a trailing comma is appended, so a lone code 3 is sent as
                 // "3," while two ticks give "3,0"; the search side receives that form unchanged.
                 cost_num = cost_num + ",";
             }
             // The filter is set before the image panes are hidden and the reload is awaited, so
-            // LoadData reads the new codes.
-            rootVM.ImagePanelVm.SearchParams.Cost = cost_num;
+            // SearchAsync reads the new codes.
+            rootVM.ImagePanelVm.SearchCondition.Cost = cost_num;
             rootVM.ModelSearchVM.ShowImage = false;
             rootVM.ModelSearchVM.VisImageSearch = false;
-            await rootVM.ImagePanelVm.LoadData(null);
+            await rootVM.ImagePanelVm.SearchAsync(null);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace OnlineManagement
         /// </summary>
         public void ClearSelect()
         {
-            CoreUtil.ForEachEx(Costs, (o) => o.Check = false);
+            CoreUtil.ForEachEx(Costs, (o) => o.IsCheck = false);
             CostInfoStr = "";
         }
 
@@ -132,12 +132,12 @@ namespace OnlineManagement
         /// </summary>
         public async void UiClearSelect()
         {
-            CoreUtil.ForEachEx(Costs, (o) => o.Check = false);
+            CoreUtil.ForEachEx(Costs, (o) => o.IsCheck = false);
             this.CostInfoStr = "";
-            rootVM.ImagePanelVm.SearchParams.Cost = "";
+            rootVM.ImagePanelVm.SearchCondition.Cost = "";
             rootVM.ModelSearchVM.ShowImage = false;
             rootVM.ModelSearchVM.VisImageSearch = false;
-            await rootVM.ImagePanelVm.LoadData(null);
+            await rootVM.ImagePanelVm.SearchAsync(null);
         }
 
         public string CostInfoStr

@@ -4,7 +4,6 @@ using PelneZa.Models;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Wenli.Utils;
 
 namespace OnlineManagement
 {
@@ -44,14 +43,14 @@ namespace OnlineManagement
         /// </summary>
         public async void ShowPopup()
         {
-            UILog.DefaultInstance.Log("## ShowPopup");
+            GlobalInfo.Log.Debug("## ShowPopup");
             IsOpen = true;
             if (StyleTypeList == null)
             {
                 // The list is fetched only on the first open and reused afterwards; IsOpen is set
                 // first so the popup shows while the request runs.
-                LightInfoResult result = await OnlineConnHttpUtils.GetLightStyleInfo();
-                StyleTypeList = new ObservableCollection<LightStyleResult>(result.StyleList);
+                LightInfoResult result = await LykApi.GetDownloadApi().GetLigthtStyle();
+                StyleTypeList = new ObservableCollection<LightStyleResult>(result.type_list);
             }
         }
 
@@ -61,22 +60,22 @@ namespace OnlineManagement
         /// <param name="atmosphereInfo"></param>
         public async void SelectStyleType(LightStyleResult atmosphereInfo)
         {
-            UILog.DefaultInstance.Log("## SelectStyleType");
+            GlobalInfo.Log.Debug("## SelectStyleType");
             string styleTypes = "";
             //获取当前已选择类型
-            if (StyleTypeList.Any(o => o.IsSelected == true))
+            if (StyleTypeList.Any(o => o.IsCheck == true))
             {
                 // Names and numbers are taken from the same filtered sequence in the same order,
                 // so the Nth name matches the Nth number, e.g. "A | B" with "3 | 7".
-                StyleTypeStr = StyleTypeList.Where(o => o.IsSelected == true).Select(o => o.StyleName).JoinToString(" | ");
-                styleTypes = string.Join(" | ", StyleTypeList.Where(o => o.IsSelected == true).Select(o => o.StyleType));
+                StyleTypeStr = string.Join(" | ", StyleTypeList.Where(o => o.IsCheck == true).Select(o => o.Name));
+                styleTypes = string.Join(" | ", StyleTypeList.Where(o => o.IsCheck == true).Select(o => o.ID));
             }
             else
             {
                 StyleTypeStr = "";
             }
-            imageVm.ImagePanelVm.Value.LightTypeNos = styleTypes;
-            await imageVm.ImagePanelVm.SaveAsync(null);
+            imageVm.ImagePanelVm.SearchCondition.light_type = styleTypes;
+            await imageVm.ImagePanelVm.SearchAsync(null);
         }
 
         /// <summary>
@@ -84,7 +83,7 @@ namespace OnlineManagement
         /// </summary>
         public void ClearSelect()
         {
-            UILog.DefaultInstance.Log("## ClearSelect=styleTyleList=null");
+            GlobalInfo.Log.Debug("## ClearSelect=styleTyleList=null");
             // Nothing to clear before the popup has loaded the list.
             if (StyleTypeList == null)
             {
@@ -92,9 +91,9 @@ namespace OnlineManagement
             }
             // Unlike UIClearSelect, this only resets the selection and LightTypeNos in memory and
             // does not save the image.
-            StyleTypeList.ForEachEx(s => s.IsSelected = false);
+            StyleTypeList.ForEachEx(s => s.IsCheck = false);
             StyleTypeStr = "";
-            imageVm.ImagePanelVm.Value.LightTypeNos = "";
+            imageVm.ImagePanelVm.SearchCondition.light_type = "";
         }
 
         /// <summary>
@@ -103,11 +102,11 @@ namespace OnlineManagement
         public async void UIClearSelect()
         {
             // There is no null check on StyleTypeList here, unlike ClearSelect.
-            StyleTypeList.ForEachEx(s => s.IsSelected = false);
+            StyleTypeList.ForEachEx(s => s.IsCheck = false);
             StyleTypeStr = "";
-            imageVm.ImagePanelVm.Value.LightTypeNos = "";
+            imageVm.ImagePanelVm.SearchCondition.light_type = "";
             // Saves the cleared LightTypeNos straight away.
-            await imageVm.ImagePanelVm.SaveAsync(null);
+            await imageVm.ImagePanelVm.SearchAsync(null);
         }
 
         /// <summary>

@@ -9,8 +9,6 @@ using System.Threading.Tasks;
 using PelneZa;
 using PelneZa.Models;
 using PelneZa.Enums;
-using static PelneZa.Util;
-using System.Text.Json;
 
 namespace OnlineManagement
 {
@@ -70,7 +68,7 @@ namespace OnlineManagement
 
             // Subscribes after the initial tab is set up, so incoming search results always find a
             // current tab.
-            EventAggregationService.EvAgg.SubscribeOnPublishedThread(this);
+            GlobalInfo.Aggregator.SubscribeOnPublishedThread(this);
         }
         /// <summary>
         /// Reactivation refreshes the side menu and switches to, or creates, the tab for the new
@@ -82,10 +80,18 @@ namespace OnlineManagement
             GetResVM(searchInfo);
         }
 
+        /// <summary>
+        /// The search the side menu opened the module with becomes the one it shows.
+        /// </summary>
+        void SideMenuRefresh(SearchResInfo searchInfo)
+        {
+            this.searchResInfo = searchInfo;
+        }
+
         public async void InitAd()
         {
             // Requests the banner for an image or default slot depending on UseData.IsShowImageAd.
-            var jopMain = IoC.Get<IWebApiHttpService>();
+            var jopMain = GlobalInfo.Web;
             var res = await jopMain.PostAsync<WebResult<RalriLia.Shared.Model.AdInfoDto>>(RalriLia.Shared.RenderUrl.RenderAd, new { Url = UseData.IsShowImageAd ? "br_ad_image" : "br_ad_default" }, true);
 
             // A missing response, missing data or a failed result all hide the banner, so no empty
@@ -108,9 +114,9 @@ namespace OnlineManagement
             }
             // AdInfo is the image source bound by the view; AdUrl is kept private and used only by
             // AdClick.
-            AdInfo = res.data.ImageUrl;
+            AdInfo = res.data.ad_content;
 
-            AdUrl = res.data.Url;
+            AdUrl = res.data.ad_link;
         }
 
         public void AdClick()
@@ -121,7 +127,7 @@ namespace OnlineManagement
             {
                 return;
             }
-            IoC.Get<IBrowserService>().NavigateUrl(AdUrl);
+            IoC.Get<IBrowserService>().Open(AdUrl);
         }
 
         /// <summary>
@@ -132,7 +138,7 @@ namespace OnlineManagement
         {
             if (close)
             {
-                EventAggregationService.EvAgg.Unsubscribe(this);
+                GlobalInfo.Aggregator.Unsubscribe(this);
             }
             return base.OnDeactivateAsync(close, cancellationToken);
         }
@@ -160,7 +166,7 @@ namespace OnlineManagement
         /// </summary>
         public Tuple<NewOnlineResViewModel, bool> GetResVM(SearchResInfo searchInfo)
         {
-            var type = searchInfo.DataType;
+            var type = searchInfo.res_type;
             if (type == DataType.证件照)
             {
                 Util.Statistics("点击同款切换으000和证件照标签页");
@@ -324,16 +330,16 @@ namespace OnlineManagement
                     // tab does not keep a previous local picture search alongside the keyword.
                     tp.Item1.ModelSearchVM.VisImageSearch = false;
                     // 设置文本搜索参数
-                    tp.Item1.ModelSearchVM.StrSearch = searchInfo.StrSearch;
+                    tp.Item1.ModelSearchVM.StrSearch = searchInfo.keyword;
 
                     // The panel filter gets the keyword as well as the search box, because the
                     // reload below reads from the panel.
-                    tp.Item1.ImagePanelVm.Filter.SetKeyword(searchInfo.StrSearch);
+                    tp.Item1.ImagePanelVm.SearchCondition.keyword = searchInfo.keyword;
                     // A view model created just now was constructed from this searchInfo, so only
                     // an existing tab needs its page reloaded to pick up the new keyword.
                     if (!tp.Item2)
                     {
-                        await tp.Item1.ImagePanelVm.LoadPageByCollectModel(null);
+                        await tp.Item1.ImagePanelVm.SearchAsync(null);
                     }
                 }
             }
@@ -345,7 +351,7 @@ namespace OnlineManagement
                 var searchInfo = message.Data as SearchResInfo;
                 var tp = this.GetResVM(searchInfo);
 
-                tp.Item1.ModelSearchVM.SearchPicturePath = searchInfo.FileName;
+                tp.Item1.ModelSearchVM.SearchPicturePath = searchInfo.ImgUrl;
                 // 清空筛选信息
                 tp.Item1.ModelSearchVM.ClearFilterInfo();
                 // 开启本地图片搜索
@@ -358,7 +364,7 @@ namespace OnlineManagement
                 // uses the collect model carried by the search result.
                 if (!tp.Item2)
                 {
-                    await tp.Item1.ImagePanelVm.LoadPageByCollectModel(searchInfo.CollectModel);
+                    await tp.Item1.ImagePanelVm.SearchAsync(searchInfo);
                 }
             }
         }

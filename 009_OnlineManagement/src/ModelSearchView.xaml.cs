@@ -33,7 +33,7 @@ namespace OnlineManagement
             // clicks just reopen the popup.
             if (viewModel.SearchInfoLst != null)
                 return;
-            TaskQueue.DefaultTaskQueue.Enqueue("ModelSearch", async () =>
+            TaskQueue.DefaultTaskQueue.Do("ModelSearch", async () =>
             {
                 // Reads the search text when the queued task runs, not when the box was clicked.
                 viewModel.SearchInfoLst = new ObservableCollection<string>(await ModelSearchService.Instance.SearchAsync(viewModel.StrSearch));

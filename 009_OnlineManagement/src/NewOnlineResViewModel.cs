@@ -27,6 +27,21 @@ namespace OnlineManagement
 		private bool m_IsCheckView1;
 		private bool m_IsCheckView2;
 		private bool m_IsShowResInfo;
+		/// <summary>
+		/// One tab of online resources of a type: the image panel searching them, its search bar
+		/// and its category tree.
+		/// </summary>
+		public NewOnlineResViewModel ( SearchResInfo searchResInfo )
+		{
+			_searchResInfo = searchResInfo;
+			DataType = searchResInfo . res_type;
+			ModelSearchVM = new ModelSearchViewModel ( );
+			ModelSearchVM . StrSearch = searchResInfo . keyword;
+			ClassVM = new OnlineManagement.ViewModels.ModelClassViewModel ( DataType );
+			ImagePanelVm = new OnlineImagePanel ( searchResInfo );
+			m_RefDataState = 1;
+			UpdateResTitle ( );
+		}
 		public  OnlineManagement.ViewModels.ModelClassViewModel ClassVM
 		{
 			get
@@ -68,14 +83,13 @@ namespace OnlineManagement
 		public async void RefData ( )
 		{
 			// Runs only while the state is 1; setting it to 2 during the refresh makes repeat
-			// calls do nothing until it is set back. The field starts at 0, so nothing refreshes
-			// until something sets it to 1.
+			// calls do nothing until it is set back. The constructor sets it to 1.
 			if ( m_RefDataState == 1 )
 			{
 				m_RefDataState = 2;
 				ModelSearchVM . ShowImage  =  false;
 				ModelSearchVM . VisImageSearch  =  false;
-				await ImagePanelVm . RefreshData ( null );
+				await ImagePanelVm . SearchAsync ( null );
 				m_RefDataState = 1;
 			}
 		}	
@@ -127,8 +141,8 @@ namespace OnlineManagement
 					// change. The new height goes to the image panel and to the shared settings so
 					// both match.
 					Set ( ref m_ItemPanelHeight  , value, "ItemPanelHeight" );
-					ImagePanelVm . EleHeight  =  ItemPanelHeight;
-					PelneZa.CommonStaticProperty . Instance.ImagePanelEleSetting.EleHeight  =  ItemPanelHeight;
+					ImagePanelVm . ItemPanelHeight  =  ItemPanelHeight;
+					PelneZa.CommonStaticProperty . Instance.WinInfo.ImagePanelEleSetting.EleHeight  =  ItemPanelHeight;
 					NotifyOfPropertyChange ( ()  => ItemPanelHeight );
 				}
 			}
@@ -140,10 +154,10 @@ namespace OnlineManagement
 		public async void ResLocal ( )
 		{
 			System.Diagnostics.Debug.WriteLine ( "res_local_ok" );
-			ImagePanelVm . SearchResInfo . IsLocal  =  IsLocal;
+			ImagePanelVm . SearchCondition . IsLocalFile  =  IsLocal;
 			ModelSearchVM . ShowImage  =  false;
 			ModelSearchVM . VisImageSearch  =  false;
-			await ImagePanelVm . RefreshData ( null );
+			await ImagePanelVm . SearchAsync ( null );
 		}
 		public  bool IsSettingOpen
 		{
@@ -244,15 +258,15 @@ namespace OnlineManagement
 				if ( ImagePanelVm . ViewMode  !=  1 )
 				{
 					ImagePanelVm . ViewMode  =  1;
-					CommonStaticProperty . Instance.ImagePanelEleSetting.ViewMode  =  1;
-					await ImagePanelVm . RefreshData ( null );
+					CommonStaticProperty . Instance.WinInfo.ImagePanelEleSetting.ViewMode  =  1;
+					await ImagePanelVm . SearchAsync ( null );
 				}
 			}
 			else if ( ImagePanelVm . ViewMode  !=  2 )
 			{
 				ImagePanelVm . ViewMode  =  2;
-				CommonStaticProperty . Instance.ImagePanelEleSetting.ViewMode  =  2;
-				await ImagePanelVm . RefreshData ( null );
+				CommonStaticProperty . Instance.WinInfo.ImagePanelEleSetting.ViewMode  =  2;
+				await ImagePanelVm . SearchAsync ( null );
 			}
 		}	
 		/// <summary>
@@ -261,14 +275,14 @@ namespace OnlineManagement
 		public void ShowResInfo ( )
 		{
 			ImagePanelVm.IsShowResInfo  =  IsShowResInfo;
-			CommonStaticProperty . Instance.ImagePanelEleSetting.IsShowResInfo  =  IsShowResInfo;
+			CommonStaticProperty . Instance.WinInfo.ImagePanelEleSetting.IsShowResInfo  =  IsShowResInfo;
 		}
 		private void UpdateResTitle ( )
 		{
 			string title = "";
 			// An empty ClassId means no category, so the title falls back to the data type name; a
 			// null ClassId goes to the category text instead.
-			if ( _searchResInfo . ClassId == "" )
+			if ( _searchResInfo . classId == "" )
 			{
 				title = DataType . ToString ( );
 			}
@@ -276,9 +290,9 @@ namespace OnlineManagement
 			{
 				title = ClassVM . ClassTxtInfo;
 			}
-			if ( !string.IsNullOrEmpty ( _searchResInfo . KeyWord ) )
+			if ( !string.IsNullOrEmpty ( _searchResInfo . keyword ) )
 			{
-				string keyWord = _searchResInfo . KeyWord . Trim ( );
+				string keyWord = _searchResInfo . keyword . Trim ( );
 				// Keywords over 20 characters are cut to 20 plus "...", so a 25-character keyword
 				// shows as 23 characters.
 				if ( keyWord . Length > 20 )

@@ -6,7 +6,6 @@ using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Models;
 using PelneZa.Utils;
-using OnlineManagement.Models;
 using OnlineManagement.ViewModels;
 
 namespace OnlineManagement

@@ -8,5 +8,9 @@ namespace OnlineManagement
     /// </summary>
     public partial class SpaceView : UserControl
     {
+        public SpaceView()
+        {
+            InitializeComponent();
+        }
     }
 }

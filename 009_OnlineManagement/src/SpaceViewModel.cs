@@ -36,7 +36,7 @@ namespace OnlineManagement
 
         public async void ShowPopup()
         {
-            Log.Error("请先选择设备");
+            GlobalInfo.Log.Debug("请先选择设备");
             IsOpen = true;
             // The category list is fetched only once per instance; later openings reuse it, so
             // checked states survive closing and reopening the popup.
@@ -45,9 +45,9 @@ namespace OnlineManagement
                 return;
             }
 
-            var destinationMapInfoResult = await MyWebApi.GetLightSpace();
+            var destinationMapInfoResult = await LykApi.GetDownloadApi().GetLigthtStyle();
             SpaceList = new ObservableCollection<LightStyleResult>(destinationMapInfoResult
-                .LightTypeList);
+                .space_list);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace OnlineManagement
         /// </summary>
         public async void SelectSpace(LightStyleResult atmosphereInfo)
         {
-            Log.Error("SelectSpace");
+            GlobalInfo.Log.Debug("SelectSpace");
             var str = "";
             if (SpaceList.Any(o => o.IsCheck))
             {
@@ -63,7 +63,7 @@ namespace OnlineManagement
                 // Each checked item's Catagory is sent as its integer value, e.g. two checked
                 // items with values 2 and 5 give "2,5"; with nothing checked an empty string is
                 // sent.
-                str = string.Join(",", SpaceList.Where(o => o.IsCheck).Select(o => (int) o.Catagory));
+                str = string.Join(",", SpaceList.Where(o => o.IsCheck).Select(o => o.ID));
             }
             else
             {
@@ -71,10 +71,8 @@ namespace OnlineManagement
                     "未获取";
             }
 
-            // The set request is not awaited, so the map refresh below can start before the device
-            // has applied the new selection, and failures of the set call are not observed here.
-            _ = MyWebApi.SetLightSpace(_newOnlineResVM.ImagePanelVm.IpAddress, str);
-            await _newOnlineResVM.ImagePanelVm.RefreshMapImage(null);
+            _newOnlineResVM.ImagePanelVm.SearchCondition.light_space = str;
+            await _newOnlineResVM.ImagePanelVm.SearchAsync(null);
         }
 
         /// <summary>
@@ -82,7 +80,7 @@ namespace OnlineManagement
         /// </summary>
         public void ClearSelect()
         {
-            Log.Error("ClearSelect");
+            GlobalInfo.Log.Debug("ClearSelect");
             if (SpaceList == null)
             {
                 return;
@@ -92,7 +90,7 @@ namespace OnlineManagement
             SpaceStr =
                 "未获取";
 
-            _ = MyWebApi.SetLightSpace(_newOnlineResVM.ImagePanelVm.IpAddress, "");
+            _newOnlineResVM.ImagePanelVm.SearchCondition.light_space = "";
         }
 
         /// <summary>
@@ -106,8 +104,8 @@ namespace OnlineManagement
             SpaceStr =
                 "未获取";
 
-            _ = MyWebApi.SetLightSpace(_newOnlineResVM.ImagePanelVm.IpAddress, "");
-            await _newOnlineResVM.ImagePanelVm.RefreshMapImage(null);
+            _newOnlineResVM.ImagePanelVm.SearchCondition.light_space = "";
+            await _newOnlineResVM.ImagePanelVm.SearchAsync(null);
         }
 
         #region binding

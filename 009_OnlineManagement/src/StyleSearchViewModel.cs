@@ -84,9 +84,9 @@ namespace OnlineManagement
             // Section data uses its own style list; every other DataType shares the general one.
             List<ModelStyleResult> styleResultLst;
             if (_dataType == DataType.Section)
-                styleResultLst = await LiuYunKuWebHandlerAsync.GetSectionStyleLstAsync();
+                styleResultLst = await LykApi.GetDownloadApi().GetStyleList(false);
             else
-                styleResultLst = await LiuYunKuWebHandlerAsync.GetStyleLstAsync();
+                styleResultLst = await LykApi.GetDownloadApi().GetStyleList(false);
 
             // A null result leaves StyleLst null, so the next ShowPopup tries the download again.
             if (styleResultLst == null)
@@ -94,7 +94,7 @@ namespace OnlineManagement
 
             // Every loaded style starts unclicked so the later IsClick scan in SelectStyle sees
             // only choices made in this popup.
-            styleResultLst.ForEach(p => p.IsClick = false);
+            styleResultLst.ForEach(p => p.IsCheck = false);
             StyleLst = new ObservableCollection<ModelStyleResult>(styleResultLst);
         }
 
@@ -107,7 +107,7 @@ namespace OnlineManagement
             Debug.WriteLine("SelectStyle");
 
             // 选中则添加，取消选中则移除
-            if (style.IsClick)
+            if (style.IsCheck)
                 StyleTag.Add(style);
             else
                 StyleTag.Remove(style);
@@ -117,7 +117,7 @@ namespace OnlineManagement
             {
                 // Clearing IsClick before removal keeps the popup's checked state in line with
                 // StyleTag; a fourth pick drops the oldest, so at most three stay selected.
-                StyleTag[0].IsClick = false;
+                StyleTag[0].IsCheck = false;
                 StyleTag.Remove(StyleTag[0]);
             }
 
@@ -126,11 +126,11 @@ namespace OnlineManagement
             // The caption and filter follow the first clicked entry in StyleLst order, not the
             // latest choice in StyleTag, so only one style id reaches StyleCode even when several
             // are chosen.
-            ModelStyleResult selected = StyleLst.FirstOrDefault(p => p.IsClick);
+            ModelStyleResult selected = StyleLst.FirstOrDefault(p => p.IsCheck);
             if (selected != null)
             {
-                StyleTextStr = selected.StyleType;
-                styleStr = selected.StyleId.ToString();
+                StyleTextStr = selected.Name;
+                styleStr = selected.ID.ToString();
             }
             else
             {
@@ -139,7 +139,7 @@ namespace OnlineManagement
             }
 
             // An empty string clears the style filter when nothing is selected.
-            newOnlineResVM.ImagePanelVm.MultiSearchModel.StyleCode = styleStr;
+            newOnlineResVM.ImagePanelVm.SearchCondition.Style = styleStr;
 
             // The model preview is hidden before the search reruns, so results are not shown
             // behind it.
@@ -148,7 +148,7 @@ namespace OnlineManagement
 
             // This method is async void, so an exception thrown by the search is not returned to
             // the caller.
-            await newOnlineResVM.ImagePanelVm.FindStyleImageResult(null);
+            await newOnlineResVM.ImagePanelVm.SearchAsync(null);
         }
 
         /// <summary>
@@ -163,18 +163,18 @@ namespace OnlineManagement
 
             // ForEachEx is used here because StyleLst may still be null if the popup never
             // finished loading.
-            StyleLst.ForEachEx(p => p.IsClick = false);
+            StyleLst.ForEachEx(p => p.IsCheck = false);
 
             //重置为风格检索
             StyleTextStr = "风格检索";
 
             // Resetting to an empty code removes the style filter before the search runs again.
-            newOnlineResVM.ImagePanelVm.MultiSearchModel.StyleCode = "";
+            newOnlineResVM.ImagePanelVm.SearchCondition.Style = "";
 
             newOnlineResVM.ModelSearchVM.ShowImage = false;
             newOnlineResVM.ModelSearchVM.VisImageSearch = false;
 
-            await newOnlineResVM.ImagePanelVm.FindStyleImageResult(null);
+            await newOnlineResVM.ImagePanelVm.SearchAsync(null);
         }
 
         #endregion 通用方法

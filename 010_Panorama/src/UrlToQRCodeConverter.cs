@@ -24,8 +24,8 @@ namespace Panorama
 
         public BitmapSource GetQrcode(string code, int eSize, Image headshot, int iSize, Brush bColor, Brush fColor)
         {
-            // Text beginning with "http:" or "https:" gets no image; only other text is encoded.
-            if (code.StartsWith("http:") || code.StartsWith("https:"))
+            // Only links beginning with "http:" or "https:" are encoded; other text gets no image.
+            if (!(code.StartsWith("http:") || code.StartsWith("https:")))
             {
                 return null;
             }

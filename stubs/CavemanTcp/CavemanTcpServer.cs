@@ -78,25 +78,30 @@ namespace CavemanTcp
                     if (IsListening) continue;
                     return;
                 }
-                string ipPort = tcp.Client.RemoteEndPoint.ToString();
-                Stream stream = tcp.GetStream();
-                if (_Certificate != null)
-                {
-                    SslStream ssl = new SslStream(stream, false);
-                    try
-                    {
-                        ssl.AuthenticateAsServer(_Certificate);
-                    }
-                    catch (Exception)
-                    {
-                        tcp.Close();
-                        continue;
-                    }
-                    stream = ssl;
-                }
-                _Clients[ipPort] = new Client { Tcp = tcp, Stream = stream };
-                ClientConnected?.Invoke(this, new ClientConnectedEventArgs(ipPort));
+                Task.Run(() => AddClient(tcp));
             }
+        }
+
+        private void AddClient(TcpClient tcp)
+        {
+            string ipPort = tcp.Client.RemoteEndPoint.ToString();
+            Stream stream = tcp.GetStream();
+            if (_Certificate != null)
+            {
+                SslStream ssl = new SslStream(stream, false);
+                try
+                {
+                    ssl.AuthenticateAsServer(_Certificate);
+                }
+                catch (Exception)
+                {
+                    tcp.Close();
+                    return;
+                }
+                stream = ssl;
+            }
+            _Clients[ipPort] = new Client { Tcp = tcp, Stream = stream };
+            ClientConnected?.Invoke(this, new ClientConnectedEventArgs(ipPort));
         }
 
         private class Client

@@ -82,6 +82,10 @@ namespace CloudRenderWindows
         /// </summary>
         [JsonProperty("over_time")]
         public Int32 OverTime { get; set; }
+
+        public string submit_id { get; set; }
+
+        public CloudRenderWindows.Model.TaskSetting setting { get; set; }
         /// <summary>
         /// 任务的创建时间
         /// </summary>

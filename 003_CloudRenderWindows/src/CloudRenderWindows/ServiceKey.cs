@@ -1,4 +1,3 @@
-using CloudRenderWindows.Helper;
 using Newtonsoft.Json;
 
 namespace CloudRenderWindows

@@ -3,15 +3,6 @@ using FirstPage.Views;
 using RalriLia.Shared.Render;
 using PelneZa;
 using PelneZa.Controls;
-using PelneZa.Download;
-using PelneZa.ViewModel;
-using PelneZa.ViewModelInterface;
-using RalriLiaService.ImageHandle;
-using RalriLiaService.LocalMovie;
-using RalriLiaService.ViewModel;
-using RalriLiaService.ViewModelHandle;
-using RalriLiaService.ViewModelHandle.InterfaceImpl;
-using RalriLiaTabService.HomePage;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -28,23 +19,23 @@ namespace FirstPage
         {
             int loadCommId = 0;
             // Null or empty content sends no request and returns 0.
-            if (string.IsNullOrEmpty(a.Content))
+            if (string.IsNullOrEmpty(a.TextContent))
             {
                 System.Console.WriteLine("设置按钮不可用");
                 return loadCommId;
             }
             // Attached file paths go under the "com_type" key. llid, com_id and quote travel as
             // ordinary fields with the upload.
-            var dr = await HttpNetRep.Instance.HttpUploadFile<CommentSubmitResult>(ResUrl.comment, new Dictionary<string, List<string>>()
+            var dr = await GlobalInfo.Web.HttpUploadFile<CommentSubmitResult>(ResUrl.comment, new Dictionary<string, List<string>>()
             {
-                {"com_type",a.File}
+                {"com_type",a.Images}
             }, new
             {
                 llid = llid,
                 com_id = comId,
-                quote = a.Content
+                quote = a.TextContent
             });
-            if (!dr.IsOk)
+            if (dr != null && !dr.IsOk)
             {
                 System.Console.WriteLine(dr.msg);
                 return loadCommId;

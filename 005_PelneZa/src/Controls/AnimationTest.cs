@@ -134,7 +134,7 @@ namespace PelneZa.Controls
             {
                 Task.Delay(10);
 
-                Logger.Log($"[]{Timer.Elapsed.TotalSeconds}: {CurrentValue}");
+                GlobalInfo.Log.Debug($"[]{Timer.Elapsed.TotalSeconds}: {CurrentValue}");
                 
             });
             

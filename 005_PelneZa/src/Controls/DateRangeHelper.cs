@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using PelneZa.CalendarEvents;
 
 namespace PelneZa.Controls
 {

@@ -1,9 +1,9 @@
 using System;
+using KuToolKit.Extensions;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using KuToolKit.Extensions;
 
 namespace PelneZa.Controls
 {

@@ -1,3 +1,4 @@
+using MImageWaterfallView.Tools;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -382,7 +382,7 @@ namespace PelneZa.Extensions
             {
                 // Only values that were actually removed are returned, so missing keys shrink the
                 // result.
-                if (dictionary.Remove(key, out var value))
+                if (dictionary.TryGetValue(key, out var value) && dictionary.Remove(key))
                     result.Add(value);
             }
             return result;

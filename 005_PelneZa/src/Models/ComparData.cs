@@ -1,4 +1,3 @@
-using PelneZa.BusiInterface;
 using System.Xml.Serialization;
 
 namespace PelneZa.Models

@@ -51,5 +51,23 @@ namespace PelneZa.Models
         /// </summary>
         [XmlAttribute]
         public int IntShowType { get; set; }
+
+        /// <summary>
+        /// 每项的高度
+        /// </summary>
+        [XmlAttribute]
+        public int EleHeight { get; set; }
+
+        /// <summary>
+        /// 显示方式：1 大图，2 列表
+        /// </summary>
+        [XmlAttribute]
+        public int ViewMode { get; set; } = 1;
+
+        /// <summary>
+        /// 显示资源信息
+        /// </summary>
+        [XmlAttribute]
+        public bool IsShowResInfo { get; set; }
     }
 }

@@ -11,5 +11,8 @@ namespace PelneZa.Models
         public int ID { get; set; }
         [JsonProperty("name")]
         public string Name { get; set; }
+
+        [JsonIgnore]
+        public bool IsCheck { get; set; }
     }
 }

@@ -26,5 +26,11 @@ namespace PelneZa.Models
         [JsonIgnore]
         public bool IsCheck { get; set; }
 
+        /// <summary>
+        /// 风格包（压缩包）地址
+        /// </summary>
+        [JsonProperty("poster")]
+        public string Poster { get; set; }
+
     }
 }

@@ -105,6 +105,42 @@ namespace PelneZa.Models
         /// </summary>
         public int SearchSource { get; set; }
 
+        [JsonProperty("bucket_func")]
+        public string Bucket_func { get; set; }
+
+        [JsonProperty("res_path")]
+        public string ResPath { get; set; }
+
+        [JsonIgnore]
+        public int Ll_id { get => LLID; set => LLID = value; }
+
+        /// <summary>
+        /// 下载器中的任务ID
+        /// </summary>
+        [JsonIgnore]
+        public int KuId { get => LLID; set => LLID = value; }
+
+        /// <summary>
+        /// 下载的文件名
+        /// </summary>
+        [JsonIgnore]
+        public string fileName { get; set; }
+
+        /// <summary>
+        /// 下载的保存目录
+        /// </summary>
+        [JsonIgnore]
+        public string savePath { get; set; }
+
+        [JsonProperty("package_id")]
+        public int Package_id { get; set; }
+
+        [JsonProperty("source")]
+        public int Source { get; set; }
+
+        [JsonProperty("source_second")]
+        public int Source_second { get; set; }
+
         /// <summary>
         /// 拼接出最终的res_path
         /// </summary>

@@ -58,5 +58,14 @@ namespace PelneZa.Models
         public int ImageWidth { get; set; }
 
         public int ImageHeight { get; set; }
+
+        /// <summary>
+        /// AutoPanel 排布的位置
+        /// </summary>
+        [JsonIgnore]
+        public System.Windows.Rect ArrangeRect { get; set; }
+
+        [JsonIgnore]
+        public double ImageScale => AspectRatio;
     }
 }

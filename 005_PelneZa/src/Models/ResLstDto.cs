@@ -28,5 +28,11 @@ namespace PelneZa.Models
         /// 数据源
         /// </summary>
         public List<ResDto> list { get; set; }
+
+        /// <summary>
+        /// 同 <see cref="list"/>
+        /// </summary>
+        [JsonIgnore]
+        public List<ResDto> Lst { get => list; set => list = value; }
     }
 }

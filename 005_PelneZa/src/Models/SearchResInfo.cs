@@ -15,7 +15,42 @@ namespace PelneZa.Models
         /// <param name="pageIndex">起始页码</param>
         /// <param name="strKey">那么搜索的key</param>
         /// <param name="ress">默认空，表示重新获取结果；不空，表示获取下一页</param>
-        public SearchResInfo(DataType type, int pageIndex, string strKey,ResLstDto ress=null)
+        /// <summary>
+        /// 资源名
+        /// </summary>
+        public string ResourceName { get; set; }
+
+        /// <summary>
+        /// 搜索来源站点
+        /// </summary>
+        public string SearchFromSite { get; set; }
+
+        /// <summary>
+        /// 名称须含的文字
+        /// </summary>
+        public string IncludeName { get; set; }
+
+        /// <summary>
+        /// 名称不得含的文字
+        /// </summary>
+        public string ExcludeName { get; set; }
+
+        /// <summary>
+        /// 费用筛选（勾选项的代码，逗号分隔）
+        /// </summary>
+        public string Cost { get; set; }
+
+        /// <summary>
+        /// 来源ID
+        /// </summary>
+        public int SourceId { get; set; }
+
+        /// <summary>
+        /// 本地页面的类型
+        /// </summary>
+        public Enums.LocalPageType LocalPageType { get; set; }
+
+        public SearchResInfo(DataType type, int pageIndex = 0, string strKey = "",ResLstDto ress=null)
         {
             this.pageindex = pageIndex;
             this.res_type = type;

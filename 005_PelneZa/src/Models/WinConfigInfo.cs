@@ -1,8 +1,6 @@
 using PelneZa.Enums;
-using PelneZa.Helper;
 using PelneZa.Models;
 using PelneZa.ViewModels;
-using PelneZa.ViewModels.ImageView;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Xml.Serialization;

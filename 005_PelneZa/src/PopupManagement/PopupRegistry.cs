@@ -1,6 +1,5 @@
 using PelneZa.Extensions;
 using PelneZa.Utils;
-using RalriLia.Core.ViewModels;
 using Popups;
 using System;
 using System.Collections.Generic;

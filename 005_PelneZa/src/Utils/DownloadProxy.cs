@@ -1,24 +1,19 @@
 using PelneZa.Models;
 using PelneZa.Models.DataBase;
 using PelneZa.Options.ViewModels;
-using PelneZa.Utils.Analytics;
-using PelneZa.Utils.Common;
-using PelneZa.Utils.Db;
-using PelneZa.Utils.Web;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
-using ToolTip = PelneZa.Options.ViewModels.ToolTip;
 
 namespace PelneZa.Utils
 {
     public partial class DownloadProxy
     {
 
-        static DownloadManagement.DownloadOperation _operation;
+        static DownloadManagement.DownloadOperation _operation = new DownloadManagement.DownloadOperation();
 
         public static List<ResDto> DownloadingLst { get; set; }
         static DownloadManagement.Edition _Edition;
@@ -30,8 +25,6 @@ namespace PelneZa.Utils
         static DownloadProxy()
         {
             DownloadingLst = new List<ResDto>();
-            // _operation is a static field that is never assigned here, so these subscriptions
-            // work on its default value.
             _operation.downloadComplete += _operation_DownloadComplete;
             _operation.downloadStateUpdated += _operation_DownloadStateUpdated;
             _operation.downloadError += _operation_DownloadError;

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Security;
-using RalriLia.Utility;
 using Microsoft.Win32;
 
 namespace PelneZa.Utils

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using PelneZa.Caches;
-using PelneZa.Helpers;
 using PelneZa.Models;
 using System.Windows.Forms;
 using Dapper;
@@ -11,7 +9,6 @@ using System.Security.AccessControl;
 using Caliburn.Micro;
 using PelneZa.Enums;
 using System.Windows.Media;
-using ImazenWebp;
 
 namespace PelneZa.ViewModels
 {

@@ -1,6 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Common;
-using PelneZa.Views.ImageShow;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

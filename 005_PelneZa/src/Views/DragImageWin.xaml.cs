@@ -1,4 +1,3 @@
-using NLog.Talnoro;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

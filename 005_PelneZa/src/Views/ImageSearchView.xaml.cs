@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Views.ImageShow;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Common;
 using PelneZa.ViewModels;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,8 +1,5 @@
 using Caliburn.Micro;
-using PelneZa.Common;
 using PelneZa.ViewModels;
-using PelneZa.ViewModels.ImageShow;
-using PelneZa.Views.ImageShow;
 using System.Windows;
 using System.Windows.Controls;
 

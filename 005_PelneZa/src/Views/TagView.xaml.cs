@@ -1,10 +1,6 @@
 using PelneZa.Extensions;
-using PelneZa.Helper;
-using PelneZa.IService;
-using NLog.Talnoro;
 using System.Windows;
 using System.Windows.Controls;
-using static PelneZa.Helper.JiekuClientCollectJiaKuHelper;
 
 namespace PelneZa.Views
 {

@@ -72,7 +72,7 @@ namespace LocalManagement.Apis
             {
                 // A missing file, a timeout or a send error is logged and returned as a result
                 // instead of being thrown.
-                LogHelper.Logger.Error(e);
+                GlobalInfo.Log.Error(e);
                 return new WebResult
                 {
                     msg = ResourceStrings.ResourceLookup.GetResource(54656),

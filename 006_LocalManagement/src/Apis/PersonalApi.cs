@@ -23,7 +23,7 @@ namespace LocalManagement.Apis
                 url = PersonalUrl.LightCaseStyle;
                 // Short video replies wrap the entries under a nested "data" property, so the
                 // reply is read as an object rather than a list.
-                var webResult = await Heatmap.CreateClient(Heatmap.Palette).GetAsync<WebResult<object>>(url, null, true);
+                var webResult = await GlobalInfo.Web.GetAsync<WebResult<object>>(url, null, true);
                 list = new List<CommonModel>();
                 if (webResult.IsOk)
                 {
@@ -51,7 +51,7 @@ namespace LocalManagement.Apis
             }
             // Music and every other kind share one flat reply shape, with entries keyed "value"
             // and "label".
-            var webResult2 = await Heatmap.CreateClient(Heatmap.Palette).GetAsync<WebResult<List<object>>>(url, null, true);
+            var webResult2 = await GlobalInfo.Web.GetAsync<WebResult<List<object>>>(url, null, true);
             list = new List<CommonModel>();
             if (webResult2.IsOk)
             {

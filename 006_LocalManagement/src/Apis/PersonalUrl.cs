@@ -10,14 +10,14 @@ namespace LocalManagement.Apis
         /// <summary>
         /// 分类
         /// </summary>
-        public static string Style => PowerPlanner.Combine(ApiAddress.Main, "/api/common/video/style", PowerPlanner.Saver);
+        public static string Style => HttpRequestClient.UrlJoin(ApiAddress.Main, "/api/common/video/style");
         /// <summary>
         /// 分类
         /// </summary>
-        public static string SuStyle => PowerPlanner.Combine(ApiAddress.Main, "/api/common/su/style", PowerPlanner.Saver);
+        public static string SuStyle => HttpRequestClient.UrlJoin(ApiAddress.Main, "/api/common/su/style");
         /// <summary>
         /// Used only for short video, whose reply shape differs from Style and SuStyle.
         /// </summary>
-        public static string LightCaseStyle => PowerPlanner.Combine(ApiAddress.Main, "/api/common/lightCase/style", PowerPlanner.Saver);
+        public static string LightCaseStyle => HttpRequestClient.UrlJoin(ApiAddress.Main, "/api/common/lightCase/style");
     }
 }

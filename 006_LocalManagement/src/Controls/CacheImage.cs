@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using LocalManagement.Utils;
-using LocalManagement.Utils.Logs;
 using Utils;
 
 namespace LocalManagement.Controls;

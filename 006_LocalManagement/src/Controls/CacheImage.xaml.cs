@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using LocalManagement.Utils.Logs;
 
 namespace LocalManagement.Controls;
 
@@ -34,7 +33,7 @@ public partial class CacheImage
         catch (Exception ex)
         {
             // Failures are only logged, so they never stop the image showing.
-            LoggerHelper.Error(ex);
+            GlobalInfo.Log.Error(ex);
         }
     }
 }

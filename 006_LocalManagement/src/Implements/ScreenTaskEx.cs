@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Threading;
 using PelneZa.Enums;
 using Caliburn.Micro;
-using LocalManagement.DataServices;
 using LocalManagement.ViewModels.MyAdd.Tip;
 using LocalManagement.ViewModels.V2;
 

@@ -5,6 +5,24 @@ namespace LocalManagement.Models
 {
     public class CommonModel : NotifyBase
     {
+        public CommonModel()
+        {
+        }
+
+        /// <summary>
+        /// An item with its id and text, whether it can be picked and whether it starts picked, and
+        /// the objects it carries.
+        /// </summary>
+        public CommonModel(int id, string name, bool isEnabled = true, bool isSelected = false, object data = null, object extraData = null)
+        {
+            this.id = id;
+            this.name = name;
+            this.isEnabled = isEnabled;
+            this.isSelected = isSelected;
+            this.data = data;
+            this.extraData = extraData;
+        }
+
         private int id;
         /// <summary>
         /// 编号

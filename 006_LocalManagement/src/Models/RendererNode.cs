@@ -130,7 +130,7 @@ namespace LocalManagement.Models
                 }
                 else
                 {
-                    CaliburnHelper.ShowMessage($"重命名失败{r.msg}");
+                    GlobalInfo.Tip.ShowCenterTip($"重命名失败{r.msg}");
                 }
             }
             else
@@ -153,7 +153,7 @@ namespace LocalManagement.Models
                 }
                 else
                 {
-                    CaliburnHelper.ShowMessage($"新增失败{r.msg}");
+                    GlobalInfo.Tip.ShowCenterTip($"新增失败{r.msg}");
                     // A failed add also drops the entry, after the message is shown.
                     DeleteNodeAction?.Invoke(this);
                 }

@@ -186,7 +186,7 @@ namespace LocalManagement.Models
         public static string MergeTagName(IEnumerable<string> tagNames)
         {
             // A name that contains a comma comes back as several names from SplitTagName.
-            return string.Join(',', tagNames);
+            return string.Join(",", tagNames);
         }
 
         public static List<string> SplitTagName(string tagNamesStr)
@@ -199,7 +199,7 @@ namespace LocalManagement.Models
             }
             // Blank entries are dropped, but entries are not trimmed: "a, ,b" gives "a","b", while
             // "a, b" gives "a"," b".
-            var tagNameArr = tagNamesStr.Split(',', StringSplitOptions.None);
+            var tagNameArr = tagNamesStr.Split(new[] { ',' }, StringSplitOptions.None);
             foreach (var item in tagNameArr)
             {
                 if (!string.IsNullOrWhiteSpace(item))

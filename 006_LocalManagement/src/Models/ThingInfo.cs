@@ -105,6 +105,17 @@ namespace LocalManagement.Models
         }
 
         /// <summary>
+        /// AutoPanel 排布：宽高取图像尺寸，比例取宽高比
+        /// </summary>
+        public int Width => ImageWidth;
+
+        public int Height => ImageHeight;
+
+        public System.Windows.Rect ArrangeRect { get; set; }
+
+        public double ImageScale => PerCentum;
+
+        /// <summary>
         /// 完整的素材路径(不包含配置文件的路径)
         /// </summary>
         private string _ResPath;
@@ -973,18 +984,18 @@ namespace LocalManagement.Models
             var item = ResApiInfo;
             var dto = new ResDto
             {
-                IsPay = item.pay_type,
-                ResId = item.ll_id,
+                PayType = item.pay_type,
+                LLID = item.ll_id,
                 ResType = (DataType)item.res_type,
-                ApiVersion = item.renderer_version,
-                TagNames = item.tagname_list,
-                Name = item.res_name,
-                CoverWidth = item.res_img_flow_width,
-                CoverHeight = item.res_img_flow_height,
-                CoverImageUrl = item.res_img_flow,
-                PreviewImgUrl = item.detail_url_alias,
-                ResPagePath = item.res_img_flow,
-                IsLike = IsLikeOnlineRes
+                RenderVersion = item.renderer_version,
+                tagname_list = item.tagname_list,
+                ResName = item.res_name,
+                Width = item.res_img_flow_width,
+                Height = item.res_img_flow_height,
+                ImageUrl = item.res_img_flow,
+                detail_url_alias = item.detail_url_alias,
+                ResLinkUrl = item.res_img_flow,
+                IsLove = IsLikeOnlineRes
             };
             return dto;
         }
@@ -1160,11 +1171,11 @@ namespace LocalManagement.Models
                 var o = new CommonResInfo();
                 o.IsOnline = true;
                 o.Name = this.ResName;
-                o.PrevImageUrl = this.ResPath;
-                o.DataType = (int)this.DataType;
+                o.ImageUrl = this.ResPath;
+                o.TypeId = (int)this.DataType;
                 o.CoverImageLocalPath = GetCoverCachePath();
-                o.ResId = this.ResApiInfo.ll_id;
-                o.ResIdAlias = this.ResApiInfo.ll_id_alias;
+                o.ll_id = this.ResApiInfo.ll_id;
+                o.LLIDAlias = this.ResApiInfo.ll_id_alias;
                 o.ClassId = this.ResApiInfo.class_id;
                 o.Status = this.Status;
                 return o;
@@ -1342,7 +1353,7 @@ namespace LocalManagement.Models
 
                     // Versions are deduplicated by the set, blank entries are removed, and the
                     // rest are ordered descending as text, not as numbers.
-                    var maxVersions = string.Join(',', max2010Set.Where(t => !t.IsNullOrWhiteSpace())
+                    var maxVersions = string.Join(",", max2010Set.Where(t => !t.IsNullOrWhiteSpace())
                         .OrderByDescending(t => t));
                     if (maxVersions.IsNullOrWhiteSpace())
                     {
@@ -1368,7 +1379,7 @@ namespace LocalManagement.Models
 
 
             // Non-MAX types list only renderer names, with no versions.
-            res = string.Join('、', morerMaxVersionDic.Keys);
+            res = string.Join("、", morerMaxVersionDic.Keys);
             if (!res.IsNullOrWhiteSpace())
             {
                 return res;

@@ -56,7 +56,7 @@ namespace LocalManagement.Models
                                 "全部分类",
                                 -1,
                                 null,
-                                node => { MessageWindow.Show("此节点不支持删除"); },
+                                node => { GlobalInfo.Tip.ShowCenterTip("此节点不支持删除"); },
                                 selNodeAction){IsDefaultNode = true, IsFirstFloorNode = true};
         }
         #endregion
@@ -110,7 +110,7 @@ namespace LocalManagement.Models
                     var ret = await ((IMyAddApi)MyAddApi.GetMyAddApi()).ModifyClassifyNameAsync(Id.GetNotNull(), newName);
                     if (!ret)
                     {
-                        MessageWindow.Show("修改失败");
+                        GlobalInfo.Tip.ShowCenterTip("修改失败");
                         return;
                     }
 
@@ -138,7 +138,7 @@ namespace LocalManagement.Models
                 var webRes = await task;
                 if (!webRes.IsOk)
                 {
-                    MessageWindow.Show($"创建时发生错误{webRes.msg ?? "没有获得返回消息"}");
+                    GlobalInfo.Tip.ShowCenterTip($"创建时发生错误{webRes.msg ?? "没有获得返回消息"}");
                     DeleteSelf();
                     return;
                 }

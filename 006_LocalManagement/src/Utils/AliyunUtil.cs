@@ -1,12 +1,11 @@
 using System;
+using PelneZa;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Net.NetworkInformation;
 using System.Windows;
 using Aliyun.OSS;
 using LocalManagement.Models.Api;
-using PelneZa.ServerApi;
-using LocalManagement.Service;
 using LocalManagement.Models;
 using PelneZa.Utils;
 using System.IO;
@@ -75,7 +74,7 @@ namespace LocalManagement.Utils
                     using (var objStream = ossClient.GetObject(getRequest).Content)
                     {
 
-                        using var fs = new FileStream(localPath, FileMode.OpenOrCreate);
+                        using var fs = new FileStream(localPath, FileMode.Create);
                         int s = 1024 * 1024;
                         byte[] buffer = new byte[s];
                         for (; ; )
@@ -99,12 +98,12 @@ namespace LocalManagement.Utils
             catch (OssException x)
             {
                 isSuccess = false;
-                LogHeler.WriteLog(CommonExString.AliyunEx, ExceptionCode.DownloadErr, x, LogLevel.Error);
+                GlobalInfo.Log.Error(x);
             }
             catch (Exception ex)
             {
                 isSuccess = false;
-                LogHeler.WriteLog(CommonExString.AliyunEx, ExceptionCode.DownloadErr, ex, LogLevel.Error);
+                GlobalInfo.Log.Error(ex);
             }
             return isSuccess;
         }
@@ -142,7 +141,7 @@ namespace LocalManagement.Utils
                 // Failures are logged, not thrown. The caller then gets the keys and total
                 // gathered so far, which are an empty list and 0 if the listing call itself
                 // failed.
-                LogHeler.WriteLog(CommonExString.AliyunEx, ExceptionCode.GetFileListErr, ex, LogLevel.Error);
+                GlobalInfo.Log.Error(ex);
             }
             return pathList;
         }

@@ -1,4 +1,5 @@
 using System;
+using PelneZa;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -95,7 +96,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception ex)
             {
-                LogHeler.WriteLog(CommonExString.DownloadEx, ExceptionCode.DownloadErr, ex, LogLevel.Error);
+                GlobalInfo.Log.Error(ex);
             }
             return isSuccess;
         }
@@ -127,7 +128,7 @@ namespace LocalManagement.Utils
                 // A missing header, a "*" total or a failed request all end here as 0, which
                 // DownloadFile treats as failure.
                 result = 0;
-                LogHeler.WriteLog(CommonExString.DownloadEx, ExceptionCode.DownloadErr, ex, LogLevel.Error);
+                GlobalInfo.Log.Error(ex);
             }
             return result;
         }

@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Options.ViewModels;
-using LocalManagement.Extensions;
 using LocalManagement.Interfaces;
 using LocalManagement.ViewModels;
 using LocalManagement.ViewModels.MyAdd.Inspiration.Windows;

@@ -118,7 +118,7 @@ namespace LocalManagement.Utils
             catch (Exception ex)
             {
                 // Failure is logged and null is returned, so Start ends with false.
-                LogUtil.WriteError(GetType().Name, nameof(DealUploadId), ex);
+                GlobalInfo.Log.Error(GetType().Name + "." + nameof(DealUploadId), ex);
                 uploadId = null;
             }
 
@@ -217,7 +217,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception ex)
             {
-                LogUtil.WriteError(GetType().Name, nameof(DoMultipartUpload), ex);
+                GlobalInfo.Log.Error(GetType().Name + "." + nameof(DoMultipartUpload), ex);
             }
             return false;
         }

@@ -78,7 +78,7 @@ namespace LocalManagement.Utils
                             var details = await PanoramaApi.GetPanoramaDetailAsync(id);
                             if (!details.IsOk)
                             {
-                                LogUtil.Error(ResourceStrings.ResourceLookup.GetResource(55210) + details.msg, null);
+                                GlobalInfo.Log.Error(ResourceStrings.ResourceLookup.GetResource(55210) + details.msg, null);
                                 return;
                             }
 

@@ -4,16 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using PelneZa;
-using PelneZa.FileUtil;
-using PelneZa.HttpUtils;
-using PelneZa.MsgUtils;
-using LocalManagement.CustomControl;
-using LocalManagement.DragDrop;
 using LocalManagement.Models;
-using LocalManagement.Models.QYVM;
-using LocalManagement.Pages.Login;
-using LocalManagement.Pages.MainSP;
-using LocalManagement.Views.P3DView;
 using LocalManagement.Views;
 
 namespace LocalManagement.Utils

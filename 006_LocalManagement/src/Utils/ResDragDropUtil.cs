@@ -1,5 +1,3 @@
-using PelneZa.GlobalConstant;
-using PelneZa.Helper;
 using PelneZa;
 using PelneZa.Utils;
 using System;
@@ -187,7 +185,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception e)
             {
-  LogUtil.Debug("----------------QueryContinueDrag--------------" + e.Message);
+  GlobalInfo.Log.Debug("----------------QueryContinueDrag--------------" + e.Message);
             }
         }
 
@@ -315,7 +313,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception ex)
             {
-  LogUtil.Debug("----------------QueryContinueDrag--------------" + ex.Message);
+  GlobalInfo.Log.Debug("----------------QueryContinueDrag--------------" + ex.Message);
             }
         }
     }

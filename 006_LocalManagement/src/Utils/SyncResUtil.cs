@@ -97,7 +97,7 @@ namespace LocalManagement.Utils
             else
             {
                 // Always logged; the dialog appears only when isShowTip is set.
-                LogUtil.Debug($"上传无法成功：{result.msg}");
+                GlobalInfo.Log.Debug($"上传无法成功：{result.msg}");
                 if (isShowTip)
                 {
                     MessageBoxUtil.ShowError($"上传无法成功：{result.msg}");
@@ -131,7 +131,7 @@ namespace LocalManagement.Utils
             }
             else
             {
-                LogUtil.Debug($"上传无法成功：{result.msg}");
+                GlobalInfo.Log.Debug($"上传无法成功：{result.msg}");
                 return false;
             }
         }
@@ -182,7 +182,7 @@ namespace LocalManagement.Utils
             }
             else
             {
-                LogUtil.Debug($"上传无法成功：{result.msg}");
+                GlobalInfo.Log.Debug($"上传无法成功：{result.msg}");
                 return false;
             }
         }
@@ -226,7 +226,7 @@ namespace LocalManagement.Utils
 
             if (!result.IsOk)
             {
-                LogUtil.Debug($"上传无法成功：{result.msg}");
+                GlobalInfo.Log.Debug($"上传无法成功：{result.msg}");
                 return null;
             }
             // The same file url and size that went to the server, returned for the caller to keep.
@@ -371,7 +371,7 @@ namespace LocalManagement.Utils
             catch (Exception err)
             {
                 // Any exception is logged and turns into null.
-                LogUtil.Exception(err);
+                GlobalInfo.Log.Error(err);
                 if (isShowTip)
                 {
                     MessageBoxUtil.ShowError("封面图上传失败");
@@ -463,7 +463,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception err)
             {
-                LogUtil.Exception(err);
+                GlobalInfo.Log.Error(err);
                 return Tuple.Create(false, "当前资源文件上传失败");
             }
 
@@ -526,7 +526,7 @@ namespace LocalManagement.Utils
                 }
                 catch (Exception err)
                 {
-                    LogUtil.Exception(err);
+                    GlobalInfo.Log.Error(err);
                 }
 
             }

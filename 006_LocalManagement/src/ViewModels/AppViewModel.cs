@@ -206,7 +206,7 @@ namespace LocalManagement.ViewModels
             if (isSearch)
             {
                 //后台执行搜索任务
-                ReloadResListTaskStack.Do(() => StartSearch(str));
+                ReloadResListTaskStack.Schedule(() => StartSearch(str));
             }
         }
         #endregion
@@ -285,11 +285,11 @@ namespace LocalManagement.ViewModels
                 // Saving the setting and recording the behavior go onto the create task stack, and
                 // the two-second delay holds that stack before the next queued task runs, so quick
                 // height changes are written one at a time with a gap.
-                CreateTaskStack.Do(() =>
+                CreateTaskStack.Schedule(() =>
                 {
-                    GlobalDataHelper.Setting.SetElement(new XElement("LocalManagementItemHeight", itemHeight));
+                    GlobalCache.LocalPluginConfig.SetElement(new XElement("LocalManagementItemHeight", itemHeight));
 
-                    BehaviorHelper.Record(BehaviorUid.ChangeImageItemHeight.ToString());
+                    BehaviorHelper.Record(Enums.BehaviorUid.ChangeImageItemHeight.ToString());
 
                     return Task.Delay(2000);
                 });
@@ -308,14 +308,23 @@ namespace LocalManagement.ViewModels
         }
 
         /// <summary>
-        /// 获取设置中保存的图片项高度，最小为200
+        /// 构造
+        /// </summary>
+        /// <param name="dataType"></param>
+        /// <param name="isMainApp"></param>
+        public AppViewModel(DataType dataType, bool isMainApp)
+        {
+            _currentDataType = dataType;
+            _ctorFlag = isMainApp;
+        }
+
         /// </summary>
         /// <returns></returns>
         private int GetItemHeight()
         {
             // A missing element, empty text, non-numeric text or any value under 200 all give 200,
             // so the result is never below 200; for example "150" gives 200 and "320" gives 320.
-            XElement element = GlobalDataHelper.Setting.GetElement("LocalManagementItemHeight");
+            XElement element = GlobalCache.LocalPluginConfig.GetElement("LocalManagementItemHeight");
 
             string value = element?.Value;
             if (string.IsNullOrEmpty(value))
@@ -379,9 +388,6 @@ namespace LocalManagement.ViewModels
         /// </summary>
         private void StartInit()
         {
-            SoftwareModeOnline = InOutComeConst.OnlineDataType == _currentDataType ? "寻找入库批发" : "寻找交易批发";
-            SoftwareModeLocal = InOutComeConst.OnlineDataType == _currentDataType ? "本地入库资源库" : "本地交易资源库版本";
-
             #region 首页视图模型
             //首页视图模型
             TypeViewModel = new TypeViewModel(this);
@@ -436,7 +442,7 @@ namespace LocalManagement.ViewModels
             // Invoke blocks the calling thread until the reload is done.
             Application.Current.Dispatcher.Invoke(ReloadViewData);
 
-            BehaviorHelper.Record(BehaviorUid.RefreshResListBtn.ToString());
+            BehaviorHelper.Record(Enums.BehaviorUid.RefreshResListBtn.ToString());
         }
 
         /// <summary>
@@ -529,7 +535,7 @@ namespace LocalManagement.ViewModels
             await AddMainViewModel.Show(CurrentDataType);
 
             // The behavior id carries the data type as a suffix, for example "AddResBtn_Image".
-            BehaviorHelper.Record(string.Format("{0}_{1}", BehaviorUid.AddResBtn.ToString(), CurrentDataType));
+            BehaviorHelper.Record(string.Format("{0}_{1}", Enums.BehaviorUid.AddResBtn.ToString(), CurrentDataType));
         }
 
         /// <summary>
@@ -537,7 +543,7 @@ namespace LocalManagement.ViewModels
         /// </summary>
         private async void FullSearchToPush()
         {
-            if (Global.CurrentUser == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return;
             }
@@ -581,7 +587,7 @@ namespace LocalManagement.ViewModels
             {
                 // The list is reloaded before the flags change, so the reload happens only when
                 // switching panels, not on repeated clicks on the panel already shown.
-                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: BehaviorUid.OnlineClassifyListItem_LClickEvent);
+                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: Enums.BehaviorUid.ClickClassify);
 
                 IsShowDownload = true;
 
@@ -606,7 +612,7 @@ namespace LocalManagement.ViewModels
             {
                 // Same as the online click: reload only when switching to the local panel, then
                 // show local and hide download.
-                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: BehaviorUid.LocalClassifyListItem_LClickEvent);
+                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: Enums.BehaviorUid.ClickClassify);
 
                 IsShowDownload = false;
 

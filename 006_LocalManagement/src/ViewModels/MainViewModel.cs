@@ -18,12 +18,12 @@ using Caliburn.Micro;
 
 namespace LocalManagement.ViewModels
 {
-    [LiuYunKuMetadata(AppType.LocalManagement)]
+    [LiuYunKuMetadata("LocalManagement")]
     public partial class MainViewModel : ScreenEx, IApp
     {
         private readonly DataType dataType;
         private AppType appType;
-        private readonly ShortcutKeyUtil shortcutKey;
+        private readonly NewShortcutKeyUtil shortcutKey;
         private System.Windows.Controls.UserControl view;
         private readonly SearchResInfo searchInfo;
         private AppViewModel appViewModel;
@@ -36,17 +36,21 @@ namespace LocalManagement.ViewModels
             this.AppType = (AppType)dataType + 100;
             if (dataType == DataType.Resource)
             {
-                this.Name = "Res";
+                this.DisplayName = "Res";
             }
             else if (dataType == DataType.BodyTexture)
             {
-                this.Name = "BodyTexture";
+                this.DisplayName = "BodyTexture";
             }
             else
             {
-                this.Name = "资源类型:" + dataType.ToString();
+                this.DisplayName = "资源类型:" + dataType.ToString();
             }
-            this.shortcutKey = new ShortcutKeyUtil(this.CurrentDataType);
+            this.shortcutKey = new NewShortcutKeyUtil();
+        }
+        public MainViewModel(SearchResInfo searchInfo) : this(searchInfo.res_type)
+        {
+            this.searchInfo = searchInfo;
         }
         public DataType CurrentDataType
         {
@@ -64,7 +68,7 @@ namespace LocalManagement.ViewModels
             }
         }
 
-        public ShortcutKeyUtil ShortcutKey
+        public NewShortcutKeyUtil ShortcutKey
         {
             get
             {
@@ -146,7 +150,7 @@ namespace LocalManagement.ViewModels
         {
             //分类相关-----
 
-            PelneZa.AppService.Service.Init(new PelneZa.Service("MyAdd.GetAllClassify", (o) =>
+            GlobalInfo.Service.Register(new PelneZa.Service("MyAdd.GetAllClassify", (o) =>
             {
                 // The argument must be a boxed int. Any other type makes the cast throw.
                 var type = (int)o;
@@ -156,19 +160,19 @@ namespace LocalManagement.ViewModels
             }));
             //--------------
 
-            PelneZa.AppService.Service.Init(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15814), this.GetDbPath));
+            GlobalInfo.Service.Register(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15814), this.GetDbPath));
 
-            PelneZa.AppService.Service.Init(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15876), (info) =>
+            GlobalInfo.Service.Register(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15876), (info) =>
             {
                 return GetUrl(info as string);
             }));
 
-            PelneZa.AppService.Service.Init(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15926), TestEvent1));
+            GlobalInfo.Service.Register(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15926), TestEvent1));
 
-            PelneZa.AppService.Service.Init(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15988), TestEvent2));
+            GlobalInfo.Service.Register(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15988), TestEvent2));
 
             string addClassify = "MyAdd.AddClassify";
-            PelneZa.AppService.Service.Init(new PelneZa.Service(addClassify, (o) =>
+            GlobalInfo.Service.Register(new PelneZa.Service(addClassify, (o) =>
             {
                 var obj = CoreUtil.GetProperty<DataType>(o, "DataType", 0);
                 var name = CoreUtil.GetProperty<string>(o, "Name", null);
@@ -189,18 +193,18 @@ namespace LocalManagement.ViewModels
             }));
 
             //二级页面
-            PelneZa.AppService.Service.Init(new PelneZa.Service(string.Format(ResourceStrings.ResourceLookup.GetResource(16120), this.CurrentDataType), (e) =>
+            GlobalInfo.Service.Register(new PelneZa.Service(string.Format(ResourceStrings.ResourceLookup.GetResource(16120), this.CurrentDataType), (e) =>
             {
                 return new Result(true, new DetailViewModel(e as ThingInfo));
             }));
 
-            PelneZa.AppService.Service.Init(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(16196), FullSearchToPush));
+            GlobalInfo.Service.Register(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(16196), FullSearchToPush));
 
-            PelneZa.AppService.Service.Init(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(16258), OpenMainView));
+            GlobalInfo.Service.Register(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(16258), OpenMainView));
 
             //资源库----
             //获取所有资源
-            PelneZa.AppService.Service.Init(new PelneZa.Service("MyAdd.GetAllResList", (o) =>
+            GlobalInfo.Service.Register(new PelneZa.Service("MyAdd.GetAllResList", (o) =>
             {
                 var dataType = CoreUtil.GetProperty<DataType>(o, "DataType", 0);
                 // Blocks on the async query on the caller's thread.
@@ -216,7 +220,7 @@ namespace LocalManagement.ViewModels
 
         private void UnInitService()
         {
-            PelneZa.AppService.Service.Remove(string.Format(ResourceStrings.ResourceLookup.GetResource(16120), this.CurrentDataType));
+            GlobalInfo.Service.UnRegister(string.Format(ResourceStrings.ResourceLookup.GetResource(16120), this.CurrentDataType));
             // The detail-page service is keyed by this section's data type, so it is always
             // removed. The shared services stay registered while more than one app view model is
             // cached, because other sections still use them.
@@ -224,14 +228,14 @@ namespace LocalManagement.ViewModels
             {
                 return;
             }
-            PelneZa.AppService.Service.Remove("MyAdd.GetAllClassify");
-            PelneZa.AppService.Service.Remove(ResourceStrings.ResourceLookup.GetResource(15814));
-            PelneZa.AppService.Service.Remove(ResourceStrings.ResourceLookup.GetResource(15876));
-            PelneZa.AppService.Service.Remove(ResourceStrings.ResourceLookup.GetResource(15926));
-            PelneZa.AppService.Service.Remove(ResourceStrings.ResourceLookup.GetResource(15988));
-            PelneZa.AppService.Service.Remove("MyAdd.AddClassify");
-            PelneZa.AppService.Service.Remove(ResourceStrings.ResourceLookup.GetResource(16196));
-            PelneZa.AppService.Service.Remove(ResourceStrings.ResourceLookup.GetResource(16258));
+            GlobalInfo.Service.UnRegister("MyAdd.GetAllClassify");
+            GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15814));
+            GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15876));
+            GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15926));
+            GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15988));
+            GlobalInfo.Service.UnRegister("MyAdd.AddClassify");
+            GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(16196));
+            GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(16258));
         }
 
         /// <summary>
@@ -249,13 +253,13 @@ namespace LocalManagement.ViewModels
                 var dataType = info.DataType;
                 if (!PermissionUtil.IsCanOperate(dataType, default(PelneZa.Enums.OperateType), true))
                 {
-                    return new Result(false);
+                    return new Result(false, null);
                 }
 
                 var paths = NasUtil.Execute<List<string>>(() => PathUtil.GetResPaths(dataType, new string[] { resPath }));
                 if (!paths.Any())
                 {
-                    return new Result(false);
+                    return new Result(false, null);
                 }
 
                 var name = Path.GetFileName(resPath);
@@ -278,8 +282,8 @@ namespace LocalManagement.ViewModels
                 {
                     if (GlobalCache.IsEnterpriseMember && !GlobalCache.UserInfo.CanUpload)
                     {
-                        MessageBoxUtil.Instance.Show(ResourceStrings.ResourceLookup.GetResource(16430), null);
-                        return new Result(false);
+                        GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(16430));
+                        return new Result(false, null);
                     }
                     addDb = new LocalManagement.Utils.DataBase.EnterpriseMyAddDbUtil(true);
                 }
@@ -342,7 +346,7 @@ namespace LocalManagement.ViewModels
                 var id = SingleAddViewModel.SaveToDb(addDb, dbFilePath, localRes, images, false, false).Result.Item1;
                 if (string.IsNullOrEmpty(id))
                 {
-                    return new Result(false);
+                    return new Result(false, null);
                 }
 
                 // The push runs in the background and is not awaited, so the caller gets success
@@ -358,20 +362,20 @@ namespace LocalManagement.ViewModels
                     if (GlobalCache.IsEnterprise)
                     {
                         var text = GlobalCache.UserName + ResourceStrings.ResourceLookup.GetResource(33380) + name;
-                        ResLogUtil.WriteLog(resPath, text, true);
+                        GlobalInfo.Log.Info(resPath + " " + text);
                     }
                     // Refreshes the view model of the imported resource's data type, which need
                     // not be this section's.
                     GlobalCache.GetAppViewModel(dataType)?.RefreshData();
                 });
 
-                return new Result(true);
+                return new Result(true, null);
             }
             catch (Exception e1)
             {
-                LogUtil.Logger.Error(ResourceStrings.ResourceLookup.GetResource(16484), e1);
+                GlobalInfo.Log.Error(ResourceStrings.ResourceLookup.GetResource(16484), e1);
             }
-            return new Result(false);
+            return new Result(false, null);
         }
 
         /// <summary>
@@ -402,13 +406,13 @@ namespace LocalManagement.ViewModels
             var newClassifyList = new List<object>();
             // The list always starts with an "uncategorised" entry with id -1 and parent 0, so it
             // is never empty. Entries of other data types are skipped.
-            var t1 = new AppShow<DataType, int, string, int>(type, -1, "未分类", 0);
+            var t1 = Tuple.Create(type, -1, "未分类", 0);
             newClassifyList.Add(t1);
             foreach (var item in list)
             {
                 if (item.type_id == (int)type)
                 {
-                    var t = new AppShow<DataType, int, string, int>(type, item.class_id, item.class_name, item.class_pid);
+                    var t = Tuple.Create(type, item.class_id, item.class_name, item.class_pid);
                     newClassifyList.Add(t);
                 }
             }
@@ -437,13 +441,13 @@ namespace LocalManagement.ViewModels
         private static Result FullSearchToPush()
         {
             GlobalCache.FullSearchToPush();
-            return new Result(true);
+            return new Result(true, null);
         }
 
         private static Result OpenMainView(object e)
         {
-            PelneZa.AppService.Service.Invoke(ResourceStrings.ResourceLookup.GetResource(16566), new MainViewModel(e as SearchResInfo));
-            return new Result(true);
+            GlobalInfo.Service.Invoke(ResourceStrings.ResourceLookup.GetResource(16566), new MainViewModel(e as SearchResInfo));
+            return new Result(true, null);
         }
     }
 }

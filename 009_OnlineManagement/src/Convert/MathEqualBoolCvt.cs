@@ -15,8 +15,8 @@ namespace OnlineManagement.Convert
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var tValue = PelneZa.Converter.HtmlBoSiCore.ToInt(value);
-            var tParameter = PelneZa.Converter.HtmlBoSiCore.ToInt(parameter);
+            var tValue = PelneZa.ObjectExtensions.ToInt32(value);
+            var tParameter = PelneZa.ObjectExtensions.ToInt32(parameter);
             if (tValue == tParameter)
                 return true;
 

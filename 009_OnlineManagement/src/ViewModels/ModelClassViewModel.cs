@@ -117,6 +117,14 @@ namespace OnlineManagement.ViewModels
         }
 
         /// <summary>
+        /// Marks a node of the tree as checked or not.
+        /// </summary>
+        private void setIsChecked(ChildListItem node, bool isChecked)
+        {
+            node.IsSelected = isChecked;
+        }
+
+        /// <summary>
         ///  选择分类树
         /// </summary>
         public ChildListItem SelectItem2
@@ -134,7 +142,7 @@ namespace OnlineManagement.ViewModels
         private List<Category> ClassTreeJson()
         {
             // 这里访问Json
-            var list = PelneZa.WebHelper.WebHelperDic.ClassCarJsonTree(
+            var list = LykApi.GetDownloadApi().GetClassifyList(
               (int)dt);
             return list;
         }
@@ -152,33 +160,33 @@ namespace OnlineManagement.ViewModels
                 return null;
             var stack = new Stack<ChildListItem>();
             // Only the root's direct children are pushed, and the root itself is never set as a
-            // parent, so top-level nodes keep a null PrntNode.
-            entity.Children.ForEachEx(t => stack.Push(t));//先插入根节点
+            // parent, so top-level nodes keep a null Parent.
+            entity.ChildList.ForEachEx(t => stack.Push(t));//先插入根节点
             while (stack.Any())
             {
                 var item = stack.Pop();
-                if (item.Children != null)
+                if (item.ChildList != null)
                 {
-                    foreach (var ci in item.Children)
+                    foreach (var ci in item.ChildList)
                     {
                         stack.Push(ci);
                         // Each child is linked to its parent before its own children are visited.
-                        // Walking PrntNode upward from any node therefore reaches a top-level
+                        // Walking Parent upward from any node therefore reaches a top-level
                         // node.
-                        ci.PrntNode = item; // 给父亲节点赋值
+                        ci.Parent = item; // 给父亲节点赋值
                     }
                 }
             }
             // This is the same list the caller binds to, so the inserted entry changes the
             // downloaded tree in place. The traversal above has already run, so the new entry gets
             // no parent link.
-            var list = entity.Children;
+            var list = entity.ChildList;
             //Insert  自定义列表的第一项添加
             var index = 0;
             ChildListItem c = new ChildListItem();
-            c.Data_Name = "所有";
+            c.Name = "所有";
             list.Insert(index, c);
-            return entity.Children;
+            return entity.ChildList;
         }
 
         /// <summary>

@@ -19,51 +19,51 @@ namespace OnlineManagement.ViewModels
         {
             // Order matters: the keyword branch must run before the plain loaded branch, since
             // both test IsHaveLoad.
-            if (this.SearchParam.IsHaveLoad && !string.IsNullOrEmpty(this.SearchParam.KeyWord))
+            if (this.SearchCondition.IsLocalFile && !string.IsNullOrEmpty(this.SearchCondition.keyword))
             {
-                this.SearchParam.ResIds = await GetLoadedResIds();
+                this.SearchCondition.llids = await GetLoadedResIds();
                 // An empty id list means nothing is loaded, so null is returned and no server
                 // query is made.
-                if (string.IsNullOrEmpty(this.SearchParam.ResIds))
+                if (string.IsNullOrEmpty(this.SearchCondition.llids))
                 {
                     return null;
                 }
-                return await PelneZa.OnlineHelper.InitOper.ResOper.SearchHaveLoadRes(this.SearchParam);
+                return await PelneZa.OnlineHelper.InitOper.ResOper.SearchHaveLoadRes(this.SearchCondition);
             }
 
-            if (this.SearchParam.IsHaveLoad)
+            if (this.SearchCondition.IsLocalFile)
             {
-                this.SearchParam.ResIds = await GetLoadedResIds();
-                if (string.IsNullOrEmpty(this.SearchParam.ResIds))
+                this.SearchCondition.llids = await GetLoadedResIds();
+                if (string.IsNullOrEmpty(this.SearchCondition.llids))
                 {
                     return null;
                 }
-                return await PelneZa.OnlineHelper.InitOper.ResOper.GetHaveLoadRes(this.SearchParam);
+                return await PelneZa.OnlineHelper.InitOper.ResOper.GetHaveLoadRes(this.SearchCondition);
             }
 
             // Liked results add no browse record.
-            if (this.SearchParam.IsLike)
+            if (this.SearchCondition.IsLove)
             {
-                return await PelneZa.OnlineHelper.InitOper.ResOper.GetLikeRes(this.SearchParam);
+                return await PelneZa.OnlineHelper.InitOper.ResOper.GetLikeRes(this.SearchCondition);
             }
 
-            if (string.IsNullOrEmpty(this.SearchParam.KeyWord))
+            if (string.IsNullOrEmpty(this.SearchCondition.keyword))
             {
-                ResLstDto localResDto = await PelneZa.OnlineHelper.InitOper.ResOper.GetResLst(this.SearchParam);
+                ResLstDto localResDto = await PelneZa.OnlineHelper.InitOper.ResOper.GetResLst(this.SearchCondition);
                 if (localResDto != null && localResDto.Lst.Count > 0)
                 {
                     // A browse record is added only for non-empty catalogue pages; ids are
                     // comma-joined, e.g. 3, 7 and 9 give "3,7,9". Here 2 marks a browse without a
                     // keyword and 3 below a keyword search.
-                    PelneZa.OnlineHelper.InitOper.ResOper.AddBrowseRecord(string.Join(",", localResDto.Lst.Select(m => m.ResId)), this.SearchParam.TypeName, 2);
+                    PelneZa.OnlineHelper.InitOper.ResOper.AddBrowseRecord(string.Join(",", localResDto.Lst.Select(m => m.LLID)), this.SearchCondition.res_type.ToString(), 2);
                 }
                 return localResDto;
             }
 
-            ResLstDto searchResDto = await PelneZa.OnlineHelper.InitOper.ResOper.SearchRes(this.SearchParam);
+            ResLstDto searchResDto = await PelneZa.OnlineHelper.InitOper.ResOper.SearchRes(this.SearchCondition);
             if (searchResDto != null && searchResDto.Lst.Count > 0)
             {
-                PelneZa.OnlineHelper.InitOper.ResOper.AddBrowseRecord(string.Join(",", searchResDto.Lst.Select(m => m.ResId)), this.SearchParam.TypeName, 3);
+                PelneZa.OnlineHelper.InitOper.ResOper.AddBrowseRecord(string.Join(",", searchResDto.Lst.Select(m => m.LLID)), this.SearchCondition.res_type.ToString(), 3);
             }
             return searchResDto;
         }
@@ -74,10 +74,10 @@ namespace OnlineManagement.ViewModels
             // LLRes table instead of the download operator.
             if (PelneZa.OnlineHelper.InitOper.IsLogin && !PelneZa.OnlineHelper.InitOper.DownLoadOper.IsLoadFinish)
             {
-                var tmpLLRes = await new PersonSqlliteDB().Load<LLRes>(PersonSqlliteDB.tableLLResInfo);
+                var tmpLLRes = await LykApi.GetSqlLiteDBApi().GetRes(int.Parse(GlobalInfo.UserInfo.UserId));
                 if (tmpLLRes.Count > 0)
                 {
-                    string localLLResId = string.Join(",", tmpLLRes.Select(p => p.ResId));
+                    string localLLResId = string.Join(",", tmpLLRes.Select(p => p.LLID));
                     return localLLResId;
                 }
                 return "";
@@ -86,7 +86,7 @@ namespace OnlineManagement.ViewModels
             // Ids are merged from finished downloads and the keys of DownLoadingDic, so resources
             // still downloading also count as loaded.
             var localLstImgId = PelneZa.OnlineHelper.InitOper.DownLoadOper.Where<LLRes>(onlineLLResHaveLoad: true).Select(m => 
-            m.ResId.ToString()).ToList()
+            m.LLID.ToString()).ToList()
             ;
             localLstImgId.AddRange(PelneZa.OnlineHelper.InitOper.DownLoadOper.DownLoadingDic.Keys.ToList());
             return string.Join(",", localLstImgId);

@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
-using Panorama.Commands;
 using Panorama.Models;
-using Panorama.Services;
 using PelneZa;
-using PelneZa.Dialog;
 using PelneZa.Net;
-using PelneZa.Extends;
 
 namespace Panorama.API
 {
@@ -27,7 +23,7 @@ namespace Panorama.API
         static string EndpointUrl6738 => $"{ApiAddress.Main}{"/v3/panorama/enterprisemembers"}";
         static string EndpointUrl6782 => $"{ApiAddress.Main}{"/v3/panorama/panoramalist"}";
         static string EndpointUrl6826 => $"{ApiAddress.Main}{"/v3/panorama/panoramadetail"}";
-        static string PanoramaUploadUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramaupload"}";
+        internal static string PanoramaUploadUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramaupload"}";
         static string PanoramaCheckCompositingUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramacheckcompositing"}";
         static string EndpointUrl6962 => $"{ApiAddress.Main}{"/v3/panorama/panoramalibrary"}";
         static string EndpointUrl7010 => $"{ApiAddress.Main}{"/v3/panorama/textad"}";
@@ -62,7 +58,7 @@ namespace Panorama.API
         public async Task<WebResult<List<PanoramaType>>> PanoramaClass()
         {
             // Every call here sends the current user's token from UserInfo.Instance.
-            var req = new PelneZa.Net.Request(EndpointUrl6696, UserInfo.Instance.Token);
+            var req = new PelneZa.Net.Request(EndpointUrl6696, GlobalInfo.UserToken);
             var res = await req.SendAsync();
             return res.GetResult<List<PanoramaType>>();
         }
@@ -72,7 +68,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult<List<MemberData>>> EnterpriseMembers()
         {
-            var req = new PelneZa.Net.Request(EndpointUrl6738, UserInfo.Instance.Token);
+            var req = new PelneZa.Net.Request(EndpointUrl6738, GlobalInfo.UserToken);
             var res = await req.SendAsync();
             return res.GetResult<List<MemberData>>();
         }
@@ -92,7 +88,7 @@ namespace Panorama.API
         {
             // The filters are sent as given; the documented value 0 for typeid and memberid means
             // no filter.
-            var req = new PelneZa.Net.Request(EndpointUrl6782, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl6782, GlobalInfo.UserToken)
                 .AddPara("typeid", typeid)
                 .AddPara("memberid", memberid)
                 .AddPara("starttime", starttime)
@@ -112,7 +108,7 @@ namespace Panorama.API
         /// <param name="id">全景ID</param>
         public async Task<PanoramaData> PanoramaDetail(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl6826, UserInfo.Instance.Token);
+            var req = new PelneZa.Net.Request(EndpointUrl6826, GlobalInfo.UserToken);
             req
                 .AddPara("id", id);
 
@@ -127,9 +123,9 @@ namespace Panorama.API
             data.Data.PlayerType = 2;
             // Each image URL is cached under its image id, so a later detail call for the same
             // panorama overwrites earlier entries instead of adding duplicates.
-            foreach (var item in data.Data.PanoramaDataImages)
+            foreach (var item in data.Data.PanoramaOrgImages)
             {
-                ImageCacheMap.AddOrUpdate(item.id, item.url);
+                ImageCacheMap.AddOrUpdate(item.id, item.img);
             }
             return data.Data;
         }
@@ -156,7 +152,7 @@ namespace Panorama.API
         /// <param name="id">全景任务ID</param>
         public async Task<int> PanoramaCheckCompositing(int id)
         {
-            var req = new PelneZa.Net.Request(PanoramaCheckCompositingUrl, UserInfo.Instance.Token);
+            var req = new PelneZa.Net.Request(PanoramaCheckCompositingUrl, GlobalInfo.UserToken);
             req
                 .AddPara("id", id);
 
@@ -164,7 +160,7 @@ namespace Panorama.API
             // The compositing state is read from the same PanoramaData model that the detail call
             // uses.
             var data = res.GetResult<PanoramaData>();
-            return data.Data.compositestate;
+            return (int)data.Data.CompositionState;
         }
 
         /// <summary>
@@ -174,7 +170,7 @@ namespace Panorama.API
         {
             // The library is requested page by page; pageindex and pagecount are passed through
             // without checks.
-            var req = new PelneZa.Net.Request(EndpointUrl6962, UserInfo.Instance.Token);
+            var req = new PelneZa.Net.Request(EndpointUrl6962, GlobalInfo.UserToken);
             req
                 .AddPara("pageindex", pageindex)
                 .AddPara("pagecount", pagecount)
@@ -201,7 +197,7 @@ namespace Panorama.API
         {
             // Unlike most methods here, the raw response is returned without GetResult, so callers
             // must parse the settings themselves.
-            var req = new PelneZa.Net.Request(EndpointUrl7062,UserInfo.Instance.Token);
+            var req = new PelneZa.Net.Request(EndpointUrl7062,GlobalInfo.UserToken);
             req
                 .AddPara("id", id);
 
@@ -220,7 +216,7 @@ namespace Panorama.API
         public async Task<WebResult> SaveSettings(List<int> ids, int language, bool autorotate, int speed, bool openshow, bool preview)
         {
             // The same language, rotation and preview values are applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7116, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7116, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("language", language)
                 .AddPara("autorotate", autorotate)
@@ -239,7 +235,7 @@ namespace Panorama.API
         {
             // The raw response is returned without GetResult, so the caller reads the information
             // fields itself.
-            var req = new PelneZa.Net.Request(EndpointUrl7162, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7162, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -261,7 +257,7 @@ namespace Panorama.API
         public async Task<WebResult> SavePanoramaInfomation(int userid, int id, string name,
             int type, string description, string authorname, string phone, string wechat, HistoryImg qrcode, HistoryImg logo)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7210, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7210, GlobalInfo.UserToken)
                 .AddPara("userid", userid)
                 .AddPara("id", id)
                 .AddPara("name", name)
@@ -282,7 +278,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> GetLogoAndQrcodeHistory()
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7274, UserInfo.Instance.Token);
+            var req = new PelneZa.Net.Request(EndpointUrl7274, GlobalInfo.UserToken);
 
             var res = await req.SendAsync();
             return res.GetResult();
@@ -296,7 +292,7 @@ namespace Panorama.API
         public async Task<WebResult> SetBurnTime(int id,int time)
         {
             // time is a schedule code from 0 to 9 as listed above, not a number of minutes.
-            var req = new PelneZa.Net.Request(EndpointUrl7362, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7362, GlobalInfo.UserToken)
                 .AddPara("id", id)
                 .AddPara("time", time);
 
@@ -312,7 +308,7 @@ namespace Panorama.API
         public async Task<WebResult> SetPhoneDisplay(List<int> ids, bool display)
         {
             // The same display flag is applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7468, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7468, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("display", display);
 
@@ -325,7 +321,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> SetPassword(List<int> ids, bool encrypt, string password = "")
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7516, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7516, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("encrypt", encrypt)
                 .AddPara("password", password);
@@ -341,7 +337,7 @@ namespace Panorama.API
         public async Task<WebResult> PublishToOfficial(List<int> ids, bool release)
         {
             // The same release flag is applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7576, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7576, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("release", release);
 
@@ -357,7 +353,7 @@ namespace Panorama.API
         public async Task<WebResult> PublishToPrivate(List<int> ids, bool release)
         {
             // The same release flag is applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7634, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7634, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("release", release);
 
@@ -371,7 +367,7 @@ namespace Panorama.API
         public async Task<WebResult> DeletePanoramaLibrary(int id)
         {
             // The raw response is returned without GetResult.
-            var req = new PelneZa.Net.Request(EndpointUrl7678, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7678, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -388,7 +384,7 @@ namespace Panorama.API
         public async Task<WebResult> Copy(int id, string name, int copytype = 0, int? companyid = 0)
         {
             // copytype follows the codes listed above: 0 default, 1 phone, 2 WeChat.
-            var req = new PelneZa.Net.Request(EndpointUrl7718, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7718, GlobalInfo.UserToken)
                 .AddPara("id", id)
                 .AddPara("name", name)
                 .AddPara("copytype", copytype);
@@ -410,7 +406,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> CopyCount(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7774, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7774, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -423,7 +419,7 @@ namespace Panorama.API
         public async Task<WebResult> Delete(List<int> ids)
         {
             // All listed panoramas are deleted in one request.
-            var req = new PelneZa.Net.Request(EndpointUrl7812, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7812, GlobalInfo.UserToken)
                 .AddPara("ids", ids);
 
             var res = await req.SendAsync();
@@ -435,7 +431,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> Ignore(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7856, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7856, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -447,7 +443,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> DisplaySetting(List<int> ids, bool? publishofficial, bool? publishprivate, bool? displayphone)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7896, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7896, GlobalInfo.UserToken)
                 .AddPara("ids", ids);
 
             // Each visibility flag is added only when it has a value, so a null argument leaves
@@ -473,12 +469,28 @@ namespace Panorama.API
             return res.GetResult();
         }
 
+        public async Task<WebResult> SetLanguage()
+        {
+            var req = new PelneZa.Net.Request(EndpointUrl7314, GlobalInfo.UserToken);
+
+            var res = await req.SendAsync();
+            return res.GetResult();
+        }
+
+        public async Task<WebResult> SetWatermark()
+        {
+            var req = new PelneZa.Net.Request(EndpointUrl7412, GlobalInfo.UserToken);
+
+            var res = await req.SendAsync();
+            return res.GetResult();
+        }
+
         /// <summary>
         /// 获取企业名称
         /// </summary>
         public async Task<WebResult> GetEnterpriseName(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7960, UserInfo.Instance.Token)
+            var req = new PelneZa.Net.Request(EndpointUrl7960, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();

@@ -12,7 +12,7 @@ namespace Panorama.API
     /// <summary>
     /// 全景相关接口
     /// </summary>
-    public interface IPanorama
+    public partial interface IPanorama
     {
         /// <summary>
         /// 获取全景推流类型列表

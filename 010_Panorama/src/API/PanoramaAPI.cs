@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 namespace Panorama.API
 {
-    public interface IPanorama
+    public partial interface IPanorama
     {
 
         Task<WebResult<Advertising>> GetAdvertising();
@@ -16,7 +16,7 @@ namespace Panorama.API
         {
             // The edition chosen for the account picks the implementation; only the third slot
             // maps to EnterprisePanorama.
-            return NormenoApi.GetApi<IPanorama, PersonalPanorama, EnterprisePanorama, PersonalPanorama, PersonalPanorama>();
+            return LykApi.GetApi<IPanorama, PersonalPanorama, EnterprisePanorama, PersonalPanorama, PersonalPanorama>();
         }
     }
 }

@@ -1,7 +1,6 @@
 using PelneZa;
 using Newtonsoft.Json.Linq;
 using Panorama.API;
-using Panorama.Entity;
 using Panorama.Models;
 using Panorama.Utils;
 using Panorama.ViewModels;
@@ -51,7 +50,7 @@ namespace Panorama.API
             // current signed-in user.
             string url = $"{_panoramaClass}";
             JObject jo = new JObject() {
-                { "authorization", GlobalSign.User.memberid }
+                { "authorization", GlobalInfo.UserInfo.userId }
             };
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
@@ -84,6 +83,7 @@ namespace Panorama.API
             JObject jo = new JObject
             {
                 { "typeid", typeid },
+                { "memberid", memberid },
                 { "starttime",starttime },
                 { "endtime", endtime },
                 { "pageindex", pageindex },
@@ -117,9 +117,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.GetAsync(url));
             if (result.code > 0)
             {
-                // Success returns a new, empty PanoramaData and discards result.data. Only null
-                // versus non-null tells the caller anything.
-                return new PanoramaData();
+                return result.data.ToObject<PanoramaData>();
             }
             else
             {
@@ -256,7 +254,7 @@ namespace Panorama.API
         {
             string url = $"{EndpointUrl8280}";
             JObject jo = new JObject();
-            jo.Add("authorization", GlobalSign.User.memberid);
+            jo.Add("authorization", GlobalInfo.UserInfo.userId);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
@@ -274,8 +272,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> GetSettings(int id)
         {
-            // The declared return type is the non-generic WebResult. Callers must cast to
-            // WebResult<SettingData> to reach the settings data.
+            // The reply's data stays JSON; callers read the settings from it.
             string url = null;
             JObject jo = null;
             url = $"{EndpointUrl8332}";
@@ -284,11 +281,11 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult<SettingData>(result.code, result.msg, Newtonsoft.Json.JsonConvert.DeserializeObject<SettingData>(result.data.ToString()));
+                return result;
             }
             else
             {
-                return WebResult<SettingData>.Failed(result.msg);
+                return WebResult.Failed(result.msg);
             }
         }
 
@@ -317,7 +314,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult();
+                return result;
             }
             else
             {
@@ -338,9 +335,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                // This uses JsonUtils.ToObject, while most other methods call JsonConvert
-                // directly, so deserialisation behaviour may differ between them.
-                return new WebResult<PanoramaInfomationModel>(result.code, result.msg, JsonUtils.ToObject<PanoramaInfomationModel>(result.data.ToString()));
+                return result;
             }
             else
             {
@@ -389,7 +384,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult<PanoramaInfomationModel>(result.code, result.msg, Newtonsoft.Json.JsonConvert.DeserializeObject<PanoramaInfomationModel>(result.data.ToString()));
+                return result;
             }
             else
             {
@@ -409,7 +404,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url));
             if (result.code > 0)
             {
-                return new WebResult<List<LogoAndQrcodeHistroyModel>>(result.code, result.msg, Newtonsoft.Json.JsonConvert.DeserializeObject<List<LogoAndQrcodeHistroyModel>>(result.data.ToString()));
+                return result;
             }
             else
             {
@@ -455,7 +450,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult();
+                return result;
             }
             else
             {
@@ -482,7 +477,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult();
+                return result;
             }
             else
             {
@@ -505,7 +500,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult();
+                return result;
             }
             else
             {
@@ -526,7 +521,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult();
+                return result;
             }
             else
             {
@@ -545,7 +540,7 @@ namespace Panorama.API
             JObject jo = new JObject();
             // The member id travels in the body as "authorization", read from GlobalSign.User when
             // the call runs, so a user must be signed in first.
-            jo.Add("authorization", GlobalSign.User.memberid);
+            jo.Add("authorization", GlobalInfo.UserInfo.userId);
             jo.Add("id", string.Join(",", ids.ToArray()));
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             return result;
@@ -555,7 +550,7 @@ namespace Panorama.API
         {
             string url = $"{EndpointUrl8948}";
             JObject jo = new JObject();
-            jo.Add("authorization", GlobalSign.User.memberid);
+            jo.Add("authorization", GlobalInfo.UserInfo.userId);
             jo.Add("id", id);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             return result;
@@ -570,7 +565,7 @@ namespace Panorama.API
         {
             string url = $"{EndpointUrl8988}";
             JObject jo = new JObject();
-            jo.Add("authorization", GlobalSign.User.memberid);
+            jo.Add("authorization", GlobalInfo.UserInfo.userId);
             jo.Add("id", id);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             return result;
@@ -595,7 +590,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult();
+                return result;
             }
             else
             {
@@ -611,7 +606,7 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult<CopyCountModel>(result.code, result.msg, JsonUtils.ToObject<CopyCountModel>(result.data.ToString()));
+                return result;
             }
             else
             {
@@ -637,13 +632,41 @@ namespace Panorama.API
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
             {
-                return new WebResult();
+                return result;
             }
             else
             {
                 return WebResult.Failed(result.msg);
             }
         }
+        /// <summary>
+        /// 设置语言
+        /// </summary>
+        public async Task<WebResult> SetLanguage()
+        {
+            string url = $"{EndpointUrl8584}";
+            var result = JsonToWebResult.Do(await HttpTool.PostAsync(url));
+            return result;
+        }
+
+        /// <summary>
+        /// 设置水印
+        /// </summary>
+        public async Task<WebResult> SetWatermark()
+        {
+            string url = $"{EndpointUrl8632}";
+            var result = JsonToWebResult.Do(await HttpTool.PostAsync(url));
+            return result;
+        }
+
+        /// <summary>
+        /// The personal backstage serves one advertisement, the text ad.
+        /// </summary>
+        public Task<WebResult<Advertising>> GetAdvertising()
+        {
+            return TextAd();
+        }
+
         /// <summary>
         /// This is a stream part that is labelled as JSON and carries an explicit length, used for
         /// images already held locally that are to be sent as references instead of as files.

@@ -205,6 +205,12 @@ namespace Panorama.Models
             set => Set(ref _realName, value);
         }
 
+        /// <summary>
+        /// Which player shows the panorama; the enterprise detail call sets 2.
+        /// </summary>
+        [JsonIgnore]
+        public int PlayerType { get; set; }
+
         public PanoramaData()
         {
             // Set before deserialization so a payload lacking "img_status" keeps None rather than
@@ -270,5 +276,23 @@ namespace Panorama.Models
             get => _name;
             set => _name = value;
         }
+
+        /// <summary>
+        /// Local path of an image picked from disk; the view models keep it in img.
+        /// </summary>
+        [JsonIgnore]
+        public string loaclUrl => img;
+
+        [JsonIgnore]
+        public string fileName => System.IO.Path.GetFileName(img);
+
+        [JsonIgnore]
+        public string Default => img;
+
+        [JsonIgnore]
+        public bool needupload { get; set; } = true;
+
+        [JsonIgnore]
+        public int order { get; set; }
     }
 }

@@ -10,8 +10,6 @@ using System.Windows.Input;
 using Caliburn.Micro;
 using PelneZa;
 using Panorama.Models;
-using Panorama.Models.Request;
-using Panorama.Utility;
 
 namespace Panorama.ViewModels
 {
@@ -99,7 +97,6 @@ namespace Panorama.ViewModels
             _Name = string.Empty;
             _TypeCollections = new ObservableCollection<PanoramaType>();
             _OwnerContent = "发布到本系统";
-            PubEventListeners.In(this, ListenEvents.SelectedImportFileProgressAction);
             TypeCollections = new ObservableCollection<PanoramaType>(panoramas);
             // The first entry of the supplied type list is dropped. The list must therefore hold
             // at least two items, or the First() call below throws on an empty collection.
@@ -108,7 +105,7 @@ namespace Panorama.ViewModels
             //默认选第一个
             TypeSelected = TypeCollections.First();
             //是否是租户
-            OwnerContent = AppClient.IsOwner ? "发布到本系统" : "发布到本系统";
+            OwnerContent = GlobalInfo.IsEnterprise ? "发布到本系统" : "发布到本系统";
         }
 
         /// <summary>
@@ -124,7 +121,7 @@ namespace Panorama.ViewModels
             settings.Add("ResizeMode", ResizeMode.NoResize);
             settings.Add("ShowInTaskbar", true);
 
-            var result = await ShellWindow.Instance.ShowDialogAsync(footageLib, null, settings);
+            var result = await GlobalInfo.WindowManager.ShowDialogAsync(footageLib, null, settings);
             // A null dialog result makes .Value throw. Only an explicit true continues.
             if (!result.Value)
                 return;
@@ -200,7 +197,7 @@ namespace Panorama.ViewModels
                 else
                 {
                     // This message appears once for each unsupported file dropped.
-                    MessageBox.Info("请选择jpg或png格式的图片。");
+                    GlobalInfo.Tip.ShowCenterTip("请选择jpg或png格式的图片。");
                 }
             }
 
@@ -282,17 +279,17 @@ namespace Panorama.ViewModels
 
         public void ToWeb(string url)
         {
-            IoC.Get<IBrowserService>().Nagivate(url);
+            IoC.Get<IBrowserService>().Open(url);
         }
 
         public void ToOwnerPage()
         {
             // Users who are not owners are sent to the work site with their session tokens in the
             // query string, and owners go to the device page instead.
-            if (!AppClient.IsOwner)
-                IoC.Get<IBrowserService>().Nagivate(ApiAddress.Work + $"/user/login?token={AppClient.Session.token}&refresh_token={AppClient.Session.refresh_token}");
+            if (!GlobalInfo.IsEnterprise)
+                IoC.Get<IBrowserService>().Open(ApiAddress.Work + $"/user/login?token={GlobalInfo.UserToken}&refresh_token={GlobalInfo.UserInfo.refresh_token}");
             else
-                IoC.Get<IBrowserService>().Nagivate(ApiAddress.VR + "/user/device-client");
+                IoC.Get<IBrowserService>().Open(ApiAddress.VR + "/user/device-client");
         }
 
         /// <summary>
@@ -335,7 +332,7 @@ namespace Panorama.ViewModels
 
             // Subscribers read the NewPanorama, RenderCollections and publish flags from this
             // instance, so NewPanorama must be built before the emit.
-            PubEventListeners.Emit(ListenEvents.SelectedImportFileProgressAction, this);
+            GlobalInfo.Aggregator.PublishOnUIThreadAsync(this);
 
             // The screen closes after the emit. Listeners must copy whatever they need before or
             // during the event.
@@ -359,7 +356,7 @@ namespace Panorama.ViewModels
                     // back to the UI dispatcher.
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        MessageBox.Info("请选择的文件是360度全景图。");
+                        GlobalInfo.Tip.ShowCenterTip("请选择的文件是360度全景图。");
                     });
                 }
 
@@ -371,7 +368,7 @@ namespace Panorama.ViewModels
                 {
                     Application.Current.Dispatcher.Invoke(() =>
                     {
-                        MessageBox.Info("图片太大，文件已经超出大小范围。");
+                        GlobalInfo.Tip.ShowCenterTip("图片太大，文件已经超出大小范围。");
                     });
                 }
 
@@ -388,7 +385,7 @@ namespace Panorama.ViewModels
         {
             if (string.IsNullOrEmpty(Name) || string.IsNullOrWhiteSpace(Name))
             {
-                MessageBox.Info("全景名称不能为空。");
+                GlobalInfo.Tip.ShowCenterTip("全景名称不能为空。");
                 return false;
             }
 
@@ -396,19 +393,19 @@ namespace Panorama.ViewModels
             // user-typed name that contains it is rejected too.
             if(Name.IndexOf("无标题") > -1)
             {
-                MessageBox.Info("请为全景起一个有意义的名称。");
+                GlobalInfo.Tip.ShowCenterTip("请为全景起一个有意义的名称。");
                 return false;
             }
 
             if (TypeSelected == null)
             {
-                MessageBox.Info("请选择类型。");
+                GlobalInfo.Tip.ShowCenterTip("请选择类型。");
                 return false;
             }
 
             if(RenderCollections.Count <= 0)
             {
-                MessageBox.Info("请添加至少一个图片。");
+                GlobalInfo.Tip.ShowCenterTip("请添加至少一个图片。");
                 return false;
             }
             return true;

@@ -103,14 +103,14 @@ namespace Panorama.ViewModels
             _productID = id;
             // EnterpriseMode comes from the licensing type, not the software mode that Noble and
             // PurchasePermission check.
-            EnterpriseMode = LiuYunKu.Licensing == LicensingTypeEnum.Enterprise;
+            EnterpriseMode = GlobalInfo.IsEnterprise;
             Name = string.Empty;
             CopyToOwner = true;
             // Noble is true only when the membership type of the account matching the current
             // software mode parses to 2 or more. int.Parse throws if that string is null or not a
             // number, so the dialog cannot be built then.
-            Noble = LiuYunKu.SoftwareMode == SoftwareMode.Personal && int.Parse(LiuYunKu.UserInfo.Membership.MemberShipType) >= 2
-                || LiuYunKu.SoftwareMode == SoftwareMode.Enterprise && int.Parse(LiuYunKu.EnterpriseInfo.Membership.MemberShipType) >= 2;
+            Noble = GlobalInfo.SoftwareMode == SoftwareMode.Personal && int.Parse(LiuYunKu.UserInfo.Membership.MemberShipType) >= 2
+                || GlobalInfo.SoftwareMode == SoftwareMode.Enterprise && int.Parse(LiuYunKu.EnterpriseInfo.Membership.MemberShipType) >= 2;
         }
 
         /// <summary>
@@ -147,13 +147,13 @@ namespace Panorama.ViewModels
             // Only null or empty is rejected; a name of just spaces passes.
             if (string.IsNullOrEmpty(Name))
             {
-                LiuYunKu.Alert($"{LiuYunKu.Language["副本名称不能为空"]}");
+                GlobalInfo.Tip.ShowCenterTip($"{LiuYunKu.Language["副本名称不能为空"]}");
                 return;
             }
 
             // Closing with true is the only signal that a copy was asked for; the caller reads
             // Name and the flags after this.
-            TryClose(true);
+            TryCloseAsync(true);
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Panorama.ViewModels
         {
             // The recharge target follows the software mode: a personal account goes to the user
             // page, anything else to the enterprise page, both on the Noble tier.
-            var membership = new Tuple<RechargeTypeEnum, RechargePageEnum>(LiuYunKu.SoftwareMode == SoftwareMode.Personal ? RechargeTypeEnum.User : RechargeTypeEnum.Enterprise, RechargePageEnum.Noble);
+            var membership = new Tuple<RechargeTypeEnum, RechargePageEnum>(GlobalInfo.SoftwareMode == SoftwareMode.Personal ? RechargeTypeEnum.User : RechargeTypeEnum.Enterprise, RechargePageEnum.Noble);
             LiuYunKu.ExternalProcessing(ExecuteType.Recharge, $"{LiuYunKu.Language["账户会员升级"]}", membership);
         }
     }

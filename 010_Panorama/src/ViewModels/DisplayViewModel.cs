@@ -56,7 +56,7 @@ namespace Panorama.ViewModels
             OwnerContent = "显示到学员端";
             // This overwrites the value set on the line above, so only the mode check decides the
             // label.
-            OwnerContent = LiuYunKu.SoftwareMode == SoftwareMode.Enterprise ? "显示到员工端" : "显示到学员端";
+            OwnerContent = GlobalInfo.SoftwareMode == SoftwareMode.Enterprise ? "显示到员工端" : "显示到学员端";
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace Panorama.ViewModels
         public void Cancel()
         {
             // Closing with false tells the caller to drop the choices; Confirm closes with true.
-            TryClose(new bool?(false));
+            TryCloseAsync(new bool?(false));
         }
 
         /// <summary>
@@ -90,7 +90,7 @@ namespace Panorama.ViewModels
         /// </summary>
         public void Confirm()
         {
-            TryClose(new bool?(true));
+            TryCloseAsync(new bool?(true));
         }
     }
 }

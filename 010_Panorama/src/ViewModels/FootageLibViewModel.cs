@@ -75,7 +75,7 @@ namespace Panorama.ViewModels
             // are kept.
             if (dts == null && Page == 1)
             {
-                MessageBox.Show("素材库加载失败，请稍后重试!", LiuYunKu.Title, MessageBoxButton.OK);
+                MessageBox.Show("素材库加载失败，请稍后重试!", GlobalInfo.MainWindow?.Title, MessageBoxButton.OK);
                 _ = TryCloseAsync(false);
                 return;
             }
@@ -95,7 +95,7 @@ namespace Panorama.ViewModels
             }
             else
             {
-                MessageBox.Show("素材库加载失败，请稍后重试!", LiuYunKu.Title, MessageBoxButton.OK);
+                MessageBox.Show("素材库加载失败，请稍后重试!", GlobalInfo.MainWindow?.Title, MessageBoxButton.OK);
             }
             isLoading = true;
             Indeterminate = false;
@@ -130,12 +130,12 @@ namespace Panorama.ViewModels
                 }
                 else
                 {
-                    MessageBox.Show(r.msg, LiuYunKu.Title, MessageBoxButton.OK);
+                    MessageBox.Show(r.msg, GlobalInfo.MainWindow?.Title, MessageBoxButton.OK);
                 }
             }
             else
             {
-                MessageBox.Show("网络不稳定，请刷新后重试!", LiuYunKu.Title, MessageBoxButton.OK);
+                MessageBox.Show("网络不稳定，请刷新后重试!", GlobalInfo.MainWindow?.Title, MessageBoxButton.OK);
             }
         }
 

@@ -3,7 +3,6 @@ using PelneZa;
 using Newtonsoft.Json;
 using Panorama.API;
 using Panorama.Models;
-using Panorama.Models.APIQueryBinder;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,11 +20,11 @@ namespace Panorama.ViewModels
         {
             // Permission gate comes first so no dialog opens and no request is sent without
             // publish rights.
-            if (!LiuYunKuAPI.CheckPermission(Permissions.Publish, false, true))
+            if (!GlobalInfo.IsHaveCompanyPermission(Permissions.Publish, false, true))
             {
                 return;
             }
-            var g = GetPanoramas();
+            var g = GetList();
             // A null from GetPanoramas means there is nothing to act on, so the method stops
             // before opening the dialog.
             if (g == null)
@@ -39,7 +38,7 @@ namespace Panorama.ViewModels
                 { "ResizeMode" , ResizeMode.NoResize}
             };
             var dsv = new DisplayViewModel();
-            var c = await windowManager.ShowDialogAsync(dsv, null, d);
+            var c = await GlobalInfo.WindowManager.ShowDialogAsync(dsv, null, d);
             // Cancelling or closing the dialog sends nothing to the backend.
             if (!c.Value)
             {
@@ -47,10 +46,10 @@ namespace Panorama.ViewModels
             }
             // One request carries every selected DataId; a null option means that setting is left
             // unchanged.
-            var e = await ((API.IPanorama)API.Implements.GetAPI()).DisplaySetting(g.Select(x => x.Model.DataId).ToList(), dsv.PublishToOfficial, dsv.PublishToPrivate, dsv.DisplayPhone);
+            var e = await ((API.IPanorama)API.Implements.GetAPI()).DisplaySetting(g.Select(x => x.Model.Id).ToList(), dsv.PublishToOfficial, dsv.PublishToPrivate, dsv.DisplayPhone);
             if (e == null)
             {
-                PopupWindow.Show.Error("操作失败");
+                GlobalInfo.Tip.ShowCenterTip("操作失败");
                 return;
             }
             // Local models change only when the backend reports status 1, so the view never shows
@@ -85,7 +84,7 @@ namespace Panorama.ViewModels
                     y.Model.PhoneDisplay = dsv.DisplayPhone.Value;
                 }
             }
-            PopupWindow.Show.Error(e.msg);
+            GlobalInfo.Tip.ShowCenterTip(e.msg);
         }
     }
 

@@ -7,8 +7,6 @@ using System.Windows;
 using Caliburn.Micro;
 using PelneZa;
 using Newtonsoft.Json;
-using Panorama.Controls;
-using Panorama.Extensions;
 using Panorama.Models;
 using Panorama.Views;
 using Button = System.Windows.Controls.Button;
@@ -26,7 +24,7 @@ namespace Panorama.ViewModels
         public async void OnEncrypt()
         {
             // Without the scene-mode permission the click does nothing and shows no message.
-            if (IoC.Get<PermissionViewModel>().GetAvailable(Permissions.SceneModeOperation))
+            if (GlobalInfo.IsHaveCompanyPermission(Permissions.SceneModeOperation))
             {
                 var list = GetList();
                 // A null list from GetList stops the action before any dialog opens.
@@ -41,18 +39,18 @@ namespace Panorama.ViewModels
                     viewModel.BatchTips = true;
                     // Only an explicit true result (OK) counts; false or null from a closed or
                     // cancelled dialog leaves the scenes untouched.
-                    if (true == await Plugin.BuildWindowManager().ShowDialogAsync(viewModel, null, parameters))
+                    if (true == await GlobalInfo.WindowManager.ShowDialogAsync(viewModel, null, parameters))
                     {
                         // One request carries the UIDs of every selected scene, so the server
                         // applies the change to the whole batch at once.
                         var result =
                             await Panorama.API.Implements.GetAPI().SetPassword(
-                                list.Select(i => i.UID).ToList(), viewModel.Encrypt, viewModel.Password);
+                                list.Select(i => i.Model.Id).ToList(), viewModel.Encrypt, viewModel.Password);
                         // A null result means the request produced no reply to read; the message
                         // asks the user to check that the scenes have been saved.
                         if (result == null)
                         {
-                            Plugin.BuildNotifier().Show("操作失败，请检查场景是否已经保存！");
+                            GlobalInfo.Tip.ShowCenterTip("操作失败，请检查场景是否已经保存！");
                         }
                         else if (result.status == 1)
                         {
@@ -64,7 +62,7 @@ namespace Panorama.ViewModels
                                 i.Model.EncryptPassword = viewModel.Password;
                             }
 
-                            Plugin.BuildNotifier().Show(result.msg);
+                            GlobalInfo.Tip.ShowCenterTip(result.msg);
                         }
                     }
                 }
@@ -76,7 +74,7 @@ namespace Panorama.ViewModels
         /// </summary>
         public async void OnHighQuality()
         {
-            if (IoC.Get<PermissionViewModel>().GetAvailable(Permissions.SceneModeOperation))
+            if (GlobalInfo.IsHaveCompanyPermission(Permissions.SceneModeOperation))
             {
                 var list = GetList();
                 if (list != null)
@@ -88,19 +86,19 @@ namespace Panorama.ViewModels
                     parameters.Add("ResizeMode", ResizeMode.NoResize);
                     var viewModel = new ViewSettingViewModel();
                     // The same dialog rule applies: cancelling sends nothing to the server.
-                    if (true == await Plugin.BuildWindowManager().ShowDialogAsync(viewModel, null, parameters))
+                    if (true == await GlobalInfo.WindowManager.ShowDialogAsync(viewModel, null, parameters))
                     {
                         var result =
                             await Panorama.API.Implements.GetAPI().SaveSettings(
-                                list.Select(i => i.UID).ToList(), (int)viewModel.Language, viewModel.AutoRotate,
+                                list.Select(i => i.Model.Id).ToList(), (int)viewModel.DisplayLanguage, viewModel.AutoRotate,
                                 (int)viewModel.RotateSpeed, viewModel.OpeningShow, viewModel.ScenePreview);
                         if (result == null)
                         {
-                            Plugin.BuildNotifier().Show("设置失败，请检查场景是否已经保存！");
+                            GlobalInfo.Tip.ShowCenterTip("设置失败，请检查场景是否已经保存！");
                         }
                         else if (result.status == 1)
                         {
-                            Plugin.BuildNotifier().Show(result.msg);
+                            GlobalInfo.Tip.ShowCenterTip(result.msg);
                         }
                     }
                 }

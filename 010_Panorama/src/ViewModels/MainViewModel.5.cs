@@ -25,21 +25,21 @@ namespace Panorama.ViewModels
 		/// </summary>
 		private async void CopyPackage(PanoramaViewModel p)
 		{
-			if (!LiuYunKu.API.API.CheckPermission(Permissions.PanoramaCopy, false, true))
+			if (!GlobalInfo.IsHaveCompanyPermission(Permissions.PanoramaCopy, false, true))
 			{
 				return;
 			}
 
 			var settings = new Dictionary<string, object>();
 			settings.Add(ResourceHost.ResourceLookup.GetString(4672), 450);
-			settings.Add(ResourceHost.ResourceLookup.GetString(4686), LiuYunKu.API.API.User?.IsEnterpriseRole == true ? 286 : 240);
+			settings.Add(ResourceHost.ResourceLookup.GetString(4686), GlobalInfo.IsEnterprise ? 286 : 240);
 			settings.Add(ResourceHost.ResourceLookup.GetString(9468), true);
 			settings.Add(ResourceHost.ResourceLookup.GetString(4702), System.Windows.ResizeMode.NoResize);
 
 			var copy = new CopyViewModel(p.Model.Id);
 			var result = await IoC.Get<IWindowManager>().ShowDialogAsync(copy, null, settings);
 
-			if (LiuYunKu.API.API.User?.IsEnterpriseRole == true)
+			if (GlobalInfo.IsEnterprise)
 			{
 				if (result.Value)
 				{
@@ -48,7 +48,7 @@ namespace Panorama.ViewModels
 					var r = await API.Implements.GetAPI().Copy(p.Model.Id, copy.Name, copy.CopyToOwner ? 0 : 1, copy.EnterpriseID ?? 0);
 					if (r == null)
 					{
-						App.Current.ShowMessage(ResourceHost.ResourceLookup.GetString(9688));
+						GlobalInfo.Tip.ShowCenterTip(ResourceHost.ResourceLookup.GetString(9688));
 						return;
 					}
 					if (r.status == 1)
@@ -61,7 +61,7 @@ namespace Panorama.ViewModels
 							LoadedData(false);
 						}
 					}
-					App.Current.ShowMessage(r.msg);
+					GlobalInfo.Tip.ShowCenterTip(r.msg);
 				}
 			}
 			else
@@ -73,13 +73,13 @@ namespace Panorama.ViewModels
 					var r = await API.Implements.GetAPI().Copy(p.Model.Id, copy.Name, 0, 0);
 					if (r == null)
 					{
-						App.Current.ShowMessage(ResourceHost.ResourceLookup.GetString(9688));
+						GlobalInfo.Tip.ShowCenterTip(ResourceHost.ResourceLookup.GetString(9688));
 						return;
 					}
 					// On success nothing is shown; the list is reloaded instead.
 					if (r.status != 1)
 					{
-						App.Current.ShowMessage(r.msg);
+						GlobalInfo.Tip.ShowCenterTip(r.msg);
 						return;
 					}
 					ResetSelection();

@@ -29,9 +29,9 @@ namespace Panorama.ViewModels
             param["ResizeMode"] = ResizeMode.NoResize;
 
             var vm = new ConfirmViewModel();
-            vm.Name = "正在删除...";
-            vm.CanCancel = true;
-            vm.Message = "正在删除全景,请稍后";
+            vm.DisplayName = "正在删除...";
+            vm.DisplayCancel = true;
+            vm.Content = "正在删除全景,请稍后";
 
             var re = await Caliburn.Micro.IoC.Get<Caliburn.Micro.IWindowManager>().ShowDialogAsync(vm, null, param);
             // A closed or cancelled dialog returns false or null, and both stop the deletion.
@@ -43,7 +43,7 @@ namespace Panorama.ViewModels
             // the list and no request is made.
             if (p.Model.Id == 0)
             {
-                NotifyWindow.Show("已删除全景");
+                GlobalInfo.Tip.ShowCenterTip("已删除全景");
                 this.PanoramaCollections.Remove(p);
                 return;
             }
@@ -53,7 +53,7 @@ namespace Panorama.ViewModels
             {
                 return;
             }
-            NotifyWindow.Show(result.msg);
+            GlobalInfo.Tip.ShowCenterTip(result.msg);
             // The service's message is shown either way, but the tour stays in the list unless
             // status is 1.
             if (result.status == 1)
@@ -70,9 +70,9 @@ namespace Panorama.ViewModels
                 return;
             }
 
-            // Ads is set first because the animation reads its text and font from that property.
+            // Ads is set first, then its text is shown in the lower-left tip.
             this.Ads = result.data;
-            LowerLeftPanel.StartAni(Ads.text, Ads.font);
+            GlobalInfo.Tip.ShowBottomLeftTip(Ads.text);
         }
     }
 }

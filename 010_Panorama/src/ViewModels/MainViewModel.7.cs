@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
 using PelneZa;
@@ -14,7 +15,7 @@ namespace Panorama.ViewModels
         /// Async void override: exceptions from the awaited calls are not caught here, and the
         /// method returns to the caller at the first await.
         /// </summary>
-        protected override async void OnActivate()
+        protected override async Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
             // Cleared so nothing treats the lists as ready while they are being rebuilt.
             isLoaded = false;
@@ -36,7 +37,7 @@ namespace Panorama.ViewModels
                 CoreUtil.AddRange(PanoramaTypeCollections, a.data);
             }
 
-            if (LoginWindow.IsEnterprise)
+            if (GlobalInfo.IsEnterprise)
             {
                 var b = await ((EnterprisePanorama)Implements.GetAPI()).EnterpriseMembers();
                 if (b == null)
@@ -52,7 +53,7 @@ namespace Panorama.ViewModels
                     MemberCollections.Add(new MemberData {Id = 0, Name = Resources.None});
 
                     // SingleOrDefault throws if two members share the signed-in Jid.
-                    var default1 = b.data.SingleOrDefault(c => c.Jid == LoginWindow.CurrentJid);
+                    var default1 = b.data.SingleOrDefault(c => c.Jid == GlobalInfo.UserInfo.UserId);
                     // Falls back to the "None" entry when the signed-in member is not in the list.
                     MemberSelected = default1 ?? MemberCollections.First();
 

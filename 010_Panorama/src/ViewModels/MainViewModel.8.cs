@@ -8,7 +8,6 @@ using System.Linq;
 using Panorama.API;
 using System.Web;
 using Caliburn.Micro;
-using Panorama.Helpers;
 
 namespace Panorama.ViewModels {
     public partial class MainViewModel : Screen, IApp, IHandle<CompositeViewModel> {
@@ -21,11 +20,11 @@ namespace Panorama.ViewModels {
             Indeterminate = true;
 
             // Page size is 10; a member id of 0 is sent when no member is selected.
-            var data = await Implements.GetAPI().PanoramaList(TypeSelected.Id, MemberSelected == null ? 0 : MemberSelected.Id, fromTime, toTime, pageNumber: currentPage, 10, Keyword);
+            var data = await Implements.GetAPI().PanoramaList(TypeSelected.Id, MemberSelected == null ? 0 : MemberSelected.Id, fromTime, toTime, pageindex: currentPage, 10, Keyword);
             var panoramaList2 = new List<PanoramaViewModel>();
 
             if (data == null) {
-                LYK.ShowMsgDialog(ResourceHost.ResourceLookup.RID((int)LangKeyEnums.ServerConnectError), MessageBoxButton.OK);
+                GlobalInfo.Tip.ShowCenterTip(ResourceHost.ResourceLookup.RID((int)LangKeyEnums.ServerConnectError));
                 currentPage = 1;
                 isInitialized = true;
                 return;

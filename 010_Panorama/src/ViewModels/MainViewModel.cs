@@ -17,7 +17,7 @@ using Panorama.Models;
 
 namespace Panorama.ViewModels
 {
-    [LiuYunKuMetadata(AppType.工具)]
+    [LiuYunKuMetadata(AppType.Panorama)]
     public partial class MainViewModel : Screen, IApp, IHandle<CompositeViewModel>
     {
         bool EventEnabled = false;
@@ -127,13 +127,13 @@ namespace Panorama.ViewModels
         public MainViewModel()
         {
             AppDispatcher = Dispatcher.CurrentDispatcher;
-            EnterpriseMode = AuthHelper.EnterpriseVersion;
+            EnterpriseMode = GlobalInfo.IsEnterprise;
 
             if (EnterpriseMode)//加载公告（企业版）
             {
                 // In enterprise mode the announcement loader is invoked on the UI dispatcher
                 // during construction, before the view exists.
-                Application.Current.Dispatcher.Invoke(() => { LoadAds?.Invoke(this, null); });
+                Application.Current.Dispatcher.Invoke(() => { LoadAds(); });
             }
         }
 
@@ -170,7 +170,7 @@ namespace Panorama.ViewModels
 
             // Categories load only for this app type. Entry 0 is an "uncategorised" entry with an
             // empty code and value, so an empty string is the category filter it stands for.
-            if (AppType == AppType.珊瑚全景)
+            if (AppType == AppType.Panorama)
             {
                 PanoramaTypeCollections.Add(new PanoramaType(new Dictionary<string, string>() { { PanoramaType.CODE, string.Empty }, { PanoramaType.NAME, "未分类" }, { PanoramaType.VALUE, string.Empty } }));
                 CoreUtil.ForEachEx(DynamicServices.GetPanoramaType(AppType).Select(c => new PanoramaType(c)), d => { PanoramaTypeCollections.Add(d); });
@@ -245,10 +245,8 @@ namespace Panorama.ViewModels
                 if (PanoramaCollections.Count == 0 || currentPage * 8 > t) PanoramaCollections.Clear();
                 CoreUtil.ForEachEx(p.Select(r =>
                 {
-                    // currentPage is incremented once per returned item, not once per page, and
-                    // the new value becomes the item's Index. After this callback it no longer
-                    // holds the page number passed into the query.
-                    PanoramaViewModel o = new PanoramaViewModel() { Model = r, Index = ++currentPage };
+                    // Index is the item's place in the list.
+                    PanoramaViewModel o = new PanoramaViewModel() { Model = r, Index = PanoramaCollections.Count + 1 };
                     // Marking an item reloads with the current filters and without resetting
                     // currentPage.
                     o._MarkedChanged += (s, e) => { LoadedData(); };
@@ -257,13 +255,14 @@ namespace Panorama.ViewModels
                 {
                     PanoramaCollections.Add(m);
                 });
-                Ads = CoreUtil.GetAdvertising(this, Advertising2.常态);
+                currentPage++;
+                LoadAds();
                 // The scroll only runs when the caller asks for it and assumes panoramaScroller
                 // has been assigned; ResetSelection checks it for null, this line does not.
                 if (scroll) panoramaScroller.ScrollToHome();
-                // The returned flag compares the advanced counter with the page count, so the
+                // The returned flag tells whether the next page is within the page count, so the
                 // caller sees whether more remain.
-                return currentPage < partePages;
+                return currentPage <= partePages;
             });
         }
 
@@ -326,14 +325,14 @@ namespace Panorama.ViewModels
 
         public void ToWeb(string url)
         {
-            IoC.Get<IBrowserService>().Goto(url);
+            IoC.Get<IBrowserService>().Open(url);
         }
 
         public void CompositePanorama()
         {
             // The window opens only after the permission check passes; otherwise nothing happens
             // here.
-            if (AuthHelper.VerifyAndOpenAccessToken(Permissions.鹰眼, false, true))
+            if (GlobalInfo.IsHaveCompanyPermission(Permissions.鹰眼, false, true))
             {
                 Dictionary<string, object> setting = new Dictionary<string, object>();
                 setting.Add("Topmost", true);
@@ -351,17 +350,15 @@ namespace Panorama.ViewModels
         public Task HandleAsync(CompositeViewModel message, CancellationToken cancellationToken)
         {
             PanoramaViewModel vm = new PanoramaViewModel();
-            // The message is used directly as the model through an explicit cast.
-            vm.Model = (PanoramaData)message;
+            // The committed panorama built by the composite window becomes the model.
+            vm.Model = message.NewPanorama;
             Application.Current.Dispatcher.Invoke(() =>
             {
                 // The render list is copied on the UI thread, because that collection is read
-                // there.
-                vm.Renders = message.RenderCollections.ToList();
+                // there; each image is numbered by its place, which names its upload part.
+                vm.Renders = message.RenderCollections.Select((x, i) => { x.order = i; return x; }).ToList();
             });
-            // The copy goes to the MainViewModel the service locator resolves, which may not be
-            // this instance.
-            CoreUtil.GetService<MainViewModel>().CopyPanorama(vm);
+            CopyPanorama(vm);
 
             return Task.FromResult(true);
         }

@@ -122,6 +122,26 @@ namespace Panorama.ViewModels
         }
         
 
+        /// <summary>
+        /// Place of the item in the list it was loaded into.
+        /// </summary>
+        public int Index { get; set; }
+
+        /// <summary>
+        /// True while the item is being uploaded or composited on the server.
+        /// </summary>
+        public bool Rendering => this.Uploading || this.Model.CompositionState == Models.PanoramaComposition.Compositing;
+
+        /// <summary>
+        /// An item still being made takes no part in batch selection.
+        /// </summary>
+        public bool Live => this.Rendering;
+
+        /// <summary>
+        /// Raised when the item is marked on the server (ignored), so the list reloads.
+        /// </summary>
+        public event EventHandler _MarkedChanged;
+
         public PanoramaViewModel()
         {
             this.Display = true;
@@ -129,7 +149,7 @@ namespace Panorama.ViewModels
             this.ProgressConent = "正在上传...";
             this.ErrorMessage = string.Empty;
             this.Model = new Models.PanoramaData();
-            this.EnterpriseMode = PelneZa.Class.UserRuntime.ToPermission(PelneZa.Permissions.VisitUserList);
+            this.EnterpriseMode = PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.VisitUserList);
         }
 
         public PanoramaViewModel(Models.PanoramaData data)
@@ -139,7 +159,7 @@ namespace Panorama.ViewModels
             this.ProgressConent = "正在上传...";
             this.ErrorMessage = string.Empty;
             this.Model = data;
-            this.EnterpriseMode = PelneZa.Class.UserRuntime.ToPermission(PelneZa.Permissions.VisitUserList);
+            this.EnterpriseMode = PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.VisitUserList);
             // This is checked before the Compositing test below, so a work with failed images is
             // marked PartiallyFailed and starts no timer, whatever state it arrived with.
             if (this.Model.FailImages.Count > 0)
@@ -237,7 +257,7 @@ namespace Panorama.ViewModels
                 this.ProgressConent = "即将完成 ...";
                 return;
             }
-            this.ProgressConent = $"正在上传 {count}/{index}";
+            this.ProgressConent = $"正在上传 {index}/{count}";
         }
 
         /// <summary>
@@ -248,7 +268,7 @@ namespace Panorama.ViewModels
             // Polls until the server reports success (1) or failure (2). Only status 0 waits a
             // second and advances Consuming, so 30 pending answers give about 30 seconds of
             // polling.
-            Panorama.Tool.MediaTool.ToMainTask(async () =>
+            Caliburn.Micro.Execute.OnUIThreadAsync(async () =>
             {
                 while (this.Consuming < 30)
                 {
@@ -265,7 +285,7 @@ namespace Panorama.ViewModels
                         var detail = await Panorama.API.Implements.GetAPI().PanoramaDetail(this.Model.Id);
                         if (detail == null)
                         {
-                            PelneZa.Prompt.ShowFail("错误未知，请刷新重试");
+                            PelneZa.GlobalInfo.Tip.ShowCenterTip("错误未知，请刷新重试");
                             // The work is still marked Succeeded so the card leaves the
                             // compositing state, even though its details could not be loaded.
                             this.Model.CompositionState = Models.PanoramaComposition.Succeeded;
@@ -303,7 +323,7 @@ namespace Panorama.ViewModels
         {
             // This loop never ends. Each call starts another counter, so calling it twice makes
             // Consuming rise two per second.
-            Panorama.Tool.MediaTool.ToMainTask(async () =>
+            Caliburn.Micro.Execute.OnUIThreadAsync(async () =>
             {
                 while (true)
                 {
@@ -318,7 +338,7 @@ namespace Panorama.ViewModels
         /// </summary>
         public void ToWeb(string url)
         {
-            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().OpenBrowser(url, null);
+            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open(url, null);
         }
 
         /// <summary>
@@ -326,7 +346,7 @@ namespace Panorama.ViewModels
         /// </summary>
         public void ToPanoramaPage()
         {
-            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().OpenBrowser($"{PelneZa.ApiAddress.VR}{PelneZa.ApiAddress.Spaces}", null);
+            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open($"{PelneZa.ApiAddress.VR}{PelneZa.ApiAddress.Spaces}", null);
         }
 
         /// <summary>
@@ -336,12 +356,12 @@ namespace Panorama.ViewModels
         {
             // Users without VisitUserList get the public works page with a fixed trailing segment.
             // Users who have it get the page for the session user's own ID.
-            if (!PelneZa.Class.UserRuntime.ToPermission(PelneZa.Permissions.VisitUserList))
+            if (!PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.VisitUserList))
             {
-                Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().OpenBrowser($"{PelneZa.ApiAddress.VR}{PelneZa.ApiAddress.Work}/{ApiCollections.PreVr_works_userid}/35", null);
+                Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open($"{PelneZa.ApiAddress.VR}{PelneZa.ApiAddress.Work}/{ApiCollections.PreVr_works_userid}/35", null);
                 return;
             }
-            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().OpenBrowser($"{PelneZa.ApiAddress.Work}/{ApiCollections.PreVr_works_userid}/{UserSession.Work.UserID}", null);
+            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open($"{PelneZa.ApiAddress.Work}/{ApiCollections.PreVr_works_userid}/{PelneZa.GlobalInfo.UserInfo.UserId}", null);
         }
 
         /// <summary>
@@ -365,7 +385,7 @@ namespace Panorama.ViewModels
             {
                 this.Model.PublishOfficial = !this.Model.PublishOfficial;
                 box.IsChecked = !box.IsChecked;
-                PelneZa.Prompt.ShowFail("发布失败，请检查网络连接");
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("发布失败，请检查网络连接");
                 return;
             }
             if (result.status != 1)
@@ -374,7 +394,7 @@ namespace Panorama.ViewModels
                 box.IsChecked = !box.IsChecked;
             }
             // The server message is shown on success and on a non-success status alike.
-            PelneZa.Prompt.ShowFail(result.msg);
+            PelneZa.GlobalInfo.Tip.ShowCenterTip(result.msg);
         }
         /// <summary>
         /// 发布至共享
@@ -396,10 +416,10 @@ namespace Panorama.ViewModels
                 // a network error.
                 if (!this.EnterpriseMode)
                 {
-                    PelneZa.Prompt.ShowFail("锁定企业下无法发布到共享");
+                    PelneZa.GlobalInfo.Tip.ShowCenterTip("锁定企业下无法发布到共享");
                     return;
                 }
-                PelneZa.Prompt.ShowFail("发布到共享失败，请检查网络连接");
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("发布到共享失败，请检查网络连接");
                 return;
             }
             if (result.status != 1)
@@ -424,7 +444,7 @@ namespace Panorama.ViewModels
             if (result == null)
             {
                 this.Model.PhoneDisplay = !this.Model.PhoneDisplay;
-                PelneZa.Prompt.ShowFail("设置失败，请检查网络连接");
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("设置失败，请检查网络连接");
                 return;
             }
             if (result.status != 1)
@@ -436,15 +456,15 @@ namespace Panorama.ViewModels
         /// <summary>
         /// 是否拥有修改权限，非本人创作的文件需要修改全部的权限
         /// </summary>
-        private bool HasModifyPermission()
+        internal bool HasModifyPermission()
         {
             // Editing another user's work needs ModifyAll. Editing your own work needs only
             // ModifyOne.
-            if (this.Model.UserId != UserSession.Work.UserID)
+            if (this.Model.UserId.ToString() != PelneZa.GlobalInfo.UserInfo.UserId)
             {
-                return PelneZa.Class.UserRuntime.ToPermission(PelneZa.Permissions.ModifyAll, false, true);
+                return PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ModifyAll, false, true);
             }
-            return PelneZa.Class.UserRuntime.ToPermission(PelneZa.Permissions.ModifyOne, false, true);
+            return PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ModifyOne, false, true);
         }
 
         /// <summary>
@@ -464,7 +484,7 @@ namespace Panorama.ViewModels
             PasswordViewModel model = new PasswordViewModel();
             // The dialog starts from the current password so the user can see or edit it.
             model.Password = this.Model.EncryptPassword;
-            var result = await PelneZa.Window.Host.Platform.Dialog.ShowDialogAsync(model, null, dic);
+            var result = await PelneZa.GlobalInfo.WindowManager.ShowDialogAsync(model, null, dic);
             // Anything but an explicit true, including a null from closing the dialog, cancels
             // without a request.
             if(result != true)
@@ -474,7 +494,7 @@ namespace Panorama.ViewModels
             var net = await Panorama.API.Implements.GetAPI().SetPassword(new List<int>() { this.Model.Id },model.Encrypt,model.Password);
             if (net == null)
             {
-                PelneZa.Prompt.ShowFail("设置密码失败，请检查网络连接");
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("设置密码失败，请检查网络连接");
                 return;
             }
             if (net.status == 1)
@@ -504,7 +524,7 @@ namespace Panorama.ViewModels
             ViewSettingViewModel mul = new ViewSettingViewModel(this.Model.Id);
             // Only a confirmed dialog sends the settings. The language and rotate speed are sent
             // as integers.
-            var result = await PelneZa.Window.Host.Platform.Dialog.ShowDialogAsync(mul, null, dic);
+            var result = await PelneZa.GlobalInfo.WindowManager.ShowDialogAsync(mul, null, dic);
             if(result != true)
             {
                 return;
@@ -512,14 +532,14 @@ namespace Panorama.ViewModels
             var net = await Panorama.API.Implements.GetAPI().SaveSettings(new List<int> { this.Model.Id },(int)mul.DisplayLanguage,mul.AutoRotate,(int)mul.RotateSpeed,mul.OpeningShow,mul.ScenePreview);
             if (net == null)
             {
-                PelneZa.Prompt.ShowFail("加载失败，请检查网络连接");
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("加载失败，请检查网络连接");
                 return;
             }
             if (net.status == 1)
             {
                 // This reports success through the same prompt used for failures elsewhere. A
                 // non-success status shows nothing.
-                PelneZa.Prompt.ShowFail("设置已保存");
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("设置已保存");
             }
         }
 
@@ -540,14 +560,14 @@ namespace Panorama.ViewModels
             dic.Add("IsShowMaxButton", true);
             dic.Add("Title", "手机配置");
             // Not awaited. The profile window edits this same Model instance.
-            PelneZa.Window.Host.Platform.Dialog.ShowWindowAsync(new ProfileViewModel(this.Model), null, dic);
+            PelneZa.GlobalInfo.WindowManager.ShowWindowAsync(new ProfileViewModel(this.Model), null, dic);
         }
         /// <summary>
         /// 更新状态
         /// </summary>
         public void Recommit()
         {
-            PelneZa.Prompt.ShowFail("抱歉");
+            PelneZa.GlobalInfo.Tip.ShowCenterTip("抱歉");
         }
 
         /// <summary>
@@ -566,14 +586,14 @@ namespace Panorama.ViewModels
             dic.Add("ResizeMode", System.Windows.ResizeMode.NoResize);
             dic.Add("Title", "手机配置");
             SharedViewModel vm = new SharedViewModel(Model);
-            PelneZa.Window.Host.Platform.Dialog.ShowWindowAsync(vm, null, dic);
+            PelneZa.GlobalInfo.WindowManager.ShowWindowAsync(vm, null, dic);
         }
         /// <summary>
         /// 预览
         /// </summary>
         public void ViewPanorama()
         {
-            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().OpenBrowser(this.Model.ViewUrl, null);
+            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open(this.Model.ViewUrl, null);
         }
         /// <summary>
         /// 编辑
@@ -583,7 +603,7 @@ namespace Panorama.ViewModels
             // Without permission nothing happens and no prompt is shown.
             if (HasModifyPermission())
             {
-                Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().OpenBrowser(this.Model.EditUrl, null);
+                Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open(this.Model.EditUrl, null);
             }
         }
         /// <summary>
@@ -598,7 +618,7 @@ namespace Panorama.ViewModels
             var result = await Panorama.API.Implements.GetAPI().Ignore(this.Model.Id);
             if (result == null)
             {
-                PelneZa.Prompt.ShowFail("忽略失败，请检查网络连接");
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("忽略失败，请检查网络连接");
                 return;
             }
             if (result.status != 1)
@@ -622,7 +642,8 @@ namespace Panorama.ViewModels
             this.ThumbnailCollections = new ObservableCollection<string>(detail.PanoramaImages);
             // An ignored work is shown as succeeded from now on.
             this.Model.CompositionState = Models.PanoramaComposition.Succeeded;
-            PelneZa.Prompt.ShowFail(result.msg);
+            PelneZa.GlobalInfo.Tip.ShowCenterTip(result.msg);
+            _MarkedChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

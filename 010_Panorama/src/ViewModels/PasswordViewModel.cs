@@ -80,7 +80,7 @@ namespace Panorama.ViewModels
                 {
                     // Each character is drawn independently with a cryptographic generator, so
                     // characters may repeat.
-                    ionA = System.Security.Cryptography.RandomNumberGenerator.GetInt32(0, str.Length - 1);
+                    ionA = CryptoRandom.GetInt32(0, str.Length - 1);
 
                     getstr = getstr + str.Substring(ionA, 1);
                 }
@@ -122,7 +122,7 @@ namespace Panorama.ViewModels
 
             // Encrypt is set before closing so the caller sees it once the dialog returns; both
             // buttons close with a true result, so Encrypt alone tells encrypting from skipping.
-            this.TryClose(true);
+            this.TryCloseAsync(true);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Panorama.ViewModels
         {
             this.Encrypt = false;
             // Closes with encryption off.
-            this.TryClose(true);
+            this.TryCloseAsync(true);
         }
     }
 }

@@ -139,10 +139,10 @@ namespace Panorama.ViewModels
         public ProfileViewModel(PanoramaData model)
         {
             this._panoramaData = model;
-            EventControl.SendAction(this, "System_RefreshNoticeView", async obj =>
+            GlobalInfo.Service.Register(PelneZa.Service.NewAsync("System_RefreshNoticeView", async obj =>
             {
 
-            });
+            }));
         }
 
         protected override void OnViewLoaded(object view)
@@ -226,7 +226,7 @@ namespace Panorama.ViewModels
             QRCodeHistoryViewModel model = new QRCodeHistoryViewModel();
             // The history dialog gets its own ObservableCollection copy of the list.
             model.QRCodeCollections = new ObservableCollection<HistoryImg>(_qrcodeCollections);
-            var rest = await IWindowManager.Instance.ShowDialogAsync(model, null, dic);
+            var rest = await GlobalInfo.WindowManager.ShowDialogAsync(model, null, dic);
             if (rest == true)
             {
                 // Selected is cast with as, so anything other than a HistoryImg becomes null in
@@ -264,7 +264,7 @@ namespace Panorama.ViewModels
             dic.Add("ResizeMode", ResizeMode.NoResize);
             LogoHistoryViewModel model = new LogoHistoryViewModel();
             model.LogoCollections = new ObservableCollection<HistoryImg>(_logoCollections);
-            var rest = await IWindowManager.Instance.ShowDialogAsync(model, null, dic);
+            var rest = await GlobalInfo.WindowManager.ShowDialogAsync(model, null, dic);
             if (rest == true)
             {
                 this.LogoImage = model.Selected as HistoryImg;
@@ -342,7 +342,7 @@ namespace Panorama.ViewModels
             // message, which is shown instead.
             if (rest == null)
             {
-                HelpAssembly.ShowMessage("保存失败", MessageBoxImage.Error);
+                GlobalInfo.Tip.ShowCenterTip("保存失败");
             }
             else if (rest.status == 1)
             {
@@ -351,12 +351,12 @@ namespace Panorama.ViewModels
                 this._panoramaData.Name = this.Name;
                 this._panoramaData.Type = this.TypeSelected.Id;
                 this._panoramaData.TypeName = this.TypeSelected.Name;
-                HelpAssembly.ShowMessage(rest.msg);
+                GlobalInfo.Tip.ShowCenterTip(rest.msg);
                 this.TryCloseAsync();
             }
             else
             {
-                HelpAssembly.ShowMessage(rest.msg, MessageBoxImage.Error);
+                GlobalInfo.Tip.ShowCenterTip(rest.msg);
             }
         }
     }

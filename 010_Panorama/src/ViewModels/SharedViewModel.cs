@@ -1,10 +1,7 @@
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
-using PelneZa.MGService;
-using PelneZa.Tools;
 using Panorama.API;
-using Panorama.Helper;
 using Panorama.Models;
 using System;
 using System.Collections.Generic;
@@ -93,9 +90,9 @@ namespace Panorama.ViewModels
         {
             Links = string.Empty;
             Password = string.Empty;
-            QRCode = string.Empty;
+            QRCode = model.ViewUrl;
             BurnLinks = string.Empty;
-            BurnQRCode = string.Empty;
+            BurnQRCode = model.BurnShareUrl;
             QRCover = true;
             BurnLinks = model.BurnShareUrl;
             Encrypt = model.Encrypt;
@@ -104,9 +101,9 @@ namespace Panorama.ViewModels
             _model = model;
             Links = model.ViewUrl;
             BurningTime = model.BurnTime;
-            // In Remote mode upgrade status needs the user's Noble flag plus type 2 or 3; in other
+            // In personal mode upgrade status needs the user's Noble flag plus type 2 or 3; in other
             // modes it depends only on the system hash being type 4.
-            Noble = PelneZa.MGService.Service.Mode == SoftwareMode.Remote ? SysUserInfo.Noble && (NobleHelper.GetNobleType(SysUserInfo.Noble) == 2 || NobleHelper.GetNobleType(SysUserInfo.Noble) == 3) : NobleHelper.GetNobleType(Service.SystemHash) == 4;
+            Noble = GlobalInfo.SoftwareMode == SoftwareMode.Personal ? SysUserInfo.Noble && (NobleHelper.GetNobleType(SysUserInfo.Noble) == 2 || NobleHelper.GetNobleType(SysUserInfo.Noble) == 3) : NobleHelper.GetNobleType(SysUserInfo.SystemHash) == 4;
             // A password that is already set starts read-only; it must be removed before it can be
             // edited.
             PasswordReadonly = Encrypt;
@@ -127,7 +124,7 @@ namespace Panorama.ViewModels
             string all = "1234567890";
             for (int i = 0; i < bits; i++)
             {
-                randomCode += all.Substring(RandomNumberGenerator.GetInt32(0, all.Length), 1);
+                randomCode += all.Substring(CryptoRandom.GetInt32(0, all.Length), 1);
             }
 
             return randomCode;
@@ -136,7 +133,7 @@ namespace Panorama.ViewModels
         public void Copy()
         {
             Clipboard.SetText(Links);
-            MessHelper.Show("复制成功！");
+            GlobalInfo.Tip.ShowCenterTip("复制成功！");
         }
 
         public void CopyPassword()
@@ -148,11 +145,11 @@ namespace Panorama.ViewModels
             }
             if (string.IsNullOrEmpty(Password) || string.IsNullOrWhiteSpace(Password))
             {
-                MessHelper.Show("密码不能为空");
+                GlobalInfo.Tip.ShowCenterTip("密码不能为空");
                 return;
             }
             Clipboard.SetText(Password);
-            MessHelper.Show("复制成功！");
+            GlobalInfo.Tip.ShowCenterTip("复制成功！");
 
         }
 
@@ -177,12 +174,12 @@ namespace Panorama.ViewModels
             {
                 if (string.IsNullOrWhiteSpace(Password) || string.IsNullOrEmpty(Password))
                 {
-                    MessHelper.Show("密码不能为空");
+                    GlobalInfo.Tip.ShowCenterTip("密码不能为空");
                     return;
                 }
                 if (Password.Length < 6 || Password.Length > 18)
                 {
-                    MessHelper.Show("密码不符合规则");
+                    GlobalInfo.Tip.ShowCenterTip("密码不符合规则");
                     return;
                 }
             }
@@ -195,7 +192,7 @@ namespace Panorama.ViewModels
             var result = await Implements.GetAPI().SetPassword(new List<int>() { _model.Id }, Encrypt, Password);
             if (result == null)
             {
-                MessHelper.Show("密码设置或修改失败");
+                GlobalInfo.Tip.ShowCenterTip("密码设置或修改失败");
                 return;
             }
             if (result.status == 1)
@@ -218,7 +215,7 @@ namespace Panorama.ViewModels
             // fails, because its result is not checked.
             await Implements.GetAPI().SetBurnTime(_model.Id, BurningTime);
             Clipboard.SetText(BurnLinks);
-            MessHelper.Show("复制成功！");
+            GlobalInfo.Tip.ShowCenterTip("复制成功！");
         }
 
         public async void RefreshBurnQRCode()
@@ -240,7 +237,7 @@ namespace Panorama.ViewModels
             {
                 t = RechargeTypeEnum.Member;
             }
-            Service.Invoke(MessKeys.DisplayProductRechargeListView, new Tuple<RechargeTypeEnum, RechargePageEnum>(t, p));
+            GlobalInfo.Service.Invoke(MessKeys.DisplayProductRechargeListView, new Tuple<RechargeTypeEnum, RechargePageEnum>(t, p));
         }
     }
 }

@@ -1,13 +1,8 @@
 using Caliburn.Micro;
 using PelneZa.Enums;
 using Newtonsoft.Json;
-using FileHelper = PelneZa.IO.LocalAppFileHelper;
 using Panorama.API;
-using Panorama.Helper;
 using System;
-using PelneZa.Language;
-using static PelneZa.Language.LanguageHelper;
-using PelneZa.MVVMHelper;
 
 namespace Panorama.ViewModels
 {
@@ -148,22 +143,22 @@ namespace Panorama.ViewModels
         public void PurchasePermission()
         {
             Tuple<RechargeTypeEnum, RechargePageEnum> t =
-                Tuple.Create(RechargeTypeEnum.VIP & RechargeTypeEnum.Planet, RechargePageEnum.Shared);
-            // The recharge request goes out as a message through the view, paired with the page it
+                Tuple.Create(RechargeTypeEnum.VIP | RechargeTypeEnum.Planet, RechargePageEnum.Shared);
+            // The recharge request goes to the "OpenRecharge" service, paired with the page it
             // should open on.
-            this.GetView().Publish("OpenRecharge", t);
+            PelneZa.GlobalInfo.Service.Invoke("OpenRecharge", t);
         }
 
         public void Cancel()
         {
             // False tells the caller the dialog was dismissed, and true below tells it the
             // settings were accepted.
-            this.TryClose(false);
+            this.TryCloseAsync(false);
         }
 
         public void Confirm()
         {
-            this.TryClose(true);
+            this.TryCloseAsync(true);
         }
 
         #endregion

@@ -16,17 +16,20 @@ public abstract class RenderSqlLiteDB
     public static async Task AddRenderTask(LLRender render)
     {
         SQLiteHelper _sql = new SQLiteHelper(NewDBPath);
+        await _sql.ExecuteAsync(LLRender.GetCreateSql());
         // The lookup and the insert are separate awaits, so two overlapping calls with the same id
         // can both find nothing and both insert.
-        if ((await _sql.GetByIdAsync<LLRender>(render.id)) == null)
+        if ((await _sql.GetByIdAsync<LLRender>(render.TaskId)) == null)
         {
-            await _sql.InsertAsync(render);
+            await _sql.InsertAsync(render, true);
         }
     }
 
     public static async Task<List<LLRender>> GetRenders()
     {
         // Returns every stored task, with no filter or order applied.
-        return await new SQLiteHelper(NewDBPath).GetListAsync<LLRender>();
+        SQLiteHelper _sql = new SQLiteHelper(NewDBPath);
+        await _sql.ExecuteAsync(LLRender.GetCreateSql());
+        return await _sql.FindListAsync<LLRender>();
     }
 }

@@ -479,5 +479,67 @@ namespace CloudRenderWindows.Model
                 this.Set<int>(ref this._Status, value, "Status");
             }
         }
+    
+        private int _BucketPortNo;
+
+        /// <summary>
+        /// Number of the render line (BucketPortInfo.ex_No) the task runs on.
+        /// </summary>
+        public int BucketPortNo
+        {
+            get
+            {
+                return this._BucketPortNo;
+            }
+            set
+            {
+                this._BucketPortNo = value;
+            }
+        }
+
+        private string _Label;
+
+        /// <summary>
+        /// Node group the task was sent to (LineNode.bucket_tagid).
+        /// </summary>
+        public string Label
+        {
+            get
+            {
+                return this._Label;
+            }
+            set
+            {
+                this._Label = value;
+            }
+        }
+
+        private string _submit_id;
+
+        public string submit_id
+        {
+            get
+            {
+                return this._submit_id;
+            }
+            set
+            {
+                this._submit_id = value;
+            }
+        }
+
+        private TaskSetting _setting;
+
+        public TaskSetting setting
+        {
+            get
+            {
+                return this._setting;
+            }
+            set
+            {
+                this._setting = value;
+            }
+        }
     }
 }

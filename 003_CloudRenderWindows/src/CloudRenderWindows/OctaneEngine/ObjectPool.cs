@@ -38,7 +38,7 @@ namespace CloudRenderWindows.OctaneEngine
         {
             if (_objects != null) 
             { 
-                _objects.Clear();
+                while (_objects.TryTake(out _)) { }
                 // Nulling the bag makes the pool permanently stop recycling; a later Get still
                 // works.
                 _objects = null;

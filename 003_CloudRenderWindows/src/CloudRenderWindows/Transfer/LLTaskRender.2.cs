@@ -7,12 +7,12 @@ using PelneZa.Business.Render;
 using Newtonsoft.Json;
 using CloudRenderWindows.Model;
 using System.Windows.Controls;
-using CloudRenderWindows.Commons;
 using System.Windows;
 using System.IO;
 using System.Threading;
 using CloudRenderWindows.Enum;
-using COSXML.Network;
+using CloudRenderWindows.Upload.OssSdk.Ucloud;
+using PelneZa;
 
 namespace CloudRenderWindows.Transfer
 {
@@ -21,7 +21,7 @@ namespace CloudRenderWindows.Transfer
         public async Task<bool> AliDownload(RenderDownloadInfo downInfo, string localFilePath, CancellationTokenSource tokenSource)
         {
             var ma = await Api.AutoUniSceneTransferData(
-              new TransferDataPayload(downInfo.project_id, downInfo.task_id));
+              new TransferDataPayload(downInfo.TaskId, downInfo.TaskId));
 
             var m1 = new TransferData
             {
@@ -30,11 +30,11 @@ namespace CloudRenderWindows.Transfer
                 Bucket = ma.raw.S3Bucket,
                 ObjectKey = ma.raw.S3ObjectKey,
                 Md5 = ma.raw.Md5,
-                Account = ExplorerViewModel.AccountName,
-                AccountType = ExplorerViewModel.AccountTtpe,
-                SourcePath = downInfo.Task.source_path,
-                taskId = downInfo.Task.id,
-                projectId = downInfo.Task.project_id
+                Account = GlobalInfo.UserInfo.UserId,
+                AccountType = GlobalInfo.SoftwareMode.ToString(),
+                SourcePath = downInfo.ServerFilePath,
+                taskId = downInfo.TaskId,
+                projectId = downInfo.TaskId
             };
             // Any earlier file at the target is removed first, so a partial file from a failed
             // attempt is not left mixed with the new download.
@@ -52,7 +52,7 @@ namespace CloudRenderWindows.Transfer
                 // the resulting exception, so the mark is skipped and the download result still
                 // comes back.
                 var bucketPort = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(v => v.LineType == Render.CDN_OSS);
-                await Api.OssMark(downInfo.project_id, "filter", new { name = fileName, sh_status = RalriLia.Shared.Render.ShIsPassStatus.UPLOADING, locale = bucketPort.BucketName + bucketPort.Port });
+                await Api.OssMark(downInfo.TaskId, "filter", RalriLia.Shared.Render.Render3xUrl.OssMarkUrl);
             }
             catch (System.Exception ex)
             {
@@ -64,7 +64,7 @@ namespace CloudRenderWindows.Transfer
         {
 
             var ma = await Api.AutoUniSceneTransferData(
-              new TransferDataPayload(downInfo.project_id, downInfo.task_id));
+              new TransferDataPayload(downInfo.TaskId, downInfo.TaskId));
             var m1 = new TransferData
             {
                 AccessKeyId = ma.raw.Credentials.AccessKeyId,
@@ -74,10 +74,10 @@ namespace CloudRenderWindows.Transfer
                 ObjectKey = ma.raw.S3ObjectKey,
                 Md5 = ma.raw.Md5,
                 Account = "EXAMPLE-ACCOUNT/SAMPLE-USER/new-folder/",
-                AccountType = ExplorerViewModel.AccountTtpe,
-                SourcePath = downInfo.Task.source_path,
-                taskId = downInfo.Task.id,
-                projectId = downInfo.Task.project_id
+                AccountType = GlobalInfo.SoftwareMode.ToString(),
+                SourcePath = downInfo.ServerFilePath,
+                taskId = downInfo.TaskId,
+                projectId = downInfo.TaskId
             };
 
             return true;
@@ -93,7 +93,7 @@ namespace CloudRenderWindows.Transfer
                 {
                     long sTotalFileBytes = 0L;
                     var downloadFiles = new List<ContentsItem>();
-                    var files = JsonConvert.DeserializeObject<FileRoot>(UcloudTransfer.GetFileList(downInfo.bucket, downInfo.output_path, downInfo.region));
+                    var files = JsonConvert.DeserializeObject<FileRoot>(UcloudTransfer.GetFileList(downInfo.OssBucket, downInfo.ServerFilePath, downInfo.region));
                     foreach (var item in files.Contents)
                     {
                         // Substring(Length - 9) throws on keys shorter than nine characters, and
@@ -106,7 +106,7 @@ namespace CloudRenderWindows.Transfer
                         {
                             continue;
                         }
-                        sTotalFileBytes += Convert.ToInt64(item.ContentLength);
+                        sTotalFileBytes += Convert.ToInt64(item.Size);
                         downloadFiles.Add(item);
                     }
 
@@ -123,9 +123,9 @@ namespace CloudRenderWindows.Transfer
                         var fileName = item.Key.Split('/').Last();
                         // The task id is added to the front of names that lack it, so that files
                         // from different tasks placed in one folder stay apart.
-                        if (fileName.IndexOf(ma.task_id.ToString()) < 0)
+                        if (fileName.IndexOf(ma.TaskId.ToString()) < 0)
                         {
-                            fileName = ma.task_id.ToString() + "<name-separator>" + fileName;
+                            fileName = ma.TaskId.ToString() + "<name-separator>" + fileName;
                         }
 
                         // The handler is replaced for each file, but sTotalBytes is captured once,
@@ -135,21 +135,19 @@ namespace CloudRenderWindows.Transfer
                         UcloudTransfer.downloadProgress = bytes =>
                         {
                             sTotalBytes += bytes;
-                            Render3xViewModel.Instance.DownloadUpdataTask(downInfo.task_id, Render3xStatus.RenderFinishTransitData, (double)sTotalBytes / sTotalFileBytes);
+                            Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId, Render3xStatus.RenderFinishTransitData, (double)sTotalBytes / sTotalFileBytes);
                         };
 
                         var targetFilePath = localFilePath + "<path-separator>" + fileName;
                         // A target that leaves the folder counts as a failed file. The server is
                         // marked, progress is reset to 0, and the method returns at once without
                         // trying the remaining files.
-                        if (!IsInsideFolder(localFilePath, targetFilePath) || !UcloudTransfer.DownloadFile(downInfo.bucket, item.Key, downInfo.region, targetFilePath, Convert.ToInt64(item.ContentLength)))
+                        if (!IsInsideFolder(localFilePath, targetFilePath) || !UcloudTransfer.DownloadFile(downInfo.OssBucket, item.Key, downInfo.region, targetFilePath, Convert.ToInt64(item.Size)))
                         {
                             var bucketPort = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(v => v.LineType == Render.CDN_OSS);
-                            Api.OssMark(downInfo.task_id, "filter", bucketPort.BucketName + RalriLia.Shared.Render.Render3xUrl.OssMarkUrl).GetAwaiter().GetResult();
-                            Render3xViewModel.Instance.DownloadUpdataTask(downInfo.task_id, Render3xStatus.RenderFinishTransitData, (double)0);
-                            // Failure paths also return true, so a caller cannot tell a failed
-                            // download from a completed one by the result.
-                            isSuccessful = true;
+                            Api.OssMark(downInfo.TaskId, "filter", RalriLia.Shared.Render.Render3xUrl.OssMarkUrl).GetAwaiter().GetResult();
+                            Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId, Render3xStatus.RenderFinishTransitData, (double)0);
+                            isSuccessful = false;
                             return isSuccessful;
                         }
                     }
@@ -159,9 +157,9 @@ namespace CloudRenderWindows.Transfer
                 catch (Exception)
                 {
                     var bucketPort = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(v => v.LineType == Render.CDN_OSS);
-                    Api.OssMark(downInfo.task_id, "filter", bucketPort.BucketName + RalriLia.Shared.Render.Render3xUrl.OssMarkUrl).GetAwaiter().GetResult();
-                    Render3xViewModel.Instance.DownloadUpdataTask(downInfo.task_id, Render3xStatus.RenderFinishTransitData, (double)0);
-                    isSuccessful = true;
+                    Api.OssMark(downInfo.TaskId, "filter", RalriLia.Shared.Render.Render3xUrl.OssMarkUrl).GetAwaiter().GetResult();
+                    Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId, Render3xStatus.RenderFinishTransitData, (double)0);
+                    isSuccessful = false;
                 }
             
 
@@ -170,24 +168,21 @@ namespace CloudRenderWindows.Transfer
 
         public async Task RenderDownload(RenderDownloadInfo downloadInfo)
         {
-                this.tokenSource = new CancellationTokenSource();
+                var tokenSource = new CancellationTokenSource();
 
-                var md5 = downloadInfo.Task.source_path.Split('/').Last();
+                var md5 = downloadInfo.ServerFilePath.Split('/').Last();
                 // Only the first line entry's IsShow is read here; when it is empty the folder
                 // defaults to RenderPath\渲染文件\<account>\<md5>.
                 var localFilePath = Render3xViewModel.Instance.LineInfo.Values.ToList()[0].IsShow;
 
                 if (string.IsNullOrEmpty(localFilePath))
                 {
-                    var accountFolder = Path.Combine(ConfigHelper.RenderPath, "渲染文件", ExplorerViewModel.AccountName);
+                    var accountFolder = Path.Combine(ConfigHelper.RenderPath, "渲染文件", GlobalInfo.UserInfo.UserId);
                     localFilePath = Path.Combine(accountFolder, md5);
                     // The md5 segment is the last part of source_path, which can carry ".." and
                     // climb out of the account folder; in that case nothing is downloaded.
                     if (!IsInsideFolder(accountFolder, localFilePath))
                     {
-                        // Clearing the token source on every exit leaves no stale source behind
-                        // for a later cancel.
-                        this.tokenSource = null;
                         return;
                     }
                     if (!Directory.Exists(localFilePath))
@@ -200,13 +195,12 @@ namespace CloudRenderWindows.Transfer
                     localFilePath = Path.Combine(ConfigHelper.RenderPath, localFilePath);
                 }
                 var isSuccessful = false;
-                var outputFilePath = Path.Combine(localFilePath, downloadInfo.output_path);
+                var outputFilePath = Path.Combine(localFilePath, downloadInfo.ServerFilePath);
                 // output_path comes from the download info; when it is joined, a value with ".."
                 // or a rooted path could leave localFilePath, so the download is abandoned rather
                 // than written elsewhere.
                 if (!IsInsideFolder(localFilePath, outputFilePath))
                 {
-                    this.tokenSource = null;
                     return;
                 }
                 // Every line flagged IsUpdate is tried in turn, but each attempt calls AliDownload
@@ -221,7 +215,6 @@ namespace CloudRenderWindows.Transfer
                     }
                 }
 
-                this.tokenSource = null;
         }
 
         private static bool IsInsideFolder(string baseFolder, string path)

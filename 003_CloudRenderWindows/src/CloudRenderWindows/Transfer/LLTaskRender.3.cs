@@ -1,10 +1,8 @@
 using CloudRenderWindows.Enum;
-using CloudRenderWindows.Utils;
 using CloudRenderWindows.ViewModels;
 using CloudRenderWindows.Views;
 using PelneZa;
 using PelneZa.Business.Render;
-using PelneZa.HttpCore;
 using PelneZa.Utils;
 using Newtonsoft.Json.Linq;
 using System;
@@ -43,15 +41,15 @@ namespace CloudRenderWindows.Transfer
                     {
                         try
                         {
-                            MgLog.Log("开始下载3x渲染文件", info.localpath);
-                            await RenderDownload(info);
+                            GlobalInfo.Log.Info("开始下载3x渲染文件 " + info.DownloadPath);
+                            await CreateDownTask(info);
                             downloadQueue.TryDequeue(out RenderDownloadInfo info2);//下载完成三下队列
                         }
                         catch (Exception ex)
                         {
-                            MgLog.Log("3x渲染文件下载出错", ex);
+                            GlobalInfo.Log.Error("3x渲染文件下载出错", ex);
                             //报错把当前任务标记为下载失败
-                            Render3xViewModel.Instance.DownloadUpdataTask(info.localpath, Render3xStatus.DownloadFail, 0);
+                            Render3xViewModel.Instance.DownloadUpdataTask(info.TaskId, Render3xStatus.DownloadFail, 0);
                             // A failed item is dequeued too, so one bad file never blocks the rest
                             // of the queue.
                             downloadQueue.TryDequeue(out RenderDownloadInfo info3);//下载失败三下队列
@@ -81,7 +79,7 @@ namespace CloudRenderWindows.Transfer
                 {
                     // Cancellation empties every pending upload queue and list, so a later restart
                     // begins with nothing left over.
-                    RenderData.queue3x.Clear();
+                    while (RenderData.queue3x.TryDequeue(out _)) { }
                     RenderData.UploadRender3xLst.Clear();
                     RenderData.RarTaskLst.Clear();
                     break;
@@ -102,7 +100,7 @@ namespace CloudRenderWindows.Transfer
                     {
 
                         //判断当前info是否被删除的，被删除就出队
-                        if (RenderData.DeleteUpload3xLst.Contains(info.id))
+                        if (RenderData.DeleteUpload3xLst.Contains(info.TaskId))
                         {
                             // Deleted items are skipped without uploading, and the loop moves
                             // straight to the next head.
@@ -120,7 +118,7 @@ namespace CloudRenderWindows.Transfer
                 }
                 catch (Exception ex)
                 {
-                    MgLog.Log("3x渲染文件上传检查出错", ex);
+                    GlobalInfo.Log.Error("3x渲染文件上传检查出错", ex);
                     await Task.Delay(2000);
                 }
 

@@ -15,7 +15,7 @@ namespace CloudRenderWindows.Transfer
     /// 腾讯对象存储下载
     /// </summary>
     ///
-    public class LLTaskRender
+    public partial class LLTaskRender
     {
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace CloudRenderWindows.Transfer
                 // does not add it to the failure list.
                 if (contentKeys.Count ==0)
                 {
-                    LogService.Write("导演组下载无文件：" + downInfo.TaskId);
+                    GlobalInfo.Log.Info("导演组下载无文件：" + downInfo.TaskId);
                     CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId, CloudRenderWindows.Enum.Render3xStatus.DownloadFail, 0);
                     return false;
                 }
@@ -62,7 +62,7 @@ namespace CloudRenderWindows.Transfer
             }
             catch (Exception ex)
             {
-                LogService.Write("导演组下载失败：" + ex?.Message);
+                GlobalInfo.Log.Info("导演组下载失败：" + ex?.Message);
                 ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId, Render3xStatus.DownloadFail, 0.0);
                 // A job is added to the failure list at most once per TaskId, so repeated failures
                 // leave one entry.

@@ -1,14 +1,10 @@
-using COSXML.Model.Object;
+using PelneZa;
 using CloudRenderWindows.Enum;
-using CloudRenderWindows.Function;
 using CloudRenderWindows.Model;
 using CloudRenderWindows.ViewModels;
 using PelneZa.Business;
 using PelneZa.Business.Render;
-using PelneZa.Function;
 using PelneZa.Models.DataBase;
-using RalriLia.Shared.Component;
-using RalriLia.Shared.MODEL;
 using RalriLia.Shared.Render;
 using System;
 using System.Collections.Generic;
@@ -18,11 +14,8 @@ using System.Threading.Tasks;
 
 using COSXML.Model.Tag;
 using System.IO;
-using CloudRenderWindows.Model.Message;
 using System.Security.Cryptography;
 
-using RalriLia.Shared.MODEL.Render3x;
-using RalriLia.Shared.MODEL.File;
 
 namespace CloudRenderWindows.Transfer
 {
@@ -38,8 +31,8 @@ namespace CloudRenderWindows.Transfer
             // Otherwise the task status has been updated before false is returned.
             try
             {
-                TencentTransfer tencentTransfer = new TencentTransfer(downInfo.bucketName, downInfo.engineVersionBucketPrex);
-                COSXML.Model.Tag.ListBucket result = tencentTransfer.ListObjects(downInfo.pathRendrAssembly);
+                TencentTransfer tencentTransfer = new TencentTransfer(downInfo.OssBucket, downInfo.engineVersionBucketPrex);
+                COSXML.Model.Tag.ListBucket result = tencentTransfer.ListObjects(downInfo.ServerFilePath);
                 List<COSXML.Model.Tag.ListBucket.Contents> contentsList = new List<ListBucket.Contents>();
                 foreach (ListBucket.Contents content in result.contentsList)
                 {
@@ -63,9 +56,9 @@ namespace CloudRenderWindows.Transfer
                     // Keys not already containing the task id go under a folder named after it.
                     // For example, key "/scene/a.max" with id 42 becomes "42\scene/a.max". The
                     // check matches the id anywhere in the key, not just as a folder name.
-                    if (filePathAss.IndexOf(downInfo.renderTaskId.ToString()) < 0)
+                    if (filePathAss.IndexOf(downInfo.TaskId.ToString()) < 0)
                     {
-                        filePathAss = downInfo.renderTaskId.ToString() + @"\" + filePathAss;
+                        filePathAss = downInfo.TaskId.ToString() + @"\" + filePathAss;
                     }
                     // Paths are joined by plain concatenation, so localFilePath must end with a
                     // directory separator.
@@ -97,25 +90,25 @@ namespace CloudRenderWindows.Transfer
                         }
                         else
                         {
-                            string failTxt = nameof(LLTaskRender) + ".DownloadData 下载失败:" + downInfo.renderTaskId;
-                            LogManage.Log(LogFileNameEnum.VIEW.ToString(), failTxt, null, LogLevelEnum.ERROR);
+                            string failTxt = nameof(LLTaskRender) + ".DownloadData 下载失败:" + downInfo.TaskId;
+                            GlobalInfo.Log.Error(failTxt);
                             // The server base URL comes from the line whose key matches the bucket
                             // prefix.
                             var port = CloudRenderWindows.ViewModels.Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(p => p.key == downInfo.engineVersionBucketPrex);
                             //向服务器汇报
-                            bool marked = await Api.OssMark(downInfo.renderTaskId, nameof(ApiRender3x.OssMarkSingle),
-                                port.ex_Url + Render3xUrl.OssMarkUrl);
+                            bool marked = await Api.OssMark(downInfo.TaskId, "OssMarkSingle",
+                                Render3xUrl.OssMarkUrl);
                             // The job is flagged either way. A successful report moves it to
                             // RenderFinishTransitData, a failed one to UploadFail, and the method
                             // returns false in both cases.
                             if (marked)
                             {
-                                CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.renderTaskId,
+                                CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId,
                                     CloudRenderWindows.Enum.Render3xStatus.RenderFinishTransitData, 0);
                             }
                             else
                             {
-                                CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.renderTaskId,
+                                CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId,
                                     CloudRenderWindows.Enum.Render3xStatus.UploadFail, 0);
                             }
                             return (false);
@@ -127,22 +120,22 @@ namespace CloudRenderWindows.Transfer
             catch (Exception ex)
             {
                 string txt = nameof(LLTaskRender) + ".DownloadData:" + ex.ToString();
-                LogManage.Log(LogFileNameEnum.VIEW.ToString(), txt, null, LogLevelEnum.ERROR);
+                GlobalInfo.Log.Error(txt);
                 // Reports the same way as the retry path, but also logs when the report itself
                 // fails.
                 var port = CloudRenderWindows.ViewModels.Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(p => p.key == downInfo.engineVersionBucketPrex);
                 //向服务器汇报
-                if (Api.OssMark(downInfo.renderTaskId, nameof(ApiRender3x.OssMarkSingle),
-                    port.ex_Url + Render3xUrl.OssMarkUrl).GetAwaiter().GetResult())
+                if (Api.OssMark(downInfo.TaskId, "OssMarkSingle",
+                    Render3xUrl.OssMarkUrl).GetAwaiter().GetResult())
                 {
-                    CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.renderTaskId,
+                    CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId,
                         CloudRenderWindows.Enum.Render3xStatus.RenderFinishTransitData, 0);
                 }
                 else
                 {
-                    string markTxt = nameof(LLTaskRender) + ".DownloadData 汇报失败:" + downInfo.renderTaskId;
-                    LogManage.Log(LogFileNameEnum.VIEW.ToString(), markTxt, null, LogLevelEnum.ERROR);
-                    CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.renderTaskId,
+                    string markTxt = nameof(LLTaskRender) + ".DownloadData 汇报失败:" + downInfo.TaskId;
+                    GlobalInfo.Log.Error(markTxt);
+                    CloudRenderWindows.ViewModels.Render3xViewModel.Instance.DownloadUpdataTask(downInfo.TaskId,
                         CloudRenderWindows.Enum.Render3xStatus.UploadFail, 0);
                 }
             }

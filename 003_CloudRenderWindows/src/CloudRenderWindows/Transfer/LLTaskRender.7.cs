@@ -1,6 +1,6 @@
+using PelneZa;
 using CloudRenderWindows.DB;
 using CloudRenderWindows.Enum;
-using CloudRenderWindows.Help;
 using CloudRenderWindows.ViewModels;
 using RalriLia.Shared.Model;
 using RalriLia.Shared.Render;
@@ -36,22 +36,22 @@ namespace CloudRenderWindows.Transfer
             if (result)
             {
                 // Only the first earlier failure entry for this job is removed.
-                var failInfo = RenderData.downloadFail3Infos.FirstOrDefault(x => x.DbID == downloadInfo.DbID);
+                var failInfo = RenderData.downloadFail3Infos.FirstOrDefault(x => x.TaskId == downloadInfo.TaskId);
                 if (failInfo != null)
                 {
                     RenderData.downloadFail3Infos.Remove(failInfo);
                 }
                 LLRender dbTask = new LLRender();
-                dbTask.CloudTaskId = downloadInfo.DbID;
-                dbTask.FilePath = localOutFile;
+                dbTask.TaskId = downloadInfo.TaskId;
+                dbTask.TaskSavePath = localOutFile;
                 await RenderSqlLiteDB.AddRenderTask(dbTask);
                 CloudRenderWindows.ViewModels.RenderSettingInfo.AddRenders(dbTask);
-                Render3xViewModel.Instance.DownloadUpdataTask(downloadInfo.DbID, Render3xStatus.Downloaded, 0d);
+                Render3xViewModel.Instance.DownloadUpdataTask(downloadInfo.TaskId, Render3xStatus.Downloaded, 0d);
                 var line = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(x => x.Type == 498);
                 // The service is told last, so a failing request still leaves the local record and
                 // the downloaded status in place.
-                await RenderUn.Instance.RenderAsyncEx<Render3xResultDto>(line.ex_Url + Render3xUrl.DownloadTaskCountUrl,
-                    new { min = AppHelper.RenderToPluginData.Min, taskId = downloadInfo.DbID }, HttpMethod.Post);
+                await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.DownloadTaskCountUrl,
+                    new { min = AppHelper.RenderToPluginData.Min, taskId = downloadInfo.TaskId }, HttpMethod.Post);
             }
         }
     }

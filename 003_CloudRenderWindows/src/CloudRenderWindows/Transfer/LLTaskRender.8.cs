@@ -1,11 +1,11 @@
+using System.Collections.Generic;
+using PelneZa;
 using Caliburn.Micro;
 using RalriLia.Shared.Model;
 using RalriLia.Shared.Render;
 using CloudRenderWindows.Enum;
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Output.Amazon;
 using CloudRenderWindows.OctaneEngine;
-using CloudRenderWindows.RemoteTransfer;
 using CloudRenderWindows.ViewModels;
 using RalriLia.Shared;
 using PelneZa.Business.Render;
@@ -22,7 +22,7 @@ namespace CloudRenderWindows.Transfer
         async Task UploadRenderInfo(UploadRenderInfo uploadRenderDto)
         {
             // Skips submission for a task the user has already stopped.
-            if (RenderSettingInfo.IsTaskStopped(uploadRenderDto.TaskId))
+            if (RenderData.IsCancelUpload(uploadRenderDto.TaskId))
             {
                 return;
             }
@@ -34,17 +34,17 @@ namespace CloudRenderWindows.Transfer
             // line is null and the next access throws.
             BucketPortInfo line = Render3xViewModel.Instance.LineInfo.Values
                 .FirstOrDefault(X => X.Port == uploadRenderDto.SpecifiedPort);
-            var data = new { userId = UserInfo.Instance.UserId, nodeId = nodeId, json = json };
-            var renderResult = Api.Instance
-                    .RenderAsyncEx<Render3xResultDto>(line.ex_Url + Render3xUrl.SubmitTaskUrl, data, CancellationToken.None);
+            var data = new { userId = GlobalInfo.UserInfo.UserId, nodeId = nodeId, json = json };
+            var renderResult = GlobalInfo.Web
+                    .RenderAsyncEx<Render3xResultDto>(Render3xUrl.SubmitTaskUrl, data, CancellationToken.None);
             Render3xResultDto result = await renderResult;
             if (result != null && result.ApiResult)
             {
                 Render3xViewModel.Instance.InsertOrUpdateTask(uploadRenderDto, Render3xStatus.PlanRender, 0d, 0L);
             }
-            else if (!RenderSettingInfo.IsTaskStopped(uploadRenderDto.TaskId))
+            else if (!RenderData.IsCancelUpload(uploadRenderDto.TaskId))
             {
-                TaskHelper.CommonTaskHelper.WinGUIMainView.ShowErrorMsg("RenderFailPrompt", null);
+                GlobalInfo.Tip.ShowCenterTip("RenderFailPrompt");
                 Render3xViewModel.Instance.InsertOrUpdateTask(uploadRenderDto, Render3xStatus.UploadFail, 0d, 0L);
             }
         }
@@ -75,7 +75,7 @@ namespace CloudRenderWindows.Transfer
                 {
                     if (S)
                     {
-                        LoggerHelper.Logger(savePath + " 文件下载成功");
+                        GlobalInfo.Log.Info(savePath + " 文件下载成功");
                     }
                     // Counts every finished file, whether it succeeded or not; only successful
                     // ones are logged.
@@ -98,8 +98,8 @@ namespace CloudRenderWindows.Transfer
                 {
                     FileName = string.Concat(RenderSettingInfo.GetOriginalFileSize(downloadInfo).ToString(), 12666.ToString(), FileName);
                 }
-                TaskHelper.CommonTaskHelper.WinGUIMainView.ShowMsg(AddressKey, null);
-                TaskHelper.CommonTaskHelper.WinGUIMainView.ShowMsg(Path.Combine(savePath, FileName), null);
+                GlobalInfo.Log.Info(AddressKey);
+                GlobalInfo.Log.Info(Path.Combine(savePath, FileName));
                 Boolean RES = await Engine.DownloadFile(AddressKey, tokenSource, Path.Combine(savePath, FileName), configuration);
                 if (!RES)
                 {
@@ -108,6 +108,19 @@ namespace CloudRenderWindows.Transfer
                     return;
                 }
             }
+        }
+
+        /// <summary>
+        /// 任务结果文件的下载地址（结果域名 + 服务器上的输出路径）
+        /// </summary>
+        private static Tuple<List<string>, long> GetFilesPath(RenderDownloadInfo downloadInfo)
+        {
+            var files = new List<string>();
+            if (!string.IsNullOrEmpty(downloadInfo.Domain) && !string.IsNullOrEmpty(downloadInfo.ServerFilePath))
+            {
+                files.Add(downloadInfo.Domain.TrimEnd('/') + "/" + downloadInfo.ServerFilePath.TrimStart('/'));
+            }
+            return new Tuple<List<string>, long>(files, downloadInfo.TaskId);
         }
     }
 }

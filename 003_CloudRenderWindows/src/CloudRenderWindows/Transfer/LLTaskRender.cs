@@ -8,17 +8,20 @@ using System.Threading.Tasks;
 using PelneZa;
 using PelneZa.Business;
 using PelneZa.Business.Render;
-using PelneZa.Business.Update;
+using CloudRenderWindows.Enum;
+using CloudRenderWindows.Upload.OssSdk.Ucloud;
 using Newtonsoft.Json;
 using CloudRenderWindows.Native;
-using CloudRenderWindows.Pages.Message;
-using static PelneZa.Business.ModelRequset;
+
 namespace CloudRenderWindows.Transfer
 {
     public partial class LLTaskRender
     {
         public CancellationTokenSource tokenSource;
-        public static ConcurrentQueue<RenderDownloadInfo> downloadQueue;
+        public static ConcurrentQueue<RenderDownloadInfo> downloadQueue = new ConcurrentQueue<RenderDownloadInfo>();
+        public ConcurrentQueue<UploadRenderInfo> UploadQueue = new ConcurrentQueue<UploadRenderInfo>();
+        public Action<long, long> UploadProgress;
+        public Action<long, long> DownloadProgressCallBack;
         private static Action<long> _cancelAction;
         public static Action<long> CancelAction { get { return _cancelAction; } set { _cancelAction = value; } }
         string _curDiskPath;
@@ -38,6 +41,17 @@ namespace CloudRenderWindows.Transfer
             UploadProgress = new Action<long, long>(FileUploadProgress.RenderUpload);
             DownloadProgressCallBack = new Action<long, long>(FileUploadProgress.RenderDownload);
         }
+        private void CancelTask(long taskId)
+        {
+            if (taskId != 0 && !RenderData.DeleteUpload3xLst.Contains(taskId))
+            {
+                RenderData.DeleteUpload3xLst.Add(taskId);
+            }
+        }
+        private static bool IsCanceled(long taskId)
+        {
+            return RenderData.IsCancelUpload(taskId);
+        }
         public static void CloseStopTask()
         {
             // Stops the upload whose task id was last stored in CurrentUploadTaskId, through
@@ -46,12 +60,13 @@ namespace CloudRenderWindows.Transfer
         }
         public void ConsumeUpload()
         {
-            Task.Run(() => UploadTask());
+            Task.Run(() => RenderUpload());
         }
         public Task Upload(UploadRenderInfo uploadRenderDto)
         {
-            return Singleton.GlobalPool.AddLongTask(() =>
+            return Task.Factory.StartNew(() =>
             {
+                UploadQueue.Enqueue(uploadRenderDto);
                 SubmitTask(uploadRenderDto);
                 // Busy-waits with no delay until UploadQueue is empty, keeping a pool thread
                 // spinning for the whole time other queued uploads remain.
@@ -62,7 +77,7 @@ namespace CloudRenderWindows.Transfer
                         break;
                     }
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
         }
         public bool UploadTask(UploadRenderInfo uploadRenderDto)
         {
@@ -88,19 +103,19 @@ namespace CloudRenderWindows.Transfer
                 {
                     // The Ucloud uploader reports an int, which is forwarded as the second
                     // progress value for this upload's Id.
-                    UploadProgress?.Invoke(uploadRenderDto.Id, progress);
+                    UploadProgress?.Invoke(uploadRenderDto.TaskId, progress);
                 });
                 List<string> urls;
                 if (!multiUploader.MUpload(out urls, -1))
                 {
-                    Logger.Error($"--");
+                    GlobalInfo.Log.Error($"--");
                     return false;
                 }
                 return true;
             }
             catch (Exception e)
             {
-                Logger.Error($"cloud render ucloud upload error : {e}");
+                GlobalInfo.Log.Error($"cloud render ucloud upload error : {e}");
                 return false;
             }
         }
@@ -126,7 +141,7 @@ namespace CloudRenderWindows.Transfer
                     uploadRenderDto.TotalSize = fileSize;
                     if (UploadProgress != null)
                     {
-                        UploadProgress(uploadRenderDto.Id, uploadedSize);
+                        UploadProgress(uploadRenderDto.TaskId, uploadedSize);
                     }
                 }));
                 if (!taskTransferTencent.InitMultiUpload(uploadRenderDto.StorePath))
@@ -175,11 +190,11 @@ namespace CloudRenderWindows.Transfer
                 {
                     return false;
                 }
-                Logger.Error($"aliyun upload task : {uploadRenderDto.TaskId}");
+                GlobalInfo.Log.Error($"aliyun upload task : {uploadRenderDto.TaskId}");
             }
             catch (System.Exception e)
             {
-                Logger.Error(FormatLog.Exception("upload taskRender to Aliyun"), e);
+                GlobalInfo.Log.Error(FormatLog.Exception("upload taskRender to Aliyun"), e);
                 // After a failure the current render upload id is kept in _curDiskPath and passed
                 // to the next Aliyun upload call.
                 _curDiskPath = AliyunTransfer.renderUploadId;
@@ -189,7 +204,7 @@ namespace CloudRenderWindows.Transfer
         }
         public Task SubmitTask(UploadRenderInfo uploadRenderDto)
         {
-            return Singleton.GlobalPool.AddLongTask(() =>
+            return Task.Factory.StartNew(() =>
             {
                 //上传文件
                 bool result = UploadTask(uploadRenderDto);
@@ -201,28 +216,28 @@ namespace CloudRenderWindows.Transfer
                 {
                     // The render job is submitted only after a successful upload; a cancelled
                     // upload also returns true, so it is submitted as well.
-                    SubmitHelper.SubmitTaskRender(uploadRenderDto);
+                    UploadRenderInfo(uploadRenderDto).GetAwaiter().GetResult();
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
         }
         public void ConsumeDownload()
         {
-            Task.Run(() => DownloadTaskTest());
+            Task.Run(() => RenderDownload());
         }
         public static void AddDownload(RenderDownloadInfo render)
         {
             // A render is queued only when no queued entry has the same renderId, so a repeated
             // request does not download twice; the check and the enqueue are separate steps.
-            if (downloadQueue.FirstOrDefault(x => x.renderId == render.renderId) == null)
+            if (downloadQueue.FirstOrDefault(x => x.TaskId == render.TaskId) == null)
             {
                 downloadQueue.Enqueue(render);
             }
         }
         public Task Download(RenderDownloadInfo downloadInfo)
         {
-            return Singleton.GlobalPool.AddLongTask(() =>
+            return Task.Factory.StartNew(() =>
             {
-                DownloadTask(downloadInfo);
+                RenderDownload(downloadInfo).GetAwaiter().GetResult();
                 // Spins until downloadQueue is empty, holding the pool task for as long as any
                 // download stays queued.
                 while (true)
@@ -232,7 +247,7 @@ namespace CloudRenderWindows.Transfer
                         break;
                     }
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
         }
     }
 }

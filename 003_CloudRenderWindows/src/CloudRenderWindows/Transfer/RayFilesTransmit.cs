@@ -1,6 +1,5 @@
 using CloudRenderWindows.Enum;
 using PelneZa;
-using PelneZa.Osrelated;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -111,6 +110,16 @@ namespace CloudRenderWindows.Transfer
         //用来提交渲染任务执行的文件
         private static string _UploadFolder = @"Tmp\";
 
+        public RayFilesTransmit(long taskId, string domain, int inputSid, int outputSid, int configSid, int userId)
+        {
+            TaskId = taskId;
+            Domain = domain;
+            InputSid = inputSid;
+            OutputSid = outputSid;
+            ConfigSid = configSid;
+            UserId = userId;
+        }
+
 
         //解算使用
         public int UploadAnalysisFile(string filePath) {
@@ -175,18 +184,18 @@ namespace CloudRenderWindows.Transfer
                 // other threads in the meantime.
                 p.WaitForExit();
 
-                LoggerHelper.Info(" appPid = " + appPid);
+                GlobalInfo.Log.Info(" appPid = " + appPid);
                 if (appPid != 0)
                 {
                     // The client key is masked before the arguments are logged.
                     var safeParams = string.IsNullOrEmpty(_clientKey) || paramsStr == null ? paramsStr : paramsStr.Replace(_clientKey, "***");
-                    LoggerHelper.Info(" paramsStr = " + safeParams);
+                    GlobalInfo.Log.Info(" paramsStr = " + safeParams);
                 }
                 exitCode = appPid;
             }
             catch (Exception ex)
             {
-                LoggerHelper.Error("exe exception: " + ex);
+                GlobalInfo.Log.Error("exe exception: " + ex);
                 exitCode = -1;
             }
 
@@ -261,7 +270,7 @@ namespace CloudRenderWindows.Transfer
             //获取下载进度
             if (e.Data.Contains(" Down "))
             {
-                LoggerHelper.Info(e.Data);
+                GlobalInfo.Log.Info(e.Data);
 
                 if (e.Data.IndexOf(" %") == -1)
                 {
@@ -336,12 +345,12 @@ namespace CloudRenderWindows.Transfer
 
             if (System.IO.File.Exists(exeFile))
             {
-                var root = PelneZa.JsonHelper.JsonToObject<Dictionary<string, object>>(System.IO.File.ReadAllText(exeFile));
-                var data = PelneZa.JsonHelper.JsonToObject<Dictionary<string, object>>(root["data"].ToString());
-                var info = PelneZa.JsonHelper.JsonToObject<Dictionary<string, object>>(data["info"].ToString());
+                var root = PelneZa.JsonHelper.JsonDeserialize<Dictionary<string, object>>(System.IO.File.ReadAllText(exeFile));
+                var data = PelneZa.JsonHelper.JsonDeserialize<Dictionary<string, object>>(root["data"].ToString());
+                var info = PelneZa.JsonHelper.JsonDeserialize<Dictionary<string, object>>(data["info"].ToString());
 
                 var projectRename = info["projectrename"].ToString();
-                var assets = PelneZa.JsonHelper.JsonToObject<List<string>>(info["asset"].ToString());
+                var assets = PelneZa.JsonHelper.JsonDeserialize<List<string>>(info["asset"].ToString());
 
                 var renderProjectPath = projectRename.Trim();
 

@@ -9,7 +9,6 @@ using System.Windows;
 using CloudRenderWindows.DB;
 using CloudRenderWindows.Enum;
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Utils;
 using CloudRenderWindows.ViewModels;
 using RalriLia.Shared;
 using PelneZa;
@@ -84,7 +83,7 @@ namespace CloudRenderWindows.Transfer
 
                         if (RenderData.queue1.TryPeek(out UploadRenderInfo info))
                         {
-                            if (!RenderData.DeleteUpload1Lst.Contains(info.render_id))
+                            if (!RenderData.DeleteUpload1Lst.Contains(info.TaskId))
                             {
                                 await Upload(info);
                             }
@@ -97,14 +96,14 @@ namespace CloudRenderWindows.Transfer
                     }
                     catch (Exception ex)
                     {
-                        MgLogManager.Logger.Error("" + ex?.Message, null);
+                        GlobalInfo.Log.Error("" + ex?.Message, null);
                         // Backs off 2 seconds after an error; the failed entry is not dequeued, so
                         // the same item is retried on the next pass.
                         await Task.Delay(2000);
                     }
                 }
 
-                RenderData.queue1.Clear();
+                while (RenderData.queue1.TryDequeue(out _)) { }
             });
         }
         
@@ -118,31 +117,31 @@ namespace CloudRenderWindows.Transfer
         public async Task Upload(UploadRenderInfo uploadInfo)
         {
             // Records which render is uploading now; it is never reset after Upload returns.
-            CurrentUploadTaskId = uploadInfo.render_id;
+            CurrentUploadTaskId = uploadInfo.TaskId;
 
             //1、获取中转服务器
-            var tpBid = new { token = UserContext.Current.Token, render_id = uploadInfo.render_id };
+            var tpBid = new { token = GlobalInfo.UserToken, render_id = uploadInfo.TaskId };
             // Each upload asks for its own transfer server; without a successful reply the task is
             // shown as CreateFail.
-            var bidTask = await HttpClientWebHelper.Instance.PostAsync<WebResult<TransferBid>>(
+            var bidTask = await GlobalInfo.Web.PostAsync<WebResult<TransferBid>>(
                 RenderUrl.GetBidUrl, tpBid, false);
             if (bidTask == null || !bidTask.IsOk)
             {
-                MgLogManager.Logger.Error("", null);
+                GlobalInfo.Log.Error("", null);
                 Render1ViewModel.Instance.InsertOrUpdateTask(uploadInfo, Render1Status.CreateFail, 0, "", 0, 0);
                 return;
             }
 
             var rayBid = bidTask.data;
             //2、上传任务
-            var rayTransfer = new RayFilesTransmit(uploadInfo.render_id, rayBid.domain, rayBid.input_bid,
+            var rayTransfer = new RayFilesTransmit(uploadInfo.TaskId, rayBid.domain, rayBid.input_bid,
                 rayBid.output_bid, rayBid.config_bid,rayBid.inUserId);
 
 
             var transferResult = rayTransfer.UploadPre();
             if (!transferResult)
             {
-                MgLogManager.Logger.Error("", null);
+                GlobalInfo.Log.Error("", null);
                 Render1ViewModel.Instance.InsertOrUpdateTask(uploadInfo, Render1Status.CreateFail, 0, "", 0, 0);
                 return;
             }
@@ -152,7 +151,7 @@ namespace CloudRenderWindows.Transfer
             {
                 // Re-checked before every file so a task deleted mid-upload stops without being
                 // marked failed.
-                if (RenderData.DeleteUpload1Lst.Contains(uploadInfo.render_id))
+                if (RenderData.DeleteUpload1Lst.Contains(uploadInfo.TaskId))
                 {
                     return;
                 }
@@ -163,7 +162,7 @@ namespace CloudRenderWindows.Transfer
                 // left as they are instead of shown as failed.
                 if (ret != 0)
                 {
-                    if (!RenderData.DeleteUpload1Lst.Contains(uploadInfo.render_id))
+                    if (!RenderData.DeleteUpload1Lst.Contains(uploadInfo.TaskId))
                     {
                         Render1ViewModel.Instance.InsertOrUpdateTask(uploadInfo, Render1Status.CreateFail, 0, "", 0, 0);
                     }
@@ -176,7 +175,7 @@ namespace CloudRenderWindows.Transfer
 
             if (rayTransfer.Upload(rayTransfer.GetUploadFile() + "") != 0)
             {
-                if (!RenderData.DeleteUpload1Lst.Contains(uploadInfo.render_id))
+                if (!RenderData.DeleteUpload1Lst.Contains(uploadInfo.TaskId))
                 {
                     Render1ViewModel.Instance.InsertOrUpdateTask(uploadInfo, Render1Status.CreateFail, 0, "", 0, 0);
                 }
@@ -184,10 +183,10 @@ namespace CloudRenderWindows.Transfer
             }
 
             //上传后开始渲染
-            var t = new { token = UserContext.Current.Token, render_id = uploadInfo.render_id, desc = "" };
+            var t = new { token = GlobalInfo.UserToken, render_id = uploadInfo.TaskId, desc = "" };
             // The job is submitted for rendering only after every file has uploaded; the reply
             // carries the queue position shown as PlanRender.
-            var tsk = await HttpClientWebHelper.Instance.PostAsync<WebResult<WaitNumDto>>(RenderUrl.SubmitTaskUrl, t, false);
+            var tsk = await GlobalInfo.Web.PostAsync<WebResult<WaitNumDto>>(RenderUrl.SubmitTaskUrl, t, false);
 
             if (tsk != null && tsk.IsOk)
             {
@@ -196,7 +195,7 @@ namespace CloudRenderWindows.Transfer
             }
             else
             {
-                MgLogManager.Logger.Error(string.Format("", uploadInfo.render_id), null);
+                GlobalInfo.Log.Error(string.Format("", uploadInfo.TaskId), null);
             }
         }
 
@@ -211,7 +210,7 @@ namespace CloudRenderWindows.Transfer
         {
             // Skips a render_id already queued or in progress; the check and Enqueue are separate
             // steps, so two callers racing with the same id can both add it.
-            if (downloadQueue.FirstOrDefault(o => o.render_id == render.render_id) == null)
+            if (downloadQueue.FirstOrDefault(o => o.TaskId == render.TaskId) == null)
             {
                 downloadQueue.Enqueue(render);
             }
@@ -260,18 +259,18 @@ namespace CloudRenderWindows.Transfer
                 Directory.CreateDirectory(p);
             }
 
-            var f = new { token = UserContext.Current.Token, render_id = downloadInfo.render_id };
-            var getBidTask = await HttpClientWebHelper.Instance.PostAsync<WebResult<TransferBid>>(RenderUrl.GetBidUrl, f, false);
+            var f = new { token = GlobalInfo.UserToken, render_id = downloadInfo.TaskId };
+            var getBidTask = await GlobalInfo.Web.PostAsync<WebResult<TransferBid>>(RenderUrl.GetBidUrl, f, false);
             // getBidTask is used without a null or IsOk check.
             var rayBid = getBidTask.data;
-            var downloadTask = new RayFilesTransmit(downloadInfo.render_id, rayBid.domain, rayBid.input_bid,
-                rayBid.output_bid, rayBid.config_bid, rayBid.inUserId).Download(downloadInfo.render_name, p);
+            var downloadTask = new RayFilesTransmit(downloadInfo.TaskId, rayBid.domain, rayBid.input_bid,
+                rayBid.output_bid, rayBid.config_bid, rayBid.inUserId).Download(downloadInfo.SceneName, p);
             // On failure the record is kept once in downloadFail1Infos and stays there until a
             // later successful download removes it.
             if (downloadTask != 0)
             {
-                Render1ViewModel.Instance.DownloadUpdataTask(downloadInfo.render_id, Render1Status.DownloadFail, 0, "");
-                if (RenderData.downloadFail1Infos.FirstOrDefault(o => o.render_id == downloadInfo.render_id) == null)
+                Render1ViewModel.Instance.DownloadUpdataTask(downloadInfo.TaskId, Render1Status.DownloadFail, 0, "");
+                if (RenderData.downloadFail1Infos.FirstOrDefault(o => o.TaskId == downloadInfo.TaskId) == null)
                 {
                     RenderData.downloadFail1Infos.Add(downloadInfo);
                 }
@@ -282,10 +281,10 @@ namespace CloudRenderWindows.Transfer
             {
                 // Results land in a subfolder named after render_name; its files are moved up into
                 // the save folder and the subfolder is deleted.
-                var resultDir = Path.Combine(p, downloadInfo.render_name);
+                var resultDir = Path.Combine(p, downloadInfo.SceneName);
                 if (Directory.Exists(resultDir))
                 {
-                    var files = new DirectoryInfo(resultDir).GetFiles("", SearchOption.AllDirectories);
+                    var files = new DirectoryInfo(resultDir).GetFiles("*", SearchOption.AllDirectories);
                     foreach (var file in files)
                     {
                         // Takes the part after the last backslash, i.e. the bare file name, so
@@ -293,7 +292,12 @@ namespace CloudRenderWindows.Transfer
                         string lastName = file.FullName.Substring(file.FullName.LastIndexOf('\\') + 1);
                         // Overwrite is true, so same-named files from different subfolders replace
                         // each other.
-                        File.Move(file.FullName, Path.Combine(p, downloadInfo.file_name + "" + lastName), true);
+                        string target = Path.Combine(p, downloadInfo.SceneName + "" + lastName);
+                        if (File.Exists(target))
+                        {
+                            File.Delete(target);
+                        }
+                        File.Move(file.FullName, target);
                     }
 
                     Directory.Delete(resultDir, true);
@@ -305,22 +309,22 @@ namespace CloudRenderWindows.Transfer
 
             // Any earlier failure record for this render is dropped once the download has
             // succeeded.
-            var failInfo = RenderData.downloadFail1Infos.FirstOrDefault(o => o.render_id == downloadInfo.render_id);
+            var failInfo = RenderData.downloadFail1Infos.FirstOrDefault(o => o.TaskId == downloadInfo.TaskId);
             if (failInfo != null)
             {
                 RenderData.downloadFail1Infos.Remove(failInfo);
             }
 
             LLRender render = new LLRender();
-            render.RenderDataId = downloadInfo.render_id;
-            render.Tag = p;
+            render.TaskId = downloadInfo.TaskId;
+            render.TaskSavePath = p;
             // Saved both to the local database and to RenderSettingInfo, with the save path in
-            // Tag.
+            // TaskSavePath.
             await RenderSqlLiteDB.AddRenderTask(render);
             RenderSettingInfo.AddRenders(render);
-            var g = new { render_id = downloadInfo.render_id, token = UserContext.Current.Token };
-            await HttpClientWebHelper.Instance.PostAsync<WebResult>(RenderUrl.AddDownTimes, g, false);
-            Render1ViewModel.Instance.DownloadUpdataTask(downloadInfo.render_id, Render1Status.Downloaded, 0, "");
+            var g = new { render_id = downloadInfo.TaskId, token = GlobalInfo.UserToken };
+            await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.AddDownTimes, g, false);
+            Render1ViewModel.Instance.DownloadUpdataTask(downloadInfo.TaskId, Render1Status.Downloaded, 0, "");
         }
 
     }

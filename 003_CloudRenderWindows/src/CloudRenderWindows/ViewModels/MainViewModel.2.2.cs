@@ -1,23 +1,15 @@
-using CloudRenderWindows.Resources;
 using CloudRenderWindows.Transfer;
 using CloudRenderWindows.Views;
 using PelneZa;
 using PelneZa.Implements;
 using PelneZa.Implements.Api;
-using PelneZa.Interface;
-using PelneZa.Interface.Api;
-using PelneZa.Resources;
-using PelneZa.Templative;
 using System;
-using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
-using Point = PelneZa.Implements.Point;
 
 namespace CloudRenderWindows.ViewModels
 {
-    [LiuYunKuMetadata(AppType.Main)]
     public partial class MainViewModel : Screen, IApp
     {
         /// <summary>
@@ -57,7 +49,7 @@ namespace CloudRenderWindows.ViewModels
 
             VMLocator.Instance.Default();
 
-            SelectIndex = CurrentIndex;
+            SelectIndex = mSelectIndex;
         }
 
         /// <summary>
@@ -68,7 +60,7 @@ namespace CloudRenderWindows.ViewModels
             await Task.Run(async () =>
             {
                 //更新余量
-                var rtcResp = await client.PostAsync<WebResult<int>>(WebUrl.usableCount, data: new
+                var rtcResp = await GlobalInfo.Web.PostAsync<WebResult<int>>(WebUrl.usableCount, urlParam: new
                 {
                     type = 10,
                 });
@@ -94,17 +86,14 @@ namespace CloudRenderWindows.ViewModels
             });
         }
 
-        public bool IsCompany
-        {
-            // True for every company other than the special one, including a null Company unless
-            // the special value is itself null.
-            get => Company != Constant.SpecialCompany;
-        }
+        public double Height { get; set; }
+
+        public double Width { get; set; }
 
         private async Task InitData()
         {
-            RayRender = new RayRender();
-            llTaskRender = new LLTaskRender();
+            rayRender = new RayRender();
+            lltRender = new LLTaskRender();
 
 #pragma warning disable 4014 // 由于此调用不会等待，因此会在调用完成前继续执行当前方法
             // Queued and not awaited; the size may be set after InitData returns.
@@ -112,7 +101,7 @@ namespace CloudRenderWindows.ViewModels
             {
                 // Divides the 450 base size by the DPI factor; at a DpiX of 1.5 both Height and
                 // Width become 300.
-                Height = Width = 450 / Utils.DpiX;
+                Height = Width = 450 / Helper.DpiX;
             });
 #pragma warning restore 4014 // 由于此调用不会等待，因此会在调用完成前继续执行当前方法
 

@@ -2,14 +2,12 @@ using Caliburn.Micro;
 using COSXML.Model.Tag;
 using RalriLia.Shared;
 using RalriLia.Shared.Model;
-using LiuYunKu.Utils;
 using PelneZa;
 using PelneZa.Enums;
 using Newtonsoft.Json;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Reactive.Concurrency;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
@@ -19,9 +17,31 @@ namespace CloudRenderWindows.ViewModels
     /// <summary>
     /// 界面逻辑处理类
     /// </summary>
-    [LiuYunKuMetadata(AppType.IsRender)]
     public partial class MainViewModel : Screen, IApp
     {
+        private Render1ViewModel IOqx0id5Oa;
+        private Render3xViewModel f4nxjeBxtx;
+        private AppType pe1xD1k5RY;
+        private RelayCommand ou3xLOT6KD;
+        private RelayCommand svAxfv66R3;
+        private RelayCommand vV5xYog8qa;
+        private int WWWxZPx7jS;
+        private bool UswxI5GpD8;
+        private bool vkRxShaeAY;
+        private string snqxbLSlPV;
+        private RelayCommand T8qxBQn8Kw;
+        private int FrWxvVlxoV;
+        private bool N6Yx6KGX0n;
+        private bool mv5xHIWejG;
+        private string PLuxgUS4gT;
+        private int qLyxUwLDAk;
+        private Visibility x6nxsBJ3EF;
+        private ObservableCollection<Member> DPkx1Likun;
+        private Member UwrxcwlFtO;
+        private Visibility opHx5d9WDe;
+        private ObservableCollection<Member> cHHxXx1AJ3;
+        private int w7AxQLOFIn = 1;
+
         /// <summary>
         /// 渲染1ViewModel
         /// </summary>
@@ -48,16 +68,8 @@ namespace CloudRenderWindows.ViewModels
 
         public async Task InitRender3Line()
         {
-            var taskTmp = Task.Factory.StartNew(() =>
-            {
-                // Only render lines of this module's type are read; the query runs on a pool
-                // thread so the database read does not block the UI.
-                var lst = Caliburn.Micro.IoC.Get<IDBService<RenderLineDB>>().DB.Query().Where(x => x.RenderType == AppType.IsRender).ToList();
-                // The extension test is case-insensitive through ToLower, so ".MAX" also matches.
-                // A null ProjFileExt would throw inside the task and surface at the await.
-                Render3xVM.renderLines = new ObservableCollection<RenderLine>(lst.Where(x => x.ProjFileExt.ToLower() == ".max"));
-            });
-            await taskTmp;
+            // The render lines come from the 3x line service.
+            await GetLineInfo();
         }
 
         /// <summary>
@@ -77,15 +89,8 @@ namespace CloudRenderWindows.ViewModels
 
         public async Task InitCompanyMember()
         {
-            var taskTmp = Task.Factory.StartNew(() =>
-            {
-                // Keeps only department managers whose expiredTime is non-empty and either starts
-                // with "20" or ends with "2099/12/28"; an empty or null expiredTime excludes the
-                // member. Runs on a pool thread, so the property change is raised off the UI
-                // thread.
-                this.CompanyMemberLst = Caliburn.Micro.IoC.Get<ILocalDBService>().GetAll<Member>(x => !string.IsNullOrEmpty(x.expiredTime) && (x.expiredTime.StartsWith("20") || x.expiredTime.EndsWith("2099/12/28")) && x.isDepartmentManager);
-            });
-            await taskTmp;
+            // The company members come from the enterprise member service.
+            await Get3xCompanyMemberAsync();
         }
 
         /// <summary>
@@ -100,6 +105,7 @@ namespace CloudRenderWindows.ViewModels
                 {
                     ou3xLOT6KD = new RelayCommand((btn) =>
                     {
+                        SetRenderQueueWork(btn);
                     });
                 }
                 return ou3xLOT6KD;
@@ -117,6 +123,7 @@ namespace CloudRenderWindows.ViewModels
                 {
                     svAxfv66R3 = new RelayCommand((obj) =>
                     {
+                        RenderSettingFunc(obj);
                     });
                 }
                 return svAxfv66R3;
@@ -132,14 +139,14 @@ namespace CloudRenderWindows.ViewModels
 
             var rechargeType = RechargeTypeEnum.Common;
             // Chinese-language builds open the HFQ recharge type; all others open Common.
-            if (AppSettingUtil.Language == LanguageEnum.CN)
+            if (LanguageManager.Instance.Current.Type == Language.Chinese)
                 rechargeType = RechargeTypeEnum.HFQ;
 
             msg = new Tuple<RechargeTypeEnum, RechargePageEnum>(rechargeType, RechargePageEnum.Normal);
 
             // Published on a background thread, so handlers of "ShowRecharge" that touch UI must
             // marshal back themselves.
-            IoC.Get<IEventAggregator>().PublishOnBackgroundThread("ShowRecharge", msg);
+            IoC.Get<IEventAggregator>().PublishOnBackgroundThreadAsync(msg);
         }
 
         /// <summary>
@@ -154,12 +161,12 @@ namespace CloudRenderWindows.ViewModels
 
             // The mapping is the reverse of Recharge: Chinese-language builds send Common and
             // other languages send HFQ.
-            if (AppSettingUtil.Language == LanguageEnum.CN)
+            if (LanguageManager.Instance.Current.Type == Language.Chinese)
                 msg = new Tuple<RechargeTypeEnum, RechargePageEnum>(memberLevel, rechagePageEnum);
             else
                 msg = new Tuple<RechargeTypeEnum, RechargePageEnum>(RechargeTypeEnum.HFQ, RechargePageEnum.Normal);
 
-            IoC.Get<IEventAggregator>().PublishOnBackgroundThread("ShowRecharge", msg);
+            IoC.Get<IEventAggregator>().PublishOnBackgroundThreadAsync(msg);
         }
 
         /// <summary>
@@ -169,7 +176,7 @@ namespace CloudRenderWindows.ViewModels
         {
             // The page address is the configured WebUrl joined directly to the relative path, so
             // WebUrl must carry whatever separator the path needs.
-            IoC.Get<IBrowserService>().Open(ConfigSoftUtil.GetValue("WebUrl") + WebUrlHelper.RenderHelp, null, BrowserTypeEnum.Normal);
+            IoC.Get<IBrowserService>().Open(ApiAddress.WebUrl + WebUrlHelper.RenderHelp);
         }
 
         /// <summary>
@@ -177,7 +184,7 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public void RenderPrice()
         {
-            IoC.Get<IBrowserService>().Open(ConfigSoftUtil.GetValue("WebUrl") + WebUrlHelper.RenderPrice, null, BrowserTypeEnum.Normal);
+            IoC.Get<IBrowserService>().Open(ApiAddress.WebUrl + WebUrlHelper.RenderPrice);
         }
 
         /// <summary>

@@ -1,15 +1,9 @@
+using CloudRenderWindows.Enum;
 using Caliburn.Micro;
-using Caliburn.Micro.Core;
-using CloudRenderWindows.Events;
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Models;
 using CloudRenderWindows.Views;
-using RalriLia.Shared.DataRepository;
 using RalriLia.Shared.Model;
 using PelneZa;
-using PelneZa.Helpers;
-using PelneZa.Helpers.Utils;
-using PelneZa.Http;
 using PelneZa.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
@@ -22,6 +16,9 @@ namespace CloudRenderWindows.ViewModels
 {
     public partial class MainViewModel : Screen, IApp
     {
+        private Member Di3xwRpmE9;
+        private int rF7xNVlwNE = 1;
+
         public Member CurrentCompanyMember3x
         {
             get { return Di3xwRpmE9; }
@@ -53,7 +50,7 @@ namespace CloudRenderWindows.ViewModels
         public void RenderTicket()
         {
 
-            MgService.Invoke("Dispatcher", "ShowSeatChange", null, new Dictionary<string, object> { { "type", MgShowType.渲染 }, { "price", 0 } });
+            GlobalInfo.Service.Invoke("Dispatcher", "ShowSeatChange", null, new Dictionary<string, object> { { "type", MgShowType.渲染 }, { "price", 0 } });
         }
 
         private void SelectIndexFunc(object b)
@@ -69,10 +66,11 @@ namespace CloudRenderWindows.ViewModels
 
         private async void ShowAdFunc(object b)
         {
-            var result = await PelneZa.LCache.BulletinRepo.GetRenderAd();
+            await GetRenderAd();
+            var result = AdInfo;
             if (result != null)
             {
-                GlobalHelpers.ShowTicketAd(result.place_id);
+                GlobalInfo.Service.Invoke("ShowTicketAd", result.place_id);
             }
         }
 
@@ -103,7 +101,7 @@ namespace CloudRenderWindows.ViewModels
                 }
                 billTicket = string.Join(",", r3xVMTasks.Select(p => p.TaskInfo.submit_id));
             }
-            MgService.Invoke("Dispatcher", "ShowSet", new RenderSettingViewModel(billTicket, SelectIndex, price), new Dictionary<string, object> { { "width", 245 }, { "height", 450 } });
+            GlobalInfo.Service.Invoke("Dispatcher", "ShowSet", new RenderSettingViewModel(billTicket, SelectIndex, price), new Dictionary<string, object> { { "width", 245 }, { "height", 450 } });
         }
 
         private void SearchFunc(object b)

@@ -4,10 +4,7 @@ using Caliburn.Micro;
 using RalriLia.Shared;
 using RalriLia.Shared.Model;
 using PelneZa;
-using PelneZa.Drapoint;
-using PelneZa.Drapoint.Apps;
 using PelneZa.Models.Api;
-using PelneZa.WebClient;
 using System;
 using System.Collections.Concurrent;
 using System.Threading.Tasks;
@@ -15,7 +12,6 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Timers;
 using PelneZa.Business;
-using PelneZa.Models.Konga;
 using PelneZa.Business.Render;
 
 namespace CloudRenderWindows.ViewModels
@@ -50,7 +46,7 @@ namespace CloudRenderWindows.ViewModels
             // otherwise.
             var postData = new r<string>(ConfigVariable.LoginInfo.IsThreeAD ? "access_token" : "");
 
-            var postResult = await ConfigVariable.WebClient.PostAsync<WebResult<RenderAdResult>>(RenderUrl.RenderAd, postData, true);
+            var postResult = await GlobalInfo.Web.PostAsync<WebResult<RenderAdResult>>(RenderUrl.RenderAd, postData, true);
             // A missing response, missing data or a result that is not OK returns early, so the
             // previous AdInfo stays and SetThreeAd is not called.
             if (postResult == null || postResult.data == null || !postResult.IsOk) return;
@@ -58,6 +54,14 @@ namespace CloudRenderWindows.ViewModels
             AdInfo = postResult.data;
             // This runs after AdInfo is assigned, so it receives the ids of the ad just fetched.
             SetThreeAd(AdInfo.ad_id, AdInfo.place_id);
+        }
+
+        /// <summary>
+        /// 记下这次展示的广告
+        /// </summary>
+        private void SetThreeAd(int adId, int placeId)
+        {
+            LYKDocToolsHelper.RenderDataUpdateAsync(adId, "RenderAD", placeId, LYKDocToolsHelper.Type_3x);
         }
         #endregion
     }

@@ -11,9 +11,6 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Linq;
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Utils;
-using CloudRenderWindows.Dto;
-using ChefAssistant;
 
 namespace CloudRenderWindows.ViewModels
 {
@@ -27,14 +24,14 @@ namespace CloudRenderWindows.ViewModels
         {
             // Only accounts with SystemInfo.isParnter get the member pickers; all others have both
             // company panels collapsed and the member lists left untouched.
-            if (SystemInfo.isParnter)
+            if (GlobalInfo.IsEnterprise)
             {
                 List<Member> memlist = new List<Member>();
                 var param = new
                 {
-                    token = SystemInfo.GetToken
+                    token = GlobalInfo.UserToken
                 };
-                WebResult<List<Member>> webResult = await HTTPUtils.Client.PostAsync<WebResult<List<Member>>>(EnterpriceUrl.EnterpriceAllMemberUrl, param);
+                WebResult<List<Member>> webResult = await GlobalInfo.Web.PostAsync<WebResult<List<Member>>>(EnterpriceUrl.EnterpriceAllMemberUrl, param);
                 if (webResult != null && webResult.IsOk)
                 {
                     memlist = new List<Member>(webResult.data);
@@ -58,7 +55,7 @@ namespace CloudRenderWindows.ViewModels
 
                 // The current user is matched by user_id; with no match, both pickers fall back to
                 // the first entry, the user_id 0 placeholder.
-                Member currentMember = this.CompanyMemberLst.FirstOrDefault(m => m.user_id == SystemInfo.user_id);
+                Member currentMember = this.CompanyMemberLst.FirstOrDefault(m => m.user_id.ToString() == GlobalInfo.UserInfo.UserId);
                 if (currentMember != null)
                 {
                     // Both selections get the same object, so each equals an item in its own
@@ -80,7 +77,7 @@ namespace CloudRenderWindows.ViewModels
         }
         public async Task SetRenderLineInfo()
         {
-            WebResult<List<RenderLineResult>> webResult = await HTTPUtils.Client.PostAsync<WebResult<List<RenderLineResult>>>(RenderUrl.RenderLineInfo, null);
+            WebResult<List<RenderLineResult>> webResult = await GlobalInfo.Web.PostAsync<WebResult<List<RenderLineResult>>>(RenderUrl.RenderLineInfo, null);
 
             // On a null or failed result RenderLines keeps its previous value.
             if (webResult != null && webResult.IsOk)
@@ -95,7 +92,7 @@ namespace CloudRenderWindows.ViewModels
             {
                 type_evnt = 2
             };
-            var corp_res = await HTTPUtils.Client.RenderGetResponseAsync<Render3xResultDto<Dictionary<string, BucketPortInfo>>>(Render3xUrl.GetLineUrl, param);
+            var corp_res = await GlobalInfo.Web.RenderGetResponseAsync<Render3xResultDto<Dictionary<string, BucketPortInfo>>>(Render3xUrl.GetLineUrl, param);
             // LineInfo on the shared Render3xViewModel is replaced only on success; otherwise its
             // earlier value stays.
             if (corp_res != null && corp_res.ApiResult)

@@ -10,24 +10,22 @@ using System.Windows;
 using PelneZa.Models.Api;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using COSXML.Model;
 
 namespace CloudRenderWindows.ViewModels
 {
-    [LiuYunKuMetadata(AppType.Two)]
     public partial class MainViewModel : Screen, IApp
     {
         /// <summary>
         /// Async void override: the awaits below let the framework continue activation before the
         /// task lists reload.
         /// </summary>
-        protected async override void OnActivate()
+        protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
-            selectedIndex = 1;
-            IsCompany = UserManager.Instance.CheckIsCompany();
+            SelectIndex = 1;
+            IsCompany = GlobalInfo.IsEnterprise;
             if (IsCompany)
             {
-                Company = UserManager.Instance.company;
+                Company = GlobalInfo.CompanyInfo;
             }
             // Membership and the ad banner load before the lists; each awaited call must finish
             // before the next starts.
@@ -51,52 +49,52 @@ namespace CloudRenderWindows.ViewModels
         {
             try
             {
-                if (UserManager.Instance.CheckIsCompany())
+                if (GlobalInfo.IsEnterprise)
                 {
                     return;
                 }
 
-                var pluginList = ClientCSVC.RenderPlugin.LoadPlugin();
+                var pluginList = GlobalInfo.PluginsVersion ?? new System.Collections.Generic.List<PluginData>();
 
                 // With no matching render plugin, version stays 0 and is still sent.
-                var data = pluginList.FirstOrDefault(e => e.appType == ((int)AppType.Two) && e.type == (int)GroupType.被渲染插件);
+                var data = pluginList.FirstOrDefault(e => e.app_key == nameof(AppType.CloudRenderWindows));
 
                 int version = 0;
                 if (data != null)
                 {
-                    version = data.version;
+                    version = data.version_id;
                 }
 
-                var result = await UserApi.Instance.PostAsync<WebResult<NewActivityDto>>(RenderUrl.RenderActivity, new { type = "render", version }, true);
+                var result = await GlobalInfo.Web.PostAsync<WebResult<NewActivityDto>>(RenderUrl.RenderActivity, new { type = "render", version }, true);
 
                 if (result != null)
                 {
                     // The promotion shows only when data is present, state is not "0" and the
                     // result is OK.
-                    if (result.data != null && result.data.state != "0")
+                    if (result.data != null && result.data.activity_type != 0)
                     {
                         if (result.IsOk)
                         {
                             // content must be a JSON object with a Version field; otherwise the
                             // exception ends the method silently.
-                            int activityVersion = Convert.ToInt32(((JObject)JsonConvert.DeserializeObject(result.data.content))["Version"].ToString());
+                            int activityVersion = Convert.ToInt32(((JObject)JsonConvert.DeserializeObject(result.data.activity_payload))["Version"].ToString());
 
                             var view = new RenderActivityView();
                             view.Owner = Application.Current.MainWindow;
 
                             var activityVM = new RenderActivityViewModel(
-                                result.data.version,
+                                result.data.activity_id,
                                 activityVersion,
-                                result.data.showContent);
+                                result.data.show_title);
 
                             // The event is logged before the dialog opens, so it is recorded even
                             // if the user closes it at once.
                             StatisticsHelper.Record(15, JsonHelper.JsonSerializer(new
                             {
                                 name = "activity",
-                                renderId = UserManager.Instance.UserViewModel?.UUID,
-                                result.data.version,
-                                result.data.showContent
+                                renderId = GlobalInfo.UserInfo?.UserId,
+                                version = result.data.activity_id,
+                                showContent = result.data.show_title
                             }));
 
                             activityVM.CloseAction = () => view.Close();
@@ -105,7 +103,7 @@ namespace CloudRenderWindows.ViewModels
                         }
                         else
                         {
-                            NotifyBox.Show(result.msg);
+                            GlobalInfo.Tip.ShowCenterTip(result.msg);
                         }
                     }
                 }

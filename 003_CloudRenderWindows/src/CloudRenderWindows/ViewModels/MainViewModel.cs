@@ -58,9 +58,6 @@ namespace CloudRenderWindows.ViewModels
         /// <summary>
         /// 初始化公司数据
         /// </summary>
-        public async Task InitData()
-        {
-        }
         #endregion
 
         #region 广告
@@ -81,7 +78,7 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public async Task InitAd()
         {
-            AdInfo = GlobalData.CompanyMgService.GetRenderAd();
+            await GetRenderAd();
         }
         /// <summary>
         /// 广告点击事件
@@ -90,7 +87,7 @@ namespace CloudRenderWindows.ViewModels
         {
             // The ad is neither recorded nor opened when the network check fails for its URL.
             // AdInfo must be set first, by InitAd.
-            if (!IPUtil.CheckNetwork(AdInfo.url))
+            if (!IPUtil.CheckNetwork(AdInfo.ad_link))
             {
                 return;
             }
@@ -99,7 +96,7 @@ namespace CloudRenderWindows.ViewModels
             LYKDocToolsHelper.RenderDataUpdateAsync(AdInfo.ad_id, "RenderSmallAD", 0, LYKDocToolsHelper.Type_3x);
             {
                 var br = Caliburn.Micro.IoC.Get<IBrowserService>();
-                br.OpenWebisSucceed(AdInfo.url);
+                br.Open(AdInfo.ad_link);
             }
         }
         #endregion
@@ -141,19 +138,19 @@ namespace CloudRenderWindows.ViewModels
         {
             // The constructor registers handlers with the global UI service and they stay until
             // close, so they need matching Unregister calls in OnDeactivateAsync.
-            GlobalData.UIMgService.Register(new Service("MainOpenUrl", (obj) => {
+            GlobalInfo.Service.Register(new Service("MainOpenUrl", (obj) => {
                 // Only an active window reacts; the message carries the URL as a string.
                 if (this.IsActive)
                 {
-                    this.ActivateAndSet();
+                    ScreenExtensions.TryActivateAsync(this);
                     var url = obj as string;
                     var browserService = Caliburn.Micro.IoC.Get<IBrowserService>();
-                    browserService.OpenWebisSucceed(url);
+                    browserService.Open(url);
                 }
             }));
             // Both render-task handlers ignore messages while inactive, so queue refreshes happen
             // only for the visible window.
-            GlobalData.UIMgService.Register(new Service(LRCliKeys.Render1TaskKey, (obj) => {
+            GlobalInfo.Service.Register(new Service(LRCliKeys.Render1TaskKey, (obj) => {
                 if (this.IsActive == false)
                     return;
 
@@ -161,7 +158,7 @@ namespace CloudRenderWindows.ViewModels
             }));
 
             // 3.x
-            GlobalData.UIMgService.Register(new Service(LRCliKeys.Render3xTaskKey, (obj) => {
+            GlobalInfo.Service.Register(new Service(LRCliKeys.Render3xTaskKey, (obj) => {
                 if (this.IsActive == false)
                     return;
 
@@ -178,16 +175,16 @@ namespace CloudRenderWindows.ViewModels
         {
             // Same registrations as the indexed constructor; a change to one needs the same change
             // in the other.
-            GlobalData.UIMgService.Register(new Service("MainOpenUrl", (obj) => {
+            GlobalInfo.Service.Register(new Service("MainOpenUrl", (obj) => {
                 if (this.IsActive)
                 {
-                    this.ActivateAndSet();
+                    ScreenExtensions.TryActivateAsync(this);
                     var url = obj as string;
                     var browserService = Caliburn.Micro.IoC.Get<IBrowserService>();
-                    browserService.OpenWebisSucceed(url);
+                    browserService.Open(url);
                 }
             }));
-            GlobalData.UIMgService.Register(new Service(LRCliKeys.Render1TaskKey, (obj) => {
+            GlobalInfo.Service.Register(new Service(LRCliKeys.Render1TaskKey, (obj) => {
                 if (this.IsActive == false)
                     return;
 
@@ -195,7 +192,7 @@ namespace CloudRenderWindows.ViewModels
             }));
 
             // 3.x
-            GlobalData.UIMgService.Register(new Service(LRCliKeys.Render3xTaskKey, (obj) => {
+            GlobalInfo.Service.Register(new Service(LRCliKeys.Render3xTaskKey, (obj) => {
                 if (this.IsActive == false)
                     return;
 
@@ -218,7 +215,7 @@ namespace CloudRenderWindows.ViewModels
 
             });
 
-            return;
+            OnView(view);
         }
 
         #region 函数
@@ -233,7 +230,7 @@ namespace CloudRenderWindows.ViewModels
 
             });
 
-            return;
+            ShowActivityView();
         }
 
         /// <summary>
@@ -253,7 +250,7 @@ namespace CloudRenderWindows.ViewModels
                 if (PelneZa.Business.Render.RenderData.queue1.IsEmpty == false || PelneZa.Business.Render.RenderData.queue3x.IsEmpty == false || PelneZa.Business.Render.RenderData.RarTaskLst.Count > 0)
                 {
                     // 取消关闭
-                    GlobalData.MsgService.ShowMsg("请先暂停渲染。", null);
+                    GlobalInfo.Tip.ShowCenterTip("请先暂停渲染。");
                     return Task.FromResult(false);
                 }
             }
@@ -300,15 +297,15 @@ namespace CloudRenderWindows.ViewModels
 
                 // These keys match the handlers registered in the constructor; leaving them
                 // registered would keep this closed instance reachable through the service.
-                GlobalData.UIMgService.Unregister("MainOpenUrl");
-                GlobalData.UIMgService.Unregister(LRCliKeys.Render1TaskKey);
+                GlobalInfo.Service.UnRegister("MainOpenUrl");
+                GlobalInfo.Service.UnRegister(LRCliKeys.Render1TaskKey);
 
                 // 3.x
-                GlobalData.UIMgService.Unregister(LRCliKeys.Render3xTaskKey);
+                GlobalInfo.Service.UnRegister(LRCliKeys.Render3xTaskKey);
 
                 // Runs after all cancellations and kills so the frame refreshes client status
                 // against the stopped state.
-                GlobalData.UIMgService.CallAsync(UISection.框架, "刷新客户端状态");
+                GlobalInfo.Service.InvokeAsync("刷新客户端状态");
             }
             return base.OnDeactivateAsync(close, cancellationToken);
         }
@@ -340,7 +337,7 @@ namespace CloudRenderWindows.ViewModels
             // Non-VIP users only get a message and the dialog is never shown.
             if (Global.IsInVipMode == false)
             {
-                GlobalData.MsgService.ShowMsg("VIP会员已过期, 请重新开通会员并绑定公司账号", null);
+                GlobalInfo.Tip.ShowCenterTip("VIP会员已过期, 请重新开通会员并绑定公司账号");
                 return;
             }
 
@@ -352,7 +349,7 @@ namespace CloudRenderWindows.ViewModels
             winStyles.Add("Title", "渲染转换");
             // The dialog call is not awaited, so this method returns while the dialog may still be
             // open.
-            GlobalData.WindowManager.ShowDialogAsync(new RenderConversionViewModel(), null, winStyles);
+            GlobalInfo.WindowManager.ShowDialogAsync(new RenderConversionViewModel(), null, winStyles);
             return;
         }
         #endregion

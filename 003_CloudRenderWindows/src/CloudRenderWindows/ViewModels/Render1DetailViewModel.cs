@@ -100,7 +100,7 @@ namespace CloudRenderWindows.ViewModels
             };
             // If the request fails or returns an error, the current data and images stay as they
             // are.
-            WebResult<TaskRender> d = await Caliburn.Micro.IoC.Get<IHttpService>().PostAsync<WebResult<TaskRender>>(RenderUrl.TaskProcessUrl, include, false);
+            WebResult<TaskRender> d = await GlobalInfo.Web.PostAsync<WebResult<TaskRender>>(RenderUrl.TaskProcessUrl, include, false);
             if (d != null && d.IsOk)
             {
                 renderInfo = d.data;
@@ -214,7 +214,7 @@ namespace CloudRenderWindows.ViewModels
                 var fpI = t.Current;
                 if (!string.IsNullOrEmpty(fpI.url))
                 {
-                    GlobalInfo._taskEx.Execute(() =>
+                    GlobalInfo._taskEx.Run(() =>
                     {
                         HttpItem item = new HttpItem()
                         {
@@ -229,7 +229,7 @@ namespace CloudRenderWindows.ViewModels
                         // On any other status the part keeps its previous bitmap.
                         if (res.StatusCode == HttpStatusCode.OK)//接口获取成功 
                         {
-                            fpI.TaskChildImgUrlBitmap = ByteToImage(res.ResultByte);
+                            fpI.TaskChildImgUrlBitmap = Helper.ByteArrayToImage(res.ResultByte);
                         }
                     });
                 }
@@ -246,7 +246,7 @@ namespace CloudRenderWindows.ViewModels
             var fpOA = renderInfo.imgs.FirstOrDefault(b => b.frame_type == 2);
             if (fpOA != null && !string.IsNullOrEmpty(fpOA.url))
             {
-                GlobalInfo._taskEx.Execute(() =>
+                GlobalInfo._taskEx.Run(() =>
                 {
                     HttpItem item = new HttpItem()
                     {
@@ -260,7 +260,7 @@ namespace CloudRenderWindows.ViewModels
 
                     if (res.StatusCode == System.Net.HttpStatusCode.OK)//接口获取成功 
                     {
-                        OAUrlBitmap = ByteToImage(res.ResultByte);
+                        OAUrlBitmap = Helper.ByteArrayToImage(res.ResultByte);
                     }
                 });
             }
@@ -281,7 +281,7 @@ namespace CloudRenderWindows.ViewModels
             {
                 return reSubmitCmd ?? (reSubmitCmd = new RelayCommand(async (value) =>
                 {
-                    if (!await PelneZa.Tool.MsgHelper.Confirm("重新提交", "确定要重新提交该任务吗？"))
+                    if (!await GlobalInfo.MsgConfirm("确定要重新提交该任务吗？", "重新提交"))
                     {
                         return;
                     }
@@ -293,7 +293,7 @@ namespace CloudRenderWindows.ViewModels
                         child_ids = string.Join(",", Nodes.Select(o => o.Id)),
                         type = 1
                     };
-                    WebResult webResult = await Caliburn.Micro.IoC.Get<IHttpService>().PostAsync<WebResult>(RalriLia.Shared.RenderUrl.RestartFrameUrl, param, false);
+                    WebResult webResult = await GlobalInfo.Web.PostAsync<WebResult>(RalriLia.Shared.RenderUrl.RestartFrameUrl, param, false);
                     // A null result means the request itself failed, so nothing is shown to the
                     // user.
                     if (webResult == null)
@@ -304,7 +304,7 @@ namespace CloudRenderWindows.ViewModels
                     {
                         // Drop the stored settings entry for this job and list it again as planned
                         // for rendering in the job list.
-                        var m = RenderSettingInfo.Renders.FirstOrDefault(b => b.id == this.id);
+                        var m = RenderSettingInfo.Renders.FirstOrDefault(b => b.TaskId == this.id);
                         if (m != null)
                         {
                             RenderSettingInfo.Renders.Remove(m);
@@ -314,7 +314,7 @@ namespace CloudRenderWindows.ViewModels
                     else
                     {
                         // The server message explains the refusal.
-                        PelneZa.Tool.MsgHelper.Warn("提交任务", webResult.msg, null);
+                        GlobalInfo.Tip.ShowCenterTip(webResult.msg);
                     }
                 }));
             }
@@ -354,7 +354,7 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public void Customer()
         {
-            Caliburn.Micro.IoC.Get<IBrowserService>().noticeLoadUrl("https://im.qq.com/amember", false);
+            Caliburn.Micro.IoC.Get<IBrowserService>().OpenWhitSystemBrowser("https://im.qq.com/amember");
         }
 
     }

@@ -12,6 +12,7 @@ using RalriLia.Shared;
 using PelneZa;
 using PelneZa.Business;
 using PelneZa.Business.Render;
+using PelneZa.Implements.Api;
 using PelneZa.Models.DataBase;
 using Utils;
 
@@ -252,7 +253,7 @@ namespace CloudRenderWindows.ViewModels
             }
             else if (this.TaskInfo.Status == 135 || this.TaskInfo.Status == 137 || this.TaskInfo.Status == 61 || this.TaskInfo.Status == 62 || this.TaskInfo.Status == 64)
             {
-                Utils.RunHelper.Run<Task>(GlobalInfo._taskEx, RefreshTaskImageAsync, null);
+                GlobalInfo._taskEx.Run(RefreshTaskImageAsync);
             }
         }
 
@@ -534,7 +535,6 @@ namespace CloudRenderWindows.ViewModels
                 return detailPageCommand ??
                     (detailPageCommand = new RelayCommand(b =>
                     {
-                        MessageBox.Show("我发发顺丰的");
                         if (TaskInfo.Status == 60)
                         {
                             return;
@@ -553,7 +553,7 @@ namespace CloudRenderWindows.ViewModels
                         dict.Add(RenderDetailViewModel.BLNTAB, "1");
                         dict.Add(RenderDetailViewModel.INPUT_PREV, PageId.Instance.Pages.RenderingProject);
                         dict.Add(RenderDetailViewModel.BLNSHOWOKBT, true);
-                        Instances.AppManager.Current.ShowNonModalWindow(new Render1DetailViewModel(TaskInfo.TaskID), null, dict);
+                        GlobalInfo.WindowManager.ShowWindowAsync(new Render1DetailViewModel(TaskInfo.TaskID), null, dict);
                     }));
             }
         }
@@ -570,12 +570,11 @@ namespace CloudRenderWindows.ViewModels
                 return deleteCommand ??
                     (deleteCommand = new RelayCommand(async b =>
                      {
-                         MessageBox.Show("删除任务");
-                         if (await DialogHelper.ConfirmAsync("请确认是否删除当前渲染任务？", "提示"))
+                         if (await GlobalInfo.MsgConfirm("请确认是否删除当前渲染任务？", "提示"))
                          {
                              // A null reply returns silently. Only a reply that is not OK shows
                              // the server's message.
-                             var d = await GlobalInfo.Http.PostAsync<WebResult>(RenderUrl.DeleteTaskUrl, new { user_id = GlobalInfo.UserInfoModel.UserId, taskid = TaskInfo.TaskID }, false);
+                             var d = await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.DeleteTaskUrl, new { user_id = GlobalInfo.UserInfo.UserId, taskid = TaskInfo.TaskID }, false);
                              if (d == null)
                              {
                                  return;
@@ -599,7 +598,7 @@ namespace CloudRenderWindows.ViewModels
                              }
                              else
                              {
-                                 RalriLiaEntry.GlobalEvents.ShowToast(d.msg, null);
+                                 GlobalInfo.Tip.ShowCenterTip(d.msg);
                              }
                          }
                      }));
@@ -619,21 +618,20 @@ namespace CloudRenderWindows.ViewModels
                 {
                     // Someone other than the task's owner needs the DeleteTask permission. Without
                     // it the command stops before asking.
-                    if (GlobalInfo.UserInfoModel.Id != TaskInfo.user_id && !AppPermission.Check(Permissions.DeleteTask, false, true))
+                    if (GlobalInfo.UserInfo.UserId != TaskInfo.user_id.ToString() && !GlobalInfo.IsHaveCompanyPermission(Permissions.DeleteTask, false, true))
                     {
                         return;
                     }
-                    MessageBox.Show("我发送发斯蒂芬");
 
-                    if (await DialogHelper.ConfirmAsync("请确认是否删除当前渲染任务？", "提示"))
+                    if (await GlobalInfo.MsgConfirm("请确认是否删除当前渲染任务？", "提示"))
                     {
-                        var d = await GlobalInfo.Http.PostAsync<WebResult>(RenderUrl.DeleteTaskUrl, new { user_id = GlobalInfo.UserInfoModel.UserId, taskid = TaskInfo.TaskID }, false);
+                        var d = await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.DeleteTaskUrl, new { user_id = GlobalInfo.UserInfo.UserId, taskid = TaskInfo.TaskID }, false);
                         // Only success gives feedback. A null or failed reply leaves the row in
                         // place with no message.
                         if (d != null && d.IsOk)
                         {
                             Render1ViewModel.Instance.TaskInfos.Remove(this);
-                            RalriLiaEntry.GlobalEvents.ShowToast("删除成功", null);
+                            GlobalInfo.Tip.ShowCenterTip("删除成功");
                         }
                     }
                 }));
@@ -651,16 +649,15 @@ namespace CloudRenderWindows.ViewModels
                 return appointSubmitCommand ??
                    (appointSubmitCommand = new RelayCommand(async b =>
                    {
-                       MessageBox.Show("预约传输");
-                       if (await DialogHelper.ConfirmAsync("请确认是否预约传输？", "提示"))
+                       if (await GlobalInfo.MsgConfirm("请确认是否预约传输？", "提示"))
                        {
-                           var d = await GlobalInfo.Http.PostAsync<WebResult>(RenderUrl.StartTaskUrl, new { user_id = GlobalInfo.UserInfoModel.UserId, taskid = TaskInfo.TaskID }, false);
+                           var d = await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.StartTaskUrl, new { user_id = GlobalInfo.UserInfo.UserId, taskid = TaskInfo.TaskID }, false);
                            if (d != null && d.IsOk)
                            {
                                // The status is set locally after the server accepts, without
                                // reloading the task.
                                TaskInfo.Status = 115;
-                               RalriLiaEntry.GlobalEvents.ShowToast("预约成功", null);
+                               GlobalInfo.Tip.ShowCenterTip("预约成功");
                            }
                        }
                    }));
@@ -684,9 +681,8 @@ namespace CloudRenderWindows.ViewModels
                         {
                             RenderData.UploadRender1Lst.Add(new UploadRenderInfo(TaskInfo.TaskID));
                         }
-                        ApiAccess.UploadClick(TaskInfo.TaskID);
-                        // The status is set to 60 right after UploadClick, whatever that call
-                        // does.
+                        RenderData.Render1Enqueue(TaskInfo.TaskID);
+                        // The status is set to 60 right after the task is queued.
                         TaskInfo.Status = 60;
                     }));
             }
@@ -720,9 +716,9 @@ namespace CloudRenderWindows.ViewModels
                 return abandonCommand ??
                      (abandonCommand = new RelayCommand(async b =>
                      {
-                         if (await DialogHelper.ConfirmAsync("请确认是否放弃传输？", "提示"))
+                         if (await GlobalInfo.MsgConfirm("请确认是否放弃传输？", "提示"))
                          {
-                             var d = await GlobalInfo.Http.PostAsync<WebResult>(RenderUrl.StopTaskUrl, new { user_id = GlobalInfo.UserInfoModel.UserId, taskid = TaskInfo.TaskID }, false);
+                             var d = await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.StopTaskUrl, new { user_id = GlobalInfo.UserInfo.UserId, taskid = TaskInfo.TaskID }, false);
                              if (d == null)
                              {
                                  return;
@@ -732,11 +728,11 @@ namespace CloudRenderWindows.ViewModels
                                  // On success the status changes locally to 125. A null reply
                                  // returns silently.
                                  TaskInfo.Status = 125;
-                                 RalriLiaEntry.GlobalEvents.ShowToast("已放弃传输", null);
+                                 GlobalInfo.Tip.ShowCenterTip("已放弃传输");
                              }
                              else
                              {
-                                 RalriLiaEntry.GlobalEvents.ShowToast(d.msg, null);
+                                 GlobalInfo.Tip.ShowCenterTip(d.msg);
                              }
                          }
                      }));
@@ -752,7 +748,7 @@ namespace CloudRenderWindows.ViewModels
             get
             {
                 return renderPayCommand ??
-                    (renderPayCommand = new RelayCommand(async b => { MessageBox.Show("拿啊啊阿"); }));
+                    (renderPayCommand = new RelayCommand(async b => { }));
             }
         }
 
@@ -767,23 +763,22 @@ namespace CloudRenderWindows.ViewModels
                 return lookCommand ??
                     (lookCommand = new RelayCommand(b =>
                     {
-                        MessageBox.Show("发付付个打发");
                         // Only tasks with an entry in RenderSettingInfo.Renders have a download
                         // folder. Without one the click does nothing.
-                        var task = RenderSettingInfo.Renders.FirstOrDefault(o => o.TaskID == TaskInfo.TaskID);
+                        var task = RenderSettingInfo.Renders.FirstOrDefault(o => o.TaskId == TaskInfo.TaskID);
                         if (task == null)
                         {
                             return;
                         }
 
-                        if (Directory.Exists(task.DownloadPath))
+                        if (Directory.Exists(task.TaskSavePath))
                         {
                             // UseShellExecute is needed because .NET Core defaults it to false,
                             // and a folder path can only be opened through the shell.
-                            Process.Start(new ProcessStartInfo(task.DownloadPath) { UseShellExecute = true });
+                            Process.Start(new ProcessStartInfo(task.TaskSavePath) { UseShellExecute = true });
                             return;
                         }
-                        RalriLiaEntry.Notifier.ShowMessage("目录不存在：" + task.DownloadPath, null);
+                        GlobalInfo.Tip.ShowCenterTip("目录不存在：" + task.TaskSavePath);
                     }));
             }
         }
@@ -809,7 +804,7 @@ namespace CloudRenderWindows.ViewModels
                             dict.Add(RenderDetailViewModel.BLNSHOWOKBT, true);
                             dict.Add(RenderDetailViewModel.BLNSHOWPROBT, 800);
                             dict.Add(RenderDetailViewModel.BLNSHOWCANCELBT, 1400);
-                            Instances.AppManager.Current.ShowNonModalWindow<RenderDetailViewModel, TaskDetailView>(dict);
+                            GlobalInfo.WindowManager.ShowWindowAsync(dict[RenderDetailViewModel.INIT_KEY], null, dict);
                             return;
                         }
 
@@ -820,7 +815,7 @@ namespace CloudRenderWindows.ViewModels
 
                         if (TaskInfo.Status == 58)
                         {
-                            RenderFinishedManager.AddDownLoad(TaskInfo);
+                            RayRender.AddDownload(new RenderDownloadInfo { TaskId = TaskInfo.TaskID, SceneName = TaskInfo.SceneName });
                         }
                     }));
             }
@@ -844,7 +839,7 @@ namespace CloudRenderWindows.ViewModels
                         // The catch below swallows that, so no success toast appears and nothing
                         // else is reported.
                         Clipboard.SetText(tmp.ToString());
-                        RalriLiaEntry.GlobalEvents.ShowToast("复制成功", null);
+                        GlobalInfo.Tip.ShowCenterTip("复制成功");
                     }
                     catch (Exception)
                     {

@@ -15,14 +15,10 @@ namespace CloudRenderWindows.ViewModels
     using PelneZa.Business.Render;
     using PelneZa.Models.Dto;
     using Newtonsoft.Json;
-    using PelneZa.Enum;
     using PelneZa.Models.DataBase;
-    using CloudRenderWindows.Lib;
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.IO;
-    using PelneZa.Log;
-    using Tools.Http;
     using Utils;
 
     public class Render1ViewModel : Screen
@@ -84,7 +80,7 @@ namespace CloudRenderWindows.ViewModels
             base.OnViewLoaded(view);
             // The user id is set before searching, and polling starts after the first search is
             // issued.
-            this.searchUserId = GlobalInfo._userInfo.nUserId.ToString();
+            this.searchUserId = GlobalInfo.UserInfo.UserId.ToString();
             SearchData();
             RefData();
         }
@@ -108,15 +104,31 @@ namespace CloudRenderWindows.ViewModels
                 var para = new
                 {
                     keyword = keyword,
-                    task_ids = string.Join(",", TaskInfos.Where(o => o.TaskInfo.user_id == GlobalInfo._userInfo.nUserId).Select(o => o.TaskInfo.TaskID))
+                    task_ids = string.Join(",", TaskInfos.Where(o => o.TaskInfo.user_id.ToString() == GlobalInfo.UserInfo.UserId).Select(o => o.TaskInfo.TaskID))
                 };
                 var paraurl = RenderUrl.TasksInfoUrl;
-                var dt = await HttpHelper.Instance.PostAsync<PelneZa.WebResult<Render1Result>>(paraurl, para);
+                var dt = await GlobalInfo.Web.PostAsync<PelneZa.WebResult<Render1Result>>(paraurl, para);
                 if (dt == null)
                 {
                     NoData = TaskInfos.Count == 0;
                     return;
                 }
+                if (!dt.IsOk || dt.data?.items == null)
+                {
+                    NoData = TaskInfos.Count == 0;
+                    return;
+                }
+                DownloadImg(dt.data.items);
+                dispatcher.Invoke(() =>
+                {
+                    foreach (Render1Info info in dt.data.items)
+                    {
+                        if (TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskID == info.TaskID) != null)
+                            continue;
+                        TaskInfos.Add(new Render1Row(info));
+                    }
+                    NoData = TaskInfos.Count == 0;
+                });
             }
             catch (System.Exception ex)
             {
@@ -154,22 +166,22 @@ namespace CloudRenderWindows.ViewModels
                 var render = render1;
                 if (!string.IsNullOrEmpty(render.TaskImgUrl))
                 {
-                    RunHelper.Run(GlobalInfo._taskEx, async () =>
+                    GlobalInfo._taskEx.Run(async () =>
                     {
-                        var path = FileHelper.GetLocalPath(render.TaskImgUrl, "TaskImg");
+                        var path = Helper.GetImageCachePath(render.TaskImgUrl, ".jpg");
                         // An image already on disk is reused; it is downloaded only when the file
                         // is missing.
                         if (!File.Exists(path))
                         {
-                            HttpHelper.DownloadFile(render.TaskImgUrl, path);
+                            Helper.DownloadFile(render.TaskImgUrl, path);
                         }
 
                         // TaskImgUrlBitmap feeds the view, so the bitmap is set on the UI thread.
                         dispatcher.Invoke(() =>
                         {
-                            render.TaskImgUrlBitmap = CommonComponent.LoadBitmap(path);
+                            render.TaskImgUrlBitmap = Helper.GetImageFromFile(path);
                         });
-                    }, null);
+                    });
                 }
             }
         }
@@ -191,7 +203,7 @@ namespace CloudRenderWindows.ViewModels
             }
             else
             {
-                render = TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskID == uploadRenderDto.TaskID);
+                render = TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskID == uploadRenderDto.TaskId);
             }
 
             // TaskInfos is bound to the view, so rows are inserted and changed on the UI thread;
@@ -237,13 +249,13 @@ namespace CloudRenderWindows.ViewModels
 
             // The duplicate check runs on the UI thread, so the same TaskID is never inserted
             // twice.
-            if (TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskID == uploadRenderDto.TaskID) != null)
+            if (TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskID == uploadRenderDto.TaskId) != null)
             {
                 return;
             }
 
             Render1Info info = new Render1Info();
-            info.TaskID = uploadRenderDto.TaskID;
+            info.TaskID = uploadRenderDto.TaskId;
             info.SceneName = uploadRenderDto.SceneName;
             info.RenderCamera = uploadRenderDto.RenderCamera;
             info.Status = (int)status;
@@ -252,7 +264,7 @@ namespace CloudRenderWindows.ViewModels
 
             // Personal mode lists only non-team tasks and team mode only team tasks; the other
             // kind is not added.
-            if (GlobalInfo.IsPersonalMode)
+            if (!GlobalInfo.IsEnterprise)
             {
                 if (!uploadRenderDto.IsTeamTask)
                 {
@@ -272,6 +284,30 @@ namespace CloudRenderWindows.ViewModels
 
         #region 添加新任务
 
+        int progress;
+        /// <summary>
+        /// 页面加载进度（0–100）
+        /// </summary>
+        public int Progress
+        {
+            get { return progress; }
+            set { Set(ref progress, value); }
+        }
+
+        /// <summary>
+        /// 把待上传列表中还没显示的任务加到列表
+        /// </summary>
+        public void RefreshTaskQueue()
+        {
+            foreach (var info in RenderData.UploadRender1Lst.ToList())
+            {
+                if (TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskID == info.TaskId) == null)
+                {
+                    AddTask(info);
+                }
+            }
+        }
+
         /// <summary>
         /// 添加新任务
         /// </summary>
@@ -280,7 +316,7 @@ namespace CloudRenderWindows.ViewModels
         {
             // When local transfer info exists for the task, it overrides the output file name and
             // storage URL on renderInfo.
-            var data = CloudRenderWindows.Transfer.RayFilesTransmit.GetTaskLocalInfo(renderInfo.TaskID);
+            var data = CloudRenderWindows.Transfer.RayFilesTransmit.GetTaskLocalInfo(renderInfo.TaskId);
             if (data != null)
             {
                 renderInfo.storage_url = data.Item2;
@@ -288,14 +324,14 @@ namespace CloudRenderWindows.ViewModels
             }
 
             var newInfo = new Render1Info();
-            newInfo.TaskID = renderInfo.TaskID;
+            newInfo.TaskID = renderInfo.TaskId;
             newInfo.SceneName = renderInfo.SceneName;
             newInfo.RenderCamera = renderInfo.RenderCamera;
             // New tasks start at status 60, one of the two statuses ClearTask keeps.
             newInfo.Status = 60;
             Render1Row row = new Render1Row(newInfo);
 
-            if (GlobalInfo.IsPersonalMode)
+            if (!GlobalInfo.IsEnterprise)
             {
                 if (!renderInfo.IsTeamTask)
                 {
@@ -356,7 +392,7 @@ namespace CloudRenderWindows.ViewModels
                     await Task.Delay(30000);
 
                     // Skips the round when no user is logged in or the list is empty.
-                    if (GlobalInfo._userInfo == null || TaskInfos == null || !TaskInfos.Any())
+                    if (GlobalInfo.UserInfo == null || TaskInfos == null || !TaskInfos.Any())
                     {
                         continue;
                     }
@@ -370,10 +406,10 @@ namespace CloudRenderWindows.ViewModels
 
                     var para = new
                     {
-                        token = GlobalInfo._userInfo.token,
+                        token = GlobalInfo.UserToken,
                         task_ids = string.Join(",", taskList.Select(o => o.TaskInfo.TaskID))
                     };
-                    var dt = await HttpHelper.Instance.PostAsync<PelneZa.WebResult<Render1Result>>(RenderUrl.QueryTasksInRenderUrl, para, false);
+                    var dt = await GlobalInfo.Web.PostAsync<PelneZa.WebResult<Render1Result>>(RenderUrl.QueryTasksInRenderUrl, para, false);
                     if (dt == null || !dt.IsOk)
                     {
                         continue;
@@ -413,7 +449,7 @@ namespace CloudRenderWindows.ViewModels
             var rows = TaskInfos.Where(o => o.IsSelected);
             if (!rows.Any())
             {
-                MessageBox.ShowAlert("请选择要删除的任务", null);
+                GlobalInfo.Tip.ShowCenterTip("请选择要删除的任务");
                 return;
             }
 
@@ -423,32 +459,32 @@ namespace CloudRenderWindows.ViewModels
                 && o.TaskInfo.Status != 105 && o.TaskInfo.Status != 125 && o.TaskInfo.Status != 126
                 && o.TaskInfo.Status != 130 && o.TaskInfo.Status != 135).Any())
             {
-                MessageBox.ShowAlert("暂不支持删除处理中任务", null);
+                GlobalInfo.Tip.ShowCenterTip("暂不支持删除处理中任务");
                 return;
             }
 
             // Rows owned by other users need the DeleteOtherTask permission; without it the method
             // returns without sending a request.
-            if (rows.Any(o => o.TaskInfo.user_id != GlobalInfo._userInfo.nUserId)
-                && !PermissionHelper.HasPermission(Permissions.DeleteOtherTask, false, true))
+            if (rows.Any(o => o.TaskInfo.user_id.ToString() != GlobalInfo.UserInfo.UserId)
+                && !GlobalInfo.IsHaveCompanyPermission(Permissions.DeleteOtherTask, false, true))
             {
                 return;
             }
 
-            var actBln = await MessageBox.ShowDown("确认删除所有已完成/已取消/已失败任务(暂不支持删除处理中任务)？", "温馨提示");
+            var actBln = await GlobalInfo.MsgConfirm("确认删除所有已完成/已取消/已失败任务(暂不支持删除处理中任务)？", "温馨提示");
             if (actBln == false) return;
 
-            var para = new { token = GlobalInfo._userInfo.token, task_ids = string.Join(",", rows.Select(o => o.TaskInfo.TaskID)) };
+            var para = new { token = GlobalInfo.UserToken, task_ids = string.Join(",", rows.Select(o => o.TaskInfo.TaskID)) };
 
             var url = RenderUrl.DeleteTaskUrl;
-            var task = await HttpHelper.Instance.PostAsync<PelneZa.WebResult>(url, para, false);
+            var task = await GlobalInfo.Web.PostAsync<PelneZa.WebResult>(url, para, false);
             if (task != null && task.IsOk)
             {
                 // rows is a deferred query over TaskInfos, so it is copied with ToList before
                 // removing; removing while enumerating the live query would modify the collection
                 // mid-enumeration.
                 rows.ToList().ForEach(o => TaskInfos.Remove(o));
-                MessageBox.ShowAlert("删除任务成功", null);
+                GlobalInfo.Tip.ShowCenterTip("删除任务成功");
             }
 
             // Recomputed whether or not the delete succeeded.

@@ -24,6 +24,12 @@ namespace CloudRenderWindows.ViewModels
     public class Render3xDetailViewModel : RenderDetailViewModel
     {
         CancellationTokenSource cancellationTokenSource;
+        static readonly Version ClientVersion = (System.Reflection.Assembly.GetEntryAssembly() ?? typeof(Render3xDetailViewModel).Assembly).GetName().Version;
+
+        public Render3xDetailViewModel(Render3xRow row) : base(row.TaskInfo.TaskId)
+        {
+            TaskInfo = row;
+        }
         Render3xRow task;
         /// <summary>
         /// 每个任务对象
@@ -149,7 +155,7 @@ namespace CloudRenderWindows.ViewModels
 
                 // Downloads are queued on GlobalInfo._taskEx and not awaited, so ResetWindowSize
                 // below runs before any image arrives.
-                GlobalInfo._taskEx.Post(() =>
+                GlobalInfo._taskEx.Run(() =>
                 {
                     Utils.HttpResult result;
                     Utils.HttpItem item = new Utils.HttpItem();
@@ -164,13 +170,13 @@ namespace CloudRenderWindows.ViewModels
                     if (result.StatusCode != HttpStatusCode.OK)
                         return;
                     n.NodeSmallImgByte = result.ResultByte;
-                }, null);
+                });
             }
 
             NodeTaskInfo mainNode = TaskInfo.TaskInfo.NodeTaskLst.FirstOrDefault(o => o.NodeTaskType == 0);
             if (mainNode != null)
             {
-                GlobalInfo._taskEx.Post(() =>
+                GlobalInfo._taskEx.Run(() =>
                 {
                     HttpResultHolder:
                     ;
@@ -187,8 +193,8 @@ namespace CloudRenderWindows.ViewModels
                     if (pth.StatusCode != HttpStatusCode.OK)
                         return;
                     // The main node (type 0) feeds the large preview rather than a grid tile.
-                    this.OAUrlBitmap = Utils.getImgFromStream(pth.ResultByte);
-                }, null);
+                    this.OAUrlBitmap = Helper.ByteArrayToImage(pth.ResultByte);
+                });
             }
             ResetWindowSize();
         }
@@ -242,7 +248,7 @@ namespace CloudRenderWindows.ViewModels
                 {
                     if (CurrentNodeTask == null)
                     {
-                        Logger.Debug("CurrentNodeTask==null");
+                        GlobalInfo.Log.Debug("CurrentNodeTask==null");
                         return;
                     }
                     // The main node is never resubmitted on its own.
@@ -260,33 +266,33 @@ namespace CloudRenderWindows.ViewModels
                     // without asking.
                     if (status == 200 && count == freeCount)
                     {
-                        if (!await TopMessageBox.ShowInfo("确定要重新渲染吗?"))
+                        if (!await GlobalInfo.MsgConfirm("确定要重新渲染吗?", "提示"))
                             return;
                     }
                     else if ((status == 200 && freeCount == 0) || status == 1002 || status == 1001 || status == 103)
                     {
-                        if (!await TopMessageBox.ShowInfo("确定要重新渲染该子任务吗?"))
+                        if (!await GlobalInfo.MsgConfirm("确定要重新渲染该子任务吗?", "提示"))
                             return;
                     }
 
                     // Sends the task id, the sub-task number and the client version, in the form
                     // "c4-major.minor.fix.revision", to the bucket that holds the task.
-                    RalriLia.Shared.Model.Render3xResultDto result = await new Render3xHelper().RenderAsyncEx<RalriLia.Shared.Model.Render3xResultDto>(
-                    $"{bucket.ex_Url}{ Render3xUrl.ReRenderUserSubTaskUrl}", new
+                    RalriLia.Shared.Model.Render3xResultDto result = await GlobalInfo.Web.RenderAsyncEx<RalriLia.Shared.Model.Render3xResultDto>(
+                    Render3xUrl.ReRenderUserSubTaskUrl, new
                     {
                         TaskId = TaskInfo.TaskInfo.TaskId,
                         SubTaskIndex=CurrentNodeTask.TaskNumber,
-                        Version=$"c4-{Utils.MajorVersion}.{Utils.MinorVersion}.{Utils.FixVersion}.{Utils.RevisionVersion}"
+                        Version=$"c4-{ClientVersion.Major}.{ClientVersion.Minor}.{ClientVersion.Build}.{ClientVersion.Revision}"
                     }
-                     , RenderSource.LiuYunKe);
+                     , HttpMethod.Post);
                     if (result == null)
                     {
-                        Logger.Debug("result==null");
+                        GlobalInfo.Log.Debug("result==null");
                         return;
                     }
                     if (!result.ApiResult)
                     {
-                        Logger.Debug(result.Message);
+                        GlobalInfo.Log.Debug(result.Message);
                         return;
                     }
 
@@ -302,7 +308,7 @@ namespace CloudRenderWindows.ViewModels
                         RenderSettingInfo.Renders.Remove(render);
                     }
                     TaskInfo.TaskInfo.Status = 101;
-                    Logger.Debug("提交渲染成功");
+                    GlobalInfo.Log.Debug("提交渲染成功");
                 }));
             }
         }
@@ -346,13 +352,12 @@ namespace CloudRenderWindows.ViewModels
         public void Customer()
         {
             IBrowserService browserService = IoC.Get<IBrowserService>();
-            browserService.OpenLinkInChrome($"{Utils.GetDomain()}{Utils.CustomerUrl}");
+            browserService.OpenWhitSystemBrowser(PelneZa.Implements.Api.WebUrl.qqCustomer);
         }
 
         private bool IsTaskRender(PelneZa.Models.DataBase.LLRender b)
         {
-            // Render records are matched to this task by their Version holding the TaskId.
-            return b.Version == TaskInfo.TaskInfo.TaskId;
+            return b.TaskId == TaskInfo.TaskInfo.TaskId;
         }
     }
 }

@@ -1,9 +1,8 @@
 using Caliburn.Micro;
-using CloudRenderWindows.Common;
-using CloudRenderWindows.Dlg;
 using CloudRenderWindows.Model;
 using Newtonsoft.Json;
 using System;
+using System.Linq;
 using System.Windows;
 using PelneZa;
 using System.Collections.Generic;
@@ -17,10 +16,26 @@ namespace CloudRenderWindows.ViewModels
     public partial class Render3xRow : NotifyBase
     {
         #region 成员变量
+        private bool Ijtjx2y5rf;
+        private Task3xInfo M6oj0Iep3P;
+        private string MTijjUNIV7;
+        private bool v3IjLfYlus;
+        private double iy9jfMuUG4;
+        private double X63jY88dmM;
+        private string mkejZ7v03j;
+        private bool GbwjIcCC8M;
+        private RelayCommand PWqjbJ8sgx;
+        private RelayCommand TW4jv3F8lR;
+        private RelayCommand r7cjHHKpoV;
+        private RelayCommand i9FjgSaesA;
+        private RelayCommand aYtjUe9YG2;
+        private RelayCommand MjjjsJXnoS;
+        private RelayCommand kuMjQ9m4Mf;
+
         public double PanelWidth
         {
-            get => wrCjdqWmA8;
-            set => Set(ref wrCjdqWmA8, value);
+            get => panelWidth;
+            set => Set(ref panelWidth, value);
         } 
 
         public bool IsSelected
@@ -52,8 +67,8 @@ namespace CloudRenderWindows.ViewModels
 
         public Model.RenderPayInfo RenderPayInfoDto
         {
-            get => COsjD7SMdk;
-            set { Set(ref COsjD7SMdk, value); }
+            get => payInfo;
+            set { Set(ref payInfo, value); }
         }
 
         /// <summary>
@@ -62,16 +77,16 @@ namespace CloudRenderWindows.ViewModels
         public void SetRenderAmount()
         {
             // A missing or empty cost string clears both the pay info and the shown fee.
-            if (string.IsNullOrEmpty(TaskInfo.CostInfo))
+            if (string.IsNullOrEmpty(TaskInfo.CostDetails))
             {
                 RenderPayInfoDto = null;
                 RenderAmount = "";
                 return;
             }
-            RenderPayInfoDto = JsonConvert.DeserializeObject<Model.RenderPayInfo>(TaskInfo.CostInfo);
+            RenderPayInfoDto = JsonConvert.DeserializeObject<Model.RenderPayInfo>(TaskInfo.CostDetails);
             // If the JSON gives null, RenderAmount keeps its earlier value.
             if (RenderPayInfoDto != null)
-                RenderAmount = RenderPayInfoDto.Amount ?? "";
+                RenderAmount = RenderPayInfoDto.amount ?? "";
         }
 
 
@@ -111,7 +126,7 @@ namespace CloudRenderWindows.ViewModels
             {
                 if (nodeTask.RenderStartTime == null)
                     continue;
-                if (nodeTask.Status == 203)
+                if (nodeTask.TaskState == 203)
                     continue;
                 // The start time is taken from 1970-01-01 with no time-zone change, so it has to
                 // be on the same clock as DateTime.Now for the difference to hold.
@@ -159,32 +174,32 @@ namespace CloudRenderWindows.ViewModels
         /// <summary>
         /// 点击命令
         /// </summary>
-        public RelayCommand DetailPageCommand => jS2jSrfwQP ??= new RelayCommand(OpenDetailPage);
+        public RelayCommand DetailPageCommand => openDetailCommand ??= new RelayCommand(OpenDetailPage);
 
         /// <summary>
         /// 费用情况提示
         /// </summary>
-        public RelayCommand FeeClick => PWqjbJ8sgx ??= new RelayCommand(X9d0t73lrB);
+        public RelayCommand FeeClick => PWqjbJ8sgx ??= new RelayCommand(UserControl_Loaded);
 
         /// <summary>
         /// 删除记录
         /// </summary>
-        public RelayCommand DeleteCommand => rVYjB1qMBB ??= new RelayCommand(rqI0q8Ya5f);
+        public RelayCommand DeleteCommand => deleteCommand ??= new RelayCommand(b => Cancel());
 
         /// <summary>
         /// 删除记录
         /// </summary>
-        public RelayCommand Delete2Command => TW4jv3F8lR ??= new RelayCommand(jBl0pKUoQN);
+        public RelayCommand Delete2Command => TW4jv3F8lR ??= new RelayCommand(b => Cancel());
 
-        public RelayCommand DownloadCommand => SsVj6stwqF ??= new RelayCommand(Qlm0mNCZcx);
+        public RelayCommand DownloadCommand => downloadCommand ??= new RelayCommand(b => RenderComplete());
 
 
         /// <summary>
         /// 预约提交
         /// </summary>
-        public RelayCommand AppointSubmitCommand => r7cjHHKpoV ??= new RelayCommand(nGI0lOVfvK);
+        public RelayCommand AppointSubmitCommand => r7cjHHKpoV ??= new RelayCommand(b => SubmitButon_Click(b, null));
 
-        public RelayCommand UploadCommand => i9FjgSaesA ??= new RelayCommand(IJa0ojlM8w);
+        public RelayCommand UploadCommand => i9FjgSaesA ??= new RelayCommand(upload_Click_1);
 
         public RelayCommand CustomerCommand => aYtjUe9YG2 ??= new RelayCommand(b =>
         {
@@ -197,23 +212,45 @@ namespace CloudRenderWindows.ViewModels
         #endregion
 
         #region 方法
-        public RelayCommand AbandonCommand => MjjjsJXnoS ??= new RelayCommand(Uge0VieHVi);
+        public RelayCommand AbandonCommand => MjjjsJXnoS ??= new RelayCommand(b => DeleteUpload());
 
-        public RelayCommand RenderPayCommand => WAij1L1ZH3 ??= new RelayCommand(lg10TijF4y);
+        public RelayCommand RenderPayCommand => payCommand ??= new RelayCommand(b => Start());
 
         /// <summary>
         /// 前往审图
         /// </summary>
-        public RelayCommand LookCommand => kuMjQ9m4Mf ??= new RelayCommand(pQW0Fu6jZy);
+        public RelayCommand LookCommand => kuMjQ9m4Mf ??= new RelayCommand(Look);
 
         /// <summary>
         /// 复制任务ID
         /// </summary>
-        public RelayCommand CopyTaskIdCmd => o2jjcHymr9 ??= new RelayCommand(FsT0GpmNso);
+        public RelayCommand CopyTaskIdCmd => copyTaskIdCommand ??= new RelayCommand(CopyTaskId);
 
         /// <summary>
         /// 获取渲染费用
         /// </summary>
+        private void Look(object b)
+        {
+            // Only tasks already downloaded have a local folder; otherwise the click does nothing.
+            var task = RenderSettingInfo.Renders.FirstOrDefault(o => o.TaskId == TaskInfo.TaskId);
+            if (task == null)
+            {
+                return;
+            }
+            if (System.IO.Directory.Exists(task.TaskSavePath))
+            {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(task.TaskSavePath) { UseShellExecute = true });
+                return;
+            }
+            GlobalInfo.Tip.ShowCenterTip("目录不存在：" + task.TaskSavePath);
+        }
+
+        private void CopyTaskId(object b)
+        {
+            Clipboard.SetText(TaskInfo.TaskId.ToString());
+            GlobalInfo.Tip.ShowCenterTip("复制成功");
+        }
+
         private async Task GetRenderFeeAsync()
         {
             await Task.Delay(100);
@@ -250,7 +287,7 @@ namespace CloudRenderWindows.ViewModels
             p.Add("WindowStyle", "ToolWindow");
             // The detail view model gets this row itself, so it works on the same TaskInfo and
             // progress values the list shows.
-            WindowManagerHelper.ShowWindow(WindowManagerHelper.XWindowManager, new Render3xDetailViewModel(this), null, p);
+            GlobalInfo.WindowManager.ShowWindowAsync(new Render3xDetailViewModel(this), null, p);
         }
         #endregion
     }

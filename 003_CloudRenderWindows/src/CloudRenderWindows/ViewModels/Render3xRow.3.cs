@@ -1,31 +1,15 @@
 using Caliburn.Micro;
-using CloudRenderWindows.Basic.Factory;
-using CloudRenderWindows.Cache;
-using CloudRenderWindows.Common.Util;
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Upload.OssSdk.Amazon;
 using CloudRenderWindows.Upload.OssSdk.Ucloud;
 using CloudRenderWindows.Util;
-using CloudRenderWindows.Window;
-using COSXML;
 using PelneZa;
-using PelneZa.BaseInterface;
-using PelneZa.Business.Helper;
 using PelneZa.Business.Render;
-using PelneZa.Common;
-using PelneZa.Common.Util;
-using PelneZa.Core.Render;
 using PelneZa.Models.DataBase;
-using PelneZa.Util;
 using Newtonsoft.Json;
-using OssUpload.Common;
-using Ucloud.Server.Model.Util;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Net.Http;
-using System.Reactive.Subjects;
-using UploadPause.Common;
-using OssInfo = CloudRenderWindows.Util.history.OssInfo;
+
 
 namespace CloudRenderWindows.ViewModels
 {
@@ -63,9 +47,8 @@ namespace CloudRenderWindows.ViewModels
             {
                 return;
             }
-            CollectHelper.Prepar(TaskInfo.TaskId);
-            // 3010 is the status this row uses for "uploading"; it is set after Prepar has been
-            // called for the same task id.
+            RenderData.Render3xEnqueue(TaskInfo.TaskId);
+            // 3010 is the status this row uses for "uploading"; it is set once the task is queued.
             TaskInfo.Status = 3010;
         }
     }

@@ -1,3 +1,4 @@
+using CloudRenderWindows.Enum;
 using Caliburn.Micro;
 using CloudRenderWindows.Model;
 using System;
@@ -5,7 +6,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Controls;
-using CloudRenderWindows.UserControls;
 using CloudRenderWindows.Views;
 using RalriLia.Shared.Model;
 using RalriLia.Shared.Render;
@@ -24,7 +24,7 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         private async void StopButon_Click(object sender, RoutedEventArgs e)
         {
-            bool isConfirmed = await MyMessageBoxWindow.ShowConfirmAsync("确定要停止任务吗？", "提示");
+            bool isConfirmed = await GlobalInfo.MsgConfirm("确定要停止任务吗？", "提示");
             if (!isConfirmed) return;
             var reqObj = new
             {
@@ -34,7 +34,7 @@ namespace CloudRenderWindows.ViewModels
             // The render line is found by matching the task's BucketPortNo against ex_No. If no
             // line matches, bucketPortInfo is null and the next line throws.
             var bucketPortInfo = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(x => x.ex_No == this.TaskInfo.BucketPortNo);
-            var taskResult = await WebAPIHelper.Render.RenderAsyncEx<Render3xResultDto>(bucketPortInfo.ex_Url + Render3xUrl.StopTaskUrl, reqObj, HttpMethod.Post);
+            var taskResult = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.StopTaskUrl, reqObj, HttpMethod.Post);
             // A null result ends the handler without a message to the user.
             if (taskResult == null) return;
             if (taskResult.ApiResult)
@@ -54,8 +54,8 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         private async void SubmitButon_Click(object sender, RoutedEventArgs e)
         {
-            LogHelper.Info("重新提交任务");
-            bool isConfirmed = await MyMessageBoxWindow.ShowConfirmAsync("确定要提交任务吗？", "提示");
+            GlobalInfo.Log.Info("重新提交任务");
+            bool isConfirmed = await GlobalInfo.MsgConfirm("确定要提交任务吗？", "提示");
             if (!isConfirmed) return;
 
             var reqObj = new
@@ -65,7 +65,7 @@ namespace CloudRenderWindows.ViewModels
             };
             var bucketPortInfo = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(x => x.ex_No == this.TaskInfo.BucketPortNo);
 
-            var taskInfo = await WebAPIHelper.Render.RenderAsyncEx<Render3xResultDto>(bucketPortInfo.ex_Url + Render3xUrl.ReSubmitTaskUrl, reqObj, HttpMethod.Put);
+            var taskInfo = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.ReSubmitTaskUrl, reqObj, HttpMethod.Put);
             if (taskInfo == null) return;
             // Unlike stop, a failed resubmit shows no message.
             if (taskInfo.ApiResult)

@@ -1,10 +1,5 @@
 using CloudRenderWindows.Transfer;
-using COSXML.Auth;
-using LiuYunKu.Account;
-using RalriLia.Shared.ExtensionMethods;
 using Newtonsoft.Json;
-using MevConfig;
-using Render_model.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,9 +11,7 @@ using CloudRenderWindows.Model;
 using RalriLia.Shared.Render;
 using PelneZa.Business;
 using PelneZa.Business.Render;
-using CloudRender.Model;
 using RalriLia.Shared.Model;
-using PelneZa.Helpers;
 
 namespace CloudRenderWindows.ViewModels
 {
@@ -28,19 +21,19 @@ namespace CloudRenderWindows.ViewModels
         {
             // Only the uploader or a holder of the team-task permission may withdraw. Anyone else
             // returns silently, before any prompt.
-            if (TaskInfo.UserId != AccountService.CurrentUser.UserId
-                && !PermissionHelper.HasPermission(Permissions.ManageTeamTask, false, true))
+            if (TaskInfo.UserId.ToString() != GlobalInfo.UserInfo.UserId
+                && !GlobalInfo.IsHaveCompanyPermission(Permissions.ManageTeamTask, false, true))
                 return;
 
-            LogHelper.Info("取消任务");
+            GlobalInfo.Log.Info("取消任务");
             // The user confirms before any request is sent. Declining leaves both the row and the
             // service task untouched.
-            if (await MessageHelper.ShowConfirmAsync("确定要删除该任务吗？", "提示") == false)
+            if (await GlobalInfo.MsgConfirm("确定要删除该任务吗？", "提示") == false)
                 return;
 
-            var data = new { UserId = AccountService.CurrentUser.UserId, TaskId = this.TaskInfo.TaskId };
+            var data = new { UserId = GlobalInfo.UserInfo.UserId, TaskId = this.TaskInfo.TaskId };
             var line = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(MatchesTaskLine);
-            var result = await HttpHelper.Instance.RenderAsyncEx<Render3xResultDto>(line.ex_Url + Render3xUrl.DeleteTaskUrl, data, HttpMethod.Post);
+            var result = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.DeleteTaskUrl, data, HttpMethod.Post);
             // When the call fails or returns nothing, the row stays in the list, so the list keeps
             // matching the service.
             if (result == null || !result.ApiResult)
@@ -48,20 +41,20 @@ namespace CloudRenderWindows.ViewModels
 
             var view = Render3xViewModel.Instance;
             view.TaskInfos.Remove(this);
-            NoticeHelper.Instance.Show("任务已删除", null);
+            GlobalInfo.Tip.ShowCenterTip("任务已删除");
         }
 
         public async void DeleteUpload()
         {
-            LogHelper.Info("删除上传任务");
-            if (await MessageHelper.ShowConfirmAsync("确定要删除该任务吗？", "提示") == false)
+            GlobalInfo.Log.Info("删除上传任务");
+            if (await GlobalInfo.MsgConfirm("确定要删除该任务吗？", "提示") == false)
                 return;
 
-            var data = new { UserId = AccountService.CurrentUser.UserId, TaskId = this.TaskInfo.TaskId };
+            var data = new { UserId = GlobalInfo.UserInfo.UserId, TaskId = this.TaskInfo.TaskId };
             var line = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(MatchesUploadLine);
             // The result is not checked here. Row removal and stopping the upload go ahead either
             // way.
-            await HttpHelper.Instance.RenderAsyncEx<Render3xResultDto>(line.ex_Url + Render3xUrl.DeleteTaskUrl, data, HttpMethod.Post);
+            await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.DeleteTaskUrl, data, HttpMethod.Post);
 
             RenderData.DeleteUpload3xLst.Add(this.TaskInfo.TaskId);
             var view = Render3xViewModel.Instance;
@@ -75,6 +68,16 @@ namespace CloudRenderWindows.ViewModels
 
             // The pending upload for this task id is stopped after the row has left the list.
             LLTaskRender.CancelAction.Invoke(this.TaskInfo.TaskId);
+        }
+
+        private bool MatchesTaskLine(BucketPortInfo line)
+        {
+            return line.ex_No == TaskInfo.BucketPortNo;
+        }
+
+        private bool MatchesUploadLine(BucketPortInfo line)
+        {
+            return line.ex_No == TaskInfo.BucketPortNo;
         }
     }
 }

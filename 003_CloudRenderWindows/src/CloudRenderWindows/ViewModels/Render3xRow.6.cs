@@ -1,24 +1,11 @@
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Services;
 using CloudRenderWindows.Transfer;
-using CloudRenderWindows.UI;
-using CloudRenderWindows.Utility;
 using RalriLia.Shared;
 using RalriLia.Shared.Model;
 using PelneZa;
+using PelneZa.Utils;
 using PelneZa.Business;
-using PelneZa.Business.Api;
 using PelneZa.Business.Render;
-using PelneZa.Business.SVN;
-using PelneZa.Business.Upload;
-using PelneZa.Business.UploadMulti;
-using PelneZa.Config;
-using PelneZa.DBTables;
-using PelneZa.FileUpload;
-using PelneZa.Handle;
-using PelneZa.HelperUtility;
-using PelneZa.Tool;
-using PelneZa.Tool.BITEngine;
 using Newtonsoft.Json;
 using System;
 using System.Runtime.CompilerServices;
@@ -37,7 +24,7 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         private async void RenderComplete()
         {
-            Global.Log.Info("渲染完成=====================");
+            GlobalInfo.Log.Info("渲染完成=====================");
 
             // Without an end time the age cannot be judged, so nothing is marked or queued.
             if (TaskInfo.EndTime == null)
@@ -47,16 +34,16 @@ namespace CloudRenderWindows.ViewModels
 
             // The server clock is used instead of the machine clock so a wrong local time cannot
             // change whether the job is expired.
-            DateTime serverTime = TimeHelper.TimestampToDateTime(await Gloabl3xApi.GetServerTime(Global.ServerApiUrl));
+            DateTime serverTime = TimeHelper.FromUnixTime(await GlobalInfo.Web.GetServerTimeAsync());
 
             // TimeSpan.Days truncates whole days, so a job is expired only at 16 full days or
             // more; 15 days 23 hours still passes. The end time is converted to local time because
             // the server time is compared as local.
             if ((serverTime - TaskInfo.EndTime.Value.ToLocalTime()).Days > 15)
             {
-                Global.Log.Info(string.Format("{0} {1}", serverTime, TaskInfo.EndTime.Value.ToLocalTime()));
+                GlobalInfo.Log.Info(string.Format("{0} {1}", serverTime, TaskInfo.EndTime.Value.ToLocalTime()));
 
-                RootPage.Instance.ShowMsg("", null);
+                GlobalInfo.Tip.ShowCenterTip("");
 
                 return;
             }
@@ -65,14 +52,14 @@ namespace CloudRenderWindows.ViewModels
             TaskInfo.Status = 1009;
 
             PelneZa.Business.Render.RenderDownloadInfo renderDownloadInfo = new PelneZa.Business.Render.RenderDownloadInfo();
-            renderDownloadInfo.RenderTaskID = TaskInfo.TaskId;
+            renderDownloadInfo.TaskId = TaskInfo.TaskId;
             renderDownloadInfo.OssBucket = TaskInfo.OssBucket;
-            renderDownloadInfo.OssDomain = TaskInfo.OssDomain;
+            renderDownloadInfo.Domain = TaskInfo.OssDomain;
             renderDownloadInfo.SceneName = TaskInfo.SceneName;
-            renderDownloadInfo.Thumbnail = TaskInfo.SmallPic?? "";
-            renderDownloadInfo.OutputFilePath = TaskInfo.ServerOutPutFilePath;
-            renderDownloadInfo.ClientOutPutFilePath = TaskInfo.ClientOutPutFilePath;
-            renderDownloadInfo.AliDownLoadState = TaskInfo.AliUcOssState;
+            renderDownloadInfo.SmallImgUrl = TaskInfo.SmallPic?? "";
+            renderDownloadInfo.ServerFilePath = TaskInfo.ServerOutPutFilePath;
+            renderDownloadInfo.DownloadPath = TaskInfo.ClientOutPutFilePath;
+            renderDownloadInfo.aliStatus = TaskInfo.AliUcOssState;
             LLTaskRender.AddDownload(renderDownloadInfo);
 
         }

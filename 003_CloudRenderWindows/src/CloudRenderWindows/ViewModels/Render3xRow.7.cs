@@ -1,16 +1,13 @@
+using System.Net.Http;
 using CloudRenderWindows.Model;
 using CloudRenderWindows.Transfer;
 using CloudRenderWindows.ViewModels;
-using CommonPlatform;
 using RalriLia.Shared.Model;
 using RalriLia.Shared.Render;
 using PelneZa;
+using PelneZa.Utils;
 using PelneZa.Business;
 using PelneZa.Business.Render;
-using PelneZa.Business.User;
-using PelneZa.Consts;
-using PelneZa.Normal;
-using PelneZa.WPF.Dialogs;
 using System;
 using System.Linq;
 
@@ -26,21 +23,21 @@ namespace CloudRenderWindows.ViewModels
         {
             var node = this;
 
-            if (!await DialogHelper.ConfirmAsync("提示", "确认查询费用？"))
+            if (!await GlobalInfo.MsgConfirm("确认查询费用？", "提示"))
                 return;
 
             var param = new
             {
-                oss_state_type = UserInfoManager.Instance.OssStateType,
+                oss_state_type = RenderSettingInfo.Render3xSaveDownloadFileType,
                 task_id = node.TaskInfo.TaskId,
                 list = !Render3xSetting.UseIndex ? "" : Render3xSetting.Instance.Index.ToString()
             };
 
             var line = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(o => o.nodes.Any(t => t.bucket_tagid == TaskInfo.Label));
 
-            var url = line.ex_Url + Render3xUrl.BackFeeTaskUrl;
+            var url = Render3xUrl.BackFeeTaskUrl;
 
-            var response = await HttpRequester.Default.RenderAsyncEx<Render3xResultDto<RenderPayInfo>>(url, param, AESSecretKey.Render3x);
+            var response = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto<RenderPayInfo>>(url, param, HttpMethod.Post);
 
             if (response != null && response.ApiResult)
             {
@@ -57,7 +54,7 @@ namespace CloudRenderWindows.ViewModels
                     {
                         // Age is measured against server time, not the local clock, with the end
                         // time turned to local time so both sides match.
-                        var now = TimeHelper.ToDateTime(await HttpRequester.Default.GetServerTimeAsync());
+                        var now = TimeHelper.FromUnixTime(await GlobalInfo.Web.GetServerTimeAsync());
                         var span = now - node.TaskInfo.EndTime.Value.ToLocalTime();
 
                         // Days is the whole-day part of the span, so 15 days 23 hours counts as 15
@@ -69,31 +66,31 @@ namespace CloudRenderWindows.ViewModels
                             var ldi = new RenderDownloadInfo();
 
                             ldi.TaskId = node.TaskInfo.TaskId;
-                            ldi.OSSBucket = node.TaskInfo.OssBucket;
-                            ldi.OSSDomain = node.TaskInfo.OssDomain;
-                            ldi.DownFileName = node.TaskInfo.SceneName;
-                            ldi.SmallPic = node.TaskInfo.SmallPic ?? "";
-                            ldi.ServerOutPutFilePath = node.TaskInfo.ServerOutPutFilePath;
-                            ldi.LocalOutPutFilePath = node.TaskInfo.ClientOutPutFilePath;
-                            ldi.AliUcOssState = node.TaskInfo.AliUcOssState;
+                            ldi.OssBucket = node.TaskInfo.OssBucket;
+                            ldi.Domain = node.TaskInfo.OssDomain;
+                            ldi.SceneName = node.TaskInfo.SceneName;
+                            ldi.SmallImgUrl = node.TaskInfo.SmallPic ?? "";
+                            ldi.ServerFilePath = node.TaskInfo.ServerOutPutFilePath;
+                            ldi.DownloadPath = node.TaskInfo.ClientOutPutFilePath;
+                            ldi.aliStatus = node.TaskInfo.AliUcOssState;
 
                             LLTaskRender.AddDownload(ldi);
                         }
                         else
                         {
-                            MgLogManager.Log.Info(string.Format("自动转存查询费用错误：{0}，结束时间：{1}", now, node.TaskInfo.EndTime.Value.ToLocalTime()));
-                            Logger.Debug("自动转存超时");
+                            GlobalInfo.Log.Info(string.Format("自动转存查询费用错误：{0}，结束时间：{1}", now, node.TaskInfo.EndTime.Value.ToLocalTime()));
+                            GlobalInfo.Log.Debug("自动转存超时");
                         }
                     }
                 }
                 else if (response.Data.pay_status == 2)
                 {
-                    Logger.Debug($"自动转存");
+                    GlobalInfo.Log.Debug($"自动转存");
                 }
             }
             else if (response != null && !response.ApiResult)
             {
-                Logger.Debug(response.Message);
+                GlobalInfo.Log.Debug(response.Message);
             }
         }
     }

@@ -1,8 +1,4 @@
-using CloudRenderWindows.ExtensionMethods;
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Model.Render.Cloud;
-using COSXML.Network;
-using COSXML.Transfer;
 using PelneZa;
 using Newtonsoft.Json;
 using System;
@@ -13,7 +9,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Web;
 using System.Windows;
-using CloudRenderWindows.Http;
 using System.Windows.Controls;
 using Utils;
 using System.IO.Compression;

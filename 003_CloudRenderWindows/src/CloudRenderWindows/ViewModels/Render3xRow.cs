@@ -123,15 +123,15 @@ namespace CloudRenderWindows.ViewModels
                 {
                     continue;
                 }
-                if (!"0".Equals(item.NodeStatus))
+                if (item.TaskState != 0)
                 {
-                    SetNodeImgUrl(item);
+                    Get3xNodeSmallImgUrl(item);
                 }
                 // The foreach variable is a new variable for each pass, so each background task
                 // loads the image of its own node.
                 GlobalInfo._taskEx.Run(() =>
                 {
-                    Add(item, "ItemsSourceNodeTaskImgUrlKey", ValueChangedParameterTypeEnum.Image);
+                    Get3xNode2SmallImgUrl(item);
 
                 });
             }
@@ -164,14 +164,14 @@ namespace CloudRenderWindows.ViewModels
                     }
                     // The URL is taken again from the current NodeTaskLst so the thumbnail follows
                     // newer data. If the node is no longer in the list, the URL becomes null.
-                    item.NodeSmallImgUrl = TaskInfo.NodeTaskLst.FirstOrDefault(x => x.TaskNodeId.Equals(item.TaskNodeId))?.NodeSmallImgUrl;
-                    if (!"0".Equals(item.NodeStatus))
+                    item.NodeSmallImgUrl = TaskInfo.NodeTaskLst.FirstOrDefault(x => x.TaskNumber == item.TaskNumber)?.NodeSmallImgUrl;
+                    if (item.TaskState != 0)
                     {
-                        SetNodeImgUrl(item);
+                        Get3xNodeSmallImgUrl(item);
                     }
                     GlobalInfo._taskEx.Run(() =>
                     {
-                        Add(item, "ItemsSourceNodeTaskImgUrlKey", ValueChangedParameterTypeEnum.Image);
+                        Get3xNode2SmallImgUrl(item);
                     });
                 }
             }
@@ -180,7 +180,7 @@ namespace CloudRenderWindows.ViewModels
             if (TaskInfo.Status == 103 || TaskInfo.Status == 104 || TaskInfo.Status == 1009 ||
                 TaskInfo.Status == 1002 || TaskInfo.Status == 1001)
             {
-                Utils.RunHelper.Run<Task>(GlobalInfo._taskEx, RefreshAsync, null);
+                GlobalInfo._taskEx.Run(RefreshAsync);
             }
         }
 
@@ -188,10 +188,10 @@ namespace CloudRenderWindows.ViewModels
         {
             if (TaskInfo == null) return;
             if (TaskInfo.NodeTaskLst == null) return;
-            // Only nodes with NodeStatus "0" decide the grid, and the method stops early when
+            // Only nodes with TaskState 0 decide the grid, and the method stops early when
             // there are none, so the sizes keep their previous values in that case.
-            if (TaskInfo.NodeTaskLst.Count(x => x.NodeStatus == "0") == 0) return;
-            var allRenderItems = TaskInfo.NodeTaskLst.Where(x => x.NodeStatus == "0").ToList();
+            if (TaskInfo.NodeTaskLst.Count(x => x.TaskState == 0) == 0) return;
+            var allRenderItems = TaskInfo.NodeTaskLst.Where(x => x.TaskState == 0).ToList();
             var maxPanelWidth = 254d;
             var maxPanelHeight = 200d;
             var imgWidth = 0d;
@@ -265,6 +265,21 @@ namespace CloudRenderWindows.ViewModels
             ImgHeight = imgHeight;
             PanelWidth = TaskInfo.FinalPicWidth.Value * panelHeightRatio + 1d;
             PanelHeight = maxPanelHeight;
+        }
+
+        /// <summary>
+        /// 重新读取本任务的详情（节点、费用等），保留本地显示的状态
+        /// </summary>
+        private async Task RefreshAsync()
+        {
+            var param = new { taskIds = TaskInfo.TaskId.ToString() };
+            var result = await GlobalInfo.Web.RenderAsyncEx<RalriLia.Shared.Model.Render3xResultDto<System.Collections.Generic.List<Task3xInfo>>>(
+                RalriLia.Shared.Render.Render3xUrl.RefTaskListUrl, param, System.Net.Http.HttpMethod.Post);
+            var info = result?.Data?.FirstOrDefault(o => o.TaskId == TaskInfo.TaskId);
+            if (info == null)
+                return;
+            info.Status = TaskInfo.Status;
+            System.Windows.Application.Current.Dispatcher.Invoke(() => TaskInfo = info);
         }
     }
 }

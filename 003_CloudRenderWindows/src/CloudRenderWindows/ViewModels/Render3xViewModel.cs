@@ -6,13 +6,12 @@ using System.Linq;
 using System.Net.Http;
 using Caliburn.Micro;
 using CloudRenderWindows.Model;
-using CloudRenderWindows.Utils;
 using RalriLia.Shared;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
-using RalriLia.Shared.Network;
 using System.Threading;
 using PelneZa;
+using PelneZa.Utils;
 using System.Threading.Tasks;
 using PelneZa.Models.DataBase;
 using System.Windows.Threading;
@@ -126,16 +125,16 @@ namespace CloudRenderWindows.ViewModels
                 pageIndex = pageIndex,
                 pageSize = 30,
                 feeStatus = feeStatus,
-                searchUserId = PelneZa.GlobalInfo.IsManager ? searchUserId : PelneZa.GlobalInfo.UserInfo.UserId,
-                companyId = PelneZa.GlobalInfo.IsManager ? PelneZa.GlobalInfo.CompanyInfo.CompanyId.ToString() : ""
+                searchUserId = PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false) ? searchUserId.ToString() : PelneZa.GlobalInfo.UserInfo.UserId,
+                companyId = PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false) ? PelneZa.GlobalInfo.CompanyInfo.company_id.ToString() : ""
             };
 
-            Render3xResultDto<NewTasks> result = await RalriLia.Shared.Render.Render3xApi.Instance.RenderGetResponseAsync<Render3xResultDto<NewTasks>>(line.ex_Url + RalriLia.Shared.Render.Render3xUrl.GetRenderListUrl, (object)param);
+            Render3xResultDto<NewTasks> result = await GlobalInfo.Web.RenderGetResponseAsync<Render3xResultDto<NewTasks>>(RalriLia.Shared.Render.Render3xUrl.GetRenderListUrl, (object)param);
             if (result == null || !result.ApiResult)
                 return;
 
             DownloadImg(result.Data.Tasks);
-            DateTime now = TimeHelper.ToDateTime(await RalriLia.Shared.Render.Render3xApi.Instance.GetServerTimeAsync());
+            DateTime now = TimeHelper.FromUnixTime(await GlobalInfo.Web.GetServerTimeAsync());
             foreach (Task3xInfo info in result.Data.Tasks)
             {
                 // Rows already in the list are skipped, so a later page appends only new tasks and
@@ -151,19 +150,19 @@ namespace CloudRenderWindows.ViewModels
                 info.Status = SetShowStatus(info.Status, info.TaskFee, info.TaskId, info.AliUcOssState, info.EndTime, now);
                 // A finished task is queued for download automatically only once: when it was
                 // never downloaded and belongs to the current user. Its row then shows 1009.
-                if (info.Status == 103 && info.DownTimes == 0 && info.UserId == PelneZa.GlobalInfo.UserInfo.UserId)
+                if (info.Status == 103 && info.DownTimes == 0 && info.UserId.ToString() == PelneZa.GlobalInfo.UserInfo.UserId)
                 {
                     info.Status = 1009;
                     RenderDownloadInfo r = new RenderDownloadInfo()
                     {
                         TaskId = info.TaskId,
                         OssBucket = info.OssBucket,
-                        OssDomain = info.OssDomain,
+                        Domain = info.OssDomain,
                         SceneName = info.SceneName,
-                        SmallPic = info.SmallPic == null ? "" : info.SmallPic,
-                        ServerOutPutFilePath = info.ServerOutPutFilePath,
-                        ClientOutPutFilePath = info.ClientOutPutFilePath,
-                        AliUcOssState = info.AliUcOssState
+                        SmallImgUrl = info.SmallPic == null ? "" : info.SmallPic,
+                        ServerFilePath = info.ServerOutPutFilePath,
+                        DownloadPath = info.ClientOutPutFilePath,
+                        aliStatus = info.AliUcOssState
                     };
                     CloudRenderWindows.Transfer.LLTaskRender.AddDownload(r);
                 }
@@ -204,7 +203,7 @@ namespace CloudRenderWindows.ViewModels
             IEnumerable<Render3xRow> selectObjs = TaskInfos.Where(o => o.IsSelected);
             if (!selectObjs.Any())
             {
-                NoticeViewModel.Instance.ShowMessage("请至少选择一行");
+                GlobalInfo.Tip.ShowCenterTip("请至少选择一行");
                 return;
             }
             // Deletion is allowed only when every selected row is in one of these statuses; a
@@ -212,17 +211,17 @@ namespace CloudRenderWindows.ViewModels
             if (selectObjs.Where(o => o.TaskInfo.Status != 1002 && o.TaskInfo.Status != 1 && o.TaskInfo.Status != 102 && o.TaskInfo.Status != 103
                 && o.TaskInfo.Status != 202 && o.TaskInfo.Status != 2 && o.TaskInfo.Status != 1020 && o.TaskInfo.Status != 1001).Any())
             {
-                NoticeViewModel.Instance.ShowMessage("The selected tasks cannot be deleted now", null);
+                GlobalInfo.Tip.ShowCenterTip("The selected tasks cannot be deleted now");
                 return;
             }
             // The extra permission is needed only when at least one selected task belongs to
             // another user.
-            if (selectObjs.Any(o => o.TaskInfo.UserId != PelneZa.GlobalInfo.UserInfo.UserId))
+            if (selectObjs.Any(o => o.TaskInfo.UserId.ToString() != PelneZa.GlobalInfo.UserInfo.UserId))
             {
-                if (!PermissionHelper.HasPermission(PelneZa.Permissions.DeleteOtherTask, false, true))
+                if (!GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.DeleteOtherTask, false, true))
                     return;
             }
-            var result = await ViewHelper.ShowMsgPop("删除", "提示：删除的任务无法恢复。\n是否继续？");
+            var result = await GlobalInfo.MsgConfirm("提示：删除的任务无法恢复。\n是否继续？", "删除");
             if (!result)
                 return;
 
@@ -237,7 +236,7 @@ namespace CloudRenderWindows.ViewModels
                     taskId = r.TaskInfo.TaskId
                 };
                 BucketPortInfo line = LineInfo.Values.FirstOrDefault();
-                RalriLia.Shared.Model.Render3xResultDto deleteResult = await RalriLia.Shared.Render.Render3xApi.Instance.RenderAsyncEx<RalriLia.Shared.Model.Render3xResultDto>(line.ex_Url + RalriLia.Shared.Render.Render3xUrl.DeleteTaskUrl, (object)deleteParam, HttpMethod.Delete);
+                RalriLia.Shared.Model.Render3xResultDto deleteResult = await GlobalInfo.Web.RenderAsyncEx<RalriLia.Shared.Model.Render3xResultDto>(RalriLia.Shared.Render.Render3xUrl.DeleteTaskUrl, (object)deleteParam, HttpMethod.Delete);
                 results.Add(deleteResult != null && deleteResult.ApiResult);
             }
             // If every request failed, the list is left unchanged. Once at least one succeeds,
@@ -261,7 +260,7 @@ namespace CloudRenderWindows.ViewModels
                 Render3xViewModel.Instance.NoData = true;
             else
                 Render3xViewModel.Instance.NoData = false;
-            NoticeViewModel.Instance.ShowMessage("Deleted");
+            GlobalInfo.Tip.ShowCenterTip("Deleted");
         }
 
         /// <summary>
@@ -276,13 +275,13 @@ namespace CloudRenderWindows.ViewModels
             {
                 if (!string.IsNullOrEmpty(render.SmallPic))
                 {
-                    PelneZa.GlobalInfo._taskEx.Execute(delegate
+                    PelneZa.GlobalInfo._taskEx.Run(delegate
                     {
                         string name = render.SmallPic.Split('/')[render.SmallPic.Split('/').Length - 1];
-                        string path = App.Current.Resources["Render3xTaskDirectory"] + @"\" + name;
+                        string path = Helper.GetImageCachePath(render.SmallPic, ".jpg");
                         if (!File.Exists(path))
                         {
-                            BackgroundDownFile.Download(render.SmallPic, path);
+                            Helper.DownloadFile(render.SmallPic, path);
                         }
                         // The BitmapImage is created through the dispatcher so it belongs to the
                         // UI thread that binds it.
@@ -317,15 +316,15 @@ namespace CloudRenderWindows.ViewModels
                 {
                     if (aliyunStatus == (int)Render3xAliyunStatus.TransformSuccess)
                     {
-                        return (int)RalriLia.Shared.Render.Render3xStatus.transforming;
+                        return (int)Render3xStatus.transforming;
                     } 
-                    if (RenderSettingInfo.Renders.FirstOrDefault(o => o.Id == taskId) != null)
+                    if (RenderSettingInfo.Renders.FirstOrDefault(o => o.TaskId == taskId) != null)
                     {
-                        return (int)RalriLia.Shared.Render.Render3xStatus.DownFailed;
+                        return (int)Render3xStatus.DownFailed;
                     }
                     if (RenderData.downloadFail3Infos.FirstOrDefault(o => o.TaskId == taskId) != null)
                     {
-                        return (int)RalriLia.Shared.Render.Render3xStatus.Downloading;
+                        return (int)Render3xStatus.Downloading;
                     }
                     // Age is measured against server time. Example: EndTime 10:00 and now 10:16 is
                     // 16 minutes, which is more than 15, so the result is TransformError. At
@@ -335,7 +334,7 @@ namespace CloudRenderWindows.ViewModels
                         TimeSpan ts = now - dt.Value;
                         if (ts.TotalMinutes > 15) 
                         {
-                            return (int)RalriLia.Shared.Render.Render3xStatus.TransformError;
+                            return (int)Render3xStatus.TransformError;
                         }
                     }
                     return (int)Render3xStatus.BeingComplete;
@@ -366,7 +365,7 @@ namespace CloudRenderWindows.ViewModels
             // returned unchanged.
             if (aliyunStatus == (int)Render3xAliyunStatus.UploadFailed && status == (int)Render3xStatus.Comlete)
             {
-                return (int)RalriLia.Shared.Render.Render3xStatus.uploadError;
+                return (int)Render3xStatus.uploadError;
             }
             return status;
         }
@@ -406,11 +405,11 @@ namespace CloudRenderWindows.ViewModels
                     taskIds = string.Join(",", refreshRows.Select(o => o.TaskInfo.TaskId))
                 };
                 BucketPortInfo line = LineInfo.Values.FirstOrDefault(o => o != null);
-                Render3xResultDto<List<Task3xInfo>> result = await RalriLia.Shared.Render.Render3xApi.Instance.RenderAsyncEx<Render3xResultDto<List<Task3xInfo>>>(line.ex_Url + RalriLia.Shared.Render.Render3xUrl.RefTaskListUrl, (object)param, HttpMethod.Post);
+                Render3xResultDto<List<Task3xInfo>> result = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto<List<Task3xInfo>>>(RalriLia.Shared.Render.Render3xUrl.RefTaskListUrl, (object)param, HttpMethod.Post);
                 if (result == null || !result.ApiResult)
                     continue;
 
-                DateTime now = TimeHelper.ToDateTime(await RalriLia.Shared.Render.Render3xApi.Instance.GetServerTimeAsync());
+                DateTime now = TimeHelper.FromUnixTime(await GlobalInfo.Web.GetServerTimeAsync());
                 foreach (Task3xInfo info in result.Data)
                 {
                     var currentTask = TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskId == info.TaskId);
@@ -426,19 +425,19 @@ namespace CloudRenderWindows.ViewModels
                     // UI thread.
                     dispatcher.Invoke(() =>
                     {
-                        if (info.Status == 103 && info.DownTimes == 0 && info.UserId == PelneZa.GlobalInfo.UserInfo.UserId)
+                        if (info.Status == 103 && info.DownTimes == 0 && info.UserId.ToString() == PelneZa.GlobalInfo.UserInfo.UserId)
                         {
                             currentTask.TaskInfo.Status = 1009;
                             RenderDownloadInfo r = new RenderDownloadInfo()
                             {
                                 TaskId = info.TaskId,
                                 OssBucket = info.OssBucket,
-                                OssDomain = info.OssDomain,
+                                Domain = info.OssDomain,
                                 SceneName = info.SceneName,
-                                SmallPic = info.SmallPic == null ? "" : info.SmallPic,
-                                ServerOutPutFilePath = info.ServerOutPutFilePath,
-                                ClientOutPutFilePath = info.ClientOutPutFilePath,
-                                AliUcOssState = info.AliUcOssState
+                                SmallImgUrl = info.SmallPic == null ? "" : info.SmallPic,
+                                ServerFilePath = info.ServerOutPutFilePath,
+                                DownloadPath = info.ClientOutPutFilePath,
+                                aliStatus = info.AliUcOssState
                             };
                             CloudRenderWindows.Transfer.LLTaskRender.AddDownload(r);
                         }
@@ -463,7 +462,7 @@ namespace CloudRenderWindows.ViewModels
         
                 if (uploadRenderDto!=null)
                 {
-                    taskInfo = TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskId == uploadRenderDto.i);
+                    taskInfo = TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskId == uploadRenderDto.TaskId);
                 }
                 dispatcher.Invoke(() =>
                 {
@@ -510,18 +509,29 @@ namespace CloudRenderWindows.ViewModels
                });
         }
 
+        /// <summary>
+        /// 把待上传列表中还没显示的任务加到列表
+        /// </summary>
+        public void RefreshTaskQueue()
+        {
+            foreach (var info in RenderData.UploadRender3xLst.ToList())
+            {
+                dispatcher.Invoke(() => TaskInsert(info, Render3xStatus.Uploading, 0));
+            }
+        }
+
         public void TaskInsert(UploadRenderInfo uploadRenderDto, Render3xStatus status, double prog)
         {
                 if (uploadRenderDto == null)
                 {
                     return;
                 }
-                if (Render3xViewModel.Instance.TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskId == uploadRenderDto.i) != null)
+                if (Render3xViewModel.Instance.TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskId == uploadRenderDto.TaskId) != null)
                 {
                     return;
                 }
                 Task3xInfo ti = new Task3xInfo();
-                ti.TaskId = uploadRenderDto.i;
+                ti.TaskId = uploadRenderDto.TaskId;
                 ti.SceneName = uploadRenderDto.pname;
                 ti.RenderCamera = uploadRenderDto.Pcamera;
                 ti.OssBucket = uploadRenderDto.oss;
@@ -531,7 +541,7 @@ namespace CloudRenderWindows.ViewModels
                 r.UploadProgress = prog;
                 // The row is shown only when the user's manager flag differs from the DTO's
                 // IsSubTask flag. NoData is still recalculated either way.
-                if (PelneZa.GlobalInfo.IsManager != uploadRenderDto.IsSubTask)
+                if (PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false) != uploadRenderDto.IsSubTask)
                 {
                     TaskInfos.Insert(0, r);
                 }

@@ -1,4 +1,5 @@
 using PelneZa;
+using PelneZa.Utils;
 using RalriLia.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -100,13 +101,13 @@ namespace CloudRenderWindows.ViewModels
             StatisticsHelper.Report(16, JsonHelper.JsonSerializer(new
             {
                 page = "RenderActivity",
-                user_id = UserViewModel.Instance?.Id,
+                user_id = GlobalInfo.UserInfo?.UserId,
                 activity_id = activityId,
                 plc_id = plcId,
                 action = "Close"
             }));
 
-            await WebClient.Build().PostAsync<WebResult>(RenderUrl.ReportActivity, new
+            await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.ReportActivity, new
             {
                 activity_id = activityId
             }, true);
@@ -135,13 +136,13 @@ namespace CloudRenderWindows.ViewModels
                 StatisticsHelper.Report(16, JsonHelper.JsonSerializer(new
                 {
                     page = "RenderActivity",
-                    user_id = UserViewModel.Instance?.Id,
+                    user_id = GlobalInfo.UserInfo?.UserId,
                     activity_id = activityId,
                     plc_id = plcId,
                     action = "Receive"
                 }));
 
-                var ret = await WebClient.Build().PostAsync<WebResult>(RenderUrl.DistributeCoupon, new
+                var ret = await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.DistributeCoupon, new
                 {
                     activity_id = activityId,
                     coupon_id = coupon_id
@@ -166,7 +167,7 @@ namespace CloudRenderWindows.ViewModels
                     // number; a missing key or a non-numeric value throws and ends in the catch,
                     // which only resets the state.
                     var jobj = (JObject)JsonConvert.DeserializeObject(ret.data.ToString());
-                    Date = Convert.ToInt64(jobj["expire_time"].ToString()).ToDateTime().ToString("yyyy-MM-dd");
+                    Date = TimeHelper.FromUnixTime(Convert.ToInt64(jobj["expire_time"].ToString())).ToString("yyyy-MM-dd");
                     receiveState = 1;
                     return;
                 }
@@ -174,7 +175,7 @@ namespace CloudRenderWindows.ViewModels
                 {
                     receiveState = 1;
                     // On a rejected claim the server's own message is shown to the user unchanged.
-                    MessageBoxEx.Warning(WindowHelper.ActiveWindow, ret.msg, null);
+                    GlobalInfo.Tip.ShowCenterTip(ret.msg);
                     return;
                 }
             }

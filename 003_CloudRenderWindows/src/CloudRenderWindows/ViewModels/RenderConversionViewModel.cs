@@ -10,10 +10,10 @@ namespace CloudRenderWindows.ViewModels
     public class RenderConversionViewModel : ScreenEx
     {
         public RenderConversionViewModel() {
-            ZD = Instance.UserInfo.YShow;
-            ID = Instance.UserInfo.Id.ToString();
-            Name = Instance.UserInfo.RealName;
-            TXD = Instance.UserInfo.JcBalance;
+            ZD = GlobalInfo.UserInfo.YShow;
+            ID = GlobalInfo.UserInfo.UserId;
+            Name = GlobalInfo.UserInfo.RealName;
+            TXD = GlobalInfo.UserInfo.JcBalance;
         }
 
         protected override void OnViewLoaded(object view)
@@ -29,17 +29,17 @@ namespace CloudRenderWindows.ViewModels
                 || (SelectType.Equals("y") && ConvertNum > ZD)
                 || (SelectType.Equals("b") && ConvertNum > TXD))
             {
-                Notice.Show("请输入转化数量");
+                GlobalInfo.Tip.ShowCenterTip("请输入转化数量");
                 return;
             }
             // SelectType "y" is sent as change type 2; any other value, including "b", is sent as
             // 0.
             int Conversion = SelectType.Equals("y") ? 2 : 0;
-            var response = await Http.Instance.PostAsync<WebResult>(RalriLia.Shared.RenderUrl.renderConversion, new {
+            var response = await GlobalInfo.Web.PostAsync<WebResult>(RalriLia.Shared.RenderUrl.renderConversion, new {
                 ChangeType = Conversion,
                 Conversion = ConvertNum,
                 Dtype = 0,
-                key = Instance.UserInfo.api_token
+                key = GlobalInfo.UserToken
             }, false);
             // A null response is treated as a transport failure, separate from a server-side
             // rejection.
@@ -52,26 +52,26 @@ namespace CloudRenderWindows.ViewModels
                     // convert 30 gives YShow 70, Balance 50.
                     if(Conversion == 2)
                     {
-                       Instance.UserInfo.YShow -= ConvertNum;
-                       Instance.UserInfo.Balance += ConvertNum;
+                       GlobalInfo.UserInfo.YShow -= ConvertNum;
+                       GlobalInfo.UserInfo.Balance += ConvertNum;
                     }
                     else
                     {
-                       Instance.UserInfo.JcBalance -= ConvertNum;
-                       Instance.UserInfo.Balance += ConvertNum;
+                       GlobalInfo.UserInfo.JcBalance -= ConvertNum;
+                       GlobalInfo.UserInfo.Balance += ConvertNum;
                     }
-                    Notice.Show("转化成功", null);
+                    GlobalInfo.Tip.ShowCenterTip("转化成功");
                     await TryCloseAsync(null);
                 }
                 else
                 {
                     // The server's own message is shown when it rejects the conversion.
-                    Notice.Show(response.msg);
+                    GlobalInfo.Tip.ShowCenterTip(response.msg);
                 }
             }
             else
             {
-                Notice.Show("转化失败，请联系客户");
+                GlobalInfo.Tip.ShowCenterTip("转化失败，请联系客户");
             }
         }
 
@@ -110,7 +110,7 @@ namespace CloudRenderWindows.ViewModels
         {
             // This dialog is closed before the recharge window is opened.
             await TryCloseAsync(null);
-            MgService.Invoke("RenderNoticListWindowView", Tuple.Create(Instance.IsCoinOnly ? RechargeTypeEnum.仅充币 : RechargeTypeEnum.全部, RechargePageEnum.无参数));
+            GlobalInfo.Service.Invoke("RenderNoticListWindowView", Tuple.Create(GlobalInfo.UserInfo.IsCoinOnly ? RechargeTypeEnum.Gold : RechargeTypeEnum.Common, RechargePageEnum.Normal));
         }
 
         private string _Name;

@@ -23,6 +23,13 @@ namespace CloudRenderWindows.ViewModels
         }
         private long _TaskId;
 
+        public const string INIT_KEY = "InitKey";
+        public const string INPUT_PREV = "InputPrev";
+        public const string BLNSHOWOKBT = "BlnShowOkBt";
+        public const string BLNSHOWPROBT = "BlnShowProBt";
+        public const string BLNSHOWCANCELBT = "BlnShowCancelBt";
+        public const string BLNTAB = "BlnTab";
+
         public string strRenderFileinfo = "";
 
         protected override void OnViewLoaded(object view)
@@ -35,13 +42,13 @@ namespace CloudRenderWindows.ViewModels
         {
             // Returns quietly when the task is not in RenderSettingInfo.Renders or its output
             // folder is missing, so the list stays as it was.
-            var render = RenderSettingInfo.Renders.FirstOrDefault(t => t.Id == _TaskId);
+            var render = RenderSettingInfo.Renders.FirstOrDefault(t => t.TaskId == _TaskId);
             if (render == null)
                 return;
-            if (!Directory.Exists(render.OutputPath))
+            if (!Directory.Exists(render.TaskSavePath))
                 return;
             // Only the top level of the output folder is read, not subfolders.
-            var files = Directory.GetFiles(render.OutputPath);
+            var files = Directory.GetFiles(render.TaskSavePath);
             for (int i = 0; i < files.Length; i++)
             {
                 var filePath = files[i];
@@ -102,7 +109,7 @@ namespace CloudRenderWindows.ViewModels
                     // The camera name is the text before the first underscore, e.g.
                     // "Cam01_beauty.png" gives "Cam01". Split always returns at least one element,
                     // so a name without '_' gives the whole name.
-                    var parts = renderFile.Name.Split('_', StringSplitOptions.None);
+                    var parts = renderFile.Name.Split(new[] { "_" }, StringSplitOptions.None);
                     renderFile.CamName = parts.Length != 0 ? parts[0] : "";
                 }
                 else
@@ -363,7 +370,7 @@ namespace CloudRenderWindows.ViewModels
             }
             catch (Exception exception)
             {
-                PelneZa.Utils.LogHelper.Error("提示", "异常:" + exception, null);
+                GlobalInfo.Log.Error("提示" + "异常:" + exception);
             }
         }
 
@@ -385,7 +392,7 @@ namespace CloudRenderWindows.ViewModels
             }
             catch (Exception exception)
             {
-                PelneZa.Utils.LogHelper.Error("提示", "异常:" + exception, null);
+                GlobalInfo.Log.Error("提示" + "异常:" + exception);
             }
         }
 
@@ -413,12 +420,12 @@ namespace CloudRenderWindows.ViewModels
                 // The file goes on the clipboard as a file-drop list, so it can be pasted as a
                 // file rather than as text.
                 System.Windows.Clipboard.SetFileDropList(strCollection);
-                PelneZa.Utils.LogHelper.Warn("复制提示", "复制到剪贴板成功", null);
+                GlobalInfo.Log.Warn("复制提示" + "复制到剪贴板成功");
                 IsShowMenu = false;
             }
             catch (Exception exception)
             {
-                PelneZa.Utils.LogHelper.Error("提示", "异常:" + exception, null);
+                GlobalInfo.Log.Error("提示" + "异常:" + exception);
             }
         }
 
@@ -448,12 +455,12 @@ namespace CloudRenderWindows.ViewModels
                 // Only the shown list changes; the JSON snapshot still holds the entry until
                 // InitFile runs again.
                 RenderFileInfoLst.Remove(CurrentFile);
-                PelneZa.Utils.LogHelper.Warn("提示:", "删除成功", null);
+                GlobalInfo.Log.Warn("提示:" + "删除成功");
                 IsShowMenu = false;
             }
             catch (Exception exception)
             {
-                PelneZa.Utils.LogHelper.Error("提示", "异常:" + exception, null);
+                GlobalInfo.Log.Error("提示" + "异常:" + exception);
             }
         }
 

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Xml.Linq;
-using CloudRenderWindows.Events;
 using CloudRenderWindows.Model;
 using RalriLia.Shared;
 using RalriLia.Shared.Model;
 using RalriLia.Shared.Render;
 using PelneZa;
-using PelneZa.Log;
 using PelneZa.Properties;
+using CloudRenderWindows.Properties;
 
 namespace CloudRenderWindows.ViewModels
 {
@@ -89,7 +88,7 @@ namespace CloudRenderWindows.ViewModels
             // and the dialog stays open.
             if (TimeOut < 1 || TimeOut > 48)
             {
-                MessageHelper.Current.ShowTip("TimeOut must be between 1 and 48.");
+                GlobalInfo.Tip.ShowCenterTip("TimeOut must be between 1 and 48.");
                 return;
             }
 
@@ -120,7 +119,7 @@ namespace CloudRenderWindows.ViewModels
                         {
                             continue;
                         }
-                        var result = await UtilHelper.Current.RenderAsyncEx<Render3xResultDto>(line.ex_Url + Render3xUrl.SetRenderTimeOutUrl, data, HttpMethod.Post);
+                        var result = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.SetRenderTimeOutUrl, data, HttpMethod.Post);
                         if (result != null && result.ApiResult)
                         {
                             // The local timeout changes only when that task's server reports
@@ -136,7 +135,7 @@ namespace CloudRenderWindows.ViewModels
                     {
                         // The request is sent even when no local row exists for the id. Only the
                         // local update needs the row.
-                        var result = await UtilHelper.Current.PostAsync<WebResult>(RenderUrl.SetTimeOutUrl, new Dictionary<string, object>()
+                        var result = await GlobalInfo.Web.PostAsync<WebResult>(RenderUrl.SetTimeOutUrl, new Dictionary<string, object>()
                         {
                             {"appcode",Settings.Default.appcode},
                             { "timeout", this.TimeOut },

@@ -1,11 +1,7 @@
-using CloudRenderWindows.Models;
-using CloudRenderWindows.Tools;
 using CloudRenderWindows.ViewModels;
 using PelneZa;
 using PelneZa.Controls;
 using PelneZa.Models;
-using PelneZa.Plugins;
-using PelneZa.Tools;
 using System.Windows;
 using System.Windows.Controls;
 

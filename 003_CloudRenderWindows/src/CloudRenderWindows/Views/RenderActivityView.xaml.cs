@@ -1,11 +1,7 @@
 using PelneZa;
 using PelneZa.Controls;
-using PelneZa.Tools;
-using PelneZa.Plugins;
 using PelneZa.Models;
-using CloudRenderWindows.Models;
 using CloudRenderWindows.ViewModels;
-using CloudRenderWindows.Tools;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -16,5 +12,9 @@ namespace CloudRenderWindows.Views
     /// </summary>
     public partial class RenderActivityView : MaskWindow
     {
+        public RenderActivityView()
+        {
+            InitializeComponent();
+        }
     }
 }

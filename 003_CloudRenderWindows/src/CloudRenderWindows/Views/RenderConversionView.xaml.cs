@@ -1,7 +1,5 @@
-using CloudRenderWindows.Models;
 using PelneZa;
 using PelneZa.Models;
-using PelneZa.Tools;
 using System.Windows.Controls;
 
 namespace CloudRenderWindows.Views
@@ -15,9 +13,6 @@ namespace CloudRenderWindows.Views
         public RenderConversionView()
         {
             InitializeComponent();
-            // The drop-down binds to the shared Global.FrmVM instance, not to a view model of its
-            // own.
-            this.DataContext = Global.FrmVM;
         }
 
 

@@ -5,7 +5,6 @@ namespace FirstPage.Model
 	using System.Linq;
 	using System.Threading.Tasks;
 	using Caliburn.Micro;
-	using FirstPage.Common;
 	using FirstPage.ViewModels;
 	using PelneZa;
 	using PelneZa.Controls;
@@ -52,7 +51,7 @@ namespace FirstPage.Model
 			{
 				// The author is read from the config file three times, once per field; the reply
 				// targets this comment's user.
-				CommentInfo cx = new CommentInfo { llid = llid, id = ret, content = a.SendContent, user = new CommentUser { user_id = ConfigInfo.LoadFromFile().UserID, user_img = ConfigInfo.LoadFromFile().MyAvatar, user_name = ConfigInfo.LoadFromFile().UserName }, reply_to_user = user, VM = VM, imgs = new ObservableCollection<string>(a.SendImgPaths) };
+				CommentInfo cx = new CommentInfo { llid = llid, id = ret, content = a.TextContent, user = new CommentUser { user_id = GlobalInfo.SigninData.user_id, user_img = GlobalInfo.SigninData.user_img, user_name = GlobalInfo.SigninData.user_name }, reply_to_user = user, VM = VM, imgs = new ObservableCollection<string>(a.Images) };
 
 				// Top-level comments are searched first; a reply to a reply is filed under the
 				// top-level comment that holds it, so threads stay one level deep.

@@ -1,4 +1,3 @@
-using PelneZa.Utils;
 using PelneZa;
 using System.Windows;
 

@@ -115,7 +115,7 @@ namespace FirstPage.ViewModels
             // Only the first checked bonus type is sent as t, even if several are checked. isvr is
             // 1 when IsVr is set and 2 otherwise, so a request marked CR alone is sent as 2; IsCr
             // itself is never sent.
-            var result = await x.PostAsync<WebResult>(ResUrl.correct, new
+            var result = await GlobalInfo.Web.PostAsync<WebResult>(ResUrl.correct, new
             {
                 lldid = LeileiId,
                 t = CorrectTypes.FirstOrDefault(a => a.IsCheck)?.ID,

@@ -1,12 +1,8 @@
 using Caliburn.Micro;
 using FirstPage.Model;
-using FirstPageWork.Core;
-using LiuYunKu.Cache.Core;
 using RalriLia.Shared.Render;
-using RalriLia.Shared.Utils;
 using PelneZa;
 using PelneZa.Controls;
-using Platform.Library;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -50,12 +46,12 @@ namespace FirstPage.ViewModels
             {
                 llid = LLID,
                 id = id,
-                content = a.Content,
+                content = a.TextContent,
                 user = new CommentUser
                 {
-                    user_id = UserService.Ins.UserId,
-                    user_img = UserService.Ins.HeaderImg,
-                    user_name = UserService.Ins.NickName,
+                    user_id = GlobalInfo.SigninData.user_id,
+                    user_img = GlobalInfo.SigninData.user_img,
+                    user_name = GlobalInfo.SigninData.user_name,
                 },
                 VM = this,
                 imgs = new ObservableCollection<string>(a.Images)
@@ -73,10 +69,10 @@ namespace FirstPage.ViewModels
                 return;
             }
 
-            WebResult result = await PelneZa.WebHelper.Instance.PostAsync<WebResult>(RalriLia.Shared.Render.ResUrl.commentLike, new { ID = comment.id }, true);
+            WebResult result = await GlobalInfo.Web.PostAsync<WebResult>(RalriLia.Shared.Render.ResUrl.commentLike, new { ID = comment.id }, true);
             if (result == null || !result.IsOk)
             {
-                Notification.Ins.Info("评论点赞失败，请稍后重试");
+                GlobalInfo.Tip.ShowCenterTip("评论点赞失败，请稍后重试");
                 return;
             }
             // The count is adjusted before is_liked flips, because the direction depends on the
@@ -92,10 +88,10 @@ namespace FirstPage.ViewModels
                 return;
             }
 
-            var response = await PelneZa.WebHelper.Instance.PostAsync<PelneZa.WebResult<FirstPage.Model.ReplyDetailInfo>>(RalriLia.Shared.Render.ResUrl.commentAnswersList, new { ID = comment.id, pageIndex = comment.pageIndex + 1 }, true);
+            var response = await GlobalInfo.Web.PostAsync<PelneZa.WebResult<FirstPage.Model.ReplyDetailInfo>>(RalriLia.Shared.Render.ResUrl.commentAnswersList, new { ID = comment.id, pageIndex = comment.pageIndex + 1 }, true);
             if (response == null || !response.IsOk)
             {
-                Notification.Ins.Info("评论点赞失败，请稍后重试");
+                GlobalInfo.Tip.ShowCenterTip("评论点赞失败，请稍后重试");
                 return;
             }
 
@@ -139,7 +135,7 @@ namespace FirstPage.ViewModels
             // pageIndex 1.
             PageNum++;
 
-            var response = await PelneZa.WebHelper.Instance.PostAsync<PelneZa.WebResult<FirstPage.Model.CommentResult>>(ResUrl.commentList, new { LLID = LLID, pageIndex = PageNum }, true);
+            var response = await GlobalInfo.Web.PostAsync<PelneZa.WebResult<FirstPage.Model.CommentResult>>(ResUrl.commentList, new { LLID = LLID, pageIndex = PageNum }, true);
             if (response != null && response.IsOk)
             {
                 // An empty page marks the end of the list, so the scroll handler stops requesting
@@ -241,7 +237,7 @@ namespace FirstPage.ViewModels
             {
                 a.IsShowAllReply = true;
             }
-            a.child_comments.ForEachEx(DealComment);
+            CoreUtil.ForEachEx(a.child_comments, DealComment);
         }
     }
 }

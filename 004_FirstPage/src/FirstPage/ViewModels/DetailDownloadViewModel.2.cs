@@ -15,6 +15,19 @@ namespace FirstPage.ViewModels
 {
     public partial class DetailDownloadViewModel : Caliburn.Micro.Screen
     {
+        private ObservableCollection<CommonModel> X4dwP6fGgV;
+        private bool KXjwZbxAXa;
+        private FileDetailInfo HluwtpCanm;
+        private string ea5wjKSqho;
+        private ObservableCollection<FileDetailInfo> bvEwr7QUrU;
+        private string LLcwRI2cgg;
+        private int rpBwBh1tIS;
+        private ObservableCollection<string> RoYw3xFt0V;
+        private string xvWwHp0N0v;
+        private string NsdwgG6qq2;
+        private DownloadInfo W3Fw1eTQVw;
+        private RelayCommand WiswFfCAbh;
+
         /// <summary>
         /// For a Map, the selected file's name goes into NetUrl, so without a selection nothing is
         /// opened.

@@ -9,6 +9,17 @@ namespace FirstPage.ViewModels
 {
     public partial class DetailDownloadViewModel : Screen
     {
+        private bool wBAw6ExVvq;
+        private string E0CwUWLsys;
+        private string AgowC7PykY;
+        private string lQswxQWKwD;
+        private string cZ8wMaa6oM;
+        private string D9SweP8CGE;
+        private string ky5wAEnvUq;
+        private string C8MwTfnaPm;
+        private PelneZa.Models.DownloadPayType fWewDB9grg;
+        private bool mrCwWYEm2b;
+
 
         /// <summary>
         /// 是否显示支付金币按钮

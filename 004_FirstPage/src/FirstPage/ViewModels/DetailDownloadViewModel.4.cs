@@ -10,8 +10,6 @@ using PelneZa.Models;
 using PelneZa.Utils;
 using PelneZa.ViewModels;
 using FirstPage.Model;
-using FirstPage.Uc;
-using FirstPage.Utils;
 
 namespace FirstPage.ViewModels
 {

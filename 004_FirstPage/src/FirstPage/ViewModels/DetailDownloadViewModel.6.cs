@@ -1,9 +1,7 @@
 using Caliburn.Micro;
 using FirstPage.Model;
-using FirstPage.Tables;
 using PelneZa;
 using PelneZa.Enums;
-using PelneZa.MLog;
 using System;
 
 namespace FirstPage.ViewModels

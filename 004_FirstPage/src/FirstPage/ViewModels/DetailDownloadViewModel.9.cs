@@ -1,24 +1,14 @@
 using System;
 using System.Linq;
 using Caliburn.Micro;
-using MImageWaterfallView.Commands;
 using System.Collections.ObjectModel;
 using FirstPage.Model;
-using PelneZa.Commands;
-using PelneZa.Commons;
 using PelneZa.Enums;
-using PelneZa.HttpClass;
-using PelneZa.LocalConifg;
 using PelneZa.Model;
-using PelneZa.OSPlatforms;
-using PelneZa.PopupControlsConfig;
 using PelneZa.ViewModels;
 using Microsoft.Win32;
 using MImageWaterfallView;
 using Newtonsoft.Json;
-using TaskModule;
-using TaskModule.Model;
-using ImageAttributes = PelneZa.ImageAttributes;
 
 namespace FirstPage.ViewModels
 {
@@ -67,7 +57,7 @@ namespace FirstPage.ViewModels
             _detailResInfo.tagname_list = tags;
             if (!string.IsNullOrEmpty(tags))
             {
-                TagLst = new ObservableCollection<string>(tags.Split(",", StringSplitOptions.None));
+                TagLst = new ObservableCollection<string>(tags.Split(new[] { "," }, StringSplitOptions.None));
             }
 
             MessageTip.Instance.ShowMessage("The tags have been saved.");

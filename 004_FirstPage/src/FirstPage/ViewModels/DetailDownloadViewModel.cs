@@ -1,4 +1,3 @@
-using FirstPage.Core;
 using PelneZa;
 using PelneZa.Models;
 using System;
@@ -8,10 +7,8 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using Caliburn.Micro;
 using System.Collections.ObjectModel;
-using PelneZa.Helper;
 using System.Linq;
 using PelneZa.Enums;
-using PelneZa.WithUIComponent;
 using FirstPage.Model;
 using System.IO;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using PelneZa.Download;
 using PelneZa.Models;
 using PelneZa.ViewModels;
 using System;

@@ -1,8 +1,4 @@
 using Caliburn.Micro;
-using FirstPage.Models;
-using FirstPage.Models.EnumnUtils;
-using PelneZa.Download;
-using PelneZa.Helper;
 using PelneZa.Models;
 
 namespace FirstPage.ViewModels

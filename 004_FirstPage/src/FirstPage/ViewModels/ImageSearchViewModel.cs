@@ -6,17 +6,13 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using Caliburn.Micro;
-using MelnoRa.Http;
-using MelnoRaKu.Shared.Render;
 using PelneZa;
 using PelneZa.Controls.Tailor;
 using PelneZa.Enums;
-using PelneZa.Global;
-using PelneZa.Helper;
 using PelneZa.Models;
+using RalriLia.Shared.Render;
 using PelneZa.ViewModels.Detail;
 using ClipboardSave = System.Windows.Forms.Clipboard;
-using Glob = PelneZa.Global.Glob;
 using MessageBox = System.Windows.MessageBox;
 using Path = System.IO.Path;
 
@@ -191,7 +187,7 @@ namespace FirstPage.ViewModels
                     //设置位图为只获取一次缓存，以后引用直接获取缓存位图
                     bitmap.CacheOption = BitmapCacheOption.OnLoad;
                     //设置位图资源
-                    bitmap.StreamSource = new MemoryStream(await File.ReadAllBytesAsync(picturePath));
+                    bitmap.StreamSource = new MemoryStream(await Task.Run(() => File.ReadAllBytes(picturePath)));
                     //完成位图获取
                     bitmap.EndInit();
                     //冻结位图
@@ -505,7 +501,7 @@ namespace FirstPage.ViewModels
             // visible.
             IsShowProgressBar = true;
 
-            WebResult<ResLstDto> webResult = await new HttpRequestHelper().HttpUploadFile<ResLstDto>(ResUrl.SotuUrl,
+            WebResult<ResLstDto> webResult = await GlobalInfo.Web.HttpUploadFile<ResLstDto>(ResUrl.SotuUrl,
                                                                                                      new Dictionary<string, List<string>>()
                                                                                                      {
                                                                                                          { "file", new List<string>() { SearchPicturePath } }
@@ -524,14 +520,14 @@ namespace FirstPage.ViewModels
 
             // The ids are joined with commas, e.g. ids 3, 7 and 9 become "3,7,9"; an empty list
             // skips this call but the result is still published.
-            if (webResult.data.Lst.Count > 0)
+            if (webResult.data.list.Count > 0)
             {
-                SauceNaoIqdb.SearchRes(string.Join(",", webResult.data.Lst.Select(_ => _.Id)), restype, 4);
+                SauceNaoIqdb.SearchRes(string.Join(",", webResult.data.list.Select(_ => _.LLID)), restype, 4);
             }
 
             var realResult = new Result<MainShowMenuControlInfo>("ResConcreteMainMenuViewModel", new MainShowMenuControlInfo()
             {
-                ResType = HomeMenuType.Online,
+                ShowType = HomeMenuType.Online,
                 DataType = restype,
                 Data = webResult.data,
                 IsSucceed = true,
@@ -553,7 +549,7 @@ namespace FirstPage.ViewModels
         {
             var showMenuControlInfo = new MainShowMenuControlInfo()
             {
-                ResType = HomeMenuType.Local,
+                ShowType = HomeMenuType.Local,
                 DataType = resType,
                 IsSucceed = true,
                 OtherValue = SearchPicturePath

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Caliburn.Micro;
-using LYKit;
 using PelneZa;
 using PelneZa.Models;
 using PelneZa.Options.ViewModels;
@@ -40,7 +39,7 @@ namespace FirstPage.ViewModels
 
             // The shortcut is read on each key press, so a changed setting takes effect without
             // rebuilding this list. Handled is set only when the key matches.
-            LYKit.KeyboardShortcutHandler.HandleKeyDown(sender, e, shortcut.ShortcutKey, () =>
+            KeyboardShortcutHandler.HandleKeyDown(sender, e, shortcut.ShortcutKey, () =>
                 {
                     TryCloseAsync();
                     e.Handled = true;
@@ -70,7 +69,7 @@ namespace FirstPage.ViewModels
                 return;
             }
 
-            WeKit.Log.Info(string.Format("更多应用菜单点击: {0}", curMenu.Id));
+            GlobalInfo.Log.Info(string.Format("更多应用菜单点击: {0}", curMenu.Id));
             //  关闭“更多应用列表”界面
             await TryCloseAsync();
 

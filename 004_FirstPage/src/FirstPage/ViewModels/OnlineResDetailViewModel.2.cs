@@ -1,8 +1,5 @@
 using Caliburn.Micro;
-using FirstPage.Enums;
 using FirstPage.Model;
-using FirstPage.NodeServices;
-using FirstPage.UserController;
 using PelneZa;
 using PelneZa.Models;
 using PelneZa.ViewModels;
@@ -19,6 +16,18 @@ namespace FirstPage.ViewModels
 {
     public partial class OnlineResDetailViewModel : Screen
     {
+        private bool xT62nTOuW8;
+        private bool VDB2mYgKpQ;
+        private ObservableCollection<DetailImageInfo> YF62Og2Kg0;
+        private DetailImageInfo kIQ2PqUunT;
+        private RelayCommand QOH2ZBg6Vc;
+        private RelayCommand pvI2trOI1Y;
+        private ImagePanelRightViewModel SSs2oNfq10;
+        private OnlineResDetailDto dFE2jRDi3B;
+        private ObservableCollection<ResDto> pJv2r8LACm;
+        private RelayCommand wK02RdnLU5;
+        private System.Windows.Visibility ajR2vcdvuU;
+
         /// <summary>
         /// Called while a drag is in progress: pins the download count, records the drag-out
         /// through DragDropUtils and saves the download record on every call.
@@ -335,9 +344,9 @@ namespace FirstPage.ViewModels
             DownloadManagement.DownloadOperation.OnDoDecompress += (p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress, p_LLID, p_Params) => DetailDownloadVM.Download_DoDecompress(p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress, p_LLID, p_Params);
             DownloadManagement.DownloadOperation.OnDownloadComplete += (p_SuccessDownloaded, p_Status, p_ToatalProgress) => DetailDownloadVM.Download_DoDownloadComplete(p_SuccessDownloaded, p_Status, p_ToatalProgress);
             DownloadManagement.DownloadOperation.OnDownloadError += (p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress) => DetailDownloadVM.Download_DoDownloadError(p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress);
-            DownloadManagement.DownloadOperation.OnDownloadLog += (message) => DetailDownloadVM.Download_DoLog(message);
-            DownloadManagement.DownloadOperation.OnDownloadStateUpdated += (state, msg, progress) => DetailDownloadVM.Download_DoStateUpdated(state, msg, progress);
-            DownloadManagement.DownloadOperation.OnDownloadUpdated += (progress, singleProgress, downloadStatus, downloadSize) => DetailDownloadVM.Download_DoUpdatedProgress(progress, singleProgress, downloadStatus, downloadSize);
+            DownloadManagement.DownloadOperation.OnDownloadLog += DownloadOperation_OnDownloadLog;
+            DownloadManagement.DownloadOperation.OnDownloadStateUpdated += DownloadOperation_OnDownloadStateUpdated;
+            DownloadManagement.DownloadOperation.OnDownloadUpdated += DownloadOperation_OnDownloadUpdated;
         }
     }
 }

@@ -4,8 +4,6 @@ using PelneZa;
 using PelneZa.Extensions;
 using PelneZa.Models;
 using PelneZa.Models.DataBase;
-using PelneZa.PostFileHelper;
-using PelneZa.Utils.Base;
 using FirstPage.Model;
 using Newtonsoft.Json;
 using System;
@@ -16,9 +14,7 @@ using System.Windows.Controls.Primitives;
 using PelneZa.Utils;
 using PelneZa.Views.ImagePanel;
 using System.Net.Http;
-using DownloadManagement.ResCore;
 using PelneZa.Views;
-using PelneZa.Windows;
 using System.Threading;
 using System.Windows.Threading;
 
@@ -26,6 +22,10 @@ namespace FirstPage.ViewModels
 {
     public partial class OnlineResDetailViewModel : Screen
     {
+        private TaskScheduler NOw2Bx0tjc = TaskScheduler.Default;
+        private RelayCommand l1t2HVkWDF;
+        private int yiP2gHwk6C;
+
 
         private void DownloadOperation_OnDownloadLog(int flag_id, string msg)
         {

@@ -1,8 +1,6 @@
 using RalriLia.Shared.Render;
 using Caliburn.Micro;
 using FirstPage.Model;
-using FirstPage.ViewModels.Sub;
-using Gma.QrCodeNet.Encoding;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

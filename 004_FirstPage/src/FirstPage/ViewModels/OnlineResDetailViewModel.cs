@@ -2,10 +2,7 @@ using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Models;
-using PelneZa.RQModels;
-using PelneZa.Services;
 using PelneZa.ViewModels;
-using LyApiService;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -61,16 +58,6 @@ namespace FirstPage.ViewModels
 
             ImageItems = new ObservableCollection<DetailImageInfo>();
 
-        }
-
-        protected override async void OnViewLoaded(object view)
-        {
-
-            await SimpleMonitor.RunTask(() =>
-            {
-              
-                return Task.CompletedTask;
-            });
         }
 
         protected override Task OnDeactivateAsync(bool close, System.Threading.CancellationToken cancellationToken)

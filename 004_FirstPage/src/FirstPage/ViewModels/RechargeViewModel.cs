@@ -75,7 +75,7 @@ namespace FirstPage.ViewModels
             var apiUrl = $"{ApiAddress.Service}{this.rechargeType.ToString()}{ApiAddress.Recharge}?type={(int)this.pageType}&pid=0&deid=0&setmealID=0&iscancel=false";
             // The access token goes in as "name=value" and is Base64-encoded before NoPwdLogin
             // receives it.
-            var jsStr = $"{ApiAddress.TokenName}={Global.Token}";
+            var jsStr = $"{ApiAddress.TokenName}={GlobalInfo.UserToken}";
             var encode = Encoding.UTF8.GetBytes(jsStr).ToBase64();
             this.Url = NoPwdLogin(apiUrl, encode);
         }
@@ -93,7 +93,7 @@ namespace FirstPage.ViewModels
             {
                 // The real token is sent with a "Bearer " prefix inside the payload, while the
                 // other token is already Base64 from the caller.
-                var re = ApiAddress.RealTokenName + "=Bearer " + Global.RealToken;
+                var re = ApiAddress.RealTokenName + "=Bearer " + GlobalInfo.UserToken;
                 var s = JsonConvert.SerializeObject(new Dictionary<string, string> { { ApiAddress.TokenName, token }, { ApiAddress.RealTokenName, re } });
                 s = s.Base64();
                 // Blocks on .Result because this runs synchronously from OnViewLoaded; any
@@ -172,7 +172,7 @@ namespace FirstPage.ViewModels
 
                 // The separate window is 40 units taller than the dialog's Height and gets its own
                 // new RefAccountScript.
-                Caliburn.Micro.IoC.Get<IBrowserService>().Show("", this.Url, this.Width, this.Height + 40, new RefAccountScript());
+                Caliburn.Micro.IoC.Get<IBrowserService>().OpenWithDialog("", this.Url, this.Width, this.Height + 40, new RefAccountScript());
                 this.TryCloseAsync();
             }
             catch (Exception)

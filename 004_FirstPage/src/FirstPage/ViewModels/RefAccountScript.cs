@@ -11,19 +11,19 @@ namespace FirstPage.ViewModels
         #region native
         public async void refAccountCallback()
         {
-            if (FirstPage.Models.MainConst.IsCompany)
+            if (GlobalInfo.IsEnterprise)
             {
-                var Res = await WebServiceHelper.GetCompanyInfo();
+                var Res = await EnterpriseApi.GetCompanyInfoAsync();
                 if (Res != null && Res.IsOk)
-                    FirstPage.Models.MainConst.CompanyInfo = Res.data;
+                    GlobalInfo.CompanyInfo = Res.data;
             }
             else
             {
-                var Res = await WebServiceHelper.RefreshAccount(LocalCache.Token);
+                var Res = await LykApi.GetUserApi().RefreshAccountData();
                 if (Res.status == 1)
                 {
                     var info = JsonHelper.JsonDeserialize<SigninData>(Res.data.ToString());
-                    LocalCache.WriteData(SignInWindow.Keys.UserSigninKey, info);
+                    GlobalInfo.SigninData = info;
                 }
             }
 
@@ -38,11 +38,11 @@ namespace FirstPage.ViewModels
                 // Topmost is a WPF property and must be set on the UI thread; the lambda runs on a
                 // thread-pool thread via Task.Run, so each change is marshalled through the
                 // dispatcher.
-                Application.Current.Dispatcher.Invoke(() => MainWindow.win.Topmost = true);
+                Application.Current.Dispatcher.Invoke(() => GlobalInfo.MainWindow.Topmost = true);
                 // Holding Topmost for 100 ms then clearing it raises the main window without
                 // leaving it pinned above other windows.
                 await Task.Delay(100);
-                Application.Current.Dispatcher.Invoke(() => MainWindow.win.Topmost = false);
+                Application.Current.Dispatcher.Invoke(() => GlobalInfo.MainWindow.Topmost = false);
             };
             Task.Run(func);
         }

@@ -1,8 +1,6 @@
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.File;
-using LY;
-using LY.Manage;
 
 namespace FirstPage.ViewModels
 {

@@ -3,7 +3,6 @@ using FirstPage.Util;
 using PelneZa;
 using PelneZa.Browser.Controls;
 using PelneZa.File;
-using LY.Manage;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

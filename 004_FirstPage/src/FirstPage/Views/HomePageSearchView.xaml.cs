@@ -17,6 +17,11 @@ namespace FirstPage.Views
         private ListBox _sourceListBox;
         private System.Windows.Point _startPoint;
 
+        public HomePageSearchView()
+        {
+            InitializeComponent();
+        }
+
         private void LocalListBox_Drop(object sender, DragEventArgs e)
         {
             ListBox listBox = sender as ListBox;
@@ -77,7 +82,7 @@ namespace FirstPage.Views
                 return;
             }
 
-            ListBox listBox = TreeExtensions.GetVisualParent<ListBox>((ListBoxItem)sender);
+            ListBox listBox = MImageWaterfallView.Tools.MImageHelper.GetVisualParent<ListBox>((ListBoxItem)sender);
             HomeMenuInfo dataContext = e.Data.GetData(typeof(HomeMenuInfo)) as HomeMenuInfo;
             HomeMenuInfo targetInfo = ((ListBoxItem)sender).DataContext as HomeMenuInfo;
             if (_sourceListBox.Name == listBox.Name)

@@ -65,11 +65,11 @@ namespace FirstPage.Views
                 return;
             }
 
-            var targetListBox = TreeExtensions.GetVisualParent<ListBox>((ListBoxItem)sender);
+            var targetListBox = MImageWaterfallView.Tools.MImageHelper.GetVisualParent<ListBox>((ListBoxItem)sender);
             var source = e.Data.GetData(typeof(HomeMenuInfo)) as HomeMenuInfo;
             var target = ((ListBoxItem)sender).Content as HomeMenuInfo;
             // The fixed tile never trades places, which keeps it at the end of the visible menu.
-            if (target.Name == "FIXED_MENU_NAME")
+            if (target.Title == "FIXED_MENU_NAME")
             {
                 return;
             }
@@ -109,7 +109,7 @@ namespace FirstPage.Views
         private void ListBoxItem_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // The fixed tile can't start a drag.
-            if (TreeExtensions.GetVisualChild<Button>((ListBoxItem)sender).Tag.ToString() == "FIXED_MENU_NAME")
+            if (MImageWaterfallView.Tools.MImageHelper.GetVisualChild<Button>((ListBoxItem)sender).Tag.ToString() == "FIXED_MENU_NAME")
             {
                 return;
             }
@@ -118,7 +118,7 @@ namespace FirstPage.Views
                 return;
             }
 
-            dragSourceListBox = TreeExtensions.GetVisualParent<ListBox>((ListBoxItem)sender);
+            dragSourceListBox = MImageWaterfallView.Tools.MImageHelper.GetVisualParent<ListBox>((ListBoxItem)sender);
             if (!dragSourceListBox.AllowDrop)
             {
                 return;

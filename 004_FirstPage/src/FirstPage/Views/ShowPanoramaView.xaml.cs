@@ -14,7 +14,7 @@ namespace FirstPage.Views
             InitializeComponent();
             // Valid only after InitializeComponent, which creates "web"; the address goes to the
             // browser unchanged.
-            web.Navigate(url);
+            web.Url = url;
         }
 
         /// <summary>

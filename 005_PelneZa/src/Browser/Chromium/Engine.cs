@@ -1,5 +1,4 @@
 using DotNetBrowser.Engine;
-using DotNetBrowser.Options;
 using System;
 
 namespace PelneZa.Browser.Chromium

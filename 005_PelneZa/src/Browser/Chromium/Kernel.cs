@@ -111,7 +111,7 @@ namespace PelneZa.Browser.Chromium
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
-            _browserContent = Template.FindName("PART_BrowserContent", this) as ContentControl;
+            _browserContent = Template.FindName("Part_BrowserContent", this) as ContentControl;
 
             // The view is built only once both the template part and LocalBrowser exist; whichever
             // arrives later must trigger this check.

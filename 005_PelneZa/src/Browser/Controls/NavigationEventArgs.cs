@@ -10,5 +10,15 @@ namespace PelneZa.Browser.Controls
         /// whoever raises it.
         /// </summary>
         public NavigationEventsFlow State { get; set; }
+
+        /// <summary>
+        /// 网络导航
+        /// </summary>
+        public bool Network => (State & NavigationEventsFlow.Network) != 0;
+
+        /// <summary>
+        /// 导航结束
+        /// </summary>
+        public bool Stop => (State & NavigationEventsFlow.Stop) != 0;
     }
 }

@@ -41,5 +41,14 @@ namespace PelneZa.Business.Render
         /// 下载状态
         /// </summary>
         public int aliStatus { get; set; }
+    
+
+        #region 3x
+        public string OssBucket { get; set; }
+        public long DownTimes { get; set; }
+        public int BucketPortNo { get; set; }
+        public string localpath { get; set; }
+        public long render_id { get; set; }
+        #endregion
     }
 }

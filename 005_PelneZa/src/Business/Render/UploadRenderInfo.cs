@@ -57,5 +57,23 @@ namespace PelneZa.Business.Render
             MainTaskId = mainTaskId;
             RenderFarmPath = renderFarmPath;
         }
+    
+
+        #region 3x
+        public long Id { get; set; }
+        public string StoreType { get; set; }
+        public string MeasureType { get; set; }
+        public string LocalPath { get; set; }
+        public string StorePath { get; set; }
+        public long TotalSize { get; set; }
+        public string pname { get; set; }
+        public string Pcamera { get; set; }
+        public string oss { get; set; }
+        public string download_oss_host { get; set; }
+        public bool IsTeamTask { get; set; }
+        public bool IsSubTask { get; set; }
+        public string storage_url { get; set; }
+        public string output_file_name { get; set; }
+        #endregion
     }
 }

@@ -10,6 +10,11 @@ namespace PelneZa.Implements.Api
 
         public static string RyScriptUpdate = Url.Combine(ApiAddress.Main, "update_program/");
 
+        /// <summary>
+        /// QQ 客服地址
+        /// </summary>
+        public static string qqCustomer;
+
         public static string usableCount = Url.Combine(ApiAddress.Main, "api/Sitetimes/usableCount");
     }
 }

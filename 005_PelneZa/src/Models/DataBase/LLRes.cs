@@ -51,6 +51,31 @@ namespace PelneZa.Models.DataBase
         [Newtonsoft.Json.JsonProperty("res_img_flow")]
         public string ImageOriginalUrl { get; set; }
 
+        #region 本地库的列
+        [Newtonsoft.Json.JsonIgnore]
+        public int Id { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public string ResUrl { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public string ResLinkUrl { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public long ctime { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public int SearchCount { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public bool IsEnable { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public int Gender { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public int UserId { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public int LLIDCount { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public int Generation { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public bool IsLocation { get; set; }
+        #endregion
+
         public static string GetCreateSql()
         {
             // This schema has no ll_id or ll_type columns, so LLID and ResType are not stored by

@@ -8,6 +8,13 @@ namespace PelneZa.Models.DataBase
         /// </summary>
         public int UserID { get; set; }
 
+        public int Id { get; set; }
+
+        /// <summary>
+        /// 同 <see cref="UserID"/>
+        /// </summary>
+        public int UserId { get => UserID; set => UserID = value; }
+
         public int LLID { get; set; }
         public static string GetCreateSql()
         {

@@ -35,5 +35,10 @@ namespace PelneZa.Models.Setting
         /// 略过
         /// </summary>
         Skip = 5,
+
+        /// <summary>
+        /// 停止中
+        /// </summary>
+        Stoping = 6,
     }
 }

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Helpers;
 using Microsoft.Win32;
 using System.IO;
 using System.Windows;

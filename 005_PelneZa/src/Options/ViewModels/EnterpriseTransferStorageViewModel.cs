@@ -1,11 +1,5 @@
 using Caliburn.Micro;
-using PelneZa.Events.Uris;
-using PelneZa.Helpers;
-using PelneZa.Models.Pictures;
-using PelneZa.Resources;
 using PelneZa.Views;
-using PelneZa.Views.Pages.Options;
-using PelneZa.Vips;
 using Microsoft.Win32;
 using System;
 using System.ComponentModel;

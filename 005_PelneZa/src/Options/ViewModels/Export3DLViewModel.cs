@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Models.Imports;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

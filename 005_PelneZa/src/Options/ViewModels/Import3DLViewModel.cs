@@ -1,12 +1,5 @@
 using Caliburn.Micro;
-using PelneZa.Helpers;
-using PelneZa.Imports;
-using PelneZa.Jobs;
-using PelneZa.Models.Imports;
 using PelneZa.Models.Setting;
-using PelneZa.Resources;
-using PelneZa.Validators;
-using PelneZa.Vips;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Config;
 using System.Windows.Input;
 using System.Xml.Serialization;
 

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Config;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -260,7 +259,7 @@ public class ShortcutKeyViewModel : Screen
         // received but nothing is called.
         if (gange == KeyModifiers.None)
         {
-            ConfigManagement.Instance.CallMethod((int)key);
+            GlobalInfo.Context.ShortcutKeyEvent(key.ToString());
         }
     }
 

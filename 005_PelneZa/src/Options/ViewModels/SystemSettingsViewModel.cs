@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Helpers;
 using System.Windows;
 
 namespace PelneZa.Options.ViewModels

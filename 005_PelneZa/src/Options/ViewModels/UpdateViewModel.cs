@@ -1,6 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.Core;
-using PelneZa.Helpers;
 using PelneZa.Model;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using RalriLia.Settings;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using RalriLia.Pathes;
 using System.Windows;
 using System.Windows.Controls;
 

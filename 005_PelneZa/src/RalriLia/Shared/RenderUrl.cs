@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using RalriLia.Shared;
 using System.Security.Cryptography;
-using PelneZa.Helper;
 using PelneZa;
 
 namespace RalriLia.Shared

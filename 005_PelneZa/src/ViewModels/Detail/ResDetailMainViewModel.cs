@@ -1,4 +1,3 @@
-using PelneZa.Common;
 using PelneZa.Models;
 using System;
 using System.Collections.Generic;
@@ -9,9 +8,7 @@ using PelneZa.Options.ViewModels;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Windows;
-using static PelneZa.Common.Enums;
 using Caliburn.Micro;
-using static PelneZa.Tools.Extension;
 
 namespace PelneZa.ViewModels.Detail
 {

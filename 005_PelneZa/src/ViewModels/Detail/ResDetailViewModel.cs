@@ -14,8 +14,6 @@ using System.Diagnostics;
 using Newtonsoft.Json;
 using NLog.Config;
 using Microsoft.Xaml.Behaviors;
-using PelneZa.Helpers;
-using PelneZa.Views.Search;
 using KuWebHelper;
 
 namespace PelneZa.ViewModels.Detail {

@@ -3,7 +3,6 @@ using Caliburn.Micro;
 using KuWService;
 using KuWeb.WebAPI;
 using RalriLia;
-using Stylet.KuExtend;
 using WebHandle.KuMax;
 
 namespace PelneZa.ViewModels.Max

@@ -5,7 +5,6 @@ using Caliburn.Micro;
 using KuWService;
 using RalriLia;
 using Newtonsoft.Json;
-using Stylet.KuExtend;
 
 namespace PelneZa.ViewModels.Max
 {

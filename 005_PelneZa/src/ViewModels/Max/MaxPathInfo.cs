@@ -18,7 +18,7 @@ namespace PelneZa.ViewModels.Max
         public string MaxVersion
         {
             get => this._maxVersion;
-            set => SetField(ref this._maxVersion, value);
+            set => Set(ref this._maxVersion, value);
         }
         /// <summary>
         /// Root folder of the installation; the Scripts folder and the script paths are built under
@@ -32,7 +32,7 @@ namespace PelneZa.ViewModels.Max
         public string MaxPath
         {
             get => this._maxPath;
-            set => SetField(ref this._maxPath, value);
+            set => Set(ref this._maxPath, value);
         }
         /// <summary>
         /// Layout values for the bound list item; they raise change notifications like the data
@@ -46,7 +46,7 @@ namespace PelneZa.ViewModels.Max
         public CornerRadius CornerRadius1
         {
             get => this.cornerRadius1;
-            set => SetField(ref this.cornerRadius1, value);
+            set => Set(ref this.cornerRadius1, value);
         }
 
         private CornerRadius _cornerRadius2;
@@ -57,7 +57,7 @@ namespace PelneZa.ViewModels.Max
         public CornerRadius CornerRadius2
         {
             get => this._cornerRadius2;
-            set => SetField(ref this._cornerRadius2, value);
+            set => Set(ref this._cornerRadius2, value);
         }
 
         private Thickness _thickness1;
@@ -68,7 +68,7 @@ namespace PelneZa.ViewModels.Max
         public Thickness Thickness1
         {
             get => this._thickness1;
-            set => SetField(ref this._thickness1, value);
+            set => Set(ref this._thickness1, value);
         }
 
         private Thickness _thickness2;
@@ -79,7 +79,7 @@ namespace PelneZa.ViewModels.Max
         public Thickness Thickness2
         {
             get => this._thickness2;
-            set => SetField(ref this._thickness2, value);
+            set => Set(ref this._thickness2, value);
         }
         private bool _isInstalled;
 
@@ -93,7 +93,7 @@ namespace PelneZa.ViewModels.Max
             {
                 // Set to true after the copy step in Install even when removing the source folder
                 // fails, so it does not prove the script ran.
-                SetField(ref this._isInstalled, value);
+                Set(ref this._isInstalled, value);
             }
         }
     }

@@ -10,7 +10,6 @@ using Caliburn.Micro;
 using PelneZa.Views.Max;
 using MahApps.Metro.Controls;
 using Newtonsoft.Json;
-using Stylet.KuExtend;
 using Newtonsoft.Json.Serialization;
 using KuWService;
 using WebHandle.KuMax;
@@ -124,7 +123,7 @@ namespace PelneZa.ViewModels.Max
                     catch (Exception e)
                     {
 
-                        LogHelper.Log(e);
+                        GlobalInfo.Log.Error(e);
                     }
                     finally
                     {
@@ -193,7 +192,7 @@ namespace PelneZa.ViewModels.Max
                     {
                         // A failed initialise or script run only leaves that installation out of
                         // the result.
-                        LogHelper.LogError(e);
+                        GlobalInfo.Log.Error(e);
                     }
                     await Task.Delay(500);
                 }).Unwrap());
@@ -222,7 +221,7 @@ namespace PelneZa.ViewModels.Max
                     // loop on it.
                     if (Path.GetFullPath(path) == Path.GetFullPath(sourceRoot))
                         continue;
-                    LogHelper.Log(path);
+                    GlobalInfo.Log.Info(path);
                     GetFile(path, goalRoot, action);
                     continue;
                 }

@@ -1,5 +1,3 @@
-using PelneZa.InterProcess;
-using PelneZa.IO;
 using PelneZa.ViewModels.Detail;
 using  System.Windows;
 using  System.Windows.Controls;

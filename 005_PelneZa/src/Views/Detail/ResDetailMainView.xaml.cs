@@ -1,9 +1,4 @@
-using RalriLia.Properties;
 using PelneZa.Extensions;
-using PelneZa.Extensions.Helpers;
-using PelneZa.Extensions.KuImages;
-using PelneZa.IO;
-using PelneZa.LocalProxyServices;
 using PelneZa.ViewModels;
 using PelneZa.ViewModels.Detail;
 using  System.Windows;

@@ -1,7 +1,6 @@
 using  System.Windows;
 using  System.Windows.Controls;
 using  System.Windows.Input;
-using MImageViewer.ImageList.Controls.MImageBox;
 using PelneZa.Views.ImagePanel;
 
 namespace PelneZa.Views.Detail

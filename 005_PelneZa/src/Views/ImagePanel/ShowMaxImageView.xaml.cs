@@ -1,3 +1,5 @@
+using MImageViewer.ImageList.Controls.MImageBox;
+using MImageViewer.ImageList.Controls.MImageBox.Classes;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
@@ -5,12 +7,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using PelneZa.ViewModels.ImagePanel;
-using MImageViewer.ImageList.Controls.MImageBox;
 using System.IO;
 using KuWebHelper;
 using System.Windows.Threading;
-using MImageViewer.ImageList.Controls.MImageBox.Classes;
-using PelneZa.InterProcess;
 
 namespace PelneZa.Views.ImagePanel
 {

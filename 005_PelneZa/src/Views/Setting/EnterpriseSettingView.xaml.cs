@@ -1,9 +1,6 @@
 using Caliburn.Micro;
-using PelneZa.NasService;
 using System.Windows;
 using System.Windows.Controls;
-using PelneZa.ViewModels.Setting;
-using PelneZa.Common;
 
 namespace PelneZa.Views.Setting
 {

@@ -1,4 +1,3 @@
-using creeper_api;
 using PelneZa;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api.Inspiration;
@@ -14,7 +13,7 @@ namespace LocalManagement.Apis.Inspiration
     /// configured, the regular online URL otherwise. A configuration change applies from the next
     /// call.
     /// </summary>
-    public class InspirationApi : IInspirationApi
+    public partial class InspirationApi : IInspirationApi
     {
         /// <summary>
         /// 添加分组

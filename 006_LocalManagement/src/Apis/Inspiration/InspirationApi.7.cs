@@ -39,7 +39,7 @@ namespace LocalManagement.Apis.Inspiration
             // accounts takes effect immediately.
             var url = LiuYunKuModel.Instance.IsEnterprise ? UrlInspirationEnterprise.MoveClass : UrlInspiration.MoveClass;
 
-            var result = await HttpRequestClient.GetInstance().PostAsync<WebResult>(url, reqParams, true);
+            var result = await GlobalInfo.Web.PostAsync<WebResult>(url, reqParams, true);
 
             return result;
 
@@ -91,7 +91,7 @@ namespace LocalManagement.Apis.Inspiration
                 props = (JsonHelper.JsonSerializer(paramList))
             };
 
-            var result = await HttpRequestClient.GetInstance().PostAsync<WebResult<Dictionary<string, Dictionary<string, int>>>>(url, postParams, true);
+            var result = await GlobalInfo.Web.PostAsync<WebResult<Dictionary<string, Dictionary<string, int>>>>(url, postParams, true);
 
             return result;
 

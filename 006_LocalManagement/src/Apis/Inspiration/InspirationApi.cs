@@ -9,8 +9,6 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Models.Inspiration;
-using LocalManagement.Utlis;
-using LocalManagement.Utlis.API;
 
 namespace LocalManagement.Apis.Inspiration
 {
@@ -112,7 +110,7 @@ namespace LocalManagement.Apis.Inspiration
 #if Test
             postDatas.Add("onlyLookUpDisabled", "1");
 #endif
-            var postData = await Factory.Instance.CreateHelper().PostAsync<
+            var postData = await GlobalInfo.Web.PostAsync<
                     WebResult<PageData<InspirationApiInfo>>>(UrlInspirationEnterprise.ParseList,
                     postDatas, true);
             if (postData.Data != null)
@@ -132,7 +130,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<List<LocalClassifyInfo>> GetClassifyListAsync()
         {
-            return (await Factory.Instance.CreateHelper().PostAsync<
+            return (await GlobalInfo.Web.PostAsync<
                 WebResult<List<LocalClassifyInfo>>>(UrlInspirationEnterprise.GetClass,
                 new Dictionary<string, object>(), true)).Data;
         }
@@ -151,7 +149,7 @@ namespace LocalManagement.Apis.Inspiration
             };
             if (parentId != null)
                 postDatas["class_id"] = parentId;
-            return await Factory.Instance.CreateHelper().PostAsync<WebResult<LocalClassifyInfo>>(
+            return await GlobalInfo.Web.PostAsync<WebResult<LocalClassifyInfo>>(
 #if StoreApp
                 UrlInspiration.AddClass,
 #else
@@ -169,7 +167,7 @@ namespace LocalManagement.Apis.Inspiration
             {
                 ["class_id"] = classId
             };
-            return await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            return await GlobalInfo.Web.PostAsync<WebResult>(
 #if StoreApp
                 UrlInspiration.DelClass,
 #else
@@ -187,7 +185,7 @@ namespace LocalManagement.Apis.Inspiration
                 ["class_id"] = classId,
                 ["name"] = newName,
             };
-            return await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            return await GlobalInfo.Web.PostAsync<WebResult>(
                 UrlInspirationEnterprise.EditClassName, postDatas, true);
         }
 
@@ -203,7 +201,7 @@ namespace LocalManagement.Apis.Inspiration
                 ["targetId"] = targetClassId,
                 ["direction"] = direction,
             };
-            return await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            return await GlobalInfo.Web.PostAsync<WebResult>(
                 UrlInspirationEnterprise.MoveClassify, postDatas, true);
         }
 
@@ -240,7 +238,7 @@ namespace LocalManagement.Apis.Inspiration
                     .ToUrlString("&"),
                 ["imgLen"]=postNames.Count
             };
-            var postData = await Factory.Instance.CreateHelper().PostAsync<WebResult<
+            var postData = await GlobalInfo.Web.PostAsync<WebResult<
                 InspirationOssInfo>>(
 #if StoreApp
                 UrlInspiration.GetOssWebsite,
@@ -292,7 +290,7 @@ namespace LocalManagement.Apis.Inspiration
                 ["needAuth"] = 1,
                 ["machineCode"] = ApiHelper.MachineCode,
             };
-            var res = await Factory.Instance.CreateHelper().PostAsync<WebResult<
+            var res = await GlobalInfo.Web.PostAsync<WebResult<
                     Dictionary<string, Dictionary<string, int>>>>(
 #if StoreApp
                 UrlMaterial.Upload,
@@ -310,7 +308,7 @@ namespace LocalManagement.Apis.Inspiration
         {
             addInfo.DtuType = 1;
             HandleAddRes(addInfo);
-            var postData = await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            var postData = await GlobalInfo.Web.PostAsync<WebResult>(
 
 #if StoreApp
                 UrlInspiration.Add,
@@ -330,7 +328,7 @@ namespace LocalManagement.Apis.Inspiration
         {
             addInfo.DtuType = 2;
             HandleAddRes(addInfo);
-            var postData = await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            var postData = await GlobalInfo.Web.PostAsync<WebResult>(
 
 #if StoreApp
                 UrlInspiration.Edit,
@@ -352,7 +350,7 @@ namespace LocalManagement.Apis.Inspiration
             {
                 ["inspiration_id"] = id,
             };
-            var postData = await Factory.Instance.CreateHelper().
+            var postData = await GlobalInfo.Web.
                 PostAsync<WebResult<InspirationAddInfo>>(
 #if StoreApp
                 UrlInspiration.Detail,
@@ -370,7 +368,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<WebResult> DeleteResAsync(params int[] inspirationIds)
         {
-            return await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            return await GlobalInfo.Web.PostAsync<WebResult>(
 #if StoreApp
                 UrlInspiration.Delete,
 #else
@@ -386,7 +384,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<WebResult> BatchSetResInfoAsync(InspirationEditType editType, string editValue, params InspirationInfo[] thingInfos)
         {
-            return await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            return await GlobalInfo.Web.PostAsync<WebResult>(
                 UrlInspirationEnterprise.BatchSet,
                 new Dictionary<string, object>()
                 {
@@ -401,7 +399,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<WebResult<List<object>>> GetResDownloadInfoAsync(string ids)
         {
-            return await Factory.Instance.CreateHelper().PostAsync<WebResult<List<object>>>(
+            return await GlobalInfo.Web.PostAsync<WebResult<List<object>>>(
                 UrlInspirationEnterprise.Download,
                 new Dictionary<string, object>()
                 {
@@ -417,7 +415,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<List<Tuple<int, string>>> GetTagsAsync()
         {
-            var postData = await Factory.Instance.CreateHelper().PostAsync <WebResult<
+            var postData = await GlobalInfo.Web.PostAsync <WebResult<
                 List<Tuple<int, string>>>>(
                 UrlInspirationEnterprise.Tags);
             return postData.Data;
@@ -432,7 +430,7 @@ namespace LocalManagement.Apis.Inspiration
             {
                 ["name"] = name,
             };
-            var postData = await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            var postData = await GlobalInfo.Web.PostAsync<WebResult>(
                 UrlInspirationEnterprise.AddTag,
                 postDatas, true);
            
@@ -453,7 +451,7 @@ namespace LocalManagement.Apis.Inspiration
             {
                 ["id"] = id,
             };
-            var postData = await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            var postData = await GlobalInfo.Web.PostAsync<WebResult>(
                 UrlInspirationEnterprise.DelTag,
                 postDatas, true);
             return postData;
@@ -469,7 +467,7 @@ namespace LocalManagement.Apis.Inspiration
                 ["id"] = id,
                 ["name"] = newName,
             };
-            var postData = await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            var postData = await GlobalInfo.Web.PostAsync<WebResult>(
                 UrlInspirationEnterprise.EditTag,
                 postDatas, true);
             return postData;
@@ -489,7 +487,7 @@ namespace LocalManagement.Apis.Inspiration
             };
             if (classId.HasValue)
                 postDatas["classId"] = classId;
-            WebResult<int?> postData = await Factory.Instance.CreateHelper().
+            WebResult<int?> postData = await GlobalInfo.Web.
                 PostAsync<WebResult<int?>>(UrlInspirationEnterprise.AddGroup,
                     postDatas, true);
             return postData;
@@ -505,7 +503,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<bool> CheckBindAsync()
         {
-            return (await Factory.Instance.CreateHelper().PostAsync<WebResult>(
+            return (await GlobalInfo.Web.PostAsync<WebResult>(
                 UrlMaterialEnterprise.IsBind)).IsSuccessful;
         }
 

@@ -17,7 +17,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<WebResult> BatchSetResInfo(ResEditType editType, string editValue, params ThingInfo[] thingInfos)
         {
             // The same comma-joined list is sent as both thingsIds and id.
-            var r = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.BatchSetResInfo, new
+            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.BatchSetResInfo, new
             {
                 editType = (int)editType,
                 editValue = editValue,
@@ -31,7 +31,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<WebResult> UpdateMyAddTaskLocalRes(string ids)
         {
-            var r = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.ConfirmUpload, new
+            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.ConfirmUpload, new
             {
                 ids = ids
             }, true);
@@ -40,7 +40,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<bool> DelClass(int classId)
         {
-            var r = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.DelClass, new
+            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.DelClass, new
             {
                 classId = classId
             }, true);
@@ -50,7 +50,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult> DeleteMyAddLocalRes(string ids)
         {
-            var r = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.DeleteLocalRes, new
+            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.DeleteLocalRes, new
             {
                 ids = ids
             }, true);

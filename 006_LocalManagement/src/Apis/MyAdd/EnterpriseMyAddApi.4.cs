@@ -11,7 +11,7 @@ namespace LocalManagement.Apis.MyAdd
     /// <summary>
     /// 企业端-添加资源
     /// </summary>
-    public class EnterpriseMyAddApi : IMyAddApi
+    public partial class EnterpriseMyAddApi : IMyAddApi
     {
         /// <summary>
         ///  获取分类
@@ -20,7 +20,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <returns></returns>
         public async Task<Category> GetCategorys(DataType dataType)
         {
-            var resu = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult<Category>>(
+            var resu = await GlobalInfo.Web.PostAsync<WebResult<Category>>(
                 UrlMyAddEnterprise.OnlineClassList,
                 new { dataType = (int)dataType },
                 true
@@ -50,7 +50,7 @@ namespace LocalManagement.Apis.MyAdd
             try
             {
                 //上传封面
-                var resu = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult<GetCoverApiInfo>>(
+                var resu = await GlobalInfo.Web.PostAsync<WebResult<GetCoverApiInfo>>(
                 UrlMyAddEnterprise.EditTag,
                 new { fileExt, fileSize, fileHash, width, height },
                 true);
@@ -77,7 +77,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<WebResult> ModifyLocalResName(int id, string newName)
         {
             // The raw result is returned unchecked, so the caller must test IsOk itself.
-            var resu = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(
+            var resu = await GlobalInfo.Web.PostAsync<WebResult>(
             UrlMyAddEnterprise.EditTag,
             new { id,newName },
             true);
@@ -97,7 +97,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // The whole WebResult is passed back so the caller can read the status alongside the
             // list; idList is comma-joined, e.g. "12,15".
-            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult<List<LocalResDownUrlApiInfo>>>(
+            return await GlobalInfo.Web.PostAsync<WebResult<List<LocalResDownUrlApiInfo>>>(
                 UrlMyAddEnterprise.GetLocalResDownUrl,
                 new { idList, payType },
                 true);
@@ -110,7 +110,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <returns></returns>
         public async Task<LocalResDownDetailApiInfo> GetLocalResDownInfo(string idList)
         {
-            var resu = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult<LocalResDownDetailApiInfo>>(
+            var resu = await GlobalInfo.Web.PostAsync<WebResult<LocalResDownDetailApiInfo>>(
               UrlMyAddEnterprise.GetLocalResDownInfo,
               new { idList },
               true);

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using PelneZa;
-using LocalManagement.Extens;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.Api.EnterpriseApi;
 
 namespace LocalManagement.Apis.MyAdd
 {

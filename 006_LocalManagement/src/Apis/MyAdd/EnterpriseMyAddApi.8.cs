@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using PelneZa;
-using LocalManagement.Apis.Interfaces;
 using LocalManagement.Interfaces;
 using Newtonsoft.Json;
 
@@ -18,7 +17,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // Parameter names become JSON field names here, so renaming a parameter changes what
             // the server receives.
-            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.SetResFileOss,
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.SetResFileOss,
                 new { fileExt, fileSize, fileHash, ossUrl }, true);
         }
 
@@ -28,7 +27,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<WebResult> SetCoverOssAsync(string fileExt, long fileSize, string fileHash, int width, int height, string ossUrl)
         {
             // As above, width and height go out under these exact names.
-            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.SetCoverOss,
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.SetCoverOss,
                 new { fileExt, fileSize, fileHash, width, height, ossUrl }, true);
         }
 
@@ -43,7 +42,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // The anonymous object's property names become the JSON field names, so the resource
             // id goes out as "llId", not "LocalId"; renaming it changes the request body.
-            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.SyncFileInfo,
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.SyncFileInfo,
                 new { llId = LocalId, ossUrl, computerName, autoClear }, true);
         }
 
@@ -55,7 +54,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<bool> UpOrDownRecordAsync(int classId, bool isUp)
         {
             // The direction goes out as the string "Up" or "Down", not as a boolean.
-            var res = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.UpOrDownClass, new { classId, upOrDown = isUp ? "Up" : "Down" }, true);
+            var res = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.UpOrDownClass, new { classId, upOrDown = isUp ? "Up" : "Down" }, true);
             return res.IsOk;
         }
 
@@ -69,7 +68,7 @@ namespace LocalManagement.Apis.MyAdd
             // Online resources are checked at CheckExclusiveRes, and others are sent to
             // ExclusiveRes.
             var url = isOnline ? UrlMyAddEnterprise.CheckExclusiveRes : UrlMyAddEnterprise.ExclusiveRes;
-            var res = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(url, new { id }, true);
+            var res = await GlobalInfo.Web.PostAsync<WebResult>(url, new { id }, true);
             // Only IsOk reaches the caller, so any other content of the reply is dropped.
             return res.IsOk;
         }

@@ -3,24 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
-using PelneZa.Windows;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Models.Api.Inspiration;
-using LocalManagement.Models.S2CPacks;
 using LocalManagement.Interfaces;
-using static LocalManagement.Models.Api.UrlInfo;
 using static System.String;
 using System.Web;
-using static LocalManagement.Models.DataBaseInfo;
-using static LocalManagement.Models.Api.UrlMyAddEnterprise;
-using PelneZa.Logger;
-using static LocalManagement.IOC;
+using static LocalManagement.Apis.MyAdd.UrlMyAddEnterprise;
 using System.IO;
-using PelneZa.Helper;
-using static LocalManagement.Models.Global;
-using static LocalManagement.IOC;
 using static PelneZa.CoreUtil;
 using PelneZa.Models;
 using System.Net.Http;
@@ -29,21 +20,14 @@ namespace LocalManagement.Apis.MyAdd;
 
 public partial class EnterpriseMyAddApi : IMyAddApi
 {
-    public async Task<List<ResApiInfo>> GetResListAsync(ListParamInfo paramInfo)
-    {
-        var webResult = await WebHelp.PostJsonAsync<WebResult<List<ResApiInfo>>>(UrlMyAddEnterprise.List, paramInfo);
-        // Returns null when the post gives no result, so callers must check before iterating.
-        return webResult?.data;
-    }
-
     public async Task<WebResult> DeleteLocalResAsync(string ids)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.Delete, new {ids});
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DeleteLocalRes, new {ids});
     }
 
     public async Task<WebResult> PushLocalResInfoAsync(SyncParamInfo paramInfo)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.Sync, paramInfo);
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.PushRes, paramInfo);
     }
 
     /// <summary>
@@ -53,7 +37,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     public async Task<PullResApiInfo> PullLocalResInfoAsync(int resId)
     {
         var webResult =
-            await WebHelp.PostJsonAsync<WebResult<PullResApiInfo>>(UrlMyAddEnterprise.PullResInfo, new {ll_id = resId});
+            await GlobalInfo.Web.PostJsonAsync<WebResult<PullResApiInfo>>(UrlMyAddEnterprise.PullRes, new {ll_id = resId});
         return webResult.data;
     }
 
@@ -78,9 +62,9 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     public async Task<WebResult> SetResCoverOssInfoAsync(string fileExt, long fileSize, string fileHash, int width,
         int height, string ossUrl)
     {
-        // Covers and files both post to UploadByServer. A cover request differs only by also
-        // carrying file_width and file_height.
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.UploadByServer,
+        // Covers post to SetCoverOss and files to SetResFileOss. A cover request also carries
+        // file_width and file_height.
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.SetCoverOss,
             new
             {
                 FileExt = fileExt, FileSize = fileSize, FileHash = fileHash, file_width = width, file_height = height,
@@ -94,7 +78,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<WebResult<CanUploadResApiInfo>> GetResUploadInfoAsync(string ids)
     {
-        return await WebHelp.PostJsonAsync<WebResult<CanUploadResApiInfo>>(UrlMyAddEnterprise.CanUpload,
+        return await GlobalInfo.Web.PostJsonAsync<WebResult<CanUploadResApiInfo>>(UrlMyAddEnterprise.GetUploadInfo,
             new {ids});
     }
 
@@ -114,7 +98,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<WebResult> SetResFileOssInfoAsync(string fileExt, long fileSize, string fileHash, string ossUrl)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.UploadByServer,
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.SetResFileOss,
             new {FileExt = fileExt, FileSize = fileSize, FileHash = fileHash, OssUrl = ossUrl});
     }
 
@@ -129,9 +113,8 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     public async Task<WebResult> SyncResFileInfoAsync(int llId, string ossUrl, string computerName, int autoClear)
     {
         var param = new {ll_id = llId, ossUrl = ossUrl, computerName = computerName, auto_clear = autoClear};
-        // Uses the same two trailing arguments as GetDownInfo and GetDownUrl. The other posts
-        // leave them at their defaults. autoClear is passed through as auto_clear.
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DownloadFiles, param, false, true);
+        // autoClear is passed through as auto_clear.
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.SyncFileInfo, param);
     }
 
     /// <summary>
@@ -141,8 +124,8 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<LocalResDownDetailApiInfo> GetLocalResDownInfoAsync(string idList)
     {
-        var webResult = await WebHelp.PostJsonAsync<WebResult<LocalResDownDetailApiInfo>>(UrlMyAddEnterprise.GetDownInfo,
-            new {idList = idList}, false, true);
+        var webResult = await GlobalInfo.Web.PostJsonAsync<WebResult<LocalResDownDetailApiInfo>>(UrlMyAddEnterprise.GetLocalResDownInfo,
+            new {idList = idList});
         // Null is returned when the post gives no result.
         return webResult?.data;
     }
@@ -155,8 +138,8 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<WebResult<List<LocalResDownUrlApiInfo>>> GetLocalResDownUrlAsync(string idList, int payType)
     {
-        return await WebHelp.PostJsonAsync<WebResult<List<LocalResDownUrlApiInfo>>>(UrlMyAddEnterprise.GetDownUrl,
-            new {isPhoto = payType, idList}, false, true);
+        return await GlobalInfo.Web.PostJsonAsync<WebResult<List<LocalResDownUrlApiInfo>>>(UrlMyAddEnterprise.GetLocalResDownUrl,
+            new {isPhoto = payType, idList});
     }
     /// <summary>
     /// 批量设置文件状态(文件特效473 / 水印474)
@@ -167,7 +150,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<WebResult> BatchSetResFileStatusAsync(string downIds, string localIds, int setFileType)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.BatchSetResFileStatus,
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.BatchSetResFileStatus,
             new {down_ids = downIds, ll_ids = localIds, set_type = setFileType});
     }
 
@@ -178,7 +161,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<WebResult> DeleteResCloudMarkAsync(string ids)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DeleteResCloudMark, new {ids});
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DeleteResCloudMark, new {ids});
     }
 
     #region ==批量上云==
@@ -190,7 +173,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<WebResult> ConfirmUploadAsync(string ids)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.ConfirmUpload, new {ids});
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.ConfirmUpload, new {ids});
     }
 
     #endregion
@@ -207,7 +190,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
         // Unlike most members here, this one is synchronous and waits for the response on the
         // calling thread.
         var webResult =
-            WebHelp.Post<WebResult<List<LocalClassifyInfo>>>(UrlMyAddEnterprise.ClassList, new {typeId});
+            GlobalInfo.Web.Post<WebResult<List<LocalClassifyInfo>>>(UrlMyAddEnterprise.ClassList, new {typeId});
 
         // Returns null, not an empty list, when there is no response or no data.
         return webResult?.data;
@@ -227,7 +210,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
         {
             jsonParaDict[DBConst.ParentId] = parentId;
         }
-        return WebHelp.Post<WebResult<LocalClassifyInfo>>(UrlMyAddEnterprise.AddClass, jsonParaDict);
+        return GlobalInfo.Web.Post<WebResult<LocalClassifyInfo>>(UrlMyAddEnterprise.AddClass, jsonParaDict);
     }
 
     /// <summary>
@@ -242,12 +225,12 @@ public partial class EnterpriseMyAddApi : IMyAddApi
         try
         {
             var webResult =
-                await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DeleteClass, new {classId});
+                await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DelClass, new {classId});
             return webResult.IsOk;
         }
         catch (Exception ex)
         {
-            WinForms.NotifyWarning("分类删除失败，请检查网络"+ex.Message);
+            GlobalInfo.Tip.ShowCenterTip("分类删除失败，请检查网络"+ex.Message);
         }
 
         return false;
@@ -260,7 +243,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     public async Task<bool> ModifyClassifyNameAsync(int classId, string newName)
     {
         var webResult =
-            await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.EditClassName, new {classId, newName});
+            await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.EditClassName, new {classId, newName});
         return webResult.IsOk;
     }
 
@@ -271,7 +254,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     public async Task<bool> MoveClassifyAsync(int classId, int toClassId, int? targetClassId, string direction)
     {
         var webResult =
-            await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.MoveClass,
+            await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.MoveClass,
                 new {classId, toClassId, targetClassId, direction});
         return webResult.IsOk;
     }
@@ -283,7 +266,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     public async Task<bool> UpOrDownClassifyAsync(int classId, bool isUp)
     {
         var webResult =
-            await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.UpOrDownClass, new {classId, isUp});
+            await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.UpOrDownClass, new {classId, isUp});
         return webResult.IsOk;
     }
     #endregion
@@ -298,7 +281,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     public async Task<List<Tuple<int, string>>> GetTagsAsync(DataType dataType)
     {
         var list = new List<Tuple<int, string>>();
-        var webResult = await WebHelp.PostJsonAsync<WebResult<List<TagInfo>>>(UrlMyAddEnterprise.TagList,
+        var webResult = await GlobalInfo.Web.PostJsonAsync<WebResult<List<TagInfo>>>(UrlMyAddEnterprise.TagList,
             new
             {
                 type = dataType
@@ -320,7 +303,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <param name="name"></param>
     public async Task<WebResult<int?>> AddTagAsync(DataType dataType, string name)
     {
-        return await WebHelp.PostJsonAsync<WebResult<int?>>(UrlMyAddEnterprise.TagAdd, new { type = dataType , name});
+        return await GlobalInfo.Web.PostJsonAsync<WebResult<int?>>(UrlMyAddEnterprise.AddTag, new { type = dataType , name});
     }
 
     /// <summary>
@@ -329,7 +312,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <param name="id"></param>
     public async Task<WebResult> DeleteTagAsync(int id)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.TagDelete, new { id });
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DelTag, new { id });
     }
 
     /// <summary>
@@ -339,7 +322,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <param name="newName"></param>
     public async Task<WebResult> EditTagAsync(int id, string newName)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.TagEdit, new { id, newName });
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.EditTag, new { id, newName });
     }
 
     #endregion
@@ -353,7 +336,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public List<Tuple<int, string, bool>> GetRendererList(DataType dataType)
     {
-        var webResult = WebHelp.Post<WebResult<List<object>>>(UrlMyAddEnterprise.RendererList,
+        var webResult = GlobalInfo.Web.Post<WebResult<List<object>>>(UrlMyAddEnterprise.RendererList,
             new
             {
                 type = (int)dataType
@@ -392,7 +375,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <param name="name"></param>
     public async Task<WebResult<int?>> AddRendererAsync(DataType dataType, string name)
     {
-        return await WebHelp.PostJsonAsync<WebResult<int?>>(UrlMyAddEnterprise.RendererAdd,
+        return await GlobalInfo.Web.PostJsonAsync<WebResult<int?>>(UrlMyAddEnterprise.AddRenderer,
             new { type = dataType, name });
     }
 
@@ -402,7 +385,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <param name="id"></param>
     public async Task<WebResult> DeleteRendererAsync(int id)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.RendererDelete, new { id });
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DelRenderer, new { id });
     }
 
     /// <summary>
@@ -412,7 +395,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <param name="newName"></param>
     public async Task<WebResult> EditRendererAsync(int id, string newName)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.RendererEdit, new { id, newName });
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.EditRenderer, new { id, newName });
     }
     #endregion
 
@@ -423,7 +406,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// </summary>
     public async Task<WebResult> ResSetTopAsync(bool isOnline, int id, bool isSetTop)
     {
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.SetTop,
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(isOnline ? UrlMyAddEnterprise.DownResTop : UrlMyAddEnterprise.LocalResTop,
             new { isOnline, id, is_top = isSetTop ? 1 : 0 });
     }
     #endregion
@@ -435,7 +418,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// </summary>
     public async Task<bool> ResSetComputerRemarkAsync(int id, string remark)
     {
-        var webResult = await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.EditRemark,
+        var webResult = await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.SetComputerRemark,
             new { ll_id = id, local_mark = remark });
         return webResult.IsOk;
     }
@@ -448,7 +431,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// </summary>
     public async Task<bool> UpdateResUseCountAsync(bool isOnline, int id)
     {
-        var webResult = await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.UpdateCount,
+        var webResult = await GlobalInfo.Web.PostJsonAsync<WebResult>(isOnline ? UrlMyAddEnterprise.UpdateDownResUseCount : UrlMyAddEnterprise.UpdateLocalResUseCount,
             new { isOnline, id });
         return webResult.IsOk;
     }
@@ -469,7 +452,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
         var onlineIdList = thingInfos.Where(t => t.IsOnline).Select(t => t.ResApiInfo.ll_id).ToList();
         var offlineIdList = thingInfos.Where(t => !t.IsOnline).Select(t => t.ResApiInfo.ll_id).ToList();
 
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.NewBatchSetStatus,
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.BatchSetResFileStatus,
             new { edit_type = (int)editType, edit_value = editValue, offline_ids = offlineIdList.Join(","), online_ids = onlineIdList.Join(",") });
     }
 
@@ -481,7 +464,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <returns></returns>
     public async Task<Category> GetOnlineResClassifyListAsync(DataType dataType)
     {
-        var webResult = await WebHelp.PostJsonAsync<WebResult<List<Category>>>(UrlMyAddEnterprise.GetOnlineResClassifyList,
+        var webResult = await GlobalInfo.Web.PostJsonAsync<WebResult<List<Category>>>(UrlMyAddEnterprise.OnlineClassList,
             new
             {
                 type = dataType
@@ -500,6 +483,6 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     {
         // Posts to the same Delete endpoint as DeleteLocalResAsync. The extra type = 3 is the only
         // thing that sets this request apart, so keep it whenever the payload changes.
-        return await WebHelp.PostJsonAsync<WebResult>(UrlMyAddEnterprise.Delete, new { ids, type = 3 });
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.DeleteLocalRes, new { ids, type = 3 });
     }
 }

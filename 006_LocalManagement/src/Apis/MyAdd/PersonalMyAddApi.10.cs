@@ -5,7 +5,6 @@ using LocalManagement.Models.Api.Inspiration;
 using PelneZa;
 using LocalManagement.Models;
 using System.Web;
-using LocalManagement.Models.Api.MyAdd;
 
 namespace LocalManagement.Apis.MyAdd
 {

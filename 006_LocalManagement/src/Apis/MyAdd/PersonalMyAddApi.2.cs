@@ -19,7 +19,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <returns></returns>
         public async Task<WebResult<int?>> AddRenderer(DataType dataType, string name)
         {
-            var r = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAdd.AddRenderer, new
+            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.AddRenderer, new
             {
                 type = (int)dataType,
                 name
@@ -48,7 +48,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<WebResult> BatchSetResFileStatus(string downIds,string localIds,int setFileType)
         {
             // Both id lists are passed through as given strings, with no splitting or checks here.
-            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAdd.BatchSetResFileStatus, new { downIds, localIds, setFileType }, true);
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.BatchSetResFileStatus, new { downIds, localIds, setFileType }, true);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace LocalManagement.Apis.MyAdd
             var formFields = new Dictionary<string, object>();
             // The upload call is synchronous, so it is pushed to the thread pool to keep the
             // calling thread free.
-            return await Task.Run(() => Heatmap.CreateClient(Heatmap.Palette).HttpUploadFile<List<ResApiInfo>>(UrlMyAdd.SearchImage, files, formFields));
+            return await Task.Run(() => GlobalInfo.Web.HttpUploadFile<List<ResApiInfo>>(UrlMyAdd.SearchImage, files, formFields));
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <returns></returns>
         public async Task<WebResult<int?>> AddTag(DataType dataType, string name)
         {
-            var r = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAdd.AddTag, new
+            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.AddTag, new
             {
                 type = (int)dataType,
                 name
@@ -100,7 +100,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // Only the ll_id of each item's ResApiInfo is sent. An item with a null ResApiInfo
             // throws before the request is made.
-            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAdd.EditRes, new
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.EditRes, new
             {
                 files = thingInfos.Select(s => s.ResApiInfo.ll_id).ToArray(),
                 editType = (int)editType,

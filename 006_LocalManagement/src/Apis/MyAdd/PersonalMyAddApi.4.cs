@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using PelneZa;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api.Inspiration;
-using LocalManagement.ViewModels.ControlPanel.MyAdd;
 
 namespace LocalManagement.Apis.MyAdd
 {

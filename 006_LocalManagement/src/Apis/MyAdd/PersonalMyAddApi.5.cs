@@ -17,7 +17,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<List<PictureInfo>?> DelSuiJiBuDaSource(int coll_id)
         {
-            var res = await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult<List<PictureInfo>>>(UrlMyAdd.GetResInspiration, new { coll_id }, true);
+            var res = await GlobalInfo.Web.PostAsync<WebResult<List<PictureInfo>>>(UrlMyAdd.GetResInspiration, new { coll_id }, true);
 
             // The payload is returned only when IsOk is set. Otherwise the caller gets null
             // instead of the failing WebResult, so the reason for the failure is dropped.
@@ -26,19 +26,19 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult> DelTag(int id)
         {
-            return await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult>(UrlMyAdd.DelTag, new { id }, true);
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.DelTag, new { id }, true);
         }
 
         public async Task<WebResult> EditRenderer(int id, string newName)
         {
             // The anonymous object's property names become the request fields, so newName is sent
             // as "name".
-            return await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult>(UrlMyAdd.EditRenderer, new { id, name = newName }, true);
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.EditRenderer, new { id, name = newName }, true);
         }
 
         public async Task<WebResult> EditTag(int id, string newName)
         {
-            return await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult>(UrlMyAdd.EditTag, new { id, name = newName }, true);
+            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.EditTag, new { id, name = newName }, true);
         }
     }
 }

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using PelneZa.Ioc;
 using PelneZa;
 using LocalManagement.Interfaces;
-using PelneZa.Helpers;
-using PelneZa.Interfaces;
-using PelneZa.Models.EventBus;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using System.Windows;
-using PelneZa.Events;
 using LocalManagement.Models.Api;
 
 namespace LocalManagement.Apis.MyAdd
@@ -25,7 +20,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // The enum is sent as its integer value, so renumbering DataType members changes what
             // the service receives.
-            var list = await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult<Category>>(UrlMyAdd.OnlineClassList, new
+            var list = await GlobalInfo.Web.PostAsync<WebResult<Category>>(UrlMyAdd.OnlineClassList, new
             {
                 type = (int)dataType
             }, true);
@@ -45,7 +40,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<GetCoverApiInfo> GetCoverOss(string fileExt, long fileSize, string fileHash, int width, int height)
         {
-            var coverInfo = await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult<GetCoverApiInfo>>(UrlMyAdd.GetCoverOss,
+            var coverInfo = await GlobalInfo.Web.PostAsync<WebResult<GetCoverApiInfo>>(UrlMyAdd.GetCoverOss,
                 new { fileExt, fileSize, fileHash, width, height }, true);
 
 
@@ -54,7 +49,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<LocalResDownDetailApiInfo> GetLocalResDownInfo(string idList)
         {
-            var item = await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult<LocalResDownDetailApiInfo>>(UrlMyAdd.GetLocalResDownInfo, new
+            var item = await GlobalInfo.Web.PostAsync<WebResult<LocalResDownDetailApiInfo>>(UrlMyAdd.GetLocalResDownInfo, new
             {
                 idList
             }, true);
@@ -69,7 +64,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<WebResult<List<LocalResDownUrlApiInfo>>> GetLocalResDownUrl(string idList, int payType)
         {
             // The whole result is returned, leaving status checks to the caller.
-            return await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult<List<LocalResDownUrlApiInfo>>>(UrlMyAdd.GetLocalResDownUrl, new
+            return await GlobalInfo.Web.PostAsync<WebResult<List<LocalResDownUrlApiInfo>>>(UrlMyAdd.GetLocalResDownUrl, new
             {
                 idList,
                 payType

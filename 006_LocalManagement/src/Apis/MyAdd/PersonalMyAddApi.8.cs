@@ -33,7 +33,7 @@ namespace LocalManagement.Apis.MyAdd
             {
                 url = UrlMyAdd.PushRes;
             }
-            return await PostRequestHelper.PostAsync<WebResult>(url, dic, true);
+            return await GlobalInfo.Web.PostAsync<WebResult>(url, dic, true);
         }
         /// <summary>
         /// 保存机器备注
@@ -43,7 +43,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <param name="id"></param>
         public async Task<bool> SetComputerOnlineAndRemark(int id, string remark)
         {
-            var res = await PostRequestHelper.PostAsync<WebResult>(UrlMyAdd.SetComputerRemark, new { ID = id, Remark = remark }, true);
+            var res = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.SetComputerRemark, new { ID = id, Remark = remark }, true);
             return res.IsOk;
         }
         /// <summary>
@@ -69,7 +69,7 @@ namespace LocalManagement.Apis.MyAdd
                 arg = new { ID = id, IsAddSetTop = isSetTop ? 1 : 0 };
             }
 
-            return await PostRequestHelper.PostAsync<WebResult>(url, arg, true);
+            return await GlobalInfo.Web.PostAsync<WebResult>(url, arg, true);
         }
 
         public async Task<SyncInfo> PullInspirationCollection(int pageindex, int pagecount, int coll_id)
@@ -87,7 +87,7 @@ namespace LocalManagement.Apis.MyAdd
             {
                 data[nameof(coll_id)] = coll_id;
             }
-            var res = await PostRequestHelper.PostAsync<WebResult<SyncInfo>>(url, data, true);
+            var res = await GlobalInfo.Web.PostAsync<WebResult<SyncInfo>>(url, data, true);
             // Stays null when the request fails, so callers must check for null.
             SyncInfo info = null;
             if (res.IsOk)

@@ -1,8 +1,6 @@
 using PelneZa;
-using PelneZa.Builders;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.Api.Personal;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -11,7 +9,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
-using static LocalManagement.Models.Api.Personal.PersonalMyAddePostInfo;
 
 namespace LocalManagement.Apis.MyAdd
 {
@@ -29,7 +26,7 @@ namespace LocalManagement.Apis.MyAdd
                 // Without an image, an empty keyword lists all resources and any other keyword
                 // runs a text search.
                 var url = paramInfo.Keyword == string.Empty ? UrlMyAdd.ResList : UrlMyAdd.SearchResList;
-                vos = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult<List<ResApiInfo>>>(url, paramInfo.GetDictionary(), true);
+                vos = await GlobalInfo.Web.PostAsync<WebResult<List<ResApiInfo>>>(url, paramInfo.GetDictionary(), true);
             }
             else
             {

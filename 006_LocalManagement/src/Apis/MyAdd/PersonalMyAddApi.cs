@@ -13,18 +13,20 @@ namespace LocalManagement.Apis.MyAdd
 {
     public partial class PersonalMyAddApi : IMyAddApi
     {
-        public async Task<List<ResApiInfo>> GetResListAsync(ListParamInfo paramInfo)
+        /// <summary>
+        /// The list and search share one call: SearchAsync (plain list, keyword or image search).
+        /// </summary>
+        public Task<List<ResApiInfo>> GetResListAsync(ListParamInfo paramInfo)
         {
-            // The server counts pages from 1 while PageIndex counts from 0, so PageIndex 0 asks
-            // for page 1 and PageIndex 2 asks for page 3. A null response or null data yields an
-            // empty list, never null.
-            return (await HttpPostAsync<WebResult<List<ResApiInfo>>>(UrlMyAdd.ResList, new
-            {
-                pageindex = paramInfo.PageIndex + 1,
-                pagecount = paramInfo.PageSize,
-                is_online = paramInfo.IsOnline ? "1" : "0",
-                key = paramInfo.Key,
-            }, false))?.data ?? new List<ResApiInfo>();
+            return SearchAsync(paramInfo);
+        }
+
+        /// <summary>
+        /// Pushes the resource info as the model's fields (AddResource picks full or selective push).
+        /// </summary>
+        public Task<WebResult> PushLocalResInfoAsync(SyncParamInfo paramInfo)
+        {
+            return AddResource(paramInfo);
         }
 
         public async Task<WebResult> DeleteLocalResAsync(string ids)
@@ -32,46 +34,15 @@ namespace LocalManagement.Apis.MyAdd
             return await HttpPostAsync<WebResult>(UrlMyAdd.DeleteLocalRes, new { ids });
         }
 
-        public async Task<WebResult> PushLocalResInfoAsync(SyncParamInfo paramInfo)
-        {
-            // Each zero id (local, class, renderer, tag) is sent as null, so zero means "not set".
-            // The cast to object is needed because a conditional cannot mix null with an int;
-            // without it this does not compile.
-            return await HttpPostAsync<WebResult>(UrlMyAdd.PushLocalRes, new
-            {
-                ll_id = paramInfo.LocalId == 0 ? null : ((object)paramInfo.LocalId),
-                name = paramInfo.Name,
-                dir = paramInfo.ResDir,
-                yun_type = paramInfo.YunType,
-                yun_code = paramInfo.YunCode,
-                w = paramInfo.ResWidth,
-                h = paramInfo.ResHeight,
-                ext = paramInfo.ResExt,
-                size = paramInfo.ResSize,
-                cover_ext = paramInfo.ImgExt,
-                cover_w = paramInfo.ImgWidth,
-                cover_h = paramInfo.ImgHeight,
-                cover_size = paramInfo.ImgSize,
-                class_id = paramInfo.ClassId == 0 ? null : ((object)paramInfo.ClassId),
-                style_id = paramInfo.RendererId == 0 ? null : ((object)paramInfo.RendererId),
-                tag_id = paramInfo.TagId == 0 ? null : ((object)paramInfo.TagId),
-                is_public = paramInfo.IsPublic,
-                model_pay = paramInfo.ModelPay,
-                local_size = paramInfo.LocalSize,
-                extra = paramInfo.ExtraInfo,
-                res_source = paramInfo.ResSource,
-            });
-        }
-
         public async Task<PullResApiInfo> PullLocalResInfoAsync(int resId)
         {
             // Returns null when the call fails or the response carries no data.
-            return (await HttpPostAsync<WebResult<PullResApiInfo>>(UrlMyAdd.PullCloudRes, new { resId }))?.data;
+            return (await HttpPostAsync<WebResult<PullResApiInfo>>(UrlMyAdd.PullRes, new { resId }))?.data;
         }
 
         public async Task<GetCoverApiInfo> GetResCoverOssInfoAsync(string fileExt, long fileSize, string fileHash, int width, int height)
         {
-            return (await HttpPostAsync<WebResult<GetCoverApiInfo>>(UrlMyAdd.GetResCoverOssInfo, new
+            return (await HttpPostAsync<WebResult<GetCoverApiInfo>>(UrlMyAdd.GetCoverOss, new
             {
                 ext = fileExt,
                 size = fileSize,
@@ -83,7 +54,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult> SetResCoverOssInfoAsync(string fileExt, long fileSize, string fileHash, int width, int height, string ossUrl)
         {
-            return await HttpPostAsync<WebResult>(UrlMyAdd.SetResCoverOssInfo, new
+            return await HttpPostAsync<WebResult>(UrlMyAdd.SetCoverOss, new
             {
                 ext = fileExt,
                 size = fileSize,
@@ -96,12 +67,12 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult<CanUploadResApiInfo>> GetResUploadInfoAsync(string ids)
         {
-            return await HttpPostAsync<WebResult<CanUploadResApiInfo>>(UrlMyAdd.GetResUploadInfo, new { ids });
+            return await HttpPostAsync<WebResult<CanUploadResApiInfo>>(UrlMyAdd.GetUploadInfo, new { ids });
         }
 
         public async Task<GetCoverApiInfo> GetResFileOssInfoAsync(string fileExt, long fileSize, string fileHash)
         {
-            return (await HttpPostAsync<WebResult<GetCoverApiInfo>>(UrlMyAdd.GetResFileOssInfo, new
+            return (await HttpPostAsync<WebResult<GetCoverApiInfo>>(UrlMyAdd.GetResFileOss, new
             {
                 ext = fileExt,
                 size = fileSize,
@@ -111,7 +82,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult> SetResFileOssInfoAsync(string fileExt, long fileSize, string fileHash, string ossUrl)
         {
-            return await HttpPostAsync<WebResult>(UrlMyAdd.SetResFileOssInfo, new
+            return await HttpPostAsync<WebResult>(UrlMyAdd.SetResFileOss, new
             {
                 ext = fileExt,
                 size = fileSize,
@@ -122,7 +93,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult> SyncResFileInfoAsync(int llId, string ossUrl, string computerName, int autoClear)
         {
-            return await HttpPostAsync<WebResult>(UrlMyAdd.SyncResFileInfo, new
+            return await HttpPostAsync<WebResult>(UrlMyAdd.SyncFileInfo, new
             {
                 ll_id = llId,
                 url = ossUrl,
@@ -157,7 +128,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult> DeleteResCloudMarkAsync(string ids)
         {
-            return await HttpPostAsync<WebResult>(UrlMyAdd.RemoveResCloudMark, new { ids });
+            return await HttpPostAsync<WebResult>(UrlMyAdd.DeleteResCloudMark, new { ids });
         }
 
         public async Task<WebResult> ConfirmUploadAsync(string ids)
@@ -168,7 +139,7 @@ namespace LocalManagement.Apis.MyAdd
         public List<LocalClassifyInfo> GetClassifyList(int typeId)
         {
             // This call blocks the caller. A failure yields null, not an empty list.
-            return Heatmap.CreateClient(Heatmap.DefaultProfile).Post<WebResult<List<LocalClassifyInfo>>>(UrlMyAdd.ClassList, new
+            return GlobalInfo.Web.Post<WebResult<List<LocalClassifyInfo>>>(UrlMyAdd.ClassList, new
             {
                 type_id = typeId
             }, true)?.data;
@@ -185,19 +156,19 @@ namespace LocalManagement.Apis.MyAdd
             // p_id is added only when a parent is given, so a top-level category sends no p_id key
             // at all rather than a null value.
             if (parentId != null) data["p_id"] = parentId;
-            return Heatmap.CreateClient(Heatmap.DefaultProfile).Post<WebResult<LocalClassifyInfo>>(UrlMyAdd.AddClass, data, true);
+            return GlobalInfo.Web.Post<WebResult<LocalClassifyInfo>>(UrlMyAdd.AddClass, data, true);
         }
 
         public async Task<bool> DeleteClassifyAsync(int classId)
         {
             // Returns true only when the server answers with status 1; a null response gives
             // false. The other bool-returning calls below follow the same rule.
-            return (await HttpPostAsync<WebResult>(UrlMyAdd.DeleteClass, new { class_id = classId }))?.status == 1;
+            return (await HttpPostAsync<WebResult>(UrlMyAdd.DelClass, new { class_id = classId }))?.status == 1;
         }
 
         public async Task<bool> ModifyClassifyNameAsync(int classId, string newName)
         {
-            return (await HttpPostAsync<WebResult>(UrlMyAdd.EditClass, new
+            return (await HttpPostAsync<WebResult>(UrlMyAdd.EditClassName, new
             {
                 class_id = classId,
                 new_name = newName
@@ -217,7 +188,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<bool> UpOrDownClassifyAsync(int classId, bool isUp)
         {
-            return (await HttpPostAsync<WebResult>(UrlMyAdd.UpDownClass, new
+            return (await HttpPostAsync<WebResult>(UrlMyAdd.UpOrDownClass, new
             {
                 class_id = classId,
                 up_or_down = isUp ? "up" : "down"
@@ -264,7 +235,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public List<Tuple<int, string, bool>> GetRendererList(DataType dataType)
         {
-            var result = Heatmap.CreateClient(Heatmap.DefaultProfile).Post<WebResult<List<object>>>(UrlMyAdd.RendererList, new
+            var result = GlobalInfo.Web.Post<WebResult<List<object>>>(UrlMyAdd.RendererList, new
             {
                 type_id = (int)dataType,
             }, true);
@@ -311,7 +282,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<WebResult> ResSetTopAsync(bool isOnline, int id, bool isSetTop)
         {
             // Both flags travel as 1 or 0: type 1 sets the resource on top and type 0 clears it.
-            return await HttpPostAsync<WebResult>(UrlMyAdd.ResSetTop, new
+            return await HttpPostAsync<WebResult>(isOnline ? UrlMyAdd.DownResTop : UrlMyAdd.LocalResTop, new
             {
                 is_online = isOnline ? 1 : 0,
                 id,
@@ -322,12 +293,12 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<bool> ResSetComputerRemarkAsync(int id, string remark)
         {
             // The string data in the response is not used; only a status of 1 counts as success.
-            return (await HttpPostAsync<WebResult<string>>(UrlMyAdd.ResSetComputerRemark, new { id, remark }))?.status == 1;
+            return (await HttpPostAsync<WebResult<string>>(UrlMyAdd.SetComputerRemark, new { id, remark }))?.status == 1;
         }
 
         public async Task<bool> UpdateResUseCountAsync(bool isOnline, int id)
         {
-            return (await HttpPostAsync<WebResult<string>>(UrlMyAdd.UpdateResUseCount, new { is_online = isOnline ? 1 : 0, id }))?.status == 1;
+            return (await HttpPostAsync<WebResult<string>>(isOnline ? UrlMyAdd.UpdateDownResUseCount : UrlMyAdd.UpdateLocalResUseCount, new { is_online = isOnline ? 1 : 0, id }))?.status == 1;
         }
 
         public async Task<WebResult> BatchSetResInfoAsync(ResEditType editType, string editValue, params ThingInfo[] thingInfos)
@@ -346,7 +317,7 @@ namespace LocalManagement.Apis.MyAdd
             // empty string. For Tags, editValue is passed through unchanged as tag_id.
             var name = editType == ResEditType.Name ? editValue : "";
             var tagId = editType == ResEditType.Tags ? editValue : "";
-            return await HttpPostAsync<WebResult>(UrlMyAdd.ResBatchEdit, new
+            return await HttpPostAsync<WebResult>(UrlMyAdd.BatchSetResInfo, new
             {
                 name,
                 class_id = batchApiInfo.ClassIdParam,
@@ -383,7 +354,7 @@ namespace LocalManagement.Apis.MyAdd
                     coll_id
                 };
 
-            return (await HttpPostAsync<WebResult<SyncInfo>>(UrlMyAdd.SyncList, parm))?.data;
+            return (await HttpPostAsync<WebResult<SyncInfo>>(UrlMyAdd.PullListInspiration, parm))?.data;
         }
 
         /// <summary>
@@ -395,7 +366,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // The trailing false is passed the same way as in GetResListAsync; the result is null
             // when the response or its data is missing.
-            return (await HttpPostAsync<WebResult<SyncResult>>(UrlMyAdd.Sync, new
+            return (await HttpPostAsync<WebResult<SyncResult>>(UrlMyAdd.SyncInspiration, new
             {
                 coll_id,
                 coll_name,
@@ -413,7 +384,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<bool> UploadSyncInspirationInfo(int coll_id, int index, int is_cover, string file_url, string file_hash, int file_width, int file_height, string file_ext, long file_size)
         {
             // Success means status 1; the SyncResult data is not used.
-            return (await HttpPostAsync<WebResult<SyncResult>>(UrlMyAdd.UploadImage, new
+            return (await HttpPostAsync<WebResult<SyncResult>>(UrlMyAdd.UploadInspiration, new
             {
                 coll_id,
                 index,
@@ -432,7 +403,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<bool> DeleteInspirationSyncInfo(int coll_id)
         {
-            return (await HttpPostAsync<WebResult<SyncInfo>>(UrlMyAdd.DeleteSync, new { coll_id }))?.status == 1;
+            return (await HttpPostAsync<WebResult<SyncInfo>>(UrlMyAdd.DeleteInspiration, new { coll_id }))?.status == 1;
         }
 
         /// <summary>
@@ -440,13 +411,13 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<bool> DeleteInspirationImageSyncInfo(int coll_id, int index)
         {
-            return (await HttpPostAsync<WebResult<SyncInfo>>(UrlMyAdd.DeleteImage, new { coll_id, index }))?.status == 1;
+            return (await HttpPostAsync<WebResult<SyncInfo>>(UrlMyAdd.DeleteInspirationImage, new { coll_id, index }))?.status == 1;
         }
 
         public async Task<List<PictureInfo>> GetInspirationRes(int coll_id)
         {
             // Returns null, not an empty list, when the call fails or carries no data.
-            return (await HttpPostAsync<WebResult<List<PictureInfo>>>(UrlMyAdd.InspirationRes, new { coll_id }))?.data;
+            return (await HttpPostAsync<WebResult<List<PictureInfo>>>(UrlMyAdd.GetResInspiration, new { coll_id }))?.data;
         }
         #endregion
 
@@ -456,7 +427,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <param name="dataType">类型</param>
         public async Task<Category> GetOnlineResClassifyListAsync(DataType dataType)
         {
-            var categoryObj = JsonUtil.ValueFromJson<object>((await HttpPostAsync<WebResult<object>>(UrlMyAdd.OnlineResClassify, new
+            var categoryObj = JsonUtil.ValueFromJson<object>((await HttpPostAsync<WebResult<object>>(UrlMyAdd.OnlineClassList, new
             {
                 type_id = (int)dataType
             }))?.data);

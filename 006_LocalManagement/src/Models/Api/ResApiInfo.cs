@@ -171,6 +171,11 @@ namespace LocalManagement.Models.Api
         /// </summary>
         public string tagname_list { get; set; }
 
+        /// <summary>
+        /// 资源在企业素材库中的相对路径
+        /// </summary>
+        public string relative_path { get; set; }
+
 
 
     }

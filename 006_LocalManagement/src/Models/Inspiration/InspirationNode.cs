@@ -255,7 +255,7 @@ namespace LocalManagement.Models.Inspiration
             // The default node cannot be deleted. Deleting it only shows a tip.
             Action<InspirationNode> onDeleteRootNode = (node) =>
             {
-                Tip.Show("提示");
+                GlobalInfo.Tip.ShowCenterTip("提示");
             };
             // Id defaults to -1 rather than null, so the default node counts as saved and
             // EndRename renames it.

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using PelneZa;
 
 using LocalManagement.Models.V2.Api;
-using LocalManagement.Services;
 using LocalManagement.Interfaces;
 using LocalManagement.ViewModels;
 using LocalManagement.Apis.MyAdd;
@@ -144,7 +143,7 @@ namespace LocalManagement.Models.V2
                     IsSelected = true;
                     return;
                 }
-                GMessageTip.ShowErrorT(GMessageTip.ToTipXT("处理失败", $"{ret.msg ?? @"<未知信息>"}"));
+                GlobalInfo.Tip.ShowCenterTip("处理失败" + $"{ret.msg ?? @"<未知信息>"}");
                 DeleteNode?.Invoke(this);
                 return;
             }
@@ -160,7 +159,7 @@ namespace LocalManagement.Models.V2
                 Name = newName;
                 return;
             }
-            GMessageTip.ShowErrorT(GMessageTip.ToTipXT("处理失败", $"{ret2.msg ?? @"<未知信息>"}"));
+            GlobalInfo.Tip.ShowCenterTip("处理失败" + $"{ret2.msg ?? @"<未知信息>"}");
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using PelneZa;
-using LocalManagement.MySelf;
 
 namespace LocalManagement.Utils.DataBase
 {
@@ -109,15 +108,15 @@ namespace LocalManagement.Utils.DataBase
                 await EnsureTableExist(DataBaseFilePath);
                 //必须创建一个SQLiteHelper对象，否则不会创建数据库文件
                 SQLiteHelper sqlHelper = new SQLiteHelper(DataBaseFilePath);
-                LogUtil.Debug("创建SQLiteHelper以创建数据库文件：" + Path.GetFileName(DataBaseFilePath));
+                GlobalInfo.Log.Debug("创建SQLiteHelper以创建数据库文件：" + Path.GetFileName(DataBaseFilePath));
                 if (!File.Exists(DataBaseFilePath))
                 {
                     return false;
                 }
 
-                // Returns true only when the ArtistWorkInfoResult table holds at least one row, so
+                // Returns true only when the LocalBatchAddPath table holds at least one row, so
                 // an empty table also reports false.
-                var count = await sqlHelper.ExecuteScalarAsync<int>($"SELECT COUNT(*) FROM {sqlHelper.GetTableName<ArtistWorkInfoResult>()}");
+                var count = await sqlHelper.ExecuteScalarAsync<int>($"SELECT COUNT(*) FROM {sqlHelper.GetTableName<LocalBatchAddPath>()}");
                 if (count > 0)
                 {
                     return true;
@@ -127,7 +126,7 @@ namespace LocalManagement.Utils.DataBase
             {
                 // Any failure is logged and swallowed here, so callers get false instead of an
                 // exception.
-                LogUtil.Error("检查数据库出错", ex);
+                GlobalInfo.Log.Error("检查数据库出错", ex);
             }
 
             return false;
@@ -144,7 +143,7 @@ namespace LocalManagement.Utils.DataBase
             {
                 sqlHelper = new SQLiteHelper(dbFile);
                 // The scalar result is ignored; the call only runs the creation SQL.
-                await sqlHelper.ExecuteScalarAsync<object>(LocalBatchAddPath.GetCreateSql());
+                await sqlHelper.ExecuteScalarAsync<object>(TableBuilderVip.BuildTable(typeof(LocalBatchAddPath)).ToSql());
             }
             finally
             {

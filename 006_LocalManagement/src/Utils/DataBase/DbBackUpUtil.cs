@@ -108,7 +108,7 @@ namespace LocalManagement.Utils.DataBase
             catch (Exception ex)
             {
                 // A failure on one file stops the copies after it in the list.
-                LogHelper.Error("BackUpMyAddDataBase 发生异常", ex);
+                GlobalInfo.Log.Error("BackUpMyAddDataBase 发生异常", ex);
             }
         }
 
@@ -144,7 +144,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                     catch (Exception ex)
                     {
-                        LogHelper.Error("HandleMyAddDataBaseBackups 发生异常", ex);
+                        GlobalInfo.Log.Error("HandleMyAddDataBaseBackups 发生异常", ex);
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace LocalManagement.Utils.DataBase
                 }
                 catch (Exception ex)
                 {
-                    LogHelper.Error("HandleMyAddDataBaseBackups 企业数据库发生异常", ex);
+                    GlobalInfo.Log.Error("HandleMyAddDataBaseBackups 企业数据库发生异常", ex);
                 }
             }
         }
@@ -274,7 +274,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception ex)
             {
-                LogHelper.Error(ex);
+                GlobalInfo.Log.Error(ex);
             }
             return false;
         }

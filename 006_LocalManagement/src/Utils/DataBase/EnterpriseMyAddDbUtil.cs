@@ -3,7 +3,6 @@ using LocalManagement.Models;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using LocalInspiration.Models;
 
 namespace LocalManagement.Utils.DataBase
 {
@@ -27,7 +26,7 @@ namespace LocalManagement.Utils.DataBase
         {
             // The setting is read only here, so changing it afterwards does not switch the store
             // of an instance that already exists.
-            if (Setting.UseMySqlDatabase)
+            if (NasUtil.IsUseMySql)
                 _addDbUtil = new EnterpriseMyAddMySqlDb();
             else
                 _addDbUtil = new EnterpriseMyAddSqLiteDb();

@@ -15,8 +15,8 @@ namespace LocalManagement.Utils.DataBase
         {
             // The account is read once at construction. MySqlInfo is get-only, so every call on
             // this instance uses the same server and database.
-            var mySqlAccount = SQLDatabaseManage.GetSQLAccountFromToken(SQLDatabaseManage.SQLTokenType.MyAddOne);
-            MySqlInfo = new AccountInfo(mySqlAccount.User, mySqlAccount.Password, mySqlAccount.Ip, mySqlAccount.Port);
+            var mySqlAccount = NasUtil.MySql;
+            MySqlInfo = new AccountInfo(mySqlAccount.Address, mySqlAccount.Account, mySqlAccount.Password, mySqlAccount.Port) { DataBaseName = mySqlAccount.DataBaseName };
             // When ResDir is null or empty, ResRelDir is empty and the paths built in AddLocalRes
             // are just the record Id.
             ResRelDir = string.IsNullOrEmpty(LocalConfigManage.ResDir) ? "" : $"{LocalConfigManage.ResDir}/素材库/維尚素材库";
@@ -38,7 +38,7 @@ namespace LocalManagement.Utils.DataBase
         /// </summary>
         MySqlHelper CreateHelper()
         {
-            return new MySqlHelper(MySqlInfo.User, MySqlInfo.DataBase, MySqlInfo.Password, MySqlInfo.Ip, MySqlInfo.Port);
+            return new MySqlHelper(MySqlInfo.Address, MySqlInfo.DataBaseName, MySqlInfo.Account, MySqlInfo.Password, MySqlInfo.Port);
         }
 
         #endregion
@@ -408,7 +408,7 @@ namespace LocalManagement.Utils.DataBase
         /// <returns></returns>
         public async Task AddNewFields(string dbPath)
         {
-            await MySqlHelper.SyncTableFieldsAsync(typeof(LocalRes), MySqlInfo.User, MySqlInfo.DataBase, MySqlInfo.Password, MySqlInfo.Ip, MySqlInfo.Port, false);
+            await MySqlHelper.AddNewFields(typeof(LocalRes), MySqlInfo.Address, MySqlInfo.DataBaseName, MySqlInfo.Account, MySqlInfo.Password, MySqlInfo.Port, false);
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace LocalManagement.Utils.DataBase
         public async Task VerifyAllFields(string dbPath)
         {
             // This is the same call as AddNewFields except that the last flag is true.
-            await MySqlHelper.SyncTableFieldsAsync(typeof(LocalRes), MySqlInfo.User, MySqlInfo.DataBase, MySqlInfo.Password, MySqlInfo.Ip, MySqlInfo.Port, true);
+            await MySqlHelper.AddNewFields(typeof(LocalRes), MySqlInfo.Address, MySqlInfo.DataBaseName, MySqlInfo.Account, MySqlInfo.Password, MySqlInfo.Port, true);
         }
         #endregion
 

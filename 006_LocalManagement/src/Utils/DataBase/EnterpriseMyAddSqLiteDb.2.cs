@@ -21,15 +21,5 @@ namespace LocalManagement.Utils.DataBase
                 return (await sqlite.InsertAsync<LocalResImg>(imageInfo, true) > 0);
             }
         }
-
-        /// <summary>
-        /// 为资源表补充新字段
-        /// </summary>
-        public async Task AddNewFields(string dbPath)
-        {
-            dbPath = await GetDbFilePathInternal(false);
-            // The resource table is brought up to date from the LocalRes type.
-            await SQLiteUtil.CreateDbTableAsync(dbPath, typeof(LocalRes), false);
-        }
     }
 }

@@ -70,12 +70,6 @@ namespace LocalManagement.Utils.DataBase
             }
             return b;
         }
-
-        private static string EscapeSqlValue(string value)
-        {
-            // Doubling single quotes keeps the value inside its quoted literal; null returns null.
-            return value?.Replace("'", "''");
-        }
     }
     #endregion
 }

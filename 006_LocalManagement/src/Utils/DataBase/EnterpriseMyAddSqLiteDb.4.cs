@@ -2,8 +2,6 @@ using PelneZa;
 using System;
 using System.Threading.Tasks;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.SpecificType.Enterprise;
-using LocalManagement.Utils.OnlineResManagement;
 
 namespace LocalManagement.Utils.DataBase
 {
@@ -28,7 +26,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception e)
             {
-                WpfTaskHelper.Add($"获取当前数据库本地路径报错{e.StackTrace}", LogLevel.Error);
+                GlobalInfo.Log.Error($"获取当前数据库本地路径报错{e.StackTrace}");
             }
             // Returned even when table creation failed, so the result does not show whether the
             // tables exist.
@@ -45,15 +43,6 @@ namespace LocalManagement.Utils.DataBase
             using var connection = new SQLiteHelper(dbPath);
             // Only rows with isDelete = 0 are counted, so a user with no such rows gets 0.
             return await connection.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM ResCollection WHERE userId = @userId AND isDelete = 0", new { userId });
-        }
-
-        /// <summary>
-        /// 获取数据库文件路径
-        /// </summary>
-        /// <returns></returns>
-        private async Task<string> GetDbFilePathInternal(bool isVerify)
-        {
-            return await VerifyAndMergeDataBase(DataBaseFileDir, isVerify);
         }
     }
 }

@@ -1,8 +1,4 @@
 using PelneZa;
-using LocalManagement.Config;
-using LocalManagement.Configurations;
-using LocalManagement.Configurations.Data;
-using LocalManagement.Entities.Requset;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Aliyun.OSS;
 using PelneZa;
-using LiuYunKuHelper;
-using LocalManagement.Utils.Net;
 using Newtonsoft.Json;
 using static LocalManagement.Constant.MyPubConst;
 
@@ -185,7 +183,7 @@ namespace LocalManagement.Utils.DataBase
         public async Task<string> AddLocalRes(LocalRes resInfo, string dbFilePath = null)
         {
             var resultPath = "";
-            var path = await GetDbFilePathInternal(true);
+            var path = dbFilePath ?? await GetDbFilePathInternal(true);
             using (var db = new SQLiteHelper(path))
             {
                 var saveRes = await db.InsertAsync(resInfo, true);
@@ -241,7 +239,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception e)
             {
-                LogHelper.Error($"_addLocalRes:  {e.Message}");
+                GlobalInfo.Log.Error($"_addLocalRes:  {e.Message}");
             }
             return null;
         }
@@ -256,7 +254,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception e)
             {
-                LogHelper.Error($"GetLocalResImageByUserId:  {e.Message}");
+                GlobalInfo.Log.Error($"GetLocalResImageByUserId:  {e.Message}");
             }
 
             return null;
@@ -288,7 +286,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception e)
             {
-                LogHelper.Error($"AddLocalResImage:  {e.Message}");
+                GlobalInfo.Log.Error($"AddLocalResImage:  {e.Message}");
             }
             return false;
         }
@@ -327,7 +325,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception e)
             {
-                LogHelper.Error($"UpdateLocalResImage:  {e.Message}");
+                GlobalInfo.Log.Error($"UpdateLocalResImage:  {e.Message}");
             }
             return false;
         }
@@ -419,7 +417,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception e)
             {
-                LogHelper.Error($"VerifyAndMergeDataBase:  {e.ToString()}");
+                GlobalInfo.Log.Error($"VerifyAndMergeDataBase:  {e.ToString()}");
             }
             return null;
         }
@@ -435,6 +433,9 @@ namespace LocalManagement.Utils.DataBase
             string isCreateRelOnlineTable = @"CREATE TABLE IF NOT EXISTS InspirationOnlineRel (Id varchar(36) NOT NULL, ResId varchar(36) NOT NULL, SyncTime varchar(50));";
             var db = new SQLiteHelper(dbPath);
             await db.ExecuteAsync(isCreateRelOnlineTable);
+            // The resource and image tables are built from their entity classes.
+            await db.ExecuteAsync(TableBuilderVip.BuildTable(typeof(LocalRes)).ToSql());
+            await db.ExecuteAsync(LocalResImg.GetCreateSql());
             return "";
         }
 
@@ -517,7 +518,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception e)
             {
-                LogHelper.Error($"VerifyAllFieldsErr:{e.ToString()} ");
+                GlobalInfo.Log.Error($"VerifyAllFieldsErr:{e.ToString()} ");
             }
         }
 

@@ -229,10 +229,10 @@ namespace LocalManagement.Utils.DataBase
             {
                 // On failure the items collected so far are still returned, and the count so far
                 // is stored.
-                ExLogger.Instance.LogException(ILogTag.LocalResSync, ex);
+                GlobalInfo.Log.Error(ex);
             }
 
-            ExLogger.Instance.LogText(ILogTag.LocalResSync, $"本地物品查询【{dataType}】，总共【{thingInfos.Count}】个物品，旧资源数据【{existOldDataCount}】个");
+            GlobalInfo.Log.Info($"本地物品查询【{dataType}】，总共【{thingInfos.Count}】个物品，旧资源数据【{existOldDataCount}】个");
             GlobalCache.ExistOldDataCount = existOldDataCount;
 
             return thingInfos;
@@ -306,7 +306,7 @@ namespace LocalManagement.Utils.DataBase
                                     if (!string.IsNullOrEmpty(item))
                                     {
                                         // 获取本地物品的资源 已存储的相对路径
-                                        ExLogger.Instance.LogText(ILogTag.LocalResSync, $"本地路径:{item},转化后路径:{diskName}{item.Substring(1, item.Length - 1)}");
+                                        GlobalInfo.Log.Info($"本地路径:{item},转化后路径:{diskName}{item.Substring(1, item.Length - 1)}");
                                         paths.Add($"{diskName}{item.Substring(1, item.Length - 1)}");
                                     }
                                 }
@@ -324,7 +324,7 @@ namespace LocalManagement.Utils.DataBase
             {
                 // A parse failure is logged and the item is still returned, possibly without
                 // renderer data.
-                ExLogger.Instance.LogException(ILogTag.LocalResSync, ex);
+                GlobalInfo.Log.Error(ex);
             }
             return thingInfo;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using PelneZa;
-using LocalManagement.DataModel.MyAdd;
 
 namespace LocalManagement.Utils.DataBase
 {

@@ -1,4 +1,5 @@
 using System;
+using PelneZa;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -50,7 +51,7 @@ namespace LocalManagement.Utils.SearchImage
             }
             catch (Exception e)
             {
-                PelneZa.Common.LogHelper.Instance().Error("DesUtil.Des_Encrypt 加密失败", e);
+                GlobalInfo.Log.Error("DesUtil.Des_Encrypt 加密失败", e);
                 result = null;
             }
 
@@ -89,7 +90,7 @@ namespace LocalManagement.Utils.SearchImage
             }
             catch (Exception e)
             {
-                PelneZa.Common.LogHelper.Instance().Error("DesUtil.Des_Decrypt 解密失败", e);
+                GlobalInfo.Log.Error("DesUtil.Des_Decrypt 解密失败", e);
                 return null;
             }
 

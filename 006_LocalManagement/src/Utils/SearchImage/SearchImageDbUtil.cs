@@ -1,7 +1,4 @@
 using PelneZa;
-using LocalManagement.Utils.DB;
-using LocalManagement.Utils.Setting;
-using LocalUpdater;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,8 +40,8 @@ namespace LocalManagement.Utils.SearchImage
                     if(resSource != null)
                     {
                         // For example, a resSource of 3 gives "SELECT * FROM LocalSearchImageInfo
-                        // WHERE ResourceSource=3".
-                        sql += " WHERE ResourceSource=" + resSource;
+                        // WHERE ResSource=3".
+                        sql += " WHERE ResSource=" + resSource;
                     }
                     var list = await db.GetListAsync<LocalSearchImageInfo>(sql, null);
                     // Callers always get a list, never null.
@@ -57,7 +54,7 @@ namespace LocalManagement.Utils.SearchImage
             }
             catch (Exception ex)
             {
-                LogUtil.LogError("列表", "数据库获取记录列表", ex);
+                GlobalInfo.Log.Error("列表 数据库获取记录列表", ex);
             }
             // This is reached only after a logged exception, so failures also return an empty
             // list.
@@ -82,7 +79,7 @@ namespace LocalManagement.Utils.SearchImage
             }
             catch(Exception ex)
             {
-                LogUtil.LogError("列表", "数据库添加记录", ex);
+                GlobalInfo.Log.Error("列表 数据库添加记录", ex);
             }
             return false;
         }
@@ -98,14 +95,14 @@ namespace LocalManagement.Utils.SearchImage
             {
                 using (var db = new SQLiteHelper(await GetDbFullPath()))
                 {                   
-                    var sql = $"DELETE FROM LocalSearchImageInfo WHERE LlId={llId}";
-                    var count = await db.ExecuteScalarAsync<int>(sql, null);
+                    var sql = $"DELETE FROM LocalSearchImageInfo WHERE RecordId={llId}";
+                    var count = await db.ExecuteAsync(sql, null);
                     return count > 0;
                 }
             }
             catch (Exception ex)
             {
-                LogUtil.LogError("列表", "数据库删除记录", ex);
+                GlobalInfo.Log.Error("列表 数据库删除记录", ex);
             }
             return false;
         }
@@ -124,7 +121,7 @@ namespace LocalManagement.Utils.SearchImage
             {
                 using (var db = new SQLiteHelper(dbPath))
                 {
-                    var count = await db.ExecuteScalarAsync<int>("TABLE_COUNT_SQL", null);
+                    var count = await db.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name = 'LocalSearchImageInfo'", null);
                     // Only a positive count skips creation. A missing file or a count of zero runs
                     // the create statement.
                     if (count > 0)
@@ -137,7 +134,7 @@ namespace LocalManagement.Utils.SearchImage
             {
                 using (var db = new SQLiteHelper(dbPath))
                 {
-                    await db.ExecuteScalarAsync<object>(LocalSearchImageInfo.GetCreateSql(), null);
+                    await db.ExecuteScalarAsync<object>(TableBuilderVip.BuildTable(typeof(LocalSearchImageInfo)).ToSql(), null);
                 }
             }
             return dbPath;

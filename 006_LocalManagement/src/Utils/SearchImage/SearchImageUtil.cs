@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using PelneZa;
 using LocalManagement.Models.Api;
-using LocalManagement.Utils.LogMan;
-using LocalManagement.Utils.Request.Download;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using Newtonsoft.Json;
 
@@ -120,7 +118,7 @@ namespace LocalManagement.Utils.SearchImage
                         File.Copy(path, cachePath);
                     if (!FileUtil.IsFileExist(cachePath, true))
                     {
-                        LogUtil.Logs($"新增图片:{path}|{cachePath}", LogUtil.LogType.SearchImage);
+                        GlobalInfo.Log.Info($"新增图片:{path}|{cachePath}");
                         continue;
                     }
                     if (!service.AddImage((DataType)typeId, llId, cachePath, false))
@@ -136,7 +134,7 @@ namespace LocalManagement.Utils.SearchImage
                     if (await dbService.AddRecord(dbInfo))
                         isAdd = true;
                     else
-                        LogUtil.Logs("\n---------------------- 以图搜图 down 图片 ----------------------" + $"\n图片：{llId}\n", LogUtil.LogType.SearchImage);
+                        GlobalInfo.Log.Info("\n---------------------- 以图搜图 down 图片 ----------------------" + $"\n图片：{llId}\n");
                 }
                 // The log is deleted only when at least one record was added. If every line was
                 // skipped, the file stays and is read again before the next search.
@@ -184,7 +182,7 @@ namespace LocalManagement.Utils.SearchImage
                 // 检查本地图片是否存在
                 if (!FileUtil.IsFileExist(cacheUrl, true))
                 {
-                    LogUtil.Logs($"新增图片:{url}|{cacheUrl}", LogUtil.LogType.SearchImage);
+                    GlobalInfo.Log.Info($"新增图片:{url}|{cacheUrl}");
                     return;
                 }
                 string syncTimeNew = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -204,11 +202,11 @@ namespace LocalManagement.Utils.SearchImage
                     CompanyId = companyId
                 };
                 if (!await dbService.AddRecord(dbInfoNew))
-                    LogUtil.Logs("\n-------------------------- 以图搜图 add 图片 --------------------------" + $"\n图片：{llId}\n", LogUtil.LogType.SearchImage);
+                    GlobalInfo.Log.Info("\n-------------------------- 以图搜图 add 图片 --------------------------" + $"\n图片：{llId}\n");
             }
             catch (Exception ex)
             {
-                LogUtil.Logs("\n---------------------- 以图搜图 add Standard 图片 ----------------------" + $"\n图片：{llId}\n", LogUtil.LogType.SearchImage, ex);
+                GlobalInfo.Log.Error("\n---------------------- 以图搜图 add Standard 图片 ----------------------" + $"\n图片：{llId}\n", ex);
             }
             finally
             {

@@ -104,18 +104,18 @@ namespace LocalManagement.ViewModels.Download
         public async Task LoadViewDataAsync()
         {
             Items.Clear();
-            if (App.Instance == null) return;
+            if (Application.Current == null) return;
 
             Category classify = await MyAddApi.GetMyAddApi().GetOnlineResClassifyListAsync(DataType);
             if (classify == null) return;
 
             // Each top-level category becomes a root node with a null parent, and its whole
             // subtree is converted recursively before the list is published.
-            List<TreeNode> nodes = classify.Data.Select(t => ConvertToTreeNode(t, null)).ToList();
-            ResTotal = classify.Total;
+            List<TreeNode> nodes = classify.List.Select(t => ConvertToTreeNode(t, null)).ToList();
+            ResTotal = (int)classify.Count;
             // Writing the count here lets the next construction show it straight away through
             // CacheResTotal before the online request finishes.
-            CacheResTotal(classify.Total);
+            CacheResTotal((int)classify.Count);
 
             // 防止多线程重复添加
             lock (_lockObj)
@@ -127,20 +127,20 @@ namespace LocalManagement.ViewModels.Download
             }
         }
 
-        public TreeNode ConvertToTreeNode(ChildListItem classify, TreeNode parent)
+        public TreeNode ConvertToTreeNode(Category.Item classify, TreeNode parent)
         {
             TreeNode node = new TreeNode(DataType, classify.Name, classify.Id, parent, null, null)
             {
-                Count = classify.ResCount,
+                Count = (int)classify.Count,
                 //为最上层根节点加上特定属性
                 IsFirstFloorNode = parent == null ? true : false,
 
                 SelNodeAction = SelNodeAction
             };
 
-            if (classify.childList != null)
+            if (classify.List != null)
             {
-                foreach (var item in classify.childList)
+                foreach (var item in classify.List)
                 {
                     TreeNode temp = ConvertToTreeNode(item, node);
                     node.Children.Add(temp);
@@ -218,24 +218,21 @@ namespace LocalManagement.ViewModels.Download
         private int CacheResTotal(int? total = null)
         {
             int cacheTotal = 0;
-            if (App.Instance == null) return cacheTotal;
+            if (Application.Current == null) return cacheTotal;
 
             // The key depends on the current data type, so each type keeps its own total.
             string key = GlobalCache.GetCacheKey(DataType, ResourceStrings.ResourceLookup.GetResource(29988), true);
             if (!total.HasValue)
             {
-                var e1 = App.CacheXml.Element(key);
+                var e1 = GlobalCache.GetCache<string>(key);
                 // A missing, empty or non-numeric cached value yields 0.
-                if (!string.IsNullOrEmpty(e1?.Value)
-                    && int.TryParse(e1.Value, out int cachedValue))
+                if (!string.IsNullOrEmpty(e1)
+                    && int.TryParse(e1, out int cachedValue))
                 { cacheTotal = cachedValue; }
             }
             else
             {
-                // Each write adds a new element under the same key; reads through Element(key)
-                // return the first one, so a later total is not what gets read back.
-                var cacheRoot = new System.Xml.Linq.XElement(key, total);
-                App.CacheXml.Add(cacheRoot);
+                GlobalCache.SetCache(key, total.ToString());
             }
             return cacheTotal;
         }

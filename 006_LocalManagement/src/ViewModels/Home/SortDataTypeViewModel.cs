@@ -23,7 +23,7 @@ namespace LocalManagement.ViewModels.Home
         public SortDataTypeViewModel(TypeViewModel typeVm)
         {
             this.typeVm = typeVm;
-            Common.DisplayViewMsg(this, App._("类型管理"), ViewManager.ViewState.Hide);
+            DisplayName = "类型管理";
             ShowItems = new ObservableCollection<TypeModel>();
             HideItems = new ObservableCollection<TypeModel>();
         }
@@ -88,37 +88,36 @@ namespace LocalManagement.ViewModels.Home
             // Shown types are written first, then "@", then hidden types, the layout that
             // ReadDataTypeList parses.
             var kvs = ShowItems.Select(t => (int)t.DataType);
-            builder.Append(string.Join(App._(","), kvs));
-            builder.Append(App._("@"));
+            builder.Append(string.Join(",", kvs));
+            builder.Append("@");
             kvs = HideItems.Select(t => (int)t.DataType);
-            builder.Append(string.Join(App._(","), kvs));
+            builder.Append(string.Join(",", kvs));
 
-            var sortElem = new XElement(App._("TypeSort"));
+            var sortElem = new XElement("TypeSort");
             sortElem.Value = builder.ToString();
-            ViewManager.SetXmlDataItem(ViewManager.XmlDocImageView, sortElem);
+            GlobalCache.LocalPluginConfig.SetElement(sortElem);
         }
 
         public static Tuple<List<TypeModel>, List<TypeModel>> ReadDataTypeList()
         {
             var allDatas = new List<TypeModel>
             {
-                new TypeModel(DataType.Wallpaper),
-                new TypeModel(DataType.Emoticons),
-                new TypeModel(DataType.Picture),
-                new TypeModel(DataType.Avatar),
-                new TypeModel(DataType.Background),
-                new TypeModel(DataType.Other),
-                new TypeModel(DataType.ImageNotPass),
+                new TypeModel(DataType.Model),
+                new TypeModel(DataType.Material),
+                new TypeModel(DataType.Light),
+                new TypeModel(DataType.Texture),
+                new TypeModel(DataType.SU),
+                new TypeModel(DataType.LightCase),
             };
-            // Defaults: the first four types are shown and the remaining three hidden, used
+            // Defaults: the first four types are shown and the remaining two hidden, used
             // whenever the saved value is missing, malformed or fails to parse.
             var showItems = allDatas.Take(4).ToList();
             var hideItems = allDatas.Skip(4).ToList();
             try
             {
-                var root = ViewManager.XmlDocImageView.Instance<XElement>(App._("TypeSort"));
-                string value = root?.ReadValue();
-                if (App.IsNullOrWhiteSpace(value))
+                var root = GlobalCache.LocalPluginConfig.GetElement("TypeSort");
+                string value = root?.Value;
+                if (string.IsNullOrWhiteSpace(value))
                 {
                     return Tuple.Create(showItems, hideItems);
                 }
@@ -150,7 +149,7 @@ namespace LocalManagement.ViewModels.Home
 
                 foreach (string tid in showKVs)
                 {
-                    var dataType = (DataType)App.LongParse(tid);
+                    var dataType = (DataType)long.Parse(tid);
                     // First throws when an id matches no known type, which sends control to the
                     // catch and its defaults.
                     tmpShows.Add(allDatas.First(t => t.DataType == dataType));
@@ -162,7 +161,7 @@ namespace LocalManagement.ViewModels.Home
 
                 foreach (string tid in hideKVs)
                 {
-                    var dataType = (DataType)App.LongParse(tid);
+                    var dataType = (DataType)long.Parse(tid);
                     tmpHides.Add(allDatas.First(t => t.DataType == dataType));
                 }
 
@@ -178,9 +177,7 @@ namespace LocalManagement.ViewModels.Home
             }
             catch (Exception ex)
             {
-                TipWindow.Run(App._("加载隐藏类型"), App._("有问题"), ex, delegate
-                {
-                });
+                GlobalInfo.Log.Error("加载隐藏类型有问题", ex);
                 return Tuple.Create(showItems, hideItems);
             }
 

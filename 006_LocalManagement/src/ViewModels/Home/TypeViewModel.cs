@@ -1,10 +1,11 @@
+using LocalManagement.Utils;
 using PelneZa;
 using LocalManagement.Enums;
-using LocalManagement.GalleryService;
 using LocalManagement.Models;
-using LocalManagement.Properties;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Caliburn.Micro;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -47,6 +48,13 @@ namespace LocalManagement.ViewModels.Home
         /// 是否隐藏分类面板
         /// </summary>
         private bool isHideClassifyPanel;
+
+        public TypeViewModel(AppViewModel appViewModel)
+        {
+            AppViewModel = appViewModel;
+            items = new ObservableCollection<TypeModel>();
+            hideItems = new ObservableCollection<TypeModel>();
+        }
 
         /// <summary>
         /// 项集合
@@ -102,7 +110,7 @@ namespace LocalManagement.ViewModels.Home
         public override void LoadData()
         {
             //执行方法
-            this.Invoke(MethodBase.GetCurrentMethod());
+            base.LoadData();
 
             //读取数据类型集合
             var (dataTypeList, hideDataTypeList) = SortDataTypeViewModel.ReadDataTypeList();
@@ -155,7 +163,7 @@ namespace LocalManagement.ViewModels.Home
         {
             // A new MainViewModel is built on every click, even when the same data type is clicked
             // again.
-            Service.Invoke("ShowMainView", new MainViewModel(obj.DataType));
+            GlobalInfo.Service.Invoke("ShowMainView", new MainViewModel(obj.DataType));
         }
         /// <summary>
         /// 鼠标左键按下项目节点
@@ -166,8 +174,7 @@ namespace LocalManagement.ViewModels.Home
             IsOpenPopup = false;
 
             //收藏或移除收藏每日推荐数据
-            if (obj.DataType == DataType.RecommendedDaily) this.Invoke(nameof(ResRecommendedDailyViewModel.InitializePlayMusic));
-            else ShowMainView(obj);
+            ShowMainView(obj);
 
             //等待一点时间，目的是让隐藏项的排序面板顺畅的关闭
             await Task.Delay(500);
@@ -184,7 +191,7 @@ namespace LocalManagement.ViewModels.Home
             if (item is not null) SelectedHideItem = item;
 
             //记录行为
-            BehaviorHelper.Arrange(string.Format("{0}:{1}", BehaviorUid.ResDataType.ToString(), obj.DataType));
+            BehaviorHelper.Record(string.Format("{0}:{1}", Enums.BehaviorUid.ResDataType.ToString(), obj.DataType));
         }
         /// <summary>
         /// 排序数据类型列表
@@ -192,10 +199,10 @@ namespace LocalManagement.ViewModels.Home
         public void SortDataTypeList()
         {
             //安排更新常用按钮的工作
-            BehaviorHelper.Arrange(BehaviorUid.SetFrequentlyUsedDataTypeBtn.ToString());
+            BehaviorHelper.Record(Enums.BehaviorUid.SetFrequentlyUsedDataTypeBtn.ToString());
 
             //打开窗口
-            WindowHelper.CreateMWindow(ResourceKey.TypeView, new SortDataTypeViewModel(this), widthHeight: (326, 490));
+            new WindowManager().ShowWindowAsync(new SortDataTypeViewModel(this), null, new Dictionary<string, object> { ["Width"] = 326, ["Height"] = 490 });
         }
     }
 }

@@ -42,12 +42,12 @@ namespace LocalManagement.ViewModels.MyAdd
             if (this.Items.Any())
                 return;
 
-            this.Items.Add(new AddWayViewModel(DataType.本子));
-            this.Items.Add(new AddWayViewModel(DataType.画集));
-            this.Items.Add(new AddWayViewModel(DataType.漫画));
-            this.Items.Add(new AddWayViewModel(DataType.杂志));
-            this.Items.Add(new AddWayViewModel(DataType.写真));
-            this.Items.Add(new AddWayViewModel(DataType.单行本));
+            this.Items.Add(new AddWayViewModel(DataType.Model));
+            this.Items.Add(new AddWayViewModel(DataType.Material));
+            this.Items.Add(new AddWayViewModel(DataType.Light));
+            this.Items.Add(new AddWayViewModel(DataType.Texture));
+            this.Items.Add(new AddWayViewModel(DataType.SU));
+            this.Items.Add(new AddWayViewModel(DataType.LightCase));
 
             // Opens on the tab matching the constructor's data type. If none matches, no tab is
             // activated.
@@ -90,7 +90,7 @@ namespace LocalManagement.ViewModels.MyAdd
             #endregion
 
             #region 权限判断
-            if(!PermissionUtil.IsCanOperate(dataType, PelneZa.Enums.OperateType.添加, true))
+            if(!PermissionUtil.IsCanOperate(dataType, PelneZa.Enums.OperateType.Add, true))
                 return null;
             #endregion
 
@@ -117,7 +117,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 ["Width"] = 700,
                 ["Height"] = 790,
                 ["ResizeMode"] = ResizeMode.CanMinimize,
-                ["Title"] = "添加漫画",
+                ["Title"] = "添加资源",
                 ["ShowInTaskbar"] = true,
                 ["IconStr"] = "PictureMultipleOutline"
             };
@@ -148,7 +148,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             // Closes only when the pressed key matches the configured key mapping.
             var now = (PelneZa.Options.ViewModels.Mapkeys)IoC.Get<PelneZa.IOptionsService>().Options.Mapkeys;
-            var now_ret = ShortcutKeyUtil.IsKeyDown(now, KeyInterop.VirtualKeyFromKey(e.Key));
+            var now_ret = NewShortcutKeyUtil.IsKeyDown(now, KeyInterop.VirtualKeyFromKey(e.Key));
             if (now_ret)
                 window.Close();
 

@@ -1,14 +1,6 @@
 using PelneZa;
-using LocalManagement.Business;
-using LocalManagement.Business.Other;
-using LocalManagement.ControlEx;
-using LocalManagement.Controls.UserView;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Properties;
-using LocalManagement.Values;
-using LocalManagement.ViewModels.Base;
-using MyControlLibrary;
 using System;
 using System.Windows;
 

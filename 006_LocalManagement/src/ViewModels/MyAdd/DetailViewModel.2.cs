@@ -12,13 +12,11 @@ using PelneZa.ViewModels.Detail;
 using LocalManagement.Enums;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
-using LocalManagement.Utils.Api;
 using LocalManagement.ViewModels.MyAdd.Cloud;
 using LocalManagement.Views;
 using Newtonsoft.Json;
 using LocalManagement.Models;
 using DataType = PelneZa.DataType;
-using static LocalManagement.Utils.Api.ResourceApi;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
@@ -497,52 +495,6 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             return detailApiResult.item;
-        }
-
-        /// <summary>
-        /// 打开全景
-        /// </summary>
-        public async void OpenPanorama()
-        {
-            CommonModel info = ResInfo.ToCommonModel();
-            await PelneZa.ViewModels.Detail.DetailViewModel.ShowResDetail(info);
-        }
-
-        /// <summary>
-        /// 编辑全景
-        /// </summary>
-        public async void EditPanorama()
-        {
-            // The resource fields are copied one by one into a CommonModel for the edit view, with
-            // the parent directory set to the resource type's directory.
-            CommonModel item = new CommonModel();
-            item.ParentDir = DataType.res.GetInnerInfo().Dir;
-            item.Name = ResInfo.Name;
-            item.Id = ResInfo.Id;
-            item.StatusId = ResInfo.StatusId;
-            item.IsDown = ResInfo.IsDown;
-            item.No = ResInfo.No;
-            item.ContentId = ResInfo.ContentId;
-            item.Remark = ResInfo.Remark;
-            item.Language = ResInfo.Language;
-            item.Concept = ResInfo.Concept;
-            item.Unit = ResInfo.Unit;
-            item.IsDel = ResInfo.IsDel;
-            item.AddTime = ResInfo.AddTime;
-            item.PublishDate = ResInfo.PublishDate;
-            item.FuzzyPublishDate = ResInfo.FuzzyPublishDate;
-            item.FileLastModified = ResInfo.FileLastModified;
-            item.CreatorId = ResInfo.CreatorId;
-            item.CreatorName = ResInfo.CreatorName;
-            item.UpdatorId = ResInfo.UpdatorId;
-            item.UpdatorName = ResInfo.UpdatorName;
-            item.SecondClassId = ResInfo.SecondClassId;
-            item.SecondClassName = ResInfo.SecondClass;
-            item.CoverPath = ResInfo.CoverPath;
-            item.CoverUrl = ResInfo.CoverUrl;
-            item.SavePath = ResInfo.SavePath;
-
-            await PelneZa.ViewModels.Edit.EditViewModel.ShowModifyRes(item);
         }
 
         #endregion

@@ -4,7 +4,6 @@ using PelneZa;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
-using LocalManagement.ViewModels.Message;
 using MImageWaterfallView;
 using Newtonsoft.Json;
 using System;

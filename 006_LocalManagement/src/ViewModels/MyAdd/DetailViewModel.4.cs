@@ -41,7 +41,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // cloud.
             if (!result)
             {
-                NotifyService.Notify(string.Concat((string)ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, (string)ResourceStrings.ResourceLookup.GetResource(42642)), NotifyMessageType.Yellow);
+                GlobalInfo.Tip.ShowCenterTip(string.Concat((string)ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, (string)ResourceStrings.ResourceLookup.GetResource(42642)));
                 return;
             }
             ResApiInfo.tagname_list = newTagNameList;
@@ -56,7 +56,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // the new value, so the tag is still removed.
                 if (failedList.Any())
                 {
-                    NotifyService.Notify(string.Concat((string)ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, (string)ResourceStrings.ResourceLookup.GetResource(42668)), NotifyMessageType.Yellow);
+                    GlobalInfo.Tip.ShowCenterTip(string.Concat((string)ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, (string)ResourceStrings.ResourceLookup.GetResource(42668)));
                 }
             }
             TagItems.Remove(tag);
@@ -72,7 +72,7 @@ namespace LocalManagement.ViewModels.MyAdd
             PanoramaDetailApiInfo detail = await GetPanoramaDetail(ResInfo);
             // A null detail passes a null URL on, and the tip is shown anyway.
             GlobalCache.OpenBrowserUrl(detail?.edit_url);
-            NotifyService.Notify(Properties.Resources.EditPanoramaTip, NotifyMessageType.Yellow);
+            GlobalInfo.Tip.ShowCenterTip(Properties.Resources.EditPanoramaTip);
         }
     }
 }

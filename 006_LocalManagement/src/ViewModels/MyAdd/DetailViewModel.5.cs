@@ -4,11 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using DownloadManagement;
 using PelneZa;
-using PelneZa.Util;
 using LocalManagement.Apis;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Properties;
 using MImageWaterfallView;
 using Newtonsoft.Json;
 

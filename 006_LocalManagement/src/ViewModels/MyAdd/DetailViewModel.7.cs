@@ -1,12 +1,4 @@
 using PelneZa;
-using PelneZa.BaiduAPI;
-using PelneZa.Constants;
-using PelneZa.Extenstion;
-using PelneZa.LiuYunApi;
-using PelneZa.Network;
-using PelneZa.NotifyServer;
-using PelneZa.Services;
-using PelneZa.TimoServer;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.MyAdd.Windows;

@@ -1,6 +1,5 @@
 using PelneZa;
 using PelneZa.Enums;
-using LocalManagement.Common;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Filter;
@@ -28,12 +27,12 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 if (Direction.West())
                 {
-                    if (!PermissionUtil.IsCanOperate(ResInfo.DataType, OperateType.open_in_folder, true))
+                    if (!PermissionUtil.IsCanOperate(ResInfo.DataType, OperateType.OpenFolder, true))
                         return;
                 }
                 else
                 {
-                    if (!PermissionUtil.IsCanOperate(ResInfo.DataType, OperateType.open_file_manager, true))
+                    if (!PermissionUtil.IsCanOperate(ResInfo.DataType, OperateType.JumpExplorer, true))
                         return;
                     var dir = await GlobalCache.GetNasResFilesCache(ResInfo, false);
                     // An empty folder path ends the call without processing anything.

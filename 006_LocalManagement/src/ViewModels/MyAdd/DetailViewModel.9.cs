@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LocalManagement.Apis.MyAdd;
-using LocalManagement.Extensions;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
@@ -21,7 +20,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// leaving the page unchanged, when ResInfo or the profiles are missing or no record comes
         /// back.
         /// </summary>
-        public async void OpenResPath()
+        public async void RefreshData()
         {
             if (ResInfo == null)
                 return;

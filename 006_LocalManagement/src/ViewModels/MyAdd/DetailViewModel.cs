@@ -8,7 +8,6 @@ using LocalManagement.Views.MyAdd;
 using System.Threading.Tasks;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
-using LocalManagement.Models.Providers;
 using Newtonsoft.Json.Linq;
 
 namespace LocalManagement.ViewModels.MyAdd
@@ -419,27 +418,6 @@ namespace LocalManagement.ViewModels.MyAdd
             RefreshData();
         }
 
-        /// <summary>
-        /// 加载数据（使用进度条形式）
-        /// </summary>
-        public async void RefreshData()
-        {
-            await Task.Run(() =>
-            {
-                // The waiting indicator is set and cleared inside the worker task, so it covers
-                // the local lookup and the download check.
-                this.IsShowWaitingImage = true;
-
-                // The lookup runs off the UI thread, so a slow local store does not block the
-                // screen.
-                var resApiInfo = LocalProvider.GetResInfo(this.Parent.Page, ResInfo.ThingType, ResInfo.ThingID);
-
-                //从本地检查资源是否正在下载
-                ImageDownloading(resApiInfo);
-
-                this.IsShowWaitingImage = false;
-            });
-        }
         #endregion
 
         #region 交互功能

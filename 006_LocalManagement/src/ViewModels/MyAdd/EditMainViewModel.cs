@@ -101,7 +101,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             if (ResApiInfo == null)
             {
-                PopupNotice.NoticeError("获取资源详情失败");
+                GlobalInfo.Tip.ShowCenterTip("获取资源详情失败");
                 return;
             }
 
@@ -192,7 +192,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 return;
 
             // 访问权限过滤
-            if (!PermissionUtil.IsCanOperate(DataType, OperateType.修改, true))
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Modify, true))
                 return;
 
             // The detail view is refreshed afterwards whether or not the save succeeded.
@@ -212,13 +212,13 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             if (ResApiInfo == null)
             {
-                PopupNotice.NoticeError("未获取到资源详情, 无法修改");
+                GlobalInfo.Tip.ShowCenterTip("未获取到资源详情, 无法修改");
                 return;
             }
 
             if (!ResInfo.IsLocalResAndHaveSourceFile())
             {
-                PopupNotice.NoticeError("该资源源文件不存在, 无法修改");
+                GlobalInfo.Tip.ShowCenterTip("该资源源文件不存在, 无法修改");
                 return;
             }
 
@@ -227,7 +227,7 @@ namespace LocalManagement.ViewModels.MyAdd
             var remark = TextViewModel.ResRemark ?? "";
             if (remark.Length > 48)
             {
-                PopupNotice.NoticeError("备注不能超过48个字符");
+                GlobalInfo.Tip.ShowCenterTip("备注不能超过48个字符");
                 return;
             }
 
@@ -337,7 +337,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     if (string.IsNullOrWhiteSpace(folderPath))
                     {
                         resBase.RendererList = lastRendererList;
-                        PopupNotice.NoticeError("资源保存失败");
+                        GlobalInfo.Tip.ShowCenterTip("资源保存失败");
                         return;
                     }
 
@@ -371,7 +371,7 @@ namespace LocalManagement.ViewModels.MyAdd
                         // save.
                         if (!await SyncResUtil.PushResBaseInfoToCloud(ResInfo))
                         {
-                            PopupNotice.NoticeError("同步资源信息失败");
+                            GlobalInfo.Tip.ShowCenterTip("同步资源信息失败");
                             return;
                         }
 
@@ -385,7 +385,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
                     if (!Directory.Exists(folderPath))
                     {
-                        PopupNotice.NoticeError("资源文件夹不存在");
+                        GlobalInfo.Tip.ShowCenterTip("资源文件夹不存在");
                         return;
                     }
 
@@ -453,7 +453,7 @@ namespace LocalManagement.ViewModels.MyAdd
                                 t => FileUtil.Copy(t.ImageUrl, Path.Combine(folderPath, Path.GetFileName(t.ImageUrl) ?? ""), true));
 
                             DirectoryUtil.Delete(targetPath, true, true);
-                            PopupNotice.NoticeError("资源文件夹被占用, 文件修改失败");
+                            GlobalInfo.Tip.ShowCenterTip("资源文件夹被占用, 文件修改失败");
                             return;
                         }
 
@@ -507,7 +507,7 @@ namespace LocalManagement.ViewModels.MyAdd
                         // are.
                         if (!await SingleAddViewModel.SaveImages(myAddDb, saveDirectory, resBase, imageList, true, folderPath))
                         {
-                            PopupNotice.NoticeError("图片保存失败");
+                            GlobalInfo.Tip.ShowCenterTip("图片保存失败");
                             return;
                         }
 
@@ -528,13 +528,13 @@ namespace LocalManagement.ViewModels.MyAdd
                             ResInfo.ImageList.FirstOrDefault(t => t.IsCover == 1)?.ImageRelativePath)
                         {
                             if (!await ResInfo.PushResCoverToCloud(imageList))
-                                PopupNotice.NoticeError("封面上传失败");
+                                GlobalInfo.Tip.ShowCenterTip("封面上传失败");
                         }
                     }
                 }
                 catch (Exception e)
                 {
-                    PopupNotice.NoticeError($"{e}");
+                    GlobalInfo.Tip.ShowCenterTip($"{e}");
                 }
             }
             finally
@@ -556,7 +556,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             if (!resInfo.IsHaveSourceFile)
             {
-                PopupNotice.NoticeError("该资源没有源文件, 无法修改");
+                GlobalInfo.Tip.ShowCenterTip("该资源没有源文件, 无法修改");
                 return;
             }
 

@@ -1,3 +1,4 @@
+using LocalManagement.Utils;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using Caliburn.Micro;
@@ -100,7 +101,7 @@ namespace LocalManagement.ViewModels.MyAdd
           // Records that the file panel opened; the event text is the OpenFilterView description
           // followed by a looked-up resource string. It fires on every true assignment, even when
           // the value was already true.
-          BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17520));
+          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17520));
         }
       }
     }
@@ -155,7 +156,7 @@ namespace LocalManagement.ViewModels.MyAdd
         }
         if (value)
         {
-          BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17626));
+          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17626));
         }
       }
     }
@@ -204,7 +205,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckStyle, value);
         if (value)
         {
-          BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17736));
+          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17736));
         }
       }
     }
@@ -259,7 +260,7 @@ namespace LocalManagement.ViewModels.MyAdd
           // Tag data is reloaded each time the tag panel is opened, before the event is recorded,
           // so the panel shows current tags rather than those loaded in LoadData.
           TagViewModel.RefreshData();
-          BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17826));
+          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17826));
         }
       }
     }
@@ -311,7 +312,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckStar, value);
         if (value)
         {
-          BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17912));
+          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17912));
         }
       }
     }
@@ -360,7 +361,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckSort, value);
         if (value)
         {
-          BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18002));
+          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18002));
         }
       }
     }
@@ -402,7 +403,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckHabit, value);
         if (value)
         {
-          BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18096));
+          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18096));
         }
       }
     }
@@ -496,7 +497,7 @@ namespace LocalManagement.ViewModels.MyAdd
       View.SearchHistoryPopup.IsOpen = false;
 
       //行为记录
-      BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.SearchKeywordBtn));
+      BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.SearchKeywordBtn));
 
       //设置新的关键词记录
       AppViewModel appModel = GlobalCache.GetAppViewModel(DataType);
@@ -517,7 +518,7 @@ namespace LocalManagement.ViewModels.MyAdd
     public void StartSearchPicture()
     {
       //行为记录
-      BehaviorTracker.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.SearchPicBtn));
+      BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.SearchPicBtn));
 
       // Picture search starts with false and an empty string; their meaning is set by
       // GlobalCache.SearchPicture.

@@ -22,46 +22,12 @@ namespace LocalManagement.ViewModels.MyAdd
 {
     public partial class LocalClassifyViewModel : ScreenEx
     {
+        private static readonly object LockObject;
+
         static LocalClassifyViewModel()
         {
             LockObject = new object();
         }
-
-        public async void DeleteClassify()
-        {
-            await Task.Run(()
-                           =>
-                           {
-                               // The index has to be read on the dispatcher thread because Items
-                               // is bound to the view. Only root-level nodes give an index other
-                               // than -1.
-                               var i = -1;
-                               MyDispatcherObject.Invoke(() =>
-                                                           {
-                                                               i = Items.IndexOf(this.SelectedItem as TreeNode);
-                                                           });
-
-                               if (i != -1)
-                               {
-                                   var dto = ApiProxy.DeleteLocalClassify(this.SelectedItem.Id);
-                                   if (dto.ResState != ApiResult.Success)
-                                   {
-                                       ShowMessage("删除失败，失败原因：" + dto.Message, MessageBoxButton.OK);
-                                       return;
-                                   }
-
-                                   // The node is removed locally only after the server delete
-                                   // succeeds, so a failed call leaves the tree unchanged.
-                                   this.RemoveNode(SelectedItem);
-
-                               }
-                               else
-                               {
-                                   ShowMessage("删除失败", MessageBoxButton.OK);
-                               }
-                           });
-        }
-
 
         /// <summary>
         ///     搜索
@@ -249,7 +215,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             // 相互移动，会导致丢掉层级结构
-            dragNode = await GetTreeNodeById(dragNode.Id);
+            dragNode = await GetTreeNodeById(dragNode.GetId());
 
             // The dragged node is fetched again by id so the instance that gets moved is the one
             // attached to the tree, together with its real parent and children.
@@ -258,7 +224,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             // The first-floor flag is copied from the target so that moving to a new depth keeps
             // this flag consistent.
-            dragNode.IsFirstFloorNode = dropNode.IsFirstFloor;
+            dragNode.IsFirstFloorNode = dropNode.IsFirstFloorNode;
 
             SetIsSelected(dragNode, false);
         }
@@ -314,45 +280,13 @@ namespace LocalManagement.ViewModels.MyAdd
         }
 
         /// <summary>
-        /// 移动分类
-        /// </summary>
-        public async void MoveClassify()
-        {
-            await Task.Factory.StartNew(()
-                                        =>
-                                        {
-                                            var index = -1;
-                                            MyDispatcherObject.Invoke(() =>
-                                                                        {
-                                                                            index = Items.IndexOf(SelectedItem as TreeNode);
-                                                                        });
-
-                                            // A node that is not found in Items gives -1 and is
-                                            // rejected before any server call is made.
-                                            if (index == -1)
-                                            {
-                                                ShowMessage("上移失败，上移的为一级类别", MessageBoxButton.OK);
-                                                return;
-                                            }
-
-                                            var dto = ApiProxy.UpLocalClassify(SelectedItem.Id);
-
-                                            if (dto.ResState != ApiResult.Success)
-                                            {
-                                                ShowMessage("远程移动分类失败，失败原因：" + dto.Message, MessageBoxButton.OK);
-                                                return;
-                                            }
-                                        });
-        }
-
-        /// <summary>
         ///     异步获取树节点
         /// </summary>
         /// <param name="id"> </param>
         /// <returns> </returns>
         public async Task<TreeNode> GetTreeNodeById(int id)
         {
-            var obj = await TreeNode.GetTreeNodeById(id);
+            var obj = Items?.SelectMany(t => t.GetDescendants().Prepend(t)).FirstOrDefault(t => t.GetId() == id);
 
             return obj;
         }
@@ -366,7 +300,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // The original source can be an inner visual such as a text block, so the code walks
             // up the visual tree to reach the TreeViewItem that owns it.
             var item = e.OriginalSource is DependencyObject next
-                           ? TreeExtensions.GetVisualParent<TreeViewItem>(next)
+                           ? next.GetVisualParent<TreeViewItem>()
                            : null;
 
             if (item != null)

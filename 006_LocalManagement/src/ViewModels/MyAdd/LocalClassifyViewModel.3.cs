@@ -5,7 +5,6 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
 using LocalManagement.Views.MyAdd;
-using DownloadTest.APIOperation;
 
 namespace LocalManagement.ViewModels.MyAdd
 {

@@ -8,7 +8,6 @@ using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DragDropUtils;
 using LocalManagement.Utils.DragDropUtils.Enums;
-using LocalManagement.ViewModels.Bases;
 using LocalManagement.Views.MyAdd;
 using PelneZa.Enums;
 using PelneZa;
@@ -39,17 +38,17 @@ namespace LocalManagement.ViewModels.MyAdd
             if (dropNode.IsDefaultNode)
             {
                 // The message is built from two resource strings placed around the target's name.
-                DialogHelper.ShowError(me, (string)ResourceStrings.ResourceLookup.GetResource(43416) + dropNode.Name + (string)ResourceStrings.ResourceLookup.GetResource(18366));
+                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43416) + dropNode.Name + (string)ResourceStrings.ResourceLookup.GetResource(18366), me);
                 return;
             }
             // 不能移动到自己的子孙节点中
             if (dragNode.GetDescendants().Contains(dropNode))
             {
-                DialogHelper.ShowError(me, (string)ResourceStrings.ResourceLookup.GetResource(43432));
+                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43432), me);
                 return;
             }
             // 检查是否有操作权限
-            if (!PermissionUtil.IsCanOperate(DataType, OperateType.移动, true))
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.MOVE, true))
                 return;
             // 获取拖动节点的ID
             var itemId = Convert.ToInt32(dragNode.Id);
@@ -61,7 +60,7 @@ namespace LocalManagement.ViewModels.MyAdd
             var successed = await api.MoveClassifyAsync(itemId, newParentId, null, null);
             if (!successed)
             {
-                DialogHelper.ShowError(me, (string)ResourceStrings.ResourceLookup.GetResource(43462));
+                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43462), me);
                 return;
             }
 
@@ -96,7 +95,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // Any error while patching the tree is logged, and the tree is then reloaded
                 // around the drop target.
-                LogUtil.Error(I18nUtil.GetString("ShowUpdateViewError"), e);
+                GlobalInfo.Log.Error("ShowUpdateViewError", e);
                 // 从视图中实时更新一下
                 me.SetDropNodeAsync(dropNode);
             }
@@ -112,12 +111,12 @@ namespace LocalManagement.ViewModels.MyAdd
             // 存储当前实例的引用
             var me = this;
             // 检查并获取操作权限
-            if (!PermissionUtil.IsCanOperate(DataType, OperateType.移动, true))
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.MOVE, true))
                 return;
             // 默认分类之上不能插入
             if (dropNode.IsDefaultNode && me.TargetInsertPosition == InsertionPosition.AboveItem)
             {
-                DialogHelper.ShowError(me, (string)ResourceStrings.ResourceLookup.GetResource(43516) + dropNode.Name + (string)ResourceStrings.ResourceLookup.GetResource(43530));
+                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43516) + dropNode.Name + (string)ResourceStrings.ResourceLookup.GetResource(43530), me);
                 return;
             }
 
@@ -187,7 +186,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             catch (Exception e)
             {
-                LogUtil.Error(I18nUtil.GetString("ShowUpdateViewError"), e);
+                GlobalInfo.Log.Error("ShowUpdateViewError", e);
                 // 从视图中实时更新一下
                 me.SetDropNodeAsync(dropNode);
             }

@@ -27,7 +27,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             if (node.IsDefaultNode)
             {
-                MsgBox.ShowQuestion(this, $"{node.Name}为默认分类,不能删除");
+                ShowMessage($"{node.Name}为默认分类,不能删除");
                 return;
             }
 
@@ -38,14 +38,14 @@ namespace LocalManagement.ViewModels.MyAdd
             // delete.
             var count = node.Count;
             if (count > 0)
-                MsgBox.ShowQuestion(this, $"指定的分类({node.Name})还有资源,不能删除");
+                ShowMessage($"指定的分类({node.Name})还有资源,不能删除");
             else
             {
                 var myAddApi = MyAddApi.GetMyAddApi();
-                var state = await myAddApi.DeleteClassifyAsync(node.Id);
+                var state = await myAddApi.DeleteClassifyAsync(node.GetId());
                 if (!state)
                 {
-                    MsgBox.ShowQuestion(this, "删除分类失败");
+                    ShowMessage("删除分类失败");
                     return;
                 }
 
@@ -74,7 +74,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 var oldClassifyId = res.ResDetailInfo.ResClassifyId;
                 // The new category is set before the push, because the push sends this changed
                 // object to the cloud.
-                res.ResDetailInfo.ResClassifyId = classifyNode.Id;
+                res.ResDetailInfo.ResClassifyId = classifyNode.GetId();
 
                 if (await SyncResUtil.PushResBaseInfoToCloud(res))
                 {

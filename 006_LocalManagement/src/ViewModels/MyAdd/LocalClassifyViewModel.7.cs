@@ -84,7 +84,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 {
                     // A node whose parent_id is non-zero but not among the loaded classes is
                     // neither a top node nor a child, so it is dropped from the tree.
-                    node.ParentNode = treeNodeDic[parentId];
+                    node.Parent = treeNodeDic[parentId];
                     treeNodeDic[parentId].Children.Add(node);
                 }
             }

@@ -1,21 +1,16 @@
 using System;
 using System.Collections.Generic;
-using WpfAnimatedGif;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Caliburn.Micro;
 using LocalManagement.Utils;
 using MImageWaterfallView;
-using DownloadManagement.Download;
-using DownloadManagement.Enums;
 using PelneZa;
-using PelneZa.Common;
 using PelneZa.Enums;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.MyAdd.Windows;
-using LocalManagement.Common;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
@@ -36,7 +31,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             if (task.IsDefaultNode)
             {
-                ShowNotifyInlineError(task.Name + "：本地分类的默认节点，不允许移动");
+                GlobalInfo.Tip.ShowCenterTip(task.Name + "：本地分类的默认节点，不允许移动");
                 return;
             }
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.Edit, true))
@@ -48,7 +43,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // Execution continues after this message; the dialog still opens, owned by the
                 // main window instead.
-                ShowNotifyInlineError("未找到分类选择窗口");
+                GlobalInfo.Tip.ShowCenterTip("未找到分类选择窗口");
             }
             Dictionary<string, object> settings = new Dictionary<string, object>
             {
@@ -84,7 +79,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 {
                     if (node.IsDefaultNode)
                     {
-                        ShowNotifyInlineError("本地分类的默认节点【" + node.Name + "】，不允许选择");
+                        GlobalInfo.Tip.ShowCenterTip("本地分类的默认节点【" + node.Name + "】，不允许选择");
                         return;
                     }
                     // Only positive ids are looked up as existing nodes; a selection with id 0 or
@@ -94,7 +89,7 @@ namespace LocalManagement.ViewModels.MyAdd
                         targetNode = await GetTreeNodeById(Convert.ToInt32(node.Id));
                         if (targetNode == null)
                         {
-                            ShowNotifyInlineError("目标分类不存在，请刷新后重试");
+                            GlobalInfo.Tip.ShowCenterTip("目标分类不存在，请刷新后重试");
                             return;
                         }
                     }
@@ -127,7 +122,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     IsInitFinished = true;
                 }
                 var control = (UserControl)view;
-                var shortcutKey = new ShortcutKeyUtil(DataType);
+                var shortcutKey = new NewShortcutKeyUtil();
                 shortcutKey.LocalClassifyVm = this;
                 // A new handler is attached on each first load of a view, so the same control must
                 // not receive a first load twice.

@@ -4,12 +4,9 @@ using System.Linq;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
-using PelneZa.MessageBox;
 using LocalManagement.Apis.MyAdd;
-using LocalManagement.CommonLibrary.HttpApiFrame;
 using LocalManagement.Models;
 using LocalManagement.Utils;
-using LocalManagement.ViewModels.Common;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
@@ -44,13 +41,13 @@ namespace LocalManagement.ViewModels.MyAdd
                     treeNode.Children.ForEachEx(childNode => stackTreeNodes.Push(childNode));
 
                 if (treeNode.IsExpanded)
-                    needUpdateIds.Add(treeNode.Id.ToInt());
+                    needUpdateIds.Add(treeNode.GetId());
             }
 
             // The drop target is reloaded even when collapsed, and may appear twice if it is also
             // expanded.
             if (dropNode != null)
-                needUpdateIds.Add(dropNode.Id.ToInt());
+                needUpdateIds.Add(dropNode.GetId());
 
             await LoadViewDataAsync(needUpdateIds.ToArray());
         }
@@ -78,7 +75,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // Fixed entries never move, and no permission prompt is shown for them.
             if (node.IsDefaultNode)
             {
-                GrowlHelper.Info($"【{node.Name}】节点不能进行当前操作");
+                GlobalInfo.Tip.ShowCenterTip($"【{node.Name}】节点不能进行当前操作");
 
                 return;
             }
@@ -102,7 +99,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // 是第一个节点，并且是上移操作
                 if (index == 0 && isUp)
                 {
-                    GrowlHelper.Info($"【{node.Name}】节点不能上移");
+                    GlobalInfo.Tip.ShowCenterTip($"【{node.Name}】节点不能上移");
 
                     return;
                 }
@@ -110,7 +107,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // 是最后一个节点，并且是下移操作
                 if (index == items.Count - 1 && !isUp)
                 {
-                    GrowlHelper.Info($"【{node.Name}】节点不能下移");
+                    GlobalInfo.Tip.ShowCenterTip($"【{node.Name}】节点不能下移");
 
                     return;
                 }
@@ -124,14 +121,14 @@ namespace LocalManagement.ViewModels.MyAdd
                 // root can move to; index 0 is not checked here.
                 if (index == 1 && isUp)
                 {
-                    GrowlHelper.Info($"【{node.Name}】节点不能上移");
+                    GlobalInfo.Tip.ShowCenterTip($"【{node.Name}】节点不能上移");
 
                     return;
                 }
 
                 if (index == Items.Count - 1 && !isUp)
                 {
-                    GrowlHelper.Info($"【{node.Name}】节点不能下移");
+                    GlobalInfo.Tip.ShowCenterTip($"【{node.Name}】节点不能下移");
 
                     return;
                 }
@@ -146,7 +143,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             // The server is asked to move the entry first, and the local lists are swapped only
             // when it reports success, so a failed call leaves the tree as it was.
-            var result = await MyAddApi.GetMyAddApi().UpOrDownClassifyAsync(node.Id.ToInt(), isUp);
+            var result = await MyAddApi.GetMyAddApi().UpOrDownClassifyAsync(node.GetId(), isUp);
 
             if (!result)
                 return;

@@ -1,6 +1,5 @@
 using PelneZa;
 using PelneZa.Enums;
-using Microsoft.Xaml.Behaviors.Core;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -9,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Input;
 using LocalManagement.Models;
-using LocalManagement.Models.DB;
 using LocalManagement.Utils;
 
 namespace LocalManagement.ViewModels.MyAdd
@@ -18,6 +16,11 @@ namespace LocalManagement.ViewModels.MyAdd
     {
         private readonly DataType dataType = DataType.Local;
         private DataType DataType => dataType;
+
+        public LocalClassifyViewModel(DataType dataType)
+        {
+            this.dataType = dataType;
+        }
 
         private bool _IsInitFinished = false;
         public bool IsInitFinished
@@ -251,7 +254,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // first-level node, or a null node, gets its new sibling in Items instead.
             if (parent != null)
             {
-                newNode = new TreeNode(DataType, parent: parent);
+                newNode = new TreeNode(DataType, null, parent: parent);
 
                 // The sibling is inserted right after the current node. When the node is last, or
                 // is not found in the list, the sibling is appended at the end.
@@ -318,7 +321,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             if (node == null)
             {
-                Msg.NavTips(this, "请选择上级节点！");
+                GlobalInfo.Tip.ShowCenterTip("请选择上级节点！", this);
                 return null;
             }
 
@@ -348,7 +351,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // check, so the tip is shown even to users without edit rights.
             if (node.IsDefaultNode)
             {
-                Msg.NavTips(this, node.Name + "为默认分类，不能添加下级分类！");
+                GlobalInfo.Tip.ShowCenterTip(node.Name + "为默认分类，不能添加下级分类！", this);
                 return;
             }
 
@@ -356,7 +359,7 @@ namespace LocalManagement.ViewModels.MyAdd
             if (!IsCanOperate)
                 return;
 
-            TreeNode newNode = new TreeNode(DataType, parent: node);
+            TreeNode newNode = new TreeNode(DataType, null, parent: node);
             newNode.IsRename = true;
             // A new child is placed first among the children. Expanding the parent afterwards
             // keeps the node visible while it is in rename mode.
@@ -378,7 +381,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // Default categories keep a fixed name, so renaming is refused with a tip.
             if (node.IsDefaultNode)
             {
-                Msg.NavTips(this, node.Name + "为默认分类，不能修改名称！");
+                GlobalInfo.Tip.ShowCenterTip(node.Name + "为默认分类，不能修改名称！", this);
                 return;
             }
 

@@ -1,3 +1,4 @@
+using LocalManagement.Utils;
 using PelneZa;
 using LocalManagement.Models;
 using LocalManagement.Enums;
@@ -5,7 +6,7 @@ using LocalManagement.ViewModels.MyAdd.Filter;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using DownloadManagement.DownloadOperation;
+using static DownloadManagement.DownloadOperation;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.Download;
 
@@ -81,10 +82,10 @@ namespace LocalManagement.ViewModels.MyAdd
         //===========================================================================相关查询
         public void ShowLocalClassifyResList(TreeNode classifyNode)
         {
-            BehaviorTracker.Record(EnumHelper.GetDescription(BehaviorUid.ClickClassify));
+            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ClickClassify));
             // Convert.ToInt32 throws if the node Id is not numeric. This check runs before any
             // filter is reset, so a refused classify leaves the current list untouched.
-            if (!CanUseClassify(false, this.DataType, Convert.ToInt32(classifyNode.Id), true))
+            if (!PermissionUtil.IsCanUseClassify(false, this.DataType, Convert.ToInt32(classifyNode.Id), true))
             {
                 return;
             }
@@ -104,7 +105,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public void ShowLocalClassifySelfResList(TreeNode classifyNode)
         {
-            if (!CanUseClassify(false, this.DataType, Convert.ToInt32(classifyNode.Id), true))
+            if (!PermissionUtil.IsCanUseClassify(false, this.DataType, Convert.ToInt32(classifyNode.Id), true))
             {
                 return;
             }
@@ -120,8 +121,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
         public void ShowOnlineClassifyResList(TreeNode classifyNode)
         {
-            BehaviorTracker.Record(EnumHelper.GetDescription(BehaviorUid.ClickClassify));
-            if (!CanUseClassify(true, this.DataType, Convert.ToInt32(classifyNode.Id), true))
+            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ClickClassify));
+            if (!PermissionUtil.IsCanUseClassify(true, this.DataType, Convert.ToInt32(classifyNode.Id), true))
             {
                 return;
             }
@@ -154,8 +155,8 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void DownloadRes(ThingInfo thingInfo)
         {
-            BehaviorTracker.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewDownload));
-            this.RightMenuViewModel.DoDownloadRes(new[] {thingInfo});
+            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewDownload));
+            RightMenuViewModel.DoDownloadRes(new[] {thingInfo});
         }
 
         /// <summary>
@@ -164,8 +165,8 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void LikeRes(ThingInfo thingInfo)
         {
-            BehaviorTracker.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewLike));
-            this.RightMenuViewModel.DoLikeRes(new[] {thingInfo});
+            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewLike));
+            RightMenuViewModel.DoLikeRes(new[] {thingInfo});
         }
 
         /// <summary>
@@ -174,8 +175,8 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void CompareRes(ThingInfo thingInfo)
         {
-            BehaviorTracker.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewCompare));
-            this.RightMenuViewModel.DoCompareRes(new[] {thingInfo});
+            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewCompare));
+            RightMenuViewModel.DoCompareRes(new[] {thingInfo});
         }
 
         /// <summary>
@@ -184,8 +185,8 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void CollectRes(ThingInfo thingInfo)
         {
-            BehaviorTracker.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewCollect));
-            this.RightMenuViewModel.DoCollectRes(new[] {thingInfo});
+            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewCollect));
+            RightMenuViewModel.DoCollectRes(new[] {thingInfo});
         }
 
         /// <summary>
@@ -196,7 +197,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             // The entry's status is set back to 0 before the download is dispatched again.
             SetStatus(thingInfo, 0);
-            this.RightMenuViewModel.DoDownloadRes(new[] {thingInfo});
+            RightMenuViewModel.DoDownloadRes(new[] {thingInfo});
         }
 
         /// <summary>
@@ -227,11 +228,11 @@ namespace LocalManagement.ViewModels.MyAdd
             // through this scheduler. If these handlers fire before this line has run, the
             // scheduler is null and Task.Factory.StartNew throws ArgumentNullException.
             this.taskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
-            AddDownloadError(new DownloadError(this.ReportDownloadError));
-            AddDownloadStateUpdated(new DownloadStateUpdated(this.OnDownloadStateChanged));
-            AddDownloadUpdated(new DownloadUpdated(this.OnDownloadProgress));
-            AddDoDecompress(new DoDecompress(this.BeginItemTask));
-            AddDownloadComplete(new DownloadComplete(this.BeginServerDownload));
+            OnDownloadError += new DownloadError(this.ReportDownloadError);
+            OnDownloadStateUpdated += new DownloadStateUpdated(this.OnDownloadStateChanged);
+            OnDownloadUpdated += new DownloadUpdated(this.OnDownloadProgress);
+            OnDoDecompress += new DoDecompress(this.BeginItemTask);
+            OnDownloadComplete += new DownloadComplete(this.BeginServerDownload);
         }
 
         private void ReportDownloadError(int who, string message, Exception exception, string complete)

@@ -1,11 +1,10 @@
 using Caliburn.Micro;
 using PelneZa;
+using LocalManagement.Apis.MyAdd;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.ModelEx;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Utils.Managers;
 using LocalManagement.ViewModels.MyAdd.Filter;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using LocalManagement.Views.MyAdd;
@@ -25,7 +24,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <summary>
         /// 加载列表
         /// </summary>
-        public async Task LoadData(ListParamModel listParam)
+        public async Task RequestListAsync(ListParamInfo listParam)
         {
             var isFirstPage = listParam.PageIndex == 1;
             List<ThingInfo> items;
@@ -39,9 +38,9 @@ namespace LocalManagement.ViewModels.MyAdd
                 //已加载全部
                 if (listParam2.IsDataEnd)
                     return;
-                MainViewModel.Instance.SetLoading(true);
+                GlobalInfo.Tip.ShowProgressBar(true);
                 if (IsDebug)
-                    MainViewModel.Instance.ShowDebugInfo("LoadData start, PageIndex: " + listParam.PageIndex);
+                    GlobalInfo.Log.Debug("LoadData start, PageIndex: " + listParam.PageIndex);
                 // Without a filter view, defaults for the current DataType decide which fields are
                 // shown.
                 var habitViewModel = GetAppViewModel().FilterViewModel?.HabitViewModel ?? new HabitViewModel(DataType);
@@ -52,12 +51,12 @@ namespace LocalManagement.ViewModels.MyAdd
                 var isFilterStepDone = habitViewModel.IsShowSetTop;
                 var isSaveStepDone = habitViewModel.IsShowOnlineResJalvoDorId;
                 var isCompleteStepDone = habitViewModel.IsShowOnlineResFunBtn;
-                IsFixedSize = !habitViewModel.IsShowAdaptivePicture;
+                GlobalCache.IsFixedSize = !habitViewModel.IsShowAdaptivePicture;
                 //接口数据
-                var pendingHabitTask = ((IMyAddApi)Api).GetResListAsync(listParam);
+                var pendingHabitTask = MyAddApi.GetMyAddApi().GetResListAsync(listParam);
                 if (isFirstPage)
                 {
-                    GetListView().ScrollViewer?.ScrollToTop();
+                    listView?.ScrollViewer?.ScrollToTop();
                     // ExecuteTask yields a task whose result is itself a task, hence the double
                     // await. The dictionaries are loaded only on the first page, and later pages
                     // reuse loadedData.
@@ -137,20 +136,20 @@ namespace LocalManagement.ViewModels.MyAdd
                     await Task.Run(() => ShowItems(items, isFirstPage));
                 }
                 if (IsDebug)
-                    MainViewModel.Instance.ShowDebugInfo("LoadData end, PageIndex: " + listParam.PageIndex);
+                    GlobalInfo.Log.Debug("LoadData end, PageIndex: " + listParam.PageIndex);
                 // The backup starts only after a first page has loaded without an exception.
                 if (isFirstPage)
                     new DbBackUpUtil().StartHandleBackupDataBaseFile();
             }
             catch (Exception ex)
             {
-                Logger.Error(ex);
+                GlobalInfo.Log.Error(ex);
             }
             finally
             {
                 // This runs even after an early return (no Application.Current, or data already at
                 // its end), so the busy indicator is always turned off.
-                MainViewModel.Instance.SetLoading(false);
+                GlobalInfo.Tip.ShowProgressBar(false);
                 // This is also reached when the load threw, so a failed first page shows the
                 // no-data state.
                 if (!Items.Any())

@@ -6,9 +6,7 @@ using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.Download;
-using LocalManagement.ViewModels.Mine;
 using LocalManagement.ViewModels.MyAdd.Cloud;
-using LocalManagement.ViewModels.MyAdd.Dialog;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -72,7 +70,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             MessageBox.Show(Application.Current.MainWindow, "资源目录不存在", null);
-            LogUtils.LogWarn("目录 " + state.Message + " 不存在");
+            GlobalInfo.Log.Warn("目录 " + state.Message + " 不存在");
         }
 
         /// <summary>
@@ -130,7 +128,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     }
                 }
 
-                LogUtils.LogInfo("头一个本地缓存路径：" + downloadPath);
+                GlobalInfo.Log.Info("头一个本地缓存路径：" + downloadPath);
 
                 NasCacheResourceStock nasCacheResourceStock = new NasCacheResourceStock();
 
@@ -152,7 +150,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     }
                     catch (Exception e1)
                     {
-                        LogUtils.LogError("更新活动文件时发生异常 " + activity.ResPath.GetActivityFileName(), e1);
+                        GlobalInfo.Log.Error("更新活动文件时发生异常 " + activity.ResPath.GetActivityFileName(), e1);
                     }
                 }
 
@@ -330,7 +328,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             catch (Exception e1)
             {
-                LogUtils.LogError(e1);
+                GlobalInfo.Log.Error(e1);
             }
         }
 
@@ -409,7 +407,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     }
                     catch (Exception e1)
                     {
-                        LogUtils.LogError("入库失败", e1);
+                        GlobalInfo.Log.Error("入库失败", e1);
                         NotifyUtil.ShowError("入库失败 " + e1.Message);
                     }
                 }

@@ -1,16 +1,12 @@
 using DownloadManagement;
 using DownloadManagement.BlockHelper;
 using PelneZa;
-using PelneZa.Libraries;
 using PelneZa.Models.DataBase;
 using Newtonsoft.Json;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.Systems;
-using LocalManagement.TaskManager;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Filter;
-using ImageViewDemo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +14,6 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
-using HttpUtil = PelneZa.Libraries.HttpUtil;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
@@ -30,14 +25,13 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             // Captured before scheduling so the queued work keeps these values whatever later
             // happens to e.
-            var llId = e.Attachment;
-            var resPath = e.FilePath;
-            // The id goes in as the task state and is unboxed with (int)o, so Attachment must hold
-            // a boxed int or the lambda throws InvalidCastException. Running on taskScheduler
-            // keeps SearchResInfo changes on the scheduler it captured.
+            var llId = e.Id;
+            var resPath = e.SavePath;
+            // The id goes in as the task state and is unboxed with (int)o. Running on
+            // taskScheduler keeps the list changes on the scheduler it captured.
             Task.Factory.StartNew(o =>
                 {
-                    var download = AppViewModel.Instance.SearchResInfo.FirstOrDefault(s => s.LL_id == (int) o);
+                    var download = Items.FirstOrDefault(s => s.ResApiInfo.ll_id == (int) o);
                     // No item with that id means the event is ignored.
                     if (download != null)
                         download.ResPath = resPath;
@@ -51,9 +45,9 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             Task.Factory.StartNew(o =>
                 {
-                    var thing = AppViewModel.Instance.SearchResInfo.FirstOrDefault(s => s.LL_id == (int) o);
+                    var thing = Items.FirstOrDefault(s => s.ResApiInfo.ll_id == (int) o);
                     if (thing != null)
-                        AppViewModel.Instance.SearchResInfo.Remove(thing);
+                        Items.Remove(thing);
                 }, llId, CancellationToken.None, TaskCreationOptions.None, taskScheduler);
         }
 

@@ -1,6 +1,5 @@
 using PelneZa;
 using PelneZa.Models.DataBase;
-using PelneZa.PicDownOperates;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;

@@ -1,6 +1,4 @@
 using PelneZa;
-using PelneZa.Services;
-using LocalManagement.Helpers;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using System.Linq;

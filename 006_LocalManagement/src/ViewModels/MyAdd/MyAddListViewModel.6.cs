@@ -1,7 +1,6 @@
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Models;
-using LocalManagement.MyControls;
 using LocalManagement.Utils;
 using System.Linq;
 using System.Threading.Tasks;

@@ -16,12 +16,12 @@ namespace LocalManagement.ViewModels.MyAdd
     /// <summary>
     /// 我添加的列表 ViewModel
     /// </summary>
-    public class MyAddListViewModel : ScreenEx
+    public partial class MyAddListViewModel : ScreenEx
     {
         /// <summary>
         /// 加载数据
         /// </summary>
-        public async Task<Tuple<Dictionary<string, string>, Dictionary<string, ThingInfo>>> LoadData()
+        public async Task<Tuple<Dictionary<string, string>, Dictionary<string, ThingInfo>>> LoadDictionariesAsync()
         {
             GlobalCache.GetCacheImageDir(true, false);
             GlobalCache.GetCacheImageDir(false, false);
@@ -35,18 +35,6 @@ namespace LocalManagement.ViewModels.MyAdd
                 thingMap[t.ResDetailInfo.Id] = t;
 
             var names = new Dictionary<string, string>();
-
-            // 网络
-            if (GlobalCache.Man is { } man) {
-                // Names come only from the signed-in user's database; with no user set, the
-                // returned name table is empty rather than null.
-                var persons = await new PersonSqlliteDB().GetPersonItem(man.UserPcode);
-
-                CoreUtil.ForEachEx(persons, e => {
-                    // A repeated Pcode keeps the name of the last person visited.
-                    names[e.Pcode] = e.Name;
-                });
-            }
 
             // Item1 is the Pcode-to-name table and Item2 the id-to-item table; callers must read
             // them in that order.
@@ -67,13 +55,12 @@ namespace LocalManagement.ViewModels.MyAdd
         public async void OpenUpgrade()
         {
             var @as = new MainShowMenuControlInfo();
-            @as.HomeMenuType = HomeMenuType.Upgrade;
-            @as.Header = "";
+            @as.ShowType = HomeMenuType.Upgrade;
             @as.DataType = DataType;
             var x = new Result<MainShowMenuControlInfo>("打开升级界面", @as);
             // The subscriber receives a Result whose message text and payload identify the upgrade
             // page for the current DataType.
-            var v = EventAggregator.PublishOnUIThreadAsync(x);
+            var v = GlobalInfo.Aggregator.PublishOnUIThreadAsync(x);
 
             await v;
         }

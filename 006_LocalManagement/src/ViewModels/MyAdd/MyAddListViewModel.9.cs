@@ -13,7 +13,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <summary>
         /// 下一页数据
         /// </summary>
-        private async Task LoadNextListAsync()
+        public async Task GotoResListNextPage()
         {
             MyAddListViewModel that = this;
             // Once the last page has arrived no further request is made, so repeated scroll
@@ -38,7 +38,7 @@ namespace LocalManagement.ViewModels.MyAdd
             MyAddListViewModel that = this;
 
             // Wrapping the request in the shared task queue makes loads run one after another.
-            await that.taskStack.Do(new Func<Task>(() => that.RequestListAsync(listParam)));
+            await that.taskStack.Schedule(new Func<Task>(() => that.RequestListAsync(listParam)));
         }
     }
 }

@@ -5,13 +5,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
-using PelneZa.Api.Enums;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Services.Behavior;
 using LocalManagement.Utils;
-using LocalManagement.ViewModels.MyAdd.Classify;
 using LocalManagement.ViewModels.MyAdd.Filter;
 using LocalManagement.Views;
 using LocalManagement.Views.MyAdd;
@@ -206,7 +203,7 @@ namespace LocalManagement.ViewModels.MyAdd
             if (isFirstLoadView)
             {
                 listView = (MyAddListView) view; 
-                listView.KeyDown += new ShortcutKeyUtil(DataType).ImageList_KeyDown;
+                listView.KeyDown += new NewShortcutKeyUtil().ImageList_KeyDown;
             }
         }
 
@@ -270,6 +267,19 @@ namespace LocalManagement.ViewModels.MyAdd
             RequestListAsync(listParam); //获取列表项数据
 
             #endregion
+        }
+
+        /// <summary>
+        /// 重新加载视图数据（从第一页开始），并记录触发的用户行为
+        /// </summary>
+        /// <param name="reCalcPage">是否重置筛选条件并从第一页开始</param>
+        /// <param name="behaviorUid">触发加载的用户行为</param>
+        public void LoadViewData(bool reCalcPage, Enums.BehaviorUid? behaviorUid = null)
+        {
+            LoadViewData(isResetFilterValue: reCalcPage);
+
+            if (behaviorUid != null)
+                BehaviorHelper.Record(EnumHelper.GetDescription(behaviorUid.Value));
         }
 
         /// <summary>
@@ -350,7 +360,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 ThingInfo thingInfo = items[i];
 
-                thingInfo.IsShowOnlineResFunBtn = habitVm.IsShowOnlineResFunBtn; //显示在线素材的下载按钮
+                thingInfo.IsShowOnlineFunBtn = habitVm.IsShowOnlineResFunBtn; //显示在线素材的下载按钮
                 thingInfo.IsShowJalvoDorId = GetIsShowOnlineResId(habitVm); //显示在线ID
                 thingInfo.IsShowSize = habitVm.IsShowSize; //显示素材大小
                 thingInfo.IsShowStars = habitVm.IsShowStar; //显示星星按钮
@@ -441,7 +451,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             RightMenuViewModel.Show(); //显示我的素材-右键菜单
 
-            BehaviorTracker.Track(EnumHelper.GetDescription(BehaviorUid.OpenRightMenu));
+            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.OpenRightMenu));
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using LocalManagement.Utils.DataBase;
 using DownloadManagement;
 using PelneZa;
 using LocalManagement.Models;

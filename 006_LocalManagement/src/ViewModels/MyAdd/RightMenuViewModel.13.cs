@@ -6,13 +6,11 @@ using PelneZa;
 using PelneZa.Controls;
 using PelneZa.Enums;
 using PelneZa.Models;
-using PelneZa.OldUtils;
 using PelneZa.Utils;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Utils.Resource;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
@@ -27,12 +25,12 @@ namespace LocalManagement.ViewModels.MyAdd
                 return;
 
             // Declining leaves every resource untouched.
-            var b = WindowManager.ShowMessageBoxEx("确认要删除此资源？", "", "确认", "取消", null);
+            var b = GlobalInfo.Tip.ShowDialog("确认要删除此资源？", "", "确认", "取消", null);
             if (!b)
                 return;
 
             // The removal runs off the UI thread.
-            await Task.Run(ProcessResInfos2);
+            await Task.Run(() => DeleteLocalResAsync(ResInfos));
         }
 
         private static async Task DeleteLocalResAsync(List<ThingInfo> thingInfos)
@@ -62,7 +60,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     continue;
 
                 //删除本地资源文件
-                FileExUtil.Delete(thingInfo.ResPath, true, true);
+                NasUtil.DeleteFolder(thingInfo.ResPath);
             }
         }
 

@@ -1,19 +1,14 @@
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
-using PelneZa.Tools;
 using Microsoft.Xaml.Behaviors;
 using System;
 using System.Linq;
 using System.Runtime;
 using System.Threading.Tasks;
 using System.Windows;
-using LocalManagement.EventAggregatorExt;
-using LocalManagement.LocalManagements;
 using LocalManagement.Models;
 using LocalManagement.Utils;
-using LocalManagement.ViewModels.MyChild;
-using LocalManagement.Views.Popups;
 
 namespace LocalManagement.ViewModels.MyAdd
 {

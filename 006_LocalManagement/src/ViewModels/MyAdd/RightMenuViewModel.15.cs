@@ -10,7 +10,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using PelneZa.Enums;
-using LocalManagement.Models.MyAdd;
 using Image = System.Windows.Controls.Image;
 
 namespace LocalManagement.ViewModels.MyAdd

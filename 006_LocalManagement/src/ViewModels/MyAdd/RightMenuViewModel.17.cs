@@ -5,15 +5,10 @@ using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
 using Caliburn.Micro;
-using LocalManagement.Helpers;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using PelneZa.Enums;
-using LocalManagement.Utils.URIUtils;
-using LocalManagement.Utils.URIUtils.Openers;
 using LocalManagement.Enums;
-using LocalManagement.ViewModels.Settings;
-using LocalManagement.Models.ThingInfos;
 using LocalManagement.ViewModels.MyAdd.Single;
 
 namespace LocalManagement.ViewModels.MyAdd
@@ -101,7 +96,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 var visitedPaths = new HashSet<string>(pathInfos.Select(DelegateCache.Default.GetPathInfoPath));
                 if (visitedPaths.Any())
                 {
-                    renderPath.MaxVersions = string.Join(',', visitedPaths);
+                    renderPath.MaxVersions = string.Join(",", visitedPaths);
                 }
                 await UpdateRendererValueAsync(msg, renderPath, StructType.FolderAndCompressPackage);
                 if (visitedPaths.Any())

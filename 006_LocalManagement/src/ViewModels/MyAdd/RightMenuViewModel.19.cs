@@ -5,27 +5,17 @@ using System.Linq;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
-using LocalManagement.ViewModels.MainWindowNS;
-using WebLinkInfo = LocalManagement.Models.WebLinkInfo;
 using LocalManagement.Controls;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using System.Net.Http;
-using LocalManagement.Managers;
-using LocalManagement.Base;
 using System.Windows;
 using System.Windows.Controls;
-using LocalManagement.Models.ActionModels;
-using LocalManagement.Models.DownloadModels;
-using LocalManagement.Service;
 using System.Threading.Tasks;
-using LocalManagement.Controls.FolderView;
-using LocalManagement.Controls.ResContent;
 using Newtonsoft.Json;
 using Brushes = System.Windows.Media.Brushes;
 using Clipboard = System.Windows.Clipboard;
-using MessageBox = LocalManagement.Controls.MessageBox;
 using Point = System.Drawing.Point;
 using DragDropEffects = System.Windows.DragDropEffects;
 using Stream = System.IO.Stream;
@@ -125,7 +115,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             catch (Exception e)
             {
-                LogUtil.GetLogger().Error(statusText + ResourceStrings.ResourceLookup.GetResource(22540), e);
+                GlobalInfo.Log.Error(statusText + ResourceStrings.ResourceLookup.GetResource(22540), e);
                 ShowMessage(statusText + ResourceStrings.ResourceLookup.GetResource(22342));
             }
             finally

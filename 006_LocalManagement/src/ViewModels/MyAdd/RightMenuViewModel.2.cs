@@ -1,5 +1,4 @@
 using PelneZa;
-using LocalManagement.Config;
 using LocalManagement.Models;
 using System;
 using System.Threading.Tasks;

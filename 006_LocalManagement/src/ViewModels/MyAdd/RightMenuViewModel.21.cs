@@ -1,9 +1,6 @@
 using Caliburn.Micro;
 using PelneZa;
-using PelneZa.Common;
 using PelneZa.Enums;
-using PelneZa.Struct;
-using PelneZa.UserControl.OssResReview;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Enums;
 using LocalManagement.Models;
@@ -46,7 +43,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             else
             {
-                MessageWindow.ShowTips(ret.msg);
+                GlobalInfo.Tip.ShowCenterTip(ret.msg);
                 return false;
             }
         }
@@ -71,7 +68,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             else
             {
-                MessageWindow.ShowTips(ret.msg);
+                GlobalInfo.Tip.ShowCenterTip(ret.msg);
             }
         }
     }

@@ -4,14 +4,10 @@ using System.Windows;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Controls;
-using LocalManagement.Common;
 using LocalManagement.Enums;
 using LocalManagement.Models;
-using LocalManagement.Models.Common;
-using LocalManagement.Pub;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Filter;
-using LocalManagement.ViewModels.MyAdd.Menus;
 using LocalManagement.ViewModels.MyAdd.Windows;
 
 namespace LocalManagement.ViewModels.MyAdd

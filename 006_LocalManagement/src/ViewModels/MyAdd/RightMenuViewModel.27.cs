@@ -9,7 +9,7 @@ using System.Windows;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
-    public class RightMenuViewModel: ScreenEx
+    public partial class RightMenuViewModel: ScreenEx
     {
         public async Task ChangedEleClick(RendererPath renderer, StructType newValue, string title)
         {
@@ -33,7 +33,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 renderer.StructType = copyType;
                 // Restore both values so memory matches what the database still holds.
                 localRes.RendererList = localRendererList;
-                ShowToast(title + $"修改渲染器在云端列表{Environment.NewLine}应用时需要重启客户端");
+                GlobalInfo.Tip.ShowCenterTip(title + $"修改渲染器在云端列表{Environment.NewLine}应用时需要重启客户端");
                 return;
             }
             //重新更新结构

@@ -1,5 +1,4 @@
 using PelneZa;
-using LocalManagement.Cache;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;

@@ -1,4 +1,3 @@
-using HandyControl.Controls;
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Models;
@@ -53,11 +52,11 @@ namespace LocalManagement.ViewModels.MyAdd {
             // The success tip appears only when the item was in the cloud at the time the menu
             // action started.
             if (isInCloud) {
-              Msg.ShowTip($"删除成功");
+              GlobalInfo.Tip.ShowCenterTip($"删除成功");
             }
           }
           else {
-            Msg.ShowError($"删除失败");
+            GlobalInfo.Tip.ShowCenterTip($"删除失败");
           }
         }
 
@@ -290,10 +289,10 @@ namespace LocalManagement.ViewModels.MyAdd {
       var isSuccess = await Services.VideoMergeService.CompressByVideoSegmentsFile(infos, crypto, isOriginal, Services.VideoMergeService.Description);
 
       if (isSuccess) {
-        Msg.ShowTip($"压缩成功");
+        GlobalInfo.Tip.ShowCenterTip($"压缩成功");
       }
       else {
-        Msg.ShowError($"压缩失败");
+        GlobalInfo.Tip.ShowCenterTip($"压缩失败");
       }
     }
 
@@ -331,10 +330,10 @@ namespace LocalManagement.ViewModels.MyAdd {
       var isSuccess = result.Item1;
       var msg = result.Item2;
       if (isSuccess) {
-        Msg.ShowTip($"{TAG}完成，{msg}");
+        GlobalInfo.Tip.ShowCenterTip($"{TAG}完成，{msg}");
       }
       else {
-        Msg.ShowError($"{TAG}失败");
+        GlobalInfo.Tip.ShowCenterTip($"{TAG}失败");
       }
     }
 
@@ -362,10 +361,10 @@ namespace LocalManagement.ViewModels.MyAdd {
       var resList = await Services.VideoMergeService.CreateBigVideoBySmallVideos(DataType.合并, false, infos, exc, FileUploadMethod.MergeUpload, destFolder);
 
       if (resList.Any()) {
-        Msg.ShowTip($"合并转码成功，请查看{SourceName.LocalRes}");
+        GlobalInfo.Tip.ShowCenterTip($"合并转码成功，请查看{SourceName.LocalRes}");
       }
       else {
-        Msg.ShowError($"合并转码失败");
+        GlobalInfo.Tip.ShowCenterTip($"合并转码失败");
       }
     }
     #endregion 弹出批量操作

@@ -11,10 +11,6 @@ namespace LocalManagement.ViewModels.MyAdd
 {
     public partial class RightMenuViewModel : ScreenEx
     {
-        public DataType DataType { get; }
-
-        public List<ThingInfo> ResInfos {get;set;}
-
         /// <summary>
         /// Per selected resource: online items get their packaged copy restored, others get each
         /// renderer's compressed package turned into a folder. Every failure path posts a status
@@ -29,18 +25,18 @@ namespace LocalManagement.ViewModels.MyAdd
                 context.Thing = res;
                 // Related items are skipped entirely and get no status message.
                 if (context.Thing.IsRelated) continue;
-                var statusMsg = (string)GetResourceString(21906);
+                var statusMsg = (string)ResourceStrings.ResourceLookup.GetResource(21906);
 
                 if (GetIsOnline(context.Thing))
                 {
                     var dir  = Path.GetDirectoryName((string)GetResPath(context.Thing));
                     var name = Path.GetFileNameWithoutExtension((string)GetResPath(context.Thing));
-                    context.ResourcePath = Path.Combine(dir ?? "", name + (string)GetResourceString(21924));
+                    context.ResourcePath = Path.Combine(dir ?? "", name + (string)ResourceStrings.ResourceLookup.GetResource(21924));
                     // The folder at the resource path is only deleted once the packaged copy is
                     // known to exist, so a missing copy leaves the resource untouched.
                     if (!File.Exists(context.ResourcePath))
                     {
-                        context.Thing.ShowStatusMsg(statusMsg + (string)GetResourceString(22342), ResourceStrings.ResourceLookup.GetResource(22554), false);
+                        context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22554), false);
                         continue;
                     }
 
@@ -50,13 +46,13 @@ namespace LocalManagement.ViewModels.MyAdd
                     // failure it stays for another attempt.
                     if (done)
                         File.Delete(context.ResourcePath);
-                    context.Thing.ShowStatusMsg(statusMsg + (string)GetResourceString(22342), ResourceStrings.ResourceLookup.GetResource(22578), done);
+                    context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22578), done);
                     continue;
                 }
 
                 if (!GetHasSourceFile(context.Thing))
                 {
-                    context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), (string)GetResourceString(22420), false);
+                    context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), (string)ResourceStrings.ResourceLookup.GetResource(22420), false);
                     continue;
                 }
 
@@ -78,17 +74,17 @@ namespace LocalManagement.ViewModels.MyAdd
                         var pathBuilder = new PathBuilder();
                         var pNum        = matcher.Location.Number;
                         pathBuilder.SecondPath = canBeModified
-                            ? Path.Combine(path, string.Format((string)GetResourceString(22438), pNum))
+                            ? Path.Combine(path, string.Format((string)ResourceStrings.ResourceLookup.GetResource(22438), pNum))
                             : path;
                         // The renderer type may not match, so its name in the status text can be
                         // null.
                         var rendererType = rendererTypes.FirstOrDefault(matcher.MatchesRendererType);
-                        statusMsg        = string.Format((string)GetResourceString(22600), pNum, rendererType?.SimpleName);
+                        statusMsg        = string.Format((string)ResourceStrings.ResourceLookup.GetResource(22600), pNum, rendererType?.SimpleName);
 
                         if (!Directory.Exists(pathBuilder.SecondPath))
                         {
-                            context.Thing.ShowStatusMsg(statusMsg + (string)GetResourceString(22342),
-                                string.Format((string)GetResourceString(22500), pathBuilder.SecondPath, ResourceStrings.ResourceLookup.GetResource(18366)), false);
+                            context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342),
+                                string.Format((string)ResourceStrings.ResourceLookup.GetResource(22500), pathBuilder.SecondPath, ResourceStrings.ResourceLookup.GetResource(18366)), false);
                             continue;
                         }
 
@@ -97,10 +93,10 @@ namespace LocalManagement.ViewModels.MyAdd
 
                         if (matcher.Location.StructType == StructType.CompressPackage)
                         {
-                            context.Thing.ShowStatusMsg(statusMsg + (string)GetResourceString(22376), null, false);
+                            context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22376), null, false);
                             if (!File.Exists(pathBuilder.FirstPath))
                             {
-                                context.Thing.ShowStatusMsg(statusMsg + (string)GetResourceString(22342), ResourceStrings.ResourceLookup.GetResource(22636), false);
+                                context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22636), false);
                                 continue;
                             }
 
@@ -108,7 +104,7 @@ namespace LocalManagement.ViewModels.MyAdd
                             // is deleted, otherwise the package would be lost.
                             if (!NasUtil.Execute<bool>(pathBuilder.ArePathsEqual))
                             {
-                                context.Thing.ShowStatusMsg(statusMsg + (string)GetResourceString(22342), ResourceStrings.ResourceLookup.GetResource(22656), false);
+                                context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22656), false);
                                 continue;
                             }
 
@@ -135,8 +131,8 @@ namespace LocalManagement.ViewModels.MyAdd
                     {
                         // An exception affects only this renderer; the loop continues with the
                         // next one and this renderer is not counted.
-                        LogUtil.Error("Build", statusMsg + (string)GetResourceString(22540), e);
-                        context.Thing.ShowStatusMsg(statusMsg + (string)GetResourceString(22342), (string)GetResourceString(22540) + e.Message, false);
+                        GlobalInfo.Log.Error("Build", statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22540), e);
+                        context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), (string)ResourceStrings.ResourceLookup.GetResource(22540) + e.Message, false);
                     }
                 }
 

@@ -1,17 +1,13 @@
 using System.Windows;
 using System;
 using PelneZa;
-using PelneZa.Core;
 using LocalManagement.Models;
 using System.Linq;
 using PelneZa.Models;
-using LocalManagement.Dtos;
 using LocalManagement.Enums;
-using PelneZa.Messages;
 using System.IO.Compression;
 using System.IO;
 using System.Threading.Tasks;
-using LiuYunKuShareTools;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
@@ -88,7 +84,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     {
                         // Failures are caught per entry, so the remaining renderers are still
                         // processed; a failed entry keeps its old type and is not counted.
-                        Log.WriteEx(System.Reflection.MethodBase.GetCurrentMethod(), text + ResourceStrings.ResourceLookup.GetResource(22540), ex);
+                        GlobalInfo.Log.Error(text + ResourceStrings.ResourceLookup.GetResource(22540), ex);
                         source.ShowStatusMsg(text + ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22540) + ex.Message, false);
                     }
                 }

@@ -4,6 +4,7 @@ using LocalManagement.ViewModels.MyAdd.Tip;
 using LocalManagement.ViewModels.V2.Inspiration;
 using LocalManagement.ViewModels.V2.Root;
 using System;
+using Caliburn.Micro;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -23,8 +24,8 @@ namespace LocalManagement.ViewModels.V2
         {
             // A search with no keyword, no classify and SourceId 0 is dropped, so LoadData opens
             // the default tab. A null searchInfo passes this test, but the field stays null.
-            if (!string.IsNullOrEmpty(searchInfo?.Keyword)
-                || !string.IsNullOrEmpty(searchInfo?.Classify)
+            if (!string.IsNullOrEmpty(searchInfo?.keyword)
+                || !string.IsNullOrEmpty(searchInfo?.classId)
                 || searchInfo?.SourceId != 0)
             {
                 _searchInfo = searchInfo;
@@ -99,14 +100,14 @@ namespace LocalManagement.ViewModels.V2
                 new DataTypeContent(PelneZa.DataType.Course),
                 new DataTypeContent(PelneZa.DataType.Atlas),
                 new DataTypeContent(PelneZa.DataType.Topic),
-                new DataTypeContent(PelneZa.DataType.Recommend),
+                new DataTypeContent(PelneZa.DataType.Inspiration),
             };
             CoreUtil.AddRange(Items, list);
 
             var searchInfo = FirstPageSearchInfo;
             // Without a search, the first tab opens. The search is attached only to the tab it
             // targets.
-            var dataType = searchInfo == null ? PelneZa.DataType.DesignStandard : searchInfo.DataType;
+            var dataType = searchInfo == null ? PelneZa.DataType.DesignStandard : searchInfo.res_type;
             if (searchInfo != null)
             {
                 var item = GetItem(dataType);
@@ -141,12 +142,12 @@ namespace LocalManagement.ViewModels.V2
                 return;
             }
 
-            if (t.DataType == PelneZa.DataType.Recommend)
+            if (t.DataType == PelneZa.DataType.Inspiration)
             {
                 var isRejected = false;
                 if (GlobalCache.IsOfflineMode)
                 {
-                    MessageManager.ShowMsgBoxWarning("");
+                    ShowMessage("");
                     isRejected = true;
                 }
 
@@ -167,7 +168,7 @@ namespace LocalManagement.ViewModels.V2
                 // the view's own selection update.
                 if (isRejected)
                 {
-                    var previousDataType = _selectedItem.DataType;
+                    var previousDataType = _selectedItem?.DataType;
                     await Task.Delay(100);
                     Set(ref _selectedItem, t, nameof(SelectedItem));
                     Set(ref _selectedItem, Items.FirstOrDefault(x => x.DataType == previousDataType), nameof(SelectedItem));
@@ -203,7 +204,7 @@ namespace LocalManagement.ViewModels.V2
 
         private void BuildContentViewModels(DataTypeContent item)
         {
-            if (item.DataType != PelneZa.DataType.Recommend)
+            if (item.DataType != PelneZa.DataType.Inspiration)
             {
                 item.ClassifyContent = new ClassifyContentViewModel(item.DataType, item);
                 item.ImageListContent = new ImageListContentViewModel(item.DataType, item)
@@ -251,7 +252,7 @@ namespace LocalManagement.ViewModels.V2
                 case PelneZa.DataType.Topic:
                     gf = BehaviorUid.LeftTab6;
                     break;
-                case PelneZa.DataType.Recommend:
+                case PelneZa.DataType.Inspiration:
                     gf = BehaviorUid.LeftTab7;
                     break;
             }
@@ -274,7 +275,7 @@ namespace LocalManagement.ViewModels.V2
         /// </summary>
         public void GotoOnlineResPage()
         {
-            EventManager.PublishEvent(DataType.DesignStandard);
+            IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(DataType.DesignStandard);
 
             // LeftTab8 has no tab of its own in Items.
             GlobalCache.RecordUserBehavior(BehaviorUid.LeftTab8);
@@ -289,14 +290,14 @@ namespace LocalManagement.ViewModels.V2
             // is appended to the warning.
             await Task.Delay(1000);
 
-            var results = await PersonalApi.GetTextAdvertInfoAsync();
+            var results = await LocalManagement.Apis.PersonalApi.GetTextAdvertInfoAsync();
             if (results.IsOk)
             {
                 SetTextAdvertInfo(results.data);
             }
             else
             {
-                MessageManager.ShowMsgBoxWarning(LanguageKey.Get("api_text_advert_info_fail") + results.msg);
+                ShowMessage(LanguageManager.GetValue("api_text_advert_info_fail") + results.msg);
             }
         }
         public void SetTextAdvertInfo(AdvertInfo advertInfo)
@@ -310,7 +311,7 @@ namespace LocalManagement.ViewModels.V2
                 {
                     switch (item.DataType)
                     {
-                        case PelneZa.DataType.Recommend:
+                        case PelneZa.DataType.Inspiration:
                             var res = (InsImageListContentViewModel)item.InsImageListContent;
                             res.SetAdvertisementContent(advertInfo);
                             break;

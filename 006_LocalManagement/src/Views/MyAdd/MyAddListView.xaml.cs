@@ -1,3 +1,4 @@
+using PelneZa;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -121,7 +122,7 @@ namespace LocalManagement.Views.MyAdd
             {
                 // The exception is logged and dropped, because a throw from an async void handler
                 // would reach the dispatcher.
-                LogUtil.error(exception, "ListViewScrollChanged 列表滚动事件 任务异常");
+                GlobalInfo.Log.Error("ListViewScrollChanged 列表滚动事件 任务异常", exception);
                 //nothing to do
             }
         }

@@ -1,7 +1,5 @@
 using System.Net.Http;
 using System.Net.Http.Headers;
-using Panorama.MVVM.Model;
-using Panorama.MVVM.Properties;
 
 namespace Panorama.API.ModelData
 {

@@ -1,7 +1,6 @@
 using FirstPage.Render;
 using Caliburn.Micro;
 using PelneZa;
-using PelneZa.Api;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -12,18 +11,15 @@ using System.Threading;
 using System.Threading.Tasks;
 using PelneZa.Enums;
 using System.Windows.Threading;
-using PelneZa.Render;
 using PelneZa.Models;
 using PelneZa.Models.Api;
 using Newtonsoft.Json.Linq;
 using System.ComponentModel;
-using PelneZa.BusinessLogic.Public;
-using PelneZa.Dialogs.Laucher;
 using PelneZa.ViewModels.Max;
 
 namespace FirstPage.ViewModels.Start
 {
-    [LiuYunKuMetadata(AppType.TopPage)]
+    [LiuYunKuMetadata(AppType.HomePage)]
     public class MainViewModel : Screen, IApp, IMeteorLabel, IHandle<Result<MainShowMenuControlInfo>>
     {
         RenderMsListen meteor = new RenderMsListen();
@@ -31,7 +27,7 @@ namespace FirstPage.ViewModels.Start
         public AppType AppType
         {
             get; set;
-        } = AppType.TopPage;
+        } = AppType.HomePage;
 
         public int Sequence
         {
@@ -58,12 +54,12 @@ namespace FirstPage.ViewModels.Start
                 // top page plugin is listed.
                 if (_versionId == 0)
                 {
-                    var searchInfo = AppPublic.Plugins.FirstOrDefault(x => x.AppType == AppType.TopPage.ToString());
+                    var searchInfo = AppPublic.Plugins.FirstOrDefault(x => x.app_key == AppType.HomePage.ToString());
                     if (searchInfo is null)
                     {
                         return _versionId;
                     }
-                    _versionId = searchInfo.VersionId;
+                    _versionId = searchInfo.version_id;
                 }
 
                 return _versionId;
@@ -130,7 +126,7 @@ namespace FirstPage.ViewModels.Start
                 // Every keystroke queues a suggestion reload under one fixed task key, so rapid
                 // typing goes through the shared queue under that key instead of starting a
                 // separate request per character.
-                _ = TaskQueue.DefaultTaskQueue.RunTaskAsync("HomeSearchTxtChanged_TaskQueueWaitSeconds:5", LoadSearchInfoAsync);
+                TaskQueue.DefaultTaskQueue.DoLast("HomeSearchTxtChanged_TaskQueueWaitSeconds:5", LoadSearchInfoAsync);
             }
         }
 
@@ -235,7 +231,7 @@ namespace FirstPage.ViewModels.Start
 
         public MainViewModel()
         {
-            DisplayName = AppType.TopPage.GetDisplayName();
+            DisplayName = AppType.HomePage.GetDisplayName();
             AppPublic.AddAssemblies(new Assembly[] { GetType().Assembly });
             // Subscribing in the constructor delivers menu messages to HandleAsync on the UI
             // thread from creation on.
@@ -247,15 +243,16 @@ namespace FirstPage.ViewModels.Start
             base.OnViewLoaded(view);
             // Services are registered on view load, not in the constructor, so they exist only
             // once the view is shown; only GetDetailContent is removed again on close.
-            AggregateService.Instance.Register(new Service("GetDetailContent", new Func<object, Result>(GetDetailContent)));
-            AggregateService.Instance.Register(new Service("ShowRecharge", new Action<object>(ShowRecharge)));
-            AggregateService.Instance.Register(new Service("ShowCustomerServiceProducts", new Action(ShowCustomerServicProducts)));
-            MultiUserManage.Instance.Register(RefreshEnterpriseSettled);
-            MultiUserManage.Instance.RegisterEnterpriseChanged(RefreshEnterpriseSettled);
+            GlobalInfo.Service.Register(new Service("GetDetailContent", new Func<object, Result>(GetDetailContent)));
+            GlobalInfo.Service.Register(new Service("ShowRecharge", new Action<object>(ShowRecharge)));
+            GlobalInfo.Service.Register(new Service("ShowCustomerServiceProducts", new Action(ShowCustomerServicProducts)));
+            GlobalInfo.Context.AddLoginedEventHandler(RefreshEnterpriseSettled);
+            GlobalInfo.Context.AddSoftwareModeEventHandler(RefreshEnterpriseSettled);
             Navigation = new NavigationViewModel();
             Searcher = new HomePageSearchViewModel();
             Tools = new ToolsViewModel();
             Resources = new ResourcesViewModel();
+            HomePageVM = Resources.HomePageVM;
             // Each child view model is created before being handed this instance, so they can
             // reach the page's shared state.
             Navigation.Handle(this);
@@ -271,19 +268,19 @@ namespace FirstPage.ViewModels.Start
         {
             // Enterprise settled shows only in multi user mode and when the current enterprise is
             // settled; single user mode always clears it.
-            EnterpriseSettled = AppPublic.SoftwareMode == SoftwareMode.MultiUser
+            EnterpriseSettled = AppPublic.SoftwareMode == SoftwareMode.Enterprise
                 && CommonStaticProperty.Instance.CurrentEnterprise.IsSettled;
         }
         public void SettledOperation()
         {
-            AggregateService.Instance.Invoke("EnterpriseSettledOperation");
+            GlobalInfo.Service.Invoke("EnterpriseSettledOperation");
         }
         protected override Task OnDeactivateAsync(bool close, CancellationToken cancellationToken)
         {
             if (close)
             {
                 MessageBus.UnSubscribe(meteor.token);
-                AggregateService.Instance.UnRegister("GetDetailContent");
+                GlobalInfo.Service.UnRegister("GetDetailContent");
             }
             return base.OnDeactivateAsync(close, cancellationToken);
         }
@@ -306,25 +303,25 @@ namespace FirstPage.ViewModels.Start
             // The menu screen for the app type is asked for first; if it is already a ScreenEx the
             // search is run in place, otherwise the info is handed to the resource detail service
             // when registered, or to the user info selection.
-            Result<object> result = (Result<object>)await AggregateService.Instance.InvokeAsync("【MENU】SCREEN", appType);
+            Result<object> result = (Result<object>)await GlobalInfo.Service.InvokeAsync("【MENU】SCREEN", appType);
             if (result.IsOk && result.Data is ScreenEx screen)
             {
-                screen.Search(info);
+                screen.ActivateViewRefreshData(info);
                 return;
             }
-            if (AggregateService.Instance.Contains("【MENU】RES_DETAIL"))
+            if (GlobalInfo.Service.IsExist("【MENU】RES_DETAIL"))
             {
-                AggregateService.Instance.Invoke("【MENU】RES_DETAIL", info);
+                GlobalInfo.Service.Invoke("【MENU】RES_DETAIL", info);
             }
             else
             {
-                AggregateService.Instance.Invoke("ShowUserInfoSelect", appType, info);
+                GlobalInfo.Service.Invoke("ShowUserInfoSelect", appType, info);
             }
         }
         public async void OpenOnlineRes(MainShowMenuControlInfo menuInfo)
         {
             AppType appType = AppType.MainModule;
-            Result<object> result = (Result<object>)await AggregateService.Instance.InvokeAsync("【MENU】SCREEN", appType);
+            Result<object> result = (Result<object>)await GlobalInfo.Service.InvokeAsync("【MENU】SCREEN", appType);
             // With no main module screen available the request always goes to user info selection,
             // whatever its search or specify flags say; the flags are only checked once a screen
             // exists.
@@ -332,7 +329,7 @@ namespace FirstPage.ViewModels.Start
             {
                 SearchResInfo info = new SearchResInfo(menuInfo.ClassId, 0, menuInfo.Keyword, menuInfo.ResLst);
                 info.ResourceName = menuInfo.ResourceName;
-                AggregateService.Instance.Invoke("ShowUserInfoSelect", appType, info);
+                GlobalInfo.Service.Invoke("ShowUserInfoSelect", appType, info);
             }
             else if (menuInfo.IsSearch)
             {
@@ -348,7 +345,7 @@ namespace FirstPage.ViewModels.Start
             {
                 // Falling through to here searches the screen by class id alone with an empty
                 // keyword.
-                screen.Search(new SearchResInfo(menuInfo.ClassId, 0, "", null));
+                screen.ActivateViewRefreshData(new SearchResInfo(menuInfo.ClassId, 0, "", null));
             }
         }
         /// <summary>
@@ -364,9 +361,7 @@ namespace FirstPage.ViewModels.Start
                 isFirstLoad = false;
                 return;
             }
-            // HomePageVM is never assigned in this class, so it must be set from outside before
-            // the second type change, or this line throws.
-            HomePageVM.SearchCondition.ClassId = CurrentTypeItem.ClassId;
+            HomePageVM.SearchCondition.res_type = CurrentTypeItem.DataType;
             await HomePageVM.SearchAsync(null);
         }
         /// <summary>
@@ -473,12 +468,12 @@ namespace FirstPage.ViewModels.Start
                         break;
                     case HomeMenuType.SimpleLaucherUI:
                         {
-                            AggregateService.Instance.Invoke("ShowUserInfoSelect", AppType.MaxWorkshop, 0);
+                            GlobalInfo.Service.Invoke("ShowUserInfoSelect", AppType.MaxWorkshop, 0);
                         }
                         break;
                     case HomeMenuType.MaxOrderPage:
                         {
-                            AggregateService.Instance.Invoke("ShowUserInfoSelect", AppType.PaymentCard);
+                            GlobalInfo.Service.Invoke("ShowUserInfoSelect", AppType.PaymentCard);
                         }
                         break;
                     case HomeMenuType.ScriptToolDeployPage:
@@ -496,7 +491,7 @@ namespace FirstPage.ViewModels.Start
                             Tuple<RechargeTypeEnum, RechargePageEnum> neums = new Tuple<RechargeTypeEnum, RechargePageEnum>(rechargeType, rechargePage);
                             AppPublic.LoginService.AfterLogin.Invoke(() =>
                             {
-                                AggregateService.Instance.Invoke("ShowRecharge", neums);
+                                GlobalInfo.Service.Invoke("ShowRecharge", neums);
                             });
                         }
                         break;
@@ -509,7 +504,7 @@ namespace FirstPage.ViewModels.Start
                             Tuple<RechargeTypeEnum, RechargePageEnum> neums = new Tuple<RechargeTypeEnum, RechargePageEnum>(rechargeType, RechargePageEnum.ChangeRechargeType);
                             AppPublic.LoginService.AfterLogin.Invoke(() =>
                             {
-                                AggregateService.Instance.Invoke("ShowRecharge", neums);
+                                GlobalInfo.Service.Invoke("ShowRecharge", neums);
                             });
                         }
                         break;
@@ -517,7 +512,7 @@ namespace FirstPage.ViewModels.Start
                         {
                             AppPublic.LoginService.AfterLogin.Invoke(() =>
                             {
-                                AggregateService.Instance.Invoke("【MENU】CUSTOMER_SERVICE");
+                                GlobalInfo.Service.Invoke("【MENU】CUSTOMER_SERVICE");
                             });
                         }
                         break;
@@ -525,7 +520,7 @@ namespace FirstPage.ViewModels.Start
                         {
                             // The singleton window action is marshalled to the UI thread because
                             // this handler may be reached from a non-UI caller.
-                            this.RunOnUIThread(() =>
+                            Execute.OnUIThread(() =>
                             {
                                 CommonStaticProperty.Instance.SingletonWindowAction.Invoke(null);
                             });
@@ -540,7 +535,7 @@ namespace FirstPage.ViewModels.Start
                             {
                                 AppPublic.LoginService.AfterLogin.Invoke(() =>
                                 {
-                                    IoC.Get<IBrowserService>().OpenUrl(url, null);
+                                    IoC.Get<IBrowserService>().Open(url, null);
                                 });
                             }
                         }

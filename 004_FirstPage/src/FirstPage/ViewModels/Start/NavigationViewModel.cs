@@ -25,7 +25,7 @@ namespace FirstPage.ViewModels.Start
         {
             // The panel starts collapsed. Each ToggleNavigation event flips the current state.
             Collapsed = true;
-            IoC.Get<IEvent>().Subscribe(this, EventKeys.ToggleNavigation, (obj) => Collapsed = !Collapsed);
+            EventCenter.Instance.Subscribe(this, EventKeys.ToggleNavigation, (obj) => Collapsed = !Collapsed);
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace FirstPage.ViewModels.Start
                     case 722505906://发现
                         IoC.Get<IMgService>().Invoke("SetLocalPageType", AppType.Find);
                         break;
-                    case 1716644298://广告推广
+                    case 1495557505://收徒
                         // A hash match alone does not prove which string arrived, so this case
                         // also compares the text.
                         if (value == "收徒")
@@ -71,9 +71,17 @@ namespace FirstPage.ViewModels.Start
             }
         }
 
+        /// <summary>
+        /// The home page hands itself on as this part's parent.
+        /// </summary>
+        public void Handle(MainViewModel main)
+        {
+            Parent = main;
+        }
+
         public async void CustomerService()
         {
-            IoC.Get<IBrowserService>().Browser(CtxOptModel.Instance.Member.QQWebsite, true);
+            IoC.Get<IBrowserService>().OpenWhitSystemBrowser(CtxOptModel.Instance.Member.QQWebsite, true);
         }
 
         /// <summary>

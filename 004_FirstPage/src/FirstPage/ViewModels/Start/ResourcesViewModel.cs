@@ -57,5 +57,13 @@ namespace FirstPage.ViewModels.Start
         }
         #endregion
 
+        /// <summary>
+        /// The home page hands itself on as this part's parent.
+        /// </summary>
+        public void Handle(MainViewModel main)
+        {
+            Parent = main;
+        }
+
     }
 }

@@ -5,6 +5,7 @@ using PelneZa.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using static PelneZa.CoreUtil;
 
@@ -64,6 +65,7 @@ namespace FirstPage.ViewModels.Start
             {
                 MarketingBlockCollections = new ObservableCollection<object>(data.marketing_area);
                 MarketingBlockCollections.AddRange(data.shortcut_tool);
+                clickEventNames = MarketingBlockCollections.Select(_ => string.Empty).ToList();
 
                 // Impressions are reported only for the first load after the view loads, so a
                 // reload does not count them twice.
@@ -84,8 +86,8 @@ namespace FirstPage.ViewModels.Start
                             position = i + 1,
                             title = marketing.title,
                             block_type = 1,
-                            user_id = UserManager.CurrentUser == null ? 0 : UserManager.CurrentUser.uid,
-                            seller_id = AppConfig.SoftwareMode == SoftwareMode.Retail ? RetailUtils.Seller.id : 0
+                            user_id = GlobalInfo.UserInfo == null ? "0" : GlobalInfo.UserInfo.UserId,
+                            seller_id = GlobalInfo.SoftwareMode == SoftwareMode.Retail ? RetailUtils.Seller.id : 0
                         }));
                     }
 
@@ -98,8 +100,8 @@ namespace FirstPage.ViewModels.Start
                             position = i + 1,
                             title = shortcut.title,
                             block_type = 2,
-                            user_id = UserManager.CurrentUser == null ? 0 : UserManager.CurrentUser.uid,
-                            seller_id = AppConfig.SoftwareMode == SoftwareMode.Retail ? RetailUtils.Seller.id : 0
+                            user_id = GlobalInfo.UserInfo == null ? "0" : GlobalInfo.UserInfo.UserId,
+                            seller_id = GlobalInfo.SoftwareMode == SoftwareMode.Retail ? RetailUtils.Seller.id : 0
                         }));
                     }
                 }
@@ -117,9 +119,9 @@ namespace FirstPage.ViewModels.Start
             // elements while the login check runs.
             e.Handled = true;
 
-            if (!await ShellService.Instance.CheckLoginAsync())
+            if (!await AppPublic.UserService.CheckLoginAsync())
             {
-                ShellService.Instance.ShowToast("申请登录");
+                AppPublic.UserService.ShowTips("申请登录", null);
                 return;
             }
 
@@ -154,7 +156,7 @@ namespace FirstPage.ViewModels.Start
             // passes.
             if (((MainViewModel)Parent).VersionId < minVersion)
             {
-                ShellService.Instance.ShowToast("当前版本不支持该功能");
+                AppPublic.UserService.ShowTips("当前版本不支持该功能", null);
                 return;
             }
 
@@ -179,7 +181,7 @@ namespace FirstPage.ViewModels.Start
                     if (response.status != 1)
                         return;
 
-                    IoC.Get<IMarketingService>().OpenActivity(response.data, "工具箱");
+                    IoC.Get<IMarketingService>().DoCampaign(response.data, "工具箱");
                 }
                 //充值
                 else if (url.StartsWith("cl://recharge/"))
@@ -194,16 +196,16 @@ namespace FirstPage.ViewModels.Start
 
                     var actionType = new Tuple<RechargeTypeEnum, RechargePageEnum>((RechargeTypeEnum)tempRechargeItem.type, (RechargePageEnum)tempRechargeItem.page);
 
-                    MgContextInstance.Invoke("GoToRecharge", actionType);
+                    GlobalInfo.Service.Invoke("GoToRecharge", actionType);
                 }
                 //URL
-                else if (UserManager.CurrentUser == null)
+                else if (GlobalInfo.UserInfo == null)
                 {
                     IoC.Get<IBrowserService>().Open(url, null);
                 }
                 else
                 {
-                    IoC.Get<IBrowserService>().OpenWithToken(url, null);
+                    IoC.Get<IBrowserService>().OpenWithSignin(url, null);
                 }
             }
 
@@ -221,17 +223,25 @@ namespace FirstPage.ViewModels.Start
                 position = m + 1,
                 title = title,
                 block_type = blockType,
-                user_id = UserManager.CurrentUser == null ? 0 : UserManager.CurrentUser.uid,
-                seller_id = AppConfig.SoftwareMode == SoftwareMode.Retail ? RetailUtils.Seller.id : 0
+                user_id = GlobalInfo.UserInfo == null ? "0" : GlobalInfo.UserInfo.UserId,
+                seller_id = GlobalInfo.SoftwareMode == SoftwareMode.Retail ? RetailUtils.Seller.id : 0
             }));
+        }
+
+        /// <summary>
+        /// The home page hands itself on as this part's parent.
+        /// </summary>
+        public void Handle(MainViewModel main)
+        {
+            Parent = main;
         }
 
         public async void ToolsPages()
         {
-            if (await ShellService.Instance.CheckLoginAsync())
-                MgContextInstance.Invoke("AddSpreadUserNewRecharge", new object[] { AppType.Tools });
+            if (await AppPublic.UserService.CheckLoginAsync())
+                GlobalInfo.Service.Invoke("AddSpreadUserNewRecharge", new object[] { AppType.Tools });
             else
-                ShellService.Instance.ShowToast("申请登录");
+                AppPublic.UserService.ShowTips("申请登录", null);
         }
     }
 }

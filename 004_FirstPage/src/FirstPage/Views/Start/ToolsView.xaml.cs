@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Ink;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
-using PelneZa.Mods;
 namespace FirstPage.Views.Start
 {
     /// <summary>

@@ -11,7 +11,7 @@ namespace PelneZa.Implements.Api.DynamicMessage
         {
             // Only Content is returned, so callers never see the rest of the WebResult; index is
             // appended to the path unchanged.
-            return (await RalriLiaWebApi.GetJsonObj<List<DynamicData>>("Dynamic/History/" + index,true)).Content;
+            return (await GlobalInfo.Web.GetAsync<WebResult<List<DynamicData>>>("Dynamic/History/" + index, null))?.data;
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using KuCore.Logger;
 
 namespace PelneZa.Implements.Api.GeneralApi
 {
@@ -21,8 +20,8 @@ namespace PelneZa.Implements.Api.GeneralApi
                // location is interpolated into the query string without URL encoding, so any value
                // containing '&', '#' or spaces changes the request; MediaAd builds the identical
                // URL.
-               string url = $"{HttpHelper.DOMAIN}/webapi/generalapi/getad?location={location}";
-               webResult = await HttpHelper.Get<WebResult<Advertising>>(url, 0, "application/json");
+               string url = $"{ApiAddress.Work}/webapi/generalapi/getad?location={location}";
+               webResult = await GlobalInfo.Web.GetAsync<WebResult<Advertising>>(url, null);
 
                return webResult;
           }
@@ -36,10 +35,10 @@ namespace PelneZa.Implements.Api.GeneralApi
           {
                WebResult<MediaAdvertising> webResult = new WebResult<MediaAdvertising>();
 
-               string url = $"{HttpHelper.DOMAIN}/webapi/generalapi/getad?location={location}";
+               string url = $"{ApiAddress.Work}/webapi/generalapi/getad?location={location}";
                // Same endpoint as TextAd; only the type the JSON response is deserialized into
                // differs.
-               webResult = await HttpHelper.Get<WebResult<MediaAdvertising>>(url, 0, "application/json");
+               webResult = await GlobalInfo.Web.GetAsync<WebResult<MediaAdvertising>>(url, null);
 
                return webResult;
           }
@@ -52,9 +51,9 @@ namespace PelneZa.Implements.Api.GeneralApi
           {
                WebResult<Advertising> webResult = new WebResult<Advertising>();
 
-               string url = $"{HttpHelper.DOMAIN}/webapi/generalapi/GetTopTextAd";
+               string url = $"{ApiAddress.Work}/webapi/generalapi/GetTopTextAd";
                // Takes no location; the server decides which ad is the top banner.
-               webResult = await HttpHelper.Get<WebResult<Advertising>>(url, 0, "application/json");
+               webResult = await GlobalInfo.Web.GetAsync<WebResult<Advertising>>(url, null);
 
                return webResult;
           }
@@ -69,8 +68,8 @@ namespace PelneZa.Implements.Api.GeneralApi
                WebResult<Activity> webResult = new WebResult<Activity>();
 
                // id is an int, so the query needs no encoding.
-               string url = $"{HttpHelper.DOMAIN}/webapi/generalapi/activity?id={id}";
-               webResult = await HttpHelper.Get<WebResult<Activity>>(url, 0, "application/json");
+               string url = $"{ApiAddress.Work}/webapi/generalapi/activity?id={id}";
+               webResult = await GlobalInfo.Web.GetAsync<WebResult<Activity>>(url, null);
 
                return webResult;
           }

@@ -9,24 +9,24 @@ namespace PelneZa.Implements.Api.GeneralApi
         {
             // location is appended to the path as is, without URL escaping, so it must already
             // form a valid path segment.
-            return await RalriLiaWebApi.GetJsonObj<Advertising>("Ad/Text/Assign/" + location, true);
+            return await GlobalInfo.Web.GetAsync<WebResult<Advertising>>("Ad/Text/Assign/" + location, null);
         }
 
         public async Task<WebResult<MediaAdvertising>> MediaAd(string location)
         {
-            return await RalriLiaWebApi.GetJsonObj<MediaAdvertising>("Ad/Media/Assign/" + location,true);
+            return await GlobalInfo.Web.GetAsync<WebResult<MediaAdvertising>>("Ad/Media/Assign/" + location, null);
         }
 
         public async Task<WebResult<Advertising>> TopTextAd()
         {
             // Unlike the assign calls, this passes no second argument to GetJsonObj.
-            return await RalriLiaWebApi.GetJsonObj<Advertising>("Ad/Text/Top");
+            return await GlobalInfo.Web.GetAsync<WebResult<Advertising>>("Ad/Text/Top", null);
         }
 
         public async Task<WebResult<Activity>> ActivityAd(int id)
         {
             // A negative id puts a "-" into the path.
-            return await RalriLiaWebApi.GetJsonObj<Activity>("Activity/Ad/" + id);
+            return await GlobalInfo.Web.GetAsync<WebResult<Activity>>("Activity/Ad/" + id, null);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using QualadexUtil2;
 
 namespace PelneZa.Implements.Api.Static
 {
@@ -17,10 +16,10 @@ namespace PelneZa.Implements.Api.Static
         {
             var v = new List<Emoji>();
             // The empty list is the default when the response is null.
-            var result = await SendWeb.GetJsonAsyncWithNull<List<Emoji>>(ApiAddress.UploadPublicExpression, def: v);
+            var result = await GlobalInfo.Web.GetAsync<WebResult<List<Emoji>>>(ApiAddress.UploadPublicExpression, null) ?? new WebResult<List<Emoji>>(0, null, v);
             // On failure Emojis becomes the empty list rather than staying null or keeping an
             // earlier list.
-            result.IsOk(f => Emojis=f).IsFaild(f => Emojis = v);
+            Emojis = result.IsOk ? result.Data : v;
             // Returns the fetched data even on failure, while Emojis holds the fallback list.
             return result.Data;
         }

@@ -17,6 +17,6 @@ namespace PelneZa.Implements.Api.Update
         /// Posts to the script update address with type "other" and the plugin name, and returns
         /// only the response data.
         /// </summary>
-        public async Task<PluginData> PluginVersion(string pluginName)=>(await SendWeb.PostJsonAsync<PluginData>(WebUrl.RyScriptUpdate, "", ("type", "other"), ("name", pluginName))).Data;
+        public async Task<PluginData> PluginVersion(string pluginName)=>(await GlobalInfo.Web.PostAsync<WebResult<PluginData>>(WebUrl.RyScriptUpdate, new { type = "other", name = pluginName }))?.Data;
     }
 }

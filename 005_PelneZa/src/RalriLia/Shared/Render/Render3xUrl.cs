@@ -1,7 +1,6 @@
 using RalriLia.Shared;
 using PelneZa;
 using System.Net.Http;
-using PelneZa.Helper;
 
 namespace RalriLia.Shared.Render
 {

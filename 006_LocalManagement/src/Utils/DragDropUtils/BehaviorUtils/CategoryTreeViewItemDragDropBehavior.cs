@@ -513,7 +513,7 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
             catch (Exception ex)
             {
                 // Errors are logged and swallowed, so a failure here does not abort the drag.
-                LoggerHelper.Error("Drag目的地发生错误！请及时联系作者！", ex);
+                GlobalInfo.Log.Error("Drag目的地发生错误！请及时联系作者！", ex);
             }
         }
 

@@ -1,6 +1,5 @@
 using App.Scrolling;
 using DragDropFeedback;
-using GDikWMeYu0sMKuo1Ey;
 using LocalManagement.Models;
 using LocalManagement.Utils.DragDropUtils.AdornerUtils;
 using LocalManagement.Utils.DragDropUtils.DragUtils;

@@ -118,7 +118,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
             SelRenderer = RendererItems.FirstOrDefault();
 
             // The rule text lists every renderer's short name, joined with '/'.
-            IdentifyText = String.Format(GlobalRes.M_识别渲染器规则, string.Join('/', RendererItems.Select(t => t.SimpleName)));
+            IdentifyText = String.Format(GlobalRes.M_识别渲染器规则, string.Join("/", RendererItems.Select(t => t.SimpleName)));
         }
 
         public async void AddCopy()
@@ -147,7 +147,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                 return false;
             }
 
-            if (!PermissionUtil.IsCanOperate(DataType, OperateType.入库, true))
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Add, true))
             {
                 return false;
             }

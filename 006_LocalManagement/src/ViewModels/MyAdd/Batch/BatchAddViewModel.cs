@@ -12,7 +12,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
         {
             _dataType = dataType;
 
-            this.InjectFrom(this, "批量");
+            DisplayName = "批量";
         }
 
         private DataType DataType => _dataType;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using PelneZa;
-using Localization;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
 using LocalManagement.Views.MyAdd.Batch;

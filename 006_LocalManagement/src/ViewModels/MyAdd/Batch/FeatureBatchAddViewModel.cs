@@ -90,7 +90,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
             paths.Add(path);
             }
           else {
-            MessageBoxEx.Show(this, path + "FeatureBatchAddViewModel.MessageBoxEx.Show2");
+            GlobalInfo.Tip.ShowCenterTip(path + "FeatureBatchAddViewModel.MessageBoxEx.Show2");
             return;
             }
           }
@@ -98,24 +98,24 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
         var title        = string.Format("FeatureBatchAddViewModel.String.Format1 {0}", i + 1);
         var imageSources = item.ImageItems.Select(t => Path.GetDirectoryName(t.ImageUrl)).ToHashSet();
         if (!imageSources.Any()) {
-          MessageBoxEx.Show(this, title + "FeatureBatchAddViewModel.MessageBoxEx.Show3");
+          GlobalInfo.Tip.ShowCenterTip(title + "FeatureBatchAddViewModel.MessageBoxEx.Show3");
           return;
           }
 
         if (imageSources.Count > 1) {
-          MessageBoxEx.Show(this, title + "FeatureBatchAddViewModel.MessageBoxEx.Show8");
+          GlobalInfo.Tip.ShowCenterTip(title + "FeatureBatchAddViewModel.MessageBoxEx.Show8");
           return;
           }
 
         // This set holds the folders of the source files, and each item must use exactly one.
         var imageNames = item.SourceFileItems.Select(t => Path.GetDirectoryName(t.Data.FullName)).ToHashSet();
         if (!imageNames.Any()) {
-          MessageBoxEx.Show(this, title + "FeatureBatchAddViewModel.MessageBoxEx.Show4");
+          GlobalInfo.Tip.ShowCenterTip(title + "FeatureBatchAddViewModel.MessageBoxEx.Show4");
           return;
           }
 
         if (imageNames.Count > 1) {
-          MessageBoxEx.Show(this, title + "FeatureBatchAddViewModel.MessageBoxEx.Show7");
+          GlobalInfo.Tip.ShowCenterTip(title + "FeatureBatchAddViewModel.MessageBoxEx.Show7");
           return;
           }
 
@@ -124,7 +124,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
         }
 
       if (!res.Any()) {
-        MessageBoxEx.Show(this, "FeatureBatchAddViewModel.MessageBoxEx.Show5");
+        GlobalInfo.Tip.ShowCenterTip("FeatureBatchAddViewModel.MessageBoxEx.Show5");
         return;
         }
 
@@ -137,7 +137,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
       if (imageDirs.Count > 1) {
         imageDirs = res.Values.Select(t => Path.GetDirectoryName(t.Item1)).ToHashSet();
         if (imageDirs.Count > 1) {
-          MessageBoxEx.Show(this, "FeatureBatchAddViewModel.MessageBoxEx.Show6");
+          GlobalInfo.Tip.ShowCenterTip("FeatureBatchAddViewModel.MessageBoxEx.Show6");
           return;
           }
         }
@@ -151,7 +151,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
       else if (sourceDirs.Count > 1) {
         sourceDirs = res.Values.Select(t => Path.GetDirectoryName(t.Item2)).ToHashSet();
         if (sourceDirs.Count > 1) {
-          MessageBoxEx.Show(this, "FeatureBatchAddViewModel.MessageBoxEx.Show1");
+          GlobalInfo.Tip.ShowCenterTip("FeatureBatchAddViewModel.MessageBoxEx.Show1");
           return;
           }
         }
@@ -163,7 +163,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
       // or Query4.
       if (sourceFileItems.Any()) {
         if (archiveItems.Any() || dirItems.Any()) {
-          MessageBoxEx.Show(this, "FeatureBatchAddViewModel.MessageBoxEx.Show9");
+          GlobalInfo.Tip.ShowCenterTip("FeatureBatchAddViewModel.MessageBoxEx.Show9");
           return;
           }
 

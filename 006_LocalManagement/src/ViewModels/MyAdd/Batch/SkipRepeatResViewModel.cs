@@ -1,3 +1,4 @@
+using Caliburn.Micro;
 using PelneZa;
 using System;
 using System.Collections.Generic;
@@ -42,7 +43,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                 { "Width", 350 },
                 { "ResizeMode", ResizeMode.NoResize }
             };
-            if (await IWindowManagerService.ShowDialogAsync(IWindowManagerService.iCommonStr, vm, null, dic) == true)
+            if (await new WindowManager().ShowDialogAsync(vm, null, dic) == true)
             {
                 // Skipping when every item was already added would leave nothing to import, so
                 // this stops without marking the items.

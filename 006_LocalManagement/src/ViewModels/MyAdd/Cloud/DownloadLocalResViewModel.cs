@@ -10,7 +10,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using static LocalManagement.GlobalStaticConfig;
 
 namespace LocalManagement.ViewModels.MyAdd.Cloud
 {
@@ -244,7 +243,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             List<LocalResDownUrlApiInfo> resDownUrlList = new List<LocalResDownUrlApiInfo>();
             // The id is stored as a string because DownloadLocalRes looks URLs up by the ll_id
             // turned into text.
-            LocalResDownUrlApiInfo downUrl = new LocalResDownUrlApiInfo { ll_id = downInfo.payTotal.ToString() };
+            LocalResDownUrlApiInfo downUrl = new LocalResDownUrlApiInfo { ll_id = ThingInfos.First().ResApiInfo.ll_id.ToString() };
             downUrl.urls = new List<string> { downInfo.url };
             resDownUrlList.Add(downUrl);
             await Task.Run(() => DownloadLocalRes(resDownUrlList));
@@ -260,7 +259,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             // the enterprise recharge type, everyone else the personal one.
             await TryCloseAsync(false);
             RechargeTypeEnum rechargeType = GlobalCache.IsEnterprise ? RechargeTypeEnum.Enterprise : RechargeTypeEnum.Personal;
-            CreaterLocalMgService.Invoke("Recharge",
+            GlobalInfo.Service.Invoke("Recharge",
                 new Tuple<RechargeTypeEnum, RechargePageEnum>(rechargeType, RechargePageEnum.IncomeMain));
         }
 

@@ -139,10 +139,10 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             }
             else
             {
-                // Placeholder {1} is RemainSize and {0} is the item count, so 3 items with
-                // RemainSize 50 read "需要50M空间保存3个文件…".
+                // Placeholder {1} is NeedSize and {0} is the item count, so 3 items with
+                // NeedSize 60 read "需要60M空间保存3个文件…".
                 WarningText = string.Format(
-                    "需要{1}M空间保存{0}个文件的打标结果和备注。", this.ThingInfos.Length, RemainSize);
+                    "需要{1}M空间保存{0}个文件的打标结果和备注。", this.ThingInfos.Length, NeedSize);
                 // Outside auto-clear mode, upload is blocked when the required space exceeds what
                 // remains, e.g. NeedSize 60 against RemainSize 50.
                 IsShowWarningText = NeedSize > RemainSize;

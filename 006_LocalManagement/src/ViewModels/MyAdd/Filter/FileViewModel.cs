@@ -1,3 +1,5 @@
+using PelneZa;
+using LocalManagement.Utils;
 using System;
 
 namespace LocalManagement.ViewModels.MyAdd.Filter
@@ -37,8 +39,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 {
                     // Records the user action only when the change came from the user, not from
                     // ResetValue.
-                    PublicViewModel.Instance.PublicSend(LocalManagement.Enums.BehaviorUid.FileFilterView.GetHashCode(),
-                     nameof(IsCheckOnline), value);
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckOnline), value));
                 }
             }
         }
@@ -53,8 +54,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 ResetClick(true);
                 if (!IsCheckSelect)
                 {
-                    PublicViewModel.Instance.PublicSend(LocalManagement.Enums.BehaviorUid.FileFilterView.GetHashCode(),
-                     nameof(IsCheckLocal), value);
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckLocal), value));
                 }
             }
         }
@@ -70,8 +70,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 ResetClick(false);
                 if (!IsCheckSelect)
                 {
-                    PublicViewModel.Instance.PublicSend(LocalManagement.Enums.BehaviorUid.FileFilterView.GetHashCode(),
-                     nameof(IsCheckFileAndCover), value);
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckFileAndCover), value));
                 }
             }
         }
@@ -86,8 +85,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 ResetClick(false);
                 if (!IsCheckSelect)
                 {
-                    PublicViewModel.Instance.PublicSend(LocalManagement.Enums.BehaviorUid.FileFilterView.GetHashCode(),
-                     nameof(IsCheckOnlyCover), value);
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckOnlyCover), value));
                 }
             }
         }

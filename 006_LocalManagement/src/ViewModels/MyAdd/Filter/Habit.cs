@@ -43,5 +43,13 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
         /// 是否显示大小等高宽图片
         /// </summary>
         IsEqualHeightAndWidth,
+        /// <summary>
+        /// 打开自适应图片
+        /// </summary>
+        AdaptivePictureOn,
+        /// <summary>
+        /// 关闭自适应图片
+        /// </summary>
+        AdaptivePictureOff,
     }
 }

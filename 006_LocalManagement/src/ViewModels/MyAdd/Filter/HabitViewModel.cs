@@ -1,3 +1,4 @@
+using LocalManagement.Utils;
 using System;
 using System.Xml.Linq;
 using PelneZa;
@@ -232,7 +233,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 				// Unlike the other options, this one records separate On and Off codes, so the
 				// event shows which way it was switched.
 				Habit habit = this._isShowAdaptivePicture ? Habit.AdaptivePictureOn : Habit.AdaptivePictureOff;
-				BehaviorAdd.AddBehavior(string.Format("{0}:{1}", BehaviorUid.HabitFilterView.ToString(), (int)habit));
+				BehaviorHelper.Record(string.Format("{0}:{1}", Enums.BehaviorUid.HabitFilterView.ToString(), (int)habit));
 			}
 		}
 
@@ -250,7 +251,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 				appViewModel.MyAddListViewModel.UpdateResListTipStatus(this);
 			}
 			this.SaveData();
-			BehaviorAdd.AddBehavior(string.Format("{0}:{1}", BehaviorUid.HabitFilterView.ToString(), (int)habit));
+			BehaviorHelper.Record(string.Format("{0}:{1}", Enums.BehaviorUid.HabitFilterView.ToString(), (int)habit));
 		}
 
 		private void SaveData()
@@ -268,13 +269,13 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 				element.SetAttributeValue(this.Habit2XmlNodeName(Habit.IsShowOnlineResJalvoDorId), this._isShowOnlineResJalvoDorId);
 				element.SetAttributeValue(this.Habit2XmlNodeName(Habit.IsShowOnlineResFunBtn), this._isShowOnlineResFunBtn);
 				element.SetAttributeValue(this.Habit2XmlNodeName(Habit.IsShowAdaptivePicture), this._isShowAdaptivePicture);
-				XmlDataContractLib.RootNode.SetChildNode(element);
+				GlobalCache.LocalPluginConfig.SetElement(element);
 			}
 			catch (Exception ex)
 			{
 				// A failed save is only logged, so the setter still finishes and the in-memory
 				// value stays changed.
-				Log.Instance.WriteExceptionAsync(ex);
+				GlobalInfo.Log.Error(ex);
 			}
 		}
 
@@ -282,7 +283,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 		{
 			try
 			{
-				XElement setNode = XmlDataContractLib.RootNode.GetChildNode(string.Format("{0}", 26884));
+				XElement setNode = GlobalCache.LocalPluginConfig.GetElement(string.Format("{0}", 26884));
 				// With no stored node, the constructor defaults stay in place.
 				bool flag = setNode == null;
 				if (!flag)
@@ -303,7 +304,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 			{
 				// A failed load is only logged, so construction never fails because of bad
 				// settings.
-				Log.Instance.WriteExceptionAsync(ex);
+				GlobalInfo.Log.Error(ex);
 			}
 		}
 

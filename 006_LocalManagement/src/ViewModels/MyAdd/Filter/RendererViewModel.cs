@@ -3,15 +3,10 @@ using LocalManagement.Enums;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.DataBase;
 using LocalManagement.ViewModels;
-using LocalManagement.ViewModels.PopUps;
-using LocalManagement.Views.PopUps;
 using PelneZa;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Views.MyAdd.Filter;
-using SimpleEasyUtils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -149,7 +144,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             // stack duplicate handlers.
             if (!isFirstLoadView) return;
             //增加快捷键
-            ShortcutKeyUtil shortcutKeyUtil = new ShortcutKeyUtil(this.DataType)
+            NewShortcutKeyUtil shortcutKeyUtil = new NewShortcutKeyUtil()
             {
                 RendererVm = this
             };
@@ -274,7 +269,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             int index = this.Items.IndexOf(selNode);
             if (index < 0) return;
             // Nothing is checked or deleted unless the user confirms.
-            if (!MyPopUps.Instance.ShowConfirm($"{Assets_Strings.DelConfirm}【{selNode.Name}】", Assets_Strings.Tips, Assets_Strings.Ok, Assets_Strings.Cancel, null)) return;
+            if (!GlobalInfo.Tip.ShowDialog($"{Assets_Strings.DelConfirm}【{selNode.Name}】", Assets_Strings.Tips, Assets_Strings.Ok, Assets_Strings.Cancel, null)) return;
             bool flag = true;
             int rendererId = selNode.GetId();
             //1.异步方法检查类型是否已被使用
@@ -349,9 +344,9 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (newVal.Count < this.Items.Count && newVal.Any())
             {
                 //找到列表的参数传入
-                paramInfo.RendererVersion = string.Join(',', from t in newVal
+                paramInfo.RendererVersion = string.Join(",", from t in newVal
                                                              select t.Id);
-                itemStr = string.Join(';', from t in newVal
+                itemStr = string.Join(";", from t in newVal
                                            select t.Name);
             }
             //执行图片选择器过滤操作
@@ -381,7 +376,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 
             // System types are logged by Id, user types by name.
             string data = clickNode.IsSystemRenderer ? clickNode.Id.ToString() : $"name:{clickNode.Name}";
-            Logger.Info(Assets_Strings1.GetString(BehaviorUid.RendererFilterView) + $"{Assets_Strings.Click}{data}");
+            BehaviorHelper.Record(Enums.BehaviorUid.RendererFilterView.GetDescription() + $":{data}");
         }
         /// <summary>
         /// 重置选择状态

@@ -218,7 +218,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             }
             catch (Exception e)
             {
-                LogHelper.Error(ResourceUtil.GetString("StrLoadLocalRecordFail"), e);
+                GlobalInfo.Log.Error(ResourceUtil.GetString("StrLoadLocalRecordFail"), e);
                 return list;
             }
         }

@@ -2,9 +2,9 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 {
     using Caliburn.Micro;
     using global::LocalManagement.Enums;
-    using global::LocalManagement.Enums.Api;
     using global::LocalManagement.Models;
     using global::LocalManagement.Models.Api;
+    using global::LocalManagement.Utils;
     using PelneZa;
     using System;
     using System.Collections.ObjectModel;
@@ -99,7 +99,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 message = "选中条件：推荐";
             else
                 message = string.Format("选中条件：{0}，{1}", SelectedItem.Id, SelectedItem.IsAscending ? 0 : 1);
-            AanalyHelper.AnalyClick(BehaviorUid.SortFilterView, "筛选菜单", message);
+            BehaviorHelper.Record(BehaviorUid.SortFilterView.GetDescription() + ":" + message);
         }
 
         #endregion 执行动作缓存

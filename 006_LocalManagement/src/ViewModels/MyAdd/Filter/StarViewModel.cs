@@ -1,3 +1,4 @@
+using LocalManagement.Utils;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -8,7 +9,6 @@ using PelneZa;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.ViewModels.Pop;
 
 namespace LocalManagement.ViewModels.MyAdd.Filter
 {
@@ -32,7 +32,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             for (int j = 3; j > 0; j--)
             {
                 int i = j;
-                Items.Add(new CommonModel(i, $"{i}{MetaNameConst.Star}", false));
+                Items.Add(new CommonModel(i, $"{i}星", false));
             }
         }
 
@@ -111,9 +111,9 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 if (set.Any())
                 {
                     // Ids are the star counts, joined with commas; the label joins names with '|'.
-                    paramInfo.StarLevel = string.Join(',', set.Select(t => t.Id));
+                    paramInfo.StarLevel = string.Join(",", set.Select(t => t.Id));
 
-                    param = string.Join('|', set.Select(t => t.Name));
+                    param = string.Join("|", set.Select(t => t.Name));
                 }
             }
 
@@ -136,7 +136,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             var app = GlobalCache.GetAppViewModel(DataType);
             if (app != null) app.MyAddListViewModel.ResListFilter();
 
-            BehaviorTracker.Add($"{BehaviorUid.StarFilterView.GetDescription()}/{clickNode.Id}");
+            BehaviorHelper.Record($"{Enums.BehaviorUid.StarFilterView.GetDescription()}/{clickNode.Id}");
         }
         /// <summary>
         /// 重置选中值

@@ -1,3 +1,4 @@
+using Caliburn.Micro;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Views.MyAdd;
@@ -131,7 +132,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 {
                     // Ids are joined with commas for the request, e.g. ids 3 and 7 give "3,7",
                     // while names are joined with semicolons for the display text.
-                    var s = string.Join(',', items.Select(t => t.Id));
+                    var s = string.Join(",", items.Select(t => t.Id));
                     // Light resources carry their style ids in LightAtmosphere instead of StyleId.
                     if (DataType == DataType.Light)
                     {
@@ -142,7 +143,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                         paramInfo.StyleId = s;
                     }
 
-                    txt = string.Join(';', items.Select(t => t.Name));
+                    txt = string.Join(";", items.Select(t => t.Name));
                 }
             }
 
@@ -171,7 +172,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 appVM.MyAddListViewModel.ResListFilter();
             }
 
-            LogHelper.Write(PathUtil.LogsPath, $"{BehaviorUid.StyleFilterView}-{clickNode.Id}", BehaviorUid.LogTag);
+            BehaviorHelper.Record($"{Enums.BehaviorUid.StyleFilterView.GetDescription()}-{clickNode.Id}");
         }
 
 
@@ -206,12 +207,12 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 
             var vm = new StyleViewModel(dataType, selStyleId, false);
 
-            var wr = await WebApi.ShowDialogAsync(PathUtil.ViewUri(nameof(StyleFilterView)), vm, null, new Dictionary<string, object>()
+            var wr = await new WindowManager().ShowDialogAsync(vm, null, new Dictionary<string, object>()
             {
-                [MaterialDialogAttach.Width] = 340, 
-                [MaterialDialogAttach.Height] = 240, 
-                [MaterialDialogAttach.ResizeMode] = System.Windows.ResizeMode.NoResize,
-                [MaterialDialogAttach.Text] = "添加样式", 
+                ["Width"] = 340, 
+                ["Height"] = 240, 
+                ["ResizeMode"] = System.Windows.ResizeMode.NoResize,
+                ["Title"] = "添加样式", 
             });
 
             if (wr != true)
@@ -233,7 +234,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 
             if (!r.IsOk)
             {
-                MsgBox.ShowSplitMsg("新增样式失败，原因：" + r.msg, MsgBox.MsgFlag.Warning);
+                GlobalInfo.Tip.ShowCenterTip("新增样式失败，原因：" + r.msg);
                 // A failed server call still returns true after showing the warning, and the local
                 // database is left unchanged.
                 return new Tuple<bool, CommonModel>(true, selItem);

@@ -245,7 +245,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (!isFirstLoadView) return;
 
             // 设置捷键上下文
-            ShortcutKeyUtil shortcutKeyUtil = new ShortcutKeyUtil(this.DataType) { TagVm = this };
+            NewShortcutKeyUtil shortcutKeyUtil = new NewShortcutKeyUtil() { TagVm = this };
             ((System.Windows.Controls.UserControl)view).PreviewKeyDown += shortcutKeyUtil.TagList_KeyDown;
         }
 
@@ -337,7 +337,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (!resData.IsOk)
             {
                 // 提示新增失败
-                MessageBoxEx.Show($"新增标签“{this.SearchStr}”失败：{resData.msg}");
+                GlobalInfo.Tip.ShowCenterTip($"新增标签“{this.SearchStr}”失败：{resData.msg}");
                 return;
             }
 
@@ -374,14 +374,14 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (i < 0) return;
 
             // 删除确认
-            if (!MessageBoxEx.Show($"确定要删除标签“{selNode.Name}”吗？", "提示", "确定", "取消", null)) return;
+            if (!GlobalInfo.Tip.ShowDialog($"确定要删除标签“{selNode.Name}”吗？", "提示", "确定", "取消", null)) return;
 
             // 点击了【确定】
             WebResult resData = await MyAddApi.GetMyAddApi().DeleteTagAsync(Convert.ToInt32(selNode.Id));
             if (!resData.IsOk)
             {
                 // 提示删除失败
-                MessageBoxEx.Show($"删除标签“{selNode.Name}”失败：{resData.msg}");
+                GlobalInfo.Tip.ShowCenterTip($"删除标签“{selNode.Name}”失败：{resData.msg}");
                 return;
             }
 
@@ -435,9 +435,9 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (temp.Count < Items.Count && temp.Any())
             {
                 // 输出标签ID
-                paramInfo.TagId = string.Join(',', temp.Select(t => t.Id));
+                paramInfo.TagId = string.Join(",", temp.Select(t => t.Id));
                 // 输出标签名称
-                search = string.Join(';', temp.Select(t => t.Name));
+                search = string.Join(";", temp.Select(t => t.Name));
             }
 
             // 执行筛选
@@ -475,8 +475,8 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (clickNode == null) return;
 
             // 输出筛选LOG
-            Log4NetUtil.Debug(
-                    DynamicBehaviorUtil.FormatBehaviorDesc(BehaviorUid.TagFilterView) +
+            BehaviorHelper.Record(
+                    Enums.BehaviorUid.TagFilterView.GetDescription() +
                         ": \"类型\"=" + clickNode.Name);
         }
 
@@ -592,7 +592,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (!res.All(t => t))
             {
                 // 提示修改失败
-                MessageBoxEx.Show("修改资源标签失败：" + errMsg, null);
+                GlobalInfo.Tip.ShowCenterTip("修改资源标签失败：" + errMsg);
                 return result;
             }
 
@@ -645,7 +645,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             if (!resData.IsOk)
             {
                 // 提示修改失败
-                MessageBoxEx.Show("批量修改资源标签失败：" + resData.msg, null);
+                GlobalInfo.Tip.ShowCenterTip("批量修改资源标签失败：" + resData.msg);
                 return;
             }
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PelneZa;
 using LocalManagement.Models;
-using LocalManagement.Plugin;
 using LocalManagement.Utils;
 using System.Runtime.CompilerServices;
 using System.Collections.ObjectModel;
@@ -111,7 +110,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 return;
             }
             UserControl panel =(UserControl) view;
-            var numberKeyDownAction = new ShortcutKeyUtil(DataType) { TagVm= this } ;
+            var numberKeyDownAction = new NewShortcutKeyUtil() { TagVm= this } ;
             panel.PreviewKeyDown += numberKeyDownAction.TagList_KeyDown;
         }
 

@@ -9,7 +9,6 @@ using Aliyun.OSS.Util;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
-using LocalManagement.Config;
 using LocalManagement.Enums;
 using LocalManagement.Implements;
 using LocalManagement.Models.Api;

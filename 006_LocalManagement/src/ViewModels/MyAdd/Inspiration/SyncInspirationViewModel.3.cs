@@ -1,3 +1,4 @@
+using LocalManagement.Utils.DataBase;
 using System;
 using System.Linq;
 using PelneZa;

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using LocalManagement.Events;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Utils.DataBase;

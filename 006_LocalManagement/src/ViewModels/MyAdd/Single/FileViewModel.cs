@@ -1,7 +1,6 @@
 using Caliburn.Micro;
 using PelneZa;
 using LocalManagement.Models;
-using LocalManagement.ViewModels.MyAdd.Bulk;
 using System;
 using System.Collections.Generic;
 using System.IO;

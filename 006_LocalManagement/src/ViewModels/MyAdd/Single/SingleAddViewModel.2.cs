@@ -5,13 +5,10 @@ using System.IO;
 using Caliburn.Micro;
 using PelneZa;
 using LocalManagement.Models;
-using LocalManagement.Util;
-using LocalManagement.Util.FileUtils;
 using Aliyun.OSS;
 using LocalManagement.Enums;
 using System.Windows;
 using IoPath = System.IO.Path;
-using App = LocalManagement.App;
 using MessageBoxImage = System.Windows.MessageBoxImage;
 
 namespace LocalManagement.ViewModels.MyAdd.Single
@@ -121,7 +118,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
 
                                 if (hashSet.Any())
                                 {
-                                    rendererPath.MaxVersions = string.Join(',', hashSet);
+                                    rendererPath.MaxVersions = string.Join(",", hashSet);
                                 }
                             }
 

@@ -258,7 +258,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             TextViewModel.ClearData();
             FileViewModel?.ClearData();
 
-            DialogHelper.ShowMessage(Application.Current.MainWindow, ResourceStrings.ResourceLookup.GetResource(44102), null);
+            GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(44102));
         }
     }
 }

@@ -5,20 +5,16 @@
   using System.Threading.Tasks;
   using Caliburn.Micro;
   using PelneZa.Utils;
-  using PelneZa.Ui;
   using LocalManagement.Models;
   using LocalManagement.Utils.DataBase;
-  using LocalManagement.ViewModels.MyAdd.Single.Items;
   using Newtonsoft.Json;
   using System.IO;
-  using LocalManagement.ViewModels.MyAdd.Single.Dialogs;
-  using PelneZa.Utils.Dal;
 
   namespace LocalManagement.ViewModels.MyAdd.Single
   {
     public partial class SingleAddViewModel : ScreenEx
     {
-      async Task<bool> addResInfo(string resRootDir, bool isEditRes, IMyAddDb dbUtil, LocalRes resInfo, List<ImageInfo> imageInfos, string dbFile)
+      public static async Task<bool> SaveImages(IMyAddDb dbUtil, string dbFile, LocalRes resInfo, List<ImageInfo> imageInfos, bool isEditRes, string resRootDir)
       {
         var nameHolder = new NameHolder();
         nameHolder.baseName = resRootDir;
@@ -70,8 +66,8 @@
           // not counted.
           if (!await dbUtil.AddLocalResImage(img, dbFile))
           {
-            MessageTip.Instance.Show(string.Concat("[", Path.GetFileName(builder.folder), "]"));
-            LocalMyAddMgLog.Default.AppendLog(string.Concat(new string[] { isEditRes ? "修改资源图片错误：" : "添加资源图片错误：", " - ", ((DataType)resInfo.ResType).ToString(), " - ", item.ImageUrl }), null);
+            GlobalInfo.Tip.ShowCenterTip(string.Concat("[", Path.GetFileName(builder.folder), "]"));
+            GlobalInfo.Log.Error(string.Concat(new string[] { isEditRes ? "修改资源图片错误：" : "添加资源图片错误：", " - ", ((DataType)resInfo.ResType).ToString(), " - ", item.ImageUrl }), null);
             continue;
           }
 
@@ -88,12 +84,42 @@
             // A failed copy removes only this image's record, so the database never points at a
             // file that was not placed.
             await dbUtil.DeleteLocalResImages(resInfo, img.Id);
-            LocalMyAddMgLog.Default.AppendLog(string.Concat(new string[] { isEditRes ? "修改资源图片错误：" : "添加资源图片错误：", " - ", ((DataType)resInfo.ResType).ToString(), " - ", item.ImageUrl }), e);
+            GlobalInfo.Log.Error(string.Concat(new string[] { isEditRes ? "修改资源图片错误：" : "添加资源图片错误：", " - ", ((DataType)resInfo.ResType).ToString(), " - ", item.ImageUrl }), e);
           }
         }
 
         // An empty or fully skipped list returns false.
         return count > 0;
+      }
+
+      /// <summary>
+      /// 资源图片的存储目录
+      /// </summary>
+      private sealed class NameHolder
+      {
+        public string baseName;
+      }
+
+      /// <summary>
+      /// 一张图片从源路径（folder）复制到资源目录下的目标路径（fileName）
+      /// </summary>
+      private sealed class FilePathBuilder
+      {
+        public NameHolder nameHolder;
+        public string folder;
+        public string extension;
+        public string fileName;
+
+        internal string BuildFilePath()
+        {
+          return Path.Combine(nameHolder.baseName, extension);
+        }
+
+        internal void CreateFolder()
+        {
+          Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+          File.Copy(folder, fileName, true);
+        }
       }
     }
   }

@@ -3,29 +3,19 @@ using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
 using Newtonsoft.Json.Linq;
 using System;
-using WpfAnimatedGif;
 using PelneZa;
-using PelneZa.MessageBox;
 using LocalManagement.Models;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows;
 using MImageWaterfallView;
 using MImageWaterfallView.Models;
-using LocalManagement.Utils.SqliteUtil;
 using System.IO;
-using PelneZa.Exceptions;
-using PelneZa.Aliyun;
 using Aliyun.OSS;
 using PelneZa.Models;
-using DownloadManagement.Models;
 using DownloadManagement;
-using LocalManagement.Models.DataStore;
 using Newtonsoft.Json;
-using LocalManagement.ViewModels.MyAdd.Common;
-using LocalManagement.Views.MyAdd.Common;
 using Caliburn.Micro;
-using PelneZa.MyCurl;
 
 namespace LocalManagement.ViewModels.MyAdd.Single
 {
@@ -39,8 +29,8 @@ namespace LocalManagement.ViewModels.MyAdd.Single
         /// <summary>
         /// 保存资源信息，返回资源路径和数据库文件
         /// </summary>
-        public static async Task<(string, string)> SaveRes(bool isEditRes, IMyAddDb dbUtil, LocalRes resInfo, string dbFile,
-            bool isShowTip, List<LocalManagement.Models.ImageInfo> imageInfos)
+        public static async Task<(string, string)> SaveToDb(IMyAddDb dbUtil, string dbFile, LocalRes resInfo,
+            List<LocalManagement.Models.ImageInfo> imageInfos, bool isShowTip, bool isEditRes)
         {
             string relativePath = "";
             if (isEditRes)
@@ -101,13 +91,13 @@ namespace LocalManagement.ViewModels.MyAdd.Single
         {
             if (DataType == DataType.SearchRes)
             {
-                Msg.Show(this, "当前类型不支持添加");
+                ShowMessage("当前类型不支持添加");
                 return;
             }
 
             if (isRelated && DataType == DataType.Video)
             {
-                Msg.Show(this, "视频不支持关联");
+                ShowMessage("视频不支持关联");
                 return;
             }
 
@@ -129,13 +119,13 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             // A running upload blocks only saves that relate resources.
             if (GlobalCache.IsUploading && isRelated)
             {
-                Msg.Show(this, "正在处理中，请稍后");
+                ShowMessage("正在处理中，请稍后");
                 return;
             }
 
             if (GetIsBusy())
             {
-                Msg.Show(this, "正在保存，请稍后");
+                ShowMessage("正在保存，请稍后");
                 return;
             }
 
@@ -155,7 +145,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                     {
                         // The loading state is cleared before the success message is shown.
                         ShowLoadingStateOnWin(false);
-                        Msg.Show(this, "关联成功", MsgTp.Warning);
+                        ShowMessage("关联成功");
                     }
                 });
             SetIsBusy(false);

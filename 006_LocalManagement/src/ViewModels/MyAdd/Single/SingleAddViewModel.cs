@@ -1,9 +1,9 @@
+using LocalManagement.Utils.DataBase;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.ViewModels;
 using LocalManagement.Enums;
 using LocalManagement.Models;
-using LocalManagement.Properties;
 using LocalManagement.Utils;
 using Newtonsoft.Json;
 using System;
@@ -212,9 +212,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
         /// <param name="isRelated"></param>
         public async Task AddRes(bool isRelated)
         {
-            var resInfo = FileViewModel.ResInfo;
-            var imageInfo = FileViewModel.ImageInfo;
-            await SingleAddViewModel.SaveToDb(null, null, resInfo, imageInfo, true, false);
+            await SaveAsync(isRelated);
         }
 
         /// <summary>
@@ -244,7 +242,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                     RendererId = item.SelRenderer.Id.ToString(), //选择的工作渲染器
                     IsMultiPath = count > 1, //是多路径吗
                     StructType = StructType.Empty, //结构类型
-                    MaxVersions = string.Join(',', item.Paths.Select(n => n.MaxVersion))
+                    MaxVersions = string.Join(",", item.Paths.Select(n => n.MaxVersion))
                 };
                 // Keyed by the RendererInfo instance, so if the same instance appears twice, the
                 // later entry replaces the earlier one.
@@ -266,125 +264,6 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 CopyFiles(dic, false, null, null, DataType.LSL, default, null);
             }
             return dic;
-        }
-
-        /// <summary>
-        /// 保存到数据库
-        /// </summary>
-        /// <param name="dbFile"></param>
-        /// <param name="resInfo">资源信息</param>
-        /// <param name="imageInfos"></param>
-        /// <param name="isShowTip">是否显示提示窗口</param>
-        /// <param name="isEditRes">是否编辑资源状态</param>
-        public static async Task<(string, string)> SaveToDb(IMyAddDb dbUtil, string dbFile, LocalRes resInfo, List<ImageInfo> imageInfos, bool isShowTip, bool isEditRes)
-        {
-            // Captured before the preset values are added, so a change to the ids can be detected
-            // below.
-            var attributeIds = resInfo.AttributeIds;
-            resInfo.UinBuilding = Settings.Default.CurrentUser.Guid;
-            resInfo.AssetId = resInfo.AssetID.ToString();
-            // WordNumber is generated only when empty; a value already set is kept.
-            if (string.IsNullOrEmpty(resInfo.WordNumber))
-            {
-                resInfo.WordNumber = Listing.GetWord(resInfo.AttributeIds);
-            }
-            resInfo.AttributeIds = AttributeIds_AddPresetValues(resInfo, "", false);
-            // When presets changed the ids, the words for the new ids are appended after a comma.
-            if (resInfo.AttributeIds != attributeIds)
-            {
-                resInfo.WordNumber += "," + Listing.GetWord(resInfo.AttributeIds);
-            }
-            if (isEditRes)
-            {
-                // In edit mode, the resource is flagged as modified when WordNumber differs from
-                // Theme.
-                if (resInfo.WordNumber != resInfo.Theme)
-                {
-                    resInfo.IsModified = 1;
-                }
-            }
-            var resPath = Settings.Default.ResourceFolder;
-            if (dbUtil == null)
-            {
-                dbUtil = MyAddDbFactory.Instance.DbUtilSALocal(dbFile, resPath);
-            }
-            if (isEditRes)
-            {
-                await dbUtil.UpdateResAsync(resInfo);
-                SingleAddViewModel.SaveImages(dbUtil, dbFile, resInfo, imageInfos, true, resPath);
-                if (isShowTip)
-                {
-                    MyNoticeWindow.ShowMessage(InterTools.GetString("LocalManagementSaveSuccess"));
-                }
-            }
-            else
-            {
-                // A new record always gets fresh renderer and file guids. FileName starts with
-                // UuidFile, so two resources with the same Theme still get distinct names of the
-                // form "<UuidFile>_<fixed Theme>".
-                resInfo.UuidRenderer = Guid.NewGuid().ToString(); //在新增模式下重新获取渲染器Guid_新增记录
-                resInfo.UuidFile = Guid.NewGuid().ToString();
-                resInfo.FileName = $"{resInfo.UuidFile}_{StringHelper.FixFileName(resInfo.Theme)}";//重命名后的文件名称
-                await dbUtil.InsertResAsync(resInfo);
-                SingleAddViewModel.SaveImages(dbUtil, dbFile, resInfo, imageInfos, false, resPath);
-                if (isShowTip)
-                {
-                    MyNoticeWindow.ShowMessage(InterTools.GetString("LocalManagementAddSuccess"));
-                }
-            }
-            // In edit mode, FileName is returned as it came in, since only the add branch assigns
-            // it.
-            return (resPath, resInfo.FileName);
-        }
-
-        /// <summary>
-        /// 保存图片到db
-        /// </summary>
-        /// <param name="dbUtil"></param>
-        /// <param name="dbFile"></param>
-        /// <param name="resInfo"></param>
-        /// <param name="imageInfos"></param>
-        /// <param name="isEditRes"></param>
-        /// <param name="resRootDir"></param>
-        /// <returns></returns>
-        public static async Task<bool> SaveImages(IMyAddDb dbUtil, string dbFile, LocalRes resInfo, List<ImageInfo> imageInfos, bool isEditRes, string resRootDir)
-        {
-            // The database work runs on the thread pool, off the calling thread.
-            await (Task.Run(() =>
-            {
-                if (dbUtil == null)
-                {
-                    dbUtil = MyAddDbFactory.Instance.DbUtilSALocal(dbFile, resRootDir);
-                }
-                if (isEditRes)
-                {
-                    // Editing replaces the images: all images of resInfo.Id are deleted before the
-                    // new list is inserted.
-                    dbUtil.DeleteImages(resInfo.Id);
-                }
-                if (imageInfos != null)
-                {
-                    var imageList = new List<Image>();
-                    for (int i = 0; i < imageInfos.Count; i++)
-                    {
-                        var imageInfo = imageInfos[i];
-                        // Entries without a path, or whose file is missing, are skipped.
-                        if (string.IsNullOrEmpty(imageInfo.Path) || !File.Exists(imageInfo.Path))
-                        {
-                            continue;
-                        }
-                        var image = new Image(imageInfo, resInfo);
-                        // The number is the position in imageInfos plus one, so skipped entries
-                        // leave gaps in ImageNum.
-                        image.ImageNum = i + 1; //编号会有null值 所以手动处理一下
-                        image.FileName = FindFileNameHelper.FindFolder(resRootDir, image.UuidFile);
-                        imageList.Add(image);
-                    }
-                    // Runs even when every entry was skipped, with an empty list.
-                    dbUtil.InsertImages(imageList);
-                }
-            }));
-            return true;
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 IsModifyImages = true;
             };
             // TagsStr follows Tags in collection order, for example "A,B".
-            Tags.CollectionChanged += delegate { TagsStr = string.Join(',', Tags.Select(t => t.Name)); };
+            Tags.CollectionChanged += delegate { TagsStr = string.Join(",", Tags.Select(t => t.Name)); };
         }
 
         public DataType DataType { get; }
@@ -654,8 +654,8 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             // Names are sorted before joining, so picking the same tags in another order counts as
             // no change. For example, old "b,a" and new "a,b" both become "a,b". This path only
             // ever sets IsModify; it never clears it.
-            var oldTags = string.Join(',', ResInfo.GetTagNames().OrderBy(t => t));
-            var newTags = string.Join(',', Tags.Select(t => t.Name).OrderBy(t => t));
+            var oldTags = string.Join(",", ResInfo.GetTagNames().OrderBy(t => t));
+            var newTags = string.Join(",", Tags.Select(t => t.Name).OrderBy(t => t));
             if (oldTags != newTags)
                 IsModify = true;
         }

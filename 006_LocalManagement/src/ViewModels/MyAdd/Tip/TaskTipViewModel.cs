@@ -1,7 +1,5 @@
 using System;
 using PelneZa;
-using PelneZa.Leox.Extensions;
-using static LocalManagement.Helpers.StringHelper;
 
 namespace LocalManagement.ViewModels.MyAdd.Tip
 {
@@ -85,23 +83,23 @@ namespace LocalManagement.ViewModels.MyAdd.Tip
         public bool IsExecuting
         {
             get => _isExecuting;
-            set => this.Set(ref _isExecuting, value, n());
+            set => this.Set(ref _isExecuting, value);
         }
 
         /// <summary>
         ///     进行中消息
         /// </summary>
-        public string ExecutingMsg { get => _executingMsg; set => this.Set(ref _executingMsg, value, n()); }
+        public string ExecutingMsg { get => _executingMsg; set => this.Set(ref _executingMsg, value); }
 
         /// <summary>
         ///     是否处于完成状态
         /// </summary>
-        public bool IsComplete { get => _isComplete; set => this.Set(ref _isComplete, value, n()); }
+        public bool IsComplete { get => _isComplete; set => this.Set(ref _isComplete, value); }
 
         /// <summary>
         ///     完成消息
         /// </summary>
-        public string CompleteMsg { get => _completeMsg; set => this.Set(ref _completeMsg, value, n()); }
+        public string CompleteMsg { get => _completeMsg; set => this.Set(ref _completeMsg, value); }
 
         #endregion
 

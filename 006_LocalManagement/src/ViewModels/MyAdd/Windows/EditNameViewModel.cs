@@ -69,7 +69,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
 
             // Empty text closes the dialog without calling the service.
-            if (XamlHelper.Service.StringUtil.IsNullOrEmpty(NewText))
+            if (string.IsNullOrEmpty(NewText))
             {
                 base.Determine();
                 return;

@@ -5,12 +5,8 @@ using LocalManagement.Enums;
 using LocalManagement.ViewModels.MyAdd.Single;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Services.Admin;
-using LocalManagement.Services.Admin.Api;
 using LocalManagement.Utils;
-using LocalManagement.Utils.Channels;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Utils.MPCUtils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -440,7 +436,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                                 PathInfo pathInfo = new PathInfo(item, Path.GetExtension(tagNames.FirstOrDefault()));
                                 lstVersions.Add(pathInfo.MaxVersion);
                             }
-                            rp.MaxVersions = string.Join(',', lstVersions);
+                            rp.MaxVersions = string.Join(",", lstVersions);
                         }
                         else
                         {

@@ -278,7 +278,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                         }
                         // One maximum version per top-level subfolder, joined by commas, for
                         // example "1.2,2.0".
-                        rendererPath.MaxVersions = string.Join(',', versions);
+                        rendererPath.MaxVersions = string.Join(",", versions);
                     }
                     else
                     {

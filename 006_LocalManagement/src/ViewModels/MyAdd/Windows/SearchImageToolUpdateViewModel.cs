@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using PelneZa;
 using LocalManagement.Apis;
-using LocalManagement.Business;
 using LocalManagement.Models.Api.SearchImage;
 using LocalManagement.Utils.SearchImage;
 using System.Xml.Linq;

@@ -1,14 +1,10 @@
 using PelneZa;
-using LocalManagement.ParameterModels.EditWindowParameter;
-using LocalManagement.Utils.Global;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using LocalManagement.GlobalHelpers.DealPeriodHelp;
-using PelneZa.PeriodHelps.CanOperate;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using PelneZa.Enums;
@@ -16,14 +12,12 @@ using LocalManagement.Enums;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
 using PelneZa.Utils;
-using LocalManagement.Models.Api.ClassifyTitle;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Views.MyAdd.Windows;
 using Caliburn.Micro;
 using Microsoft.Win32;
 using System.IO;
-using AliyunOss;
 
 namespace LocalManagement.ViewModels.MyAdd.Windows
 {
@@ -32,6 +26,11 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         readonly DataType dataType;
 
         private DataType DataType => dataType;
+
+        public SelectLocalClassifyViewModel(DataType dataType)
+        {
+            this.dataType = dataType;
+        }
 
         LocalClassifyViewModel localClassifyViewModel;
         public LocalClassifyViewModel LocalClassifyViewModel
@@ -97,7 +96,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 // Only the first resource is checked, so the whole batch is assumed to share its
                 // data type. An empty non-null list makes First throw.
                 var resdataType = resInfos.First().DataType;
-                if (!LocalManagement.Utils.PermissionUtil.IsCanOperate(resdataType, OperateType.添加资源及分类, true))
+                if (!LocalManagement.Utils.PermissionUtil.IsCanOperate(resdataType, OperateType.Add, true))
                 {
                     return Tuple.Create(false,default(TreeNode));
                 }
@@ -116,7 +115,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             setting["WindowStyle"] = ResizeMode.NoResize;
             setting[nameof(Window.ShowInTaskbar)] = false;
 
-            var result = await ViewStartHelp.WindowManager.ShowDialogAsync(model, null, setting);
+            var result = await new WindowManager().ShowDialogAsync(model, null, setting);
             // The dialog result is a nullable bool. Closing the window gives null, which is
             // treated the same as Cancel.
             if (result != true)
@@ -127,12 +126,12 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 return Tuple.Create(true, selectNode);
 
             //分类编辑
-            var classifyId = int.Parse(selectNode.Id);
+            var classifyId = selectNode.GetId();
 
             var web = await MyAddApi.GetMyAddApi().BatchSetResInfoAsync(ResEditType.Classify, classifyId.ToString(), resInfos.ToArray());
             if (!web.IsOk)
             {
-                MessageBoxUtil.ShowError($"保存资源分类信息失败。\n{web.msg}");
+                GlobalInfo.Tip.ShowCenterTip($"保存资源分类信息失败。\n{web.msg}");
                 // When the server call fails, this still returns true with the chosen node, but no
                 // local data has been changed.
                 return Tuple.Create(true, selectNode);

@@ -72,7 +72,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration
 
             //用户输入时重开异步查找
             if (isByUser)
-                taskStack.Do(() => StartSearch(str));
+                taskStack.Schedule(() => StartSearch(str));
         }
 
         public override void LoadData()

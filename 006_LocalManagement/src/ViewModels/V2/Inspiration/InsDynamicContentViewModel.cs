@@ -1,7 +1,4 @@
-using PelneZa.Commons;
-using LocalManagement.Models.V2.Inspiration;
 using PelneZa;
-using PelneZa.Commons.Core;
 using LocalManagement.Enums;
 using LocalManagement.Models.V2;
 

@@ -274,7 +274,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration
                 this.InsImageViewModel.ImageAreaHeight = value;
             }
 
-            this.TaskStack.Do(saveImageZoom);
+            this.TaskStack.Schedule(saveImageZoom);
             #endregion
         }
 
@@ -318,14 +318,13 @@ namespace LocalManagement.ViewModels.V2.Inspiration
                 return;
             }
 
-            // Only user changes reach here. They reload the list with the classify list refreshed,
-            // then persist the flag.
+            // Only user changes reach here. They reload the list, then persist the flag.
             GlobalCache.RecordUserBehavior(BehaviorUid.SettingView1);
 
             var model = this;
 
             // 刷新图片区域
-            model.InsImageViewModel?.LoadViewData(isRefreshClassifyList: true);
+            model.InsImageViewModel?.LoadViewData();
 
             // 记录在配置节点
             GlobalCache.LocalPluginConfig.SetValue(new XElement(EnumHelper.GetDescription

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.V2.Root.ClassifyContent;
-using LocalManagement.Views.V2.Root.SidebarContent;
 
 namespace LocalManagement.ViewModels.V2.Root
 {
@@ -111,7 +110,7 @@ namespace LocalManagement.ViewModels.V2.Root
             {
                 // The search runs through _toDoMain instead of being awaited, so the setter
                 // returns before the search finishes.
-                _toDoMain.Do(() => StartSearch(str));
+                _toDoMain.Schedule(() => StartSearch(str));
             }
         }
     }

@@ -29,6 +29,12 @@ namespace LocalManagement.ViewModels.V2.Root
         /// </summary>
         public DataTypeContent Root { get; }
 
+        public ClassifyContentViewModel(DataType dataType, DataTypeContent root)
+        {
+            DataType = dataType;
+            Root = root;
+        }
+
         /// <summary>
         /// 数据加载是否结束
         /// </summary>
@@ -443,7 +449,7 @@ namespace LocalManagement.ViewModels.V2.Root
             if (xml != null && xml.FirstNode != null)//不等于空
             {
                 List<int> totals = new List<int>();
-                string[] values = xml.Value.Split(',', StringSplitOptions.None);
+                string[] values = xml.Value.Split(new[] { ',' }, StringSplitOptions.None);
                 for (int index = 0; index < values.Length; index++)
                 {
                     // Entries that do not parse are dropped. So "12,,0,7" gives three totals and
@@ -480,7 +486,7 @@ namespace LocalManagement.ViewModels.V2.Root
             }
             else
             {
-                Debug.WriteLine(NetDomain.DomainS + value.msg);
+                Debug.WriteLine(value.msg);
             }
         }
 

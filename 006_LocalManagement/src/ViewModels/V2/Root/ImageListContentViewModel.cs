@@ -5,7 +5,6 @@ using LocalManagement.Models.Api;
 using LocalManagement.Models.V2;
 using LocalManagement.Models.V2.Api;
 using LocalManagement.Utils;
-using LocalManagement.Utils.ApiUtils;
 using LocalManagement.ViewModels.V2.Root.ClassifyContent;
 using LocalManagement.ViewModels.V2.Root.ImageListContent;
 using System;
@@ -38,6 +37,12 @@ namespace LocalManagement.ViewModels.V2.Root
         public DataTypeContent Root
         {
             get { return root; }
+        }
+
+        public ImageListContentViewModel(DataType dataType, DataTypeContent root)
+        {
+            this.dataType = dataType;
+            this.root = root;
         }
 
         private readonly TaskStack _taskStack = new TaskStack();
@@ -257,7 +262,7 @@ namespace LocalManagement.ViewModels.V2.Root
                         (Root.ClassifyContent as ClassifyContentViewModel).MyCollectClassifyViewModel.UpdateSelectNodeResTotal(count);
                     break;
                 //常用目录
-                case ListType.Often:
+                case ListType.MyOftenUse:
                     // The frequently used list has no selected node, so it only updates its total.
                     if (isUpdateResTotal) Root.ClassifyContent.OftenUseResTotal = count;
                     break;
@@ -267,11 +272,11 @@ namespace LocalManagement.ViewModels.V2.Root
 
             // The keyword is followed by a closing quote mark.
             if (ImageViewModel.ListSearchType == ListSearchType.SearchKeyword)
-                strings.Add(string.Concat(IResourcesService.KeywordSearch, ImageViewModel.ListFilterInfo.Keyword, "”"));
+                strings.Add(string.Concat(LanguageManager.GetValue("KeywordSearch"), ImageViewModel.ListFilterInfo.Keyword, "”"));
             else if (ImageViewModel.ListSearchType == ListSearchType.SearchImage)
-                strings.Add(IResourcesService.SearchImage);
+                strings.Add(LanguageManager.GetValue("SearchImage"));
 
-            Title = $"{string.Format(TextTable.WindowResCount, $"{string.Join(" - ", strings)}", count)}";
+            Title = $"{string.Format(LanguageManager.GetValue("WindowResCount"), $"{string.Join(" - ", strings)}", count)}";
 
             // Saving happens only after the selected branch's total has been set above.
             if (isUpdateResTotal)
@@ -476,7 +481,7 @@ namespace LocalManagement.ViewModels.V2.Root
 
             // The task records the zoom, writes the height to the plugin config, and then hands
             // back a 2000 ms delay as its result.
-            _taskStack.Do(() =>
+            _taskStack.Schedule(() =>
             {
                 GlobalCache.RecordUserBehavior(BehaviorUid.ImageListZoom);
                 GlobalCache.LocalPluginConfig.SetElementValue(new XElement("LocalManagementItemHeight", value));

@@ -1,6 +1,5 @@
 using Caliburn.Micro;
 using PelneZa;
-using LocalManagement.Constant;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Windows;
@@ -17,14 +16,14 @@ namespace LocalManagement.Views.MyAdd.Windows
     /// </summary>
     public partial class BigPictureView : Window
     {
-        private ShortcutKeyUtil _shortcutKeyUtil;
+        private NewShortcutKeyUtil _shortcutKeyUtil;
 
         public BigPictureView(ThingInfo thingInfo, LocalResImg currentImg)
         {
             InitializeComponent();
             // The view model lives on the shortcut helper, so key navigation and the bindings
             // share one instance.
-            _shortcutKeyUtil = new ShortcutKeyUtil(thingInfo.DataType) { BigPictureVm = new BigPictureViewModel(thingInfo, this, currentImg) };
+            _shortcutKeyUtil = new NewShortcutKeyUtil() { BigPictureVm = new BigPictureViewModel(thingInfo, this, currentImg) };
 
             DataContext = _shortcutKeyUtil.BigPictureVm;
         }
@@ -32,7 +31,7 @@ namespace LocalManagement.Views.MyAdd.Windows
         private void BigImage_KeyDown(object sender, KeyEventArgs e)
         {
             // The close key is checked first, so the shortcut helper never receives it.
-            if (ShortcutKeyUtil.IsKeyDown(IoC.Get<IOptionsService>().SelectOptions.CloseWin, KeyInterop.VirtualKeyFromKey(e.Key)))
+            if (NewShortcutKeyUtil.IsKeyDown(IoC.Get<IOptionsService>().SelectOptions.CloseWin, KeyInterop.VirtualKeyFromKey(e.Key)))
             {
                 Close();
                 return;

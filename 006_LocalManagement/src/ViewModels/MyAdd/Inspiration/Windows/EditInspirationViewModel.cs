@@ -7,7 +7,6 @@ using LocalManagement.Models.V2;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
-using LocalManagement.VoHandles.V2.MyAdd;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -185,7 +184,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         public override async Task<bool> ExecuteTask()
         {
             // Without modify permission nothing is sent, and the save reports false.
-            if (!PermissionUtil.IsCanOperate(DataType.灵感, PelneZa.Enums.OperateType.修改)) return false;
+            if (!PermissionUtil.IsCanOperate(DataType.灵感, PelneZa.Enums.OperateType.Modify)) return false;
 
             //先获取出数据
             var inspirationAddInfo = new InspirationAddInfo();

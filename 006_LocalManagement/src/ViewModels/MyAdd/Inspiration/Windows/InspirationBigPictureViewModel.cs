@@ -245,7 +245,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             //需要显示下载链接
             IsShowLinkButton = !string.IsNullOrEmpty(((InspirationApiInfo) ResInfo.ApiInfo).from_url);
 
-            _mTaskStack.Do(SetOriginalPictureAsync);
+            _mTaskStack.Schedule(SetOriginalPictureAsync);
         }
 
         /// <summary>

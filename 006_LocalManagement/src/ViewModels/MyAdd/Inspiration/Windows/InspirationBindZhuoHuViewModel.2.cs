@@ -16,7 +16,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
     /// Linking window for the inspiration service. Show decides whether the window is needed and
     /// what follows when it closes.
     /// </summary>
-    public class InspirationBindZhuoHuViewModel : ScreenEx
+    public partial class InspirationBindZhuoHuViewModel : ScreenEx
     {
         string _WebUrl = null;
 

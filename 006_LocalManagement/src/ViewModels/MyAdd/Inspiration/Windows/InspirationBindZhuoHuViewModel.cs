@@ -4,7 +4,7 @@ using PelneZa;
 
 namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
 {
-    public class InspirationBindZhuoHuViewModel : ScreenEx
+    public partial class InspirationBindZhuoHuViewModel : ScreenEx
     {
         public InspirationBindZhuoHuViewModel()
         {

@@ -1,7 +1,4 @@
-using PelneZa.Contents;
 using PelneZa.Enums;
-using LocalManagement.Cache;
-using LocalManagement.Messages;
 using LocalManagement.Models;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Utils;
@@ -294,14 +291,14 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         /// </summary>
         public void MoveUpClassify()
         {
-            MoveClassify2(true);
+            MoveSort(true);
         }
         /// <summary>
         /// 当前结点下移
         /// </summary>
         public void MoveDownClassify()
         {
-            MoveClassify2(false);
+            MoveSort(false);
         }
 
         /// <summary>
@@ -378,8 +375,9 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         /// <summary>
         /// 删除分类
         /// </summary>
-        public async void DeleteClassify()
+        public void DeleteClassify()
         {
+            DeleteItemAsync();
         }
         #endregion
     }

@@ -1,17 +1,11 @@
-using LocalManagement.DataBase;
 using LocalManagement.Interfaces;
-using LocalManagement.Messenger;
-using LocalManagement.Messenger.Messages;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Models.V2;
-using LocalManagement.Persistence;
-using LocalManagement.Services;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DragDropUtils;
 using LocalManagement.Utils.DragDropUtils.Enums;
-using LocalManagement.Utils.StringExtensions;
 using LocalManagement.Views.V2.Inspiration;
 using LocalManagement.Views.V2.Inspiration.InsClassifyContent;
 using PelneZa;
@@ -361,49 +355,6 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             dragNode.UpdateParentSelfCount();
         }
 
-
-        /// <summary>
-        /// 移动灵感
-        /// </summary>
-        public void MoveClassify()
-        {
-            InspirationNode dropNode;
-            switch (TargetInsertPosition)
-            {
-                case InsertionPosition.AboveItem:
-                    //向上插入
-                    dropNode = (InspirationNode)DropTarget;
-                    if (dropNode.IsFirstFloorNode)
-                    {
-                        dropNode.PreviousNode.IsFirstFloorNode = true;
-                        dropNode.IsFirstFloorNode = false;
-                        return;
-                    }
-
-                    InspirationNode target = dropNode.PreviousNode ?? (InspirationNode)dropNode.Parent;
-
-                    if (target.IsFirstFloorNode && DropTarget == target.FirstChildNode)
-                    {
-                        target.IsFirstFloorNode = false;
-                    }
-
-                    dropNode.PreviousNode = target.PreviousNode;
-
-                    target.PreviousNode = dropNode;
-
-
-
-                    break;
-                case LocalManagement.Utils.DragDropUtils.Enums.InsertionPosition.UnderItem:
-                    //向下插入
-                    break;
-                case LocalManagement.Utils.DragDropUtils.Enums.InsertionPosition.IntoItem:
-                    //插入为子项目
-                    break;
-                default:
-                    break;
-            }
-        }
 
         #endregion
 

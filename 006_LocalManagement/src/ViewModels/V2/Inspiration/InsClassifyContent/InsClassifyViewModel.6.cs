@@ -2,12 +2,10 @@
 using Caliburn.Micro;
 using PelneZa;
 using LocalManagement.Apis.MyAdd;
-using LocalManagement.Http.Worck;
 using LocalManagement.Models;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DragDropUtils.Enums;
-using Microsoft.Xaml.Behaviors.Core;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -15,8 +13,6 @@ using System.Windows;
 using System.Windows.Threading;
 using PelneZa.Enums;
 using LocalManagement.Utils.DragDropUtils;
-using LocalManagement.ViewModels.Helper;
-using LocalManagement.ViewModels.Helper.DataMenu;
 
 namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 {
@@ -33,7 +29,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
         public async void MoveClassify(InspirationNode dropNode, InspirationNode dragNode)
         {
-            if (!PermissionUtil.IsCanOperate(DataType, OperateType.修改, true)) return;
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Modify, true)) return;
 
             if (dropNode.IsDefaultNode && TargetInsertPosition == default)
             {

@@ -1,17 +1,11 @@
 using Caliburn.Micro;
 using PelneZa;
-using PelneZa.CacheManagers;
 using PelneZa.Enums;
-using PelneZa.Helpers;
 using PelneZa.Models;
-using PelneZa.Webs;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Models;
-using LocalManagement.Models.ApiModels.Records;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Utils;
-using LocalManagement.ViewModels.V2.Inspiration.InsHomeContent;
-using LocalManagement.ViewModels.V2.Records.RecordHomeContent;
 using System;
 using System.Collections.Generic;
 using System.Linq;

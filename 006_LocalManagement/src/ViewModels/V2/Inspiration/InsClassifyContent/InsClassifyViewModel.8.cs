@@ -117,7 +117,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
 		public async void LoadView(bool isFirstLoadView, object view)
 		{
-			CheckAuthEffective(isFirstLoadView, view);
+			base.OnViewLoadedEx(isFirstLoadView, view);
 			if (isFirstLoadView)
 			{
 				InitModel();

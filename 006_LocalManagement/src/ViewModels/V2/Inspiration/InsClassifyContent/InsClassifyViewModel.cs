@@ -12,18 +12,7 @@ using LocalManagement.Controls;
 using LocalManagement.Models;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Models.Inspiration;
-using LocalManagement.Pages.V2.Inspiration;
-using LocalManagement.Utils.DragDropUtils.Args;
 using LocalManagement.Utils.DragDropUtils.Enums;
-using LocalManagement.Utils.DragDropUtils.Interface;
-using LocalManagement.Utils.NetUtils;
-using LocalManagement.Utils.UiUtils;
-using LocalManagement.Utils.UiUtils.Util;
-using LocalManagement.ViewModels.V2.Common;
-using LocalManagement.ViewModels.V2.Inspiration.InspirationWindow;
-using LocalManagement.Views.V2.Resource.WallView;
-using LocalManagement.Windows.V2.Inspiration;
-using LocalManagement.Windows.V2.Inspiration.AddInspirationWindow;
 
 namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 {
@@ -302,6 +291,18 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         /// <param name="view">视图</param>
         protected override void OnViewLoadedEx(bool isFirstLoadView, object view)
         {
+            LoadView(isFirstLoadView, view);
+        }
+
+        /// <summary>
+        /// 数据为空时加载数据
+        /// </summary>
+        public async Task CheckUpLoadViewDataAsync()
+        {
+            if (!Items.Any())
+            {
+                await LoadViewDataAsync();
+            }
         }
         /// <summary>
         /// 加载页面数据

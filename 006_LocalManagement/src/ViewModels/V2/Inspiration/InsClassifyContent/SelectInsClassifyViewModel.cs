@@ -9,7 +9,6 @@ using LocalManagement.Enums;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Utils;
-using LocalManagement.Views.V2.Spiration;
 
 namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 {
@@ -164,7 +163,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             {
                 // A server failure is only logged; the method still returns true with the selected
                 // class.
-                LogUtil.GetLogger().Error($"ModifyClassify failed: {res.msg}", null);
+                LogUtil.Logger.Error($"ModifyClassify failed: {res.msg}", null);
             }
 
             return Tuple.Create(true, selectClass);

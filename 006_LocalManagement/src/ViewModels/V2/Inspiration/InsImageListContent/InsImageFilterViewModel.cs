@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using LocalManagement.Models;
-using LocalManagement.Models.Api.Enum;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Models.Inspiration;
-using LocalManagement.Models.Local;
 using LocalManagement.Models.V2;
 using LocalManagement.Views.V2.Inspiration.InsImageListContent;
 
@@ -62,7 +60,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
 		public string SearchKeyword
         {
             get => _searchKeyword;
-            set => Set(ref _searchKeyword, value, "CMD_SEARCH_KEYWORD");
+            set => Set(ref _searchKeyword, value);
         }
 
         private string _searchKeyword;
@@ -70,7 +68,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
         public SearchHistoryViewModel SearchHistoryViewModel
         {
             get => _searchHistoryViewModel;
-            set => Set(ref _searchHistoryViewModel, value, "CMD_SEARCH_HISTORY_WORDS");
+            set => Set(ref _searchHistoryViewModel, value);
         }
 
         private SearchHistoryViewModel _searchHistoryViewModel;
@@ -89,7 +87,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
 
                 var searchInfo = Root.FirstPageSearchInfo;
                 // FirstPageSearchInfo may be null, which leaves the keyword null.
-                SearchKeyword = searchInfo?.Keyword;
+                SearchKeyword = searchInfo?.keyword;
             }
         }
         /// <summary>
@@ -173,7 +171,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                 var element = Mouse.DirectlyOver as UIElement;
                 // The pointer is often over a child element, so the nearest Grid among its visual
                 // parents is used.
-                grid = element != null ? TreeExtensions.GetVisualParent<Grid>(element) : null;
+                grid = element != null ? LocalExtensions.GetVisualParent<Grid>(element) : null;
             }
 
             if (grid != null)

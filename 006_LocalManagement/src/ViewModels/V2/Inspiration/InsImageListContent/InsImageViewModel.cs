@@ -48,6 +48,8 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
         /// </summary>
         public volatile InspirationListParamInfo ListFilterInfo;
 
+        private const string ClassTag = nameof(InsImageViewModel);
+
         /// <summary>
         /// 序列任务栈
         /// </summary>
@@ -164,7 +166,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             var rootVm = (PelneZa.Models.SearchResInfo)Parent.Root.FirstPageSearchInfo;
             // The first load uses the search held by the root view and does not reset the filter
             // values.
-            LoadViewData(false, rootVm?.KeyWord ?? null, rootVm?.SearchImage ?? null);
+            LoadViewData(false, rootVm?.keyword ?? null, rootVm?.ImgUrl ?? null);
         }
 
         /// <summary>
@@ -242,7 +244,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             }
             catch (Exception e)
             {
-                LogUtil.Error(ClassTag, "解析缓存数据失败.", e);
+                LogUtil.Logger.Error(e, ClassTag + "解析缓存数据失败.");
             }
         }
 
@@ -271,7 +273,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                 catch (Exception e)
                 {
                     // A failure on one item is logged and the loop goes on with the rest.
-                    LogUtil.Error(ClassTag, e);
+                    LogUtil.Logger.Error(e, ClassTag);
                 }
             }
         }
@@ -360,7 +362,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             // Page loads go through the task stack so calls made in quick succession (paging,
             // filtering, class switches) run one after another and never interleave their changes
             // to Items. The old data check is started only after the load has finished.
-            await TaskStack.Do(() => GetResListPageData(listParam));
+            await TaskStack.Schedule(() => GetResListPageData(listParam));
             CheckOldInspirationData();
         }
 
@@ -480,7 +482,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             }
             catch (Exception e)
             {
-                LogUtil.Error(ClassTag, e);
+                LogUtil.Logger.Error(e, ClassTag);
             }
             finally
             {
@@ -738,7 +740,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             }
             catch (Exception e)
             {
-                LogUtil.Error(ClassTag, e);
+                LogUtil.Logger.Error(e, ClassTag);
             }
             finally
             {

@@ -4,17 +4,13 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
-using PelneZa.Classs;
 using PelneZa.Enums;
-using PelneZa.Windows;
 using LocalManagement.Apis.MyAdd;
-using LocalManagement.IO;
 using LocalManagement.Models;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Models.V2;
 using LocalManagement.Utils;
-using LocalManagement.V2.ViewModels.MyClassify;
 using LocalManagement.ViewModels.MyAdd.Inspiration.Windows;
 using LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent;
 using LocalManagement.ViewModels.V2.Inspiration.InsImageListContent;
@@ -32,6 +28,12 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
 
         public DataType DataType => _dataType;
         public InsImageViewModel ResListVm => _listVm;
+
+        public InsRightMenuViewModel(InsImageViewModel listVm)
+        {
+            _listVm = listVm;
+            _dataType = DataType.Inspiration;
+        }
 
         private List<InspirationInfo> _resInfos;
 

@@ -9,12 +9,11 @@ using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Utils;
 using LocalManagement.Models;
-using LocalManagement.Models.OpenLocalOperate;
 using LocalManagement.Models.V2;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DragDropUtils;
-using LocalManagement.ViewModels.V2.HandleWin;
 
+using static LocalManagement.ViewModels.MyAdd.LocalClassifyViewModel;
 namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 {
     public partial class MyAddClassifyViewModel : ScreenEx
@@ -462,7 +461,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             var source = e.OriginalSource as DependencyObject;
             // This climbs from the clicked visual element to its TreeViewItem, so clicks on text
             // or an icon inside the item still count.
-            var item = source != null ? TreeExtensions.GetVisualParent<TreeViewItem>(source) : null;
+            var item = source != null ? LocalExtensions.GetVisualParent<TreeViewItem>(source) : null;
             if (item == null)
             {
                 return;

@@ -4,19 +4,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using RalriLia;
-using RalriLia.Common;
-using RalriLia.Common.Config;
-using RalriLia.Component;
 using PelneZa;
 using PelneZa.Enums;
-using PelneZa.Util;
-using LocalManagement.BaseUtils;
 using LocalManagement.Models;
-using LocalManagement.Models.Api.ReqModel;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DragDropUtils;
 using LocalManagement.Utils.DragDropUtils.Enums;
-using LocalManagement.Utils.DragDropUtils.Interface;
 using MenuItem = System.Windows.Controls.MenuItem;
 
 namespace LocalManagement.ViewModels.V2.Root.ClassifyContent

@@ -1,17 +1,10 @@
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Apis;
-using LocalManagement.Apis.Models;
 using LocalManagement.Apis.MyAdd;
-using LocalManagement.Apis.MyAdd.Models;
-using LocalManagement.Apis.MyAdd.Models.Back;
-using LocalManagement.Extensions;
 using LocalManagement.Interfaces;
-using LocalManagement.IoC;
-using LocalManagement.Messages.ClassifyContent;
 using LocalManagement.Models;
 using LocalManagement.Utils;
-using LocalManagement.Utils.DragDropUtils.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

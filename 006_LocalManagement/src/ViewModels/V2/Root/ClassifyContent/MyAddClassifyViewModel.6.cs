@@ -8,7 +8,6 @@ using PelneZa.Enums;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
-using LocalManagement.Models.Slideshow;
 using LocalManagement.Utils;
 
 namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
@@ -32,7 +31,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         return;
       }
 
-      if (!PermissionUtil.IsCanOperate(DataType, OperateType.删除, true))
+      if (!PermissionUtil.IsCanOperate(DataType, OperateType.Delete, true))
       {
         return;
       }

@@ -3,13 +3,9 @@ using Aliyun.OSS.Common;
 using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Utils;
-using PelneZa.Utils.DataBase;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.ViewModels.Components;
-using LocalManagement.Views.Uc;
-using LocalManagement.Views.Uc.UcV2;
 using MImageWaterfallView;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -63,23 +59,6 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             if (res == null)
                 res = Items.FirstOrDefault(t => t.IsDefaultNode);
             return res;
-        }
-        private async Task LoadViewDataAsync(int[] expandedIds = null)
-        {
-            var newItems = await Task.Run(() =>
-             {
-                 var dbNodes = MyAddDbUtil.GetClassify(ThingTypes.Editor.GetDescription("es"));
-                 var uiNodes = dbNodes.Select(t => new TreeNode(t)).ToList();
-                 return uiNodes;
-             });
-            Items.Clear();
-            Items.AddRange(newItems);
-            //展开节点
-            if (expandedIds != null)
-                foreach (var id in expandedIds)
-                {
-                    Items.FirstOrDefault(t => t.Id == id)?.ExpandAll(false);
-                }
         }
         private async Task<TreeNode> RefreshNodeAsync(TreeNode oldNode)
         {

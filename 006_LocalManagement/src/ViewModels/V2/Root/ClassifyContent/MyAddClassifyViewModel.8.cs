@@ -9,7 +9,6 @@ using LocalManagement.Apis;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;
-using LYKCommonDialog;
 using Newtonsoft.Json;
 using Action = System.Action;
 using TreeNode = LocalManagement.Models.TreeNode;

@@ -1,4 +1,3 @@
-using DownloadManagement.Aliyun;
 using PelneZa;
 using LocalManagement.Models;
 using LocalManagement.Views.V2.Root.ClassifyContent;
@@ -7,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
-using Microsoft.Xaml.Behaviors.Core;
 
 namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 {
@@ -25,7 +23,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         /// <param name="view">加载的视图</param>
         public async void OnViewLoaded(bool isFirstLoadView, object view)
         {
-            NotifyStateChanged(isFirstLoadView, view);
+            base.OnViewLoadedEx(isFirstLoadView, view);
 
             // Attach the shortcut handler only once, or each later load would add it again.
             if (isFirstLoadView)

@@ -4,12 +4,11 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using PelneZa;
-using LocalManagement.Api;
-using LocalManagement.Enums.DragCore;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils.DragDropUtils.Enums;
 
+using static LocalManagement.ViewModels.MyAdd.LocalClassifyViewModel;
 namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 {
 public partial class MyAddClassifyViewModel : ScreenEx
@@ -35,6 +34,13 @@ public partial class MyAddClassifyViewModel : ScreenEx
 	private object dropTarget;
 
 	private DataType DataType => classifyDataType;
+
+	public MyAddClassifyViewModel(DataType dataType, bool isBusy)
+	{
+		classifyDataType = dataType;
+		this.isBusy = isBusy;
+		Items = new System.Collections.ObjectModel.ObservableCollection<TreeNode>();
+	}
 
 	private bool GetIsBusy()
 	{
@@ -131,11 +137,11 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		}
 	}
 
-	public ICommand CompleteDropCommand => new RelayCommand(CompleteDrop, CanCompleteDrop);
+	public ICommand CompleteDropCommand => new RelayCommand(DropClick, IsCanOperate);
 
-	protected override async void OnViewLoadedEx(bool isFirstLoadView, object view)
+	protected override void OnViewLoadedEx(bool isFirstLoadView, object view)
 	{
-		await LoadViewDataAsync().ConfigureAwait(continueOnCapturedContext: true);
+		OnViewLoaded(isFirstLoadView, view);
 	}
 
 	public async Task LoadViewDataAsync(params int[] expandedIds)
@@ -144,6 +150,19 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		// Items is replaced before the callback runs, so the callback sees the new tree.
 		Items = new System.Collections.ObjectModel.ObservableCollection<TreeNode>(list);
 		RefreshResTotal?.Invoke();
+	}
+
+	public async Task CheckUpLoadViewDataAsync()
+	{
+		if (!System.Linq.Enumerable.Any(Items))
+		{
+			await LoadViewDataAsync();
+		}
+	}
+
+	private Task<List<TreeNode>> GetLocalClassifyListAsync()
+	{
+		return Task.Run(() => new ClassifyTreeBuilder { Owner = this }.BuildClassifyTree());
 	}
 
 	/// <summary>
@@ -239,7 +258,34 @@ public partial class MyAddClassifyViewModel : ScreenEx
 			return null;
 		}
 		// Keeps the old node when no node with its Id is found.
-		return (await GetTreeNodeById(oldNode.Id)) ?? oldNode;
+		return (await GetTreeNodeById(oldNode.GetId())) ?? oldNode;
+	}
+
+	private static bool ReadIsAllNode(TreeNode node)
+	{
+		return node.IsAllNode;
+	}
+
+	/// <summary>
+	/// Cached node filters: both pick the "all" node.
+	/// </summary>
+	private sealed class DelegateCache
+	{
+		public static readonly DelegateCache SharedInstance = new DelegateCache();
+
+		public static Func<TreeNode, bool> IsAllNodeFilter;
+
+		public static Func<TreeNode, bool> DefaultNodeFilter;
+
+		internal bool MatchesAllNode(TreeNode node)
+		{
+			return ReadIsAllNode(node);
+		}
+
+		internal bool MatchesAllNodeFilter(TreeNode node)
+		{
+			return ReadIsAllNode(node);
+		}
 	}
 
 	public void SetFilterParams(ListParamInfo paramInfo)

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using LocalManagement.ViewModels.V2.Root.ImageListContent;
-using LocalManagement.ViewModels.V2.Root.MovieContent;
 using System.Windows;
 using System.Collections.Generic;
 using LocalManagement.Models.V2.Api;
@@ -32,6 +31,12 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         /// The lock is static, so all instances share it.
         /// </summary>
         private static readonly object _lockObj = new object();
+
+        public MyCollectClassifyViewModel(DataType dataType)
+        {
+            DataType = dataType;
+            Items = new ObservableCollection<FavoritesNode>();
+        }
         
         /// <summary>
         /// 刷新右侧所有资源数量

@@ -46,6 +46,12 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         private static readonly object SyncLock = new object();
         #endregion
 
+        public MyDownClassifyViewModel(DataType dataType)
+        {
+            DataType = dataType;
+            Items = new ObservableCollection<TreeNode>();
+        }
+
         public Action<TreeNode> SelNodeAction
         {
             get { return this._SelNodeAction; }

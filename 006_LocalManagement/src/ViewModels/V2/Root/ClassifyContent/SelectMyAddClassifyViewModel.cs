@@ -10,12 +10,10 @@ using LocalManagement.Models.Api;
 using Caliburn.Micro;
 using DataType = PelneZa.DataType;
 using System.Windows;
-using Cli1.Utils.XamlUtil;
 using System.Linq;
 using System;
 using System.Threading.Tasks;
 using LocalManagement.Utils.DataBase;
-using PelneZa.Util;
 
 namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 {

@@ -1,35 +1,13 @@
 using PelneZa;
-using PelneZa.Attributes;
 using PelneZa.Enums;
 using PelneZa.Extensions;
-using PelneZa.Image;
-using LocalManagement.Apis.Enum;
 using LocalManagement.Apis.MyAdd;
-using LocalManagement.EnumUtils;
-using LocalManagement.Loggers;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.Background;
 using LocalManagement.Models.V2;
-using LocalManagement.ViewModels.V2.Configuration;
-using LocalManagement.ViewModels.V2.Panorama;
-using LocalManagement.ViewModels.V2.Root.DateImport;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
-using LocalManagement.ViewModels.V2.Root.Label;
-using LocalManagement.ViewModels.V2.Root.LocalImg;
-using LocalManagement.ViewModels.V2.Root.MyAdd;
 using LocalManagement.ViewModels.V2.Root.RightMenu;
-using LocalManagement.ViewModels.V2.Root.TextSpecies;
-using LocalManagement.Views.V2.Configuration;
-using LocalManagement.Views.V2.Root.BatchImport;
-using LocalManagement.Views.V2.Root.ImageListContent.List;
-using LocalManagement.Views.V2.Root.Label;
-using LocalManagement.Views.V2.Root.LocalImg;
-using LocalManagement.Views.V2.Root.MyAdd;
 using LocalManagement.Views.V2.Root.RightMenu;
-using LocalManagement.Views.V2.Root.TextSpecies;
-using MImageWaterfallView.Enum;
-using MImageWaterfallView.Model;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
@@ -85,8 +63,8 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             int sv = starCount;
 
             // The previous count was read before this Set, so a failed save restores the old
-            // rating. The change notification is raised under the name AddSurfaceOpacity.
-            Set(ref this.starCount, value, nameof(AddSurfaceOpacity));
+            // rating.
+            Set(ref this.starCount, value, nameof(StarCount));
             if (isEdit)
             {
                 GlobalCache.RecordUserBehavior(BehaviorUid.DetailInfo7);

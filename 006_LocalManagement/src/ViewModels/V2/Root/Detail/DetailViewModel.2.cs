@@ -1,13 +1,8 @@
 using Caliburn.Micro;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Services;
-using LocalManagement.Services.NetApi;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Cloud;
-using LocalManagement.ViewModels.V2.Public.MWpDataGridView;
-using LocalManagement.ViewModels.V2.Public.MyContextMenu;
-using LocalManagement.Views.Controls;
 using PelneZa;
 using MImageWaterfallView;
 using Microsoft.Xaml.Behaviors;

@@ -1,11 +1,5 @@
 using PelneZa;
-using LocalManagement.Filter;
 using LocalManagement.Models;
-using LocalManagement.Models.Rendering;
-using LocalManagement.ViewModels.Preview;
-using LocalManagement.ViewModels.V2.Common;
-using LocalManagement.ViewModels.V2.Things.Options;
-using M.Common.Utils;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using PelneZa.Enums;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.ServerApi;
 using LocalManagement.Utils;
 
 namespace LocalManagement.ViewModels.V2.Root.Detail

@@ -143,7 +143,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
             SearchHistoryViewModel = new SearchHistoryViewModel(DataType, ClickHistoryWord);
 
-            SearchKeyword = this.Root.FirstPageSearchInfo?.Word;
+            SearchKeyword = this.Root.FirstPageSearchInfo?.keyword;
         }
 
         /// <summary>

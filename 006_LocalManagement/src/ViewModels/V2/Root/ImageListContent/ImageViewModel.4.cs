@@ -1,20 +1,12 @@
 using System;
 using System.Threading.Tasks;
-using LocalManagement.ViewModels.V2.Root.MessageTip;
-using LocalManagement.Services;
 using LocalManagement.Utils;
 using LocalManagement.Models.Api;
 using Newtonsoft.Json;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using PelneZa;
-using DownloadManagement.Model;
-using LocalManagement.Utils.Api;
-using LocalManagement.Const;
-using LocalManagement.Planty.Extend;
-using LocalManagement.Utils.Debug;
 using LocalManagement.ViewModels.V2.Root.RightMenu;
-using LocalManagement.CustomError.Api;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
 using LocalManagement.Utils.SearchImage;
 
@@ -35,7 +27,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             // When the image search handler returns true, the page load is queued through
             // taskStack and this method returns, so the no-results branch below never runs.
             if (await new SearchImageUtil().HandleSearchImage(listParam)) {
-                await thisVm.taskStack.Do(() => thisVm.RunLoadAsync(listParam));
+                await thisVm.taskStack.Schedule(() => thisVm.RunLoadAsync(listParam));
                 return;
             }
             // Reached only when the handler returned false; an empty SearchImage leaves the list

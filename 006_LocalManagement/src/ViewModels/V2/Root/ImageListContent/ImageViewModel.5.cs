@@ -1,12 +1,7 @@
-using LocalManagement.AddApi.Kxl;
 using LocalManagement.Enums;
-using LocalManagement.Extensions;
-using LocalManagement.Helpers;
-using LocalManagement.Helpers.V2.Root.Content;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.V2.Root.ListContent;
 using LocalManagement.Utils.DataBase;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using PelneZa;
@@ -174,7 +169,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 }
                 catch (Exception ex)
                 {
-                    LogUtil.Error(ex);
+                    LogUtil.Logger.Error(ex);
                 }
             }
             finally

@@ -33,7 +33,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
         public async void Init(bool isFirstLoadView, object view)
         {
-            DispatchNotify(isFirstLoadView, view);
+            base.OnViewLoadedEx(isFirstLoadView, view);
 
             if (isFirstLoadView)
             {
@@ -52,9 +52,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 if (requestInfo != null)
                 {
                     // Search pages load no data here.
-                    if (requestInfo.PageType != LocalPageType.Search)
+                    if (requestInfo.LocalPageType != LocalPageType.Search)
                     {
-                        LoadViewData(false, requestInfo.CurrentPageResInfos, requestInfo.ShowType, null);
+                        LoadViewData(false, requestInfo.keyword, requestInfo.ImgUrl, null);
                     }
                 }
                 else

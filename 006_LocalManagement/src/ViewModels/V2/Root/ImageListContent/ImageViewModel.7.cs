@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
-using Liuyunku.Model.RenderedInStandard;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
@@ -77,7 +76,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                     {
                         thingInfo.IsOftenUse = apiInfo.is_common_use;
                     }
-                    else if (listType == ListType.CommonUse)
+                    else if (listType == ListType.MyOftenUse)
                     {
                         //常用列表中的资源都是常用资源
                         apiInfo.is_common_use = true;

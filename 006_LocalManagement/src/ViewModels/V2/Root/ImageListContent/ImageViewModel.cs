@@ -1,6 +1,5 @@
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 {
-    using LocalManagement.ViewModels.V2.Root.Content;
     using System.Collections.Generic;
     using System.Threading.Tasks;
     using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
@@ -15,12 +14,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
     using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter;
     using LocalManagement.Models.V2;
     using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
-    using LocalManagement.Views.V2.Root.ContentTab;
     using LocalManagement.Views.V2.Root.ImageListContent.Filter;
     using LocalManagement.Views.V2.Root.ImageListContent.Filter.Part;
     using PelneZa;
-    using LocalManagement.ViewModel;
-    using LocalManagement.Models.LiuYunKu.Response;
 
     public partial class ImageViewModel : OnlineResFunction
     {
@@ -28,6 +24,13 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
         private ImageView imageView;
         private readonly TaskStack taskStack;
         private ListSearchType listSearchType;
+
+        public ImageViewModel(ImageListContentViewModel contentViewModel)
+        {
+            this.contentViewModel = contentViewModel;
+            taskStack = new TaskStack();
+            DataType = contentViewModel.DataType;
+        }
 
         private ImageListContentViewModel GetContentViewModel()
         {
@@ -67,11 +70,13 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
         public Dictionary<string, ThingInfo> MyAddDataCacheDic;
 
         /// <summary>
-        /// Every view load, first or not, reloads the current list.
+        /// The first view load runs Init (right menus, first page); later loads reload the current list.
         /// </summary>
         protected override async void OnViewLoadedEx(bool isFirstLoadView, object view)
         {
-            await ReloadCurrentAsync();
+            Init(isFirstLoadView, view);
+            if (!isFirstLoadView)
+                await ReloadCurrentAsync();
         }
 
         public volatile ListParamInfo ListFilterInfo;

@@ -7,7 +7,6 @@ using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.V2;
 using LocalManagement.Utils;
-using LocalManagement.Utils.ExUi;
 using Caliburn.Micro;
 using PelneZa.ViewModels.Detail;
 using LocalManagement.Apis.MyAdd;

@@ -1,10 +1,4 @@
-using PelneZa.Engine;
 using PelneZa.Enums;
-using PelneZa.Healper;
-using LiuYunKuLib.Bean;
-using LiuYunKuLib.Bean.AlbumWebInfo;
-using LiuYunKuLib.Bean.DownloadWebInfo;
-using LiuYunKuLib.Engine;
 using LocalManagement.Controls;
 using LocalManagement.Models;
 using LocalManagement.Utils;

@@ -6,7 +6,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;
 using PelneZa;
-using PelneZa.Attr;
 using PelneZa.Enums;
 using LocalManagement.Enums;
 using LocalManagement.Models;
@@ -61,7 +60,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                RendererTypeInfo rendererType = GlobalCache.GetRendererTypeList(this.ResInfo.IsOnline, this.DataType).FirstOrDefault(context.Owner.MatchesModelType);
+                RendererTypeInfo rendererType = GlobalCache.GetRendererTypeList(this.DataType, this.ResInfo.IsOnline).FirstOrDefault(context.Owner.MatchesModelType);
                 if (rendererType == null)
                 {
                     return;

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
 using PelneZa.Enums;
-using LocalManagement.Common;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;
@@ -55,7 +54,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                var rendererType = GlobalCache.GetRendererTypeList(model.ResInfo.IsOnline, model.DataType)
+                var rendererType = GlobalCache.GetRendererTypeList(model.DataType, model.ResInfo.IsOnline)
                     .FirstOrDefault(matcher.Owner.MatchesModelType);
                 if (rendererType == null)
                 {
@@ -116,7 +115,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // An empty scan leaves the previous MaxVersions unchanged.
                 if (pathSet.Any())
                 {
-                    rendererPath.MaxVersions = string.Join(',', pathSet);
+                    rendererPath.MaxVersions = string.Join(",", pathSet);
                 }
 
                 // Runs even when no versions were found.

@@ -1,18 +1,12 @@
 using System;
 using System.Windows;
 using Caliburn.Micro;
-using Dto.Thing.View;
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Interfaces;
-using LocalManagement.Managers;
 using LocalManagement.Models;
-using LocalManagement.Models.Api.Activate;
-using LocalManagement.Operations;
-using LocalManagement.Operations.Display;
 using LocalManagement.Utils;
-using LocalManagement.ViewModels.V2.Root.LeftMenu;
 using LocalManagement.Views;
 using Newtonsoft.Json;
 using Console = System.Console;

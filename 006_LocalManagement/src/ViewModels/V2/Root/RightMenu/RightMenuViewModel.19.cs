@@ -1,11 +1,8 @@
-using DownloadManagement.Model;
 using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Utils;
 using LocalManagement.Enums;
-using LocalManagement.Model;
 using LocalManagement.Models;
-using LocalManagement.Services;
 using LocalManagement.Utils;
 using System;
 using System.Collections.Generic;
@@ -55,7 +52,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     await Task.Run(operation.RunResourceOperation);
                     return;
                 }
-                RendererTypeInfo info2 = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType).FirstOrDefault(matcher.MatchesModelType);
+                RendererTypeInfo info2 = GlobalCache.GetRendererTypeList(DataType, ResInfo.IsOnline).FirstOrDefault(matcher.MatchesModelType);
                 if (info2 == null)
                 {
                     return;

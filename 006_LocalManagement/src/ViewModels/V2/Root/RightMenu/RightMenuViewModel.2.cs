@@ -3,13 +3,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using PelneZa;
-using LocalManagement.Dtos;
 using LocalManagement.Models;
-using LocalManagement.Tools;
-using LocalManagement.ViewModels.Dialog;
 using LocalManagement.ViewModels.V2.Root.Detail;
-using LocalManagement.ViewModels.V2.Root.Main;
-using Screenshot;
 
 namespace LocalManagement.ViewModels.V2.Root.RightMenu
 {

@@ -5,26 +5,16 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
-using PelneZa.ExpandMethod;
-using PelneZa.Helper;
 using PelneZa.Models;
 using PelneZa.ViewModels;
-using PelneZa.WebRequest;
 using LocalManagement.Apis.MyAdd;
-using LocalManagement.Info;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.Detail;
 using LocalManagement.Models.V2;
-using LocalManagement.Models.V2.CommandParam;
-using LocalManagement.Providers;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Utils.Venues;
-using LocalManagement.ViewModels.V2.Root.RightMenu.DetailView;
 using LocalManagement.Views.V2.Root.RightMenu;
-using LocalManagement.Views.V2.Root.RightMenu.DetailView;
 using WpfAnimatedGif;
 
 namespace LocalManagement.ViewModels.V2.Root.RightMenu

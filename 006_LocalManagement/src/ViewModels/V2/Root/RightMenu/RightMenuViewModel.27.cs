@@ -1,27 +1,10 @@
 using PelneZa;
 using LocalManagement.Enums;
-using LocalManagement.Events.SharingEvents;
 using LocalManagement.Models;
-using LocalManagement.TxTools.Models.ServerInfos;
-using LocalManagement.UserControls.PictureViewEx.V2;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.ViewModels.HideThingsViewModels;
-using LocalManagement.ViewModels.V2.AddMCMods;
-using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource;
-using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivCVs;
-using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivTags;
-using LocalManagement.ViewModels.V2.AddMCMods.AddMCResource.AddResources;
-using LocalManagement.ViewModels.V2.Root.EditableCheck;
-using LocalManagement.ViewModels.V2.Root.PreDownloadRes.Tasks;
-using LocalManagement.Views.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivCvs;
-using LocalManagement.Views.V2.AddMCMods.AddMCResource.AddR18_18.AddPixivTags;
-using LocalManagement.Views.V2.AddMCMods.AddMCResource.AddResources;
-using LocalManagement.Views.V2.Root.EditableCheck;
-using LocalManagement.Views.V2.Root.PreDownloadRes.Tasks;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using TaoTuTools;
 
 namespace LocalManagement.ViewModels.V2.Root.RightMenu
 {

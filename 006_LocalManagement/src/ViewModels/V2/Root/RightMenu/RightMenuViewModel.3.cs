@@ -130,7 +130,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
 
             #region 多层次菜单：输出文件格式菜单集合、输出到压缩包的文件格式菜单集合
 
-            var renderers = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType);
+            var renderers = GlobalCache.GetRendererTypeList(DataType, ResInfo.IsOnline);
 
             var matcher = new RendererNumberMatcher();
             // MatchesNumber reads ExpectedNumber from the matcher, so each pass filters for the

@@ -82,7 +82,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 			if (!id.IsNotNullOrEmptyThis()) {
 				return;
 			}
-			LogUtil.Info(id);
+			LogUtil.Logger.Info(id);
 			// The confirmation shows only when the clipboard write succeeded.
 			if (!ClipboardUtil.SetText(id)) {
 				return;
@@ -162,7 +162,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 						result = APIUtil.API2.RelationContinueThing.CancelTopInfo(id);
 					}
 				} catch (Exception e) {
-					LogUtil.Error($"设置或取消置顶失败:", e);
+					LogUtil.Logger.Error(e, $"设置或取消置顶失败:");
 					return;
 				}
 
@@ -192,7 +192,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				try {
 					result = APIUtil.API2.LocalThing.UpdateTagInfo(id, oldTag, newTag);
 				} catch (Exception e) {
-					LogUtil.Error($"修改标签信息失败:", e);
+					LogUtil.Logger.Error(e, $"修改标签信息失败:");
 					return;
 				}
 
@@ -227,7 +227,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 						result = APIUtil.API2.RelationContinueThing.CancelStartInfo(id);
 					}
 				} catch (Exception e) {
-					LogUtil.Error($"设置或取消加星失败:", e);
+					LogUtil.Logger.Error(e, $"设置或取消加星失败:");
 					return;
 				}
 

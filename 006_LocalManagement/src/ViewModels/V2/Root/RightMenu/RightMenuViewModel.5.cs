@@ -8,7 +8,6 @@ using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Cloud;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using LocalManagement.ViewModels.V2.Root.ImageListContent;
-using LocalManagement.Views.V2.MessageBox;
 using System.Threading.Tasks;
 
 namespace LocalManagement.ViewModels.V2.Root.RightMenu

@@ -8,11 +8,6 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
     using LocalManagement;
     using LocalManagement.Enums;
     using LocalManagement.Models;
-    using LocalManagement.ViewModels.V2.Tool.BigImageBrowse;
-    using LocalManagement.Views.V2.Tool.BigImageBrowse;
-    using LocalManagement.Views.V2.Tool.ResDetailTool;
-    using LocalManagement.Views.V2.Tool.ResRenameTool;
-    using LocalManagement.Views.V2.Tool.ResSelectPath;
 
     public partial class RightMenuViewModel : ScreenEx
     {
@@ -74,7 +69,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 item.HasImages = GetRendererPathCount(item.Thing.RendererList) > 1;
                 string resPath = (string)GetResPath(item.Thing);
                 int processed = 0;
-                List<RendererTypeInfo> rendererTypes = GlobalCache.GetRendererTypeList(IsThingOnline(item.Thing), DataType);
+                List<RendererTypeInfo> rendererTypes = GlobalCache.GetRendererTypeList(DataType, IsThingOnline(item.Thing));
 
                 foreach (RendererPath rendererPath in item.Thing.RendererList)
                 {

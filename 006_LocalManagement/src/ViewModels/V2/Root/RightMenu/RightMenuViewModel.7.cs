@@ -65,7 +65,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 var multiple = res.Host.RendererList.Count > 1;
                 var resPath = (string)GetResPath(res.Host);
                 var changed = 0;
-                var typeList = GlobalCache.GetRendererTypeList(IsThingOnline(res.Host), DataType);
+                var typeList = GlobalCache.GetRendererTypeList(DataType, IsThingOnline(res.Host));
                 foreach (var renderer in res.Host.RendererList)
                 {
                     var itemContext = new ListItemContext();
@@ -114,7 +114,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                             var versions = new HashSet<string>(pathInfos.Select(DelegateCache.Instance.GetMaxVersion));
                             if (versions.Any())
                             {
-                                SetMaxVersions(itemContext.Item, string.Join(',', versions));
+                                SetMaxVersions(itemContext.Item, string.Join(",", versions));
                             }
                         }
 

@@ -42,7 +42,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 var path = item.ResPath as string;
                 var n = 0;
                 var rendererTypeList =
-                    GlobalCache.GetRendererTypeList(item.IsOnline, DataType);
+                    GlobalCache.GetRendererTypeList(DataType, item.IsOnline);
                 foreach (var renderer in item.RendererList)
                 {
                     try

@@ -1,4 +1,3 @@
-using LocalManagement.Widgets.DataToolBox;
 using System.Windows.Controls;
 
 namespace LocalManagement.Views.V2.Inspiration.RightMenu

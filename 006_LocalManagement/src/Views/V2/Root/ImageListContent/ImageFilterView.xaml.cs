@@ -3,10 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Caliburn.Micro;
 using PelneZa;
-using LocalManagement.Configs;
 using LocalManagement.Controls;
-using LocalManagement.Extensions;
-using LocalManagement.Helper;
 
 namespace LocalManagement.Views.V2.Root.ImageListContent
 {

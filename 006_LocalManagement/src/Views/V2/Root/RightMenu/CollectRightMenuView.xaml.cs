@@ -1,10 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using LiuYuKu;
-using LiuYunKu.DAO;
-using LiuYunKu.Dao.Entitys.SimpleEntity;
-using LocalManagement.Views.V2.Controls;
-using MImageWaterfallView.pages;
 
 namespace LocalManagement.Views.V2.Root.RightMenu
 {

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Caliburn.Micro;
 using PelneZa;
-using LocalManagement.Configs;
 using LocalManagement.Utils;
 
 namespace LocalManagement.Views.V2.Root.RightMenu

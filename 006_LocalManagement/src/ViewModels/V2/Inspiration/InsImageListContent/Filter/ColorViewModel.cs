@@ -1,5 +1,4 @@
 using PelneZa;
-using Microsoft.CSharp.RuntimeBinder;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -197,13 +196,13 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
             this.ColorId = id;
             this.ColorText = colorName;
             if (!string.IsNullOrEmpty(color))
-                this.ColorBrush = new System.Windows.Media.SolidColorBrush(HexSys.C(color));
+                this.ColorBrush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(color));
             else
                 this.IsAllColor = true;
 
             if (!string.IsNullOrEmpty(borderColor))
             {
-                this.BorderColorBrush = new System.Windows.Media.SolidColorBrush(HexSys.C(borderColor));
+                this.BorderColorBrush = new System.Windows.Media.SolidColorBrush((System.Windows.Media.Color)System.Windows.Media.ColorConverter.ConvertFromString(borderColor));
                 this.BorderStrokeThickness = 1;
             }
 

@@ -1,9 +1,7 @@
-using PelneZa.UManager;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Models.V2;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
-using Mage;
 
 namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
 {
@@ -42,7 +40,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
                 // The behavior is recorded on every assignment of true, even when the value was
                 // already true. Setting false records nothing.
                 if (value)
-                    GlobalCache.RecordUserBehavior(global::LocalManagement.Interfaces.BehaviorUid.Filter7);
+                    GlobalCache.RecordUserBehavior(BehaviorUid.Filter7);
             }
         }
         /// <summary>
@@ -107,7 +105,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
             {
                 this.Set(ref _isCheckSize, value);
                 if (value)
-                    GlobalCache.RecordUserBehavior(global::LocalManagement.Interfaces.BehaviorUid.Filter23);
+                    GlobalCache.RecordUserBehavior(BehaviorUid.Filter23);
             }
         }
         /// <summary>
@@ -168,7 +166,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
             {
                 this.Set(ref _isCheckTag, value);
                 if (value)
-                    GlobalCache.RecordUserBehavior(global::LocalManagement.Interfaces.BehaviorUid.Filter15);
+                    GlobalCache.RecordUserBehavior(BehaviorUid.Filter15);
             }
         }
         /// <summary>
@@ -227,7 +225,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
             {
                 this.Set(ref _isCheckSort, value);
                 if (value)
-                    GlobalCache.RecordUserBehavior(global::LocalManagement.Interfaces.BehaviorUid.Filter19);
+                    GlobalCache.RecordUserBehavior(BehaviorUid.Filter19);
             }
         }
         /// <summary>
@@ -279,7 +277,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
 
             // LoadData creates new sub view models, so calling it again replaces them. Handlers
             // stay on the old instances, but ChangeText no longer matches those instances.
-            TagViewModel = new TagViewModel(DataType);
+            TagViewModel = new TagViewModel(DataType, null);
 
             var tagVmd = this.TagViewModel;
             // Combining with the existing delegate keeps any handler already attached, and a
@@ -352,7 +350,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
         {
             // Only this combined reset records a behavior. The single filter resets and ResetValue
             // record nothing.
-            GlobalCache.RecordUserBehavior(global::LocalManagement.Interfaces.BehaviorUid.Filter26);
+            GlobalCache.RecordUserBehavior(BehaviorUid.Filter26);
 
             // All sub filters are reset before the single refresh below, so the list reloads once
             // with every filter cleared rather than once per filter.

@@ -109,22 +109,22 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
             // A field that is empty or fails to parse leaves the existing FilterImgWidth or
             // FilterImgHeight on paramInfo untouched. A missing bound is written as 0, so MinWidth
             // "100" with MaxWidth empty gives "100,0".
-            if (!string.IsNullOrWhiteSpace(MinWidth) && PelneZa.StrHelper.TryParse(MinWidth, out var nowMinW))
+            if (!string.IsNullOrWhiteSpace(MinWidth) && int.TryParse(MinWidth, out var nowMinW))
             {
                 minW = nowMinW;
                 paramInfo.FilterImgWidth = string.Format("{0},{1}", minW, maxW);
             }
-            if (!string.IsNullOrWhiteSpace(MaxWidth) && PelneZa.StrHelper.TryParse(MaxWidth, out var nowMaxW))
+            if (!string.IsNullOrWhiteSpace(MaxWidth) && int.TryParse(MaxWidth, out var nowMaxW))
             {
                 maxW = nowMaxW;
                 paramInfo.FilterImgWidth = string.Format("{0},{1}", minW, maxW);
             }
-            if (!string.IsNullOrWhiteSpace(MinHeight) && PelneZa.StrHelper.TryParse(MinHeight, out var nowMinH))
+            if (!string.IsNullOrWhiteSpace(MinHeight) && int.TryParse(MinHeight, out var nowMinH))
             {
                 minH = nowMinH;
                 paramInfo.FilterImgHeight = string.Format("{0},{1}", minH, maxH);
             }
-            if (!string.IsNullOrWhiteSpace(MaxHeight) && PelneZa.StrHelper.TryParse(MaxHeight, out var nowMaxH))
+            if (!string.IsNullOrWhiteSpace(MaxHeight) && int.TryParse(MaxHeight, out var nowMaxH))
             {
                 maxH = nowMaxH;
                 paramInfo.FilterImgHeight = string.Format("{0},{1}", minH, maxH);
@@ -184,7 +184,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
 
         /// <summary>
         /// Returns true for null or whitespace. Otherwise it returns the result of
-        /// StrHelper.TryParse and shows a snackbar message on failure.
+        /// int.TryParse and shows a snackbar message on failure.
         /// </summary>
         private bool IsPositiveInteger(string s)
         {
@@ -192,11 +192,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent.Filter
             {
                 return true;
             }
-            if (PelneZa.StrHelper.TryParse(s, out var selectV))
+            if (int.TryParse(s, out var selectV))
             {
                 return true;
             }
-            Snackbar.Send("输入的内容必须是正整数，您可以留空");
+            ShowSnackMsg("输入的内容必须是正整数，您可以留空");
             return false;
         }
 

@@ -1,6 +1,4 @@
 using PelneZa;
-using LocalManagement.Caches;
-using LocalManagement.Helper;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
@@ -61,7 +59,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
                 // reports whether the value was replaced.
                 if (Set(ref _costText, value))
                 {
-                    IsFilterCost = StringHelper.NoEquals(_costText, "");
+                    IsFilterCost = (_costText != "");
                 }
             }
         }
@@ -112,7 +110,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
             {
                 if (Set(ref _colorText, value))
                 {
-                    IsFilterColor = StringHelper.NoEquals(_colorText, "");
+                    IsFilterColor = (_colorText != "");
                 }
             }
         }
@@ -162,7 +160,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
             {
                 if (Set(ref _lightAtmosphereText, value))
                 {
-                    IsFilterLightAtmosphere = StringHelper.NoEquals(_lightAtmosphereText, "");
+                    IsFilterLightAtmosphere = (_lightAtmosphereText != "");
                 }
             }
         }
@@ -212,7 +210,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
             {
                 if (Set(ref _lightSpaceText, value))
                 {
-                    IsFilterLightSpace = StringHelper.NoEquals(_lightSpaceText, "");
+                    IsFilterLightSpace = (_lightSpaceText != "");
                 }
             }
         }
@@ -255,7 +253,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
             {
                 if (Set(ref _lightTypeText, value))
                 {
-                    IsFilterLightType = StringHelper.NoEquals(_lightTypeText, "");
+                    IsFilterLightType = (_lightTypeText != "");
                 }
             }
         }

@@ -1,8 +1,6 @@
 using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
 using PelneZa;
 using LocalManagement.Models.Api;
-using PelneZa.Annotations;
-using PelneZa.Managers;
 
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
 {

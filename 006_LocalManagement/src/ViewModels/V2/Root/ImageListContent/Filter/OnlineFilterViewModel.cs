@@ -1,11 +1,7 @@
 using PelneZa;
-using PelneZa.AliyunOss;
-using PelneZa.Common;
-using LocalManagement.Common;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
-using LocalManagement.VOs;
 using System.Collections.ObjectModel;
 using System.Linq;
 
@@ -58,7 +54,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
                 StyleViewModel.ExecuteSelect += ChangeText;
             }
 
-            var tagViewModel = new TagViewModel(DataType);
+            var tagViewModel = new TagViewModel(DataType, null);
             tagViewModel.ExecuteSelect += ChangeText;
             tagViewModel.IsShowDetermineBtn = false;
             TagViewModel = tagViewModel;
@@ -80,7 +76,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
             // With no renderer selected, RendererVersion is left as the base call set it rather
             // than cleared. Ids 3 and 7 selected give "3,7".
             if (!selectList.Any()) return;
-            paramInfo.RendererVersion = string.Join(',', selectList.Select(t => t.Id));
+            paramInfo.RendererVersion = string.Join(",", selectList.Select(t => t.Id));
         }
 
         /// <summary>

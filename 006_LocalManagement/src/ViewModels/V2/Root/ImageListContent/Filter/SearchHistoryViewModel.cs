@@ -191,7 +191,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
             }
             catch (Exception ex)
             {
-                NLogger.Instance.Error(ex);
+                LogUtil.Logger.Error(ex);
                 // An unreadable file gives an empty list instead of an exception.
                 return list;
             }

@@ -1,8 +1,6 @@
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Controls;
-using LocalManagement.Eenums;
-using LocalManagement.Events;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd;

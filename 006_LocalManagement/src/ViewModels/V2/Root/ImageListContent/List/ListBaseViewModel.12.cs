@@ -1,8 +1,6 @@
 using PelneZa;
-using LocalManagement.Apis.Back;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Interfaces;
-using LocalManagement.Shareds.BehaviorArguments;
 using LocalManagement.Models;
 using System;
 using System.Collections.Generic;
@@ -10,11 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using LocalManagement.Models.V2;
 using LocalManagement.Models.Api;
-using LocalManagement.Apis.Setting;
-using LocalManagement.Interfaces.Setting;
-using LocalManagement.Apis.NetShare;
-using LocalManagement.Models.V2.Root.ImageListContent;
-using LocalManagement.ViewModels.V2.MessageTip.BottomMenu;
 
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 {

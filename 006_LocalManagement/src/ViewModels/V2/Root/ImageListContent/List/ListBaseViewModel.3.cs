@@ -2,7 +2,6 @@ using PelneZa;
 using PelneZa.Models;
 using LocalManagement.Models;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Utils.Web;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

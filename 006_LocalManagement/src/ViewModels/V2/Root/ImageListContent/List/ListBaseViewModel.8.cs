@@ -7,13 +7,9 @@ using Caliburn.Micro;
 using System;
 using Newtonsoft.Json;
 using System.Net.Http;
-using LocalManagement.Events;
 using LocalManagement.Apis.MyAdd;
 using Newtonsoft.Json.Linq;
 using System.Web;
-using PelneZa.Services.DownLoadService;
-using LocalManagement.Config;
-using PelneZa.Config;
 
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 {

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using PelneZa;
-using LocalManagement.Apis.CommMy;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;

@@ -12,7 +12,6 @@ using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Cloud;
 using LocalManagement.ViewModels.V2.Root.RightMenu;
-using LocalManagement.Views.V2.Root.ImageListContent.List;
 
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 {

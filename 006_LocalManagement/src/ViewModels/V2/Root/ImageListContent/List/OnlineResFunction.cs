@@ -2,7 +2,6 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.V2.Root.RightMenu;
 using DownloadManagement.BlockHelper;
-using DownloadManagement.Forms;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,10 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using LocalManagement.Controls;
-using LocalManagement.Controls.Command;
-using LocalManagement.Helpers;
-using LocalManagement.Manager;
-using OwnLibrary.ViewComponent;
 
 namespace LocalManagement.Views.V2.Root.ImageListContent.Filter
 {

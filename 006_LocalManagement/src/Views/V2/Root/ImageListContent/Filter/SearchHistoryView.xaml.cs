@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using LocalManagement.ViewModels.Root.ImageListContent.Filter;
 
 namespace LocalManagement.Views.V2.Root.ImageListContent.Filter
 {

@@ -58,14 +58,14 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
             if (selectItem.Any())
             {
                 // Ids follow the order of Items. For example, selecting VIP and free gives "3,0".
-                paramInfo.CostType = string.Join(',', selectItem.Select(t=>t.Id));
+                paramInfo.CostType = string.Join(",", selectItem.Select(t=>t.Id));
             }
 
             if (selectItem.Any())
             {
                 // Names are resource keys, such as "Operate_PayVIPStr,Operate_NoPayStr". When
                 // nothing is selected, the label stays "All".
-                str = string.Join(',', selectItem.Select(t => t.Name));
+                str = string.Join(",", selectItem.Select(t => t.Name));
             }
             
             ExecuteSelect?.Invoke(this,str);

@@ -1,4 +1,3 @@
-using DownloadManagement.MediaSites.LiuYunKu;
 using PelneZa;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
@@ -30,6 +29,12 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
         ObservableCollection<RendererNode> items;
         public ObservableCollection<RendererNode> Items { get => items; set => Set(ref items, value); }
 
+        public RendererViewModel(DataType dataType)
+        {
+            DataType = dataType;
+            Items = new ObservableCollection<RendererNode>();
+        }
+
         public override void LoadData()
         {
             // The panel always lists the offline renderers. Items must already be set, because
@@ -57,8 +62,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
                 // The query parameter gets the comma-joined ids and the callback gets the
                 // comma-joined names. For example, selecting Id 1 and Id 3 sends "1,3" to the
                 // query.
-                paramInfo.RendererVersion = string.Join(',', nodes.Select(t => t.Id));
-                rendererVersion = string.Join(',', nodes.Select(t => t.Name));
+                paramInfo.RendererVersion = string.Join(",", nodes.Select(t => t.Id));
+                rendererVersion = string.Join(",", nodes.Select(t => t.Name));
             }
             else
             {

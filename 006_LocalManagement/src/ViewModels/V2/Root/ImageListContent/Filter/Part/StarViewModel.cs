@@ -2,10 +2,8 @@ using PelneZa;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
-using LocalManagement.Models.Settings;
 using LocalManagement.Models.V2;
 using LocalManagement.Views;
-using LocalManagement.Views.V2.Root.Community.Editor;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -26,9 +24,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
             _dataType = dataType;
             Items = new ObservableCollection<CommonModel>
             {
-                new CommonModel(1, MainViewModel.GetResString("starLevel_low")),
-                new CommonModel(2, MainViewModel.GetResString("starLevel_mid")),
-                new CommonModel(3, MainViewModel.GetResString("starLevel_high"))
+                new CommonModel(1, LanguageManager.GetValue("starLevel_low")),
+                new CommonModel(2, LanguageManager.GetValue("starLevel_mid")),
+                new CommonModel(3, LanguageManager.GetValue("starLevel_high"))
             };
         }
 
@@ -57,8 +55,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
             {
                 // Low and high selected gives StarLevel "1,3" and a summary of both names joined
                 // by a comma.
-                paramInfo.StarLevel = string.Join(',', selectedList.Select(t => t.Id));
-                content = string.Join(',', selectedList.Select(t => t.Name));
+                paramInfo.StarLevel = string.Join(",", selectedList.Select(t => t.Id));
+                content = string.Join(",", selectedList.Select(t => t.Name));
             }
 
             // A null summary means no star level is chosen.

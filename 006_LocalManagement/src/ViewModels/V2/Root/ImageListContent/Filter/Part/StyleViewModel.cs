@@ -14,7 +14,6 @@ using LocalManagement.Models.Api;
 using LocalManagement.Models.V2;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Views.V2.StyleSelect;
 
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
 {
@@ -123,14 +122,14 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
             {
                 if (isCheckedMyCollect)
                 {
-                    paramInfo.CollectStyleId = string.Join(',', nodes.Select(t => t.Id));
+                    paramInfo.CollectStyleId = string.Join(",", nodes.Select(t => t.Id));
                 }
                 else
                 {
-                    paramInfo.StyleId = string.Join(',', nodes.Select(t => t.Id));
+                    paramInfo.StyleId = string.Join(",", nodes.Select(t => t.Id));
                 }
 
-                selectText = string.Join(',', nodes.Select(t => t.Name));
+                selectText = string.Join(",", nodes.Select(t => t.Name));
             }
             ExecuteSelect?.Invoke(this, selectText);
         }
@@ -218,15 +217,12 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
 
                 var input = new Dictionary<string, object>
                 {
-                    { nameof(StyleSelectWindow.Width), 350},
-                    { nameof(StyleSelectWindow.Height), 250},
-                    { nameof(StyleSelectWindow.ResizeMode), ResizeMode.NoResize},
-                    { StyleSelectWindow.DataTypeKey, dataType},
-                    { StyleSelectWindow.IsInitPositionCenterKey, true},
-                    { StyleSelectWindow.AnimateEntranceKey, LocalManagement.Enums.AnimationEntranceType.FromLeft},
+                    { "Width", 350},
+                    { "Height", 250},
+                    { "ResizeMode", ResizeMode.NoResize},
                 };
                 // A null or false dialog result counts as cancel.
-                var result = await WindowsManager.ShowDialogAsync(StyleSelectWindow.ViewName, viewModel, null, input);
+                var result = await WindowUtil.ShowDialogAsync(viewModel, input);
                 if (result != true)
                 {
                     return Tuple.Create(false, (CommonModel)null);
@@ -262,7 +258,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
                 }
                 else
                 {
-                    LogHelper.GetLogger().Error("批量设置样式失败：" + webResult.msg, null);
+                    LogUtil.Logger.Error("批量设置样式失败：" + webResult.msg);
                 }
                 return Tuple.Create(true, _selectedNode);
             }

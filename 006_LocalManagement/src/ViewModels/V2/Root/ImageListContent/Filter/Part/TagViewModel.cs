@@ -8,8 +8,6 @@ using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
-using LocalManagement.Utils.MyAdd;
-using MImageWaterfallView.Models.Files;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -191,7 +189,7 @@ public class TagViewModel : ScreenEx
     /// </summary>
     public TagViewModel()
     {
-        DisplayName = CultureResources.GetValue("Msg_All");
+        DisplayName = LanguageManager.GetValue("Msg_All");
 
         Items = new();
 
@@ -373,11 +371,8 @@ public class TagViewModel : ScreenEx
         if (!result.IsOk)
         {
             // 弹出消息
-            ErrorLogger.Show(
-                CultureResources.GetValue("Pop_Msg1"),
-                string.Concat(CultureResources.GetValue("Pop_AddTagFail"), this.SearchStr,
-                    CultureResources.GetValue("Pop_TagFailSep"), result.msg),
-                PopMsgIcon.Error);
+            GlobalInfo.Tip.ShowDialog(string.Concat(LanguageManager.GetValue("Pop_AddTagFail"), this.SearchStr,
+                    LanguageManager.GetValue("Pop_TagFailSep"), result.msg), LanguageManager.GetValue("Pop_Msg1"));
             // On failure the list is left as it was, and the search text stays for a retry.
             return;
         }
@@ -415,13 +410,8 @@ public class TagViewModel : ScreenEx
         if (index < 0) return;
 
         // 确认删除
-        if (!PopMsgUtil.ShowConfirm(
-                string.Concat(CultureResources.GetValue("Pop_DeleteTag1"), selNode.Name,
-                    CultureResources.GetValue("Pop_DeleteTag2")),
-                CultureResources.GetValue("Pop_Title"),
-                CultureResources.GetValue("Btn_Ok"),
-                CultureResources.GetValue("Btn_Cancel"),
-                null))
+        if (!GlobalInfo.Tip.ShowDialog(string.Concat(LanguageManager.GetValue("Pop_DeleteTag1"), selNode.Name,
+                    LanguageManager.GetValue("Pop_DeleteTag2")), LanguageManager.GetValue("Pop_Title"), LanguageManager.GetValue("Btn_Ok"), LanguageManager.GetValue("Btn_Cancel"), null))
             return;
 
         if (this.DataType == DataType.Work)
@@ -433,11 +423,8 @@ public class TagViewModel : ScreenEx
             if (!result.IsOk)
             {
                 // 弹出消息
-                ErrorLogger.Show(
-                    CultureResources.GetValue("Pop_Msg1"),
-                    string.Concat(CultureResources.GetValue("Pop_DeleteTagFail"), selNode.Name,
-                        CultureResources.GetValue("Pop_TagFailSep"), result.msg),
-                    PopMsgIcon.Error);
+                GlobalInfo.Tip.ShowDialog(string.Concat(LanguageManager.GetValue("Pop_DeleteTagFail"), selNode.Name,
+                        LanguageManager.GetValue("Pop_TagFailSep"), result.msg), LanguageManager.GetValue("Pop_Msg1"));
 
                 return;
             }
@@ -452,11 +439,8 @@ public class TagViewModel : ScreenEx
             if (!result.IsOk)
             {
                 // 弹出消息
-                ErrorLogger.Show(
-                    CultureResources.GetValue("Pop_Msg1"),
-                    string.Concat(CultureResources.GetValue("Pop_DeleteTagFail"), selNode.Name,
-                        CultureResources.GetValue("Pop_TagFailSep"), result.msg),
-                    PopMsgIcon.Error);
+                GlobalInfo.Tip.ShowDialog(string.Concat(LanguageManager.GetValue("Pop_DeleteTagFail"), selNode.Name,
+                        LanguageManager.GetValue("Pop_TagFailSep"), result.msg), LanguageManager.GetValue("Pop_Msg1"));
 
                 return;
             }
@@ -483,7 +467,7 @@ public class TagViewModel : ScreenEx
     public void SetFilterParams(object paramInfo)
     {
         // 传递给回调方法的数据
-        var cbkParamStr = CultureResources.GetValue("Msg_All");
+        var cbkParamStr = LanguageManager.GetValue("Msg_All");
 
         // 列表界面
         var parInfo = paramInfo as LocalManagement.Models.Api.ListParamInfo;
@@ -503,16 +487,16 @@ public class TagViewModel : ScreenEx
         if (tagNodes.Any())
         {
             if (parInfo != null)
-                parInfo.TagId = string.Join(',',
+                parInfo.TagId = string.Join(",",
                     tagNodes.Select(t => t.Id));
 
             if (insParInfo != null)
-                insParInfo.TagIds = string.Join(',',
+                insParInfo.TagIds = string.Join(",",
                     tagNodes.Select(t => t.Id));
 
             // Selected Ids 3 and 7 with names "a" and "b" give the filter "3,7" and the callback
             // "a,b". With none selected, the callback gets the "Msg_All" text.
-            cbkParamStr = string.Join(',',
+            cbkParamStr = string.Join(",",
                 tagNodes.Select(t => t.Name));
         }
 
@@ -592,7 +576,7 @@ public class TagViewModel : ScreenEx
         Items.ForEachEx(t => t.IsSelected = false);
 
         if (ExecuteSelect is null) return;
-        ExecuteSelect(this, CultureResources.GetValue("Msg_All"));
+        ExecuteSelect(this, LanguageManager.GetValue("Msg_All"));
     }
 
     #endregion
@@ -608,21 +592,19 @@ public class TagViewModel : ScreenEx
     {
         var listDic = new Dictionary<string, object>
         {
-            { CultureResources.GetValue("Key_WinWidth"), 380 },
-            { CultureResources.GetValue("Key_WinHeight"), 280 },
-            { CultureResources.GetValue("Key_WinResizeMode"), System.Windows.ResizeMode.NoResize },
-            { CultureResources.GetValue("Key_WinStyle"), CultureResources.GetValue("Str_Win_Generic_Style1") }
+            { LanguageManager.GetValue("Key_WinWidth"), 380 },
+            { LanguageManager.GetValue("Key_WinHeight"), 280 },
+            { LanguageManager.GetValue("Key_WinResizeMode"), System.Windows.ResizeMode.NoResize },
+            { LanguageManager.GetValue("Key_WinStyle"), LanguageManager.GetValue("Str_Win_Generic_Style1") }
         };
 
-        listDic[CultureResources.GetValue("Key_WinNotMtVm")] = true;
+        listDic[LanguageManager.GetValue("Key_WinNotMtVm")] = true;
         // An empty or null style falls back to the default tag view style.
-        listDic[CultureResources.GetValue("Key_ViewStyle")] = string.IsNullOrEmpty(style) ?
-            CultureResources.GetValue("Str_TagView_Style1") :
+        listDic[LanguageManager.GetValue("Key_ViewStyle")] = string.IsNullOrEmpty(style) ?
+            LanguageManager.GetValue("Str_TagView_Style1") :
             style;
 
-        return await PopWindowUtil.ShowDialog(PopWindowName.TagView,
-            vm,
-            jsonParamDic: listDic);
+        return await WindowUtil.ShowDialogAsync(vm, listDic);
     }
 
     #endregion
@@ -690,10 +672,7 @@ public class TagViewModel : ScreenEx
         if (!okList.All(t => t))
         {
             // 弹出消息
-            ErrorLogger.Show(
-                CultureResources.GetValue("Pop_Msg1"),
-                string.Format(CultureResources.GetValue("Pop_Msg2"), msg),
-                PopMsgIcon.Error);
+            GlobalInfo.Tip.ShowDialog(string.Format(LanguageManager.GetValue("Pop_Msg2"), msg), LanguageManager.GetValue("Pop_Msg1"));
 
             return result;
         }
@@ -728,7 +707,7 @@ public class TagViewModel : ScreenEx
 
         // 弹出标签视图
         var tagVM = new TagsViewModel(dataType, thingInfos.ToArray());
-        var tagTag = await OpenTagView(tagVM, CultureResources.GetValue("Str_TagsView_Style"));
+        var tagTag = await OpenTagView(tagVM, LanguageManager.GetValue("Str_TagsView_Style"));
         if (tagTag != true) return;
 
         var selectedTags = tagVM.GetSelectedItems();
@@ -747,10 +726,7 @@ public class TagViewModel : ScreenEx
         if (!result.IsOk)
         {
             // 弹出消息
-            ErrorLogger.Show(
-                CultureResources.GetValue("Pop_Msg1"),
-                string.Format(CultureResources.GetValue("Pop_Msg2"), result.msg),
-                PopMsgIcon.Error);
+            GlobalInfo.Tip.ShowDialog(string.Format(LanguageManager.GetValue("Pop_Msg2"), result.msg), LanguageManager.GetValue("Pop_Msg1"));
 
             return;
         }
@@ -788,7 +764,7 @@ public class TagViewModel : ScreenEx
         // 弹出标签视图
         var tagVM = new TagsViewModel(DataType.Work,
             inspirationInfos.ToArray());
-        var tagTag = await OpenTagView(tagVM, CultureResources.GetValue("Str_TagsView_Style"));
+        var tagTag = await OpenTagView(tagVM, LanguageManager.GetValue("Str_TagsView_Style"));
         if (tagTag != true) return;
 
         var selectedTags = tagVM.GetSelectedItems();
@@ -808,10 +784,7 @@ public class TagViewModel : ScreenEx
         if (!result.IsOk)
         {
             // 弹出消息
-            ErrorLogger.Show(
-                CultureResources.GetValue("Pop_Msg1"),
-                string.Format(CultureResources.GetValue("Pop_Msg2"), result.msg),
-                PopMsgIcon.Error);
+            GlobalInfo.Tip.ShowDialog(string.Format(LanguageManager.GetValue("Pop_Msg2"), result.msg), LanguageManager.GetValue("Pop_Msg1"));
 
             return;
         }

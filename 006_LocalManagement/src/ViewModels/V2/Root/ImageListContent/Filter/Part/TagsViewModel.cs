@@ -1,9 +1,7 @@
 using Caliburn.Micro;
 using PelneZa;
-using LocalManagement.Manager;
 using LocalManagement.Models;
 using LocalManagement.Models.Inspiration;
-using LocalManagement.Tools;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -88,11 +86,11 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
 
             if (IsAddOperate)
             {
-                Description = Lang.Add;
+                Description = LanguageManager.GetValue("Add");
             }
             else
             {
-                Description = Lang.Remove;
+                Description = LanguageManager.GetValue("Remove");
             }
 
             // If this lookup yields null, loading stops here with the list already cleared and

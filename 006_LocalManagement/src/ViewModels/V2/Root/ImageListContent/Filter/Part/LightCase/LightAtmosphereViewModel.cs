@@ -62,8 +62,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.LightC
             if (set.Any())
             {
                 // Ids and names are read from the same set, e.g. ids 3 and 7 give "3,7".
-                paramInfo.LightAtmosphere = string.Join<int>(',', from t in set select t.Id);
-                desc = string.Join(',', from t in set select t.Name);
+                paramInfo.LightAtmosphere = string.Join<int>(",", from t in set select t.Id);
+                desc = string.Join(",", from t in set select t.Name);
             }
 
             // Called even with no selection, and then the description is null.

@@ -6,8 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using PelneZa;
 using PelneZa.Models;
-using LocalManagement.Common;
-using LocalManagement.Common.Api;
 using LocalManagement.Enums;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
@@ -68,7 +66,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.LightC
         /// <param name="paramInfo"></param>
         public void SetFilterParams(ListParamInfo paramInfo)
         {
-            var str = GlobalStringTable.DEFAULT;
+            string str = null;
             paramInfo.LightSpace = null;
             // Duplicate selected entries are joined once. With none ticked, LightSpace stays null
             // and the host receives the default label.
@@ -77,7 +75,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.LightC
             {
                 // Ids 3 and 7 ticked give "3,7".
                 paramInfo.LightSpace = string.Join($@",", list.Select(t => t.Id));
-                str = string.Join(',', list.Select(t => t.Name));
+                str = string.Join(",", list.Select(t => t.Name));
             }
 
             // The delegate is read once so the null check and the call use the same value.
@@ -100,7 +98,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.LightC
         {
             Items.ForEachEx(t => { t.IsSelected = false; });
             // Filter parameters are not touched here; the host only gets the default label.
-            ExecuteSelect?.Invoke(this, GlobalStringTable.DEFAULT);
+            ExecuteSelect?.Invoke(this, null);
         }
 
         #endregion

@@ -2,7 +2,6 @@ using PelneZa;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Models.V2;
-using LocalManagement.Services;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -47,8 +46,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.LightC
             {
                 // Ids and names are comma-joined from the same set, e.g. ticked ids 3 and 7 give
                 // "3,7".
-                paramInfo.LightType = string.Join(',', selectedTypes.Select(t => t.Id));
-                names = string.Join(',', selectedTypes.Select(t => t.Name));
+                paramInfo.LightType = string.Join(",", selectedTypes.Select(t => t.Id));
+                names = string.Join(",", selectedTypes.Select(t => t.Name));
             }
             //执行返回
             if (ExecuteSelect is null)

@@ -1,0 +1,9 @@
+namespace CloudRenderWindows.Model
+{
+    /// <summary>
+    /// Asset file list of an upload package (LLUploadJson.AssetFileList); nothing reads its fields yet.
+    /// </summary>
+    public class AssetFileList
+    {
+    }
+}

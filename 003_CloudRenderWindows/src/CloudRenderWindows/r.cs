@@ -1,0 +1,15 @@
+namespace CloudRenderWindows
+{
+    /// <summary>
+    /// 只带一个值的请求参数
+    /// </summary>
+    public class r<T>
+    {
+        public r(T value)
+        {
+            this.value = value;
+        }
+
+        public T value { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FirstPage
+{
+    public static class EventKeys
+    {
+        public const string ToggleNavigation = "ToggleNavigation";
+    }
+}

@@ -1,0 +1,35 @@
+namespace PelneZa.ViewModels.UserViewModels
+{
+    /// <summary>
+    /// 当前登录的用户（<see cref="GlobalInfo.UserInfo"/>）
+    /// </summary>
+    public class UserViewModel
+    {
+        /// <summary>
+        /// 用户ID
+        /// </summary>
+        public string userId { get; set; }
+
+        /// <summary>
+        /// 密码（设置到 GlobalInfo.UserInfo 时由 Base64 解开）
+        /// </summary>
+        public string password { get; set; }
+
+        /// <summary>
+        /// 用户标识Token
+        /// </summary>
+        public string token { get; set; }
+
+        /// <summary>
+        /// 刷新用的 token
+        /// </summary>
+        public string refresh_token { get; set; }
+
+        /// <summary>
+        /// 只能用金币充值
+        /// </summary>
+        public bool IsCoinOnly { get; set; }
+
+        public string UserId => userId;
+    }
+}

@@ -1,0 +1,28 @@
+namespace LocalManagement
+{
+    /// <summary>
+    /// Stand-in for the string table the V2 view models look their hidden strings up in
+    /// (ResourceHost.StringTable.Get / GetString / paDV34NEFW with a number). It decodes nothing:
+    /// every lookup gives an empty string.
+    /// </summary>
+    internal static class ResourceHost
+    {
+        internal static class StringTable
+        {
+            public static string Get(int id)
+            {
+                return string.Empty;
+            }
+
+            public static string GetString(int id)
+            {
+                return string.Empty;
+            }
+
+            public static string paDV34NEFW(int id)
+            {
+                return string.Empty;
+            }
+        }
+    }
+}

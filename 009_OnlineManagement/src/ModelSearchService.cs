@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using PelneZa;
+
+namespace OnlineManagement
+{
+    /// <summary>
+    /// Search suggestions for the online resource search box.
+    /// </summary>
+    public class ModelSearchService
+    {
+        public static ModelSearchService Instance { get; } = new ModelSearchService();
+
+        /// <summary>
+        /// Suggestion path on the main API; a setting, default as the home page search uses.
+        /// </summary>
+        public static string SearchInfoPath { get; set; } = "api/search/info";
+
+        /// <summary>
+        /// The server's suggestions for the text; an empty list when the request fails.
+        /// </summary>
+        public async Task<IEnumerable<string>> SearchAsync(string keyword)
+        {
+            try
+            {
+                var result = await GlobalInfo.Web.GetAsync<WebResult<List<string>>>(SearchInfoPath, new { keyword });
+                if (result != null && result.IsOk && result.data != null)
+                    return result.data;
+            }
+            catch (System.Exception e)
+            {
+                GlobalInfo.Log.Error(e);
+            }
+            return new List<string>();
+        }
+    }
+}
