@@ -69,6 +69,28 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 以 multipart/form-data POST：formFields 为文本部分，fileFields 每个路径作为其字段名下的文件部分；应答的 JSON 转成 T
+        /// </summary>
+        public async Task<T> PostFilesAsync<T>(string apiPath, IDictionary<string, object> formFields, IDictionary<string, List<string>> fileFields)
+        {
+            using (var content = new MultipartFormDataContent())
+            {
+                if (formFields != null)
+                    foreach (var field in formFields)
+                        if (field.Value != null)
+                            content.Add(new StringContent(ValueText(field.Value)), field.Key);
+                if (fileFields != null)
+                    foreach (var field in fileFields)
+                        foreach (var path in field.Value ?? new List<string>())
+                            content.Add(new ByteArrayContent(System.IO.File.ReadAllBytes(path)), field.Key, System.IO.Path.GetFileName(path));
+                using (var response = await Http.PostAsync(ResolveUrl(apiPath), content).ConfigureAwait(false))
+                {
+                    return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                }
+            }
+        }
+
+        /// <summary>
         /// 以表单 POST 参数对象，返回应答文本
         /// </summary>
         public static async Task<string> PostAsync(string url, object pars)

@@ -28,6 +28,11 @@ namespace PelneZa
 
         public int ll_id { get; set; }
 
+        /// <summary>
+        /// 封面的本地缓存路径
+        /// </summary>
+        public string CoverImageLocalPath { get; set; }
+
         public int package_id { get; set; }
 
         public int source { get; set; }

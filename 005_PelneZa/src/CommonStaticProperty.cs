@@ -33,7 +33,7 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         private CommonStaticProperty()
         {
-
+            _WinInfo = new PelneZa.Models.WinConfigInfo();
         }
 
         #region 配置属性
@@ -62,6 +62,11 @@ namespace PelneZa
             set { _WinInfo = value; }
         }
 
+
+        /// <summary>
+        /// 对比列表（保存在窗口配置中）
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<ComparData> CompareCache => WinInfo.ComparDatas;
 
         private PelneZa.Models.SigninInfo _SigninInfo;
 
@@ -122,7 +127,7 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowFirstView(object a)
         {
-
+            PelneZa.ViewModels.Max.FirstDragDropViewModel.Show();
         }
 
         /// <summary>

@@ -96,10 +96,11 @@ namespace PelneZa
         /// <summary>
         /// Adds value under key unless the key is already there.
         /// </summary>
-        public static void DictionaryAddKey<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
+        public static void DictionaryAddKey<TKey, TValue>(IDictionary<TKey, List<TValue>> dictionary, TKey key, TValue value)
         {
-            if (!dictionary.ContainsKey(key))
-                dictionary.Add(key, value);
+            if (!dictionary.TryGetValue(key, out var list))
+                dictionary[key] = list = new List<TValue>();
+            list.Add(value);
         }
     }
 }

@@ -56,6 +56,11 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 运行 action，异常记入日志而不抛出
+        /// </summary>
+        public static void SafeRun(Action action) => TryRun(action, false);
+
+        /// <summary>
         /// 在界面线程运行 action；isAsync 时不等待其完成
         /// </summary>
         public static void InvokeOnUiThread(Action action, bool isAsync = false)

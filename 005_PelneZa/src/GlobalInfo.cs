@@ -324,7 +324,22 @@ namespace PelneZa
         /// <returns>是否拥有权限</returns>
         public static bool IsHaveCompanyPermission(Permissions permissions, bool isShowDialog = false, bool isNeedTip = true)
         {
-            return true;
+            // 个人版没有企业权限的限制
+            if (!IsEnterprise)
+                return true;
+            var companyPermission = CompanyPermission;
+            if (companyPermission == null)
+            {
+                if (isNeedTip)
+                    Log.Warn("企业权限尚未获取");
+                return false;
+            }
+            if (companyPermission.is_root_role == 1)
+                return true;
+            var has = companyPermission.purview_node != null && System.Array.IndexOf(companyPermission.purview_node, permissions) >= 0;
+            if (!has && isShowDialog)
+                Tip.ShowCenterTip("没有此操作的权限");
+            return has;
         }
 
         /// <summary>

@@ -133,6 +133,31 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 下载地址的内容；jsessionId 不为空时带上 JSESSIONID，autoSwitchSSL 时 https 失败后改用 http 再试；失败时为 null
+        /// </summary>
+        public static byte[] DownloadByte(this string url, string jsessionId = null, bool autoSwitchSSL = false)
+        {
+            using (var client = new System.Net.WebClient())
+            {
+                if (!string.IsNullOrEmpty(jsessionId))
+                    client.Headers.Add(System.Net.HttpRequestHeader.Cookie, "JSESSIONID=" + jsessionId);
+                try
+                {
+                    return client.DownloadData(url);
+                }
+                catch (System.Net.WebException) when (autoSwitchSSL && url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                {
+                    return client.DownloadData("http://" + url.Substring("https://".Length));
+                }
+                catch (System.Net.WebException e)
+                {
+                    GlobalInfo.Log.Warn("下载失败：" + url, e);
+                    return null;
+                }
+            }
+        }
+
+        /// <summary>
         /// 记录异常到日志
         /// </summary>
         public static void AddErrorLog(this Exception e, string message = null)

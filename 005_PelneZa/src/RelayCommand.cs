@@ -6,8 +6,21 @@ namespace PelneZa
 {
     public class RelayCommand : ICommand
     {
-        private readonly Action<object> exec;
-        private readonly Func<object, bool> canExec;
+        private Action<object> exec;
+        private Func<object, bool> canExec = p => true;
+
+        public RelayCommand() { }
+
+        /// <summary>
+        /// 执行的操作
+        /// </summary>
+        public Action<object> ExecuteAction { get => exec; set => exec = value; }
+
+        /// <summary>
+        /// 能否执行（为空时总能执行）
+        /// </summary>
+        public Func<object, bool> CanExecuteAction { get => canExec; set => canExec = value ?? (p => true); }
+
         /// <summary>
         /// A null canExecute means the command is always enabled. CanExecuteChanged is never raised
         /// here, so the enable state is queried only when WPF asks.

@@ -21,8 +21,13 @@ namespace LocalManagement
     /// <summary>
     /// 程序缓存
     /// </summary>
-    public abstract class GlobalCache
+    public abstract partial class GlobalCache
     {
+        /// <summary>
+        /// The signed-in user's id as a number (0 when nobody is signed in).
+        /// </summary>
+        public static int Username => Convert.ToInt32(GlobalInfo.UserInfo?.userId);
+
         /// <summary>
         /// 是否急速添加
         /// </summary>
@@ -47,7 +52,7 @@ namespace LocalManagement
         /// 本地图片缓存文件夹
         /// </summary>
         public static string LocalManagementImageDir
-            => EnvironmentUtil.UserCacheDir + @"\LocalManagement\Image";
+            => KuCommonLibrary.AppDirectory.CacheDirectory + @"\LocalManagement\Image";
 
         public static bool IsFixedSize { get; set; }
 
@@ -66,17 +71,17 @@ namespace LocalManagement
             {
                 // In the enterprise edition the team space id is used instead of the user uid, so
                 // all members of a team share cache entries.
-                if (ClientInfo.IsEnterpriseVersion && SettingBus.GetEnterprise() is { } enterprise)
+                if (GlobalInfo.IsEnterprise && GlobalInfo.CompanyInfo is { } enterprise)
                 {
                     user = enterprise.team_team_space_id.ToString();
                 }
-                else if (SettingBus.GetUser() is { } us)
+                else if (GlobalInfo.UserInfo is { } us)
                 {
                     user = us.UserUid.ToString();
                 }
             }
 
-            string org = ClientInfo.IsEnterpriseVersion ? "enterprise" : "personal";
+            string org = GlobalInfo.IsEnterprise ? "enterprise" : "personal";
 
             // Parts are joined with no separator. With the enterprise edition, team space id 12
             // and describe "分类", the key is "enterprise12" + dataType + "分类". Without an account,
@@ -151,20 +156,20 @@ namespace LocalManagement
         /// </summary>
         public static async void FullSearchToPush()
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return;
             }
 
-            Log.Info("开始设置本地资源对应的文件状态");
+            GlobalInfo.Log.Info("开始设置本地资源对应的文件状态");
 
             // ExecuteTask is handed an async lambda, so it yields a task that wraps the inner
             // task. The first await unwraps to the inner task and the second gives the list.
-            List<ThingInfo> localResInfos = await await NasUtil.ExecuteTask(async () => await MyAddDbUtil.GetAllLocalRes());
+            List<ThingInfo> localResInfos = await await NasUtil.ExecuteTask(async () => await MyAddDbUtil.GetAllLocalRes(true));
 
             // The local list is read before this check. When the enterprise edition has no NAS
             // connection, nothing is reported to the server.
-            if (ClientInfo.IsEnterpriseVersion && !ClientInfo.IsConnectNas)
+            if (GlobalInfo.IsEnterprise && !NasUtil.IsConnect)
             {
                 return;
             }
@@ -193,11 +198,11 @@ namespace LocalManagement
 
             if (setRes.IsOk)
             {
-                Log.Info(string.Format("设置生产任务 {0} 个对应的文件状态成功！", localResIds.Count));
+                GlobalInfo.Log.Info(string.Format("设置生产任务 {0} 个对应的文件状态成功！", localResIds.Count));
             }
             else
             {
-                Log.Info(string.Format("后台设置生产任务 {0} 个对应的文件状态失败！", localResIds.Count));
+                GlobalInfo.Log.Info(string.Format("后台设置生产任务 {0} 个对应的文件状态失败！", localResIds.Count));
             }
         }
         #endregion
@@ -205,7 +210,7 @@ namespace LocalManagement
         #region 方法 public static async Task<List<TagNode>> GetTagListAsync(DataType dataType, bool isReadCache)
         public static async Task<List<TagNode>> GetTagListAsync(DataType dataType, bool isReadCache)
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return new List<TagNode>();
             }
@@ -220,7 +225,7 @@ namespace LocalManagement
         #region 方法 public static async Task<TagNode> GetTagAsync(DataType dataType, int id)
         public static async Task<TagNode> GetTagAsync(DataType dataType, int id)
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return null;
             }
@@ -233,7 +238,7 @@ namespace LocalManagement
         #region 方法 public static void SetTagList(DataType dataType, List<TagNode> list)
         public static void SetTagList(DataType dataType, List<TagNode> list)
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return;
             }
@@ -254,7 +259,7 @@ namespace LocalManagement
         #region 方法 public static async Task<List<CommonModel>> GetStyleListAsync(DataType dataType, bool isReadCache)
         public static async Task<List<CommonModel>> GetStyleListAsync(DataType dataType, bool isReadCache)
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return new List<CommonModel>();
             }
@@ -280,7 +285,7 @@ namespace LocalManagement
                 return cacheList;
             }
 
-            var list = await PersonalApi.GetStyleListAsync(dataType);
+            var list = await Apis.PersonalApi.GetStyleListAsync(dataType);
 
             // An empty result is not cached, so the next call queries the server again.
             if (list.Any())
@@ -318,7 +323,7 @@ namespace LocalManagement
         /// </summary>
         public static List<LocalClassifyInfo> GetClassifyList(DataType dataType, bool isReadCache)
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return new List<LocalClassifyInfo>();
             }
@@ -370,7 +375,7 @@ namespace LocalManagement
         #region 方法 public static List<RendererTypeInfo> GetRendererTypeList(DataType dataType, bool isReadCache = true)
         public static List<RendererTypeInfo> GetRendererTypeList(DataType dataType, bool isReadCache = true)
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return new List<RendererTypeInfo>();
             }
@@ -445,7 +450,7 @@ namespace LocalManagement
         #region 方法 public static void SetRendererTypeList(DataType dataType, List<RendererNode> list)
         public static void SetRendererTypeList(DataType dataType, List<RendererNode> list)
         {
-            if (SettingBus.GetUser() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return;
             }
@@ -539,7 +544,7 @@ namespace LocalManagement
                 // same cached file. If separator is empty, the whole URL is hashed.
                 if (!string.IsNullOrEmpty(separator))
                 {
-                    url = url.Split(separator, StringSplitOptions.None).FirstOrDefault();
+                    url = url.Split(new[] { separator }, StringSplitOptions.None).FirstOrDefault();
                 }
 
                 string fileName = StringUtil.GetMd5(url);
@@ -558,7 +563,7 @@ namespace LocalManagement
             {
                 // Any failure here gives "", the same result as an empty url, so callers cannot
                 // tell the two cases apart.
-                Log.Error(ex);
+                GlobalInfo.Log.Error(ex);
                 cacheUrl = "";
             }
 
@@ -621,7 +626,7 @@ namespace LocalManagement
         public static async Task<bool> EnsureLogin()
         {
             // The check is synchronous; it is wrapped in a task for awaiting callers.
-            return await Task.FromResult(SettingBus.GetUser() != null);
+            return await Task.FromResult(GlobalInfo.UserInfo != null);
         }
         #endregion
 
@@ -638,7 +643,26 @@ namespace LocalManagement
                 return;
             }
 
-            IoC.Get<IBrowserService>().Invoke(url, null);
+            IoC.Get<IBrowserService>().Open(url, null);
+        }
+
+        /// <summary>
+        /// Opens the address in the system browser, or in the client's browser (OpenWithSignin
+        /// included).
+        /// </summary>
+        public static void OpenBrowserUrl(string url, Enums.OpenBrowserType type)
+        {
+            if (string.IsNullOrEmpty(url))
+            {
+                return;
+            }
+
+            if (type == Enums.OpenBrowserType.OpenWhitSystemBrowser)
+            {
+                System.Diagnostics.Process.Start(url);
+                return;
+            }
+            OpenBrowserUrl(url);
         }
         #endregion
 
@@ -749,12 +773,12 @@ namespace LocalManagement
         public static bool IsSuccessConnectNas(ScreenEx screen = null)
         {
             // The personal edition has no NAS, so it always passes.
-            if (!ClientInfo.IsEnterpriseVersion)
+            if (!GlobalInfo.IsEnterprise)
             {
                 return true;
             }
 
-            if (ClientInfo.IsConnectNas)
+            if (NasUtil.IsConnect)
             {
                 return true;
             }
@@ -782,12 +806,12 @@ namespace LocalManagement
         {
             // Only the enterprise edition with MySQL creates tables; every other case does
             // nothing.
-            if (!ClientInfo.IsEnterpriseVersion)
+            if (!GlobalInfo.IsEnterprise)
             {
                 return;
             }
 
-            if (ClientInfo.IsUseMySql)
+            if (NasUtil.IsUseMySql)
             {
                 var localDbUtil = new EnterpriseMyAddMySqlDb();
                 await localDbUtil.InitTable();

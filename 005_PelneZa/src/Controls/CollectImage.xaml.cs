@@ -19,7 +19,8 @@ namespace PelneZa.Controls
 
         public string CacheImageUrl
         {
-            get;set;
+            get => (string)GetValue(CacheImageUrlProperty);
+            set => SetValue(CacheImageUrlProperty, value);
         }
 
         private static async void OnCacheImageUrlPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)

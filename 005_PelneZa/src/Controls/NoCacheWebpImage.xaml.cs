@@ -17,7 +17,8 @@ namespace PelneZa.Controls
         
         public string ImageUrl
         {
-            get; set;
+            get => (string)GetValue(CacheImageUrlProperty);
+            set => SetValue(CacheImageUrlProperty, value);
         }
 
         private static async void OnImageUrlPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)

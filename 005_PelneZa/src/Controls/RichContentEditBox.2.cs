@@ -34,7 +34,7 @@ namespace PelneZa.Controls
             ImagesDeleteCommand = new RelayCommand
             {
                 CanExecuteAction = CanDeleteImages,
-                ExecuteAction = DeleteImages
+                ExecuteAction = o => DeleteImages()
             };
             SelectEmojiCommand = new RelayCommand
             {
@@ -60,8 +60,9 @@ namespace PelneZa.Controls
         {
             return null;
         }
-        private void CanDeleteImages(object parameter)
+        private bool CanDeleteImages(object parameter)
         {
+            return true;
         }
         private void DeleteImages()
         {
@@ -78,7 +79,11 @@ namespace PelneZa.Controls
         /// </summary>
         public event RoutedEventHandler SendClick;
 
-        public string SendButtonContent { get; set; }
+        public string SendButtonContent
+        {
+            get => (string)GetValue(SendButtonContentProperty);
+            set => SetValue(SendButtonContentProperty, value);
+        }
         public RelayCommand SelectEmojiCommand { get; }
         public RelayCommand ImagesDeleteCommand { get; }
     }

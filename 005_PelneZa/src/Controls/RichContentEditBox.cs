@@ -119,9 +119,9 @@ namespace PelneZa.Controls
             flowDocument.Blocks.Add(new Paragraph());
             flowDocument.Blocks.Add(new Paragraph(p));
             var richTextBlock = (RichTextBox)GetTemplateChild("Part_RichTextBlock");
-            richTextBlock.Document = flowDocument;
             if (richTextBlock != null)
             {
+                richTextBlock.Document = flowDocument;
                 richTextBlock.Loaded += (_, __) =>
                 {
                     // The more button shows only when the laid-out content is taller than two
@@ -208,5 +208,10 @@ namespace PelneZa.Controls
         /// 点击的图片
         /// </summary>
         public string Image { get; set; }
+
+        /// <summary>
+        /// 被点击图片的链接
+        /// </summary>
+        public string ItemLink { get; set; }
     }
 }

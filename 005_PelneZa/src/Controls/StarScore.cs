@@ -243,7 +243,7 @@ namespace PelneZa.Controls
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object ResolvePropertyName(int a){
-            return null;
+            return RuntimeBootstrap.Bootstrap.kcCrrJFK0Q(a);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static bool CanHandleInput(){

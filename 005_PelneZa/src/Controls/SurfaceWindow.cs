@@ -122,7 +122,7 @@ namespace PelneZa.Controls {
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object LookupPropertyName(int a){
-            return null;
+            return RuntimeBootstrap.Bootstrap.kcCrrJFK0Q(a);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void RegisterWindowTemplates(){

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace KuCommonLibrary
@@ -117,6 +119,21 @@ namespace KuCommonLibrary
 
     public static class PathUtil
     {
+        /// <summary>
+        /// 给出的文件与文件夹（含子目录）中，扩展名属于该数据类型的源文件
+        /// </summary>
+        public static List<string> GetResPaths(PelneZa.DataType dataType, string[] paths)
+        {
+            var extensions = new HashSet<string>(PelneZa.EnumHelper.TypeExtensions(dataType), StringComparer.OrdinalIgnoreCase);
+            var result = new List<string>();
+            foreach (var path in paths ?? new string[0])
+            {
+                var files = Directory.Exists(path) ? Directory.GetFiles(path, "*", SearchOption.AllDirectories) : File.Exists(path) ? new[] { path } : new string[0];
+                result.AddRange(files.Where(f => extensions.Contains(Path.GetExtension(f).TrimStart('.'))));
+            }
+            return result;
+        }
+
         /// <summary>
         /// 删除 NAS 上的文件，只读属性先去掉
         /// </summary>

@@ -66,7 +66,7 @@ namespace PelneZa.Utils
         /// <returns></returns>
         private async Task ProcessTask(object taskObj)
         {
-            if (_isDispose) return;
+            if (IsDisposed) return;
             _taskQueue.Enqueue(taskObj);
 
             // Only the caller whose item made the queue non-empty drains it. Later callers return
@@ -167,7 +167,7 @@ namespace PelneZa.Utils
         /// <returns></returns>
         private async Task ProcessTask(object taskObj)
         {
-            if (_isDisposed) return;
+            if (IsDisposed) return;
             _taskStack.Push(taskObj);
 
             // Same rule as the queue: only the caller that pushed onto an empty stack drains it.

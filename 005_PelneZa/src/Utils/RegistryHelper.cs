@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Security;
 using Microsoft.Win32;
+using RalriLia.Utility;
 
 namespace PelneZa.Utils
 {

@@ -20,8 +20,8 @@ namespace LocalManagement.Apis
                 // This timeout covers the whole send, including every image, not each file
                 // separately.
                 client.Timeout = System.TimeSpan.FromSeconds(30);
-                using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, GlobalConfig.IsEnterprise ? UrlMyAddEnterprise.VrUpload : UrlMyAdd.VrUpload);
-                long userId = HttpHelper.Instance.UserId;
+                using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, GlobalInfo.IsEnterprise ? UrlMyAddEnterprise.VrUpload : UrlMyAdd.VrUpload);
+                long userId = System.Convert.ToInt64(GlobalInfo.UserInfo?.userId);
                 request.Headers.Add(ResourceStrings.ResourceLookup.GetResource(54160), ClientInfo.Platform);
                 request.Headers.Add(ResourceStrings.ResourceLookup.GetResource(54186), ClientInfo.Current.Version.Major.ToString());
                 request.Headers.Add(ResourceStrings.ResourceLookup.GetResource(54210), ClientInfo.DeviceId);
@@ -87,7 +87,7 @@ namespace LocalManagement.Apis
 
         public static async Task<WebResult<int>> CheckPanoramaAsync(int id)
         {
-            return await HttpHelper.Instance.PostAsync<WebResult<int>>(GlobalConfig.IsEnterprise ? UrlMyAddEnterprise.VrCheckCompositeStatus : UrlMyAdd.VrCheckCompositeStatus, new
+            return await GlobalInfo.Web.PostAsync<WebResult<int>>(GlobalInfo.IsEnterprise ? UrlMyAddEnterprise.VrCheckCompositeStatus : UrlMyAdd.VrCheckCompositeStatus, new
             {
                 id
             }, true);
@@ -95,7 +95,7 @@ namespace LocalManagement.Apis
 
         public static async Task<WebResult<PanoramaDetailApiInfo>> GetPanoramaDetailAsync(int id)
         {
-            return await HttpHelper.Instance.PostAsync<WebResult<PanoramaDetailApiInfo>>(GlobalConfig.IsEnterprise ? UrlMyAddEnterprise.VrDetail : UrlMyAdd.VrDetail, new
+            return await GlobalInfo.Web.PostAsync<WebResult<PanoramaDetailApiInfo>>(GlobalInfo.IsEnterprise ? UrlMyAddEnterprise.VrDetail : UrlMyAdd.VrDetail, new
             {
                 id
             }, true);
@@ -105,7 +105,7 @@ namespace LocalManagement.Apis
         {
             // The ids are sent comma-joined, so [3, 7, 9] becomes "3,7,9". An empty list sends an
             // empty string.
-            return await HttpHelper.Instance.PostAsync<WebResult<bool>>(GlobalConfig.IsEnterprise ? UrlMyAddEnterprise.VrDelete : UrlMyAdd.VrDelete, new
+            return await GlobalInfo.Web.PostAsync<WebResult<bool>>(GlobalInfo.IsEnterprise ? UrlMyAddEnterprise.VrDelete : UrlMyAdd.VrDelete, new
             {
                 id = string.Join(",", ids)
             }, true);

@@ -42,7 +42,7 @@ namespace LocalManagement.Controls {
                         // Uniform, and a 640x480 file gets None.
                         if (containerWidth > 0 || containerHeight > 0) {
                           System.Windows.Size pixelSize =
-                              PelneZa.ImageProcessing.GetImagePixels(fileName);
+                              PelneZa.ImageUtil.GetImageSize(fileName);
                           if (pixelSize.Width > containerWidth ||
                               pixelSize.Height > containerHeight) {
                             stretch = System.Windows.Media.Stretch.Uniform;
@@ -51,15 +51,15 @@ namespace LocalManagement.Controls {
                           }
                         }
                         if (isOriginalSize) {
-                          return Tuple.Create(PelneZa.ImageUtil.LoadBitmapSource(fileName),
+                          return Tuple.Create(PelneZa.ImageUtil.GetOriginalPicture(fileName),
                                               stretch);
                         } else {
-                          PelneZa.ThumbnailGenerationOptions thumbnailOptions =
-                              new PelneZa.ThumbnailGenerationOptions(
-                                  imageSize, PelneZa.ThumbnailGenerationFlags.KeepRatio);
+                          DependNetLib.FreeImageUtil.ThumbnailGenerationOptions thumbnailOptions =
+                              new DependNetLib.FreeImageUtil.ThumbnailGenerationOptions(
+                                  imageSize, DependNetLib.FreeImageUtil.ThumbnailGenerationFlags.KeepRatio);
                           bool imageCorrupted = false;
                           return Tuple.Create(
-                              PelneZa.ImageUtil.GenerateOrLoadThumbail(
+                              PelneZa.ImageUtil.GetThumbnail(
                                   fileName, 1, thumbnailOptions, out imageCorrupted),
                               stretch);
                         }

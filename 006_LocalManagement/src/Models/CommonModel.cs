@@ -10,17 +10,37 @@ namespace LocalManagement.Models
         }
 
         /// <summary>
-        /// An item with its id and text, whether it can be picked and whether it starts picked, and
-        /// the objects it carries.
+        /// An item with its id and text, whether it shows a button icon and whether it can be
+        /// clicked, and the objects it carries.
         /// </summary>
-        public CommonModel(int id, string name, bool isEnabled = true, bool isSelected = false, object data = null, object extraData = null)
+        public CommonModel(int id, string name, bool isHaveBtnIcon = false, bool isCanBeClick = false, object data = null, object extraData = null)
         {
             this.id = id;
             this.name = name;
-            this.isEnabled = isEnabled;
-            this.isSelected = isSelected;
+            this.isHaveBtnIcon = isHaveBtnIcon;
+            this.isCanBeClick = isCanBeClick;
             this.data = data;
             this.extraData = extraData;
+        }
+
+        private bool isHaveBtnIcon;
+        /// <summary>
+        /// 是否显示按钮图标
+        /// </summary>
+        public bool IsHaveBtnIcon
+        {
+            get { return isHaveBtnIcon; }
+            set { Set(ref isHaveBtnIcon, value); }
+        }
+
+        private bool isCanBeClick;
+        /// <summary>
+        /// 是否可点击
+        /// </summary>
+        public bool IsCanBeClick
+        {
+            get { return isCanBeClick; }
+            set { Set(ref isCanBeClick, value); }
         }
 
         private int id;

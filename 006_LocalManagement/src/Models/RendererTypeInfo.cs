@@ -5,6 +5,18 @@ namespace LocalManagement.Models;
 /// </summary>
 public class RendererTypeInfo
 {
+    public RendererTypeInfo()
+    {
+    }
+
+    public RendererTypeInfo(int id, string key, string value, string simpleName)
+    {
+        Id = id;
+        Key = key;
+        Value = value;
+        SimpleName = simpleName;
+    }
+
     public string Key { get; set; }
     public string Value { get; set; }
     public int Id { get; set; }

@@ -420,6 +420,20 @@ namespace LocalManagement.Models
             _changeByRef = true;
         }
 
+        /// <summary>
+        /// 设置节点选中状态并确定是否执行命令
+        /// </summary>
+        /// <param name="value">是否选中</param>
+        /// <param name="isExecAction">是否执行选择节点的行为</param>
+        public void SetNodeIsSelect(bool value, bool isExecAction)
+        {
+            _changeByRef = isExecAction;
+
+            IsSelected = value;
+
+            _changeByRef = true;
+        }
+
         #region 非set操作
         /// <summary>
         /// 获取所有子节点集合

@@ -97,7 +97,7 @@ namespace LocalManagement.Utils
             var ext = new List<string>();
             ext.AddRange(dataType.TypeExtensions());
             // Video extensions are always offered, whatever dataType is.
-            ext.AddRange(DataTypes.AllVideo);
+            ext.AddRange(DataType.Video.TypeExtensions());
             var extDistinc = ext.Select(t => $"*.{t}").ToList();
             dlg.Title = "选择文件";
             // The first filter entry covers all extensions together (commas in the label,

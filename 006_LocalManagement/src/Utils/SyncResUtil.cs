@@ -100,7 +100,7 @@ namespace LocalManagement.Utils
                 GlobalInfo.Log.Debug($"上传无法成功：{result.msg}");
                 if (isShowTip)
                 {
-                    MessageBoxUtil.ShowError($"上传无法成功：{result.msg}");
+                    GlobalInfo.Tip.ShowCenterTip($"上传无法成功：{result.msg}");
                 }
                 return false;
             }
@@ -246,7 +246,7 @@ namespace LocalManagement.Utils
                 {
                     if (isShowTip)
                     {
-                        MessageBoxUtil.ShowError("封面图文件不存在");
+                        GlobalInfo.Tip.ShowCenterTip("封面图文件不存在");
                     }
                     return null;
                 }
@@ -282,7 +282,7 @@ namespace LocalManagement.Utils
                 {
                     if (isShowTip)
                     {
-                        MessageBoxUtil.ShowError("缩略图生成失败");
+                        GlobalInfo.Tip.ShowCenterTip("缩略图生成失败");
                     }
                     return null;
                 }
@@ -294,9 +294,9 @@ namespace LocalManagement.Utils
 
                 //在云端里获取图片上传前的url
                 GetCoverApiInfo result = await MyAddApi.GetMyAddApi().GetResCoverOssInfoAsync(
-                     imageName,
-                     fileSize,
                      fileExt,
+                     fileSize,
+                     EncryptHelp.GetMD5HashFromFile(fileName),
                      imgWidth,
                      imgHeight);
 
@@ -304,7 +304,7 @@ namespace LocalManagement.Utils
                 {
                     if (isShowTip)
                     {
-                        MessageBoxUtil.ShowError("获取封面图OSS信息失败");
+                        GlobalInfo.Tip.ShowCenterTip("获取封面图OSS信息失败");
                     }
                     return null;
                 }
@@ -341,7 +341,7 @@ namespace LocalManagement.Utils
                     {
                         if (isShowTip)
                         {
-                            MessageBoxUtil.ShowError("封面图上传失败");
+                            GlobalInfo.Tip.ShowCenterTip("封面图上传失败");
                         }
                         return null;
                     }
@@ -349,9 +349,9 @@ namespace LocalManagement.Utils
                     // An object already in the bucket only counts once the server records it here;
                     // if this fails, null is still returned.
                     var result2 = await MyAddApi.GetMyAddApi().SetResCoverOssInfoAsync(
-                        imageName,
-                        fileSize,
                         fileExt,
+                        fileSize,
+                        EncryptHelp.GetMD5HashFromFile(fileName),
                         imgWidth,
                         imgHeight,
                         result.file_url);
@@ -360,7 +360,7 @@ namespace LocalManagement.Utils
                     {
                         if (isShowTip)
                         {
-                            MessageBoxUtil.ShowError("封面图上传失败");
+                            GlobalInfo.Tip.ShowCenterTip("封面图上传失败");
                         }
                         return null;
                     }
@@ -374,7 +374,7 @@ namespace LocalManagement.Utils
                 GlobalInfo.Log.Error(err);
                 if (isShowTip)
                 {
-                    MessageBoxUtil.ShowError("封面图上传失败");
+                    GlobalInfo.Tip.ShowCenterTip("封面图上传失败");
                 }
             }
             return null;
@@ -397,9 +397,9 @@ namespace LocalManagement.Utils
 
                 //在云端里获取文件上传前的url
                 GetCoverApiInfo result = await MyAddApi.GetMyAddApi().GetResFileOssInfoAsync(
-                     Path.GetFileNameWithoutExtension(resFile),
+                     Path.GetExtension(resFile),
                      new FileInfo(resFile).Length,
-                     Path.GetExtension(resFile));
+                     EncryptHelp.GetMD5HashFromFile(resFile));
 
                 if (result != null)
                 {
@@ -429,9 +429,9 @@ namespace LocalManagement.Utils
                         if (ossSuccess.HttpStatusCode == HttpStatusCode.OK)
                         {
                             var resultApi = await MyAddApi.GetMyAddApi().SetResFileOssInfoAsync(
-                                Path.GetFileNameWithoutExtension(resFile),
-                                new FileInfo(resFile).Length,
                                 Path.GetExtension(resFile),
+                                new FileInfo(resFile).Length,
+                                EncryptHelp.GetMD5HashFromFile(resFile),
                                 result.file_url);
                             if (resultApi.IsOk)
                             {
@@ -486,7 +486,7 @@ namespace LocalManagement.Utils
             else
             {
                 //文件夹资源 需要把文件夹全部多少大小记下
-                var size = Local.GetDirectorySize(resDir);
+                var size = NasUtil.GetDirectoryLength(resDir);
                 return size;
             }
         }
@@ -510,16 +510,16 @@ namespace LocalManagement.Utils
                         var filePath = path;
                         if (is64)
                         {
-                            filePath = FileUtil.DecodeBase64(path);
+                            filePath = StringUtil.DecodeBase64(path);
                         }
                         if (File.Exists(filePath))
                         {
-                            totalSize += Local.GetFileSize(filePath);
+                            totalSize += new FileInfo(filePath).Length;
                         }
                         else
                         {
                             // Any path that is not an existing file is measured as a directory.
-                            totalSize += Local.GetDirectorySize(filePath);
+                            totalSize += NasUtil.GetDirectoryLength(filePath);
                         }
                     }
 

@@ -289,7 +289,7 @@ namespace LocalManagement.ViewModels
                 {
                     GlobalCache.LocalPluginConfig.SetElement(new XElement("LocalManagementItemHeight", itemHeight));
 
-                    BehaviorHelper.Record(Enums.BehaviorUid.ChangeImageItemHeight.ToString());
+                    BehaviorHelper.Record(BehaviorUid.ChangeImageItemHeight.ToString());
 
                     return Task.Delay(2000);
                 });
@@ -442,7 +442,7 @@ namespace LocalManagement.ViewModels
             // Invoke blocks the calling thread until the reload is done.
             Application.Current.Dispatcher.Invoke(ReloadViewData);
 
-            BehaviorHelper.Record(Enums.BehaviorUid.RefreshResListBtn.ToString());
+            BehaviorHelper.Record(BehaviorUid.RefreshResListBtn.ToString());
         }
 
         /// <summary>
@@ -535,7 +535,7 @@ namespace LocalManagement.ViewModels
             await AddMainViewModel.Show(CurrentDataType);
 
             // The behavior id carries the data type as a suffix, for example "AddResBtn_Image".
-            BehaviorHelper.Record(string.Format("{0}_{1}", Enums.BehaviorUid.AddResBtn.ToString(), CurrentDataType));
+            BehaviorHelper.Record(string.Format("{0}_{1}", BehaviorUid.AddResBtn.ToString(), CurrentDataType));
         }
 
         /// <summary>
@@ -587,7 +587,7 @@ namespace LocalManagement.ViewModels
             {
                 // The list is reloaded before the flags change, so the reload happens only when
                 // switching panels, not on repeated clicks on the panel already shown.
-                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: Enums.BehaviorUid.ClickClassify);
+                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: BehaviorUid.ClickClassify);
 
                 IsShowDownload = true;
 
@@ -612,7 +612,7 @@ namespace LocalManagement.ViewModels
             {
                 // Same as the online click: reload only when switching to the local panel, then
                 // show local and hide download.
-                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: Enums.BehaviorUid.ClickClassify);
+                MyAddListViewModel.LoadViewData(reCalcPage: true, behaviorUid: BehaviorUid.ClickClassify);
 
                 IsShowDownload = false;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
 using Panorama.Models;
-using static Panorama.API.API;
 
 namespace Panorama.API
 {

@@ -1,5 +1,4 @@
 using PelneZa;
-using Panorama.Controls;
 using Panorama.Models;
 using Panorama.ViewModels;
 using System;

@@ -34,11 +34,26 @@ namespace PelneZa.Options.ViewModels
         }
 
         /// <summary>
+        /// 在窗口中打开设置页，viewModel 为页面的数据上下文
+        /// </summary>
+        private static void ShowPage(FrameworkElement page, object viewModel = null)
+        {
+            page.DataContext = viewModel;
+            var window = new Window { Content = page, SizeToContent = SizeToContent.WidthAndHeight, Owner = GlobalInfo.MainWindow?.IsLoaded == true ? GlobalInfo.MainWindow : null };
+            if (viewModel != null)
+            {
+                ScreenExtensions.TryActivateAsync(viewModel);
+                window.Closed += (s, e) => ScreenExtensions.TryDeactivateAsync(viewModel, true);
+            }
+            window.Show();
+        }
+
+        /// <summary>
         /// 超级仓库设置
         /// </summary>
         public void ShowStorageSettings()
         {
-            
+            ShowPage(new PelneZa.Views.Setting.StorageView());
         }
 
         /// <summary>
@@ -46,7 +61,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowEnterpriseStorageSettings()
         {
-            
+            ShowPage(new Views.EnterpriseStorageSettingsView());
         }
 
 
@@ -55,7 +70,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowTransfer()
         {
-            
+            ShowPage(new Views.EnterpriseTransferStorageView());
         }
 
         /// <summary>
@@ -63,7 +78,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowCache()
         {
-            
+            ShowPage(new Views.CacheView());
         }
 
         /// <summary>
@@ -71,7 +86,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowShortcutKey()
         {
-           
+            ShowPage(new PelneZa.Views.Setting.ShortcutKeyView(), new ShortcutKeyViewModel());
         }
 
         /// <summary>
@@ -79,7 +94,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowClientSettings()
         {
-            
+            ShowPage(new Views.ClientSettingsView());
         }
 
         /// <summary>
@@ -87,7 +102,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowRightClickMenuSettings()
         {
-            
+            ShowPage(new Views.RightClickMenuSettingsView());
         }
 
         /// <summary>
@@ -103,7 +118,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowSystemSettings()
         {
-            
+            ShowPage(new PelneZa.Views.Setting.SystemView(), new SystemSettingsViewModel());
         }
 
         /// <summary>
@@ -111,7 +126,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowUpdate()
         {
-            
+            GlobalInfo.WindowManager.ShowWindowAsync(new UpdateViewModel());
         }
 
         /// <summary>
@@ -119,7 +134,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowCustomerService()
         {
-            
+            GlobalInfo.Service.Invoke("【MENU】CUSTOMER_SERVICE");
         }
 
         /// <summary>

@@ -247,8 +247,8 @@ namespace PelneZa.Options.ViewModels
         public string LargerDrives()
         {
             // Takes the checked drive that sorts first by FormatFreeSize in descending order. For
-            // a drive with FullName "D:\", the result is "S_D:\Pirxiv".
-            return $"S_{DriveInfoCollections.Where(w => w.IsCheck == true).OrderByDescending(p => p.FormatFreeSize).FirstOrDefault().FullName}Pirxiv";
+            // a drive with FullName "D:\", the result is "S_D:\Pixiv".
+            return $"S_{DriveInfoCollections.Where(w => w.IsCheck == true).OrderByDescending(p => p.FormatFreeSize).FirstOrDefault().FullName}Pixiv";
         }
 
         /// <summary>

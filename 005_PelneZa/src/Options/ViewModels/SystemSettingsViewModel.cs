@@ -29,27 +29,27 @@ namespace PelneZa.Options.ViewModels
         }
 
         /// <summary>
-        /// The toggle fields start false. Nothing here loads them from saved settings.
+        /// The toggle fields start from the values saved in the program's appSettings.
         /// </summary>
         public SystemSettingsViewModel()
         {
-
+            bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["DoNotLoadedExceptionScript"], out _DoNotLoadedExceptionScript);
+            bool.TryParse(System.Configuration.ConfigurationManager.AppSettings["DoNotChangedUAC"], out _DoNotChangedUAC);
         }
 
         /// <summary>
-        /// The value saved is the opposite of the field's current value: a true field stores
-        /// "false".
+        /// Saves the flag the check box has just set.
         /// </summary>
         public void DoNotLoadedExceptionScriptChecked()
         {
-            SettingsHelper.UpdateSetting("DoNotLoadedExceptionScript", this._DoNotLoadedExceptionScript ? "false" : "true");
+            SettingsHelper.UpdateSetting("DoNotLoadedExceptionScript", this._DoNotLoadedExceptionScript ? "true" : "false");
         }
         /// <summary>
-        /// Same pattern: a true field stores "false" under the "DoNotChangedUAC" key.
+        /// Same for the "DoNotChangedUAC" key.
         /// </summary>
         public void DoNotChangedUACChecked()
         {
-            SettingsHelper.UpdateSetting("DoNotChangedUAC", this._DoNotChangedUAC ? "false" : "true");
+            SettingsHelper.UpdateSetting("DoNotChangedUAC", this._DoNotChangedUAC ? "true" : "false");
         }
     }
 }

@@ -3,6 +3,7 @@ using PelneZa.Model;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 namespace PelneZa.Options.ViewModels
 {
@@ -18,8 +19,17 @@ namespace PelneZa.Options.ViewModels
             set { if (_VersionCollections != value) _VersionCollections = value; }
         }
 
+        /// <summary>
+        /// 列出当前客户端版本（<see cref="GlobalInfo.FrameworVersion"/>），更新时间取版本文件的写入时间
+        /// </summary>
         public UpdateViewModel()
         {
+            VersionCollections = new ObservableCollection<ClientVersion>();
+            var version = GlobalInfo.FrameworVersion;
+            if (version != null)
+                VersionCollections.Add(new ClientVersion(version.version_name,
+                    version.update_info?.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList() ?? new List<string>(),
+                    System.IO.File.Exists(GlobalInfo.FrameworkVersionPath) ? System.IO.File.GetLastWriteTime(GlobalInfo.FrameworkVersionPath) : DateTime.Now) { Current = true });
         }
     }
 

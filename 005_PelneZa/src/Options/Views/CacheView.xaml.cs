@@ -7,7 +7,7 @@ namespace PelneZa.Options.Views
     public partial class CacheView : UserControl
     {
         /// <summary>
-        /// The storyboard and flag are never assigned here, and both click handlers do nothing.
+        /// The storyboard is never assigned here; the flag is set while the cache is being cleaned.
         /// </summary>
         Storyboard storyboard_CleanerAnimation;
         private bool _isStarted;
@@ -17,9 +17,15 @@ namespace PelneZa.Options.Views
             InitializeComponent();
         }
 
-        private void StartedCleaning_Click(object sender, RoutedEventArgs e)
+        private async void StartedCleaning_Click(object sender, RoutedEventArgs e)
         {
-
+            if (_isStarted)
+                return;
+            _isStarted = true;
+            storyboard_CleanerAnimation?.Begin();
+            await System.Threading.Tasks.Task.Run(() => CoreUtil.TryRun(() => CoreUtil.ClearDir(KuCommonLibrary.AppDirectory.CacheDirectory)));
+            storyboard_CleanerAnimation?.Stop();
+            _isStarted = false;
         }
 
         private void Viewbox_MouseUp(object sender, RoutedEventArgs e)

@@ -33,7 +33,7 @@ namespace PelneZa.ViewModels.Max
         /// </summary>
         public static void Show()
         {
-            
+            WindowHelper.Show<CopyAuthorizeViewModel, PelneZa.Views.Max.CopyAuthorizeView>(true, System.Windows.Controls.Dock.Bottom);
         }
 
         /// <summary>

@@ -57,6 +57,9 @@ namespace PelneZa.ViewModels.Max
         /// <param name="sender"></param>
         public void DragScriptToMax(object sender)
         {
+            var script = System.IO.Path.Combine(WebHandle.KuMax.Launcher.Instance.DataPath, ScriptToolDeployViewModel.ScriptName);
+            if (sender is DependencyObject source && System.IO.File.Exists(script))
+                IsSuccess = DragDrop.DoDragDrop(source, new DataObject(DataFormats.FileDrop, new[] { script }), DragDropEffects.Copy) != DragDropEffects.None;
         }
 
         /// <summary>
@@ -81,6 +84,7 @@ namespace PelneZa.ViewModels.Max
         /// </summary>
         public static void Show()
         {
+            KuWeb.WebAPI.WindowHelper.Show<FirstDragDropViewModel, PelneZa.Views.Max.FirstDragDropView>(true, Dock.Bottom);
         }
     }
 }

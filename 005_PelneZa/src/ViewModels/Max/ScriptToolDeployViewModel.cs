@@ -40,8 +40,7 @@ namespace PelneZa.ViewModels.Max
         public const string ScriptName = "RalriLiaShowScriptTool.mse";
 
         /// <summary>
-        /// Starts out null; FindCustomer adds to it, so it must be assigned before a folder is
-        /// picked.
+        /// Filled by LoadData; FindCustomer adds to it.
         /// </summary>
         private ObservableCollection<MaxPathInfo> _items;
 
@@ -59,8 +58,8 @@ namespace PelneZa.ViewModels.Max
         /// </summary>
         public override void LoadData()
         {
-            // Loading closes the screen straight away, so the list is never filled from here.
-            this.TryClose();
+            // The list starts with the installations the script tool is already deployed to.
+            this.Items = new ObservableCollection<MaxPathInfo>(GlobalData.DefaultMaxInfo);
         }
 
         /// <summary>

@@ -11,9 +11,8 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<WebResult> DeleteEnterpriseResourcesAsync(string ids)
         {
-            // Every call here goes through a client built from Heatmap.Palette, so changing that
-            // argument moves all five requests at once; the third argument to PostAsync is passed
-            // as true in each case.
+            // Every call here goes through GlobalInfo.Web; the third argument to PostAsync is
+            // passed as true in each case.
             var model = GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.DelOnlineRes,
                 new OnlineIdsBody<string>(ids), true);
             // The request is started before the await, so it is already in flight when the task is

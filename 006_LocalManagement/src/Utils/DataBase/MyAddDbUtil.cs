@@ -20,7 +20,7 @@ namespace LocalManagement.Utils.DataBase
         /// </summary>
         public MyAddDbUtil(bool isRelated)
         {
-            if (LocalInfo.IsPersonalSystem)
+            if (!GlobalInfo.IsEnterprise)
             {
                 this.myDb = new PersonalMyAddDbUtil(isRelated);
             }
@@ -82,13 +82,13 @@ namespace LocalManagement.Utils.DataBase
             try
             {
                 #region 普通的屏幕
-                if (LocalInfo.IsPersonalSystem)
+                if (!GlobalInfo.IsEnterprise)
                 {
                     PersonalMyAddDbUtil personalMyAddDbUtilNoRelated = new PersonalMyAddDbUtil(false);
                     PersonalMyAddDbUtil personalMyAddDbUtil = new PersonalMyAddDbUtil(true);
                     // Each fixed drive has its own pair of databases, non-related and related, and
                     // both are read if present.
-                    List<DiskInfo> diskInfos = CommonUtils.GetAllFixedDrives(false);
+                    List<DiskInfo> diskInfos = DiskInfo.GetDiskInfo(false);
 
                     foreach (DiskInfo diskInfo in diskInfos)
                     {
@@ -161,11 +161,11 @@ namespace LocalManagement.Utils.DataBase
                 #endregion
 
                 #region 大平台一体机
-                else if (GlobalCache.IsEnterpriseSystem)
+                else if (GlobalInfo.IsEnterprise)
                 {
                     EnterpriseMyAddDbUtil enterpriseMyAddDbUtil = new EnterpriseMyAddDbUtil(true);
                     //获取已经关联的本地物品 listRes
-                    var listResAsync = enterpriseMyAddDbUtil.GetLocalResByUserId(null, PelneZa.GlobalCache.Username);
+                    var listResAsync = enterpriseMyAddDbUtil.GetLocalResByUserId(null, GlobalCache.Username);
 
                     List<LocalRes> listRes = await listResAsync;
 
@@ -180,7 +180,7 @@ namespace LocalManagement.Utils.DataBase
                     {
                         // Only the file name after the last backslash is kept, e.g. "a\b\c.png"
                         // becomes ".../res_images/c.png".
-                        resImg.ImageRelativePath = $@"{DirUtils.TypeAppDataLocalData}/res_images/{resImg.ImageRelativePath.Split('\\').LastOrDefault()}";
+                        resImg.ImageRelativePath = $@"{AppDir.LocalValueDir}/res_images/{resImg.ImageRelativePath.Split('\\').LastOrDefault()}";
                         if (false == imageDic.ContainsKey(resImg.ResId))
                         {
                             imageDic[resImg.ResId] = new List<LocalResImg>();
@@ -247,7 +247,7 @@ namespace LocalManagement.Utils.DataBase
             // Without a disk name the stored path is replaced by a path built from the item's Id.
             if (string.IsNullOrEmpty(diskName))
             {
-                resInfo.ResRelativePath = $@"{DirUtils.TypeAppDataLocalData}/res_images/{resInfo.Id}";
+                resInfo.ResRelativePath = $@"{AppDir.LocalValueDir}/res_images/{resInfo.Id}";
             }
             else if (!resInfo.ResRelativePath.Contains($"/{Define.LOCAL_RES_IMG_STORAGE_PATH}/"))
             {

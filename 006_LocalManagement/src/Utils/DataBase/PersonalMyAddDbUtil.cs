@@ -19,7 +19,9 @@ namespace LocalManagement.Utils.DataBase
         /// </summary>
         public PersonalMyAddDbUtil(bool isRelated)
         {
-            var dataDisk = @"E:\jaltemex-相关数据";
+            // The data folder is relative to the drive each method is given (IsExistDbFile joins
+            // the drive and this folder).
+            var dataDisk = @"jaltemex-相关数据";
             _relDir = Path.Combine(dataDisk, isRelated ? "jaltemex-嵌套数据库" : "jaltemex-本地数据库");
             // ResRelDir starts as the Resource subfolder but has a public setter, so it may not
             // stay in step with _relDir.

@@ -191,7 +191,7 @@ namespace LocalManagement.ViewModels.Home
             if (item is not null) SelectedHideItem = item;
 
             //记录行为
-            BehaviorHelper.Record(string.Format("{0}:{1}", Enums.BehaviorUid.ResDataType.ToString(), obj.DataType));
+            BehaviorHelper.Record(string.Format("{0}:{1}", BehaviorUid.ResDataType.ToString(), obj.DataType));
         }
         /// <summary>
         /// 排序数据类型列表
@@ -199,7 +199,7 @@ namespace LocalManagement.ViewModels.Home
         public void SortDataTypeList()
         {
             //安排更新常用按钮的工作
-            BehaviorHelper.Record(Enums.BehaviorUid.SetFrequentlyUsedDataTypeBtn.ToString());
+            BehaviorHelper.Record(BehaviorUid.SetFrequentlyUsedDataTypeBtn.ToString());
 
             //打开窗口
             new WindowManager().ShowWindowAsync(new SortDataTypeViewModel(this), null, new Dictionary<string, object> { ["Width"] = 326, ["Height"] = 490 });

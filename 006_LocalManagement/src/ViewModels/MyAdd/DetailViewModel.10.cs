@@ -20,7 +20,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         /// <param name="value">值，星的等级</param>
         /// <param name="isEdit">是否为编辑状态</param>
-        private async void SetIngInfoStarAsync(int value, bool isEdit)
+        public async void SetStars(bool isEdit, int value)
         {
             // Without resource info there is nothing to rate or send, so the rating is left
             // unchanged.

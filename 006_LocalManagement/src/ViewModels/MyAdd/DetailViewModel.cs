@@ -508,33 +508,6 @@ namespace LocalManagement.ViewModels.MyAdd
         }
 
         /// <summary>
-        /// 修改星级
-        /// </summary>
-        /// <param name="isEdit"></param>
-        /// <param name="value"></param>
-        public async void SetStars(bool isEdit, int value)
-        {
-            // Runs on a worker thread. A value of 0 keeps the previous starCount, so 0 cannot
-            // clear the rating here.
-            await Task.Run(() =>
-            {
-                if (value != 0)
-                {
-                    starCount = value;
-                }
-
-                // Writes locally only for edits that differ from the stored grade. For example, a
-                // grade of "3" and a value of 3 skips UpdateStar, while a value of 4 calls
-                // UpdateStar(4).
-                if (isEdit && this.ResInfo.Grade.ToDecimal() != value)
-                {
-                    //本地修改星级
-                    UpdateStar(value);
-                }
-            });
-        }
-
-        /// <summary>
         /// 打开风格视图
         /// </summary>
         public async void OpenStyleView()

@@ -101,7 +101,7 @@ namespace LocalManagement.ViewModels.MyAdd
           // Records that the file panel opened; the event text is the OpenFilterView description
           // followed by a looked-up resource string. It fires on every true assignment, even when
           // the value was already true.
-          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17520));
+          BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17520));
         }
       }
     }
@@ -156,7 +156,7 @@ namespace LocalManagement.ViewModels.MyAdd
         }
         if (value)
         {
-          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17626));
+          BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17626));
         }
       }
     }
@@ -205,7 +205,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckStyle, value);
         if (value)
         {
-          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17736));
+          BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17736));
         }
       }
     }
@@ -260,7 +260,7 @@ namespace LocalManagement.ViewModels.MyAdd
           // Tag data is reloaded each time the tag panel is opened, before the event is recorded,
           // so the panel shows current tags rather than those loaded in LoadData.
           TagViewModel.RefreshData();
-          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17826));
+          BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17826));
         }
       }
     }
@@ -312,7 +312,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckStar, value);
         if (value)
         {
-          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17912));
+          BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(17912));
         }
       }
     }
@@ -361,7 +361,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckSort, value);
         if (value)
         {
-          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18002));
+          BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18002));
         }
       }
     }
@@ -403,7 +403,7 @@ namespace LocalManagement.ViewModels.MyAdd
         Set(ref _IsCheckHabit, value);
         if (value)
         {
-          BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18096));
+          BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenFilterView) + ResourceStrings.ResourceLookup.GetResource(18096));
         }
       }
     }
@@ -497,7 +497,7 @@ namespace LocalManagement.ViewModels.MyAdd
       View.SearchHistoryPopup.IsOpen = false;
 
       //行为记录
-      BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.SearchKeywordBtn));
+      BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.SearchKeywordBtn));
 
       //设置新的关键词记录
       AppViewModel appModel = GlobalCache.GetAppViewModel(DataType);
@@ -518,7 +518,7 @@ namespace LocalManagement.ViewModels.MyAdd
     public void StartSearchPicture()
     {
       //行为记录
-      BehaviorHelper.Record(EnumHelper.GetDescription(LocalManagement.Enums.BehaviorUid.SearchPicBtn));
+      BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.SearchPicBtn));
 
       // Picture search starts with false and an empty string; their meaning is set by
       // GlobalCache.SearchPicture.

@@ -131,7 +131,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     var list = DragDropHelper.GetResListFromDataObject(args);
                     if (list != null)
                     {
-                        this.MoveResourcesToClassify(list, dropTarget);
+                        this.MoveResToClassify(list, dropTarget);
                     }
 
                     return;
@@ -164,12 +164,12 @@ namespace LocalManagement.ViewModels.MyAdd
                 // item only changes the sort order.
                 if (TargetInsertPosition == InsertionPosition.IntoItem)
                 {
-                    this.MoveTreeNodeAsync(drag, dropTarget);
+                    this.MoveAsync(drag, dropTarget);
                     return;
                 }
 
                 //当不是插入到项目时，认为是在排序
-                this.MoveCategoryAsync(drag, dropTarget);
+                this.MoveAsyncAtTargetPosition(drag, dropTarget);
             }
         }
 
@@ -193,74 +193,6 @@ namespace LocalManagement.ViewModels.MyAdd
 
         #endregion
 
-
-        /// <summary>
-        /// 移动资源至分类 
-        /// </summary>
-        /// <param name="resInfos"></param>
-        /// <param name="classifyNode"></param>
-        private async void MoveResourcesToClassify(List<ThingInfo> resInfos, TreeNode classifyNode)
-        {
-            //移动资源至分类 也是独立的，所以，只需要提示，而不需要同步变化；所以，这里可与资源页面同步
-            await ThingRemv<IRemoveModel>.Instance.CutThingByClassify(resInfos, classifyNode);
-            return;
-        }
-
-        private async void MoveTreeNodeAsync(TreeNode dragNode, TreeNode dropNode)
-        {
-            // Dropping a node onto its current parent does nothing.
-            if (dragNode.Parent == dropNode)
-            {
-                return;
-            }
-
-            // 相互移动，会导致丢掉层级结构
-            dragNode = await GetTreeNodeById(dragNode.GetId());
-
-            // The dragged node is fetched again by id so the instance that gets moved is the one
-            // attached to the tree, together with its real parent and children.
-            var count = dragNode.Parent.Children.Remove(dragNode);
-            dropNode.Children.Add(dragNode);
-
-            // The first-floor flag is copied from the target so that moving to a new depth keeps
-            // this flag consistent.
-            dragNode.IsFirstFloorNode = dropNode.IsFirstFloorNode;
-
-            SetIsSelected(dragNode, false);
-        }
-
-        /// <summary>
-        /// 移动分类
-        /// </summary>
-        /// <param name="dragNode"></param>
-        /// <param name="dropNode"></param>
-        private async void MoveCategoryAsync(TreeNode dragNode, TreeNode dropNode)
-        {
-            if (dragNode == dropNode)
-            {
-                return;
-            }
-
-            // 然后移动（排序）
-            var index = dropNode.Parent == null
-                            ? Items.IndexOf(dropNode as TreeNode)
-                            : dropNode.Parent.Children.IndexOf(dropNode);
-
-            var dragNode2 = await Task.Run(()
-                                           => ApiProxy.UpdateLocalClassifySortIndex(dragNode.Id, index));
-            if (dragNode2 == null)
-            {
-                ShowMessage("排序至数据库失败", MessageBoxButton.OK);
-                // If saving fails, the call is repeated with drag and drop swapped. That call
-                // sends another sort index update, this time for the drop node.
-                MoveCategoryAsync(dropNode, dragNode);
-            }
-            else
-            {
-                ShowMessage("排序至数据库成功", MessageBoxButton.OK);
-            }
-
-        }
 
         private async void SetDropNodeAsync(TreeNode dropNode)
         {
@@ -358,7 +290,7 @@ namespace LocalManagement.ViewModels.MyAdd
             var cacheFile = GlobalCache.GetCacheKey(DataType, ResourceStrings.ResourceLookup.GetResource(18374), true);
             if (num == null)
             {
-                var element = SoundPlayer.Main(ConfigPathProvider.GetPath(), cacheFile);
+                var element = GlobalCache.LocalPluginConfig.GetElement(cacheFile);
                 if (!string.IsNullOrEmpty(element?.Value) && int.TryParse(element.Value, out var cache))
                 {
                     cacheSize = cache;
@@ -368,7 +300,7 @@ namespace LocalManagement.ViewModels.MyAdd
             else
             {
                 var elem = new XElement(cacheFile, num);
-                ExceptionFilter.Exclusions(ConfigPathProvider.GetPath(), elem);
+                GlobalCache.LocalPluginConfig.SetElement(elem);
             }
 
             return cacheSize;

@@ -20,12 +20,12 @@ namespace LocalManagement.ViewModels.MyAdd
             // leaves an empty tree.
             Items.Clear();
             ResTotal = 0;
-            if (ProfileManager.Profiles() == null)
+            if (GlobalInfo.UserInfo == null)
             {
                 return;
             }
 
-            var resultAll = await Task.Run(() => GetClassifyItems());
+            var resultAll = await Task.Run(() => GlobalCache.GetClassifyList(DataType, false));
             if (resultAll == null || !resultAll.Any())
             {
                 return;
@@ -62,7 +62,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 {
                     pi.IsExpanded = true;
                 }
-                pi.ParentId = class_.parent_id;
+                pi.ParentId = class_.class_pid;
                 //存储字典，方便寻找父节点
                 treeNodeDic[class_.class_id] = pi;
             }
@@ -106,7 +106,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     CoreUtil.AddRange(node.Children, children);
                     CoreUtil.ForEachEx(children, x => stack.Push(x));
                 }
-                node.Count = CalculateNodeCount(node);
+                node.Count = CountNodeResources(node);
                 if (ShowSelfThingsAction == null || !node.Children.Any())
                 {
                     // SelfCount is kept only for nodes with children and only when

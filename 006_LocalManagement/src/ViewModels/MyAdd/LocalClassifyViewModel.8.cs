@@ -100,7 +100,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     return;
                 }
                 // This call is not awaited, so the method returns before the move finishes.
-                MoveTreeNodeAsync(task, targetNode);
+                MoveAsync(task, targetNode);
             }
         }
 

@@ -103,8 +103,6 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 LoadViewData();
             });
-            //后续操作
-            Deconstruction();
         }
 
         /// <summary>
@@ -122,21 +120,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <returns></returns>
         public async Task LoadViewDataAsync(params int[] expandedIds)
         {
-            TreeNodeService tableService = new TreeNodeService();
-            // The overall resource total is fetched before the tree is built, so ResTotal is
-            // already set even when the tree query returns nothing.
-            var tbnsTotal = await tableService.SearchByTypeTotalAsync(DataType);
-            ResTotal = tbnsTotal;
-
-            var tblsFirst = await tableService.SearchFirstByTypeAsync(DataType);
-            // When the query returns null, Items becomes null, and RebuildTreeNodes then runs on
-            // that null collection.
-            var tbds = tblsFirst?.ToThickTreeNodeByEntity(DataType);
-
-            Items = tbds;
-
-            //初始化树形节点，统计各节点的资源数
-            RebuildTreeNodes();
+            await RefreshClassify_Async(expandedIds);
         }
 
         /// <summary>

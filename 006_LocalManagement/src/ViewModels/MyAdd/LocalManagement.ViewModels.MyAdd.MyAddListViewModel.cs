@@ -82,7 +82,7 @@ namespace LocalManagement.ViewModels.MyAdd
         //===========================================================================相关查询
         public void ShowLocalClassifyResList(TreeNode classifyNode)
         {
-            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ClickClassify));
+            BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.ClickClassify));
             // Convert.ToInt32 throws if the node Id is not numeric. This check runs before any
             // filter is reset, so a refused classify leaves the current list untouched.
             if (!PermissionUtil.IsCanUseClassify(false, this.DataType, Convert.ToInt32(classifyNode.Id), true))
@@ -121,7 +121,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
         public void ShowOnlineClassifyResList(TreeNode classifyNode)
         {
-            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ClickClassify));
+            BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.ClickClassify));
             if (!PermissionUtil.IsCanUseClassify(true, this.DataType, Convert.ToInt32(classifyNode.Id), true))
             {
                 return;
@@ -155,7 +155,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void DownloadRes(ThingInfo thingInfo)
         {
-            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewDownload));
+            BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewDownload));
             RightMenuViewModel.DoDownloadRes(new[] {thingInfo});
         }
 
@@ -165,7 +165,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void LikeRes(ThingInfo thingInfo)
         {
-            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewLike));
+            BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewLike));
             RightMenuViewModel.DoLikeRes(new[] {thingInfo});
         }
 
@@ -175,7 +175,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void CompareRes(ThingInfo thingInfo)
         {
-            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewCompare));
+            BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewCompare));
             RightMenuViewModel.DoCompareRes(new[] {thingInfo});
         }
 
@@ -185,7 +185,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void CollectRes(ThingInfo thingInfo)
         {
-            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.ResListViewCollect));
+            BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.ResListViewCollect));
             RightMenuViewModel.DoCollectRes(new[] {thingInfo});
         }
 

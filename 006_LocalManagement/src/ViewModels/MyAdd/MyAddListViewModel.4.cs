@@ -42,13 +42,13 @@ namespace LocalManagement.ViewModels.MyAdd
 
                 //删除数据库相关记录信息
                 LLRes llres = new LLRes();
-                llres.LL_id = thing.ResApiInfo.ll_id;
-                await PelneZa.SqlliteDB.GetDB().DeleteLocalResAsync(llres);
+                llres.LLID = thing.ResApiInfo.ll_id;
+                await LykApi.GetSqlLiteDBApi().DeleteLLRes(llres);
 
-                IoUtil.DeleteDir(thing.ResPath, true, true);
+                NasUtil.DeleteFolder(thing.ResPath);
                 // The suffixed file sits beside the folder, not inside it, so it needs its own
                 // delete.
-                IoUtil.DeleteFile(thing.ResPath + "RES_SUFFIX", false, true);
+                CoreUtil.DeleteFile(thing.ResPath + "RES_SUFFIX", false, true);
 
                 thing.HideStatusMsg();
                 return true;
@@ -67,7 +67,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 {
                     // A false result means the entry is not managed here, so the delete stops
                     // before any file is touched.
-                    if (!await new MyAddDbUtil(Apis.MyAdd.MyAddApi.GetMyAddApi()).Db.DeleteLocalRes(thing.ResDetailInfo))
+                    if (!await new MyAddDbUtil(thing.IsRelated).Db.DeleteLocalRes(thing.ResDetailInfo))
                     {
                         thing.ShowStatusMsg("删除异常", "本地资源由百科自身管理，无法从这里进行删除", false);
                         return false;
@@ -76,7 +76,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     // Related resources keep their folder.
                     if (!thing.IsRelated)
                     {
-                        IoUtil.DeleteDir(thing.ResPath, true, true);
+                        NasUtil.DeleteFolder(thing.ResPath);
                     }
                 }
 

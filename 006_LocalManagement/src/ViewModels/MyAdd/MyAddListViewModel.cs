@@ -181,8 +181,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
             // When there is no previous search, both values are null and the blank checks below
             // skip them.
-            string keyword = appViewModel.LastSearchWord?.KeyWord;
-            string searchImage = appViewModel.LastSearchWord?.ImageUrl;
+            string keyword = appViewModel.SearchResInfo?.keyword;
+            string searchImage = appViewModel.SearchResInfo?.ImgUrl;
             LoadViewData(isResetFilterValue: false, keyword: keyword, searchImage: searchImage);
 
             InitOnlineResDownloadEvent(); //初始化在线素材下载事件
@@ -274,7 +274,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         /// <param name="reCalcPage">是否重置筛选条件并从第一页开始</param>
         /// <param name="behaviorUid">触发加载的用户行为</param>
-        public void LoadViewData(bool reCalcPage, Enums.BehaviorUid? behaviorUid = null)
+        public void LoadViewData(bool reCalcPage, BehaviorUid? behaviorUid = null)
         {
             LoadViewData(isResetFilterValue: reCalcPage);
 
@@ -451,7 +451,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             RightMenuViewModel.Show(); //显示我的素材-右键菜单
 
-            BehaviorHelper.Record(EnumHelper.GetDescription(Enums.BehaviorUid.OpenRightMenu));
+            BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenRightMenu));
         }
 
         #endregion

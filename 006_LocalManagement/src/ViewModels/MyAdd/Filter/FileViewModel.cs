@@ -39,7 +39,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 {
                     // Records the user action only when the change came from the user, not from
                     // ResetValue.
-                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckOnline), value));
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckOnline), value));
                 }
             }
         }
@@ -54,7 +54,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 ResetClick(true);
                 if (!IsCheckSelect)
                 {
-                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckLocal), value));
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckLocal), value));
                 }
             }
         }
@@ -70,7 +70,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 ResetClick(false);
                 if (!IsCheckSelect)
                 {
-                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckFileAndCover), value));
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckFileAndCover), value));
                 }
             }
         }
@@ -85,7 +85,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 ResetClick(false);
                 if (!IsCheckSelect)
                 {
-                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", LocalManagement.Enums.BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckOnlyCover), value));
+                    BehaviorHelper.Record(string.Format("{0}:{1}:{2}", BehaviorUid.FileFilterView.GetDescription(), nameof(IsCheckOnlyCover), value));
                 }
             }
         }

@@ -233,7 +233,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 				// Unlike the other options, this one records separate On and Off codes, so the
 				// event shows which way it was switched.
 				Habit habit = this._isShowAdaptivePicture ? Habit.AdaptivePictureOn : Habit.AdaptivePictureOff;
-				BehaviorHelper.Record(string.Format("{0}:{1}", Enums.BehaviorUid.HabitFilterView.ToString(), (int)habit));
+				BehaviorHelper.Record(string.Format("{0}:{1}", BehaviorUid.HabitFilterView.ToString(), (int)habit));
 			}
 		}
 
@@ -251,7 +251,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 				appViewModel.MyAddListViewModel.UpdateResListTipStatus(this);
 			}
 			this.SaveData();
-			BehaviorHelper.Record(string.Format("{0}:{1}", Enums.BehaviorUid.HabitFilterView.ToString(), (int)habit));
+			BehaviorHelper.Record(string.Format("{0}:{1}", BehaviorUid.HabitFilterView.ToString(), (int)habit));
 		}
 
 		private void SaveData()

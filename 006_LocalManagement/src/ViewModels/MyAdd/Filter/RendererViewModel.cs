@@ -376,7 +376,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 
             // System types are logged by Id, user types by name.
             string data = clickNode.IsSystemRenderer ? clickNode.Id.ToString() : $"name:{clickNode.Name}";
-            BehaviorHelper.Record(Enums.BehaviorUid.RendererFilterView.GetDescription() + $":{data}");
+            BehaviorHelper.Record(BehaviorUid.RendererFilterView.GetDescription() + $":{data}");
         }
         /// <summary>
         /// 重置选择状态

@@ -136,7 +136,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             var app = GlobalCache.GetAppViewModel(DataType);
             if (app != null) app.MyAddListViewModel.ResListFilter();
 
-            BehaviorHelper.Record($"{Enums.BehaviorUid.StarFilterView.GetDescription()}/{clickNode.Id}");
+            BehaviorHelper.Record($"{BehaviorUid.StarFilterView.GetDescription()}/{clickNode.Id}");
         }
         /// <summary>
         /// 重置选中值

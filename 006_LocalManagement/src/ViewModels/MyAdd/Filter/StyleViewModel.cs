@@ -172,7 +172,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 appVM.MyAddListViewModel.ResListFilter();
             }
 
-            BehaviorHelper.Record($"{Enums.BehaviorUid.StyleFilterView.GetDescription()}-{clickNode.Id}");
+            BehaviorHelper.Record($"{BehaviorUid.StyleFilterView.GetDescription()}-{clickNode.Id}");
         }
 
 

@@ -476,7 +476,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
 
             // 输出筛选LOG
             BehaviorHelper.Record(
-                    Enums.BehaviorUid.TagFilterView.GetDescription() +
+                    BehaviorUid.TagFilterView.GetDescription() +
                         ": \"类型\"=" + clickNode.Name);
         }
 

@@ -54,7 +54,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                     }
                     else
                     {
-                        currentNode.IsShow = currentNode.Name.SearchMatchLight(searchSrt);
+                        currentNode.IsShow = currentNode.Name.Contains(searchSrt);
                         currentNode.IsSearching = currentNode.IsShow;
                         // A parent is always popped before its descendants, so its own result is
                         // decided first. A later matching descendant then forces it visible and
@@ -160,7 +160,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 return node;
             }
             // Callers must check for null, since the warning has already been shown here.
-            MessageShow.ShowWarmMessage("请选择节点后尝试");
+            ShowSnackMsg("请选择节点后尝试");
             return null;
         }
 
@@ -248,7 +248,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             // warning even for users who may add.
             if (node.IsDefaultNode)
             {
-                MessageShow.ShowWarmMessage(node.Name + "不能修改分类");
+                ShowSnackMsg(node.Name + "不能修改分类");
                 return;
             }
             if (!PermissionUtil.IsCanOperate(this.DataType, OperateType.ADD))
@@ -276,7 +276,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             }
             if (selectClassify.IsDefaultNode)
             {
-                MessageShow.ShowWarmMessage(selectClassify.Name + "不能修改分类");
+                ShowSnackMsg(selectClassify.Name + "不能修改分类");
                 return;
             }
             // Renaming uses the ADD permission, the same one that adding uses.
@@ -310,7 +310,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             var selectClassify = GetSelectNode();
             if (selectClassify == null)
             {
-                MessageShow.ShowWarmMessage("请选择节点后尝试");
+                ShowSnackMsg("请选择节点后尝试");
                 return;
             }
             // The checks run in a fixed order: selection, then whether the node may be modified,
@@ -318,7 +318,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             // one is shown.
             if (!selectClassify.CanModify())
             {
-                MessageShow.ShowErrorMessage("该节点不能被移动", "提示");
+                ShowMessage("该节点不能被移动");
                 return;
             }
             if (!PermissionUtil.IsCanOperate(this.DataType, OperateType.UPDATE))
@@ -363,11 +363,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                     }
                 }
 
-                MessageShow.ShowLightMessage("移动成功");
+                ShowSnackMsg("移动成功");
             }
             else
             {
-                MessageShow.ShowWarmMessage("没有可以移动的兄弟分类");
+                ShowSnackMsg("没有可以移动的兄弟分类");
             }
             this.HideLoading();
         }

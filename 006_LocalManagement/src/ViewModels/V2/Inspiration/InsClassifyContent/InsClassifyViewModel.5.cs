@@ -29,13 +29,13 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             }
             if (dropNode.IsDefaultNode)
             {
-                MessagePresenter.OpenResource(model, ResourceHost.StringTable.paDV34NEFW(63158) + dropNode.Name + ResourceHost.StringTable.paDV34NEFW(27620), MessagePresenter.Aq89DfPiod);
+                model.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(63158) + dropNode.Name + ResourceHost.StringTable.paDV34NEFW(27620));
                 return;
             }
             // Moving a node beneath one of its own descendants would create a cycle in the tree.
             if (dragNode.GetDescendants().Contains(dropNode))//不能将某节点下挪至它的子节点下
             {
-                MessagePresenter.OpenResource(model, ResourceHost.StringTable.paDV34NEFW(64094), MessagePresenter.Aq89DfPiod);
+                model.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(64094));
                 return;
             }
             if (!LocalManagement.Utils.PermissionUtil.IsCanOperate(model.DataType, PelneZa.Enums.OperateType.Modify, true))
@@ -43,11 +43,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             int dragNodeId = Convert.ToInt32(dragNode.Id);
             int dropNodeId = Convert.ToInt32(dropNode.Id);
             // The server is asked first, so a refused move leaves the local tree untouched.
-            WebResult webResult = await FetchInspirationApi().MoveClassifyAsync(dragNodeId, dropNodeId, default, default);
+            WebResult webResult = await LocalManagement.Apis.MyAdd.MyAddApi.GetInspirationApi().MoveClassifyAsync(dragNodeId, dropNodeId, default, default);
 
-            if (!IsResultOk(webResult))
+            if (!webResult.IsOk)
             {
-                MessagePresenter.OpenResource(model, ResourceHost.StringTable.paDV34NEFW(63694) + GetResultMessage(webResult), MessagePresenter.Aq89DfPiod);
+                model.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(63694) + webResult.msg);
                 return;
             }
 
@@ -69,9 +69,9 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 else
                 {
                     // The node is not where its Parent says, so the local edit is abandoned and
-                    // HandleDropAsync is used instead, although the server has already accepted
+                    // RecursionLoadAppendNodeExpanded is used instead, although the server has already accepted
                     // the move.
-                    model.HandleDropAsync(dropNode);
+                    model.RecursionLoadAppendNodeExpanded(dropNode);
                     return;
                 }
 
@@ -88,10 +88,10 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             }
             catch (Exception ex)
             {
-                Logger.EaNHcWW6x(BinderFactory.EaNHcWW6x(BinderFactory.Sl7YYqFdO), ResourceHost.StringTable.paDV34NEFW(63238), ex, Logger.aanlEg6MbH);
+                LogUtil.Logger.Error(ex, ResourceHost.StringTable.paDV34NEFW(63238));
                 // The server move has already succeeded here, so the local tree may be partly
                 // changed when this runs.
-                model.HandleDropAsync(dropNode);
+                model.RecursionLoadAppendNodeExpanded(dropNode);
             }
             #endregion
         }

@@ -66,7 +66,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
                 if (dragIndex == -1 || i == -1)
                 {
-                    HandleDropAsync(dropNode);
+                    RecursionLoadAppendNodeExpanded(dropNode);
                     return;
                 }
 
@@ -75,7 +75,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 // back to a refresh.
                 if (dropSaveNodeLst.Count < insertIndex)
                 {
-                    HandleDropAsync(dropNode);
+                    RecursionLoadAppendNodeExpanded(dropNode);
                     return;
                 }
 
@@ -100,8 +100,8 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             }
             catch (Exception e)
             {
-                Log4.Error($"{nameof(InsClassifyViewModel)}拖动分类异常:", e);
-                HandleDropAsync(dropNode);
+                LogUtil.Logger.Error(e, $"{nameof(InsClassifyViewModel)}拖动分类异常:");
+                RecursionLoadAppendNodeExpanded(dropNode);
             }
         }
     }

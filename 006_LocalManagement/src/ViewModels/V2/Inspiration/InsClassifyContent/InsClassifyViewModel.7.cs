@@ -26,7 +26,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
             if (node.IsDefaultNode)
             {
-                ShowTip($"{node.Name}'是默认分类,不能删除");
+                ShowSnackMsg($"{node.Name}'是默认分类,不能删除");
                 return;
             }
 
@@ -40,11 +40,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 // Any child blocks deletion, so only leaf categories reach the server.
                 if (node.Count > 0)
                 {
-                    ShowTip($"分类 '{node.Name}' 下还有子分类,不能删除");
+                    ShowSnackMsg($"分类 '{node.Name}' 下还有子分类,不能删除");
                     return;
                 }
 
-                var r = await MyAddApi.GetInspirationApi().DeleteClassifyAsync((node.Id));
+                var r = await MyAddApi.GetInspirationApi().DeleteClassifyAsync(node.GetId());
                 // The local tree changes only after the server confirms; on failure the node stays
                 // and the server's message is shown.
                 if (r.IsOk)
@@ -68,7 +68,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 }
                 else
                 {
-                    ShowTip($"删除分类失败,原因:{r.msg}");
+                    ShowSnackMsg($"删除分类失败,原因:{r.msg}");
                 }
             }
         }

@@ -52,7 +52,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 				if(node.IsExpanded)
 				{ 
 					//加入展开目录中
-					expandeds.Add(node.Id);
+					expandeds.Add(node.GetId());
 				}
 			}
 
@@ -60,7 +60,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 			if (dropNode != null)
 			{ 
 				//加入拖拽的目录
-				expandeds.Add(dropNode.Id);
+				expandeds.Add(dropNode.GetId());
 			}
 
 			//加载数据
@@ -82,7 +82,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 			if (node.IsDefaultNode)
 			{
 				//默认分类不能移动
-				ShowError(node.Name + "，默认分类不能移动");
+				ShowMessage(node.Name + "，默认分类不能移动");
 				return;
 			}
 
@@ -104,7 +104,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 				if (selfIndex == 0 && isUp)
 				{
 					//第一个项目也不能往上移动
-					ShowError(node.Name + "已经移到顶部，不能再往上移动了");
+					ShowMessage(node.Name + "已经移到顶部，不能再往上移动了");
 					return;
 				}
 			}
@@ -119,7 +119,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 				if (selfIndex == 1 && isUp)
 				{
 					//一级目录中，第二个项目也不能往上移动
-					ShowError(node.Name + "已经移到顶部，不能再往上移动了");
+					ShowMessage(node.Name + "已经移到顶部，不能再往上移动了");
 					return;
 				}
 			}
@@ -127,7 +127,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 			if (selfIndex == items.Count - 1 && !isUp)
 			{
 				//最后一个项目也不能往下移动
-				ShowError(node.Name + "已经移到底部，不能再往下移动了");
+				ShowMessage(node.Name + "已经移到底部，不能再往下移动了");
 				return;
 			}
 
@@ -159,13 +159,13 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 			}
 
 			//更新排序
-			var res = await MyAddApi.GetInspirationApi().MoveClassifyAsync(node.Id, target.ParentId, target.Id, r1);
+			var res = await MyAddApi.GetInspirationApi().MoveClassifyAsync(node.GetId(), target.ParentId.GetNotNull(), target.Id, r1);
 			// The local swap happens only after the server accepts the move, so on failure the
 			// shown order is left unchanged.
 			if (!res.IsOk)
 			{
 				//失败，提示
-				ShowError(res.msg ?? "移动失败");
+				ShowMessage(res.msg ?? "移动失败");
 				return;
 			}
 

@@ -305,14 +305,18 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             }
         }
         /// <summary>
+        /// 需展开的节点Id（LoadClassifyList 据此展开）
+        /// </summary>
+        private int[] ResultIds = new int[0];
+
+        /// <summary>
         /// 加载页面数据
         /// </summary>
         /// <param name="expandedIds">需展开的节点Id</param>
         public async Task LoadViewDataAsync(params int[] expandedIds)
         {
-            var url = UrlConfig.InspirationApi.GetInspirationDirsApi;
-
-            var resp = await HttpService.GetAsync<List<InspirationNode>>(url);
+            ResultIds = expandedIds ?? new int[0];
+            var resp = await LoadClassifyList();
 
             // Items is bound to the tree view, so clearing and refilling happen on the UI thread
             // after the request returns.
@@ -320,7 +324,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             {
                 Items.Clear();
 
-                foreach (var item in resp.Data)
+                foreach (var item in resp)
                 {
                     Items.Add(item);
                 }
@@ -373,7 +377,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                     continue;
                 }
 
-                SetSelfCount(item, 0);
+                item.SelfCount = 0;
             }
         }
 
@@ -384,7 +388,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         /// <returns>文件数量</returns>
         private int GetNodeCount(InspirationNode e)
         {
-            return GetResCount(e);
+            return e.ResCount;
         }
 
         /// <summary>
@@ -413,7 +417,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                     CoreUtil.ForEachEx(item.Children, e => { stack.Push(e); });
                 }
 
-                if (GetIsSelected(item))
+                if (item.IsSelected)
                 {
                     return item;
                 }
@@ -429,18 +433,16 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         /// <returns>找到的节点</returns>
         public async Task<InspirationNode> GetTreeNodeById(int id)
         {
-            var url = UrlConfig.InspirationApi.GetInspirationDirsApi;
-
             // This fetches a fresh tree from the service rather than searching Items, so the
             // returned node is a new instance, not the one shown in the tree.
-            var resp = await HttpService.GetAsync<List<InspirationNode>>(url);
+            var resp = await LoadClassifyList();
 
             InspirationNode targetNode = null;
 
             var stack = new Stack<InspirationNode>();
 
             //使用反向循序
-            CoreUtil.ForEachEx(resp.Data.Skip(1), item => { stack.Push(item); });
+            CoreUtil.ForEachEx(resp.Skip(1), item => { stack.Push(item); });
 
             while (stack.Any())
             {

@@ -54,7 +54,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
      
         public override void LoadData()
         {
-            Messenger.Send(this, MessengerTokens.ShowLoading);
+            ShowLoading(string.Empty);
             ClassifyViewModel = new InsClassifyViewModel();
         }
         /// <summary>
@@ -87,9 +87,9 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
       
         public override void Determine()
         {
-            // Recorded before the close message is sent.
+            // Recorded before the window closes.
             GlobalCache.RecordUserBehavior(BehaviorUid.ClassifyWin4);
-            Messenger.Send(this, MessengerTokens.CloseWindow);
+            TryClose(true);
         }
 
         public void SearchTextBoxGotFocus()
@@ -129,7 +129,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 { "AllowsTransparency", true }
             };
 
-            var result = await WinDialogUtil.ShowDialog(vm, param: param);
+            var result = await WindowUtil.ShowDialogAsync(vm, param);
 
             // Any result other than true, including null, counts as a cancel.
             if (result != true)
@@ -163,7 +163,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             {
                 // A server failure is only logged; the method still returns true with the selected
                 // class.
-                LogUtil.Logger.Error($"ModifyClassify failed: {res.msg}", null);
+                LogUtil.Logger.Error($"ModifyClassify failed: {res.msg}");
             }
 
             return Tuple.Create(true, selectClass);

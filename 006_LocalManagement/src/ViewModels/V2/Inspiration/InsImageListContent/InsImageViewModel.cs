@@ -51,6 +51,19 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
         private const string ClassTag = nameof(InsImageViewModel);
 
         /// <summary>
+        /// 解析拖入的 html 文档，取第一张图片的链接；没有时为 null
+        /// </summary>
+        private static Task<string> GetUrlFromHtmlDoc(string html)
+        {
+            if (string.IsNullOrEmpty(html))
+            {
+                return Task.FromResult<string>(null);
+            }
+            var match = System.Text.RegularExpressions.Regex.Match(html, "<img[^>]+src\\s*=\\s*[\"']([^\"']+)[\"']", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            return Task.FromResult(match.Success ? match.Groups[1].Value : null);
+        }
+
+        /// <summary>
         /// 序列任务栈
         /// </summary>
         private readonly TaskStack TaskStack;
@@ -201,7 +214,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                             foreach (var file in files)
                             {
                                 string fileName = Path.GetFileNameWithoutExtension(file);
-                                if (CoreUtil.IsEmpty(fileName))
+                                if (string.IsNullOrEmpty(fileName))
                                 {
                                     continue;
                                 }
@@ -229,7 +242,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                         foreach (var file in files)
                         {
                             string fileName = Path.GetFileNameWithoutExtension(file);
-                            if (CoreUtil.IsEmpty(fileName))
+                            if (string.IsNullOrEmpty(fileName))
                             {
                                 continue;
                             }
@@ -308,19 +321,19 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             if (isResetFilterValue)
             {
                 // A non-empty keyword means the keyword filter value survives the reset.
-                RefreshFilter(!CoreUtil.IsEmpty(keyword));
+                RefreshFilter(!string.IsNullOrEmpty(keyword));
             }
 
             Items.Clear();
             RightMenuViewModel?.HideMenu(false);
 
             var listParam = new InspirationListParamInfo();
-            if (!CoreUtil.IsEmpty(keyword))
+            if (!string.IsNullOrEmpty(keyword))
             {
                 listParam.Keyword = keyword;
             }
 
-            if (!CoreUtil.IsEmpty(searchImage))
+            if (!string.IsNullOrEmpty(searchImage))
             {
                 listParam.SearchImage = searchImage;
             }
@@ -381,11 +394,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                 // A keyword takes precedence over a search image. Without either, the list counts
                 // as not searching.
                 ListSearchType = ListSearchType.NotSearch;
-                if (!CoreUtil.IsEmpty(listParam.Keyword))
+                if (!string.IsNullOrEmpty(listParam.Keyword))
                 {
                     ListSearchType = ListSearchType.SearchKeyword;
                 }
-                else if (!CoreUtil.IsEmpty(listParam.SearchImage))
+                else if (!string.IsNullOrEmpty(listParam.SearchImage))
                 {
                     ListSearchType = ListSearchType.SearchImage;
                 }
@@ -404,10 +417,10 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                     return;
                 }
 
-                NasLoading.Instance.IsLoading = true;
+                GlobalInfo.Tip.ShowProgressBar(true);
                 if (IsDebug)
                 {
-                    NasLoading.Instance.ShowMessage($"开始加载灵感列表，页码：{listParam.PageIndex}");
+                    ShowSnackMsg($"开始加载灵感列表，页码：{listParam.PageIndex}");
                 }
 
                 // Read once so every item of this page and the text area height use the same
@@ -471,7 +484,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
 
                 if (IsDebug)
                 {
-                    NasLoading.Instance.ShowMessage($"灵感列表加载完成，页码：{listParam.PageIndex}");
+                    ShowSnackMsg($"灵感列表加载完成，页码：{listParam.PageIndex}");
                 }
 
                 // The parameters count as default when their text form equals that of a fresh
@@ -486,7 +499,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             }
             finally
             {
-                NasLoading.Instance.IsLoading = false;
+                GlobalInfo.Tip.ShowProgressBar(false);
                 // This also runs after the early returns for no user or end of data, so the no
                 // data tip appears whenever the list is left empty.
                 if (!Items.Any())
@@ -651,7 +664,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             {
                 // 解析html文档并获取链接
                 string res = await GetUrlFromHtmlDoc(e.Data.GetData(DataFormats.Html)?.ToString());
-                if (CoreUtil.IsEmpty(res))
+                if (string.IsNullOrEmpty(res))
                 {
                     return;
                 }
@@ -678,7 +691,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
 
             try
             {
-                NasLoading.Instance.IsLoading = true;
+                GlobalInfo.Tip.ShowProgressBar(true);
                 bool isSuccess = false;
                 var errorSet = new HashSet<string>();
 
@@ -704,7 +717,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                 {
                     string sourcePath = outFile;
                     insInfo.name = Path.GetFileNameWithoutExtension(sourcePath);
-                    if (!CoreUtil.IsEmpty(tags))
+                    if (!string.IsNullOrEmpty(tags))
                     {
                         insInfo.tags = tags;
                     }
@@ -744,7 +757,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             }
             finally
             {
-                NasLoading.Instance.IsLoading = false;
+                GlobalInfo.Tip.ShowProgressBar(false);
             }
         }
 
@@ -812,7 +825,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
             {
                 // An empty renderer list only adds to the count. Only items with a renderer list
                 // and OperateType 1 are returned for sync.
-                if (CoreUtil.IsEmpty((string)item.ResDetailInfo.RendererList))
+                if (string.IsNullOrEmpty((string)item.ResDetailInfo.RendererList))
                 {
                     count = count + 1;
                     continue;

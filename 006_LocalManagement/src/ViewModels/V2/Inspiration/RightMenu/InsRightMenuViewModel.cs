@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Apis.MyAdd;
@@ -156,16 +157,16 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
         {
             base.LoadData();
 
-            ModifyResModel = new CommonModel(0, Strings.修改素材属性, isHaveBtnIcon: true, isCanBeClick: true);
-            DownloadResModel = new CommonModel(0, Strings.下载图片到本地, isHaveBtnIcon: true, isCanBeClick: true);
-            LookSourceResModel = new CommonModel(0, Strings.查看素材来源, isHaveBtnIcon: true, isCanBeClick: true);
-            DeleteResModel = new CommonModel(0, Strings.破坏性删除图片, isHaveBtnIcon: true, isCanBeClick: true);
+            ModifyResModel = new CommonModel(0, LanguageManager.GetValue("修改素材属性"), isHaveBtnIcon: true, isCanBeClick: true);
+            DownloadResModel = new CommonModel(0, LanguageManager.GetValue("下载图片到本地"), isHaveBtnIcon: true, isCanBeClick: true);
+            LookSourceResModel = new CommonModel(0, LanguageManager.GetValue("查看素材来源"), isHaveBtnIcon: true, isCanBeClick: true);
+            DeleteResModel = new CommonModel(0, LanguageManager.GetValue("破坏性删除图片"), isHaveBtnIcon: true, isCanBeClick: true);
 
-            ModifyNameManyModel = new CommonModel(0, Strings.修改图片名称, isHaveBtnIcon: true, isCanBeClick: true);
-            ModifyTagManyModel = new CommonModel(0, Strings.批量修改标签, isHaveBtnIcon: true, isCanBeClick: true);
-            ModifyClassManyModel = new CommonModel(0, Strings.批量修改分类, isHaveBtnIcon: true, isCanBeClick: true);
-            ExportManyModel = new CommonModel(0, Strings.批量导出, isHaveBtnIcon: true, isCanBeClick: true);
-            DeleteManyModel = new CommonModel(0, Strings.批量删除素材, isHaveBtnIcon: true, isCanBeClick: true);
+            ModifyNameManyModel = new CommonModel(0, LanguageManager.GetValue("修改图片名称"), isHaveBtnIcon: true, isCanBeClick: true);
+            ModifyTagManyModel = new CommonModel(0, LanguageManager.GetValue("批量修改标签"), isHaveBtnIcon: true, isCanBeClick: true);
+            ModifyClassManyModel = new CommonModel(0, LanguageManager.GetValue("批量修改分类"), isHaveBtnIcon: true, isCanBeClick: true);
+            ExportManyModel = new CommonModel(0, LanguageManager.GetValue("批量导出"), isHaveBtnIcon: true, isCanBeClick: true);
+            DeleteManyModel = new CommonModel(0, LanguageManager.GetValue("批量删除素材"), isHaveBtnIcon: true, isCanBeClick: true);
 
             // Set last, after every menu model exists, so Show cannot open a menu whose entries
             // are still null.
@@ -180,13 +181,13 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
             // building the menu models.
             if (GlobalCache.IsBusy)
             {
-                Mgr.ShowTip(Strings.操作进行中_请稍后, Mgr.LgTipTp.Wrn);
+                ShowSnackMsg(LanguageManager.GetValue("操作进行中_请稍后"));
                 return;
             }
 
             if (!IsLoaded)
             {
-                Mgr.ShowTip(Strings.数据加载中_请稍后, Mgr.LgTipTp.Wrn);
+                ShowSnackMsg(LanguageManager.GetValue("数据加载中_请稍后"));
                 return;
             }
 
@@ -252,7 +253,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
             // classify check.
             if (!ResInfo.IsInit)
             {
-                Mgr.ShowTip(Strings.无此分类使用权限, Mgr.LgTipTp.Wrn);
+                ShowSnackMsg(LanguageManager.GetValue("无此分类使用权限"));
                 return;
             }
 
@@ -261,7 +262,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 return;
             }
 
-            _App.Current.Dispatcher.Invoke(() =>
+            System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
                 // Exactly one of Download and View Source is marked selected, chosen by whether
                 // the source file is already present.
@@ -284,7 +285,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
             // One uninitialised item in the selection refuses the whole multi-select menu.
             if (!ResInfos.All(t => t.IsInit))
             {
-                Mgr.ShowTip(Strings.无此分类使用权限, Mgr.LgTipTp.Wrn);
+                ShowSnackMsg(LanguageManager.GetValue("无此分类使用权限"));
                 return;
             }
 
@@ -308,8 +309,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 return;
             }
 
-            Mgr.WindowManager.ShowDialog(new EditInspirationViewModel(ResInfo), null,
-                new IMWindowOpenSizeCfg(new SizePair<int, int>(780, 485), true));
+            IoC.Get<IWindowManager>().ShowDialogAsync(new EditInspirationViewModel(ResInfo), null, WindowUtil.CreateSettings(780, 485, null));
         }
 
         /// <summary>
@@ -318,14 +318,14 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
         public async void DownloadRes()
         {
             HideMenu();
-            Mgr.ShowLoading(true);
+            GlobalInfo.Tip.ShowProgressBar(true);
             // The loading overlay covers the whole download. On success the folder holding the
             // file is shown.
             if (await DownloadResAsync(ResInfo, true))
             {
-                Misc.Selectd(ResInfo.ResPath);
+                System.Diagnostics.Process.Start("explorer", "/select,\"" + ResInfo.ResPath + "\"");
             }
-            Mgr.ShowLoading(false);
+            GlobalInfo.Tip.ShowProgressBar(false);
         }
 
         /// <summary>
@@ -345,11 +345,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 {
                     if (isShowTip)
                     {
-                        Mgr.InputTip(NowGetDataTpContent, Strings.获取素材下载地址失败_素材id_n0_错误消息_s0, id, result.msg, Mgr.LgTipTp.Err);
+                        ShowSnackMsg(string.Format(LanguageManager.GetValue("获取素材下载地址失败_素材id_n0_错误消息_s0"), id, result.msg));
                     }
                     else
                     {
-                        Mgr.InputLog(NowGetDataTpContent, Strings.获取素材下载地址失败_素材id_n0_错误消息_s0, id, result.msg, Mgr.LgTipTp.Err);
+                        LogUtil.Logger.Info(string.Format(LanguageManager.GetValue("获取素材下载地址失败_素材id_n0_错误消息_s0"), id, result.msg));
                     }
                     return false;
                 }
@@ -364,11 +364,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 {
                     if (isShowTip)
                     {
-                        Mgr.InputTip(NowGetDataTpContent, Strings.素材下载失败_素材id_n0_错误消息_该素材无下载链接或该下载地址已过期_请刷新列表_n直接查看图片_可生成下载链接, id, Mgr.LgTipTp.Err);
+                        ShowSnackMsg(string.Format(LanguageManager.GetValue("素材下载失败_素材id_n0_错误消息_该素材无下载链接或该下载地址已过期_请刷新列表_n直接查看图片_可生成下载链接"), id));
                     }
                     else
                     {
-                        Mgr.InputLog(NowGetDataTpContent, Strings.素材下载失败_素材id_n0_错误消息_该素材无下载链接或该下载地址已过期_请刷新列表_n直接查看图片_可生成下载链接, id, Mgr.LgTipTp.Err);
+                        LogUtil.Logger.Info(string.Format(LanguageManager.GetValue("素材下载失败_素材id_n0_错误消息_该素材无下载链接或该下载地址已过期_请刷新列表_n直接查看图片_可生成下载链接"), id));
                     }
                     return false;
                 }
@@ -387,11 +387,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 {
                     if (isShowTip)
                     {
-                        Mgr.InputTip(NowGetDataTpContent, Strings.素材下载失败_素材id_n0, id, Mgr.LgTipTp.Err);
+                        ShowSnackMsg(string.Format(LanguageManager.GetValue("素材下载失败_素材id_n0"), id));
                     }
                     else
                     {
-                        Mgr.InputLog(NowGetDataTpContent, Strings.素材下载失败_素材id_n0, id, Mgr.LgTipTp.Err);
+                        LogUtil.Logger.Info(string.Format(LanguageManager.GetValue("素材下载失败_素材id_n0"), id));
                     }
                     return false;
                 }
@@ -404,7 +404,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
             }
             catch (Exception ex)
             {
-                Mgr.InputLog(NowGetDataTpContent, Strings.素材下载异常, ex, Mgr.LgTipTp.Err);
+                LogUtil.Logger.Error(ex, LanguageManager.GetValue("素材下载异常"));
                 return false;
             }
         }
@@ -415,7 +415,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
         public void LookSourceRes()
         {
             HideMenu();
-            Misc.Selectd(ResInfo.ResPath);
+            System.Diagnostics.Process.Start("explorer", "/select,\"" + ResInfo.ResPath + "\"");
         }
 
         /// <summary>
@@ -441,8 +441,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
             {
                 return;
             }
-            Mgr.WindowManager.ShowDialog(new EditInspirationNameViewModel(ResInfos), null,
-                new IMWindowOpenSizeCfg(new SizePair<int, int>(380, 260), true));
+            IoC.Get<IWindowManager>().ShowDialogAsync(new EditInspirationNameViewModel(ResInfos), null, WindowUtil.CreateSettings(380, 260, null));
         }
 
         /// <summary>
@@ -475,14 +474,14 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
         public async void ExportMany()
         {
             string folder = null;
-            if (!Misc.SelectFolder(Strings.选择导出目录, ref folder))
+            if (!FileUtil.SelectFolder(LanguageManager.GetValue("选择导出目录"), ref folder))
             {
                 return;
             }
 
             // The export folder name comes from a format string filled with the current time, so
             // each export gets its own folder.
-            var exportPath = EnsureDirectory(folder + string.Format(Strings.导出目录名_n0, DateTime.Now));
+            var exportPath = EnsureDirectory(folder + string.Format(LanguageManager.GetValue("导出目录名_n0"), DateTime.Now));
 
             await Task.Run(async () =>
             {
@@ -534,7 +533,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                     catch (Exception ex)
                     {
                         failCount++;
-                        Mgr.InputLog(NowGetDataTpContent, Strings.素材导出异常, ex, Mgr.LgTipTp.Err);
+                        LogUtil.Logger.Error(ex, LanguageManager.GetValue("素材导出异常"));
                     }
                 }
 
@@ -543,15 +542,15 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 // shows no tip.
                 if (failCount > 0 && successCount == 0)
                 {
-                    Mgr.InputTip(NowGetDataTpContent, Strings.素材导出失败, Mgr.LgTipTp.Err);
+                    ShowSnackMsg(LanguageManager.GetValue("素材导出失败"));
                 }
                 else if (failCount > 0)
                 {
-                    Mgr.InputTip(NowGetDataTpContent, Strings.素材导出完成_成功_n0_失败_n1, successCount, failCount, Mgr.LgTipTp.Wrn);
+                    ShowSnackMsg(string.Format(LanguageManager.GetValue("素材导出完成_成功_n0_失败_n1"), successCount, failCount));
                 }
                 else if (successCount > 0)
                 {
-                    Mgr.InputTip(NowGetDataTpContent, Strings.素材导出成功, Mgr.LgTipTp.Sus);
+                    ShowSnackMsg(LanguageManager.GetValue("素材导出成功"));
                 }
             });
         }
@@ -581,7 +580,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
             }
 
             // The prompt uses the plural wording only when more than one item is being deleted.
-            var result = await Mgr.ShowConfirm("您确定要删除" + (apiIds.Count() > 1 ? "选中的素材" : "该素材") + "吗？", false);
+            var result = await GlobalInfo.MsgConfirm("您确定要删除" + (apiIds.Count() > 1 ? "选中的素材" : "该素材") + "吗？", "");
 
             if (!result) return false;
             
@@ -591,9 +590,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
 
             if (!webResult.IsOk)
             {
-                Mgr.InputTip(NowGetDataTpContent,
-                    Strings.破坏性删除素材失败_n错误消息_s0, webResult.msg,
-                    Mgr.LgTipTp.Err);
+                ShowSnackMsg(string.Format(LanguageManager.GetValue("破坏性删除素材失败_n错误消息_s0"), webResult.msg));
                 return false;
             }
 
@@ -619,7 +616,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 {
                     if (insInfo.IsHaveSourceFile)
                     {
-                        Misc.RecycleDel(insInfo.ResPath);
+                        FileUtil.DeleteToRecycleBin(insInfo.ResPath);
                     }
                 }
             }).RunInNewTask();

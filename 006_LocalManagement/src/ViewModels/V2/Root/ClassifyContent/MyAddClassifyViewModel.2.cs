@@ -108,7 +108,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             // While busy, clicks are logged and ignored.
             if (GetIsBusy())
             {
-                RecordBehavior(BehaviorUid.ClassifyWin1);
+                GlobalCache.RecordUserBehavior(BehaviorUid.ClassifyWin1);
                 return; //禁止操作
             }
 
@@ -119,7 +119,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 return;
             }
             LocalManagement.ViewModels.V2.Root.ImageListContent.ImageViewModel imageVm =
-                (LocalManagement.ViewModels.V2.Root.ImageListContent.ImageViewModel)GetImageViewModel(dataTypeContent.ImageListContent);
+                dataTypeContent.ImageListContent.ImageViewModel;
             imageVm.ShowLocalClassifyResList(e);
         }
 
@@ -132,7 +132,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             // Expansion is never blocked here. Only its logging is skipped while busy.
             if (!GetIsBusy())
             {
-                RecordBehavior(BehaviorUid.Classify2);
+                GlobalCache.RecordUserBehavior(BehaviorUid.Classify2);
             }
         }
 
@@ -155,7 +155,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             // Logging happens only when not busy, and the node is returned either way.
             if (!GetIsBusy())
             {
-                RecordBehavior(BehaviorUid.Classify10);
+                GlobalCache.RecordUserBehavior(BehaviorUid.Classify10);
             }
 
             return true;
@@ -377,36 +377,9 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         /// <summary>
         /// 删除分类
         /// </summary>
-        public async void DeleteClassify()
+        public void DeleteClassify()
         {
-            TreeNode currentNode = GetSelectNode();
-
-            if (currentNode == null)
-            {
-                return;
-            }
-            if (!LocalManagement.Utils.DoubleClickUtil.ContainsProhibit(currentNode))
-            {
-                return;
-            }
-            //移动之前获取选中项的上一项
-            TreeNode previousNode = JsBridgeUtil.GetPreviousUserClassifyNode(currentNode);
-
-            if (GetIsDefaultNode(currentNode))
-            {
-                MessageBox.Show(NoCanDelete, MsgTitle1, MessageBoxButton.OK, MessageBoxImage.Warning);
-                return;
-            }
-
-            if (!PermissionUtil.IsCanOperate(DataType, OperateType.UpdateUserLibsetJson, true))
-            {
-                return;
-            }
-            //删除后选择上一项（以达到删除后选中的效果）
-            CurrentClassify(previousNode, previousNode?.Parent);
-
-            //删除分类
-            DeleteClassify(currentNode, currentNode.Parent);
+            DeleteNode();
         }
 
         /// <summary>
@@ -475,7 +448,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
             if (!GetIsBusy())
             {
-                RecordBehavior(BehaviorUid.Classify9);
+                GlobalCache.RecordUserBehavior(BehaviorUid.Classify9);
             }
 
             // Selecting on right-button down lets commands that read the selected node act on the

@@ -55,7 +55,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                     return;
                 }
 
-                AddResourcesAsync(resInfos, targetNode);
+                AddResToClassifyAsync(resInfos, targetNode);
             }
             else if (DragDropHelper.ContainsCategory(dataObject))
             {
@@ -67,7 +67,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 // The default category can never be moved. The user is told instead.
                 if (fromNode.IsDefaultNode)
                 {
-                    this.ShowInfoTipDialog(GetResourceString(33474) + fromNode.Name + GetResourceString(27620));
+                    this.ShowMessage(GetResourceString(33474) + fromNode.Name + GetResourceString(27620));
                     return;
                 }
 
@@ -79,91 +79,15 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 // 执行拖动分类操作
                 if (TargetInsertPosition == InsertionPosition.IntoItem)
                 {
-                    MoveNodeAsync(fromNode, targetNode);
+                    DropNode(targetNode, fromNode);
                 }
                 else
                 {
-                    ReorderNodeAsync(fromNode, targetNode);
+                    DropToParent(targetNode, fromNode);
                 }
             }
         }
 
-        /// <summary>
-        /// 当拖动资源到分类后,将数据加入到此分类中
-        /// </summary>
-        /// <param name="resInfos"></param>
-        /// <param name="classifyNode"></param>
-        private async void AddResourcesAsync(List<ThingInfo> resInfos, TreeNode classifyNode)
-        {
-            var resIds = resInfos.Select(t => t.resId).ToList();
-            var task1 = e_classifyApiService.BatchMoveMyResToClassify(DataType, resIds, classifyNode.Id, 2);
-            await AddWaitingAction("正在添加...", task1);
-            var rslt = task1.Result;
-            if (rslt == null)
-            {
-                owner.ShowInfoTipDialog("操作失败！");
-                return;
-            }
-            
-            // The server message is shown whatever the code. The refresh happens only when code is
-            // 1.
-            owner.ShowInfoTipDialog(rslt.msg);
-            
-            if (rslt.code == 1)
-            {
-                // 刷新左侧分类
-                RefreshClassifyDatas();
-                // 发送刷新资源消息
-                MsgEvent.emRefresh_LocalManment_MyAddList.Send();
-            }
-        }
-
-        /// <summary>
-        /// 移动Node到另一个位置内部集体操作
-        /// </summary>
-        /// <param name="dragNode"></param>
-        /// <param name="dropNode"></param>
-        private async void MoveNodeAsync(TreeNode dragNode, TreeNode dropNode)
-        {
-            var newSortClassifyInfo = LocalClassifySortQuery.NewSortQuery;
-            newSortClassifyInfo.class_id = dragNode.Id ?? -1;
-            newSortClassifyInfo.class_name = dragNode.Name;
-            // A null drop target id becomes 0, which the tree builder treats as top level.
-            newSortClassifyInfo.class_pid = dropNode.Id ?? 0;
-            var task1 = e_classifyApiService.SortMyResClassify(DataType, newSortClassifyInfo);
-            await AddWaitingAction("移动中...", task1);
-            var rslt = task1.Result;
-            if (rslt == null)
-            {
-                owner.ShowInfoTipDialog("移动分类操作失败！");
-                return;
-            }
-
-            owner.ShowInfoTipDialog("移动分类成功");
-            // 刷新左侧分类
-            RefreshClassifyDatas();
-        }
-
-        /// <summary>
-        /// 刷新左侧分类
-        /// </summary>
-        private async void RefreshClassifyDatas()
-        {
-            var t1 = e_classifyApiService.GetMyResClassifyList(DataType);
-            SetIsBusy(true, false);
-            await Task.WhenAll(t1);
-            SetIsBusy(false);
-            var rslt1 = t1.Result;
-            if (rslt1 == null)
-            {
-                owner.ShowInfoTipDialog("刷新失败！");
-                return;
-            }
-
-            // The cache is updated before UpdateListInfo so the rebuild reads the fresh list.
-            GlobalCache.SetClassifyList(DataType, rslt1.listData);
-            UpdateListInfo();
-        }
 
         /// <summary>
         /// 从列表中移除节点

@@ -33,7 +33,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             //判断是不是系统节点
             if (dropNode.IsDefaultNode)
             {
-                Toast($"不支持的操作：{dropNode.Name}");
+                ShowSnackMsg($"不支持的操作：{dropNode.Name}");
                 return;
             }
 
@@ -41,7 +41,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             if (dragNode.GetDescendants().Contains(dropNode))
             {
                 //不能拖到到自己的子节点下面
-                Toast("父节点不能拖到自己的子节点下面");
+                ShowSnackMsg("父节点不能拖到自己的子节点下面");
                 return;
             }
 
@@ -58,7 +58,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 await MyAddApi.GetMyAddApi().MoveClassifyAsync(classifyId, targetId, null, null);
             if (!success)
             {
-                Toast("目录分类修改失败！");
+                ShowSnackMsg("目录分类修改失败！");
                 return;
             }
 
@@ -70,10 +70,10 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 var nodes = dragNode.Parent?.Children ?? Items;
                 var index = nodes.IndexOf(dragNode);
                 // A node missing from its parent's list means the local tree no longer matches, so
-                // fall back to HandleDropNodeAsync.
+                // fall back to UpdateListDragPosition.
                 if (index == -1)
                 {
-                    HandleDropNodeAsync(dropNode);
+                    UpdateListDragPosition(dropNode);
                     return;
                 }
 
@@ -88,8 +88,8 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             }
             catch (Exception e)
             {
-                LogSystem.Log(LogExecptionLevel.Data, "拖动间重新排序异常", e);
-                HandleDropNodeAsync(dropNode);
+                LogUtil.Logger.Error(e, "拖动间重新排序异常");
+                UpdateListDragPosition(dropNode);
             }
         }
 
@@ -102,7 +102,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
             if (dropNode.IsDefaultNode && TargetInsertPosition == default(InsertionPosition))
             {
-                Toast($"不支持将目录拖到：{dropNode.Name}");
+                ShowSnackMsg($"不支持将目录拖到：{dropNode.Name}");
                 return;
             }
 
@@ -132,7 +132,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
                 if (oldIndex == -1 || dropIndex == -1)
                 {
-                    HandleDropNodeAsync(dropNode);
+                    UpdateListDragPosition(dropNode);
                     return;
                 }
 
@@ -142,7 +142,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 // go past it.
                 if (newChildren.Count < index)
                 {
-                    HandleDropNodeAsync(dropNode);
+                    UpdateListDragPosition(dropNode);
                     return;
                 }
 
@@ -167,8 +167,8 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             }
             catch (Exception e)
             {
-                LogSystem.Log(LogExecptionLevel.Data, "拖动归属文件夹异常", e);
-                HandleDropNodeAsync(dropNode);
+                LogUtil.Logger.Error(e, "拖动归属文件夹异常");
+                UpdateListDragPosition(dropNode);
             }
         }
     }

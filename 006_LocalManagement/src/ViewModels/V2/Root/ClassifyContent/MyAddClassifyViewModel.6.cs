@@ -27,7 +27,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
       if (!TryGetSelectedNode(out var selectedNode)) return;
       if (selectedNode.IsDefaultNode)
       {
-        AppMessageBox.Warning(this, $@"{selectedNode.Name}为默认分类，不能删除！");
+        ShowMessage($@"{selectedNode.Name}为默认分类，不能删除！");
         return;
       }
 
@@ -39,7 +39,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
       // Only a category with zero content may be deleted.
       if (selectedNode.Count > 0)
       {
-        AppMessageBox.Warning(this, $@"删除失败，【{selectedNode.Name}】的内容数量未清空！");
+        ShowMessage($@"删除失败，【{selectedNode.Name}】的内容数量未清空！");
         return;
       }
 
@@ -62,7 +62,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
       }
       else
       {
-        AppMessageBox.Warning(this, @"删除分类失败,请检查网络或联系管理员！");
+        ShowMessage(@"删除分类失败,请检查网络或联系管理员！");
       }
     }
 

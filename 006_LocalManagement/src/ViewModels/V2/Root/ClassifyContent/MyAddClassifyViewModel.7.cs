@@ -44,7 +44,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             }
         }
 
-        private async Task<TreeNode> GetTreeNodeById(int id)
+        public async Task<TreeNode> GetTreeNodeById(int id)
         {
             // This is kept as a delegate so the same lookup can run again after the tree is
             // reloaded.

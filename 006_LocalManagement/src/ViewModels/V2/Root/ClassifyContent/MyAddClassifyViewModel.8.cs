@@ -40,7 +40,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             }
             catch (Exception e)
             {
-                LogUtil.Logger.Error(LangUtil.Trans("无法加载{0}分类树型结构的数据\t", this.DataType), e);
+                LogUtil.Logger.Error(string.Format(LanguageManager.GetValue("无法加载{0}分类树型结构的数据\t"), this.DataType), e);
             }
             // Clears again under the lock so that only this build's nodes remain if another reload
             // filled the list during the await.
@@ -57,7 +57,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             {
                 return;
             }
-            if (selectedNode.IsDefault)
+            if (selectedNode.IsDefaultNode)
             {
                 this.ShowMessage(selectedNode.Name + ResourceHost.StringTable.Get(63448));
                 return;
@@ -93,18 +93,18 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 parmaDic["Owner"] = WindowUtil.ActiveWindow;
             }
             var selectViewModel = new SelectMyAddClassifyViewModel(this.DataType);
-            var res = await Module.WindowManager.ShowDialogAsync(selectViewModel, null, parmaDic);
+            var res = await IoC.Get<IWindowManager>().ShowDialogAsync(selectViewModel, null, parmaDic);
             WindowUtil.ActiveWindow?.Activate();
             // A null result (closed without choosing) counts as cancel.
             if (res != true)
             {
                 return;
             }
-            var target = (TreeNode)selectViewModel.SelectedNode;
+            var target = selectViewModel.GetSelectClassify();
             TreeNode parent = null;
             if (target != null)
             {
-                if (target.IsDefault)
+                if (target.IsDefaultNode)
                 {
                     this.ShowMessage(ResourceHost.StringTable.Get(63158) + target.Name + ResourceHost.StringTable.Get(27620));
                     return;
@@ -126,7 +126,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             {
                 return;
             }
-            MoveNodeAsync(selectedNode, parent);
+            DropNode(parent, selectedNode);
         }
     }
 }

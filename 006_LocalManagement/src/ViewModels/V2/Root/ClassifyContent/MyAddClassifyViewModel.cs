@@ -261,6 +261,12 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		return (await GetTreeNodeById(oldNode.GetId())) ?? oldNode;
 	}
 
+	private static string NoSelectNodeMsg => LanguageManager.GetValue(nameof(NoSelectNodeMsg));
+
+	private static string NoCanDelete => LanguageManager.GetValue(nameof(NoCanDelete));
+
+	private static string MsgTitle1 => LanguageManager.GetValue(nameof(MsgTitle1));
+
 	private static bool ReadIsAllNode(TreeNode node)
 	{
 		return node.IsAllNode;

@@ -287,7 +287,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             classNode = Items.FirstOrDefault(t => t.IsSelected);
             if (classNode is null)
             {
-                _logger.Info(WD.MainWindow_Delete_NoSelectClass);
+                ShowSnackMsg(LanguageManager.GetValue("MainWindow_Delete_NoSelectClass"));
                 return false;
             }
 
@@ -334,7 +334,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             // Default categories cannot be renamed, moved or deleted.
             if (classNode.IsDefaultNode) //如果是默认的自动创建
             {
-                _logger.Info($"{classNode.Name}{WD.MainWindow_Info_Rename_Req_Already_Sub}");
+                ShowSnackMsg($"{classNode.Name}{LanguageManager.GetValue("MainWindow_Info_Rename_Req_Already_Sub")}");
                 return;
             }
 
@@ -364,7 +364,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
             if (classNode.IsDefaultNode)
             {
-                _logger.Info($"{classNode.Name}{WD.MainWindow_Info_NotCanMove}");
+                ShowSnackMsg($"{classNode.Name}{LanguageManager.GetValue("MainWindow_Info_NotCanMove")}");
                 return;
             }
 
@@ -375,13 +375,13 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             // at the top.
             if (currentIndex == Items.Count(t => t.IsDefaultNode) && isUp)
             {
-                _logger.Info($"{classNode.Name}{WD.MainWindow_Info_Already_Top}");
+                ShowSnackMsg($"{classNode.Name}{LanguageManager.GetValue("MainWindow_Info_Already_Top")}");
                 return;
             }
 
             if (currentIndex == Items.Count - 1 && !isUp)
             {
-                _logger.Info($"{classNode.Name}{WD.MainWindow_Info_Already_Down}");
+                ShowSnackMsg($"{classNode.Name}{LanguageManager.GetValue("MainWindow_Info_Already_Down")}");
                 return;
             }
 
@@ -410,7 +410,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             }
             else
             {
-                _logger.Warn($"{WD.MainWindow_Sort_Failed}{result.msg}");
+                ShowSnackMsg($"{LanguageManager.GetValue("MainWindow_Sort_Failed")}{result.msg}");
             }
         }
 
@@ -424,14 +424,14 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
             if (classNode.IsDefaultNode)
             {
-                _logger.Warn($"{classNode.Name}{WD.MainWindow_Info_NotCanDel}");
+                ShowSnackMsg($"{classNode.Name}{LanguageManager.GetValue("MainWindow_Info_NotCanDel")}");
                 return;
             }
 
             // Only a category with no resources can be deleted.
             if (classNode.Count > 0)
             {
-                _logger.Warn($"{WD.MainWindow_Info_Del_Has_Res_Pre}{classNode.Name}{WD.MainWindow_Info_Del_Has_Res_Sub}");
+                ShowSnackMsg($"{LanguageManager.GetValue("MainWindow_Info_Del_Has_Res_Pre")}{classNode.Name}{LanguageManager.GetValue("MainWindow_Info_Del_Has_Res_Sub")}");
                 return;
             }
 
@@ -447,7 +447,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             }
             else
             {
-                _logger.Warn($"{WD.MainWindow_Info_Del_Req_Failed}{result.msg}");
+                ShowSnackMsg($"{LanguageManager.GetValue("MainWindow_Info_Del_Req_Failed")}{result.msg}");
             }
         }
     }

@@ -196,7 +196,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 // the chosen node; the warning is the only sign of failure.
                 if (!resModifyRsp.IsOk)
                 {
-                    MsgBox.Warn("修改分类失败：" + resModifyRsp.msg);
+                    GlobalInfo.Tip.ShowCenterTip("修改分类失败：" + resModifyRsp.msg);
                 }
                 else
                 {

@@ -275,7 +275,7 @@ namespace LocalManagement.ViewModels.V2.Root.Collect
 
             if (this.IsCopy())
             {
-                var apiResult = await MyAddApi.GetCollectApi().AddResAsync(this.GetResIdList(), node.Id.ToString());
+                var apiResult = await MyAddApi.GetCollectApi().AddResAsync(this.GetResIdList(), node.Id.GetNotNull());
                 if (apiResult.IsOk == false)
                 {
                     this.ShowMessage($"添加到收藏夹{node.Name}失败");
@@ -288,7 +288,7 @@ namespace LocalManagement.ViewModels.V2.Root.Collect
             {
                 // A move sends the current folder's id as the source and the selected folder's id
                 // as the target.
-                var apiResult = await MyAddApi.GetCollectApi().MoveResAsync(this.GetResIdList(), this.CurrentFavoritesNode.Id.ToString(), node.Id.ToString());
+                var apiResult = await MyAddApi.GetCollectApi().MoveResAsync(this.GetResIdList(), this.CurrentFavoritesNode.Id.GetNotNull(), node.Id.GetNotNull());
                 if (apiResult.IsOk == false)
                 {
                     this.ShowMessage($"移动到收藏夹{node.Name}失败");
@@ -422,7 +422,7 @@ namespace LocalManagement.ViewModels.V2.Root.Collect
                 ["Height"] = 330,
                 ["ResizeMode"] = System.Windows.ResizeMode.NoResize
             };
-            var result = await DialogManager.ShowDialog(nameof(SelectCollectFolderView), selectCollectFolderViewModel, null, pair);
+            var result = await WindowUtil.ShowDialogAsync(selectCollectFolderViewModel, pair);
 
             // Nothing is refreshed unless Determine completed a copy or move.
             if (this.ExecuteResult == false)

@@ -76,7 +76,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             // later steps never see a missing resource.
             if (z2BmW7ReZB() == null)
             {
-                ShowTips("The resource does not exist");
+                ShowSnackMsg("The resource does not exist");
                 return;
             }
 

@@ -126,54 +126,5 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         }
 
         #endregion
-
-        #region 查询全景图
-
-        /// <summary>
-        /// 查询是否已挂载
-        /// </summary>
-        public static async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
-        {
-            return null;
-        }
-
-        #endregion
-
-        #region 预览全景图
-
-        /// <summary>
-        /// 预览全景图
-        /// </summary>
-        public async void OpenPanorama()
-        {
-
-        }
-
-        #endregion
-
-        #region 编辑全景图
-
-        /// <summary>
-        /// 编辑全景图
-        /// </summary>
-        public async void EditPanorama()
-        {
-
-        }
-
-        #endregion
-
-
-        #region 复制全景图链接
-
-        /// <summary>
-        /// 复制全景图链接
-        /// </summary>
-        public async void CopyPanoramaLink()
-        {
-
-        }
-
-        #endregion
     }
 }

@@ -51,7 +51,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 
             if (newResName.Length > 50)
             {
-                ShowToast(ResourceHost.StringTable.GetString(62764));
+                ShowSnackMsg(ResourceHost.StringTable.GetString(62764));
                 await Task.Delay(500);
                 ResName = remoteResName;
                 return;
@@ -61,7 +61,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             pushInfo.ResName = newResName;
             if (!await SyncResUtil.PushResBaseInfoToCloud(pushInfo))
             {
-                ShowToast("推送资源信息至服务器失败");
+                ShowSnackMsg("推送资源信息至服务器失败");
                 return;
             }
 
@@ -77,7 +77,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 // put back, while the server and ResInfo keep the new name.
                 if (modifyResult.Any())
                 {
-                    ShowToast("保存至本地数据库失败");
+                    ShowSnackMsg("保存至本地数据库失败");
                     ((LocalResBase) ResInfo.ResDetailInfo).ResName = remoteResName;
                 }
             }

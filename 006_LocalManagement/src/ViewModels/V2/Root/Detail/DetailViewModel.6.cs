@@ -125,7 +125,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             });
         }
 
-        public async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
+        public static async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
         {
             // The detail is cached on resInfo, so the service is called only while PanoramaDetail
             // is null. A failed call is logged and leaves it null, so null is returned and the
@@ -139,7 +139,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 }
                 else
                 {
-                    Logger.Instance.Error($"异常:{result.msg}", null);
+                    LogUtil.Logger.Error($"异常:{result.msg}");
                 }
             }
             return resInfo.PanoramaDetail;

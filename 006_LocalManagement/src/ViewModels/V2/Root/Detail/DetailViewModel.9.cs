@@ -86,7 +86,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 					fileListState.FilePath = files.FirstOrDefault(fileListState.MatchesFolder);
 				}
 			}
-			UiDispatcher.Invoke(new Action(fileListState.OpenFolder), UiDispatcher.InvokeSlot);
+			System.Windows.Application.Current.Dispatcher.Invoke(new Action(fileListState.OpenFolder));
 		}
 	}
 }

@@ -414,7 +414,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             // return keeps the menu closed in that case.
             if (GetIsShowMessage(ResInfo) && !GetIsFailMessage(ResInfo))
             {
-                MessagePresenter.OpenResource(this, GetMessageContent(ResInfo), MessagePresenter.DefaultTarget);
+                ShowSnackMsg(GetMessageContent(ResInfo));
                 return;
             }
             // RightMenuViewModel is not created in the constructor; it must be assigned before
@@ -432,53 +432,6 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             await OpenDialog(ViewName.V2_Dialog_TagView_TagView_View, model);
             // Reloading after the dialog closes brings the panel in line with any tag changes made
             // in it.
-            RefreshData();
-        }
-        /// <summary>
-        /// 设置星星（收藏）
-        /// </summary>
-        /// <param name="isEdit"></param>
-        /// <param name="value"></param>
-        /// <returns></returns>
-        public async void SetStars(bool isEdit, int value)
-        {
-            //回到初始
-            SelStarItem = StarItems.FirstOrDefault(x => x.Description == "0");
-            //非登录状态，不能调接口
-            if (ReqHelper == null || ReqHelper.UserProject == null)
-            {
-                // Without a logged-in project there is no user id to store stars under, so nothing
-                // is sent. The folder selection above has still been reset.
-                return;
-            }
-            //更新网盘记录
-            var colTags = ResInfo.GetColTags((ReqHelper.UserProject != null ? ReqHelper.UserProject.UserId : 0));
-            //没有收藏过用户ID
-            if (colTags.IsNull())
-            {
-                // The first star update for this user has no stored record, so a new one starts at
-                // count 0 under key "Stars" with type "Int"; SetStars below then applies the
-                // requested value when isEdit is true.
-                colTags = new ColResParam() { UserId = ReqHelper.UserProject.UserId, Item = new ColResParamItem() { Count = 0, Key = "Stars", Tag = "", Type = "Int" } };
-            }
-            // The tag is overwritten with the current StarText on every call, including when
-            // isEdit is false.
-            colTags.Item.Tag = StarText;
-            // With isEdit false, the record is sent with only its Tag changed, so the stored star
-            // count stays as it was.
-            if (isEdit)
-                //设置Star
-                colTags.SetStars(value, ReqHelper.UserProject.UserId);
-            var res = await CommonApi.UpdateUserTag(ReqHelper, colTags);
-            // A null response counts as failure; the panel is not refreshed, so it keeps showing
-            // the data from before the call.
-            if (res == null)
-            {
-                AppMsgDialog.ShowMsgBoxDebug($"操作失败，请再试一次。", "操作提示");
-                return;
-            }
-            AppMsgDialog.ShowInfoMsgBox($"操作成功。", "操作提示");
-            // Reloading only after success keeps the star display in line with the stored record.
             RefreshData();
         }
     }

@@ -32,7 +32,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             }
             // Reached only when the handler returned false; an empty SearchImage leaves the list
             // as it is, with no notice shown.
-            if (!listParam.SearchImage.IsNullOrEmpty()) {
+            if (!string.IsNullOrEmpty(listParam.SearchImage)) {
                 //赋值当前搜索关键词
                 thisVm.ListFilterInfo = listParam;
                 thisVm.NoDataTipViewModel.ShowTip(Enums.ListSearchType.SearchImage);

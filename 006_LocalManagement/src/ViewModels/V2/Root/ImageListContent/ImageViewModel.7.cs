@@ -1,4 +1,5 @@
 using System;
+using PelneZa;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -9,7 +10,6 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
-using WpfAnimatedGif;
 
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 {
@@ -124,7 +124,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             }
             catch (Exception e)
             {
-                mDebug.Write3("致命错误", "版本更新程序出现无法处理的异常，这可能是爬虫导致的，请联系开发人员", e, mDebug.LEVEL_FATAL);
+                LogUtil.Logger.Error(e, "版本更新程序出现无法处理的异常，这可能是爬虫导致的，请联系开发人员");
             }
         }
         #endregion 方法

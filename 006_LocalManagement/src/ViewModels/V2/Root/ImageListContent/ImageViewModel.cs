@@ -130,9 +130,22 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
         public async Task GotoResListNextPage()
         {
-            DebugEx.WriteLine("载入下一页");
+            System.Diagnostics.Debug.WriteLine("载入下一页");
 
             var task = GotoListNextPage();
+        }
+
+        /// <summary>
+        /// 加载下一页（数据已到底时不加载）
+        /// </summary>
+        private async Task GotoListNextPage()
+        {
+            if (ListFilterInfo == null || ListFilterInfo.IsDataEnd)
+            {
+                return;
+            }
+            ListFilterInfo.PageIndex++;
+            await LoadFilteredListAsync(ListFilterInfo);
         }
 
         private async Task LoadListAsync(ListParamInfo listParam)
@@ -240,7 +253,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             }
             catch(Exception e)
             {
-                LogOp.Error(DebugEx.Get(28006), e);
+                LogUtil.Logger.Error(e, ResourceHost.StringTable.Get(28006));
             }
         }
 
@@ -353,7 +366,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
                 foreach (var r in s)
                 {
-                    DebugEx.WriteLine(r);
+                    System.Diagnostics.Debug.WriteLine(r);
                 }
             }
 

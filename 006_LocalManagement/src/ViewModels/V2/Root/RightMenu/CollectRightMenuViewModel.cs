@@ -353,15 +353,15 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                Caliburn.Micro.IoC.Get<ResDetailMainViewModel>().LoadData(
+                Caliburn.Micro.IoC.Get<PelneZa.ViewModels.Detail.ResDetailMainViewModel>().LoadData(
                     current.GetOnlineResDto(),
-                    ResDetailMainViewModel.EntryChannel.OnlineWallpaperList);
+                    PelneZa.ViewModels.Detail.ResDetailMainViewModel.EntryChannel.OnlineWallpaperList);
                 return;
             }
 
-            Caliburn.Micro.IoC.Get<ResDetailMainViewModel>().LoadData(
+            Caliburn.Micro.IoC.Get<PelneZa.ViewModels.Detail.ResDetailMainViewModel>().LoadData(
                 current,
-                ResDetailMainViewModel.EntryChannel.CollectList);
+                PelneZa.ViewModels.Detail.ResDetailMainViewModel.EntryChannel.CollectList);
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // fails, the item stays in the list.
                 var result = await MyAddApi.GetCollectApi().DeleteResAsync(
                     ResInfo.ResApiInfo.ll_id.ToString(),
-                    FavoritesNode.Id.ToString());
+                    FavoritesNode.Id.GetNotNull());
                 if (!result.IsOk)
                 {
                     return;
@@ -410,7 +410,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         public void DoCopy()
         {
             HideMenu();
-            new SelectCollectFolderViewModel(FavoritesNode, new[] { ResInfo }).Show();
+            new SelectCollectFolderViewModel(FavoritesNode, new[] { ResInfo }, true).Show();
         }
 
         /// <summary>
@@ -440,7 +440,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // All ll_id values go in one request, joined by commas; ids 12, 34 and 56 become
                 // "12,34,56".
                 string ids = string.Join(",", ResInfos.Select(t => t.ResApiInfo.ll_id));
-                var data = await MyAddApi.GetCollectApi().DeleteResAsync(ids, FavoritesNode.Id.ToString());
+                var data = await MyAddApi.GetCollectApi().DeleteResAsync(ids, FavoritesNode.Id.GetNotNull());
                 if (!data.IsOk)
                 {
                     return;
@@ -459,7 +459,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         public void DoCopyMany()
         {
             HideMenu();
-            new SelectCollectFolderViewModel(FavoritesNode, ResInfos).Show();
+            new SelectCollectFolderViewModel(FavoritesNode, ResInfos, true).Show();
         }
 
         /// <summary>
@@ -481,7 +481,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // nothing is downloaded.
             if (!IsNoble)
             {
-                LocalManagement.Utils.GlobalCache.ShowRechargeWindow(2);
+                GlobalCache.ShowRechargeWindow(2);
                 return;
             }
 

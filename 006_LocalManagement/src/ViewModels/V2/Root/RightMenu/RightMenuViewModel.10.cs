@@ -75,18 +75,18 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     string title = ResourceHost.StringTable.paDV34NEFW(26952);
                     // The status is posted before the open call, so it stays on screen even if
                     // that call returns false.
-                    Filter.Owner.ViewModel.ResInfo.ShowStatusMsg(StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27478), StringFormatter.DwukpykJt), null, false);
+                    Filter.Owner.ViewModel.ResInfo.ShowStatusMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27478)), null, false);
                     if (FileOpenService.EaNHcWW6x(SourceFolder, false, true, FileOpenService.dV8qq96Kmi))
                     {
                         // A true result ends the job quietly; only a false result reaches the
                         // message below.
                         return;
                     }
-                    MessagePresenter.OpenResource(Filter.Owner.ViewModel, StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27444), StringFormatter.DwukpykJt), MessagePresenter.Aq89DfPiod);
+                    Filter.Owner.ViewModel.ShowSnackMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27444)));
                     return;
                 }
                 // Reached only when the source check passed and the target check returned false.
-                MessagePresenter.OpenResource(Filter.Owner.ViewModel, ResourceHost.StringTable.paDV34NEFW(60068), MessagePresenter.Aq89DfPiod);
+                Filter.Owner.ViewModel.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(60068));
             }
         }
 
@@ -136,11 +136,11 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 }
                 if (!StringHelper.EaNHcWW6x(RootFolder, StringHelper.nCjdSRM3N7))
                 {
-                    MessagePresenter.OpenResource(Owner.Owner.ViewModel, ResourceHost.StringTable.paDV34NEFW(27454), MessagePresenter.Aq89DfPiod);
+                    Owner.Owner.ViewModel.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(27454));
                     return;
                 }
                 string title = ResourceHost.StringTable.paDV34NEFW(26970);
-                Owner.Owner.ViewModel.ResInfo.ShowStatusMsg(StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27478), StringFormatter.DwukpykJt), null, false);
+                Owner.Owner.ViewModel.ResInfo.ShowStatusMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27478)), null, false);
                 // SearchOption.AllDirectories walks every subfolder, so the cost grows with the
                 // whole tree under RootFolder.
                 string[] files = JPmgec9GIF3vameEklk.EaNHcWW6x(RootFolder, ResourceHost.StringTable.paDV34NEFW(27490), SearchOption.AllDirectories, JPmgec9GIF3vameEklk.Slot3);
@@ -148,7 +148,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 {
                     return;
                 }
-                MessagePresenter.OpenResource(Owner.Owner.ViewModel, StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27444), StringFormatter.DwukpykJt), MessagePresenter.Aq89DfPiod);
+                Owner.Owner.ViewModel.ShowSnackMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27444)));
             }
         }
 

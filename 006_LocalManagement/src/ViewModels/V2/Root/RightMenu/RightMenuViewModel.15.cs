@@ -44,7 +44,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 context.Owner = filter;
                 if (this.ResInfo.IsRelated)
                 {
-                    InformUtil.Error(this, "请先打开库");
+                    ShowMessage("请先打开库");
                     return;
                 }
 
@@ -85,7 +85,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 string filePath1 = rendererTypeCount ? resPath + string.Format("\\{0}", context.Number) : resPath;
                 if (!Directory.Exists(filePath1))
                 {
-                    InformUtil.Error(this, "目录" + filePath1 + "不存在");
+                    ShowMessage("目录" + filePath1 + "不存在");
                     return;
                 }
 
@@ -107,7 +107,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 context.Pattern = filePath1 + (this.ResInfo.ResDetailInfo.Id + ".zip");
                 if (!await NasUtil.ExecuteTask<bool>(context.ContainsName))
                 {
-                    InformUtil.Error(this, statusMsg + "失败");
+                    ShowMessage(statusMsg + "失败");
                     return;
                 }
 
@@ -123,7 +123,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             catch (Exception e)
             {
                 Debug.Error(MethodBase.GetCurrentMethod(), statusMsg + "出错", e);
-                InformUtil.Error(this, statusMsg + "失败");
+                ShowMessage(statusMsg + "失败");
             }
             finally
             {

@@ -128,7 +128,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
             catch (Exception ex)
             {
-                LogHelper.WriteError(LogModule.UnKnow, key + "失败", ex);
+                LogUtil.Logger.Error(ex, key + "失败");
                 model.ShowMessage(key + " 失败");
             }
             finally

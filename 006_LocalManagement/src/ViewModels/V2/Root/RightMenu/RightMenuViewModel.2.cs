@@ -156,7 +156,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             IsShowMenu = true;
 
             // Recorded only after the menu has actually been shown, never on the early return.
-            RecordBehavior(BehaviorUid.List12);
+            GlobalCache.RecordUserBehavior(BehaviorUid.List12);
         }
 
         /// <summary>
@@ -179,11 +179,11 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // picture action.
                 if (DetailVm == null)
                 {
-                    RecordBehavior(BehaviorUid.List14);
+                    GlobalCache.RecordUserBehavior(BehaviorUid.List14);
                 }
                 else
                 {
-                    RecordBehavior(BehaviorUid.DetailPicture7);
+                    GlobalCache.RecordUserBehavior(BehaviorUid.DetailPicture7);
                 }
             }
         }

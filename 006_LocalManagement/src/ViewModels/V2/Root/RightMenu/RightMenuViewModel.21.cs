@@ -15,7 +15,6 @@ using LocalManagement.Models.V2;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
 using LocalManagement.Views.V2.Root.RightMenu;
-using WpfAnimatedGif;
 
 namespace LocalManagement.ViewModels.V2.Root.RightMenu
 {
@@ -107,7 +106,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         /// <returns></returns>
         private static async Task<bool> GetStarResult(ThingInfo thingInfo,int stars)
         {
-            var result =await new MyAddApi().ResStarAsync(thingInfo.LocalPath, stars, false);
+            var result =await MyAddApi.GetMyAddApi().ResStarAsync(thingInfo.LocalPath, stars, false);
             // A null result returns false without any message.
             if (result != null && result.IsOk)
             {

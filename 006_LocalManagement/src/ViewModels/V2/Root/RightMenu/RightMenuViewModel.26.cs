@@ -35,10 +35,10 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             HideMenu(true);
             if (ResInfo.IsSetTop)
             {
-                DoCancelSetTopRes(ResInfo);
+                CancelSetTopRes(ResInfo);
                 return;
             }
-            await DoSetTopRes(ResInfo);
+            await SetTopAsync(ResInfo);
         }
 
         /// <summary>

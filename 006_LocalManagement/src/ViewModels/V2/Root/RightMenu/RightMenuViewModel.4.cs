@@ -87,7 +87,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 			if (!ClipboardUtil.SetText(id)) {
 				return;
 			}
-			MessageUtil.Add("已复制到剪贴板");
+			ShowSnackMsg("已复制到剪贴板");
 		}
 
 		public void CollectMgnt() {
@@ -106,7 +106,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				return;
 			}
 			if (ResInfo.IsOnlineResCannotDown) {
-				MessageUtil.Add("该资源不能修改");
+				ShowSnackMsg("该资源不能修改");
 				return;
 			}
 			var window = Caliburn.Micro.IoC.Get<ResDetailMainViewModel>()
@@ -144,35 +144,6 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 		}
 
 
-		public async void SetTop() {
-			if (ResInfo == null) {
-				return;
-			}
-			await Task.Run(() => {
-				// A RelationCount of -1 marks a pinned item, so the negated value is the state
-				// being requested.
-				var isTop = ResInfo.RelationCount == -1;
-				isTop = !isTop;
-				var result = new APIResult();
-				var id = ResInfo.JalvoDorIdAlias;
-				try {
-					if (isTop) {
-						result = APIUtil.API2.RelationContinueThing.SetTopInfo(id);
-					} else {
-						result = APIUtil.API2.RelationContinueThing.CancelTopInfo(id);
-					}
-				} catch (Exception e) {
-					LogUtil.Logger.Error(e, $"设置或取消置顶失败:");
-					return;
-				}
-
-				if (!result.IsSucceed) {
-					MessageUtil.Add(result.Message);
-					return;
-				}
-				ResInfo.RelationCount = -1;
-			});
-		}
 
 		public async void SetTag() {
 			if (ResInfo == null) {
@@ -197,7 +168,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				}
 
 				if (!result.IsSucceed) {
-					MessageUtil.Add(result.Message);
+					ShowSnackMsg(result.Message);
 					curInfo.TagName = oldTag;
 					curInfo.TagId =  ResInfo.TagId;
 					return;
@@ -232,7 +203,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				}
 
 				if (!result.IsSucceed) {
-					MessageUtil.Add(result.Message);
+					ShowSnackMsg(result.Message);
 					return;
 				}
 				ResInfo.RelationLevel = 5;
@@ -250,19 +221,19 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				// resource.
 				infos.AddRange(ResInfos.Where(p => p.IsResource()));
 				if (!infos.Any()) {
-					MessageUtil.Add("请选择要导出的结果集");
+					ShowSnackMsg("请选择要导出的结果集");
 					return;
 				}
 			} else {
 				if (ResInfo == null || !ResInfo.IsResource()) {
-					MessageUtil.Add("该资源没有本地源文件");
+					ShowSnackMsg("该资源没有本地源文件");
 					return;
 				}
 				infos.Add(ResInfo);
 			}
 			// One render-farm item blocks the whole export.
 			if (infos.Any(p => p.IsRenderFarm())) {
-				MessageUtil.Add("所选资源中包含不能导出的资源");
+				ShowSnackMsg("所选资源中包含不能导出的资源");
 				return;
 			}
 
@@ -276,7 +247,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				if (!PermissionUtil.IsCanOperate(DataType, OperateType.Export, true)) {
 					return;
 				}
-				MessageUtil.Add("当前数据类型不支持导出");
+				ShowSnackMsg("当前数据类型不支持导出");
 				return;
 			}
 			// An export window that is already open is brought forward instead of opening a second
@@ -333,7 +304,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 			// This takes the first image whatever its Status, unlike CompositePanorama.
 			var image = ResInfo.ImageList.FirstOrDefault();
 			if (image == null) {
-				MessageUtil.Add("请先添加原图");
+				ShowSnackMsg("请先添加原图");
 				return;
 			}
 			var info = new EditUploadImageTagModel(image);

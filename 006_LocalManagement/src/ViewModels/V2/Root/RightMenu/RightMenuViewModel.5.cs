@@ -144,7 +144,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 return;
             }
 
-            MessagePresenter.OpenResource(this, "no_download_res_tip", MessagePresenter.TipHandle);
+            ShowSnackMsg("no_download_res_tip");
         }
         /// <summary>
         /// 批量喜欢
@@ -233,11 +233,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             var anyResInfo = resInfos.Any();
             if (!anyResInfo)
             {
-                MessagePresenter.OpenResource(this,
-                    StringFormatter2.Concat(ResourceHost.StringTable.GetString(27318),
-                        needLove ? "eligible_res_tip" : "no_eligible_res_tip",
-                        ResourceHost.StringTable.GetString(27358), StringFormatter2.ConcatHandle),
-                    MessagePresenter.TipHandle);
+                ShowSnackMsg(string.Concat(ResourceHost.StringTable.GetString(27318), needLove ? "eligible_res_tip" : "no_eligible_res_tip", ResourceHost.StringTable.GetString(27358)));
                 // Callers must not use the out list when this returns false. It is null then, and
                 // the tip has already been shown.
                 resInfos = null;
@@ -299,7 +295,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             var isIllegal = resInfoList.Any(info => !(info.CurrentFileType == FileType.Dir || info.CurrentFileType == FileType.File));
             if (isIllegal)
             {
-                MessagePresenter.OpenResource(this, "not_but_folder_tip", MessagePresenter.TipHandle);
+                ShowSnackMsg("not_but_folder_tip");
                 return;
             }
 
@@ -326,7 +322,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // Only OnlineResInfo directories count. Any other selected items are ignored.
             if (!dirInfos.Any())
             {
-                MessagePresenter.OpenResource(this, "not_but_folder_tip", MessagePresenter.TipHandle);
+                ShowSnackMsg("not_but_folder_tip");
                 return;
             }
 
@@ -362,7 +358,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             var resInfo = resInfos.FirstOrDefault(info => info.IsSelectModel);
             if (resInfo == null)
             {
-                MessagePresenter.OpenResource(this, "selection_mode_tip", MessagePresenter.TipHandle);
+                ShowSnackMsg("selection_mode_tip");
                 return;
             }
 

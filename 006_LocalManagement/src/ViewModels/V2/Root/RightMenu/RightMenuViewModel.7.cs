@@ -28,8 +28,8 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 prefix = (string)GetResourceString(26988);
                 if (IsThingOnline(res.Host))
                 {
-                    var folder = PathHelper.Invoke(res.Host.ResPath, PathHelper.DirectoryPart);
-                    var name = PathHelper.Invoke(res.Host.ResPath, PathHelper.NamePart);
+                    var folder = System.IO.Path.GetDirectoryName(res.Host.ResPath);
+                    var name = System.IO.Path.GetFileName(res.Host.ResPath);
                     res.TargetPath = Path.Combine(folder ?? "", name + (string)GetResourceString(27006));
                     if (!File.Exists(res.TargetPath))
                     {

@@ -78,7 +78,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     {
                         // A failing renderer is logged and shown without being counted, and the
                         // loop goes on with the next one.
-                        Logger.Error(title + GetResourceString(27650), e);
+                        LogUtil.Logger.Error(e, title + GetResourceString(27650));
                         item.ShowStatusMsg(title + GetResourceString(27444),
                             GetResourceString(27650) + e.Message, false);
                     }

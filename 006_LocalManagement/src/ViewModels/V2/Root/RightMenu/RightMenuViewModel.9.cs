@@ -318,19 +318,19 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // stopping, so the two checks must stay in this order.
                 if (!StringHelper.EaNHcWW6x(SecondPath, StringHelper.hDy90EAsDF))
                 {
-                    MessagePresenter.OpenResource(owner, ResourceHost.StringTable.paDV34NEFW(60024), MessagePresenter.Aq89DfPiod);
+                    owner.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(60024));
                     return;
                 }
 
                 string title = GetResourceString(26934);
                 // The status message goes up before the open is attempted, so it shows even if
                 // opening then fails.
-                owner.ResInfo.ShowStatusMsg(StringFormatter.EaNHcWW6x(title, GetResourceString(27478), StringFormatter.DwukpykJt), null, false);
+                owner.ResInfo.ShowStatusMsg(string.Concat(title, GetResourceString(27478)), null, false);
                 // Same arguments as OpenFolder. A false result is reported with the same title as
                 // the status message, so both messages read as one operation.
                 if (!FileOpenService.EaNHcWW6x(FirstPath, true, true, FileOpenService.alxqAlTNPs))
                 {
-                    MessagePresenter.OpenResource(owner, StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27444), StringFormatter.DwukpykJt), MessagePresenter.Aq89DfPiod);
+                    owner.ShowSnackMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27444)));
                 }
             }
 

@@ -126,59 +126,6 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
         }
         #region 设置置顶与星级
-        /// <summary>
-        /// 资源置顶，匹配到本地资源再置顶
-        /// </summary>
-        /// <param name="thingInfo"></param>
-        /// <returns></returns>
-        public static async Task<bool> DoSetTopRes(ThingInfo thingInfo)
-        {
-            // The cache query runs on the thread pool, keeping it off the UI thread.
-            return await Task.Run(() =>
-            {
-                var state = false;
-                if (thingInfo == null) return state;
-                //若没有RID，则随便匹配一个有相同名称的资源即作为置顶
-                var result = 0;
-                // A rid of "0" means the lookup is by res_name, so any entry with the same name
-                // counts as pinned.
-                if (thingInfo.ResApiInfo.rid == "0")
-                {
-                    result = (int)CommonStaticProperty.Instance.DoQuery<LocalResCacheEntity>("res_top_list", "res_name = @res_name", new { res_name = thingInfo.ResApiInfo.res_name });
-                    if (result > 0)
-                        state = true;
-                    return state;
-                }
-
-                result = (int)CommonStaticProperty.Instance.DoQuery<LocalResCacheEntity>("res_top_list", "rid = @rid", new { rid = thingInfo.ResApiInfo.rid });
-                if (result > 0)
-                    state = true;
-                return state;
-            });
-        }
-
-        /// <summary>
-        /// Because this is async void, callers cannot await the removal or see its exceptions.
-        /// </summary>
-        public static async void DoCancelSetTopRes(ThingInfo thingInfo)
-        {
-            await Task.Run(() =>
-            {
-                if (thingInfo == null) return;
-                if (thingInfo.ResApiInfo.rid == "0")
-                {
-                    var find = CommonStaticProperty.Instance.DoQuery<LocalResCacheEntity>("res_top_list", "res_name = @res_name", new { res_name = thingInfo.ResApiInfo.res_name });
-                    CommonStaticProperty.Instance.DoRemove("res_top_list", find);
-                    return;
-                }
-                else
-                {
-                    var find = CommonStaticProperty.Instance.DoQuery<LocalResCacheEntity>("res_top_list", "rid = @rid", new { rid = thingInfo.ResApiInfo.rid });
-                    CommonStaticProperty.Instance.DoRemove("res_top_list", find);
-                }
-            });
-        }
-
         public static async Task<bool> DoSetStar(ThingInfo thingInfo, int stars)
         {
             return await Task.Run(() =>

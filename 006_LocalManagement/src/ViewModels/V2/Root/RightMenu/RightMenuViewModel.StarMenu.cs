@@ -36,7 +36,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // and false is returned.
             if (!res.IsOk)
             {
-                GlobalMessage.EnqueueMessage($"评分失败：{res.msg}");
+                ShowSnackMsg($"评分失败：{res.msg}");
                 return false;
             }
 

@@ -37,10 +37,10 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             //修改失败
             if (!setTopRes.IsOk)
             {
-                GlobalMessage.EnqueueMessage($"置顶失败：{setTopRes.msg}");
+                ShowSnackMsg($"置顶失败：{setTopRes.msg}");
                 return false;
             }
-            GlobalMessage.EnqueueMessage($"置顶成功");
+            ShowSnackMsg($"置顶成功");
             #endregion
             #region 更新本地状态，数据库，列表位置
 

@@ -32,7 +32,7 @@ namespace LocalManagement.Views.V2.Inspiration.InsImageListContent
 
         private void Items_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            Common.DispatchToMainThread(() =>
+            Application.Current.Dispatcher.Invoke(() =>
             {
                 foreach (var item in e.AddedItems.OfType<InspirationInfo>())
                 {
@@ -86,7 +86,7 @@ namespace LocalManagement.Views.V2.Inspiration.InsImageListContent
             }
             catch (Exception ex)
             {
-                ex.ToString().LogConsole();
+                LogUtil.Logger.Error(ex);
             }
         }
 
@@ -131,13 +131,13 @@ namespace LocalManagement.Views.V2.Inspiration.InsImageListContent
         private void GotoHome()
         {
             // The action is recorded even when no MImageSmoothView is found and nothing scrolls.
-            GlobalCache.RecordUserBehavior(LocalManagement.Cache.BehaviorUid.GoToImageListTop);
-            var scroll = Items.GetVisualChild<MImageSmoothView>();
+            GlobalCache.RecordUserBehavior(BehaviorUid.GoToImageListTop);
+            var scroll = MImageWaterfallView.Tools.MImageHelper.GetVisualChild<MImageSmoothView>(Items);
             if (scroll == null)
             {
                 return;
             }
-            scroll.GotToHome();
+            scroll.SetVerticalOffset(0);
         }       
     }
 }

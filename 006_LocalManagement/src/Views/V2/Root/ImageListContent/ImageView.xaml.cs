@@ -28,7 +28,7 @@ namespace LocalManagement.Views.V2.Root.ImageListContent
         public ScrollViewer ScrollViewer { get => myScrollViewer; set => myScrollViewer = value; }
         private void OnItemsSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            App.Current.Dispatcher.Invoke(delegate
+            Application.Current.Dispatcher.Invoke(delegate
             {
                 try
                 {
@@ -101,7 +101,7 @@ namespace LocalManagement.Views.V2.Root.ImageListContent
             }
             catch (Exception a)
             {
-                NLogHelper.Error(nameof(OnItemsScrollChanged), a);
+                LogUtil.Logger.Error(a, nameof(OnItemsScrollChanged));
             }
         }
         public bool IsVerticalScrollBarAtBottom(ScrollViewer s)
@@ -139,12 +139,12 @@ namespace LocalManagement.Views.V2.Root.ImageListContent
         {
             // The behavior is recorded even when no MImageSmoothView is found and nothing scrolls.
             GlobalCache.RecordUserBehavior(BehaviorUid.GoToImageListTop);
-            var imageSmoothView = this.Items.GetVisualChild<MImageSmoothView>();
+            var imageSmoothView = MImageWaterfallView.Tools.MImageHelper.GetVisualChild<MImageSmoothView>(this.Items);
             if(imageSmoothView == null)
             {
                 return;
             }
-            imageSmoothView.ScrollToTop();
+            imageSmoothView.SetVerticalOffset(0);
         }
     }
 }

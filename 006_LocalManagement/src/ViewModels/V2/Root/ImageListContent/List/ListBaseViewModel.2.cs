@@ -84,7 +84,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                 // its details.
                 if (thingInfo.IsOnlineResCannotDown)
                 {
-                    MessagePresenter.OpenResource(this, GetResourceString(24926));
+                    ShowSnackMsg(GetResourceString(24926));
                     return;
                 }
 

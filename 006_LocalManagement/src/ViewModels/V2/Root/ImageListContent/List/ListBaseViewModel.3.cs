@@ -32,7 +32,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                         PelneZa.SqlliteDB db = RCcdZ5Tq3OT1TRQ4T8t.EaNHcWW6x(RCcdZ5Tq3OT1TRQ4T8t.deETmM5VDC);
                         await NlYL14TDyfesmOctfaN.EaNHcWW6x(db, new PelneZa.Models.DataBase.LLRes() { ID = this.Thing.ResApiInfo.ll_id }, NlYL14TDyfesmOctfaN.GJhTyuKns1);
                         FileOpenService.EaNHcWW6x(this.Thing.ResPath, true, true, FileOpenService.alxqAlTNPs);
-                        FileOpenService.EaNHcWW6x(StringFormatter.EaNHcWW6x(this.Thing.ResPath, ResourceHost.StringTable.paDV34NEFW(27006), StringFormatter.DwukpykJt), false, true, FileOpenService.dV8qq96Kmi);
+                        FileOpenService.EaNHcWW6x(string.Concat(this.Thing.ResPath, ResourceHost.StringTable.paDV34NEFW(27006)), false, true, FileOpenService.dV8qq96Kmi);
                         this.Thing.HideStatusMsg();
                         returnV = true;
                     }

@@ -47,18 +47,16 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                     switch (dataType)
                     {
                         case DataType.绅士漫画:
-                            webResult = await MyAddApi.GetInspirationApi().DeleteTagAsync(tag.Id);
+                            webResult = await MyAddApi.GetInspirationApi().DeleteTagAsync(tag.Id.GetNotNull());
                             break;
                         default:
-                            webResult = await MyAddApi.GetMyAddApi().DeleteTagAsync(tag.Id);
+                            webResult = await MyAddApi.GetMyAddApi().DeleteTagAsync(tag.Id.GetNotNull());
                             break;
                     }
                 }
             }
 
-            LogManager.Log(LoggerTag.PlatformProductionServices,
-                TagCleanupFinishedMessage,
-                LogManager.LogLevel.Info);
+            LogUtil.Logger.Info(TagCleanupFinishedMessage);
 
             int index = 0;
             int count = 0;
@@ -86,15 +84,11 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                     count++;
                     // The total shown is Items.Count, which also includes items skipped for having
                     // no source file.
-                    LogManager.Log(LoggerTag.PlatformProductionServices,
-                        string.Format(ModifyResProgressFormat, index, count, Items.Count),
-                        LogManager.LogLevel.Info);
+                    LogUtil.Logger.Info(string.Format(ModifyResProgressFormat, index, count, Items.Count));
                 }
             }
 
-            LogManager.Log(LoggerTag.PlatformProductionServices,
-                string.Format(ModifyResFinishedFormat, count),
-                LogManager.LogLevel.Info);
+            LogUtil.Logger.Info(string.Format(ModifyResFinishedFormat, count));
         }
     }
 }

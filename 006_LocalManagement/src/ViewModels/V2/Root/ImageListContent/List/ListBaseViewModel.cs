@@ -310,15 +310,10 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
 
 
-        public async void DeleteSourceFile(params ThingInfo[] items)
+        public void DeleteSourceFile(params ThingInfo[] items)
         {
-            // Nothing is deleted unless the user confirms the dialog.
-            if (!Application.Current.TryFindResource("MsgConfirmDeleteSourceFile").Show())
-            {
-                return;
-            }
-
-            await DeleteSourceFileHandler(items);
+            // DeleteItemInternal2 asks for confirmation; nothing is deleted unless the user confirms.
+            DeleteItemInternal2(items);
         }
 
         /// <summary>
@@ -427,16 +422,6 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             Common.NotifyActionInvokeConcurrent(ENotifyType.SettingOftenUseCompleted);
         }
 
-        public async Task SettingOftenUseToRes(ThingInfo thingInfo, bool isRecord)
-        {
-            string appIdUrl = await PublicDataManager.GetApiServerUrl(GlobalCache.Setting.CurrentSettingServerIndex) + "/api/v2/app-id";
-            string appId = await Common.GetClientIdAsync(appIdUrl);
-
-            // isRecord is sent as 1 or 0.
-            string url = await PublicDataManager.GetApiServerUrl(GlobalCache.Setting.CurrentSettingServerIndex) + "/api/v2/my-ranges/favorite?uid=" + thingInfo.Uid + "&app_id=" + appId + "&tag=" + "Favorite" + "&isRecord=" + (isRecord ? 1 : 0);
-
-            string response = await Common.RequestJsonDataViaGet(url, BehaviorUid.List8, CommonUA.Chrome);
-        }
         /// <summary>
         /// 保存
         /// </summary>

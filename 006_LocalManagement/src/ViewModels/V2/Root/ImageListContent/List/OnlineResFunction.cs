@@ -37,7 +37,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             }
             else
             {
-                ViewsUtility.Instance.ShowBubbleTip(this, App.Resources("tip65"), ViewsUtility.TipType.Warning);
+                ShowSnackMsg(PelneZa.LanguageManager.GetValue("tip65"));
             }
         }
 
@@ -112,7 +112,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
         /// </summary>
         private void OnlineResFunction_OnDownloadError(int e, string i, Exception o, string r)
         {
-            string error = ErrorHelper.ExceptionHandlerV2(o);
+            string error = o?.Message;
             // The error text is built on the raising thread, before the hop to the UI thread.
             Task.Factory
                 .StartNew(OnlineResFunction_OnDownloadError_UI, new { ErrorID = e, ErrorMsg = error }, CancellationToken.None, TaskCreationOptions.None, taskScheduler);

@@ -1,0 +1,27 @@
+using System.Threading.Tasks;
+using LocalManagement.Apis;
+using PelneZa;
+using Xunit;
+
+namespace LocalManagement.Tests
+{
+    public class PanoramaApiTests
+    {
+        [Fact]
+        public async Task CompositeCheckPostsThePanoramaIdAndReadsItsStatus()
+        {
+            using (var server = new LoopbackServer("{\"status\":1,\"msg\":\"ok\",\"data\":2}"))
+            {
+                ApiAddress.Main = server.Url;
+
+                var result = await PanoramaApi.CheckPanoramaAsync(7);
+
+                var request = Assert.Single(server.Requests);
+                Assert.Equal("POST", request.Method);
+                Assert.Equal("/Stores/VrComposite/VrCheckCompositeStatus", request.Path);
+                Assert.Equal("id=7", request.Body);
+                Assert.Equal(2, result.data);
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Threading.Tasks;
+using PelneZa.Utils;
+using Xunit;
+
+namespace PelneZa.Tests
+{
+    public class TaskQueueUtilTests
+    {
+        [Fact]
+        public async Task WorkIsRunUntilTheQueueIsDisposed()
+        {
+            var queue = new TaskQueueUtil();
+            var runs = 0;
+            await queue.Do(() => runs++);
+            queue.Dispose();
+            await queue.Do(() => runs++);
+            Assert.Equal(1, runs);
+        }
+
+        [Fact]
+        public async Task DisposedStackRunsNoMoreWork()
+        {
+            var stack = new TaskStackUtil();
+            var runs = 0;
+            stack.Dispose();
+            await stack.Do(() => runs++);
+            Assert.Equal(0, runs);
+        }
+    }
+}
