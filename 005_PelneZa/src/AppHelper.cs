@@ -14,6 +14,16 @@ namespace PelneZa
         public static string EnvironmentPath { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
 
         /// <summary>
+        /// 渲染插件的数据（Min：最低版本）
+        /// </summary>
+        public static PluginMin RenderToPluginData { get; } = new PluginMin();
+
+        public class PluginMin
+        {
+            public int Min { get; set; }
+        }
+
+        /// <summary>
         /// 不显示窗口地运行程序并等它结束，返回其退出码
         /// </summary>
         public static int ExecuteNoDialog(string fileName, string arguments)

@@ -33,7 +33,7 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         private CommonStaticProperty()
         {
-            _WinInfo = new PelneZa.Models.WinConfigInfo();
+
         }
 
         #region 配置属性
@@ -57,7 +57,7 @@ namespace PelneZa
         public PelneZa.Models.WinConfigInfo WinInfo
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return _WinInfo; }
+            get { return _WinInfo ?? (_WinInfo = new PelneZa.Models.WinConfigInfo()); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { _WinInfo = value; }
         }

@@ -46,8 +46,9 @@ namespace PelneZa
                 m_allTasks.Add(taskName, _queue);
             }
             // Execute runs the whole named queue, including tasks added while it awaits an earlier
-            // one.
-            Execute(taskName);
+            // one, so it is started only for the first task.
+            if (m_allTasks[taskName].Count == 1)
+                Execute(taskName);
         }
         
         private void DoLastByType(string taskName, object task)

@@ -3,6 +3,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
 using PelneZa.Models;
+using PelneZa.Util;
 
 namespace PelneZa
 {

@@ -24,5 +24,20 @@ namespace PelneZa
         public string VersionID { get; set; }
         public string UpdateDate { get; set; }
         public int SourcedId { get; set; }
+
+        /// <summary>
+        /// 当前版本
+        /// </summary>
+        public string CurrentVersion { get; set; }
+
+        /// <summary>
+        /// 发布地址
+        /// </summary>
+        public string PublishPath { get; set; }
+
+        /// <summary>
+        /// 更新日志
+        /// </summary>
+        public System.Collections.Generic.List<string> VersionLogs { get; set; }
     }
 }

@@ -25,6 +25,16 @@ namespace PelneZa
 			this.configFile = configFile;
 			this.rootName = rootName;
 		}
+
+		/// <summary>
+		/// 打开配置文件
+		/// </summary>
+		public static XmlConfigUtil Open(string configFile) => new XmlConfigUtil(configFile, null);
+
+		/// <summary>
+		/// 配置文件的根元素，文件不存在时为 null
+		/// </summary>
+		public XElement Root => System.IO.File.Exists(configFile) ? XElement.Load(configFile) : null;
 		[MethodImplAttribute(MethodImplOptions.Synchronized)]
 		public bool SaveInfoToConfig(XElement xElement)
 		{

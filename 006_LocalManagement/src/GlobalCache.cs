@@ -29,6 +29,19 @@ namespace LocalManagement
         public static int Username => Convert.ToInt32(GlobalInfo.UserInfo?.userId);
 
         /// <summary>
+        /// Whether the client runs offline.
+        /// </summary>
+        public static bool IsOfflineMode => GlobalInfo.IsOffline;
+
+        /// <summary>
+        /// Records one user action by its behaviour id (the enum member's Description).
+        /// </summary>
+        public static void RecordUserBehavior(BehaviorUid behavior)
+        {
+            BehaviorHelper.Record(behavior.GetEnumDescription());
+        }
+
+        /// <summary>
         /// 是否急速添加
         /// </summary>
         public static bool IsFastBatchAdd { get; set; }

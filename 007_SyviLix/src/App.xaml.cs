@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using PelneZa;
+using SyviLix.SharedCore;
 using System;
 using System.Diagnostics;
 using System.Net.Cache;
@@ -16,17 +17,26 @@ namespace SyviLix
     {
         private bool isStarted;
 
+        private readonly IMgLog log = GlobalInfo.Log;
+
         public App()
         {
+            InitializeApp();
         }
 
         private void InitializeApp()
         {
+            DispatcherUnhandledException += App_DispatcherUnhandledException;
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+            TaskScheduler.UnobservedTaskException += TaskScheduler_UnobservedTaskException;
+
+            // The bootstrapper hooks Startup and Exit, so it is created before the program starts.
+            new AppBootstrapper().Initialize();
         }
 
         void App_Startup(object sender, StartupEventArgs e)
         {
-
+            isStarted = true;
         }
 
         //全局异常监控!

@@ -27,4 +27,21 @@ namespace PelneZa.Tests
             Assert.Equal(0, runs);
         }
     }
+
+    public class TaskQueueTests
+    {
+        [Fact]
+        public async Task ATaskStillRunningIsNotStartedAgain()
+        {
+            var queue = new TaskQueue();
+            var first = new TaskCompletionSource<bool>();
+            int firstRuns = 0, secondRuns = 0;
+            queue.Do(() => { firstRuns++; return first.Task; });
+            queue.Do(() => { secondRuns++; });
+            first.SetResult(true);
+            await Task.Delay(50);
+            Assert.Equal(1, firstRuns);
+            Assert.Equal(1, secondRuns);
+        }
+    }
 }

@@ -217,7 +217,8 @@ namespace DependNetLib.FreeImageUtil
     public enum ThumbnailGenerationFlags
     {
         Performance,
-        Quality
+        Quality,
+        KeepRatio
     }
 
 }

@@ -36,7 +36,7 @@ namespace SyviLix.Controls
         {
             // The shell is the default owner. A Window passed as parentWin replaces it after
             // construction.
-            Window owner = Covenant.Use<IShell>() as Window;
+            Window owner = GlobalInfo.MainWindow;
             int num = string.IsNullOrEmpty(message) ? 0 : (message.StartsWith("@") ? 1 : 0);
             string message1 = num == 0 ? message : message.Substring(1);
             int fontSpace = num == 0 ? 0 : -1;
@@ -72,6 +72,24 @@ namespace SyviLix.Controls
         private void BtnMaximize_Click(object sender, MouseButtonEventArgs e)
         {
             MaxMiniWindow();
+        }
+
+        /// <summary>
+        /// Fades the box out, then closes it.
+        /// </summary>
+        private void CloseAnimation()
+        {
+            var fade = new System.Windows.Media.Animation.DoubleAnimation(0, TimeSpan.FromMilliseconds(200));
+            fade.Completed += (s, e) => Close();
+            BeginAnimation(OpacityProperty, fade);
+        }
+
+        /// <summary>
+        /// Switches between maximized and normal size.
+        /// </summary>
+        private void MaxMiniWindow()
+        {
+            WindowState = WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
         }
     }
 }

@@ -13,9 +13,8 @@ namespace SyviLix.Implements
         bool OpenWithSigninEnterprise { get; set; }
 
         /// <summary>
-        /// Startup creates this with an initial count of 0 and a maximum of 1, then blocks on it
-        /// after the first-run login view. The sign-in flow has to release it exactly once, or
-        /// startup never continues.
+        /// Gate for sign-in, sign-out and mode switches (count 1): each of them waits on it and
+        /// releases it once.
         /// </summary>
         SemaphoreSlim SigninSemaphore { get; set; }
 

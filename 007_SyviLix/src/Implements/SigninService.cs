@@ -1,34 +1,14 @@
-using KuWebHelper;
-using KuWebHelper.Http;
-using SyviLix.ViewModels.SecurityCenter;
 using PelneZa;
-using PelneZa.Crash;
-using PelneZa.Models;
-using PelneZa.Models.Authority;
-using PelneZa.Service;
-using PelneZa.Utils;
-using PelneZa.Utils.CountryCode;
-using PelneZa.Update;
-using PelneZa.Utils.Signature;
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Security;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using System.Windows.Controls;
-using System.Windows.Forms;
-using static SyviLix.Models.HomelogDialogHelper;
-using SyviLix.Views.Dialogs;
-using SyviLix.Views.Controls.HomeLog;
 using SyviLix.Dialogs;
-using SyviLix.Views.Controls;
-using SyviLix.Views.SecurityCenter;
 using SyviLix.Views;
 using Caliburn.Micro;
-using WinFormSys.Configs;
-using SyviLix.Service;
+using Newtonsoft.Json.Linq;
 
 namespace SyviLix.Implements
 {
@@ -70,8 +50,6 @@ namespace SyviLix.Implements
         /// </summary>
         public void LoginView()
         {
-            DialogHelper.CloseFreezeDialog();
-
             new SigninView()
                 .ShowDialog();
         }
@@ -85,6 +63,7 @@ namespace SyviLix.Implements
             // Wait blocks the calling thread instead of awaiting, so a second sign-in started on
             // the UI thread freezes it until the first one releases.
             SigninSemaphore.Wait();
+            this.account = account;
 
             if (!NetworkDetection(true))
             {
@@ -94,8 +73,8 @@ namespace SyviLix.Implements
                 return 0;
             }
 
-            var req = PelneZa.Service.SigninService.Instance.Signin(account, password, 
-                new ExceptionSigninData() { ok = true, password = false });
+            LoginType = LoginType.PERSONAL;
+            var req = UserApi.Signin(account, password);
             // ConfigureAwait(false) means everything after this point, including the enterprise
             // switch and the status dialogs, may run off the UI thread.
             var result = await req.ConfigureAwait(false);
@@ -135,15 +114,10 @@ namespace SyviLix.Implements
                 return 0;
             }
 
-            Dictionary<string, object> dict = new()
-            {
-                { "uid",uid },
-                { "password", MD5Utils.Encode(MD5Utils.Encode(password)) }
-            };
-
-            // The Hander is built with LoginType.UID so the request is tagged as a UID login
-            // rather than a personal account login.
-            var req = APIRepository.Post<PelneZa.Models.User>("Signin/Uid", dict, new Hander(false, LoginType.UID));
+            // The login type is UID so the result is handled as a UID login rather than a personal
+            // account login.
+            LoginType = LoginType.UID;
+            var req = UserApi.UidSignin(uid, EncryptHelp.Md5Encrypt32(EncryptHelp.Md5Encrypt32(password)));
             var result = await req.ConfigureAwait(false);
 
             var code = SinginStatusHandle(result);
@@ -166,8 +140,9 @@ namespace SyviLix.Implements
         {
             SigninSemaphore.Wait();
 
-            // The call is synchronous here, so the gate is held only until it returns.
-            PelneZa.Service.SigninService.Instance.SocialSignin(data);
+            // The callback data has signed in on the server; the token sign-in takes that session.
+            // The call is not awaited, so the gate is held only until it is issued.
+            _ = UserApi.TokenSignin().ContinueWith(t => SinginStatusHandle(t.Result), TaskContinuationOptions.OnlyOnRanToCompletion);
 
             SigninSemaphore.Release();
         }
@@ -180,16 +155,11 @@ namespace SyviLix.Implements
             // only after the server call has been issued.
             SigninSemaphore.Wait();
 
-            string url = "Signin/Signout?security=" + AccountHelper.SecurityCenter();
-
             await Task.Run(() =>
             {
-                // The registration ID is appended inside the background task, so it is read when
-                // the task runs, not when the method is entered.
-                url += "&registrationID=" + JPushConfig.RegistrationID;
                 // The request is discarded, so it is not awaited inside the task, and the gate may
                 // be released before the server has answered.
-                _ = new APIRepository().Request(url).Get();
+                _ = UserApi.Signout();
             });
 
             SigninSemaphore.Release();
@@ -203,20 +173,13 @@ namespace SyviLix.Implements
         {
             try
             {
-                // The JSON string is converted implicitly to VSwitchUrlResult; a bad payload
-                // throws and is swallowed by the empty catch, so no dialog is shown.
-                PelneZa.Update.VSwitchUrlResult data = json;
+                // A bad payload throws and is swallowed by the empty catch, so no dialog is shown.
+                var data = JObject.Parse(json);
 
-                if (AccountHelper.IsSuperAdmin())
-                {
-                    // Only super admins also record the switch URL as the domain to sign out from.
-                    PelneZa.Service.SigninService.Instance.new_signout_domain = data.switch_url;
-                }
+                // The API is switched to the address the server names.
+                ApiAddress.Main = (string)data["switch_url"];
 
-                LiuYunKuConfig.UpdateUrl = data.switch_url;
-                GlobalUrl.Change(data.switch_url);
-
-                App.ShowModalDialog(new ForceSignoutDialogView(data.message), 500, 88);
+                Execute.OnUIThread(() => new ModelDialog(null, StaticString.INFO, (string)data["message"], null, StaticString.OK).ShowDialog());
 
             }
             catch { }
@@ -226,111 +189,31 @@ namespace SyviLix.Implements
         /// </summary>
         public async Task<bool> EnsureSignin()
         {
-            //先检查是否已经平台登录了
+            // A signed-in user needs nothing more.
+            if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
             {
-                // Platform token login is tried only when no user is signed in yet. If it
-                // succeeds, the account selection view opens and the enterprise token checks below
-                // are skipped.
-                if (user_login_ == null)
-                {
-                    var login = await Task.Run(async () =>
-                                               {
-                                                   FlushProxyingManager.Handle();
-
-                                                   SyviLix.Client.Component.UpdateProxyManager.ProxyingModel proxyData = null;
-
-                                                   // Proxy credentials are applied only when a proxy is
-                                                   // configured; otherwise proxyData stays null and the
-                                                   // connection is made directly.
-                                                   if (!SyviLix.Helper.LYKConfig.ProxingIsEmpty())
-                                                   {
-                                                       _ = SyviLix.Client.Component.UpdateProxyManager.Unblock(out proxyData
-                                                               , SyviLix.Helper.LYKConfig.VPA_CONFIG_PROXING
-                                                               , SyviLix.Helper.LYKConfig.VPA_CONFIG_PROXING_USERNAME
-                                                               , SyviLix.Helper.LYKConfig.VPA_CONFIG_PROXING_PASSWORD);
-                                                   }
-
-
-                                                   return await PelneZa.Update.AutomaticallySigninAblock.ConnectLogin(TokenConfig.Token, proxyData).ConfigureAwait(false);
-                                               }).ConfigureAwait(false);    
-                    if (login)
-                    {
-                        OpenSelectDialog();
-
-                        return true;
-                    }
-                }
-            }
-            // The stored tokens are reloaded before validity is checked, so the checks see current
-            // values.
-            LLTokenConfig.Refrsh();
-
-            //检查是否企业登录
-
-            var active = LLTokenConfig.MaterialValid();
-            var personal = LLTokenConfig.PersonalValid();
-
-            // Unified login never falls back to the personal token, even when that token is valid.
-            if (LoginType == LoginType.UNIFIED_LOGIN)
-            {
-                personal = false;
+                return true;
             }
 
-            // An active enterprise token takes priority over a valid personal token; only one of
-            // the two paths runs.
-            if (active)
+            // The stored token is tried first; without it the login view is shown.
+            var result = await UserApi.TokenSignin().ConfigureAwait(false);
+            if (SinginStatusHandle(result) != StatusCode.NORMAL)
             {
-                await Task.Run(() =>
-                {
-                    LLTokenConfig.FlushAdaptationMode();
-                });
+                OpenSelectDialog();
             }
-            else if (personal)
-            {
-                await Task.Run(async () =>
-                {
-                    await PelneZa.Service.SigninService.Instance.Signin(LLTokenConfig.Personal.account, null, new ExceptionSigninData()
-                    {
-                        data = LLTokenConfig.PersonalItem,
-                        ok = true,
-                        password = false
-                    }).ConfigureAwait(false);
-                });
-            }
-
-            DialogHelper.CloseFreezeDialog();
 
             OpenStartManageOrSelectDialog();
 
-            // True only for an active enterprise token; a personal sign-in from stored data still
-            // returns false.
-            return active;
+            return !string.IsNullOrEmpty(GlobalInfo.UserToken);
         }
         /// <summary>
         /// 登录后自动处理
         /// </summary>
         public async void AutomaticallySignin()
         {
-            var active = await Task.Run(async () =>
-            {
-                FlushProxyingManager.Handle();
+            var result = await UserApi.TokenSignin().ConfigureAwait(false);
 
-                SyviLix.Client.Component.UpdateProxyManager.ProxyingModel proxyData = null;
-
-                if (!SyviLix.Helper.LYKConfig.ProxingIsEmpty())
-                {
-                    _ = SyviLix.Client.Component.UpdateProxyManager.Unblock(out proxyData
-                            , SyviLix.Helper.LYKConfig.VPA_CONFIG_PROXING
-                            , SyviLix.Helper.LYKConfig.VPA_CONFIG_PROXING_USERNAME
-                            , SyviLix.Helper.LYKConfig.VPA_CONFIG_PROXING_PASSWORD);
-                }
-
-                // The literal 2 is passed through to Connect as the stored material token's
-                // argument.
-                return await PelneZa.Update.AutomaticallySigninAblock.Connect(LLTokenConfig.MaterialToken, 2, proxyData).ConfigureAwait(false);
-            }).ConfigureAwait(false);
-
-            if (active)
+            if (SinginStatusHandle(result) == StatusCode.NORMAL)
             {
                 OpenStartManage();
             }
@@ -340,10 +223,10 @@ namespace SyviLix.Implements
         /// </summary>
         public async void RefreshAccount()
         {
-            var res = await APIRequestService.CurrentUser().Query().ConfigureAwait(false);
+            var res = await UserApi.RefreshAccountData().ConfigureAwait(false);
 
             if (res.Code == StatusCode.NORMAL)
-                App.Instance.SignInUserLogin(res.Data, false, 0);
+                SignInUserLogin(res);
         }
         /// <summary>
         /// 切换登录模式
@@ -356,7 +239,7 @@ namespace SyviLix.Implements
 
             if (personal)
             {
-                await PelneZa.Service.SigninService.Instance.Signout().ConfigureAwait(false);
+                await UserApi.Signout().ConfigureAwait(false);
 
                 // The view is created on the UI thread because the previous await resumed on a
                 // background thread.
@@ -368,11 +251,6 @@ namespace SyviLix.Implements
             else
             {
                 //重新登录企业账号
-                await Task.Run(() =>
-                {
-                    LLTokenConfig.FlushAdaptationMode();
-                });
-
                 FlushLayer(LoginType.UNIFIED_LOGIN);
             }
 
@@ -393,16 +271,19 @@ namespace SyviLix.Implements
             }
 
             // PERSONAL and UID both count as personal accounts for the EXIST and EXPIRED cases.
-            var personal = result.Data.LLTokenData.type == LoginType.PERSONAL || result.Data.LLTokenData.type == LoginType.UID;
+            var personal = LoginType == LoginType.PERSONAL || LoginType == LoginType.UID;
 
             switch (result.Code)
             {
+                case StatusCode.NORMAL:
+                    SignInUserLogin(result);
+                    break;
                 case StatusCode.EXIST:
                     if (personal)
                     {
                         ClientChangeToast(() => 
                         {
-                            SyviLix.Dialogs.ModelDialog dialog = new(null, StaticString.LOGIN_MULTI_PERSONAL_ASCRIPTION_DESC, StaticString.LOGIN, result.Message);
+                            ModelDialog dialog = new(null, StaticString.LOGIN_MULTI_PERSONAL_ASCRIPTION_DESC, StaticString.LOGIN, result.Message);
                             _ = dialog.ShowDialog();
                         });
                     }
@@ -447,12 +328,8 @@ namespace SyviLix.Implements
                     break;
                 case StatusCode.BAN:
                     {
-                        var data = result.Data;
-
-                        // A missing token type is treated as PERSONAL, so the banned-account
-                        // dialog still shows. The blocked state is set for every ban, personal or
-                        // not.
-                        if (TokenHelper.IsPersonalValid(data?.LLTokenData?.type ?? LoginType.PERSONAL))
+                        // Only a personal account gets the banned-account dialog.
+                        if (personal)
                         {
                             ClientChangeToast(() =>
                             {
@@ -460,17 +337,13 @@ namespace SyviLix.Implements
                                 _ = dialog.ShowDialog();
                             });
                         }
-
-                        PelneZa.Update.CrashManager.Server_State_Blocked(true);
                         break;
                     }
                 case StatusCode.HIGH_RISK_OF_SECRETS_EMAIL:
                 {
                     ClientChangeToast(() =>
                     {
-                        // This reads result.Data, which is known to be non-null because of the
-                        // check above.
-                        SigninHighRiskMailDialogView dialog = new(null, StaticString.INFO, result.Data.high_risk_email_des, null, StaticString.OK);
+                        ModelDialog dialog = new(null, StaticString.INFO, result.Message, null, StaticString.OK);
                         _ = dialog.ShowDialog();
                     });
                     break;
@@ -492,8 +365,6 @@ namespace SyviLix.Implements
                     {
                         ModelDialog dialog = new(null, StaticString.INFO, StaticString.CURRENT_PERSONAL_ACCOUNT_BANNED, null, StaticString.OK);
                         _ = dialog.ShowDialog();
-
-                        PelneZa.Update.CrashManager.Server_State_Blocked(true);
                         break;
                     }
                 case StatusCode.EXPIRED: break;
@@ -507,8 +378,7 @@ namespace SyviLix.Implements
         /// </summary>
         void OpenStartManage()
         {
-            DialogHelper.CloseFreezeDialog();
-            Flayer.Show();
+            _ = Flayer.Show();
         }
         /// <summary>
         /// 开始管理
@@ -522,20 +392,14 @@ namespace SyviLix.Implements
 
             OpenStartManage();
         }
-        bool IsSelectDialogPopup() => SyviLix.Service.ClientManagerService.IsPopupedSelectView || SyviLix.Service.ClientManagerService.IsPopupSelectWindow;
+        bool IsSelectDialogPopup() => Application.Current.Dispatcher.Invoke(() => Application.Current.Windows.OfType<SigninView>().Any());
         void OpenSelectDialog() 
         {
             if (IsSelectDialogPopup())
                 return;
 
-            // The view is created through the invoke service, so this can be called from a
-            // background thread.
-            _ = InvokeService.BeginInvokeDelegate(() =>
-            {
-                SyviLix.ViewModels.AccountSelectViewModel model = new();
-                model.ConfigSwitchAccountCustom(true, autoClosed: false);
-                model.ShowView();
-            });
+            // The view is created on the UI thread, so this can be called from a background thread.
+            Execute.OnUIThread(LoginView);
         }
         /// <summary>
         /// 打开并登录企业
@@ -544,8 +408,6 @@ namespace SyviLix.Implements
         {
             var login_exist = await Task.Run(async () => 
             {
-                LLTokenConfig.FlushAdaptationMode();
-
                 return await CheckLoginExistBlock().ConfigureAwait(false);
             }).ConfigureAwait(false);
 
@@ -561,7 +423,7 @@ namespace SyviLix.Implements
         {
             // The callback is handed to the toast manager, which decides when the dialog appears
             // relative to hiding the sign-in toast.
-            ToastManage.HideSigninClientLogin(notifyCallback);
+            Execute.OnUIThread(notifyCallback);
         }
         #endregion
     }

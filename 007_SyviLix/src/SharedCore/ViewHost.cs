@@ -1,12 +1,5 @@
 using Caliburn.Micro;
-using SyviLix.ViewModels;
-using SyviLix.Views;
-using SyviLix.Views.About;
-using SyviLix.Views.Help;
-using SyviLix.Views.Option;
-using SyviLix.Views.SugOption;
 using PelneZa;
-using McMaster.NETCore.Plugins;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -28,11 +21,7 @@ namespace SyviLix.SharedCore
         {
             // Directory.GetDirectories throws if this folder is missing, which fails the type
             // initializer and leaves ViewHost unusable for the rest of the process.
-            var pluginsDir = CoreHelper.IOHelper.JoinPath(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
-
-            // Load plugins
-            var pluginLoaders =
-                new List<PluginLoader>();
+            var pluginsDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
 
             // create plugin loaders
             var pluginsDirs = Directory.GetDirectories(pluginsDir);
@@ -41,23 +30,21 @@ namespace SyviLix.SharedCore
                 var dirName = Path.GetFileName(dir);
                 // An add-on folder is used only when it holds a library named after the folder
                 // itself, e.g. Plugins/Foo/Foo.dll.
-                var pluginDll = CoreHelper.IOHelper.JoinPath(dir, $"{dirName}.dll");
+                var pluginDll = Path.Combine(dir, $"{dirName}.dll");
                 if (File.Exists(pluginDll))
                 {
-                    var config = new PluginConfig(pluginDll);
-                    pluginLoaders.Add(new PluginLoader(config));
+                    AssemblyMapping[pluginDll] = Assembly.LoadFrom(pluginDll);
                 }
             }
 
             // Create an instance of plugin types
-            foreach (var loader in pluginLoaders)
+            foreach (var assembly in AssemblyMapping.Values)
             {
-                foreach (var pluginType in loader
-                    .LoadDefaultAssembly()
+                foreach (var pluginType in assembly
                     .GetTypes()
-                    .Where(t => typeof(IApp).IsAssignableFrom(t) && !t.IsAbstract))
+                    .Where(t => typeof(IApp).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
                 {
-                    // This assumes the implementation of IApp has a parameterless constructor
+                    // Only IApp types with a parameterless constructor are created here.
                     var plugin = (IApp)Activator.CreateInstance(pluginType);
 
                     Debug.WriteLine($"Created plugin instance '{plugin.GetType().FullName}'.");
@@ -65,7 +52,12 @@ namespace SyviLix.SharedCore
             }
         }
 
-        internal static ViewHost Instance;
+        internal static ViewHost Instance = new ViewHost();
+
+        /// <summary>
+        /// Plugin library path (Plugins/Name/Name.dll) to its loaded assembly.
+        /// </summary>
+        internal static readonly Dictionary<string, Assembly> AssemblyMapping = new Dictionary<string, Assembly>();
 
         /// <summary>
         /// 通过指定文件夹指定文件名加载插件，如果文件名为空则查找第一个成功加载插件，同时传一个App实例
@@ -97,10 +89,10 @@ namespace SyviLix.SharedCore
             // The indexer throws KeyNotFoundException for a name that was never mapped.
             var assembly = AssemblyMapping[fileName];
 
-            // Only the first exported type is instantiated, so an add-on's main IApp must be its
-            // first public type. The ignoreCase argument is true for every file except
-            // "LiuYunKuSystem.dll", and args are passed to the constructor that matches them.
-            var view = (IApp)assembly.CreateInstance(assembly.ExportTypes[0].FullName, fileName != "LiuYunKuSystem.dll", System.Reflection.BindingFlags.CreateInstance | System.Reflection.BindingFlags
+            // The add-on's first public IApp type is instantiated. The ignoreCase argument is true
+            // for every file except "LiuYunKuSystem.dll", and args are passed to the constructor
+            // that matches them.
+            var view = (IApp)assembly.CreateInstance(AppTypeOf(assembly).FullName, fileName != "LiuYunKuSystem.dll", System.Reflection.BindingFlags.CreateInstance | System.Reflection.BindingFlags
     .Instance | System.Reflection.BindingFlags.Public, null, args, null, null);
 
             var appMd = view.CreateDescriptor();
@@ -126,6 +118,14 @@ namespace SyviLix.SharedCore
             };
 
             return (md: md, view: view);
+        }
+
+        /// <summary>
+        /// The add-on's first public, non-abstract IApp type.
+        /// </summary>
+        internal static Type AppTypeOf(Assembly assembly)
+        {
+            return assembly.GetExportedTypes().First(t => typeof(IApp).IsAssignableFrom(t) && !t.IsAbstract);
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
 using Caliburn.Micro;
+using Newtonsoft.Json;
 using PelneZa;
+using SyviLix.Implements;
+using System.Text;
 
 
 namespace SyviLix.ViewModels
@@ -25,15 +28,17 @@ namespace SyviLix.ViewModels
 			{
 				try
 				{
-					RiddlerToken riddlerToken = Json.Deserialize<RiddlerToken>(data);
+					RiddlerToken riddlerToken = JsonConvert.DeserializeObject<RiddlerToken>(data);
 				}
 				catch (Exception)
 				{
-					// A payload that fails JSON parsing is decoded with Base64.request and parsed
+					// A payload that fails JSON parsing is decoded from Base64 and parsed
 					// once more; a second failure is not caught.
-					data = Base64.request(data);
-					RiddlerToken riddlerToken2 = Json.Deserialize<RiddlerToken>(data);
+					data = Encoding.UTF8.GetString(Convert.FromBase64String(data));
+					RiddlerToken riddlerToken2 = JsonConvert.DeserializeObject<RiddlerToken>(data);
 				}
+				// The parsed callback signs in.
+				IoC.Get<ISigninService>().SocialSignin(data);
 			}
 		}
 	}

@@ -30,6 +30,12 @@ namespace PelneZa.Business.Render
 
 
         /// <summary>
+        /// 质检服务可用的单数与其配置
+        /// </summary>
+        public static int QCUsableOddNumber;
+        public static object QCServiceConfig;
+
+        /// <summary>
         /// 添加1.0渲染上传队列
         /// </summary>
         public static void Render1Enqueue(long taskId)

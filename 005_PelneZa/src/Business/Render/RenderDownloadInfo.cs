@@ -49,6 +49,9 @@ namespace PelneZa.Business.Render
         public int BucketPortNo { get; set; }
         public string localpath { get; set; }
         public long render_id { get; set; }
+        public int StorageType { get; set; }
+        public string region { get; set; }
+        public string engineVersionBucketPrex { get; set; }
         #endregion
     }
 }

@@ -74,6 +74,10 @@ namespace PelneZa.Business.Render
         public bool IsSubTask { get; set; }
         public string storage_url { get; set; }
         public string output_file_name { get; set; }
+        public bool ColdRender { get; set; }
+        public string SpecifiedPort { get; set; }
+        public string region { get; set; }
+        public int RenderPlatform { get; set; }
         #endregion
     }
 }

@@ -20,7 +20,8 @@ namespace PelneZa.Options.Views
         /// </summary>
         private void IsHoverButton(object sender, RoutedEventArgs e)
         {
-            
+            ContextMenu.PlacementTarget = StorgeButton;
+            ContextMenu.IsOpen = true;
         }
     }
 }

@@ -31,5 +31,13 @@ namespace PelneZa.ViewModels.UserViewModels
         public bool IsCoinOnly { get; set; }
 
         public string UserId => userId;
+
+        /// <summary>余额等账户数据</summary>
+        public int YShow { get; set; }
+        public int JcBalance { get; set; }
+        public int Balance { get; set; }
+
+        /// <summary>实名</summary>
+        public string RealName { get; set; }
     }
 }

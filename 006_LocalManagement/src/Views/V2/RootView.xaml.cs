@@ -9,5 +9,9 @@ namespace LocalManagement.Views.V2
     /// </summary>
     public partial class RootView : UserControl
     {
+        public RootView()
+        {
+            InitializeComponent();
+        }
     }
 }

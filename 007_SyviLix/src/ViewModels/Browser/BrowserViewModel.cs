@@ -4,11 +4,6 @@ using DotNetBrowser.Browser;
 using PelneZa;
 using PelneZa.Browser.Controls;
 using Caliburn.Micro;
-using PelneZa.Configuration;
-using PelneZa.Events;
-using PelneZa.Mvvm.Events;
-using SyviLix.Utilitys;
-using PelneZa.Dialogs;
 
 #endregion using
 
@@ -66,7 +61,7 @@ namespace SyviLix.ViewModels.Browser
         /// <param name="args"></param>
         public void FaviconChanged(FaviconEventArgs args)
         {
-            Favicon = args.Favicon;
+            Favicon = args.Favicon as System.Windows.Media.ImageSource;
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using SyviLix.Utilitys;
 using SyviLix.Views;
 using PelneZa;
 

@@ -56,7 +56,7 @@ namespace SyviLix.ViewModels.MaxScriptTool
             vm.Name = "开通贵族";
             vm.Description = "什么是贵族？\r\n 盔甲、马匹、头冠的华丽外表，\r\n 是声音在彰显他们的身份，\r\n 充满财富与才智的宣誓，\r\n 成为他们华丽的篇章。\r\n";
 
-            await WindowManager.ShowWindowAsync(vm);
+            await GlobalInfo.WindowManager.ShowWindowAsync(vm);
 
         }
 

@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using PelneZa.StaticKits;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

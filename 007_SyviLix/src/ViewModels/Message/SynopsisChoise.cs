@@ -1,6 +1,4 @@
-using SyviLix.Controllers;
 using SyviLix.ViewModels.Message.ContentModel;
-using SyviLix.ViewModels.Template;
 using System;
 
 namespace SyviLix.ViewModels.Message

@@ -1,4 +1,5 @@
 using System;
+using PelneZa;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
@@ -165,7 +166,7 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
 						if (DragSourceAdvisor != null)
 							DoDrag(mDraggedElt, DragSourceAdvisor);
 						else
-							Logger.Instance.Error(string.Format(@"No drag source advisor is set for {0}.", mDraggedElt), null);
+							GlobalInfo.Log.Error(string.Format(@"No drag source advisor is set for {0}.", mDraggedElt), null);
 					}
 					finally
 					{
@@ -195,7 +196,7 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
 				DataObject dataObject = advisor.DragData;
 				if (dataObject == null)
 				{
-					Logger.Instance.Error(string.Format(@"IDragSourceAdvisor.DataObject should be set before dragging.", dragElement), null);
+					GlobalInfo.Log.Error(string.Format(@"IDragSourceAdvisor.DataObject should be set before dragging.", dragElement), null);
 				}
 				else
 				{
@@ -207,7 +208,7 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
 					}
 					catch (COMException ce)
 					{
-						Logger.Instance.Error(@"Drag and drop exception:", ce);
+						GlobalInfo.Log.Error(@"Drag and drop exception:", ce);
 					}
 				}
 			}

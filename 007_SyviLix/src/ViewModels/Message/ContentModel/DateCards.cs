@@ -1,7 +1,6 @@
 using System;
 using Caliburn.Micro;
 using PelneZa;
-using PelneZa.Models.Chat.Forwards.Card;
 
 namespace SyviLix.ViewModels.Message.ContentModel
 {
@@ -23,7 +22,7 @@ namespace SyviLix.ViewModels.Message.ContentModel
         {
             // Conversion of the raw timestamp is left to ToDateTime; this card keeps no record of
             // the original value.
-            DateTime = timestamp.ToDateTime();
+            DateTime = DateTimeOffset.FromUnixTimeMilliseconds(timestamp).LocalDateTime;
         }
 
         /// <summary>

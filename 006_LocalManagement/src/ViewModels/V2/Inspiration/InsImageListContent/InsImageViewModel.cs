@@ -51,16 +51,19 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
         private const string ClassTag = nameof(InsImageViewModel);
 
         /// <summary>
-        /// 解析拖入的 html 文档，取第一张图片的链接；没有时为 null
+        /// 解析拖入的 html 文档，取其中图片的链接（同 ListBaseViewModel.DropFiles 的 src 规则，最后一个 src 为准）；没有时为 null
         /// </summary>
         private static Task<string> GetUrlFromHtmlDoc(string html)
         {
-            if (string.IsNullOrEmpty(html))
+            string url = null;
+            if (!string.IsNullOrEmpty(html))
             {
-                return Task.FromResult<string>(null);
+                foreach (System.Text.RegularExpressions.Match item in System.Text.RegularExpressions.Regex.Matches(html, "src=[\'|\"](.+?)[\'|\"]"))
+                {
+                    url = item.Groups[1].Value;
+                }
             }
-            var match = System.Text.RegularExpressions.Regex.Match(html, "<img[^>]+src\\s*=\\s*[\"']([^\"']+)[\"']", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            return Task.FromResult(match.Success ? match.Groups[1].Value : null);
+            return Task.FromResult(url);
         }
 
         /// <summary>

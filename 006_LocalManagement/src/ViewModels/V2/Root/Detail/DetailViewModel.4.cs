@@ -39,7 +39,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 
             if (StringValidator.Validate(url))
             {
-                this.DialogMessage = "链接已复制";
+                ShowSnackMsg("链接已复制");
             }
         }
 
@@ -116,7 +116,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                     // in TagItems.
                     if (isModifyFailed)
                     {
-                        this.DialogMessage = $"标签({tag.Name})取消关联失败";
+                        ShowSnackMsg($"标签({tag.Name})取消关联失败");
 
                         ((LocalResBase)this.ResInfo.ResDetailInfo).TagNameList = oldTagNameList;
 
@@ -130,7 +130,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             }
             else
             {
-                this.DialogMessage = $"标签({tag.Name})取消关联失败";
+                ShowSnackMsg($"标签({tag.Name})取消关联失败");
             }
         }
     }

@@ -122,7 +122,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
             catch (Exception e)
             {
-                Debug.Error(MethodBase.GetCurrentMethod(), statusMsg + "出错", e);
+                LogUtil.Logger.Error(e, statusMsg + "出错");
                 ShowMessage(statusMsg + "失败");
             }
             finally

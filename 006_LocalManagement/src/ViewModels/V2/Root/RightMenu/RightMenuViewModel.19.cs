@@ -114,7 +114,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             catch (Exception ex)
             {
                 // res stays empty if the failure happens before the variant is parsed.
-                ConsoleManage.WriteLine(res + ResourceHost.StringTable.GetString(27650), ex, ConsoleColor.Red);
+                LogUtil.Logger.Error(ex, res + ResourceHost.StringTable.GetString(27650));
                 ShowMessage(res + ResourceHost.StringTable.GetString(27444));
             }
             finally

@@ -49,7 +49,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         {
             if (!GetIsBusy())
             {
-                ErrorLogger.Log(LogSource.Get(), ResourceHost.StringTable.GetString(59986), null);
+                LogUtil.Logger.Error(ResourceHost.StringTable.GetString(59986));
                 return;
             }
             if (OldDataToNewDataTipViewModel.IsOldDataConverting(true))

@@ -38,13 +38,11 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
             if (!repeat.Any())
             {
-                Global.Ioc.Get<IGlobalDialogService>().Success($"没有重复资源");
+                ShowSnackMsg($"没有重复资源");
                 return;
             }
 
-            var confirmed = Global.Ioc.Get<IGlobalDialogService>().Confirm(
-                string.Format("发现 {0} 个重复资源，{1} 个不重复，是否删除重复资源？", repeat.Count, Items.Count - repeat.Count),
-                "提示", "确定", "取消", null);
+            var confirmed = GlobalInfo.Tip.ShowDialog(string.Format("发现 {0} 个重复资源，{1} 个不重复，是否删除重复资源？", repeat.Count, Items.Count - repeat.Count), "提示", "确定", "取消", null);
             if (!confirmed)
                 return;
 
@@ -67,9 +65,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             }
             if (del_count > 0)
             {
-                Global.Ioc.Get<IGlobalDialogService>().Info(string.Format("删除了 {0} 个", del_count));
+                ShowSnackMsg(string.Format("删除了 {0} 个", del_count));
             }
-            Global.Ioc.Get<IGlobalDialogService>().Success("处理完成");
+            ShowSnackMsg("处理完成");
         }
     }
 

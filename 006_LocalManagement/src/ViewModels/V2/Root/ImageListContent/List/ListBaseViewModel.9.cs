@@ -41,16 +41,16 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                 if (result.IsOk)
                 {
                     pushedCount++;
-                    ConsoleEx.WriteLineInfo($"第 {itemIndex} 个，已提交 {pushedCount} 个，共 {Items.Count} 个");
+                    LogUtil.Logger.Info($"第 {itemIndex} 个，已提交 {pushedCount} 个，共 {Items.Count} 个");
                 }
                 else
                 {
                     // A rejected item is logged and the loop goes on.
-                    LogToServerHelper.WriteLog(LocalManagement.Models.Log.LogType.Error, $"上传出错了：{result.msg}");
+                    LogUtil.Logger.Error($"上传出错了：{result.msg}");
                 }
             }
 
-            LogToServerHelper.WriteLog(LocalManagement.Models.Log.LogType.Info, $"同步完成，共提交 {pushedCount} 个");
+            LogUtil.Logger.Info($"同步完成，共提交 {pushedCount} 个");
         }
     }
 }

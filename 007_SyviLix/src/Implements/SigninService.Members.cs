@@ -1,0 +1,96 @@
+using Caliburn.Micro;
+using Newtonsoft.Json.Linq;
+using PelneZa;
+using PelneZa.ViewModels.UserViewModels;
+using SyviLix.Dialogs;
+using SyviLix.ViewModels;
+using System.Net.NetworkInformation;
+using System.Threading.Tasks;
+
+namespace SyviLix.Implements
+{
+    /// <summary>
+    /// The members SigninService's sign-in flow uses: the account API, the current login type,
+    /// the signed-in user, the main layer and the status dialogs.
+    /// </summary>
+    public partial class SigninService
+    {
+        /// <summary>
+        /// The account API every sign-in, sign-out and refresh goes through.
+        /// </summary>
+        readonly PersonalUserApi UserApi = new PersonalUserApi();
+
+        /// <summary>
+        /// The kind of the current (or last tried) sign-in.
+        /// </summary>
+        public LoginType LoginType { get; set; } = LoginType.PERSONAL;
+
+        /// <summary>
+        /// The account of the last account sign-in, shown in its error dialogs.
+        /// </summary>
+        string account;
+
+        /// <summary>
+        /// The main layer: the shell.
+        /// </summary>
+        ShellViewModel Flayer => IoC.Get<ShellViewModel>();
+
+        bool NetworkDetection(bool required) => !required || NetworkInterface.GetIsNetworkAvailable();
+
+        void NetworkDetectionToastAround() => IoC.Get<IMgTip>().ShowCenterTopTip(StaticString.NETWORK_ERROR);
+
+        /// <summary>
+        /// Takes the signed-in user and token from a successful sign-in.
+        /// </summary>
+        void SignInUserLogin(WebResult result)
+        {
+            if (result.Data == null)
+                return;
+            GlobalInfo.UserInfo = JToken.FromObject(result.Data).ToObject<UserViewModel>();
+            GlobalInfo.UserToken = result.token ?? GlobalInfo.UserInfo.token;
+        }
+
+        void handleAccountPassword(int code, string account, string title, string description, int kind)
+        {
+            ClientChangeToast(() => new ModelDialog(null, title, description, account, StaticString.OK).ShowDialog());
+        }
+
+        void HandleLoginExist()
+        {
+            ClientChangeToast(() => new ModelDialog(null, StaticString.INFO, StaticString.LOGIN_EXIST, null, StaticString.OK).ShowDialog());
+        }
+
+        void HandleExpiredAsync()
+        {
+            ClientChangeToast(() => new ModelDialog(null, StaticString.INFO, StaticString.ACCOUNT_EXPIRED, null, StaticString.OK).ShowDialog());
+        }
+
+        /// <summary>
+        /// Switches to the login type and shows the main layer to a signed-in user.
+        /// </summary>
+        void FlushLayer(LoginType type)
+        {
+            LoginType = type;
+            FlushLayer();
+        }
+
+        void FlushLayer()
+        {
+            if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
+            {
+                OpenStartManage();
+            }
+        }
+
+        void ShowSelectAccountLoginView(bool personal)
+        {
+            LoginType = personal ? LoginType.PERSONAL : LoginType.UNIFIED_LOGIN;
+            LoginView();
+        }
+
+        async Task<bool> CheckLoginExistBlock()
+        {
+            return SinginStatusHandle(await UserApi.TokenSignin().ConfigureAwait(false)) == StatusCode.NORMAL;
+        }
+    }
+}

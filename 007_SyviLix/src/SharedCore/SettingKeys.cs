@@ -1,0 +1,13 @@
+namespace SyviLix.SharedCore
+{
+    /// <summary>
+    /// Keys of the program's own settings (Config).
+    /// </summary>
+    internal static class SettingKeys
+    {
+        /// <summary>
+        /// Set once the first run has signed in through the login view.
+        /// </summary>
+        public const string AppInitializtionKey = "AppInitializtion";
+    }
+}

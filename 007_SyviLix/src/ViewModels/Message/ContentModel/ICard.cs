@@ -1,0 +1,9 @@
+namespace SyviLix.ViewModels.Message.ContentModel
+{
+    /// <summary>
+    /// A card in a message's content.
+    /// </summary>
+    public interface ICard
+    {
+    }
+}

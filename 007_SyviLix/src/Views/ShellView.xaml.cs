@@ -1,0 +1,39 @@
+using Caliburn.Micro;
+using System.ComponentModel;
+using System.Windows;
+
+namespace SyviLix.Views
+{
+    /// <summary>
+    /// Shows the view of the shell's active section.
+    /// </summary>
+    public partial class ShellView : Window
+    {
+        public ShellView()
+        {
+            InitializeComponent();
+            DataContextChanged += (s, e) =>
+            {
+                if (e.NewValue is INotifyPropertyChanged model)
+                {
+                    model.PropertyChanged += ActiveItemChanged;
+                    ShowActiveItem();
+                }
+            };
+        }
+
+        void ActiveItemChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(IHaveActiveItem.ActiveItem))
+            {
+                ShowActiveItem();
+            }
+        }
+
+        void ShowActiveItem()
+        {
+            var item = (DataContext as IHaveActiveItem)?.ActiveItem;
+            ActiveItemView.Content = item == null ? null : ViewLocator.LocateForModel(item);
+        }
+    }
+}

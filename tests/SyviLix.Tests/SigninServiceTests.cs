@@ -1,0 +1,60 @@
+using PelneZa;
+using SyviLix.Implements;
+using System;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading.Tasks;
+using System.Web;
+using Xunit;
+
+namespace SyviLix.Tests
+{
+    [Collection("account server")]
+    public class SigninServiceTests
+    {
+        static string Md5(string text)
+        {
+            using (var md5 = MD5.Create())
+            {
+                var sb = new StringBuilder();
+                foreach (var b in md5.ComputeHash(Encoding.UTF8.GetBytes(text))) sb.Append(b.ToString("x2"));
+                return sb.ToString();
+            }
+        }
+
+        [Fact]
+        public async Task SigninTakesTheSignedInUserAndToken()
+        {
+            using (var server = new AccountServer("{\"status\":1,\"token\":\"t-42\",\"data\":{\"userId\":\"42\"}}"))
+            {
+                ApiAddress.User = server.Address;
+                var code = await new SigninService().Signin("13800000000", "secret");
+                Assert.Equal(StatusCode.NORMAL, code);
+                Assert.Equal("/api/user/signin", server.Path);
+                var form = HttpUtility.ParseQueryString(server.Body);
+                Assert.Equal("13800000000", form["number"]);
+                Assert.Equal("secret", form["password"]);
+                Assert.Equal("42", GlobalInfo.UserInfo.userId);
+                Assert.Equal("t-42", GlobalInfo.UserToken);
+            }
+        }
+
+        [Fact]
+        public async Task UidSigninSendsTheDoubleHashedPasswordAndReturnsTheServerCode()
+        {
+            using (var server = new AccountServer("{\"status\":4,\"msg\":\"wrong\"}"))
+            {
+                ApiAddress.User = server.Address;
+                var service = new SigninService();
+                var code = await service.UidSignin("1001", "secret");
+                Assert.Equal(4, code);
+                Assert.Equal("/api/user/uid-signin", server.Path);
+                var form = HttpUtility.ParseQueryString(server.Body);
+                Assert.Equal("1001", form["uid"]);
+                Assert.Equal(Md5(Md5("secret")), form["password"]);
+                // The gate is free again: a second sign-in does not block.
+                Assert.True(service.SigninSemaphore.Wait(0));
+            }
+        }
+    }
+}
