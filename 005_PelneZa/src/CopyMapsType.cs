@@ -13,5 +13,15 @@ namespace PelneZa
         UploadNotNas = 1,
 
         NotUpload = 2,
+
+        /// <summary>
+        /// 不复制贴图
+        /// </summary>
+        DontCopy = 3,
+
+        /// <summary>
+        /// 按原样打包成压缩文件
+        /// </summary>
+        CopyZip = 4,
     }
 }

@@ -35,6 +35,70 @@ namespace PelneZa
 		/// 配置文件的根元素，文件不存在时为 null
 		/// </summary>
 		public XElement Root => System.IO.File.Exists(configFile) ? XElement.Load(configFile) : null;
+
+		/// <summary>
+		/// 配置文件根元素下第一个该名称的子元素，文件或元素不存在时为 null
+		/// </summary>
+		public XElement GetElement(string name)
+		{
+			lock (xmllock)
+			{
+				return Root?.Element(name);
+			}
+		}
+
+		/// <summary>
+		/// 同 <see cref="GetElement"/>
+		/// </summary>
+		public XElement Element(string name) => GetElement(name);
+
+		public Task<XElement> GetElementAsync(string name) => Task.Run(() => GetElement(name));
+
+		/// <summary>
+		/// 用 element 替换根元素下同名的子元素（没有时添加）并保存；文件不存在时以 rootName 新建
+		/// </summary>
+		public void SetElement(XElement element)
+		{
+			lock (xmllock)
+			{
+				var root = LoadOrCreateRoot();
+				var old = root.Element(element.Name);
+				if (old != null)
+					old.ReplaceWith(element);
+				else
+					root.Add(element);
+				root.Save(configFile);
+			}
+		}
+
+		/// <summary>
+		/// 同 <see cref="SetElement"/>
+		/// </summary>
+		public void SetElementValue(XElement element) => SetElement(element);
+
+		/// <summary>
+		/// 删除根元素下该名称的子元素并保存
+		/// </summary>
+		public void RemoveElement(string name)
+		{
+			lock (xmllock)
+			{
+				var root = Root;
+				if (root == null)
+					return;
+				root.Elements(name).Remove();
+				root.Save(configFile);
+			}
+		}
+
+		private XElement LoadOrCreateRoot()
+		{
+			if (System.IO.File.Exists(configFile))
+				return XElement.Load(configFile);
+			var dir = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(configFile));
+			System.IO.Directory.CreateDirectory(dir);
+			return new XElement(rootName ?? "Settings");
+		}
 		[MethodImplAttribute(MethodImplOptions.Synchronized)]
 		public bool SaveInfoToConfig(XElement xElement)
 		{
@@ -42,10 +106,7 @@ namespace PelneZa
 			{
 				try
 				{
-					XElement xRoot = XElement.Load(configFile);
-					if (!xRoot.IsEmpty)
-					{
-					}
+					SetElement(xElement);
 					return true;
 				}
 				catch (Exception ex)

@@ -863,5 +863,26 @@ namespace LocalManagement
         DetailViewUploadToCloudBtn,
 
         #endregion
+
+        #region 新版界面（无已知标识，按名称记录）
+
+        DropInFileFastAdd,
+        DropInFileNormalAdd,
+        DropInFileType,
+        AddOftenUse,
+        CancelOftenUse,
+        DetailInfo16,
+        Copy_SelectCollectFolder,
+        Copy_SelectCollectFolder_SearchCollectFolder,
+        Copy_SelectCollectFolder_AddCollectFolder,
+        Copy_SelectCollectFolder_AddCollectFolderConfirm,
+        Move_SelectCollectFolder,
+        Move_SelectCollectFolder_SearchCollectFolder,
+        Move_SelectCollectFolder_AddCollectFolder,
+        Move_SelectCollectFolder_AddCollectFolderConfirm,
+        SelectCollectFolder_CopyResConfirm,
+        SelectCollectFolder_MoveResConfirm,
+
+        #endregion
     }
 }

@@ -34,6 +34,104 @@ namespace LocalManagement
         public static bool IsOfflineMode => GlobalInfo.IsOffline;
 
         /// <summary>
+        /// 当前登录用户
+        /// </summary>
+        public static PelneZa.ViewModels.UserViewModels.UserViewModel UserInfo => GlobalInfo.UserInfo;
+
+        /// <summary>
+        /// 登录信息（用户id）
+        /// </summary>
+        public static LoginInfo LoginUser => Setting.LoginData;
+
+        /// <summary>
+        /// 当前用户所在企业
+        /// </summary>
+        public static CompanyInfo LoginCompany => GlobalInfo.CompanyInfo;
+
+        public static string UserId => GlobalInfo.UserInfo?.userId;
+
+        public static string UserName => GlobalInfo.UserInfo?.RealName;
+
+        /// <summary>
+        /// 是否企业版
+        /// </summary>
+        public static bool IsEnterprise => GlobalInfo.IsEnterprise;
+
+        public static bool IsCompanyUser => GlobalInfo.IsEnterprise;
+
+        /// <summary>
+        /// 企业成员（非管理员）
+        /// </summary>
+        public static bool IsEnterpriseMember => GlobalInfo.IsEnterprise && GlobalInfo.CompanyPermission?.is_root_role != 1;
+
+        /// <summary>
+        /// 企业版是否连接NAS
+        /// </summary>
+        public static bool IsNasMode => GlobalInfo.IsEnterprise && NasUtil.IsConnect;
+
+        public static bool UseMySql => NasUtil.IsUseMySql;
+
+        /// <summary>
+        /// 是否使用NAS（企业版）
+        /// </summary>
+        public static bool IsUseNas => GlobalInfo.IsEnterprise;
+
+        public static bool IsNasConnected => NasUtil.IsConnect;
+
+        public static bool IsNasOffline => !NasUtil.IsConnect;
+
+        /// <summary>
+        /// NAS根目录
+        /// </summary>
+        public static string NasRootPath => NasUtil.Address;
+
+        /// <summary>
+        /// 输出调试信息
+        /// </summary>
+        public static void ConsoleDebug(string message) => GlobalInfo.Log.Debug(message);
+
+        /// <summary>
+        /// 本地插件配置（LocalPlugin.xml）
+        /// </summary>
+        public static XmlConfigUtil LocalPluginConfig => localPluginConfig ?? (localPluginConfig = new XmlConfigUtil(Path.Combine(GlobalInfo.DataPath, "LocalPlugin.xml"), "LocalPlugin"));
+
+        private static XmlConfigUtil localPluginConfig;
+
+        /// <summary>
+        /// 当前程序所在磁盘
+        /// </summary>
+        public static DiskInfo CurrentDiskInfo => DiskInfo.GetCurrentDisk();
+
+        /// <summary>
+        /// 企业版NAS根目录（以分隔符结尾）
+        /// </summary>
+        public static string GetAppRootPath()
+            => NasUtil.Address == null || NasUtil.Address.EndsWith("\\") || NasUtil.Address.EndsWith("/") ? NasUtil.Address : NasUtil.Address + "\\";
+
+        /// <summary>
+        /// NAS上在线资源的相对目录
+        /// </summary>
+        public static string GetOnlineResRelative() => new NormenoPath().NasOnlineResDir;
+
+        /// <summary>
+        /// NAS上本地资源的相对目录
+        /// </summary>
+        public static string EnterpriseResDir => new NormenoPath().NasLocalDir;
+
+        /// <summary>
+        /// 企业版数据库目录
+        /// </summary>
+        public static string EnterpriseDbDir => GetAppRootPath() + EnterpriseResDir + "\\";
+
+        /// <summary>
+        /// 网站根地址
+        /// </summary>
+        public static string WebsiteRootPath => ApiAddress.Main ?? "";
+
+        public static bool CheckPermission(Permissions permissions, bool isShowDialog = false, bool isNeedTip = true)
+            => GlobalInfo.IsHaveCompanyPermission(permissions, isShowDialog, isNeedTip);
+
+        /// <summary>
         /// Records one user action by its behaviour id (the enum member's Description).
         /// </summary>
         public static void RecordUserBehavior(BehaviorUid behavior)
@@ -86,11 +184,11 @@ namespace LocalManagement
                 // all members of a team share cache entries.
                 if (GlobalInfo.IsEnterprise && GlobalInfo.CompanyInfo is { } enterprise)
                 {
-                    user = enterprise.team_team_space_id.ToString();
+                    user = enterprise.company_id.ToString();
                 }
                 else if (GlobalInfo.UserInfo is { } us)
                 {
-                    user = us.UserUid.ToString();
+                    user = us.userId;
                 }
             }
 
@@ -228,10 +326,21 @@ namespace LocalManagement
                 return new List<TagNode>();
             }
 
+            if (cache == null)
+            {
+                cache = new Dictionary<string, List<TagNode>>();
+            }
+
+            string key = GetCacheKey(dataType, "标签", true);
+            if (isReadCache && cache.ContainsKey(key))
+            {
+                return cache[key];
+            }
+
             var list = (await MyAddApi.GetMyAddApi().GetTagsAsync(dataType))
                 .Select(t => new TagNode(dataType, t.Item1, t.Item2)).ToList();
 
-            return list;
+            return cache[key] = list;
         }
         #endregion
 
@@ -513,7 +622,7 @@ namespace LocalManagement
             // 获取所有数据类型下的VM
             HashSet<AppViewModel> list = new HashSet<AppViewModel>();
             // 添加多种类型下的VM
-            var result = IoC.Get<IShellService>().Invoke(nameof(ShellViewModel));
+            var result = GlobalInfo.Service.Invoke("ShellViewModel");
             // If the shell call fails or returns something other than screens, the result is an
             // empty list.
             if (result.IsOk)
@@ -588,7 +697,6 @@ namespace LocalManagement
         /// </summary>
         public static string GetCacheImageDir(bool isFixedSize, bool isInspiration = false)
         {
-            var op = IoC.Get<IOptionsService>();
             if (isInspiration)
             {
                 isFixedSize = false;
@@ -604,7 +712,7 @@ namespace LocalManagement
                 dirName = @"\Flexible\";
             }
 
-            return op.Options.Cache.ImageDir + dirName;
+            return KuCommonLibrary.AppDirectory.CacheDirectory + @"\Image" + dirName;
         }
 
         #endregion
@@ -621,13 +729,13 @@ namespace LocalManagement
         {
             // The list order is the argument order of the shell command. If the command fails, the
             // cover dialog is shown instead.
-            var result = IoC.Get<IShellService>().Invoke("SearchInternetImg", new List<object> { isOnline, type, imgUrl, false });
+            var result = GlobalInfo.Service.Invoke("SearchInternetImg", new List<object> { isOnline, type, imgUrl, false });
             if (result.IsOk)
             {
                 return;
             }
 
-            IoC.Get<IMessageService>().Invoke("ShowCoverDialog", null);
+            GlobalInfo.Service.Invoke("ShowCoverDialog");
         }
         #endregion
         
@@ -740,11 +848,11 @@ namespace LocalManagement
             if (resInfo.IsOnline)
             {
                 string resName = ResApi.GetResCategoryStr(resInfo.ResApiInfo.ll_id);
-                resFilePath = ApplicationUtil.UserDownloadDir + resName;
+                resFilePath = GlobalData.DefaultDownloadPath + "\\" + resName;
             }
             else
             {
-                resFilePath = ApplicationUtil.UserDownloadDir + resInfo.ResApiInfo.local_res_id;
+                resFilePath = GlobalData.DefaultDownloadPath + "\\" + resInfo.ResApiInfo.local_res_id;
             }
 
             // An existing file is reused unless isRefresh is set. The download URL is not checked
@@ -756,7 +864,7 @@ namespace LocalManagement
 
             if (!StringUtil.IsNotEmpty(resImageUrl))
             {
-                IoC.Get<IMessageService>().Invoke("文件在服务器中不存在！", null);
+                GlobalInfo.Tip.ShowCenterTip("文件在服务器中不存在！");
                 return "";
             }
 
@@ -764,15 +872,15 @@ namespace LocalManagement
             {
                 // The old file is deleted first, so the File.Exists check after the download
                 // reflects this download and not a stale copy.
-                FileUtil.DeleteFile(resFilePath, true, true);
-                NasUtil.DownloadFile(resImageUrl, ApplicationUtil.UserDownloadDir, true);
+                CoreUtil.DeleteFile(resFilePath, true, true);
+                NasUtil.CopyFile(resImageUrl, Path.Combine(GlobalData.DefaultDownloadPath, Path.GetFileName(resImageUrl)), true);
             });
 
             // The download goes into the download folder. Only a file at the expected name
             // (category string or local_res_id) counts as success.
             if (!File.Exists(resFilePath))
             {
-                IoC.Get<IMessageService>().Invoke("文件读取失败！", null);
+                GlobalInfo.Tip.ShowCenterTip("文件读取失败！");
                 return "";
             }
 
@@ -800,11 +908,11 @@ namespace LocalManagement
             // is shown as that screen's dialog.
             if (screen == null)
             {
-                IoC.Get<IMessageService>().Invoke("N2001", null);
+                GlobalInfo.Tip.ShowCenterTip("N2001");
             }
             else
             {
-                screen.OpenMessageDialog("N2001");
+                screen.ShowSnackMsg("N2001");
             }
 
             return false;

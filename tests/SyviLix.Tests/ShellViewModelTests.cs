@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using PelneZa;
+using PelneZa.Models;
 using SyviLix.ViewModels;
 using System;
 using System.IO;
@@ -10,22 +11,24 @@ using Xunit;
 namespace SyviLix.Tests
 {
     /// <summary>
-    /// A module root as the modules write it: an IApp whose constructor takes an argument.
+    /// A module root as the modules write it: an IApp whose constructor takes what to search.
     /// </summary>
     [LiuYunKuMetadata(AppType.HomePage)]
     public class FakeModuleRoot : IApp
     {
-        public FakeModuleRoot(string searchInfo)
+        public FakeModuleRoot(SearchResInfo searchInfo)
         {
+            SearchInfo = searchInfo;
         }
+
+        public SearchResInfo SearchInfo { get; }
 
         public AppType AppType { get; set; }
     }
 
     public class ShellViewModelTests
     {
-        [Fact]
-        public async Task ShellShowsEachInstalledModuleRootByAppType()
+        static async Task<ShellViewModel> OpenShell()
         {
             // This test assembly stands in for the FirstPage and OnlineManagement modules.
             var me = typeof(FakeModuleRoot).Assembly.Location;
@@ -38,12 +41,28 @@ namespace SyviLix.Tests
 
             var shell = new ShellViewModel();
             await ScreenExtensions.TryActivateAsync(shell);
+            return shell;
+        }
 
+        [Fact]
+        public async Task ShellShowsEachInstalledModuleRootByAppType()
+        {
+            var shell = await OpenShell();
             var sections = shell.Items.Cast<IApp>().ToList();
             Assert.All(sections, s => Assert.Equal(typeof(FakeModuleRoot).FullName, s.GetType().FullName));
             Assert.Equal(new[] { AppType.HomePage, AppType.OnlineModel, AppType.OnlineSU, AppType.OnlineMt, AppType.OnlineImg, AppType.OnlineLight2, AppType.OnlineLight },
                 sections.Select(s => s.AppType).ToArray());
             Assert.Same(sections[0], shell.ActiveItem);
+            Assert.Equal(DataType.SU, ((FakeModuleRoot)sections[2]).SearchInfo.res_type);
+        }
+
+        [Fact]
+        public async Task ShellBringsForwardTheSectionAModuleAsksFor()
+        {
+            var shell = await OpenShell();
+            var result = GlobalInfo.Service.Invoke("【MENU】SCREEN", (object)AppType.OnlineMt);
+            Assert.Equal(AppType.OnlineMt, ((IApp)result.Data).AppType);
+            Assert.Same(result.Data, shell.ActiveItem);
         }
     }
 }

@@ -12,9 +12,9 @@ namespace PelneZa.Converts
             // Returns a bool, not a Visibility: true when the value is non-null.
             var isNull = value == null ? true : false;
             if (isNull)
-                return false;
+                return System.Windows.Visibility.Collapsed;
             else
-                return true;
+                return System.Windows.Visibility.Visible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

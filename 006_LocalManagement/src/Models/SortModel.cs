@@ -51,6 +51,19 @@ public class SortModel : NotifyBase
         set => Set(ref isSelected, value);
     }
 
+    /// <summary>
+    /// 设置排序方向；isExecAction 为 false 时不执行 SelectAction
+    /// </summary>
+    public void SetIsAscending(bool value, bool isExecAction)
+    {
+        if (isExecAction)
+        {
+            IsAscending = value;
+            return;
+        }
+        Set(ref isAscending, value, nameof(IsAscending));
+    }
+
     public bool IsAscending
     {
         get => isAscending;

@@ -20,6 +20,11 @@ namespace LocalManagement.Models
         {
         }
 
+        /// <summary>
+        /// 资源id（本地资源的id，在线资源为其本地资源id）
+        /// </summary>
+        public string Id => ResDetailInfo?.Id ?? ResApiInfo?.local_res_id;
+
         public ThingInfo(LocalRes resInfo, List<LocalResImg> imageList)
         {
             var resPath = resInfo.ResRelativePath;

@@ -436,6 +436,42 @@ namespace LocalManagement.Models
 
         #region 非set操作
         /// <summary>
+        /// 取消本节点及所有子节点的选中状态（不执行选择节点的行为）
+        /// </summary>
+        public void ResetTreeNodeActive()
+        {
+            SetNodeIsSelect(false, false);
+            GetDescendants().ForEachEx(t => t.SetNodeIsSelect(false, false));
+        }
+
+        /// <summary>
+        /// 重置本地分类树节点状态：取消选中、取消重命名、全部显示
+        /// </summary>
+        public void ResetLocalState()
+        {
+            ResetTreeNodeActive();
+            new[] { this }.Concat(GetDescendants()).ForEachEx(t =>
+            {
+                t.IsRename = false;
+                t.IsShow = true;
+            });
+        }
+
+        /// <summary>
+        /// 重置下载分类树节点状态：取消选中、全部显示
+        /// </summary>
+        public void ResetDownloadState()
+        {
+            ResetTreeNodeActive();
+            new[] { this }.Concat(GetDescendants()).ForEachEx(t => t.IsShow = true);
+        }
+
+        /// <summary>
+        /// 正在计算子节点权限
+        /// </summary>
+        public bool IsExpibitDebug { get; set; }
+
+        /// <summary>
         /// 获取所有子节点集合
         /// </summary>
         public List<TreeNode> GetDescendants()

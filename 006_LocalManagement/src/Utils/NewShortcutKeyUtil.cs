@@ -33,6 +33,16 @@ namespace LocalManagement.Utils
 
         public TagViewModel TagVm { get => _tagVm; set => _tagVm = value; }
 
+        /// <summary>
+        /// 旧版渲染器筛选（Filter/RendererViewModel）
+        /// </summary>
+        public LocalManagement.ViewModels.MyAdd.Filter.RendererViewModel RendererVm { get; set; }
+
+        /// <summary>
+        /// 旧版本地分类树（LocalClassifyViewModel）
+        /// </summary>
+        public LocalManagement.ViewModels.MyAdd.LocalClassifyViewModel LocalClassifyVm { get; set; }
+
 
 
 
@@ -45,15 +55,15 @@ namespace LocalManagement.Utils
         /// <returns></returns>
         public static bool IsKeyDown(Mapkeys key, int currentVirtualKey)
         {
-            // Disabled shortcuts never match, whatever is pressed.
-            if (key.IsEnabled)
+            // Unset shortcuts (VirtualKey 0) never match, whatever is pressed.
+            if (key.VirtualKey != 0)
             {
-                if (key.KeyCode == currentVirtualKey)
+                if ((key.VirtualKey & 0xFFFF) == currentVirtualKey)
                 {
                     // HasFlag only asks that the configured modifiers be held, so extra modifiers
                     // still match. A shortcut set to ModifierKeys.None matches under any
                     // modifiers, e.g. with Ctrl held as well.
-                    return Keyboard.Modifiers.HasFlag(key.Modifiers);
+                    return Keyboard.Modifiers.HasFlag(key.ModifierKeys);
                 }
             }
             return false;
@@ -235,6 +245,52 @@ namespace LocalManagement.Utils
 
 
 
+        }
+
+        public void RendererList_KeyDown(object sender, KeyEventArgs e)
+        {
+            var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
+            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+
+            if (IsKeyDown(组信息.新增分类, currentVirtualKey))
+            {
+                RendererVm.AddRenderer(RendererVm.Items.FirstOrDefault(t => t.Id == RendererVm.ClickRendererNodeId));
+            }
+            if (IsKeyDown(组信息.删除分类, currentVirtualKey))
+            {
+                RendererVm.DeleteRenderer(RendererVm.Items.FirstOrDefault(t => t.Id == RendererVm.ClickRendererNodeId));
+            }
+            if (IsKeyDown(组信息.分类改名, currentVirtualKey))
+            {
+                RendererVm.EditRenderer(RendererVm.Items.FirstOrDefault(t => t.Id == RendererVm.ClickRendererNodeId));
+            }
+        }
+
+        public void LocalClassify_KeyDown(object sender, KeyEventArgs e)
+        {
+            var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
+            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+
+            if (IsKeyDown(组信息.上移分类, currentVirtualKey))
+            {
+                LocalClassifyVm.MoveUpClassify();
+            }
+            if (IsKeyDown(组信息.下移分类, currentVirtualKey))
+            {
+                LocalClassifyVm.MoveDownClassify();
+            }
+            if (IsKeyDown(组信息.新增分类, currentVirtualKey))
+            {
+                LocalClassifyVm.AddLevelClassify();
+            }
+            if (IsKeyDown(组信息.删除分类, currentVirtualKey))
+            {
+                LocalClassifyVm.DeleteClassify();
+            }
+            if (IsKeyDown(组信息.分类改名, currentVirtualKey))
+            {
+                LocalClassifyVm.ModifyClassifyName();
+            }
         }
 
         public void TagList_KeyDown(object sender, KeyEventArgs e)

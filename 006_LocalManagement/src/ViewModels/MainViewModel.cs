@@ -93,6 +93,11 @@ namespace LocalManagement.ViewModels
             }
         }
 
+        /// <summary>
+        /// 新版界面（V2）的根
+        /// </summary>
+        public LocalManagement.ViewModels.V2.RootViewModel RootViewModel { get; set; }
+
         public override void LoadData()
         {
             base.LoadData();
@@ -100,6 +105,7 @@ namespace LocalManagement.ViewModels
             // AppViewModel is created before the services and refresh event are registered, since
             // their handlers read it.
             this.AppViewModel = new AppViewModel(this.CurrentDataType, true, this.SearchResInfo);
+            this.RootViewModel = new LocalManagement.ViewModels.V2.RootViewModel(this.SearchResInfo);
 
             this.InitService();
 
@@ -256,7 +262,7 @@ namespace LocalManagement.ViewModels
                     return new Result(false, null);
                 }
 
-                var paths = NasUtil.Execute<List<string>>(() => PathUtil.GetResPaths(dataType, new string[] { resPath }));
+                var paths = NasUtil.Execute<List<string>>(() => KuCommonLibrary.PathUtil.GetResPaths(dataType, new string[] { resPath }));
                 if (!paths.Any())
                 {
                     return new Result(false, null);
@@ -431,7 +437,7 @@ namespace LocalManagement.ViewModels
             }
             else
             {
-                filePath = diskInfo.RootPath + ResourceStrings.ResourceLookup.GetResource(16424) + new MyAddDbUtil(false).Db.ResRelDir
+                filePath = diskInfo.Path + ResourceStrings.ResourceLookup.GetResource(16424) + new MyAddDbUtil(false).Db.ResRelDir
                     + string.Format(ResourceStrings.ResourceLookup.GetResource(16410), GlobalCache.UserId);
             }
             var result = new Result(true, filePath);

@@ -36,22 +36,22 @@ namespace SyviLix.ViewModels
         public async void Commit()
         {
             // InvitationCode is inserted into the request path as it stands.
-            var result = await GlobalComponents.WebHelper.RequestJsonAsync<WebResult>(new WebAccessRequest($"app/accounts/invitation/{InvitationCode}"));
+            var result = await GlobalInfo.Web.GetAsync<WebResult>($"app/accounts/invitation/{InvitationCode}", null);
 
             // Either outcome closes the dialog before publishing a notice, so a notice appears
             // whether or not the code was accepted.
-            if (result.IsSuccessful)
+            if (result.IsOk)
             {
                 Close();
                 LocalNotice localNotice = new LocalNotice() { Content = "提交成功，请登录！", State = SyviLix.Enums.NoticeState.提示, Time = DateTime.Now, Title = "成功" };
-                GlobalComponents.LocalNotice.PublishCard(localNotice);
+                GlobalInfo.Tip.ShowBottomLeftTip(localNotice.Title + "：" + localNotice.Content);
             }
             else
             {
                 Close();
                 // On failure the notice body is the server's Message rather than fixed text.
                 LocalNotice localNotice = new LocalNotice() { Content = result.Message, State = SyviLix.Enums.NoticeState.错误, Time = DateTime.Now, Title = "邀请码错误" };
-                GlobalComponents.LocalNotice.PublishCard(localNotice);
+                GlobalInfo.Tip.ShowBottomLeftTip(localNotice.Title + "：" + localNotice.Content);
             }
         }
     }

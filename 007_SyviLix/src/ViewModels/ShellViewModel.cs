@@ -2,6 +2,8 @@ using Caliburn.Micro;
 using SyviLix.SharedCore;
 using PelneZa;
 using PelneZa.Enums;
+using PelneZa.Models;
+using PelneZa.Options.ViewModels;
 using System;
 using System.IO;
 using System.Linq;
@@ -38,6 +40,7 @@ namespace SyviLix.ViewModels
 
         protected override async Task OnInitializedAsync(CancellationToken cancellationToken)
         {
+            RegisterServices();
             foreach (AppType appType in Enum.GetValues(typeof(AppType)))
             {
                 var remark = typeof(AppType).GetField(appType.ToString()).GetCustomAttribute<RemarkAttribute>()?.Remark;
@@ -49,10 +52,13 @@ namespace SyviLix.ViewModels
                 }
                 try
                 {
-                    // The root's constructor gets default values for whatever it takes.
+                    // The root's constructor gets the section's resource type (as DataType or as a
+                    // SearchResInfo) and default values for anything else it takes.
                     var args = ViewHost.AppTypeOf(assembly).GetConstructors()
                         .OrderBy(c => c.GetParameters().Length).First().GetParameters()
-                        .Select(p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
+                        .Select(p => p.ParameterType == typeof(DataType) ? DataTypeOf(appType)
+                            : p.ParameterType == typeof(SearchResInfo) ? new SearchResInfo(DataTypeOf(appType))
+                            : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
                     var (md, view) = ViewHost.Instance.LoadViewByFileName(fileName, args);
                     view.AppType = appType;
                     Items.Add(view);
@@ -64,6 +70,74 @@ namespace SyviLix.ViewModels
                 }
             }
             await ActivateItemAsync(Items.FirstOrDefault(), cancellationToken);
+        }
+
+        /// <summary>
+        /// The resource type a section lists: local sections are numbered 100 above theirs.
+        /// </summary>
+        static DataType DataTypeOf(AppType appType)
+        {
+            switch (appType)
+            {
+                case AppType.OnlineModel: return DataType.Model;
+                case AppType.OnlineSU: return DataType.SU;
+                case AppType.OnlineMt: return DataType.Material;
+                case AppType.OnlineImg: return DataType.Texture;
+                case AppType.OnlineLight2: return DataType.LightCase;
+                case AppType.OnlineLight: return DataType.Light;
+                default: return (int)appType > 100 ? (DataType)((int)appType - 100) : DataType.None;
+            }
+        }
+
+        /// <summary>
+        /// The services the modules ask of the shell through GlobalInfo.Service.
+        /// </summary>
+        void RegisterServices()
+        {
+            GlobalInfo.Service.Register(
+                // The open sections.
+                new Service("ShellViewModel", () => new Result(null, Items.OfType<IScreen>().ToList())),
+                // The section of an AppType (or of a local DataType), brought to the front.
+                new Service("【MENU】SCREEN", p => new Result(null, ShowSection(p))),
+                new Service("SetLocalPageType", p => { ShowSection(p); }),
+                // A module's new root, shown as a section.
+                new Service("ShowMainView", p =>
+                {
+                    if (!Items.Contains(p))
+                        Items.Add(p);
+                    _ = ActivateItemAsync(p);
+                }),
+                // Recharge and customer service are the home page module's.
+                new Service("Recharge", p => Forward("ShowRecharge", p)),
+                new Service("GoToRecharge", p => Forward("ShowRecharge", p)),
+                new Service("【MENU】CUSTOMER_SERVICE", () => Forward("ShowCustomerServiceProducts", null)));
+        }
+
+        /// <summary>
+        /// Activates the section of an AppType or local DataType, given alone or first in an
+        /// argument list, and returns it (null when there is none).
+        /// </summary>
+        IApp ShowSection(object param)
+        {
+            var first = param is object[] args && args.Length > 0 ? args[0] : param;
+            AppType? appType = first is AppType type ? type : first is DataType dataType ? (AppType)((int)dataType + 100) : (AppType?)null;
+            var section = Items.OfType<IApp>().FirstOrDefault(s => s.AppType == appType);
+            if (section != null)
+                _ = ActivateItemAsync(section);
+            return section;
+        }
+
+        Result Forward(string name, object param)
+        {
+            return GlobalInfo.Service.IsExist(name) ? GlobalInfo.Service.Invoke(name, param) : new Result(false, null, name);
+        }
+
+        /// <summary>
+        /// Opens the options menu.
+        /// </summary>
+        public Task ShowOptions()
+        {
+            return GlobalInfo.WindowManager.ShowWindowAsync(new MenuViewModel());
         }
 
         protected override void OnViewAttached(object view, object context)

@@ -5,11 +5,6 @@ using PelneZa.Models;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Windows;
-using PelneZa.Services;
-using SyviLix.Views.Dialog;
-using SyviLix.Views.Settings;
-using PelneZa.Events;
-using SyviLix.Events;
 using System.Windows.Input;
 
 namespace SyviLix.ViewModels
@@ -60,12 +55,12 @@ namespace SyviLix.ViewModels
         /// </summary>
         public async void RefreshAsset()
         {
-            var result = await WebHelper.Action("summary", "asset");
+            var result = await GlobalInfo.Web.GetAsync<WebResult<JObject>>("summary/asset", null);
             // Two checks apply in turn: the HTTP status first, then the server's own success flag;
             // if either fails, every balance keeps its previous value.
-            if (result.StatusCodeOK)
+            if (result != null)
             {
-                if (result.Success)
+                if (result.Succeeded)
                 {
                     // 优惠券总览
                     dynamic couponsData = JObject.Parse(result.Data["coupons"].ToString());

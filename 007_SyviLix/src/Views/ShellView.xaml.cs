@@ -30,6 +30,11 @@ namespace SyviLix.Views
             }
         }
 
+        void Options_Click(object sender, RoutedEventArgs e)
+        {
+            _ = (DataContext as ViewModels.ShellViewModel)?.ShowOptions();
+        }
+
         void ShowActiveItem()
         {
             var item = (DataContext as IHaveActiveItem)?.ActiveItem;

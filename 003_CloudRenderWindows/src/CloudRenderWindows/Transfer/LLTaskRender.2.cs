@@ -80,7 +80,7 @@ namespace CloudRenderWindows.Transfer
                 projectId = downInfo.TaskId
             };
 
-            return true;
+            return await DownloadData(downInfo, localFilePath);
         }
         
         public bool UCloudDownload(RenderDownloadInfo downInfo, string localFilePath)

@@ -26,7 +26,7 @@ namespace CloudRenderWindows.Transfer
             try
             {
                 long totleSize = 0;
-                List<string> contentKeys = RenderData.GetContentKey("renders/" + downInfo.TaskId, ref totleSize);
+                List<string> contentKeys = PelneZa.Business.AliyunTransfer.GetContentKey("renders/" + downInfo.TaskId, ref totleSize);
                 // An empty listing marks the job failed in the interface but, unlike an exception,
                 // does not add it to the failure list.
                 if (contentKeys.Count ==0)

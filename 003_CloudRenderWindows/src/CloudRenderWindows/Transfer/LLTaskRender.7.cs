@@ -24,7 +24,7 @@ namespace CloudRenderWindows.Transfer
             {
                 result = await AliDownload(downloadInfo, localOutFile, tokenSource);
             }
-            else if (downloadInfo.Bucket.Contains("myqcloud.com") || downloadInfo.Bucket.Contains("COS_HOST_MARKER"))
+            else if (downloadInfo.OssBucket.Contains("myqcloud.com") || downloadInfo.OssBucket.Contains("COS_HOST_MARKER"))
             {
                 result = await CosDownload(downloadInfo, localOutFile);
             }

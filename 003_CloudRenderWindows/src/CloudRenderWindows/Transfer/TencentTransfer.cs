@@ -96,5 +96,18 @@ namespace PelneZa.Business
                 return false;
             }
         }
+
+        /// <summary>Downloads the render-bucket object key (AliyunTransfer.BucketUrl) to fileName.</summary>
+        public static async Task DownLoadFile(string key, string fileName, System.Threading.CancellationTokenSource tokenSource)
+        {
+            using (var client = new WebClient())
+            {
+                if (tokenSource != null)
+                {
+                    tokenSource.Token.Register(client.CancelAsync);
+                }
+                await client.DownloadFileTaskAsync(new Uri(AliyunTransfer.BucketUrl + key.TrimStart('/')), fileName);
+            }
+        }
     }
 }

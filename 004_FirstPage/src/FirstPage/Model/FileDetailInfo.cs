@@ -58,6 +58,13 @@ namespace FirstPage.Model
         /// 是否最大的文件
         /// </summary>
         public bool IsMaxFile { get => _IsMaxFile; set => _IsMaxFile = value; }
+        public string Size { get; set; }
+        public string ParentPath { get; set; }
+        public string UpdateTime { get; set; }
+        public System.Windows.Media.Imaging.BitmapSource FileTypeIcon { get; set; }
+        public string DownURL { get; set; }
+        public string DownLink { get; set; }
+        public string DownPassword { get; set; }
 
 
     }

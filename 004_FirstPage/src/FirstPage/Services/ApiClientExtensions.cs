@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using PelneZa;
+using PelneZa.Models;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
@@ -17,6 +18,15 @@ namespace FirstPage
         public static string ToolsMarketingPath { get; set; } = "api/toolbox/marketing";
 
         public static string ActivityDetailPath { get; set; } = "activity/getActivityDataDetail";
+
+        /// <summary>
+        /// One page of the home feed for the search's type and page, from PageUrl.HomePageListUrl;
+        /// null when the server sends no data.
+        /// </summary>
+        public static async Task<ResLstDto> GetHomePageLst(this ApiClient client, SearchResInfo search)
+        {
+            return (await client.PostAsync<WebResult<ResLstDto>>(PageUrl.HomePageListUrl, search))?.data;
+        }
 
         /// <summary>
         /// Marketing blocks and shortcut tools of the tools panel, as one JSON object in data.

@@ -1,4 +1,4 @@
-using PelneZa;
+﻿using PelneZa;
 using PelneZa.Models;
 using System;
 using System.Net.Http;
@@ -53,6 +53,26 @@ namespace FirstPage.ViewModels
         private string isHideShowCpyIdCode;
         private DownloadPayType payType;
         private bool isCanGetErrs;
+        private Visibility viewFileListErrShow;
+        private Visibility subFileInfoErrShow;
+        private Visibility subFileInfoShow;
+        private Visibility subFileListErrShow;
+        public ObservableCollection<CommonModel> FileList { get => fileList; set => Set(ref fileList, value); }
+        public ObservableCollection<FileDetailInfo> SubFileList { get => subFileList; set => Set(ref subFileList, value); }
+        public string SubFileInfoErrMsg { get => subFileInfoErrMsg; set => Set(ref subFileInfoErrMsg, value); }
+        public string StrDownloadInfo { get => strDownloadInfo; set => Set(ref strDownloadInfo, value); }
+        public string ResNumberInfo { get => resNumberInfo; set => Set(ref resNumberInfo, value); }
+        public string VersionInfo { get => versionInfo; set => Set(ref versionInfo, value); }
+        public string FileType { get => fileType; set => Set(ref fileType, value); }
+        public string FileSizeStr { get => fileSizeStr; set => Set(ref fileSizeStr, value); }
+        public string FileSizeStrPart { get => fileSizeStrPart; set => Set(ref fileSizeStrPart, value); }
+        public string IdCode { get => idCode; set => Set(ref idCode, value); }
+        public string ViewControlName { get => viewControlName; set => Set(ref viewControlName, value); }
+        public string IsHideShowCpyIdCode { get => isHideShowCpyIdCode; set => Set(ref isHideShowCpyIdCode, value); }
+        public Visibility ViewFileListErrShow { get => viewFileListErrShow; set => Set(ref viewFileListErrShow, value); }
+        public Visibility SubFileInfoErrShow { get => subFileInfoErrShow; set => Set(ref subFileInfoErrShow, value); }
+        public Visibility SubFileInfoShow { get => subFileInfoShow; set => Set(ref subFileInfoShow, value); }
+        public Visibility SubFileListErrShow { get => subFileListErrShow; set => Set(ref subFileListErrShow, value); }
         /// <summary>
         /// 资源id
         /// </summary>
@@ -106,11 +126,11 @@ namespace FirstPage.ViewModels
             }
             ResName = dto.ResName;
             StrDownloadInfo = dto.DownloadDesc;
-            ResNumberInfo = "id:" + dto.ID;
-            VersionInfo = "v" + dto.Version;
+            ResNumberInfo = "id:" + dto.LLID;
+            VersionInfo = "v" + dto.RenderVersion;
             FileType = dto.FileTypeDesc;
-            FileSizeStr = dto.FileSizeStr;
-            FileSizeStrPart =  FileHelper.ConvertFileSize(dto.ResShareInfoDto.FileSizePart);
+            FileSizeStr = dto.RarSize;
+            FileSizeStrPart =  CoreUtil.GetFileSizeString(dto.FileSizePart);
             
 
             IsHideShowCpyIdCode = "hide";
@@ -121,11 +141,11 @@ namespace FirstPage.ViewModels
             // gives 1234 -> "1234"). a游戏 gets its alias from LLIDHelper.
             if (dto.ResType != DataType.a游戏)
             {
-                llidAlias = dto.ID.ToString("f0");
+                llidAlias = dto.LLID.ToString("f0");
             }
             else
             {
-                llidAlias = LLIDHelper.GetLLIDAlias(dto.ID);
+                llidAlias = LLIDHelper.GetLLIDAlias(dto.LLID);
             }
 
             // The error panels are collapsed only after a successful load.
@@ -171,7 +191,7 @@ namespace FirstPage.ViewModels
                     rst.Path = item.Path;
                     rst.ParentPath = item.ParentPath; 
                     rst.UpdateTime = item.UpdateTime;
-                    rst.FileTypeIcon = MainPage.Instance.GetIconImage(rst.Name, 24, true); 
+                    rst.FileTypeIcon = FirstPage.Util.IconHelp.GetSystemIconByPath(24, rst.Name); 
                     rst.IsFolder = item.IsFolder; 
                     // Data5 holds the path with a "P" prefix, and Data7 keeps the full
                     // FileDetailInfo for later use.
@@ -189,7 +209,7 @@ namespace FirstPage.ViewModels
             }
             else
             {
-                MessageProvider.ShowError(this,result.Message);
+                GlobalInfo.Tip.ShowCenterTip(result.Message);
             }
         }
 
@@ -212,14 +232,14 @@ namespace FirstPage.ViewModels
                 //base64解码
                 var pathbase64 = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(path));
                 var rst = await MainPage.Instance.GetBase64PathLanZouPathModel(pathbase64);
-                LogControl.Info($"获取{path}-{rst.DownloadLink},isOk：{rst.IsOk}");
+                GlobalInfo.Log.Info($"获取{path}-{rst.DownloadLink},isOk：{rst.IsOk}");
                 if (rst.IsOk)
                 {
                     info = await MainPage.Instance.GetFileInfoByLanZou(rst.DownloadLink, rst.Password, false, OptionsService.Instance.m_RandomNum, true);
                     if (info == null || info.DownURL == null)
                     {
                         isCanGetErrs = false;
-                        await MessageProvider.ShowMessageAsync("下载链接不存在!", "错误");
+                        GlobalInfo.Tip.ShowDialog("下载链接不存在!", "错误");
                         SubFileInfoErrMsg = "下载链接不存在!";
                         SubFileInfoErrShow = Visibility.Visible;
                         SubFileInfoShow = Visibility.Hidden;
@@ -263,7 +283,7 @@ namespace FirstPage.ViewModels
                     rst.Path = item.Path;
                     rst.ParentPath = item.ParentPath;
                     rst.UpdateTime = item.UpdateTime;
-                    rst.FileTypeIcon = MainPage.Instance.GetIconImage(rst.Name, 24, true);
+                    rst.FileTypeIcon = FirstPage.Util.IconHelp.GetSystemIconByPath(24, rst.Name);
                     rst.IsFolder = item.IsFolder;
                     // Only files get the download link and password; folder entries stay without
                     // them.
@@ -313,7 +333,7 @@ namespace FirstPage.ViewModels
                 }
                 catch (Exception)
                 {
-                    image = IconHelper.GetFileIcon(16, url);
+                    image = FirstPage.Util.IconHelp.GetSystemIconByPath(16, url);
                 }
                 return image;
             }
@@ -331,11 +351,11 @@ namespace FirstPage.ViewModels
             {
                 new ResDto
                 {
-                    ID = LLID,
+                    LLID = LLID,
                     ResType = ResType
                 }
             };
-            CommonStaticProperty.Instance.DownloadRes(lstRes, DownSourceEnum.Online, DownWayEnum.Detail, DownChannelEnum.Detail);
+            CommonStaticProperty.Instance.ShowDownloadDialog(lstRes, DownSourceEnum.Online, DownWayEnum.Detail, DownChannelEnum.Detail);
         }
 
         public void OpenMaxWithModel(CommonModel info)
@@ -348,13 +368,13 @@ namespace FirstPage.ViewModels
                 return;
             }
             var resInfo = new CommonResInfo();
-            resInfo.ResType = (int)ResType;
-            resInfo.ResId = OnlineResDetailInfo.ID;
-            if (!CoreAuthCheckHelper.CheckResPermission(resInfo, true))
+            resInfo.TypeId = (int)ResType;
+            resInfo.ResourceId = OnlineResDetailInfo.LLID;
+            if (!PermissionHelper.CheckResPermission(resInfo, true))
             {
                 return;
             }
-            if (!CoreAuthCheckHelper.HasPermission(PelneZa.Permissions._专栏, false, true))
+            if (!GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions._专栏, false, true))
             {
                 return;
             }
@@ -376,7 +396,7 @@ namespace FirstPage.ViewModels
                 return;
             }
             string strId = LLID.ToString();
-            string savePath = IoC.Get<IOptionsService>().Config.DownloadDirectory.FullName;
+            string savePath = GlobalData.DefaultDownloadPath;
             // The model folder starts with only the first character of the download directory, its
             // drive letter, so "D:\Downloads" with id 123 gives "D" + ModelFolder + "123"; the
             // empty strings add nothing.
@@ -388,7 +408,7 @@ namespace FirstPage.ViewModels
                 modelPath = string.Concat(MaxPluginHelper.ModelRootPath, "", strId);
                 if (!Directory.Exists(modelPath) && MaxPluginHelper.IsPluginInstalled())
                 {
-                    FileHelper.CopyDirectory(string.Concat(MaxPluginHelper.ModelSourcePath, MaxPluginHelper.Config.CacheFolder, "", strId), MaxPluginHelper.ModelRootPath, true);
+                    KuCommonLibrary.CommonHelper.CopyFolder(string.Concat(MaxPluginHelper.ModelSourcePath, MaxPluginHelper.Config.CacheFolder, "", strId), MaxPluginHelper.ModelRootPath, true);
                 }
             }
             var maxFiles = Directory.GetFiles(modelPath).Where(e => MaxPluginHelper.IsMaxFile(e)).ToArray();
@@ -400,6 +420,11 @@ namespace FirstPage.ViewModels
             // Opens the first model file found. Directory.GetFiles does not promise any order, so
             // with several model files the choice is not fixed.
             MaxPluginHelper.OpenModel(info.Data?.ToString() ?? "", maxFiles[0]);
+        }
+
+        private void OpenMaxInUIThread(CommonModel info)
+        {
+            MaxPluginHelper.OpenModel(info.Data?.ToString() ?? "", SelFileItem.Path);
         }
     }
 }

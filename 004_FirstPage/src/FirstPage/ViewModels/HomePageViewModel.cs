@@ -14,7 +14,7 @@ namespace FirstPage.ViewModels
         }
         public override async Task<ResLstDto> GetPageLst()
         {
-            var d = await LykApi.GetHomePageApi().GetOnlinePageForSearch(CurrModel);
+            var d = await ApiClient.Instance.GetHomePageLst(CurrModel);
             // A null result or an empty list skips logging; the result is still returned as is.
             if (d != null && d.list.Count > 0)
             {

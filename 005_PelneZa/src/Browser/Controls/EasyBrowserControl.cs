@@ -7,9 +7,9 @@ namespace PelneZa.Browser.Controls
     [TemplatePart(Name = "Part_ReplaceButton", Type = typeof(Button))]
     public partial class EasyBrowserControl : Control
     {
-        public string Url { get; set; }
-        public object Script { get; set; }
-        public bool HardwareAccelerated { get; set; } = true;
+        public string Url { get => (string)GetValue(UrlProperty); set => SetValue(UrlProperty, value); }
+        public object Script { get => GetValue(ScriptProperty); set => SetValue(ScriptProperty, value); }
+        public bool HardwareAccelerated { get => (bool)GetValue(HardwareAcceleratedProperty); set => SetValue(HardwareAcceleratedProperty, value); }
 
         public static readonly DependencyProperty UrlProperty
             = DependencyProperty.Register("Url", typeof(string), typeof(EasyBrowserControl),
@@ -24,7 +24,7 @@ namespace PelneZa.Browser.Controls
 
         public static readonly DependencyProperty HardwareAcceleratedProperty
             = DependencyProperty.Register("HardwareAccelerated", typeof(bool), typeof(EasyBrowserControl),
-                new PropertyMetadata(false));
+                new PropertyMetadata(true));
 
         /// <summary>
         /// Points the default style key at this type so the control picks up its template from the

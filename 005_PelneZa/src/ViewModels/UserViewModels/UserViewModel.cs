@@ -32,6 +32,26 @@ namespace PelneZa.ViewModels.UserViewModels
 
         public string UserId => userId;
 
+        /// <summary>
+        /// 用户名
+        /// </summary>
+        public string user_name { get; set; }
+
+        /// <summary>
+        /// 已登录（有 token）
+        /// </summary>
+        public bool IsLogin => !string.IsNullOrEmpty(token);
+
+        /// <summary>
+        /// 已绑定灵感站账号
+        /// </summary>
+        public bool IsBindZhuoHu { get; set; }
+
+        /// <summary>
+        /// 可以上传资源（企业成员）
+        /// </summary>
+        public bool CanUpload { get; set; }
+
         /// <summary>余额等账户数据</summary>
         public int YShow { get; set; }
         public int JcBalance { get; set; }

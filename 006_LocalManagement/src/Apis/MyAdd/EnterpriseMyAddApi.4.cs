@@ -56,14 +56,14 @@ namespace LocalManagement.Apis.MyAdd
                 true);
                 if (!resu.IsOk)
                 {
-                    Log.Error($"EnterpriseMyAddApi.GetLocalCoverUrl:resu.IsOk:false");
+                    GlobalInfo.Log.Error($"EnterpriseMyAddApi.GetLocalCoverUrl:resu.IsOk:false");
                     return null;
                 }
                 return resu.data;
             }
             catch (Exception ex)
             {
-                Log.Error(ex);
+                GlobalInfo.Log.Error(ex);
             }
             return null;
         }

@@ -453,7 +453,7 @@ public partial class EnterpriseMyAddApi : IMyAddApi
         var offlineIdList = thingInfos.Where(t => !t.IsOnline).Select(t => t.ResApiInfo.ll_id).ToList();
 
         return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.BatchSetResFileStatus,
-            new { edit_type = (int)editType, edit_value = editValue, offline_ids = offlineIdList.Join(","), online_ids = onlineIdList.Join(",") });
+            new { edit_type = (int)editType, edit_value = editValue, offline_ids = string.Join(",", offlineIdList), online_ids = string.Join(",", onlineIdList) });
     }
 
     #endregion

@@ -216,7 +216,7 @@ namespace LocalManagement.Apis.MyAdd
                 name = name
             });
             // Only the new tag's id is kept, and it is null when the response has no data.
-            return new WebResult<int?> { status = result.status, msg = result.msg, data = result.data?.id };
+            return new WebResult<int?> { status = result.status, msg = result.msg, data = result.data?.Id };
         }
 
         public async Task<WebResult> DeleteTagAsync(int id)
@@ -437,7 +437,7 @@ namespace LocalManagement.Apis.MyAdd
             // When sumnum is present it becomes the total on the root node.
             CoreUtil.TryGetProperty<long>(categoryObj, "sumnum", out var count);
 
-            L($"获取素材分类，总数 - {count}");
+            GlobalInfo.Log.Info($"获取素材分类，总数 - {count}");
             CoreUtil.TryGetProperty(categoryObj, "data", out List<object> list);
             if (list == null) return null;
             var classList = list?.Select(Parse)?.ToList() ?? new List<Category.Item>();

@@ -1,5 +1,6 @@
 using PelneZa;
 using LocalManagement.Utils;
+using LocalManagement.Enums;
 
 namespace LocalManagement.Models.Api
 {
@@ -272,6 +273,47 @@ namespace LocalManagement.Models.Api
         }
 
         /// <summary>
+        /// 列表类型（常用/我添加的/我收藏的/我下载的），不作为参数提交
+        /// </summary>
+        public ListType ListType { get; set; }
+
+        /// <summary>
+        /// 收藏夹id
+        /// </summary>
+        [System.ComponentModel.Description("collect_class_id")]
+        public int? CollectClassId { get; set; }
+
+        /// <summary>
+        /// 收藏的风格id，多个逗号分开
+        /// </summary>
+        [System.ComponentModel.Description("collect_style_id")]
+        public string CollectStyleId { get; set; }
+
+        /// <summary>
+        /// 费用类型，多个逗号分开
+        /// </summary>
+        [System.ComponentModel.Description("cost_type")]
+        public string CostType { get; set; }
+
+        /// <summary>
+        /// 云端状态
+        /// </summary>
+        [System.ComponentModel.Description("cloud_status")]
+        public int? CloudStatus { get; set; }
+
+        /// <summary>
+        /// 已下载资源的id，逗号分开
+        /// </summary>
+        [System.ComponentModel.Description("file_status_down_jalvo_dor_ids")]
+        public string FileStatusDownJalvoDorIds { get; set; }
+
+        /// <summary>
+        /// 本地资源的id，逗号分开
+        /// </summary>
+        [System.ComponentModel.Description("file_status_local_res_ids")]
+        public string FileStatusLocalResIds { get; set; }
+
+        /// <summary>
         /// A new query starts on page 1 with 100 items per page, sort type 1 and direction 0. Every
         /// filter string and nullable id stays null until a caller sets it.
         /// </summary>
@@ -284,6 +326,11 @@ namespace LocalManagement.Models.Api
             ResType = (int) dataType;
             OrderType = 1;
             OrderDirection = 0;
+        }
+
+        public ListParamInfo(ListType listType, DataType dataType) : this(dataType)
+        {
+            ListType = listType;
         }
     }
 }

@@ -65,5 +65,10 @@ namespace LocalManagement.Models.Api
                 _res_num = value;
             }
         }
+
+        /// <summary>
+        /// 是否默认分类
+        /// </summary>
+        public bool is_default { get; set; }
     }
 }

@@ -116,6 +116,11 @@ namespace LocalManagement.Models.Api
         public int is_top { get; set; }
 
         /// <summary>
+        /// 是否常用
+        /// </summary>
+        public bool is_common_use { get; set; }
+
+        /// <summary>
         /// 本地文件夹
         /// </summary>
         public string local_res_id { get; set; }

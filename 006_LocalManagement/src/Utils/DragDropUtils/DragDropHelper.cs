@@ -82,6 +82,14 @@ namespace LocalManagement.Utils.DragDropUtils
             return data.GetData(CategoryFormat) as TreeNode;
         }
 
+        /// <summary>
+        /// Returns null if the format is absent or its payload is not an InspirationNode.
+        /// </summary>
+        public static LocalManagement.Models.Inspiration.InspirationNode GetInspirationCategoryFromDataObject(IDataObject data)
+        {
+            return data.GetData(CategoryFormat) as LocalManagement.Models.Inspiration.InspirationNode;
+        }
+
         public static bool ContainsResToCategory(IDataObject data)
         {
             return data.GetData(ResToCategoryFormat) != null;

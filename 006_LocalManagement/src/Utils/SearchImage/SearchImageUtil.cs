@@ -114,9 +114,9 @@ namespace LocalManagement.Utils.SearchImage
                     // The index reads a copy named after the source file plus ".webp", so "a.jpg"
                     // becomes "a.jpg.webp".
                     string cachePath = path + ".webp";
-                    if (!FileUtil.IsFileExist(cachePath, true))
+                    if (!KuCommonLibrary.CommonHelper.IsExistFile(cachePath))
                         File.Copy(path, cachePath);
-                    if (!FileUtil.IsFileExist(cachePath, true))
+                    if (!KuCommonLibrary.CommonHelper.IsExistFile(cachePath))
                     {
                         GlobalInfo.Log.Info($"新增图片:{path}|{cachePath}");
                         continue;
@@ -139,13 +139,13 @@ namespace LocalManagement.Utils.SearchImage
                 // The log is deleted only when at least one record was added. If every line was
                 // skipped, the file stays and is read again before the next search.
                 if (isAdd)
-                    FileUtil.DeleteFile(downLogFile, false, true);
+                    CoreUtil.DeleteFile(downLogFile, false, true);
             }
             catch (Exception)
             {
                 // Any failure, including a field that int.Parse rejects, discards the whole log,
                 // so lines after the bad one are not imported.
-                FileUtil.DeleteFile(downLogFile, false, true);
+                CoreUtil.DeleteFile(downLogFile, false, true);
             }
             finally
             {
@@ -177,10 +177,10 @@ namespace LocalManagement.Utils.SearchImage
                 service = new SearchImageServiceUtil();
                 // 根据图片源照获取本地图片路径
                 string cacheUrl = GlobalCache.GetCacheImageUrl(false, url, ".webp", false);
-                if (!FileUtil.IsFileExist(cacheUrl, true))
+                if (!KuCommonLibrary.CommonHelper.IsExistFile(cacheUrl))
                     await DownloadUtil.DownloadFileAsync(url, cacheUrl);
                 // 检查本地图片是否存在
-                if (!FileUtil.IsFileExist(cacheUrl, true))
+                if (!KuCommonLibrary.CommonHelper.IsExistFile(cacheUrl))
                 {
                     GlobalInfo.Log.Info($"新增图片:{url}|{cacheUrl}");
                     return;

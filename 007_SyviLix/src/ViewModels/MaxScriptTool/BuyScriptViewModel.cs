@@ -1,17 +1,13 @@
 #region using
 
 using KuWebHelper;
-using SyviLix.Events.MaxScriptTool;
-using SyviLix.Models.MaxScript;
 using SyviLix.Models.MaxScriptTool;
-using SyviLix.Utilitys;
 using PelneZa;
-using PelneZa.Events;
-using PelneZa.Misc;
-using PelneZa.Mvvm.Events;
-using PelneZa.Web;
+using PelneZa.Enums;
 using System;
 using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using MessageBoxEx = System.Windows.MessageBox;
 
 #endregion using
 
@@ -104,13 +100,18 @@ namespace SyviLix.ViewModels.MaxScriptTool
         //开通会员
         public void BuyNoble()
         {
-            OrientationEx.BuyNoble();
+            GlobalInfo.Service.Invoke("ShowRecharge", Tuple.Create(RechargeTypeEnum.Noble, RechargePageEnum.Noble));
         }
 
         public void GotoRecharge()
         {
-            OrientationEx.OpenRecharge();
+            GlobalInfo.Service.Invoke("ShowRecharge", Tuple.Create(RechargeTypeEnum.Common, RechargePageEnum.Normal));
         }
+
+        /// <summary>
+        /// 以所选付款方式购买脚本
+        /// </summary>
+        private Task<WebResult> GotoBuyPay(MaxScriptPayTypeApiInfo payType) => GotoETaskCrden(BuyApiPath, new { id = ToolInfo.Id, is_staging = payType?.IsStaging ?? false });
 
         #endregion 方法
 
@@ -124,7 +125,7 @@ namespace SyviLix.ViewModels.MaxScriptTool
         {
             if (!toolInfo.IsBuy)
             {
-                ScreensManager.OpenWindow(new BuyScriptViewModel( toolInfo));
+                _ = GlobalInfo.WindowManager.ShowWindowAsync(new BuyScriptViewModel( toolInfo));
                 return;
             }
             // A plain ScreenEx is created just to issue the request with the script id.
@@ -135,7 +136,7 @@ namespace SyviLix.ViewModels.MaxScriptTool
                 return;
             }
             MaxScriptRunViewModel view = new MaxScriptRunViewModel(toolInfo);
-            ScreensManager.OpenWindow(view);
+            _ = GlobalInfo.WindowManager.ShowWindowAsync(view);
         }
 
         #endregion 静态函数

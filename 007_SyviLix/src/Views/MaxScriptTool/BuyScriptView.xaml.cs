@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using KuWebHelper;
 using PelneZa;
-using PelneZa.MaxScriptTool;
 using PelneZa.Utils;
 
 namespace SyviLix.Views.MaxScriptTool

@@ -86,7 +86,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                     // folder.
                     string tempFilePath = Path.Combine(Path.GetDirectoryName(resPath) ?? "", localResId + Path.GetExtension(resUrl));
                     // A leftover temporary file is removed so the download starts from nothing.
-                    FileUtil.DeleteFile(tempFilePath, false, true);
+                    CoreUtil.DeleteFile(tempFilePath, false, true);
                     if (!new CommonDownloadUtil(resUrl, tempFilePath, null).DownloadFile())
                     {
                         nin.ShowStatusMsg(statusTitle + "失败", "文件下载失败", false);
@@ -99,7 +99,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                     // removed whether or not the copy worked.
                     FileUtil.DeleteToRecycleBin(resPath, false, true);
                     bool isCopied = FileUtil.CopyFile(tempFilePath, resPath, true);
-                    FileUtil.DeleteFile(tempFilePath, false, true);
+                    CoreUtil.DeleteFile(tempFilePath, false, true);
                     if (!isCopied)
                     {
                         nin.ShowStatusMsg(statusTitle + "失败", "复制资源文件失败", false);

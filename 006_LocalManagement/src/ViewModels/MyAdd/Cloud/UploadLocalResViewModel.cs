@@ -284,7 +284,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                     }
 
                     thingInfo.ShowStatusMsg(title, "上传成功", false);
-                    FileUtil.DeleteFile(zipPath, false, true);
+                    CoreUtil.DeleteFile(zipPath, false, true);
                     // The value 2 is written only after every step for this item has succeeded.
                     thingInfo.ResApiInfo.sync_status = 2;
                     thingInfo.IsShowCloudIcon = true;

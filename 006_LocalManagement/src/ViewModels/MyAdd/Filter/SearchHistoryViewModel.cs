@@ -171,7 +171,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                     // false afterwards.
                     if (!temp.Any())
                     {
-                        FileUtil.DeleteFile(HistoryWordsFile, false, false);
+                        CoreUtil.DeleteFile(HistoryWordsFile, false, false);
                         return;
                     }
 

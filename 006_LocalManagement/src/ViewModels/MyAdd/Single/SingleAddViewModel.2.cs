@@ -44,7 +44,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 if (isCopy)
                 {
                     dir = isMultiFolder ? IoPath.Combine(rootDir, $"{rendererPath.Number}_分段") : rootDir;
-                    FileUtil.CreateDirectorySafely(dir);
+                    KuCommonLibrary.CommonHelper.CreateFolder(dir);
                 }
 
                 if (r.Paths.Count > 1)
@@ -107,7 +107,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                                     // name without extension, so two archives with the same base
                                     // name share one folder.
                                     var targetDir = $"{dir}\\{IoPath.GetFileNameWithoutExtension(path)}\\";
-                                    FileUtil.CreateDirectorySafely(targetDir);
+                                    KuCommonLibrary.CommonHelper.CreateFolder(targetDir);
                                     if (IOUtil.UnZipFile(path, targetDir))
                                     {
                                         var files = ConstUtil.GetDataSourceFile(dataType, targetDir).Select(t=>new PathInfo(t)).ToList();

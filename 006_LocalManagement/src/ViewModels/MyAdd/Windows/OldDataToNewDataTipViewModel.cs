@@ -460,7 +460,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             try
             {
                 string dbDir = Path.GetDirectoryName(dbFilePath) ?? "";
-                string backupDir = FileUtil.CreateDirectory(Path.Combine(dbDir, GetResourceString(23414)));
+                string backupDir = KuCommonLibrary.CommonHelper.CreateFolder(Path.Combine(dbDir, GetResourceString(23414)));
                 string backupFile = Path.Combine(backupDir, GetResourceString(23446));
                 // An existing backup is never overwritten, so repeated runs keep the earliest
                 // copy.
@@ -505,7 +505,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             try
             {
                 // Log writes never throw; failures go only to the application logger.
-                FileUtil.CreateDirectory(BaseDir);
+                KuCommonLibrary.CommonHelper.CreateFolder(BaseDir);
                 List<string> lines = new List<string>();
                 lines.Add(string.Format(GetResourceString(23636), DateTime.Now, message));
                 if (exception != null)
@@ -530,7 +530,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         {
             try
             {
-                FileUtil.CreateDirectory(BaseDir);
+                KuCommonLibrary.CommonHelper.CreateFolder(BaseDir);
                 List<string> lines = new List<string>();
                 // ClearRecords reads these lines back by splitting on ';', so the stored fields
                 // must not themselves contain ';'.

@@ -44,9 +44,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             this.imagePath = imagePath;
 
             // 记录打开窗口时的企业和用户
-            companyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.CompanyId : 0;
+            companyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.company_id : 0;
 
-            userId = GlobalCache.LoginUser.UserId;
+            userId = GlobalCache.LoginUser.user_id;
         }
 
         #endregion
@@ -215,9 +215,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 return true;
             }
 
-            int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.CompanyId : 0;
+            int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.company_id : 0;
 
-            int currentUserId = GlobalCache.LoginUser.UserId;
+            int currentUserId = GlobalCache.LoginUser.user_id;
 
             // 如果企业发生变化
             if (currentCompanyId != companyId)
@@ -456,7 +456,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                         else
                         {
                             // 删除本地文件，重新下载
-                            FileUtil.DeleteFile(filePath, false, false);
+                            CoreUtil.DeleteFile(filePath, false, false);
                         }
                     }
 
@@ -472,7 +472,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                         {
                             // 校验失败，删除下载的文件
                             LogHelper.Instance.Warn("文件校验失败，URL地址：" + fileInfo.file_url, null);
-                            FileUtil.DeleteFile(filePath, false, false);
+                            CoreUtil.DeleteFile(filePath, false, false);
                             failedCount++;
                         }
                     }
@@ -540,7 +540,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             GlobalCache.LocalPluginConfig.SetElement(element2);
 
             // 删除压缩包
-            FileUtil.DeleteFile(zipFilePath, false, false);
+            CoreUtil.DeleteFile(zipFilePath, false, false);
 
             return true;
         }
@@ -567,9 +567,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
 
                 await Task.Delay(500);
 
-                int currentUserId = GlobalCache.LoginUser.UserId;
+                int currentUserId = GlobalCache.LoginUser.user_id;
 
-                int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.CompanyId : 0;
+                int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.company_id : 0;
 
                 SearchImageDbUtil dbUtil = new SearchImageDbUtil();
 

@@ -253,7 +253,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration
             {
                 GlobalCache.RecordUserBehavior(BehaviorUid.ImageListZoom);
 
-                GlobalCache.LocalPluginConfig.SetValue(new XElement(EnumHelper.GetDescription
+                GlobalCache.LocalPluginConfig.SetElementValue(new XElement(EnumHelper.GetDescription
                     (LocalManagement.Enums.ConfigChildNodeName.ImageListZoom), value));
 
                 return Task.Delay(2000);
@@ -327,7 +327,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration
             model.InsImageViewModel?.LoadViewData();
 
             // 记录在配置节点
-            GlobalCache.LocalPluginConfig.SetValue(new XElement(EnumHelper.GetDescription
+            GlobalCache.LocalPluginConfig.SetElementValue(new XElement(EnumHelper.GetDescription
                (LocalManagement.Enums.ConfigChildNodeName.ShowMinPreviewMaximage), e));
 
             #endregion

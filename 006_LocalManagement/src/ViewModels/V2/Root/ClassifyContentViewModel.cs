@@ -443,7 +443,7 @@ namespace LocalManagement.ViewModels.V2.Root
             // The cache value is four comma-separated integers in the order recent, added,
             // collected, downloaded, for example "12,3,0,7".
             string key = GlobalCache.GetCacheKey(DataType, "SidebarResTotal", true);
-            XElement xml = await GlobalCache.LocalPluginConfig.LoadConfigOfValueAsync(key);
+            XElement xml = await GlobalCache.LocalPluginConfig.GetElementAsync(key);
             // FirstNode is null for an element with no content. That case falls through to the
             // server.
             if (xml != null && xml.FirstNode != null)//不等于空
@@ -500,7 +500,7 @@ namespace LocalManagement.ViewModels.V2.Root
             string values = string.Join(",", new List<int> { OftenUseResTotal, MyAddClassifyViewModel.ResTotal, MyCollectClassifyViewModel.ResTotal, MyDownClassifyViewModel.ResTotal });
             // The element name is the same cache key that LoadResTotal reads.
             XElement x = new XElement(GlobalCache.GetCacheKey(DataType, "SidebarResTotal", true), values);
-            GlobalCache.LocalPluginConfig.SaveConfigOfValue(x);//保存资源总数
+            GlobalCache.LocalPluginConfig.SetElementValue(x);//保存资源总数
         }
 
         public LocalManagement.Enums.ListType GetListType()

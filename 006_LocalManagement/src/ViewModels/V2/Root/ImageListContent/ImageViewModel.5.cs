@@ -20,6 +20,15 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
     public partial class ImageViewModel : List.OnlineResFunction
     {
         /// <summary>
+        /// 加载一页列表数据（LoadFilteredListAsync 调用）；LoadListDataAsync 自行处理异常，故总是成功
+        /// </summary>
+        private async Task<bool> LoadListCore(ListParamInfo listParam, object waitHandle)
+        {
+            await LoadListDataAsync(listParam);
+            return true;
+        }
+
+        /// <summary>
         /// Loads one page into Items; page 1 replaces the list, later pages append. Any exception
         /// is logged and swallowed, and the finally block always clears the loading flag and shows
         /// the empty-list tip.
@@ -27,7 +36,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
         private async Task LoadListDataAsync(ListParamInfo listParam)
         {
             var totalNumRows = 0;
-            var isFirstPage = listParam.Page == 1;
+            var isFirstPage = listParam.PageIndex == 1;
             List<ThingInfo> thingInfos;
             try
             {
@@ -36,7 +45,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                     this.ListSearchType = ListSearchType.NotSearch;
                     if (!string.IsNullOrEmpty(listParam.Keyword))
                         this.ListSearchType = ListSearchType.SearchKeyword;
-                    else if (!string.IsNullOrEmpty(listParam.SearchImagePath))
+                    else if (!string.IsNullOrEmpty(listParam.SearchImage))
                         this.ListSearchType = ListSearchType.SearchImage;
 
                     this.NoDataTipViewModel.HideTip();
@@ -50,7 +59,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                     Global.GlobalVal.IsLoadingData = true;
 
                     if (IsDebug)
-                        Global.GlobalVal.WriteDebugInfo(string.Format("Loading page {0}", listParam.Page));
+                        Global.GlobalVal.WriteDebugInfo(string.Format("Loading page {0}", listParam.PageIndex));
 
                     var isWaterfallLayout = GetListState().IsWaterfallLayout;
                     var isShowFileName = GetListState().IsShowFileName;
@@ -149,7 +158,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                     }
 
                     if (IsDebug)
-                        Global.GlobalVal.WriteDebugInfo(string.Format("Loaded page {0}", listParam.Page));
+                        Global.GlobalVal.WriteDebugInfo(string.Format("Loaded page {0}", listParam.PageIndex));
 
                     if (isFirstPage)
                     {

@@ -62,7 +62,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                     LoadViewData(false, null, null, null);
                 }
 
-                var xml = await GlobalCache.LocalPluginConfig.GetXElement(RepairElementName);
+                var xml = await GlobalCache.LocalPluginConfig.GetElementAsync(RepairElementName);
 
                 IsShowRepairButton = xml != null;
             }

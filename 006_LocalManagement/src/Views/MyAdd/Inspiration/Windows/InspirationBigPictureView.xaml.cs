@@ -6,6 +6,7 @@ using PelneZa;
 using LocalManagement.Models.Inspiration;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Inspiration.Windows;
+using LocalManagement.ViewModels.V2.Inspiration.InsImageListContent;
 
 namespace LocalManagement.Views.MyAdd.Inspiration.Windows
 {
