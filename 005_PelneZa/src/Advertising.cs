@@ -85,6 +85,18 @@ namespace PelneZa
             }
         }
         /// <summary>
+        /// 点击后的动作：0 用系统浏览器打开 Link，1 打开活动，2 只关闭，3 打开设置
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("link_type")]
+        public int LinkType { get; set; }
+
+        /// <summary>
+        /// LinkType 为 1 时打开的活动
+        /// </summary>
+        [Newtonsoft.Json.JsonProperty("activity_id")]
+        public int ActivityId { get; set; }
+
+        /// <summary>
         /// 文字广告的文本
         /// </summary>
         public string text { get; set; }

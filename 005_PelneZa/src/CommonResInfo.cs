@@ -29,6 +29,16 @@ namespace PelneZa
         public int ll_id { get; set; }
 
         /// <summary>
+        /// 操作类型（OperateType）
+        /// </summary>
+        public int OperateType { get; set; }
+
+        /// <summary>
+        /// 网络地址/文件名
+        /// </summary>
+        public string NetUrl { get; set; }
+
+        /// <summary>
         /// 封面的本地缓存路径
         /// </summary>
         public string CoverImageLocalPath { get; set; }

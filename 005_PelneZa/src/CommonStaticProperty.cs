@@ -48,6 +48,11 @@ namespace PelneZa
         public CompanyInfo CurrentEnterprise { get; set; } = new CompanyInfo();
 
         /// <summary>
+        /// 收藏列表
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<PelneZa.Models.ResDto> FavoritesList { get; } = new System.Collections.ObjectModel.ObservableCollection<PelneZa.Models.ResDto>();
+
+        /// <summary>
         /// 打开单例窗口的处理
         /// </summary>
         public Action<object> SingletonWindowAction { get; set; }

@@ -34,6 +34,8 @@ namespace PelneZa
         /// 文件搜索的标签搜索
         /// </summary>
         public string tagname_list { get; set; }
+        public int down_count { get; set; }
+        public bool is_collect { get; set; }
 
     }
 }

@@ -43,11 +43,20 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool HasInstace<T>() where T : ISingleton
         {
-            return true;
+            lock (syncRoot)
+                return instances.ContainsKey(typeof(T));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Dispose<T>() where T : ISingleton
         {
+            ISingleton instance;
+            lock (syncRoot)
+            {
+                if (!instances.TryGetValue(typeof(T), out instance))
+                    return;
+                instances.Remove(typeof(T));
+            }
+            (instance as IDisposable)?.Dispose();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static object Get(Type type)
@@ -105,6 +114,7 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void NotifyPropertyChanged(string propertyName)
         {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
         #endregion
     }

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace LocalManagement.Tests
 {
+    [Collection("ApiAddress.Main")]
     public class CollectApiTests
     {
         [Fact]

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace LocalManagement.Tests
 {
+    [Collection("ApiAddress.Main")]
     public class PanoramaApiTests
     {
         [Fact]

@@ -11,6 +11,9 @@ namespace PelneZa.Models
         /// 原分辨率
         /// </summary>
         public List<string> res_detail { get; set; }
+        public int audit_secure_id { get; set; }
+        public bool is_vip { get; set; }
+        public List<DownloadPayType> types { get; set; }
 
         /// <summary>
         /// renderer_version
@@ -110,5 +113,9 @@ namespace PelneZa.Models
         public int pay_type { get; set; }
         public string pay_name { get; set; }
         public int pay_balance { get; set; }
+        /// <summary>
+        /// 价格
+        /// </summary>
+        public int Value { get; set; }
     }
 }

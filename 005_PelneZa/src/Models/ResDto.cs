@@ -91,6 +91,11 @@ namespace PelneZa.Models
         public string tagname_list { get; set; }
         #endregion
         /// <summary>
+        /// 详情页标识（详情页按它区分资源）
+        /// </summary>
+        public string DetailUUID { get; set; }
+        public string Metas { get; set; }
+        /// <summary>
         /// 是否置顶
         /// </summary>
         public bool is_top { get; set; }

@@ -64,5 +64,16 @@ namespace LocalManagement.Apis
             }
             return list;
         }
+
+        /// <summary>
+        /// The text advert shown in each list header: the general API's top text advert.
+        /// </summary>
+        public static async Task<WebResult<LocalManagement.Models.V2.Api.AdvertInfo>> GetTextAdvertInfoAsync()
+        {
+            var webResult = await LykApi.GetGeneralApi().TopTextAd();
+            var ad = webResult?.data;
+            var info = ad == null ? null : new LocalManagement.Models.V2.Api.AdvertInfo { ad_id = ad.Id, ad_content = ad.Content, place_id = ad.PlaceId, ad_link = ad.Link };
+            return new WebResult<LocalManagement.Models.V2.Api.AdvertInfo>(webResult?.status ?? 0, webResult?.msg, info);
+        }
     }
 }

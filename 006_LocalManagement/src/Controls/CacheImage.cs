@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using LocalManagement.Utils;
+using PelneZa;
 using Utils;
 
 namespace LocalManagement.Controls;
@@ -82,7 +83,7 @@ public partial class CacheImage : Image
 
     private static async Task<Tuple<bool, string, BitmapSource>> LoadCachedImageAsync(string url, bool isOnline, bool isInspiration, bool isFixedSize, CacheImage memoryImage)
     {
-        var result = await RunHelper.RunAsync(TaskExImage, () =>
+        var result = await TaskExImage.Run<Tuple<bool, string, BitmapSource>>(() =>
         {
             if (GlobalCache.PictureIsDefaultCover2(url))
                 return Tuple.Create(true, "", null as BitmapSource);
@@ -91,12 +92,12 @@ public partial class CacheImage : Image
             var cachePath = GlobalCache.GetCacheImageUrl(isFixedSize, url, "缓存图.cache", isInspiration);
             if (File.Exists(cachePath))
             {
-                var image = BitmapUtil.BitmapImage(cachePath);
+                BitmapSource image = ImageUtil.GetBitmapImage(cachePath);
                 return Tuple.Create(true, cachePath, image);
             }
 
             return Tuple.Create(false, cachePath, null as BitmapSource);
-        }, null);
+        });
 
         if (result.Item1)
             memoryImage.Source = result.Item3;
@@ -108,7 +109,7 @@ public partial class CacheImage : Image
     {
         // The delegate is async, so the first await yields its inner task and the second yields
         // the bitmap.
-        var imgCache = await await RunHelper.RunAsync<Task<BitmapSource>>(TaskExImage, async () =>
+        var imgCache = await await TaskExImage.Run<Task<BitmapSource>>(async () =>
         {
             if (GlobalCache.PictureIsDefaultCover2(url))
                 return null;
@@ -121,9 +122,9 @@ public partial class CacheImage : Image
             {
                 bool isExists;
                 if (isOnline)
-                    isExists = HttpClientUtil.DownloadFile(url, cachePath);
+                    isExists = await WebDownloadUtil.DownloadImageAsync(url, cachePath);
                 else
-                    isExists = await FileAsync.CopyFileAsync(url, cachePath);
+                    isExists = NasUtil.CopyFile(url, cachePath);
 
                 if (!isExists)
                     return null;
@@ -133,15 +134,15 @@ public partial class CacheImage : Image
             if (isFixedSize)
             {
                 var thumbnailPath = GlobalCache.GetCacheImageUrl(true, url, "缓存图.cache", isInspiration);
-                s = CutImageUtil.MakeThumbnail(cachePath, thumbnailPath, 325, 254, "Width");
+                s = ImageUtil.MakeThumbnail(cachePath, thumbnailPath, 325, 254, "Width");
             }
 
             // imgPath is the thumbnail when isFixedSize, otherwise this same full-size copy.
             if (s)
-                return BitmapUtil.BitmapImage(imgPath);
+                return ImageUtil.GetBitmapImage(imgPath);
 
             return null;
-        }, null);
+        });
 
         memoryImage.Source = imgCache;
     }

@@ -40,6 +40,8 @@ namespace LocalManagement.Interfaces
 
         Task<SyncResult> SyncInspirationInfo(int coll_id, string coll_name, string style_id, string class_id, string tags, string extra, List<ImageOnlineInfo> list);
 
+        Task<bool> UploadSyncInspirationInfo(int coll_id, int index, int is_cover, string file_url, string file_hash, int file_width, int file_height, string file_ext, long file_size);
+
         Task<WebResult<CanUploadResApiInfo>> GetResUploadInfoAsync(string ids);
 
         Task<WebResult<List<LocalResDownUrlApiInfo>>> GetLocalResDownUrlAsync(string idList, int payType);

@@ -499,6 +499,14 @@ namespace LocalManagement.Models
         }
 
         /// <summary>
+        /// 按Id查找本节点或子节点
+        /// </summary>
+        public TreeNode FindNode(int id)
+        {
+            return GetDescendants().Prepend(this).FirstOrDefault(t => t.GetId() == id);
+        }
+
+        /// <summary>
         /// 获取标识码，没有的话-1
         /// </summary>
         public int GetId()

@@ -24,7 +24,7 @@ namespace LocalManagement.Utils
             else
             {
                 var html = e.Data.GetData(DataFormats.Html)?.ToString();
-                var src = await ImageUtil.MemImageUrl(html);
+                var src = await WebDownloadUtil.GetImagePathByHtml(html);
                 if (string.IsNullOrEmpty(src))
                 {
                     // No image source in the HTML returns the empty list here, before the "no
@@ -84,6 +84,47 @@ namespace LocalManagement.Utils
             }
 
             return new List<string>();
+        }
+
+        /// <summary>
+        /// The data type's file suffixes, each with its leading dot (".max").
+        /// </summary>
+        public static List<string> GetFileSuffixesInfo(DataType dataType)
+        {
+            return dataType.TypeExtensions().Select(t => $".{t}").ToList();
+        }
+
+        /// <summary>
+        /// The compressed-file suffixes that can be decompressed; a new list each call.
+        /// </summary>
+        public static List<string> GetFilterFileList()
+        {
+            return new List<string> { ".zip", ".rar", ".7z" };
+        }
+
+        /// <summary>
+        /// The compressed files among paths; with isSearchDir, folders are searched too.
+        /// </summary>
+        public static List<string> GetCompressFiles(bool isSearchDir, IEnumerable<string> paths)
+        {
+            var allowExt = GetFilterFileList();
+            var files = new List<string>();
+            foreach (var path in paths)
+            {
+                if (System.IO.File.Exists(path))
+                    files.Add(path);
+                else if (isSearchDir && System.IO.Directory.Exists(path))
+                    files.AddRange(System.IO.Directory.GetFiles(path, "*", System.IO.SearchOption.AllDirectories));
+            }
+            return files.Where(f => allowExt.Contains(System.IO.Path.GetExtension(f).ToLowerInvariant())).ToList();
+        }
+
+        /// <summary>
+        /// The data type's name, placed before the "select path or file" tip.
+        /// </summary>
+        public static string GetDropFileTip(DataType dataType)
+        {
+            return dataType.GetEnumDescription();
         }
 
         public static List<string> SelectFilesDialog(DataType dataType, string initDir)

@@ -92,7 +92,7 @@ namespace LocalManagement.Utils
                                     // numbers may have gaps.
                                     index++;
                                     var path = Path.Combine(thingInfo.ResPath, string.Format(ResourceStrings.ResourceLookup.GetResource(55360), index));
-                                    if (await PanoramaApi.DownLoadFile(vr, path))
+                                    if (await WebDownloadUtil.DownloadImageAsync(vr, path))
                                         imgs.Add(path);
                                 }
                                 return imgs;
@@ -118,7 +118,7 @@ namespace LocalManagement.Utils
                                 {
                                     var path = list[i];
                                     var relativePath = "";
-                                    if (NasUtil.IsNas)
+                                    if (GlobalCache.IsNasMode)
                                         relativePath = local.Id + ResourceStrings.ResourceLookup.GetResource(16478) + Path.GetFileName(path);
                                     else
                                         relativePath = path.Substring(2);
@@ -129,8 +129,8 @@ namespace LocalManagement.Utils
                                         break;
 
                                     var dbPath = "";
-                                    if (!NasUtil.IsNas)
-                                        dbPath = await panoramaSave.Db.GetDbFilePath(thingInfo.ResPath[0..1], false);
+                                    if (!GlobalCache.IsNasMode)
+                                        dbPath = await panoramaSave.Db.GetDbFilePath(thingInfo.ResPath.Substring(0, 1), false);
                                     await panoramaSave.Db.AddLocalResImage(img, dbPath);
                                     // Once stored, the in-memory copy keeps the full path for
                                     // display and upload.
@@ -147,7 +147,7 @@ namespace LocalManagement.Utils
                                 thingInfo.ImageList.AddRange(lstImgs);
                                 local.PanoramaId = string.Format(ResourceStrings.ResourceLookup.GetResource(55234), id);
                                 await MyAddDbUtil.ModifyRes(new ThingInfo[] { thingInfo });
-                                await thingInfo.PushResCoverToCloud(lstImgs.Select(a => new ImageInfo(a)).ToList());
+                                await thingInfo.PushResCoverToCloud(lstImgs.Select(a => new ImageInfo(a.ImageRelativePath)).ToList());
                                 #endregion
                                 return;
                             }

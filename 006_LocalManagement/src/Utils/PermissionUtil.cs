@@ -20,7 +20,29 @@ namespace LocalManagement.Utils
         /// <returns></returns>
         public static bool IsCanOperate(DataType dataType ,OperateType opType, bool isShowTip = true)
         {
-            return CheckUtil.IsCanOperate(dataType, opType, isShowTip);
+            // Operations that change the library need the enterprise modify right; the others are open.
+            switch (opType)
+            {
+                case OperateType.Compress:
+                    return GlobalInfo.IsHaveCompanyPermission(Permissions.CompressPackage, isShowTip);
+                case OperateType.Add:
+                case OperateType.ADD:
+                case OperateType.Edit:
+                case OperateType.EDIT:
+                case OperateType.EditName:
+                case OperateType.editRes:
+                case OperateType.Delete:
+                case OperateType.DELETE:
+                case OperateType.Modify:
+                case OperateType.ModifyResAttribute:
+                case OperateType.Update:
+                case OperateType.UPDATE:
+                case OperateType.MOVE:
+                case OperateType.RENAME:
+                    return GlobalInfo.IsHaveCompanyPermission(Permissions.ModifyAll, isShowTip);
+                default:
+                    return true;
+            }
 
         }
 
@@ -46,7 +68,7 @@ namespace LocalManagement.Utils
             string className = "";
 
             // With permissions disabled, every category is usable.
-            if (!PermissionHelper.IsEnablePermission)
+            if (!GlobalInfo.IsEnterprise || GlobalInfo.CompanyPermission?.is_root_role == 1)
                 return true;
 
             if (resType == DataType.Application)
@@ -56,10 +78,11 @@ namespace LocalManagement.Utils
             // walk up to the root.
             if (isOnline)
             {
-                CommonResInfo resInfo = new CommonResInfo();
-                resInfo.res_type = (int)resType;
-                resInfo.class_id = curClassId;
-                return PermissionHelper.IsCanUseRes(resInfo, isShowTip);
+                int[] downClassList = GetClassList(resType, true);
+                bool canUse = downClassList != null && downClassList.Contains(curClassId);
+                if (!canUse && isShowTip)
+                    GlobalInfo.Tip.ShowCenterTip("您没有该分类的权限,详情参考您认证站点的权限策略.");
+                return canUse;
             }
 
             // This id is checked against the permission lists only when curClassId is -1 (the root
@@ -99,44 +122,14 @@ namespace LocalManagement.Utils
             // Types with no list below, such as Application, keep false and are denied.
             bool res = false;
 
-            CompanyPermission permissionInfo = PermissionHelper.GetPermissionInfo(PermissionHelper.refValue);
-
-            if (resType == DataType.Book)
-            {
-                res = permissionInfo.LocalBookClassifyList.Contains(rootClassId);
-            }
-            if (resType == DataType.Note)
-            {
-
-                res = permissionInfo.LocalNoteClassifyList.Contains(rootClassId);
-            }
-            if (resType == DataType.Image)
-            {
-
-                res = permissionInfo.LocalImageClassifyList.Contains(rootClassId);
-            }
-            if (resType == DataType.Video)
-            {
-
-                res = permissionInfo.LocalVideoClassifyList.Contains(rootClassId);
-
-            }
-            if (resType == DataType.Music)
-            {
-
-                res = permissionInfo.LocalMusicClassifyList.Contains(rootClassId);
-
-            }
-            if(resType == DataType.Cartoon)
-            {
-                res = permissionInfo.LocalCartoonClassifyList.Contains(rootClassId);
-            }
+            int[] classList = GetClassList(resType, false);
+            res = classList != null && classList.Contains(rootClassId);
 
             if (!res & isShowTip)
             {
                 var tip = "您没有该分类(" + className + ")的权限,详情参考您认证站点的权限策略.";
 
-                Common.ShowTip( tip);
+                GlobalInfo.Tip.ShowCenterTip(tip);
             }
 
 
@@ -166,9 +159,38 @@ namespace LocalManagement.Utils
 
             if (!isCan)
             {
-                Common.ShowTip("您没有该分类的权限,详情参考您认证站点的权限策略");
+                GlobalInfo.Tip.ShowCenterTip("您没有该分类的权限,详情参考您认证站点的权限策略");
             }
             return isCan;
+        }
+
+        /// <summary>
+        /// The company's classify ids for a data type: the download list for online resources,
+        /// the local list otherwise; null for types without a list.
+        /// </summary>
+        private static int[] GetClassList(DataType resType, bool isOnline)
+        {
+            CompanyPermission permissionInfo = GlobalInfo.CompanyPermission;
+            if (permissionInfo == null)
+                return null;
+            switch (resType)
+            {
+                case DataType.Model:
+                    return isOnline ? permissionInfo.down_model_class : permissionInfo.local_model_class;
+                case DataType.Material:
+                    return isOnline ? permissionInfo.down_caizhi_class : permissionInfo.local_caizhi_class;
+                case DataType.Texture:
+                    return isOnline ? permissionInfo.down_tietu_class : permissionInfo.local_tietu_class;
+                case DataType.Light:
+                case DataType.LightCase:
+                    return isOnline ? permissionInfo.down_lighting_class : permissionInfo.local_lighting_class;
+                case DataType.SU:
+                    return isOnline ? permissionInfo.down_su_class : permissionInfo.local_su_class;
+                case DataType.Inspiration:
+                    return permissionInfo.local_inspiration_class;
+                default:
+                    return null;
+            }
         }
 
     }

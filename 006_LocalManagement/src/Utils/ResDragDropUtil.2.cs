@@ -60,10 +60,10 @@ namespace LocalManagement.Utils
                 var renderPath = ((ThingInfo)e).ImageList.Select(x => x.ImageRelativePath).ToList().GetResPath(true);
                 if (!renderPath.Any() && isShowMessage)
                 {
-                    MessageBoxUtil.ShowError("未取到资源");
+                    GlobalInfo.Tip.ShowCenterTip("未取到资源");
                     foreach (LocalResImg resImage in ((ThingInfo)e).ImageList)
                     {
-                        Log4.WriteInfoFormat("{0}", resImage.ImageRelativePath, null);
+                        GlobalInfo.Log.Info(resImage.ImageRelativePath);
                     }
                 }
                 return renderPath;
@@ -90,14 +90,14 @@ namespace LocalManagement.Utils
                         resPathDic[path] = render.RendererId;
                         continue;
                     }
-                    Log4.WriteInfoFormat("{0}", path, null);
+                    GlobalInfo.Log.Info(path);
                 }
             }
             if (!resPathDic.Any())
             {
                 if (isShowMessage)
                 {
-                    MessageBoxUtil.ShowError("未取到资源");
+                    GlobalInfo.Tip.ShowCenterTip("未取到资源");
                 }
                 return new List<string>();
             }
@@ -124,14 +124,14 @@ namespace LocalManagement.Utils
                 {
                     if (isShowMessage)
                     {
-                        MessageBoxUtil.ShowError("翻模文件里没有获得源模型");
+                        GlobalInfo.Tip.ShowCenterTip("翻模文件里没有获得源模型");
                     }
                 }
                 else
                 {
                     if (isShowMessage)
                     {
-                        MessageBoxUtil.ShowError($"{CommonMethod1.GetDescription(DataType)}路径错误:");
+                        GlobalInfo.Tip.ShowCenterTip($"{CommonMethod1.GetDescription(DataType)}路径错误:");
                     }
                 }
                 return new List<string>();
@@ -155,7 +155,7 @@ namespace LocalManagement.Utils
             }
             if (!resRootDir.IsLocal())
             {
-                MessageBoxUtil.ShowError("路径没有自动获取成功，请拖拽文件获取");
+                GlobalInfo.Tip.ShowCenterTip("路径没有自动获取成功，请拖拽文件获取");
                 return rendererFiles;
             }
             var dataType = resInfo.DataType;
@@ -192,11 +192,11 @@ namespace LocalManagement.Utils
                 // reported missing. Otherwise the path is reported wrong.
                 if (resInfo.RendererList.Any(model => model.NumberType != 0 || model.Number == 0))
                 {
-                    MessageBoxUtil.ShowError("翻模文件里没有获得源模型");
+                    GlobalInfo.Tip.ShowCenterTip("翻模文件里没有获得源模型");
                 }
                 else
                 {
-                    MessageBoxUtil.ShowError($"{CommonMethod1.GetDescription(dataType)}路径错误:");
+                    GlobalInfo.Tip.ShowCenterTip($"{CommonMethod1.GetDescription(dataType)}路径错误:");
                 }
                 return rendererFiles;
             }
@@ -230,12 +230,12 @@ namespace LocalManagement.Utils
                         resUuid2CommonModel[path] = new CommonModel(rendererPath.Number, simpleName);
                         continue;
                     }
-                    Log4.WriteInfoFormat("{0}", path, null);
+                    GlobalInfo.Log.Info(path);
                 }
             }
             if (!resUuid2CommonModel.Any())
             {
-                MessageBoxUtil.ShowError("文件路径错误");
+                GlobalInfo.Tip.ShowCenterTip("文件路径错误");
                 return rendererFiles;
             }
             var resPaths = new List<string>();
@@ -274,10 +274,10 @@ namespace LocalManagement.Utils
             {
                 if (webPaths.Any())
                 {
-                    MessageBoxUtil.ShowError("翻模文件里没有获得源模型");
+                    GlobalInfo.Tip.ShowCenterTip("翻模文件里没有获得源模型");
                     return rendererFiles;
                 }
-                MessageBoxUtil.ShowError($"{CommonMethod1.GetDescription(dataType)}路径错误:");
+                GlobalInfo.Tip.ShowCenterTip($"{CommonMethod1.GetDescription(dataType)}路径错误:");
                 return rendererFiles;
             }
             foreach (var resPath in choosePaths)

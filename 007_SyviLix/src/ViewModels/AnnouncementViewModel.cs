@@ -1,7 +1,7 @@
 using Caliburn.Micro;
-using KuWebAPIHelper;
 using KuWebHelper;
 using PelneZa;
+using PelneZa.Implements.Api.GeneralApi;
 using PelneZa.Utils;
 using System;
 using System.Diagnostics;
@@ -44,15 +44,15 @@ namespace SyviLix.ViewModels
             LoadAnnouncement();
         }
         /// <summary>
-        /// Any failed, non-200 or empty result leaves Announcement null and swallows the exception,
+        /// Any failed, unsuccessful or empty result leaves Announcement null and swallows the exception,
         /// so start-up never breaks.
         /// </summary>
         private async void LoadAnnouncement()
         {
             try
             {
-                WebResult<Advertising> Advertising = await PelneZa.Utils.AnnouncementUtils.GetCurrentLaunchByNameAsync();
-                if (Advertising != null && Advertising.Code == 200 && Advertising.Data != null)
+                WebResult<Advertising> Advertising = await LykApi.GetGeneralApi().TopTextAd();
+                if (Advertising != null && Advertising.IsOk && Advertising.Data != null)
                 {
                     Announcement = Advertising.Data;
                 }
@@ -80,37 +80,37 @@ namespace SyviLix.ViewModels
             {
                 // UseShellExecute must be true on .NET Core for a URL to open in the default
                 // browser.
-                Process.Start(new ProcessStartInfo(Announcement.Href) { UseShellExecute = true });
+                Process.Start(new ProcessStartInfo(Announcement.Link) { UseShellExecute = true });
             }
             if (Announcement.LinkType == 1)
             {
-                WebResult<Activity> Website = await ActivityUtils.GetActivityByIdAsync(Announcement.ActivityId);
-                // A non-200 activity lookup is treated as not signed in.
-                if(Website.Code != 200)
+                WebResult<Activity> Website = await LykApi.GetGeneralApi().ActivityAd(Announcement.ActivityId);
+                // An unsuccessful activity lookup is treated as not signed in.
+                if(!Website.IsOk)
                 {
                     MessageBox.Show("出于安全考虑，当前用户必须登录以后才可以使用内置浏览器访问。\n" +
                     "1:请先登录账号"
                    );
                     return;
                 }
-                if (Config.Instance.UserInfo == null)
+                if (GlobalInfo.UserInfo == null)
                 {
                     MessageBox.Show("当前用户信息过期，请重新登录账号");
                     return;
                 }
-                // Server-side account check; false blocks the built-in browser.
-                bool One = await UserUtils.IsGotoBrowser();
+                // Sign-in check; false blocks the built-in browser.
+                bool One = await GlobalInfo.Tip.EnsureLogin();
                 if (One==false)
                 {
                     MessageBox.Show("账号状态异常，禁止登录内置浏览器，请及时联系官方处理。");
                     return;
                 }
                 // Each failed check above returns early, keeping the banner open.
-                await ShellManager.Instance.OpenBrowserAsync(Announcement.ActivityId, "");
+                IoC.Get<IBrowserService>().OpenWithSignin(Website.Data.WebUrl);
             }
             if (Announcement.LinkType == 3)
             {
-                ShellManager.Instance.ShowSetting();
+                await IoC.Get<ShellViewModel>().ShowOptions();
             }
             // Types 0, 1 and 3 close the banner after acting; unknown types only close.
             CloseAnnouncement();
@@ -120,7 +120,7 @@ namespace SyviLix.ViewModels
         public void CloseAnnouncement()
         {
             Display = false;
-            DialogHelper.CloseByType(typeof(AnnouncementViewModel));
+            TryCloseAsync();
         }
     }
 }

@@ -55,17 +55,17 @@ namespace SyviLix.ViewModels
         /// </summary>
         public async void RefreshAsset()
         {
-            var result = await GlobalInfo.Web.GetAsync<WebResult<JObject>>("summary/asset", null);
-            // Two checks apply in turn: the HTTP status first, then the server's own success flag;
-            // if either fails, every balance keeps its previous value.
+            var result = await LykApi.GetUserApi().GetAssetData();
+            // An unreadable reply or a failed success flag leaves every balance at its previous
+            // value.
             if (result != null)
             {
                 if (result.Succeeded)
                 {
                     // 优惠券总览
-                    dynamic couponsData = JObject.Parse(result.Data["coupons"].ToString());
+                    dynamic couponsData = JObject.Parse(((JObject)result.Data)["coupons"].ToString());
                     // 钻石总览
-                    dynamic diamondData = JObject.Parse(result.Data["diamond"].ToString());
+                    dynamic diamondData = JObject.Parse(((JObject)result.Data)["diamond"].ToString());
                     // The diamond section carries its own status field, so a failure there leaves
                     // the coin balances untouched while the follow figures can still update.
                     if ((int)diamondData.status == 200)
@@ -81,7 +81,7 @@ namespace SyviLix.ViewModels
                         WithdrawalsCoins = (int)diamondData.data.cash;
                     }
                     // 关注、点赞等
-                    dynamic followList = JObject.Parse(result.Data["follow"].ToString());
+                    dynamic followList = JObject.Parse(((JObject)result.Data)["follow"].ToString());
                     if((int) followList.status == 200)
                     {
                         // These assignments have no explicit int cast, so they depend on the

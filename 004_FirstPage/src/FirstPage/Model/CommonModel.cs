@@ -7,7 +7,7 @@ namespace FirstPage.Model
     /// A named, selectable item; only Name, IsSelected and IsEnabled raise change notifications, so
     /// edits to Id, Data or ExtraData do not refresh bound views.
     /// </summary>
-    public class CommonModel:NotifyBase
+    public partial class CommonModel:NotifyBase
     {
         private int _id;
         /// <summary>

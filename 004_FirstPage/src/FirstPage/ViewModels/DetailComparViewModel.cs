@@ -71,7 +71,7 @@ namespace FirstPage.ViewModels
                     {
                         // The self-assignment changes no value; its effect comes only from the
                         // realimg setter, which here runs on the UI thread through Invoke.
-                        item.realimg = item.realimg;
+                        item.ImageUrl = item.ImageUrl;
                     });
                 });
             }
@@ -199,18 +199,18 @@ namespace FirstPage.ViewModels
                     // Every checked image must share the first one's thumbnail; otherwise only a
                     // log entry is written. d[0] exists because an empty selection has already
                     // returned.
-                    if (!d.All(o => o.thumbnail == d[0].thumbnail))
+                    if (!d.All(o => o.ImageUrl == d[0].ImageUrl))
                     {
-                        Logger.Error("所选图片不一致");
+                        GlobalInfo.Log.Error("所选图片不一致");
                         return;
                     }
                     var res = d.Select(o => new ResDto()
                     {
-                        thumbnail = o.thumbnail,
-                        cid = o.cid
+                        ImageUrl = o.ImageUrl,
+                        LLIDAlias = o.IdAlias
                     }).ToList();
                     // One checked image is sent as a single download, two or more as a batch.
-                    DownloadMgr.StartDownload(CommonStaticProperty.Instance, res, DownSourceEnum.比较图片, res.Count > 1 ? DownWayEnum.批量 : DownWayEnum.单个, DownChannelEnum.图片批量下载);
+                    CommonStaticProperty.Instance.ShowDownloadDialog(res, DownSourceEnum.比较图片, res.Count > 1 ? DownWayEnum.批量 : DownWayEnum.单个, DownChannelEnum.图片批量下载);
 
                 });
             }
@@ -221,7 +221,7 @@ namespace FirstPage.ViewModels
             var selected = ComparLst.Where(o => o.IsChecked).Any();
             if (!selected)
             {
-                Toast.Show("至少选择一张图片");
+                GlobalInfo.Tip.ShowCenterTip("至少选择一张图片");
                 return;
             }
 
@@ -233,14 +233,14 @@ namespace FirstPage.ViewModels
 
             WebResult<ComparShareResult> res = null;
             // The checked cids are sent as one newline-separated string.
-            res = await CoreUtil.GetMgHttp().PostAsync<WebResult<ComparShareResult>>(RalriLia.Shared.Render.ResUrl.compareShare, new l<string>(string.Join(Environment.NewLine, ComparLst.Where(c => c.IsChecked).Select(c=> c.cid))), true);
+            res = await GlobalInfo.Web.PostAsync<WebResult<ComparShareResult>>(RalriLia.Shared.Render.ResUrl.compareShare, new { cids = string.Join(Environment.NewLine, ComparLst.Where(c => c.IsChecked).Select(c=> c.IdAlias)) }, true);
 
             // A failed request is only logged; the share dialog opens only on success.
-            if (res is null) Logger.Error("获取对比分享数据失败");
-            else if (!res.IsOk) Logger.Error(res.msg);
+            if (res is null) GlobalInfo.Log.Error("获取对比分享数据失败");
+            else if (!res.IsOk) GlobalInfo.Log.Error(res.msg);
             else
             {
-                await WinService.ShowDialogAsync(new ShareViewModel(res.data), null, dict);
+                await GlobalInfo.WindowManager.ShowDialogAsync(new ShareViewModel(res.data), null, dict);
             }
         }
 
@@ -252,15 +252,15 @@ namespace FirstPage.ViewModels
             var d = ComparLst.Where(o => o.IsChecked).ToList();
             // With nothing checked, All on an empty list is true, so an empty list reaches
             // CollectComparCmd.
-            if (!d.All(o => o.thumbnail == d[0].thumbnail))
+            if (!d.All(o => o.ImageUrl == d[0].ImageUrl))
             {
-                Logger.Error("所选图片不一致");
+                GlobalInfo.Log.Error("所选图片不一致");
                 return;
             }
             var res = d.Select(o => new ResDto()
             {
-                thumbnail = o.thumbnail,
-                cid = o.cid
+                ImageUrl = o.ImageUrl,
+                LLIDAlias = o.IdAlias
             }).ToList();
             CommonStaticProperty.Instance.CollectComparCmd.Execute(res);
         }
@@ -274,7 +274,7 @@ namespace FirstPage.ViewModels
             var item = args as ComparData;
             if (item == null)
                 return;
-            ToastAction?.Invoke(item.realimg);
+            ToastAction?.Invoke(item.ImageUrl);
         }
 
         /// <summary>

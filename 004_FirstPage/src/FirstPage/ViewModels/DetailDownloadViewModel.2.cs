@@ -41,16 +41,16 @@ namespace FirstPage.ViewModels
 
             var info = new CommonResInfo();
             info.OperateType = (int)OperateType.Open;
-            info.FileType = (int)ResType;
+            info.TypeId = (int)ResType;
             // FileType is the numeric enum value, so the folder path reads
             // localAppData\<number>\<FilePath>.
-            info.Url=OnlineResDetailInfo.FilePath;
+            info.ResPath=OnlineResDetailInfo.ResPath;
             if (ResType==DataType.Map)
             {
-                ToastNotificationHelper.ShowError("启动期间请不要删除文件夹下原来的内容");
-                info.NetUrl = SelFileItem.FileName;
-                var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
-                System.Diagnostics.Process.Start("explorer.exe", $@"{localAppDataPath}\{info.FileType}\{info.Url}");
+                GlobalInfo.Tip.ShowCenterTip("启动期间请不要删除文件夹下原来的内容");
+                info.NetUrl = SelFileItem.Name;
+                var localAppDataPath = KuCommonLibrary.AppDirectory.LocalValueDir;
+                System.Diagnostics.Process.Start("explorer.exe", $@"{localAppDataPath}\{info.TypeId}\{info.ResPath}");
             }
             else
             {
@@ -64,9 +64,9 @@ namespace FirstPage.ViewModels
                     // attempt, so it reaches only the command line.
                     if (ResType == DataType.Skin || ResType == DataType.ZipMap)
                     {
-                        info.NetUrl = SelFileItem.FileName;
-                        var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
-                    namedPath=$@"{localAppDataPath}\{info.FileType}\{info.Url}";
+                        info.NetUrl = SelFileItem.Name;
+                        var localAppDataPath = KuCommonLibrary.AppDirectory.LocalValueDir;
+                    namedPath=$@"{localAppDataPath}\{info.TypeId}\{info.ResPath}";
                     }
                     else
                     {
@@ -133,14 +133,14 @@ namespace FirstPage.ViewModels
 
                 var info = new CommonResInfo();
                 info.OperateType = (int) OperateType.Execute;
-                info.FileType = (int) ResType;
-                info.Url = OnlineResDetailInfo.FilePath;
+                info.TypeId = (int) ResType;
+                info.ResPath = OnlineResDetailInfo.ResPath;
                 if (ResType==DataType.Map)
                 {
-                    ToastNotificationHelper.ShowError("启动期间请不要删除文件夹下原来的内容");
-                    info.NetUrl = SelFileItem.FileName;
-                    var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
-                    System.Diagnostics.Process.Start("explorer.exe",$@"{localAppDataPath}\{info.FileType}\{info.Url}");
+                    GlobalInfo.Tip.ShowCenterTip("启动期间请不要删除文件夹下原来的内容");
+                    info.NetUrl = SelFileItem.Name;
+                    var localAppDataPath = KuCommonLibrary.AppDirectory.LocalValueDir;
+                    System.Diagnostics.Process.Start("explorer.exe",$@"{localAppDataPath}\{info.TypeId}\{info.ResPath}");
                 }
                 else
                 {
@@ -149,9 +149,9 @@ namespace FirstPage.ViewModels
                         string namedPath;
                         if (ResType == DataType.Skin || ResType == DataType.ZipMap)
                         {
-                            info.NetUrl = SelFileItem.FileName;
-                            var localAppDataPath = IoC.Get<IOptionsService>().V2LocalAppDataPath;
-                            namedPath=$@"{localAppDataPath}\{info.FileType}\{info.Url}";
+                            info.NetUrl = SelFileItem.Name;
+                            var localAppDataPath = KuCommonLibrary.AppDirectory.LocalValueDir;
+                            namedPath=$@"{localAppDataPath}\{info.TypeId}\{info.ResPath}";
                         }
                         else
                         {
@@ -177,7 +177,7 @@ namespace FirstPage.ViewModels
         {
             await Task.Factory.StartNew(() =>
             {
-                TagControlViewModel tagControlViewModel = new TagControlViewModel(OnlineResDetailInfo.LLId, OnlineResDetailInfo.Tags,OnlineResDetailInfo.Owner)
+                TagControlViewModel tagControlViewModel = new TagControlViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.Tags,OnlineResDetailInfo.Owner)
                 {
                     DetailPageView = this
                 };
@@ -186,7 +186,7 @@ namespace FirstPage.ViewModels
                 if (IoC.Get<PelneZa.IOptionsService>().HomeWindow != null)
                 {
                     IoC.Get<PelneZa.IOptionsService>().HomeWindow.HomeViewModel.Filters =
-                        LLIdHelper.GetFilters(OnlineResDetailInfo.Tags);
+                        LLIDHelper.GetFilters(OnlineResDetailInfo.Tags);
                 }
 
                 Caliburn.Micro.IWindowManager windowManager = new Caliburn.Micro.WindowManager();
@@ -258,7 +258,7 @@ namespace FirstPage.ViewModels
             {
                 // Stars is read on the worker thread when it runs, so a quick second change can
                 // send the newer value twice.
-                OperateLogApi.OperateStars(OnlineResDetailInfo.LLId, Stars);
+                OperateLogApi.OperateStars(OnlineResDetailInfo.LLID, Stars);
             });
         }
 
@@ -306,7 +306,7 @@ namespace FirstPage.ViewModels
         public void Copy()
         {
             Clipboard.SetText(this.llidAlias);
-            ToastNotificationHelper.ShowError("拷贝成功");
+            GlobalInfo.Tip.ShowCenterTip("拷贝成功");
         }
 
         public DownloadInfo InfoDto
@@ -322,5 +322,10 @@ namespace FirstPage.ViewModels
         public RelayCommand DownloadCmd =>
             WiswFfCAbh ?? (WiswFfCAbh =
                 new RelayCommand(ExecuteDownload, null));
+
+        private void ExecuteDownload(object obj)
+        {
+            Download();
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using Caliburn.Micro;
+using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Model;
 using PelneZa.Models;
@@ -42,13 +43,13 @@ namespace FirstPage.ViewModels
             // keeps this order.
             foreach (var directory in directories)
             {
-                var directoryItemModel = await GetModelByFilePath(directory, false);
+                var directoryItemModel = GetFileInfo(directory);
                 FileItems.Add(directoryItemModel);
             }
 
             foreach (var file in filenames)
             {
-                var fileItemModel = await GetModelByFilePath(file, true);
+                var fileItemModel = GetFileInfo(file);
                 FileItems.Add(fileItemModel);
             }
         }

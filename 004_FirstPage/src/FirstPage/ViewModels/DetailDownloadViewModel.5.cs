@@ -19,24 +19,24 @@ namespace FirstPage.ViewModels
         public async void OpenCurrentPath(CommonModel model)
         {
             var id = LLID.ToString();
-            var dir = Path.Combine(ConfigHelper.DownloadPath, ConfigHelper.CurrentUser.UserName, "", id);
+            var dir = Path.Combine(GlobalData.DefaultDownloadPath, GlobalInfo.UserInfo.user_name, "", id);
 
             if (!Directory.Exists(dir))
             {
-                MessageBoxHelper.Show(ShellHelper.MainWindow, "打开文件位置失败", null);
+                GlobalInfo.Tip.ShowDialog("打开文件位置失败");
                 return;
             }
 
             // An empty folder gets the same failure message as a missing one.
-            var files = FileHelper.GetFiles(DataType.File, new string[] { dir });
+            var files = KuCommonLibrary.PathUtil.GetResPaths(DataType.File, new string[] { dir });
 
             if (!files.Any())
             {
-                MessageBoxHelper.Show(ShellHelper.MainWindow, "打开文件位置失败", null);
+                GlobalInfo.Tip.ShowDialog("打开文件位置失败");
                 return;
             }
 
-            var path = model.Data?.Path ?? "";
+            var path = (model.Data as FileDetailInfo)?.Path ?? "";
             // The first file found is the one selected.
             IOHelper.OpenDirectory(path, files[0]);
         }
@@ -68,7 +68,7 @@ namespace FirstPage.ViewModels
             result.Path = fileInfo.DirectoryName;
             result.Name = fileInfo.Name;
             result.LastWriteTime = fileInfo.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
-            result.Icon = GetImgByFilePath(path);
+            result.Icon = FirstPage.Util.IconHelp.GetSystemIconByPath(32, path);
             var strs = fileInfo.Name.Split('@');
             if (strs.Length == 2)
             {
@@ -93,8 +93,8 @@ namespace FirstPage.ViewModels
         public async void RemoveTag(string str)
         {
             CommonResInfo info = new CommonResInfo();
-            info.ResType = (int)ResType;
-            info.ResID = OnlineResDetailInfo.id;
+            info.TypeId = (int)ResType;
+            info.ResourceId = OnlineResDetailInfo.LLID;
 
             if (!PermissionHelper.CheckResPermission(info, true))
             {
@@ -116,7 +116,7 @@ namespace FirstPage.ViewModels
             string tagNames = string.Join(",", TagLst.Select(o => o));
 
             // The full remaining list is posted even when the tag was not found.
-            var result = await WebHelper.PostAsync(WebAPIConst.GetTagsLst, new { ResID = LLID, TagNames = tagNames });
+            var result = await GlobalInfo.Web.PostAsync<WebResult<object>>(RalriLia.Shared.Render.ResUrl.EditTag, new { ResID = LLID, TagNames = tagNames });
 
             // The cached tag string changes only when the server accepts the list, so a failed
             // call leaves the old value.

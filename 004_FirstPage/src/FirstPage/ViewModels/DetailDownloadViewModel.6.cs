@@ -16,10 +16,10 @@ namespace FirstPage.ViewModels
         {
             CommonResInfo cri = new CommonResInfo();
             cri.SetDownloadDescriptionServerType((int)this.ResType);
-            cri.SetDownloadDescriptionRes(OnlineResDetailInfo.ToRes());
+            cri.SetDownloadDescriptionRes(OnlineResDetailInfo);
             // CheckIsExist is evaluated first, so it runs even when ResType is not Download. Any
             // other case restores the stored alias, undoing the edit in the view.
-            if (cri.CheckIsExist(true) && ResType == OperateType.Download)
+            if (cri.CheckIsExist(true) && ResType.IsContain(OperateType.Download, false))
             {
                 var res = await LDKSocket.Request.Post("api/aria/update", new { gid = this.LLID, resNameAlias = str });
                 if (res != null && ((WebResult<object>)res).IsOk)
@@ -36,10 +36,10 @@ namespace FirstPage.ViewModels
         {
             CommonResInfo cri = new CommonResInfo();
             cri.SetDownloadDescriptionServerType((int)this.ResType);
-            cri.SetDownloadDescriptionRes(OnlineResDetailInfo.ToRes());
+            cri.SetDownloadDescriptionRes(OnlineResDetailInfo);
             if (cri.CheckIsExist(true))
             {
-                if (ResType == OperateType.Download)
+                if (ResType.IsContain(OperateType.Download, false))
                 {
                     var res = await LDKSocket.Request.Post("api/aria/update", new { gid = this.LLID, remark = remark });
                     // Unlike ResNameAliasUpdate, this path never sets Remark; only the stored

@@ -27,8 +27,8 @@ namespace FirstPage.ViewModels
             IsShowFileListRightMenu = false;
 
             var resInfo = new CommonResInfo();
-            resInfo.ResType = (int)ResType;
-            resInfo.ResId = OnlineResDetailInfo.Id;
+            resInfo.TypeId = (int)ResType;
+            resInfo.ResourceId = OnlineResDetailInfo.LLID;
             if (!resInfo.CheckOperate(true))
             {
                 return;
@@ -46,25 +46,25 @@ namespace FirstPage.ViewModels
             {
                 if (!CommonUtils.IsOnline)
                 {
-                    NotifyService.Instance.Show(OfflineMessage, null);
+                    GlobalInfo.Tip.ShowCenterTip(OfflineMessage);
                     return;
                 }
-                if (ResType.IsContain(OperateType.下载, true))
+                if (ResType.IsContain(OperateType.Download, true))
                 {
                     // The download is marshalled to the UI thread because this method resumes
                     // after awaits elsewhere and the download updates bound state.
-                    Execute.OnUIThread(new Action(StartDownload));
+                    Execute.OnUIThread(new Action(Download));
                 }
                 return;
             }
 
-            if (!ResType.IsContain(OperateType.打开, true))
+            if (!ResType.IsContain(OperateType.Open, true))
             {
                 return;
             }
 
             var llid = LLID.ToString();
-            var savePath = IoC.Get<PelneZa.IOptionsService>().Server.Resource.SavePath;
+            var savePath = GlobalData.DefaultDownloadPath;
             // Takes only the drive letter of the configured save path and joins it with the
             // resource folder and the LLID text.
             var localPath = string.Concat(savePath.Substring(0, 1), DriveSeparator, PelneZa.Runing.Instance.ResourceFolder, PathSeparator, llid);
@@ -87,6 +87,15 @@ namespace FirstPage.ViewModels
             {
                 CommonUtils.OpenFile(filePath);
             }
+        }
+
+        /// <summary>
+        /// Copies the resource's folder from the company share into the local resource folder.
+        /// </summary>
+        private void MapRemoteResource(string sourcePath)
+        {
+            if (Directory.Exists(sourcePath))
+                KuCommonLibrary.CommonHelper.CopyFolder(sourcePath, Path.Combine(CommonUtils.LocalResourcePath, LLID.ToString()), true);
         }
     }
 }

@@ -19,16 +19,16 @@ namespace FirstPage.ViewModels
         /// </summary>
         private async void LoadInfo()
         {
-            var llr = GalnotraBase.GetLLB(false).FirstOrDefault(f => f.downloadid == LLID);
+            var llr = GalnotraBase.GetLLB(false).FirstOrDefault(f => f.LLID == LLID);
             if (llr != null || LleUtil.idStrLst.ContainsKey(LLID.ToString()))
             {
                 IsUnDownload = false;
                 _isOnline = true;
-                RalriLia.Shared.UserInfoUtil.IsLogin();
+                GlobalInfo.Tip.EnsureLogin();
 
                 // A null result ends loading silently; a result that is not OK shows its message
                 // and also stops, so the fields below keep their earlier values.
-                var result = await GalnotraBase.Api.PostAsync<WebResult<RownloadDetailResInfo>>(ResUrl.detailResInfo, new { id = LLID }, true);
+                var result = await GlobalInfo.Web.PostAsync<WebResult<RownloadDetailResInfo>>(ResUrl.detailResInfo, new { id = LLID }, true);
                 if (result == null)
                 {
                     return;
@@ -36,56 +36,56 @@ namespace FirstPage.ViewModels
 
                 if (!result.IsOk)
                 {
-                    GalnotraBase.Notify.ShowError(result.msg);
+                    GlobalInfo.Tip.ShowCenterTip(result.msg);
                     return;
                 }
 
-                _detailInfo = result.data;
+                downloadDetailResInfo = result.data;
 
-                ResNameAlias = _detailInfo.res_name_alias;
+                ResNameAlias = downloadDetailResInfo.res_name_alias;
 
-                Stars = _detailInfo.star_level;
+                Stars = downloadDetailResInfo.star_level;
 
                 // TagLst is replaced only when tags are present, so an empty tag list leaves the
                 // previous collection in place.
-                if (!string.IsNullOrEmpty(_detailInfo.tagname_list))
+                if (!string.IsNullOrEmpty(downloadDetailResInfo.tagname_list))
                 {
-                    TagLst = new ObservableCollection<string>(_detailInfo.tagname_list.Split(','));
+                    TagLst = new ObservableCollection<string>(downloadDetailResInfo.tagname_list.Split(','));
                 }
 
-                Remark = _detailInfo.remark;
+                Remark = downloadDetailResInfo.remark;
 
-                ClassInfo = string.Concat("", _detailInfo.class_name);
+                ClassInfo = string.Concat("", downloadDetailResInfo.class_name);
 
                 // An empty style falls back to the fixed default label.
-                if (string.IsNullOrEmpty(_detailInfo.res_style))
+                if (string.IsNullOrEmpty(downloadDetailResInfo.res_style))
                 {
                     StyleInfo = "三维";
                 }
                 else
                 {
-                    StyleInfo = _detailInfo.res_style;
+                    StyleInfo = downloadDetailResInfo.res_style;
                 }
 
-                StrRenderInfo = FirstPage.Model.utilExtens.GetNaValue(_detailInfo.res_type, _detailInfo.renderer_version);
+                StrRenderInfo = CommonStaticProperty.GetRenderInfo(downloadDetailResInfo.res_type, downloadDetailResInfo.renderer_version);
 
-                ResDetailInfo = string.Join('、', _detailInfo.res_detail);//数据分组
+                ResDetailInfo = string.Join("、", downloadDetailResInfo.res_detail);//数据分组
 
                 // The id map is consulted only when no local record matched, which the branch
                 // condition guarantees holds this id.
-                string idasString = llr == null ? LleUtil.idStrLst[LLID.ToString()] : llr.llpath;
+                string idasString = llr == null ? LleUtil.idStrLst[LLID.ToString()] : llr.StorePath;
 
-                OnlineResDetailInfo.SetResType(3);
-                OnlineResDetailInfo.SetResPath(idasString);
-                OnlineResDetailInfo.SetTags(_detailInfo.tagname_list);
+                OnlineResDetailInfo.ResType = (DataType)3;
+                OnlineResDetailInfo.ResPath = idasString;
+                OnlineResDetailInfo.tagname_list = downloadDetailResInfo.tagname_list;
 
-                LoadPreview(idasString);
+                InitFilePath(idasString);
             }
             else
             {
                 IsUnDownload = true;
 
-                var info = await GalnotraBase.DownloadApi.Detail(LLID.ToString());
+                var info = await LykApi.GetDownloadApi().GetDownloadInfo(LLID.ToString());
                 if (info == null)
                 {
                     return;
@@ -108,7 +108,7 @@ namespace FirstPage.ViewModels
                     StrVipInfo = "在线体验（购买后可用）";
                 }
 
-                StrRenderInfo = FirstPage.Model.utilExtens.GetNaValue(ResType, InfoDto.renderer_version);
+                StrRenderInfo = CommonStaticProperty.GetRenderInfo(ResType, InfoDto.renderer_version);
 
                 // The first payment type becomes the selection; an empty list yields null.
                 if (InfoDto.types != null)
@@ -120,29 +120,29 @@ namespace FirstPage.ViewModels
 
         public async void InitFilePath(string resPath)
         {
-            string id = LLID.AsRltStr();
+            string id = LLID.ToString();
 
-            if (RalriLia.Shared.UserInfoUtil.IsLogin())
+            if (GlobalInfo.UserInfo != null && GlobalInfo.UserInfo.IsLogin)
             {
-                if (!RalriLia.Shared.UserInfoUtil.HasUserPath())
+                if (string.IsNullOrEmpty(GlobalData.DefaultDownloadPath))
                 {
                     return;
                 }
 
-                FilePaht = Path.Combine(RalriLia.Shared.UserInfoUtil.UserBasePath(), RalriLia.Shared.UserInfoUtil.userData.UserName, "resource", id);
+                FilePaht = Path.Combine(GlobalData.DefaultDownloadPath, GlobalInfo.UserInfo.user_name, "resource", id);
             }
             else
             {
                 // Without login the path reuses the drive letter of resPath, e.g. "D:\..." gives
                 // "D:\" plus user id, "resource" and id joined with no separators; resPath must be
                 // non-empty.
-                FilePaht = string.Concat(resPath.Substring(0, 1), ":\\", RalriLia.Shared.UserInfoUtil.userData.UserId, "resource", id);
+                FilePaht = string.Concat(resPath.Substring(0, 1), ":\\", GlobalInfo.UserInfo?.userId, "resource", id);
             }
 
             // Old entries are cleared before the new folder is listed.
             FileItems.Clear();
 
-            await PelneZa.NasUtil.Execute<Task>(LoadFileItemsAsync);
+            await PelneZa.NasUtil.Execute<Task>(LoadData);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using Caliburn.Micro;
 using System.Collections.ObjectModel;
 using FirstPage.Model;
+using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Model;
 using PelneZa.ViewModels;
@@ -27,40 +28,40 @@ namespace FirstPage.ViewModels
         private async void EditTags()
         {
             var resInfo = new PelneZa.CommonResInfo();
-            resInfo.ResType = (int)ResType;
-            resInfo.ResId = OnlineResDetailInfo.Id;
+            resInfo.TypeId = (int)ResType;
+            resInfo.ResourceId = OnlineResDetailInfo.LLID;
             if (!PermissionHelper.CheckResPermission(resInfo, true)
                 || !PermissionHelper.CheckOperatePermission(ResType, OperateType.Edit, true))
             {
                 return;
             }
 
-            var tagViewModel = new TagViewModel(_detailResInfo.res_type, _detailResInfo.tagname_list);
+            var tagViewModel = new TagViewModel(downloadDetailResInfo.res_type, downloadDetailResInfo.tagname_list);
             // Only an explicit true result saves; closing or cancelling (false or null) leaves the
             // tags untouched.
-            bool? dialogResult = await PopupHelper.ShowDialogAsync(tagViewModel, "");
+            bool? dialogResult = await GlobalInfo.WindowManager.ShowDialogAsync(tagViewModel, "");
             if (dialogResult != true)
             {
                 return;
             }
 
             string tags = string.Join(",", tagViewModel.GetSelectedTags().Select(tag => tag.Name));
-            var result = await HttpRequest.Instance.EditResInfoAsync(new { llid = LLID, tagname_list = tags });
+            var result = await GlobalInfo.Web.PostAsync<WebResult<object>>(RalriLia.Shared.Render.ResUrl.EditTag, new { llid = LLID, tagname_list = tags });
             if (result == null || !result.IsOk)
             {
-                MessageTip.Instance.ShowMessage("Failed to save the tags.");
+                GlobalInfo.Tip.ShowCenterTip("Failed to save the tags.");
                 return;
             }
 
             // With no tags selected, tags is empty: the stored list is cleared but TagLst keeps
             // its old entries.
-            _detailResInfo.tagname_list = tags;
+            downloadDetailResInfo.tagname_list = tags;
             if (!string.IsNullOrEmpty(tags))
             {
                 TagLst = new ObservableCollection<string>(tags.Split(new[] { "," }, StringSplitOptions.None));
             }
 
-            MessageTip.Instance.ShowMessage("The tags have been saved.");
+            GlobalInfo.Tip.ShowCenterTip("The tags have been saved.");
         }
 
         private async void UpdateStars()
@@ -74,8 +75,8 @@ namespace FirstPage.ViewModels
             }
 
             var resInfo = new PelneZa.CommonResInfo();
-            resInfo.ResType = (int)ResType;
-            resInfo.ResId = OnlineResDetailInfo.Id;
+            resInfo.TypeId = (int)ResType;
+            resInfo.ResourceId = OnlineResDetailInfo.LLID;
             if (!PermissionHelper.CheckResPermission(resInfo, true)
                 || !PermissionHelper.CheckOperatePermission(ResType, OperateType.Edit, true))
             {
@@ -84,11 +85,11 @@ namespace FirstPage.ViewModels
                 _skipStarsUpdate = true;
                 // Restores the last saved rating so the control shows the value the user may not
                 // change.
-                Stars = _detailResInfo.star_level;
+                Stars = downloadDetailResInfo.star_level;
                 return;
             }
 
-            var result = await HttpRequest.Instance.EditResInfoAsync(new { llid = LLID, star_level = Stars });
+            var result = await GlobalInfo.Web.PostAsync<WebResult<object>>(RalriLia.Shared.Render.ResUrl.EditTag, new { llid = LLID, star_level = Stars });
             // A null response shows no message and keeps the new rating on screen.
             if (result == null)
             {
@@ -97,11 +98,11 @@ namespace FirstPage.ViewModels
 
             if (result.IsOk)
             {
-                MessageTip.Instance.ShowMessage("The rating has been saved.");
+                GlobalInfo.Tip.ShowCenterTip("The rating has been saved.");
             }
             else
             {
-                MessageTip.Instance.ShowMessage("Failed to save the rating.");
+                GlobalInfo.Tip.ShowCenterTip("Failed to save the rating.");
             }
         }
 

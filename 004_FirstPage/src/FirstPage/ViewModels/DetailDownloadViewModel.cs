@@ -53,6 +53,8 @@ namespace FirstPage.ViewModels
         private string isHideShowCpyIdCode;
         private DownloadPayType payType;
         private bool isCanGetErrs;
+        private bool _isOnline;
+        private bool _skipStarsUpdate;
         private Visibility viewFileListErrShow;
         private Visibility subFileInfoErrShow;
         private Visibility subFileInfoShow;
@@ -73,6 +75,33 @@ namespace FirstPage.ViewModels
         public Visibility SubFileInfoErrShow { get => subFileInfoErrShow; set => Set(ref subFileInfoErrShow, value); }
         public Visibility SubFileInfoShow { get => subFileInfoShow; set => Set(ref subFileInfoShow, value); }
         public Visibility SubFileListErrShow { get => subFileListErrShow; set => Set(ref subFileListErrShow, value); }
+        private string detailUUID;
+        private bool isD3DownloadEnable;
+        private string iconImage;
+        private bool isDecompress;
+        private bool isShowNext;
+        private DownLoadState downState;
+        private bool isStartDownload;
+        private string progressText;
+        private string speedText;
+        private double progressWidth;
+        /// <summary>
+        /// Set when a download event changed the progress fields, for the view to redraw.
+        /// </summary>
+        public bool isNeedUpdateProgress;
+        public string DetailUUID { get => detailUUID; set => Set(ref detailUUID, value); }
+        /// <summary>
+        /// True when the resource can be downloaded to this machine (local channel) rather than to the cloud library.
+        /// </summary>
+        public bool IsD3DownloadEnable { get => isD3DownloadEnable; set => Set(ref isD3DownloadEnable, value); }
+        public string IconImage { get => iconImage; set => Set(ref iconImage, value); }
+        public bool IsDecompress { get => isDecompress; set => Set(ref isDecompress, value); }
+        public bool IsShowNext { get => isShowNext; set => Set(ref isShowNext, value); }
+        public DownLoadState DownState { get => downState; set => Set(ref downState, value); }
+        public bool IsStartDownload { get => isStartDownload; set => Set(ref isStartDownload, value); }
+        public string ProgressText { get => progressText; set => Set(ref progressText, value); }
+        public string SpeedText { get => speedText; set => Set(ref speedText, value); }
+        public double ProgressWidth { get => progressWidth; set => Set(ref progressWidth, value); }
         /// <summary>
         /// 资源id
         /// </summary>
@@ -114,7 +143,7 @@ namespace FirstPage.ViewModels
             var contentStr = await rst.Content.ReadAsStringAsync();
             if (rst.StatusCode != System.Net.HttpStatusCode.OK)
             {
-                await ViewModels.MainViewModel.Instance.ShowMsgInfo(contentStr, MsgBoxButtonType.BtnOk3);
+                GlobalInfo.Tip.ShowDialog(contentStr);
                 return;
             }
             var dto = Newtonsoft.Json.JsonConvert.DeserializeObject<OnlineResDetailDto>(contentStr);
@@ -389,7 +418,7 @@ namespace FirstPage.ViewModels
             {
                 if (!MaxPluginHelper.IsPluginInstalled())
                 {
-                    MainViewModel.Instance.ShowMessage("", null);
+                    GlobalInfo.Tip.ShowCenterTip("");
                     return;
                 }
                 Execute.OnUIThread(() => OpenMaxInUIThread(info));
@@ -414,12 +443,48 @@ namespace FirstPage.ViewModels
             var maxFiles = Directory.GetFiles(modelPath).Where(e => MaxPluginHelper.IsMaxFile(e)).ToArray();
             if (!maxFiles.Any())
             {
-                MainViewModel.Instance.ShowMessage("", null);
+                GlobalInfo.Tip.ShowCenterTip("");
                 return;
             }
             // Opens the first model file found. Directory.GetFiles does not promise any order, so
             // with several model files the choice is not fixed.
             MaxPluginHelper.OpenModel(info.Data?.ToString() ?? "", maxFiles[0]);
+        }
+
+        /// <summary>
+        /// 011: the downloaded archive of a resource is being unpacked into path.
+        /// </summary>
+        public void Download_DoDecompress(int id, string path)
+        {
+            if (id != LLID)
+                return;
+            IsDecompress = true;
+            FilePaht = path;
+        }
+
+        /// <summary>
+        /// 011: a resource's download finished; it is recorded as held and this panel shows it as downloaded.
+        /// </summary>
+        public void Download_DoDownloadComplete(DownloadManagement.BlockHelper.ServerDownloadFile file)
+        {
+            LleUtil.Add(file);
+            if (file.Id != LLID)
+                return;
+            IsUnDownload = false;
+            DownState = DownLoadState.Complete;
+            isNeedUpdateProgress = true;
+        }
+
+        /// <summary>
+        /// 011: a resource's download failed; the reason is shown in place of the progress.
+        /// </summary>
+        public void Download_DoDownloadError(int id, string target, Exception e, string httpmsg)
+        {
+            if (id != LLID)
+                return;
+            DownState = DownLoadState.Error;
+            ProgressText = string.IsNullOrEmpty(httpmsg) ? e?.Message : httpmsg;
+            isNeedUpdateProgress = true;
         }
 
         private void OpenMaxInUIThread(CommonModel info)

@@ -39,7 +39,7 @@ namespace FirstPage.ViewModels
             OnlineResDetailInfo.DownloadCount = DetailDownloadVM.IsUnDownload ? OnlineResDetailInfo.DownloadCount : 3;
 
             DragDropUtils.ContinueDrag(OnlineResDetailInfo, DetailDownloadVM.FilePaht);
-            DownloadRecordUtils.Save(OnlineResDetailInfo.DownloadRecord);
+            DownloadRecordUtils.Save(OnlineResDetailInfo);
         }
         /// <summary>
         /// Shows the paging buttons on hover. With a single image neither is shown; otherwise each
@@ -106,7 +106,7 @@ namespace FirstPage.ViewModels
         {
             if (SelImageItem == null) return;
 
-            TaskQueue.DefaultTaskQueue.PutQueue(this.GetHashCode().ToString(), () =>
+            TaskQueue.DefaultTaskQueue.Do(this.GetHashCode().ToString(), () =>
             {
                 // Throws if the selected item has been removed from ImageItems, because IndexOf
                 // returns -1.
@@ -221,19 +221,19 @@ namespace FirstPage.ViewModels
             // image.
             if (DetailDownloadVM != null)
             {
-                DetailDownloadVM.IconImage = OnlineResDetailInfo.IconImage;
+                DetailDownloadVM.IconImage = OnlineResDetailInfo.ImageUrl;
                 DetailDownloadVM.InitData();
             }
 
             // The download panel is retargeted only when its item, its type, or the collection's
             // selected type has changed.
             if (DetailDownloadVM.LLID != OnlineResDetailInfo.LLID
-                || OnlineResDetailInfo.Type != DetailDownloadVM.DatasType
-                || CollectVM.CurrentRess[0].Type != CollectVM.SelResType)
+                || OnlineResDetailInfo.ResType != DetailDownloadVM.ResType
+                || CollectVM.CurrentRess[0].ResType != CollectVM.SelResType)
             {
                 DetailDownloadVM.LLID = OnlineResDetailInfo.LLID;
-                DetailDownloadVM.DatasType = OnlineResDetailInfo.Type;
-                DetailDownloadVM.IsDecompress = OnlineResDetailInfo.NeedDecompress;
+                DetailDownloadVM.ResType = OnlineResDetailInfo.ResType;
+                DetailDownloadVM.IsDecompress = OnlineResDetailInfo.Decompress;
                 DetailDownloadVM.IsShowNext = OnlineResDetailInfo.IsShowNext;
             }
             // Comments are reloaded only when the item changes, so switching tabs on the same item
@@ -251,32 +251,41 @@ namespace FirstPage.ViewModels
         /// AddOrRemove toggles the favourite. IsLockUp is read afterwards, so the displayed count
         /// rises by one when the item became locked up and drops by one otherwise.
         /// </summary>
+        /// <summary>
+        /// Shows the current item's love state (from the detail) on the dynamic info.
+        /// </summary>
+        private void UpdateLoveOfApp()
+        {
+            if (DynamicDetailInfo != null && OnlineResDetailInfo != null)
+                DynamicDetailInfo.is_like = OnlineResDetailInfo.IsLove;
+        }
+
         public void Love()
         {
             CollectImagesManager.AddOrRemove(CommonStaticProperty.Instance.FavoritesList, OnlineResDetailInfo);
             if (OnlineResDetailInfo.IsLockUp)
             {
-                DynamicDetailInfo.LoveCount = DynamicDetailInfo.LoveCount + 1;
+                DynamicDetailInfo.like_count = DynamicDetailInfo.like_count + 1;
             }
             else
             {
-                DynamicDetailInfo.LoveCount = DynamicDetailInfo.LoveCount - 1;
+                DynamicDetailInfo.like_count = DynamicDetailInfo.like_count - 1;
             }
         }
 
         public void Share()
         {
-            ClipboardUtiles.ClearAllContent();
+            Clipboard.Clear();
             // The link carries the current user's ID as Utm_medium, so shares can be tied back to
             // the user who made them.
-            ClipboardUtiles.SetText($"{CommonStaticProperty.Instance.CurrentWebsiteUrl}/detail/{OnlineResDetailInfo.Key}?Utm_source=来自作者分享&Utm_medium={CommonStaticProperty.Instance.CurrentUser.ID}&Utm_campaign=share_creator");
+            Clipboard.SetText($"{ApiAddress.WebUrl}/detail/{OnlineResDetailInfo.Key}?Utm_source=来自作者分享&Utm_medium={GlobalInfo.UserInfo?.userId}&Utm_campaign=share_creator");
 
-            DialogController.Instance.TipMessage(CommonUtils.UIAlert("已成功创建分享链接，请您粘贴发送", "Link has been copied, please paste."));
+            GlobalInfo.Tip.ShowCenterTip(CommonUtils.UIAlert("已成功创建分享链接，请您粘贴发送", "Link has been copied, please paste."));
         }
         public void CopyID()
         {
 
-            ClipboardUtiles.SetText(DynamicDetailInfo.LLID);
+            Clipboard.SetText(DynamicDetailInfo.ll_id_alias);
         }
 
         public void ShowCollect()
@@ -295,19 +304,19 @@ namespace FirstPage.ViewModels
             {
                 // If the user already follows, the bound fan code is fetched and shown; an empty
                 // or null result shows nothing.
-                FollowInfo[] fansSerial = await WebUtils.GetSingleInstance().GetAsync<FollowInfo[]>(PelneZa.Globals.WebSiteUrl + "/self/followers", $"&userID={CommonStaticProperty.Instance.CurrentUser.ID}&followID={OnlineResDetailInfo.UID}&key={OnlineResDetailInfo.Key}");
+                FollowInfo[] fansSerial = await GlobalInfo.Web.GetAsync<FollowInfo[]>(ApiAddress.WebUrl + "/self/followers", new { userID = GlobalInfo.UserInfo?.userId, followID = OnlineResDetailInfo.AuthorId, key = OnlineResDetailInfo.Key });
                 if (fansSerial != null && fansSerial.Count() > 0)
                 {
-                    DialogController.Instance.TipMessage(CommonUtils.UIAlert($"你的账号已绑定粉丝码:" + fansSerial[0].FansSerial, "Your fan code has been: " + fansSerial[0].FansSerial));
+                    GlobalInfo.Tip.ShowCenterTip(CommonUtils.UIAlert($"你的账号已绑定粉丝码:" + fansSerial[0].FansSerial, "Your fan code has been: " + fansSerial[0].FansSerial));
                 }
             }
             else
             {
-                error_codes error_Codes = await WebUtils.GetSingleInstance().PostAsync<error_codes>(PelneZa.Globals.WebSiteUrl + "/self/toFollow", "", new
+                error_codes error_Codes = await GlobalInfo.Web.PostAsync<error_codes>(ApiAddress.WebUrl + "/self/toFollow", new
                 {
-                    main_userID = CommonStaticProperty.Instance.CurrentUser.ID,
+                    main_userID = GlobalInfo.UserInfo?.userId,
                     userID = 0,
-                    referSite = CommonStaticProperty.Instance.CurrentWebsiteUrl,
+                    referSite = ApiAddress.WebUrl,
                     readKey = OnlineResDetailInfo.Key,
                     followTyp = FollowType.unknow.ToString(),
                     plat = "website"
@@ -319,7 +328,7 @@ namespace FirstPage.ViewModels
                     if (error_Codes.error_code == "1" && OnlineResDetailInfo.Serial != "0")
                     {
                         OnlineResDetailInfo.IsFans = true;
-                        DialogController.Instance.TipMessage(CommonUtils.UIAlert($"你的账号已绑定粉丝码:{OnlineResDetailInfo.Serial}", "Your fan code has been: " + OnlineResDetailInfo.Serial));
+                        GlobalInfo.Tip.ShowCenterTip(CommonUtils.UIAlert($"你的账号已绑定粉丝码:{OnlineResDetailInfo.Serial}", "Your fan code has been: " + OnlineResDetailInfo.Serial));
                     }
                 }
             }
@@ -341,9 +350,9 @@ namespace FirstPage.ViewModels
         /// </summary>
         public void InitEvent()
         {
-            DownloadManagement.DownloadOperation.OnDoDecompress += (p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress, p_LLID, p_Params) => DetailDownloadVM.Download_DoDecompress(p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress, p_LLID, p_Params);
-            DownloadManagement.DownloadOperation.OnDownloadComplete += (p_SuccessDownloaded, p_Status, p_ToatalProgress) => DetailDownloadVM.Download_DoDownloadComplete(p_SuccessDownloaded, p_Status, p_ToatalProgress);
-            DownloadManagement.DownloadOperation.OnDownloadError += (p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress) => DetailDownloadVM.Download_DoDownloadError(p_SuccessDownloaded, p_Status, p_ToatalProgress, p_SingleProgress);
+            DownloadManagement.DownloadOperation.OnDoDecompress += (p_LLID, p_Path) => DetailDownloadVM.Download_DoDecompress(p_LLID, p_Path);
+            DownloadManagement.DownloadOperation.OnDownloadComplete += (p_File) => DetailDownloadVM.Download_DoDownloadComplete(p_File);
+            DownloadManagement.DownloadOperation.OnDownloadError += (p_LLID, p_Target, p_Error, p_HttpMsg) => DetailDownloadVM.Download_DoDownloadError(p_LLID, p_Target, p_Error, p_HttpMsg);
             DownloadManagement.DownloadOperation.OnDownloadLog += DownloadOperation_OnDownloadLog;
             DownloadManagement.DownloadOperation.OnDownloadStateUpdated += DownloadOperation_OnDownloadStateUpdated;
             DownloadManagement.DownloadOperation.OnDownloadUpdated += DownloadOperation_OnDownloadUpdated;

@@ -57,9 +57,9 @@ namespace FirstPage.ViewModels
             // in is not read by the delegate.
             Task.Factory.StartNew(state2 =>
             {
-                this.downloadViewModel.isNeedUpdateProgress = true;
-                downloadViewModel.ResType = (DownLoadState)resType;
-                downloadViewModel.IsStartDownload = isStartDownload;
+                this.DetailDownloadVM.isNeedUpdateProgress = true;
+                DetailDownloadVM.DownState = (DownLoadState)resType;
+                DetailDownloadVM.IsStartDownload = isStartDownload;
             }, new { flag_id, resType, isStartDownload }, CancellationToken.None, TaskCreationOptions.None, NOw2Bx0tjc);
         }
 
@@ -70,15 +70,15 @@ namespace FirstPage.ViewModels
             // state, whatever the last state event set.
             Task.Factory.StartNew(state2 =>
             {
-                downloadViewModel.IsStartDownload = false;
-                downloadViewModel.ResType = DownLoadState.Downloading;
-                downloadViewModel.ProgressText = display;
-                downloadViewModel.SpeedText = $"{speed:f2} KB/s";
+                DetailDownloadVM.IsStartDownload = false;
+                DetailDownloadVM.DownState = DownLoadState.Downloading;
+                DetailDownloadVM.ProgressText = display;
+                DetailDownloadVM.SpeedText = $"{speed:f2} KB/s";
 
                 // The progress value is assigned to the width unchanged, with no scaling or
                 // clamping.
-                downloadViewModel.ProgressWidth = progress;
-                downloadViewModel.isNeedUpdateProgress = true;
+                DetailDownloadVM.ProgressWidth = progress;
+                DetailDownloadVM.isNeedUpdateProgress = true;
             }, new { flag, progress, display, speed }, CancellationToken.None, TaskCreationOptions.None, NOw2Bx0tjc);
         }
 
@@ -89,7 +89,7 @@ namespace FirstPage.ViewModels
         }
         private bool Filter(LLRes arg)
         {
-            return arg.ID == OnlineResDetailInfo.ID;
+            return arg.LLID == OnlineResDetailInfo.LLID;
         }
         private Task OnLLIDChange()
         {
@@ -123,7 +123,7 @@ namespace FirstPage.ViewModels
         private void Setection(object obj)
         {
             Window w = new ShowMaxImageView(this.OnlineResDetailInfo);
-            WindowManager.CenterShowWindow(w);
+            w.WindowStartupLocation = WindowStartupLocation.CenterScreen; w.Show();
         }
 
         private void NextItemAction(object obj)
@@ -141,6 +141,15 @@ namespace FirstPage.ViewModels
             // Throws when the selection is the first item or is not in the list, since the index
             // becomes negative.
             SelImageItem = ImageItems[index - 1];
+        }
+
+        /// <summary>
+        /// Reloads the detail from the template's link, then the download panel (its tags and record).
+        /// </summary>
+        private async Task OnTemplateViewChangeAndReloadTags(string s)
+        {
+            await RefDetail(s);
+            DetailDownloadVM?.InitData();
         }
 
         private async void OnTemplateViewChange(string s)

@@ -30,7 +30,7 @@ namespace FirstPage.ViewModels
             var b = new System.Collections.Generic.List<ResDto>();
             b.Add(new ResDto
             {
-                ResID = this.OnlineResDetailInfo.ResID,
+                LLID = this.OnlineResDetailInfo.LLID,
                 ResName = this.OnlineResDetailInfo.ResName,
             });
             // The collect target is replaced by a one-item list holding only the resource just
@@ -44,12 +44,25 @@ namespace FirstPage.ViewModels
             a.OldResLst.Add(a.GetCurrentRes());
         }
 
+        /// <summary>
+        /// The resource the page was opened with or last moved to (the last one in OldResLst's history).
+        /// </summary>
+        private ResDto GetCurrentRes()
+        {
+            return OldResDetailInfo;
+        }
+
+        private void SelectOldRes(ResDto res)
+        {
+            OldResDetailInfo = res;
+        }
+
         private async void doBackOldRes()
         {
             // The task is queued only when the current resource is in the history.
             if (this.OldResLst.IndexOf(this.GetCurrentRes()) != -1)
             {
-                TaskQueue.DefaultTaskQueue.AddPriorityTask("打开集锦错误", async () =>
+                TaskQueue.DefaultTaskQueue.Do("打开集锦错误", async () =>
                 {
                     // Dropping the current entry makes Last() the previous resource. Last() throws
                     // if that removal leaves the list empty.
@@ -60,7 +73,7 @@ namespace FirstPage.ViewModels
                     {
                         // The entry is refreshed in place from the reloaded detail before the tab
                         // is updated.
-                        this.GetCurrentRes().ResID = OnlineResDetailInfo.ResID;
+                        this.GetCurrentRes().LLID = OnlineResDetailInfo.LLID;
                         this.GetCurrentRes().ResName = OnlineResDetailInfo.ResName;
                         OldResRefTab();
                     }

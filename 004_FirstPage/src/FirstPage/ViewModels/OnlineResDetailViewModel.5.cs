@@ -16,17 +16,17 @@ namespace FirstPage.ViewModels
         /// </summary>
         public async void Follow()
         {
-            WebResult result = await HttpClientHelper.Instance.PostAsync<WebResult>(ResUrl.userFollow, new { userId = OnlineResDetailInfo.userId, type = 1 }, true);
+            WebResult result = await GlobalInfo.Web.PostAsync<WebResult>(ResUrl.userFollow, new { userId = OnlineResDetailInfo.AuthorId, type = 1 }, true);
             if (result != null && result.IsOk)
             {
                 DynamicDetailInfo.is_fans = true;
-                MgTip.Instance.ShowTip("");
+                GlobalInfo.Tip.ShowCenterTip("");
             }
             else
             {
                 // A null result means there was no reply, so a fallback tip is shown instead of
                 // the server's message.
-                MgTip.Instance.ShowTip(result == null ? "" : result.msg);
+                GlobalInfo.Tip.ShowCenterTip(result == null ? "" : result.msg);
             }
         }
     }

@@ -24,11 +24,15 @@ namespace FirstPage.ViewModels
 
             if (DynamicDetailInfo != null)
             {
-                DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.UidAlias,
-                    OnlineResDetailInfo.ResType, OnlineResDetailInfo.ResLocation,
+                DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.LLID,
+                    OnlineResDetailInfo.ResType, OnlineResDetailInfo.ResName,
                     DynamicDetailInfo.ll_id_alias, OnlineResDetailInfo);
             }
         }
+
+        public AppData AppData { get; set; }
+
+        private AppData GetAppData() => AppData ?? AppConfig.ThisAPPData;
 
         private async Task Init_OnlineResDetailInfo(string detaiUrl)
         {
@@ -37,14 +41,14 @@ namespace FirstPage.ViewModels
             if (detaiUrl.Contains(GetAppData().ApiScheme))
                 return;
 
-            SetOnlineResDetailInfo(new ResDto { RawUrl = detaiUrl });
+            OldResDetailInfo = new ResDto { web_res_url = detaiUrl };
             await InitData();
 
             // Settings keep their previous type and id when loading yields no record.
             if (this.OnlineResDetailInfo != null)
             {
                 GetAppData().CurrentResType = OnlineResDetailInfo.ResType;
-                GetAppData().CurrentUidAlias = OnlineResDetailInfo.UidAlias;
+                GetAppData().CurrentUidAlias = OnlineResDetailInfo.LLID;
             }
         }
     }

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
@@ -168,6 +169,19 @@ namespace FirstPage.ViewModels
         private RelayCommand tabMouseLeftCmd;
         public RelayCommand TabMouseLeftCmd => tabMouseLeftCmd ?? (tabMouseLeftCmd = new RelayCommand(TabMouseLeft, null));
 
+        /// <summary>
+        /// A compared image was clicked: it becomes the image shown, when it is one of this resource's.
+        /// </summary>
+        private void ComparCallBack(string imageUrl)
+        {
+            SelImageItem = ImageItems.FirstOrDefault(i => i.res_img == imageUrl) ?? SelImageItem;
+        }
+
+        private void TabMouseLeft(object tag)
+        {
+            TabSelectionChanged(tag as string);
+        }
+
         private string Tag = "";
         /// <summary>
         /// Runs each time a tab is chosen. Nothing happens until OnlineResDetailInfo has been
@@ -205,7 +219,7 @@ namespace FirstPage.ViewModels
                 // The download view model is created on the first visit only. It reads
                 // DynamicDetailInfo.ll_id_alias, so DynamicDetailInfo must be set before the
                 // download tab is first opened.
-                DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.DetailUUID, OnlineResDetailInfo.ResName, DynamicDetailInfo.ll_id_alias, OnlineResDetailInfo);
+                DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.ResType, OnlineResDetailInfo.ResName, DynamicDetailInfo.ll_id_alias, OnlineResDetailInfo);
             }
             else if (tag.Equals("ComparTab"))
             {
@@ -224,7 +238,7 @@ namespace FirstPage.ViewModels
                     // The collection list is first built from the resource passed to the
                     // constructor, not from the refreshed detail. Later visits compare against
                     // CurrentRess[0], which relies on the list holding at least one item.
-                    CollectVM = new DetailCollectViewModel(new List<ResDto>() { OldResDetailInfo }, DownLoad);
+                    CollectVM = new DetailCollectViewModel(new List<ResDto>() { OldResDetailInfo }, doDownMMTo);
                 }
                 else if (OnlineResDetailInfo.DetailUUID != CollectVM.CurrentRess[0].DetailUUID)
                 {

@@ -17,7 +17,7 @@ namespace LocalManagement.Apis.Inspiration
             string url = "";
             // AccountType "1" picks the enterprise endpoints; any other value uses the personal
             // ones.
-            if (GlobalData.GetSettingsInfo().AccountType == "1")
+            if (GlobalInfo.IsEnterprise)
             {
                 url = UrlInspirationEnterprise.ResList;
                 // Only an exact empty Keyword keeps the plain list; any other value, null
@@ -36,7 +36,7 @@ namespace LocalManagement.Apis.Inspiration
                 }
             }
 
-            var result = await RequestUtil.PostAsync<WebResult<PageData<InspirationApiInfo>>>(url, paramInfo.GetDictionary(), true);
+            var result = await GlobalInfo.Web.PostAsync<WebResult<PageData<InspirationApiInfo>>>(url, paramInfo.GetDictionary(), true);
             return result;
         }
 
@@ -45,8 +45,8 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<List<Tuple<int, string>>> InspirationTagListNetwork()
         {
-            string url = GlobalData.GetSettingsInfo().AccountType == "1" ? UrlInspirationEnterprise.TagList : UrlInspiration.TagList;
-            var result = await RequestUtil.PostAsync<WebResult<List<object>>>(url, null, true);
+            string url = GlobalInfo.IsEnterprise ? UrlInspirationEnterprise.TagList : UrlInspiration.TagList;
+            var result = await GlobalInfo.Web.PostAsync<WebResult<List<object>>>(url, null, true);
             List<Tuple<int, string>> list = new List<Tuple<int, string>>();
             // A failed call or missing data yields an empty list, so callers never receive null.
             if (result.IsOk && result.data != null)
@@ -72,9 +72,9 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<WebResult> InspirationEditClassNetwork(int classId,string newName)
         {
-            string url = GlobalData.GetSettingsInfo().AccountType == "1" ? UrlInspirationEnterprise.EditClassName : UrlInspiration.EditClassName;
+            string url = GlobalInfo.IsEnterprise ? UrlInspirationEnterprise.EditClassName : UrlInspiration.EditClassName;
             // The anonymous object's property names are the field names the request sends.
-            var result = await RequestUtil.PostAsync<WebResult>(url, new { recId = classId, name = newName }, true);
+            var result = await GlobalInfo.Web.PostAsync<WebResult>(url, new { recId = classId, name = newName }, true);
             return result;
         }
     }

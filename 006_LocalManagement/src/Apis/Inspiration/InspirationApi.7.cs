@@ -37,7 +37,7 @@ namespace LocalManagement.Apis.Inspiration
 
             // The endpoint is chosen on each call, so switching between personal and enterprise
             // accounts takes effect immediately.
-            var url = LiuYunKuModel.Instance.IsEnterprise ? UrlInspirationEnterprise.MoveClass : UrlInspiration.MoveClass;
+            var url = GlobalInfo.IsEnterprise ? UrlInspirationEnterprise.MoveClass : UrlInspiration.MoveClass;
 
             var result = await GlobalInfo.Web.PostAsync<WebResult>(url, reqParams, true);
 
@@ -83,7 +83,7 @@ namespace LocalManagement.Apis.Inspiration
 
             }
 
-            var url = LiuYunKuModel.Instance.IsEnterprise ? UrlInspirationEnterprise.UploadInfo : UrlInspiration.UploadInfo;
+            var url = GlobalInfo.IsEnterprise ? UrlInspirationEnterprise.UploadInfo : UrlInspiration.UploadInfo;
 
             // The whole list goes as one JSON string under "props", not as nested form fields.
             var postParams = new

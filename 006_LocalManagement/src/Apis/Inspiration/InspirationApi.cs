@@ -24,105 +24,7 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<WebResult<PageData<InspirationApiInfo>>> GetResListAsync(
             InspirationListParamInfo paramInfo)
         {
-            Dictionary<string, object> postDatas = new Dictionary<string, object>()
-            {
-                ["page"] = paramInfo.Page,
-                ["pageSize"] = paramInfo.PageSize,
-                ["onlyId"] = ApiHelper.MachineCode,
-                ["classify"] = paramInfo.ClassifyId?.ToJoinString(),
-#if StoreApp
-#elif LangTest
-#else
-               ["homeImg"] = 0,
-#endif
-
-#if LangTest
-#elif StoreApp
-#else
-                ["packageType"] = "LiuyunkuVideoWallpaperV2",
-#endif
-
-            };
-            if (paramInfo.SearchName != null)
-                postDatas.Add("txt", paramInfo.SearchName);
-            if (paramInfo.KeyId>-1)
-            {
-                postDatas.Add("key_id", paramInfo.KeyId);                 
-            }
-            if(paramInfo.Type!=InspirationListType.Normal)
-                postDatas.Add("type", paramInfo.ApiTypeName);
-            if (paramInfo.Tid.HasValue)
-                postDatas.Add("tid", paramInfo.Tid);
-            if (paramInfo.EditClass != null)
-            {
-                var apiClassify=(Action<List<string>>) ((end) =>
-                {
-                    postDatas.Add("classId",end.ToJoinString());
-                    postDatas.Add("editClassType", "add");
-                });
-                switch (paramInfo.EditClass.RecordState)
-                {
-                    case InspirationClass_RecordState.Edited:
-                        apiClassify((List<string>) paramInfo.EditClass.NewValue );
-                        break;
-                    case InspirationClass_RecordState.Lock:
-                        apiClassify((List<string>) paramInfo.EditClass.OldValue );
-                        break;
-                    case InspirationClass_RecordState.Reset:
-                    {
-                        postDatas.Add("classId", ListManagement<LocalClassifyInfo>.AllList
-                            .Where(c => !c.IsLib).Select(p => $"{p.Id}").ToJoinString());
-                        postDatas.Add("editClassType", "reduce");
-                        break;
-                    }
-
-                }
-               
-            }
-            if (paramInfo.GroupId.HasValue)
-                postDatas.Add("gid", paramInfo.GroupId);
-            if (paramInfo.EditTags != null)
-            {
-                var apiTags=(Action<List<InspirationTagOrClassInfo>>) ((end) =>
-                {
-                    postDatas.Add("tag",end.Select(p=>p.Name).ToJoinString());
-                    postDatas.Add("editTagType", "add");
-                });
-                switch (paramInfo.EditTags.RecordState)
-                {
-                    case InspirationClass_RecordState.Edited:
-                        apiTags((List<InspirationTagOrClassInfo>) paramInfo.EditTags.NewValue );
-                        break;
-                    case InspirationClass_RecordState.Lock:
-                        apiTags((List<InspirationTagOrClassInfo>) paramInfo.EditTags.OldValue );
-                        break;
-                    case InspirationClass_RecordState.Reset:
-                    {
-                        postDatas.Add("tag",ListManagement<InspirationTagOrClassInfo>.AllList
-                            .Where(c => !c.IsLib).Select(p=>p.Name).ToJoinString());
-                        postDatas.Add("editTagType", "reduce");
-                        break;
-                    }
-
-                }
-            }
-
-#if Test
-            postDatas.Add("onlyLookUpDisabled", "1");
-#endif
-            var postData = await GlobalInfo.Web.PostAsync<
-                    WebResult<PageData<InspirationApiInfo>>>(UrlInspirationEnterprise.ParseList,
-                    postDatas, true);
-            if (postData.Data != null)
-            {
-                foreach (var item in postData.Data.Data)
-                {
-                    item.initDatas();
-                }
-            }
-
-
-            return postData;
+            return await InspirationListNetwork(paramInfo);
         }
 
         /// <summary>
@@ -131,7 +33,7 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<List<LocalClassifyInfo>> GetClassifyListAsync()
         {
             return (await GlobalInfo.Web.PostAsync<
-                WebResult<List<LocalClassifyInfo>>>(UrlInspirationEnterprise.GetClass,
+                WebResult<List<LocalClassifyInfo>>>(UrlInspirationEnterprise.ClassList,
                 new Dictionary<string, object>(), true)).Data;
         }
 
@@ -194,15 +96,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<WebResult> MoveClassifyAsync(int classId, int toClassId, int? targetClassId, string direction)
         {
-            Dictionary<string, object> postDatas = new Dictionary<string, object>()
-            {
-                ["class_id"] = classId,
-                ["to_class_id"] = toClassId,
-                ["targetId"] = targetClassId,
-                ["direction"] = direction,
-            };
-            return await GlobalInfo.Web.PostAsync<WebResult>(
-                UrlInspirationEnterprise.MoveClassify, postDatas, true);
+            return await MoveClass(classId, toClassId, targetClassId, direction);
         }
 
 
@@ -221,61 +115,18 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<WebResult<InspirationOssInfo>> GetImgOssAsync(
             List<List<ImgLocalInfo>> imgInfoList)
         {
-             var postNames = imgInfoList.SelectMany(datas => datas.Select((data, index) => new
+            var sendUrl = GlobalInfo.IsEnterprise ? UrlInspirationEnterprise.GetImgOss : UrlInspiration.GetImgOss;
+            // One entry per group: extension of the last image, hash of the first.
+            var imgList = new List<Dictionary<string, object>>();
+            foreach (var item in imgInfoList)
             {
-                index,
-                ContentName = $"{data.Config.Kind}-{DateTime.Now.ToSourceTimeStamp()}-{index}" +
-#if StoreApp
-                $".{data.FileType}",
-#else
-                $"{(data.RealFilePath ?? data.FilePath).SafeGetFileInfo().Extension}"
-#endif
-            })).ToList();
-            Dictionary<string, object> postDatas = new Dictionary<string, object>()
-            {
-                ["onlyId"] = ApiHelper.MachineCode,
-                ["names"] = postNames.Select((p, i) => $"names[{i}][name]={p.ContentName}")
-                    .ToUrlString("&"),
-                ["imgLen"]=postNames.Count
-            };
-            var postData = await GlobalInfo.Web.PostAsync<WebResult<
-                InspirationOssInfo>>(
-#if StoreApp
-                UrlInspiration.GetOssWebsite,
-#else
-                UrlInspiration.GetImgOss,
-#endif
-                postDatas, true);
-            postData.Data.UploadDatas.Count = postNames.Count;
-            if (imgInfoList.Count(p => p.Count > 1) == 0)
-            {
-                postData.Data.UploadDatas.Multi=false;
-            }
-            setOssFilePath();
-
-            return postData;
-
-            void setOssFilePath()
-            {
-                var ds = postNames.Select(p => new
-                {p.index, p.ContentName, OssUrl = $"{postData.Data.UploadDatas.BasePath}{p.ContentName}"})
-                    .ToList();
-                var localMulti = ds.Where(p => p.index == 0).Select(p => p.OssUrl).ToList();
-                var localCover = ds.Where(p => p.index == 1)
-                    .Select(p => new {p.OssUrl, p.ContentName}).FirstOrDefault();
-                if (localCover == null)
+                imgList.Add(new Dictionary<string, object>
                 {
-                    localMulti.ForEach(p =>
-                    {
-                        postData.Data.UploadDatas.Multi = false;
-                        localCover = new {OssUrl = p, ContentName = p};
-                    });
-                }
-                imgInfoList[0].ForEach(p => p.OssFilePath = localMulti);
-                imgInfoList[1][0].OssFilePath = new List<string>()
-                    {localCover.OssUrl+imgInfoList[1][0].Config.HandleImageStr};
-                imgInfoList[1][0].ContentName = localCover.ContentName;
+                    ["extension"] = item.Last().Extension,
+                    ["hash"] = item.First().Hash
+                });
             }
+            return await GlobalInfo.Web.PostAsync<WebResult<InspirationOssInfo>>(sendUrl, new { props = JsonHelper.JsonSerializer(imgList) }, true);
         }
 
         /// <summary>
@@ -284,21 +135,7 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<WebResult<Dictionary<string, Dictionary<string, int>>>> UploadInfoAsync(
             List<List<ImgLocalInfo>> imgInfoList)
         {
-            Dictionary<string, object> postDatas = new Dictionary<string, object>()
-            {
-                ["paramId"] = Global.CacheData.GetValue(CacheDataType.ObjectCode)?.ToStr(),
-                ["needAuth"] = 1,
-                ["machineCode"] = ApiHelper.MachineCode,
-            };
-            var res = await GlobalInfo.Web.PostAsync<WebResult<
-                    Dictionary<string, Dictionary<string, int>>>>(
-#if StoreApp
-                UrlMaterial.Upload,
-#else
-                UrlInspiration.UploadImgInfo,
-#endif
-                postDatas);
-            return res;
+            return await BatchUploadImg(imgInfoList);
         }
 
         /// <summary>
@@ -306,16 +143,9 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<WebResult> AddResAsync(InspirationAddInfo addInfo)
         {
-            addInfo.DtuType = 1;
-            HandleAddRes(addInfo);
             var postData = await GlobalInfo.Web.PostAsync<WebResult>(
-
-#if StoreApp
-                UrlInspiration.Add,
-#else
-                UrlInspirationEnterprise.Add,
-#endif
-                addInfo.ToPostDatas(true), true);
+                UrlInspirationEnterprise.AddRes,
+                addInfo.GetDictionary(), true);
 
             return postData;
 
@@ -326,16 +156,9 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<WebResult> EditResAsync(InspirationAddInfo addInfo)
         {
-            addInfo.DtuType = 2;
-            HandleAddRes(addInfo);
             var postData = await GlobalInfo.Web.PostAsync<WebResult>(
-
-#if StoreApp
-                UrlInspiration.Edit,
-#else
-                UrlInspirationEnterprise.Edit,
-#endif
-                addInfo.ToPostDatas(true), true);
+                UrlInspirationEnterprise.EditRes,
+                addInfo.GetDictionary(), true);
 
             return postData;
 
@@ -352,14 +175,8 @@ namespace LocalManagement.Apis.Inspiration
             };
             var postData = await GlobalInfo.Web.
                 PostAsync<WebResult<InspirationAddInfo>>(
-#if StoreApp
-                UrlInspiration.Detail,
-#else
-                UrlInspirationEnterprise.Detail,
-#endif
+                UrlInspirationEnterprise.DetailRes,
                     postDatas, true);
-            if(postData.Data!=null)
-                postData.Data.DtuType = 2;
             return postData;
         }
 
@@ -369,14 +186,10 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<WebResult> DeleteResAsync(params int[] inspirationIds)
         {
             return await GlobalInfo.Web.PostAsync<WebResult>(
-#if StoreApp
-                UrlInspiration.Delete,
-#else
-                UrlInspirationEnterprise.Delete,
-#endif
+                UrlInspirationEnterprise.DelRes,
                 new Dictionary<string, object>()
                 {
-                    ["inspiration_id"] = inspirationIds.ToJoinString()
+                    ["inspiration_id"] = string.Join(",", inspirationIds)
                 }, true);
         }
         /// <summary>
@@ -385,12 +198,12 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<WebResult> BatchSetResInfoAsync(InspirationEditType editType, string editValue, params InspirationInfo[] thingInfos)
         {
             return await GlobalInfo.Web.PostAsync<WebResult>(
-                UrlInspirationEnterprise.BatchSet,
-                new Dictionary<string, object>()
+                UrlInspirationEnterprise.BatchSetRes,
+                new
                 {
-                    ["reqMode"]= editType==InspirationEditType.NewAddClassify?"1":"2",
-                    [editType == InspirationEditType.NewAddClassify ? "classId" : "tag"] = editValue,
-                    ["id"] = thingInfos.Select(p=>p.ApiInfo.inspiration_id).ToJoinString()
+                    type = (int)editType,
+                    value = editValue,
+                    resIds = string.Join(",", thingInfos.Select(p => p.ApiInfo.inspiration_id))
                 }, true);
         }
 
@@ -400,7 +213,7 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<WebResult<List<object>>> GetResDownloadInfoAsync(string ids)
         {
             return await GlobalInfo.Web.PostAsync<WebResult<List<object>>>(
-                UrlInspirationEnterprise.Download,
+                UrlInspirationEnterprise.DownloadRes,
                 new Dictionary<string, object>()
                 {
                     ["inspiration_id"] = ids
@@ -415,10 +228,7 @@ namespace LocalManagement.Apis.Inspiration
         /// </summary>
         public async Task<List<Tuple<int, string>>> GetTagsAsync()
         {
-            var postData = await GlobalInfo.Web.PostAsync <WebResult<
-                List<Tuple<int, string>>>>(
-                UrlInspirationEnterprise.Tags);
-            return postData.Data;
+            return await InspirationTagListNetwork();
         }
 
         /// <summary>
@@ -436,7 +246,7 @@ namespace LocalManagement.Apis.Inspiration
            
             return new WebResult<int?>()
             {
-                IsSuccessful = postData.IsSuccessful,
+                Status = postData.Status,
                 Message = postData.Message,
             };
         }
@@ -504,7 +314,7 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<bool> CheckBindAsync()
         {
             return (await GlobalInfo.Web.PostAsync<WebResult>(
-                UrlMaterialEnterprise.IsBind)).IsSuccessful;
+                UrlInspirationEnterprise.CheckBind, null, true)).IsOk;
         }
 
         #endregion

@@ -23,13 +23,13 @@ namespace LocalManagement.Apis.MyAdd
             {
                 // An empty keyword loads the plain list; any keyword uses the search endpoint.
                 var url = paramInfo.Keyword == string.Empty ? UrlMyAddEnterprise.ResList : UrlMyAddEnterprise.SearchResList;
-                webResult = await HttpClient.PostAsync<WebResult<List<ResApiInfo>>>(url, paramInfo.GetDictionary(), true);
+                webResult = await GlobalInfo.Web.PostAsync<WebResult<List<ResApiInfo>>>(url, paramInfo.GetDictionary(), true);
             }
             else
             {
                 var dictionary = new Dictionary<string, List<string>>() { { "Image", new List<string>() { paramInfo.SearchImage } } };
                 var formFields = paramInfo.GetDictionary();
-                webResult = await Task.Run(() => HttpClient.PostAsync<WebResult<List<ResApiInfo>>>(UrlMyAddEnterprise.SearchResList, formFields, dictionary));
+                webResult = await Task.Run(() => GlobalInfo.Web.PostFilesAsync<WebResult<List<ResApiInfo>>>(UrlMyAddEnterprise.SearchResList, formFields, dictionary));
             }
 
             var list = webResult?.data;
@@ -48,7 +48,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<GetCoverApiInfo> GetCover(string fileExt, long fileSize, string fileHash, int width = 0, int height = 0)
         {
-            var res = await HttpClient.PostAsync<WebResult<GetCoverApiInfo>>(UrlMyAddEnterprise.GetCoverOss, new
+            var res = await GlobalInfo.Web.PostAsync<WebResult<GetCoverApiInfo>>(UrlMyAddEnterprise.GetCoverOss, new
             {
                 fileExt,
                 fileSize,
@@ -64,7 +64,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<GetCoverApiInfo> GetResFileOssToken(string fileExt, long fileSize, string fileHash)
         {
-            var res = await HttpClient.PostAsync<WebResult<GetCoverApiInfo>>(UrlMyAddEnterprise.GetResFileOss, new
+            var res = await GlobalInfo.Web.PostAsync<WebResult<GetCoverApiInfo>>(UrlMyAddEnterprise.GetResFileOss, new
             {
                 fileExt,
                 fileSize,

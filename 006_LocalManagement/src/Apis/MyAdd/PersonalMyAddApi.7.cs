@@ -73,7 +73,7 @@ namespace LocalManagement.Apis.MyAdd
             //新增新对象
             var args = new { sourceTagId = classId, toTagId = toClassId };
             //转换为属性字典
-            var res = RetryPolicy.ToDictionary(args, true, RetryPolicy.Standard);
+            var res = ObjectToDictionary(args);
             //指定了目标类时附加目标类ID和方向
             if (targetClassId != null)
             {

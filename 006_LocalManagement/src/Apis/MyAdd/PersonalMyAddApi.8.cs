@@ -55,7 +55,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <param name="isSetTop"></param>
         public async Task<WebResult> SetComputerOnline(int id, bool isOnline, bool isSetTop)
         {
-            string url = isOnline ? UrlMyAdd.Online : UrlMyAdd.OffLine;
+            string url = isOnline ? UrlMyAdd.DownResTop : UrlMyAdd.LocalResTop;
 
             // Online and offline take the pin-to-top flag under different field names, each sent
             // as 1 or 0.

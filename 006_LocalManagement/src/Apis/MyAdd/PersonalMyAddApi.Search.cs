@@ -53,10 +53,10 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<List<Tuple<int, string>>> GetNumListAsync(DataType dataType)
         {
             // The enum is sent to the server as its integer value.
-            var vos = await WebResult<List<object>>.Post(UrlMyAdd.GetListByType, new { Type = (int)dataType });
+            var vos = await GlobalInfo.Web.PostAsync<WebResult<List<object>>>(UrlMyAdd.GetListByType, new { Type = (int)dataType }, true);
             if (vos == null || vos.data == null) return new List<Tuple<int, string>>();
             // Each item needs Type and Value; int.Parse throws if Type is not integer text.
-            return vos.data.Select(x => Tuple.Create(int.Parse(x.GetValue("Type").ToString()), x.GetValue("Value").ToString())).ToList();
+            return vos.data.Select(x => Tuple.Create(int.Parse(CoreUtil.GetProperty<object>(x, "Type").ToString()), CoreUtil.GetProperty<object>(x, "Value").ToString())).ToList();
         }
     }
 }

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using PelneZa;
 
 namespace LocalManagement.Apis.MyAdd
@@ -12,6 +14,14 @@ namespace LocalManagement.Apis.MyAdd
         private static Task<T> HttpPostAsync<T>(string url, object param, bool encrypted = true)
         {
             return GlobalInfo.Web.PostAsync<T>(url, param, encrypted);
+        }
+
+        /// <summary>
+        /// The public properties of a parameter object as a name/value dictionary that can take more keys.
+        /// </summary>
+        private static Dictionary<string, object> ObjectToDictionary(object param)
+        {
+            return JObject.FromObject(param).ToObject<Dictionary<string, object>>();
         }
     }
 }

@@ -148,11 +148,11 @@ namespace LocalManagement.Apis.MyAdd
         public WebResult<LocalClassifyInfo> AddClassify(int typeId, string name, int? parentId = null)
         {
             // A dictionary is built instead of an anonymous object so that p_id can be left out.
-            var data = RetryPolicy.ObjectToDictionary(new
+            var data = ObjectToDictionary(new
             {
                 type_id = typeId,
                 name = name
-            }, true, RetryPolicy.Standard);
+            });
             // p_id is added only when a parent is given, so a top-level category sends no p_id key
             // at all rather than a null value.
             if (parentId != null) data["p_id"] = parentId;
@@ -256,13 +256,13 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<WebResult<int?>> AddRendererAsync(DataType dataType, string name)
         {
-            // The response is read as LocalClassifyInfo only to get the new renderer's id.
-            var result = await HttpPostAsync<WebResult<LocalClassifyInfo>>(UrlMyAdd.AddRenderer, new
+            // The response is read as TagInfo (id and name) only to get the new renderer's id.
+            var result = await HttpPostAsync<WebResult<TagInfo>>(UrlMyAdd.AddRenderer, new
             {
                 type_id = (int)dataType,
                 name = name
             });
-            return new WebResult<int?> { status = result.status, msg = result.msg, data = result.data?.id };
+            return new WebResult<int?> { status = result.status, msg = result.msg, data = result.data?.Id };
         }
 
         public async Task<WebResult> DeleteRendererAsync(int id)
@@ -306,7 +306,7 @@ namespace LocalManagement.Apis.MyAdd
             // Only online items take part; local items in thingInfos are dropped without notice.
             // If none are online, the request still goes out with empty id lists. resId and specId
             // are filled in the same loop, so their positions pair up.
-            var apiInfos = thingInfos.Where(t => t.IsOnline).Select(o => (ResApiInfo)o);
+            var apiInfos = thingInfos.Where(t => t.IsOnline).Select(o => o.ResApiInfo);
             var batchApiInfo = new ResBatchEditApiInfo();
             foreach (var apiInfo in apiInfos)
             {
@@ -427,10 +427,10 @@ namespace LocalManagement.Apis.MyAdd
         /// <param name="dataType">类型</param>
         public async Task<Category> GetOnlineResClassifyListAsync(DataType dataType)
         {
-            var categoryObj = JsonUtil.ValueFromJson<object>((await HttpPostAsync<WebResult<object>>(UrlMyAdd.OnlineClassList, new
+            var categoryObj = JsonHelper.JsonDeserialize<object>((await HttpPostAsync<WebResult<object>>(UrlMyAdd.OnlineClassList, new
             {
                 type_id = (int)dataType
-            }))?.data);
+            }))?.data?.ToString());
             // Returns null when the response, its data or the data list is missing, so callers
             // must handle a null Category.
             if (categoryObj == null) return null;

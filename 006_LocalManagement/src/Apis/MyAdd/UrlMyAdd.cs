@@ -22,6 +22,11 @@ namespace LocalManagement.Apis.MyAdd
         public static string SearchResList => $@"{ApiAddress.Main}{"/Stores/ResInfo/SearchResList"}";
 
         /// <summary>
+        /// 按类型获取数量列表
+        /// </summary>
+        public static string GetListByType => $@"{ApiAddress.Main}{"/Stores/ResInfo/GetListByType"}";
+
+        /// <summary>
         /// 推送资源
         /// </summary>
         public static string PushRes => $@"{ApiAddress.Main}{"/Stores/Res/PushRes"}";

@@ -11,6 +11,11 @@ namespace LocalManagement.Models.Api
         public int res_id { get; set; }
 
         /// <summary>
+        /// 规格ID
+        /// </summary>
+        public int spec_id { get; set; }
+
+        /// <summary>
         /// 名称
         /// </summary>
         public string res_name { get; set; }

@@ -154,7 +154,7 @@ namespace LocalManagement.Models.Inspiration
                     var addResult = await MyAddApi.GetInspirationApi().AddClassifyAsync(newName, node.Parent?.Id);
                     if (!addResult.IsOk)
                     {
-                        GlobalCache.ShowTip("提示", addResult.msg ?? "操作失败", TipController.Op.Warn);
+                        GlobalInfo.Tip.ShowCenterTip(addResult.msg ?? "操作失败");
 
                         //创建失败 删除节点
                         if (node.Parent == null)
@@ -223,7 +223,7 @@ namespace LocalManagement.Models.Inspiration
                     .ModifyClassifyNameAsync(node.Id.ToInt32(), newName);
                 if (!modifyResult.IsOk)
                 {
-                    GlobalCache.ShowTip("提示", modifyResult.msg ?? "操作失败", TipController.Op.Warn);
+                    GlobalInfo.Tip.ShowCenterTip(modifyResult.msg ?? "操作失败");
                     return;
                 }
 

@@ -34,7 +34,7 @@ namespace LocalManagement.Utils.DataBase
             await await NasUtil.ExecuteTask<Task>(async () =>
             {
                 // Waits once for the configuration, then goes on whether or not it has loaded.
-                if (!Config.Current.IsLoaded)
+                if (GlobalInfo.UserInfo?.IsLogin != true)
                     await Task.Delay(30000);
 
                 // Checked again because another call may have finished the work during the wait.
@@ -59,23 +59,19 @@ namespace LocalManagement.Utils.DataBase
             {
                 List<string> myAddDbFilePath = new List<string>();
 
-                if (!Config.IsEnterprise)
+                if (!GlobalInfo.IsEnterprise)
                 {
-                    var personalDbUtil = new PersonalMyAddDbUtil(false);
-                    var personalDbUtilEx = new PersonalMyAddDbUtil(true);
+                    var personalDbUtil = new EnterpriseMyAddSqLiteDb();
 
                     foreach (var i in DiskInfo.GetDiskInfo(false))
                     {
-                        string logicalDriveName = i.LogicalDriveName;
+                        string logicalDriveName = i.DiskName;
 
                         if (personalDbUtil.IsExistDbFile(logicalDriveName))
                             myAddDbFilePath.Add(await personalDbUtil.GetDbFilePath(logicalDriveName, true));
-
-                        if (personalDbUtilEx.IsExistDbFile(logicalDriveName))
-                            myAddDbFilePath.Add(await personalDbUtilEx.GetDbFilePath(logicalDriveName, true));
                     }
                 }
-                else if (!Config.IsOffline && Config.IsLogin)
+                else if (!GlobalInfo.IsOffline && GlobalInfo.UserInfo?.IsLogin == true)
                 {
                     string dbFile = await new EnterpriseMyAddSqLiteDb().GetDbFilePath(null, true);
                     myAddDbFilePath.Add(dbFile);
@@ -86,10 +82,10 @@ namespace LocalManagement.Utils.DataBase
                     if (!File.Exists(dbFile))
                         continue;
 
-                    string backupDir = FileHelper.CreateDirectory(Path.Combine(Path.GetDirectoryName(dbFile), BackupDir));
+                    string backupDir = NasUtil.CreateDirectory(Path.Combine(Path.GetDirectoryName(dbFile), BackupDir));
                     string backupFile = Path.Combine(backupDir, Path.GetFileName(dbFile));
 
-                    if (Config.IsEnterprise)
+                    if (GlobalInfo.IsEnterprise)
                     {
                         // In enterprise mode the machine name is added, e.g. "a.db" on PC1 becomes
                         // "a_PC1.db".
@@ -99,7 +95,7 @@ namespace LocalManagement.Utils.DataBase
 
                     // Each database has a single backup name, so an unchanged database is not
                     // copied again and a changed one overwrites its backup.
-                    if (File.Exists(backupFile) && FileHelper.GetFileMd5(dbFile) == FileHelper.GetFileMd5(backupFile))
+                    if (File.Exists(backupFile) && EncryptHelp.GetMD5HashFromFile(dbFile) == EncryptHelp.GetMD5HashFromFile(backupFile))
                         continue;
 
                     File.Copy(dbFile, backupFile, true);
@@ -117,10 +113,9 @@ namespace LocalManagement.Utils.DataBase
         /// </summary>
         private async void HandleMyAddDataBaseBackups()
         {
-            if (!Config.IsEnterprise)
+            if (!GlobalInfo.IsEnterprise)
             {
-                var personalDbUtil = new PersonalMyAddDbUtil(false);
-                var personalDbUtilEx = new PersonalMyAddDbUtil(true);
+                var personalDbUtil = new EnterpriseMyAddSqLiteDb();
 
                 foreach (var i in DiskInfo.GetDiskInfo(false))
                 {
@@ -128,13 +123,10 @@ namespace LocalManagement.Utils.DataBase
                     try
                     {
                         List<string> myAddDbFilePath = new List<string>();
-                        string logicalDriveName = i.LogicalDriveName;
+                        string logicalDriveName = i.DiskName;
 
                         if (personalDbUtil.IsExistDbFile(logicalDriveName))
                             myAddDbFilePath.Add(await personalDbUtil.GetDbFilePath(logicalDriveName, true));
-
-                        if (personalDbUtilEx.IsExistDbFile(logicalDriveName))
-                            myAddDbFilePath.Add(await personalDbUtilEx.GetDbFilePath(logicalDriveName, true));
 
                         foreach (var dbFile in myAddDbFilePath)
                         {
@@ -148,7 +140,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                 }
             }
-            else if (!Config.IsOffline && Config.IsLogin)
+            else if (!GlobalInfo.IsOffline && GlobalInfo.UserInfo?.IsLogin == true)
             {
                 try
                 {
@@ -249,7 +241,7 @@ namespace LocalManagement.Utils.DataBase
             foreach (var dbFile in backupFiles)
             {
                 if (!minBackupCountList.Contains(dbFile))
-                    FileHelper.DeleteFile(dbFile, false, true);
+                    CoreUtil.DeleteFile(dbFile, false, true);
             }
         }
 

@@ -22,7 +22,7 @@ namespace LocalManagement.Utils.DataBase
         {
             if (!GlobalInfo.IsEnterprise)
             {
-                this.myDb = new PersonalMyAddDbUtil(isRelated);
+                this.myDb = new EnterpriseMyAddSqLiteDb();
             }
             else
             {
@@ -84,10 +84,9 @@ namespace LocalManagement.Utils.DataBase
                 #region 普通的屏幕
                 if (!GlobalInfo.IsEnterprise)
                 {
-                    PersonalMyAddDbUtil personalMyAddDbUtilNoRelated = new PersonalMyAddDbUtil(false);
-                    PersonalMyAddDbUtil personalMyAddDbUtil = new PersonalMyAddDbUtil(true);
-                    // Each fixed drive has its own pair of databases, non-related and related, and
-                    // both are read if present.
+                    // Personal systems read the same SQLite store as enterprise ones: one database, the related one.
+                    EnterpriseMyAddSqLiteDb personalMyAddDbUtil = new EnterpriseMyAddSqLiteDb();
+                    // Each fixed drive is checked; only the drive holding the store's database is read.
                     List<DiskInfo> diskInfos = DiskInfo.GetDiskInfo(false);
 
                     foreach (DiskInfo diskInfo in diskInfos)
@@ -95,18 +94,6 @@ namespace LocalManagement.Utils.DataBase
                         List<LocalRes> tempResList = new List<LocalRes>();
                         List<LocalRes> relatedLocalRes = new List<LocalRes>();
                         List<LocalResImg> localResImgList = new List<LocalResImg>();
-
-                        if (personalMyAddDbUtilNoRelated.IsExistDbFile(diskInfo.DiskName))
-                        {
-                            string dbPath = await personalMyAddDbUtilNoRelated.GetDbFilePath(diskInfo.DiskName, true);
-                            if (File.Exists(dbPath))
-                            {
-                                List<LocalRes> resList = await personalMyAddDbUtilNoRelated.GetLocalResByUserId(dbPath, GlobalCache.Username);
-                                List<LocalResImg> imgList = await personalMyAddDbUtilNoRelated.GetLocalResImageByDb(dbPath);
-                                tempResList.AddRange(resList);
-                                localResImgList.AddRange(imgList);
-                            }
-                        }
 
                         if (personalMyAddDbUtil.IsExistDbFile(diskInfo.DiskName))
                         {

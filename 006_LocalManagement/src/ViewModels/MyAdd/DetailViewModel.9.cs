@@ -136,7 +136,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 }
             }
 
-            IsPanorama = ResInfo.IsPanoramaRes();
+            IsPanorama = ResInfo.IsPanorama;
             RightMenuViewModel = new RightMenuViewModel(dataType, null, this);
             RightMenuViewModel.ResInfo = ResInfo;
         }

@@ -15,9 +15,9 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <returns></returns>
         public async Task<TreeNode> FindNodeByPath(int id)
         {
-            // The root is the first item whose Path is null; if no such item exists, the lookup
+            // The root is the first item without a Parent; if no such item exists, the lookup
             // yields null instead of throwing.
-            Func<TreeNode> findNode = () => Items.FirstOrDefault(t => t.Path == null)?.FindNode(id);
+            Func<TreeNode> findNode = () => Items.FirstOrDefault(t => t.Parent == null)?.FindNode(id);
 
             TreeNode result = findNode();
             if (result == null)
@@ -31,7 +31,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // If the id is still missing after reloading, the root node is returned, which may
             // itself be null.
             if (result == null)
-                result = Items.FirstOrDefault(t => t.Path == null);
+                result = Items.FirstOrDefault(t => t.Parent == null);
 
             return result;
         }

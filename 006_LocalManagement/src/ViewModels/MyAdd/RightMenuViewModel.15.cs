@@ -30,7 +30,7 @@ namespace LocalManagement.ViewModels.MyAdd
 			{
 				return;
 			}
-			if (!PermissionUtil.HasPermission(Permissions.CompressPackage, false, true))
+			if (!GlobalInfo.IsHaveCompanyPermission(Permissions.CompressPackage, false, true))
 			{
 				return;
 			}

@@ -15,7 +15,7 @@ namespace LocalManagement
         /// </summary>
         public static MainViewModel GetMainViewModel()
         {
-            var result = IoC.Get<IShellService>().Invoke(nameof(ShellViewModel));
+            var result = GlobalInfo.Service.Invoke("ShellViewModel");
             if (result.IsOk && result.Data is IEnumerable<IScreen> enumerable)
             {
                 return enumerable.OfType<MainViewModel>().FirstOrDefault();
@@ -37,6 +37,14 @@ namespace LocalManagement
         public static DataTypeContent GetDataTypeContentPanel(DataType dataType)
         {
             return GetRootViewModel()?.GetItem(dataType);
+        }
+
+        /// <summary>
+        /// 获取当前选中的数据类型面板内容
+        /// </summary>
+        public static DataTypeContent GetSelectedDataTypeContentPanel()
+        {
+            return GetRootViewModel()?.SelectedItem;
         }
     }
 }

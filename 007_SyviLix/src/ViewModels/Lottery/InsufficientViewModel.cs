@@ -1,6 +1,8 @@
 using System;
 using Caliburn.Micro;
 using System.Diagnostics;
+using PelneZa;
+using PelneZa.Enums;
 
 namespace SyviLix.ViewModels.Lottery
 {
@@ -20,7 +22,7 @@ namespace SyviLix.ViewModels.Lottery
         /// </summary>
         public void Recharge()
         {
-            XamlGlobal.Recharge();
+            GlobalInfo.Service.Invoke("ShowRecharge", Tuple.Create(RechargeTypeEnum.Common, RechargePageEnum.Normal));
         }
 
     }

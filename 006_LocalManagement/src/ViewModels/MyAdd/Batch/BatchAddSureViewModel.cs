@@ -235,7 +235,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
             }
             else
             {
-                db = new PersonalMyAddDbUtil(isRelated);
+                db = new EnterpriseMyAddSqLiteDb();
                 if (!isRelated)
                 {
                     // In personal copy mode the database file is placed on the default disk, after

@@ -137,7 +137,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                         // Image failures are only logged. The item still counts as downloaded.
                         if (!await DbCloudUtil.AddLocalResImage(item, dbFilePath))
                         {
-                            LogUtil.Log.Error("下载资源图片失败：" + item.ImageRelativePath, null);
+                            GlobalInfo.Log.Error("下载资源图片失败：" + item.ImageRelativePath, null);
                         }
                     }
 
@@ -159,7 +159,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                 catch (Exception ex)
                 {
                     nin.ShowStatusMsg(statusTitle + "失败", "下载中断", false);
-                    LogUtil.Log.Error(string.Format("下载资源出错，资源：{0}，ID：{1}，路径：{2}", localResId, ant, resPath), ex);
+                    GlobalInfo.Log.Error(string.Format("下载资源出错，资源：{0}，ID：{1}，路径：{2}", localResId, ant, resPath), ex);
                 }
             }
 
@@ -173,7 +173,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             WebResult result = await MyAddApi.GetMyAddApi().BatchSetResFileStatusAsync("", ids, 2);
             if (!result.IsOk)
             {
-                LogUtil.Log.Warn("设置资源文件状态失败：" + result.msg + "，资源：" + ids, null);
+                GlobalInfo.Log.Warn("设置资源文件状态失败：" + result.msg + "，资源：" + ids, null);
                 ShowMessage("设置资源文件状态失败：" + result.msg);
             }
         }

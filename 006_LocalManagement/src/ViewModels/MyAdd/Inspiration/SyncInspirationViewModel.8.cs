@@ -283,7 +283,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                     // One failing item is logged and counted, and the loop carries on with the
                     // rest.
                     pendingIndex++;
-                    LogUtil.Instance.Error(string.Concat(ResourceStrings.ResourceLookup.GetResource(47592), thing.ResDetailInfo.Id, ResourceStrings.ResourceLookup.GetResource(47030)), ex);
+                    GlobalInfo.Log.Error(string.Concat(ResourceStrings.ResourceLookup.GetResource(47592), thing.ResDetailInfo.Id, ResourceStrings.ResourceLookup.GetResource(47030)), ex);
                 }
             }
 

@@ -59,7 +59,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             }
             else
             {
-                DiskInfo diskInfo = GlobalCache.GetCurrentDiskInfo();
+                DiskInfo diskInfo = GlobalCache.CurrentDiskInfo;
                 if (!isRelated && FileViewModel != null)
                 {
                     // The free-space floor depends on whether files will be copied. A new,
@@ -168,7 +168,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             }
             else
             {
-                PersonalMyAddDbUtil personalDbUtil = new PersonalMyAddDbUtil(isRelated);
+                EnterpriseMyAddSqLiteDb personalDbUtil = new EnterpriseMyAddSqLiteDb();
                 string driveName = "";
                 if (isRelated && FileViewModel != null)
                 {

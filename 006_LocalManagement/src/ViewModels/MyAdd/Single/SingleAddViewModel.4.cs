@@ -49,7 +49,7 @@
           }
 
           string tmpFile = "";
-          if (dbUtil is PersonalMyAddDbUtil)
+          if (dbUtil is EnterpriseMyAddSqLiteDb)
           {
             string baseName = builder.nameHolder.baseName;
             // Drops the first two characters of the root to form the stored relative path, so a

@@ -47,7 +47,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
 
                 // If the store is neither personal nor enterprise, the path stays empty but the
                 // database file is still returned.
-                if (dbUtil is PersonalMyAddDbUtil personalDbUtil)
+                if (dbUtil is EnterpriseMyAddSqLiteDb personalDbUtil)
                 {
                     // The first two characters of the stored relative path prefix ResRelDir. A
                     // null ResRelativePath leaves only ResRelDir, and a path shorter than two

@@ -456,7 +456,8 @@ namespace LocalManagement.ViewModels.MyAdd.Single
         /// </summary>
         public void SettingTextureLibPath()
         {
-            if (FileDropUtil.FolderBrowserDialogShow("贴图库路径设置", out var selectedPath))
+            var selectedPath = TextureLibPath;
+            if (FileUtil.SelectFolder("贴图库路径设置", ref selectedPath))
                 TextureLibPath = selectedPath;
         }
 

@@ -189,7 +189,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
             if (LoginContext.IsEnterprise)
             {
-                SLogger.Logger.Info(string.Format(GetResourceString(45542), LoginContext.CurrentEnterprise.RoleType), null);
+                GlobalInfo.Log.Info(string.Format(GetResourceString(45542), LoginContext.CurrentEnterprise.RoleType), null);
                 // An enterprise migration already running elsewhere suppresses the prompt; false
                 // keeps the message box from appearing during this silent check.
                 if (IsOldDataConverting(false))
@@ -281,12 +281,12 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 }
                 else
                 {
-                    var personalMyAddDbUtil = new PersonalMyAddDbUtil(false);
-                    var personalMyAddDbUtil2 = new PersonalMyAddDbUtil(true);
+                    var personalMyAddDbUtil = new EnterpriseMyAddSqLiteDb();
+                    var personalMyAddDbUtil2 = new EnterpriseMyAddSqLiteDb();
                     // Both personal database kinds are checked on every disk; each file is backed
                     // up before it is verified, so a verification that changes the file leaves the
                     // prior copy intact.
-                    foreach (var disk in DiskUtil.GetDiskInfos(false))
+                    foreach (var disk in DiskUtil.GetDiskList(false))
                     {
                         string diskName = disk.Name;
                         if (personalMyAddDbUtil.IsExistDbFile(diskName))
@@ -313,7 +313,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
             catch (System.Exception ex)
             {
-                SLogger.Logger.Error(GetResourceString(45272), ex);
+                GlobalInfo.Log.Error(GetResourceString(45272), ex);
                 ShowMessage(GetResourceString(45306));
                 return false;
             }
@@ -492,7 +492,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
             catch (System.Exception e)
             {
-                SLogger.Logger.Error(e);
+                GlobalInfo.Log.Error(e);
             }
         }
         #endregion
@@ -519,7 +519,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
             catch (System.Exception e)
             {
-                SLogger.Logger.Error(e);
+                GlobalInfo.Log.Error(e);
             }
         }
 
@@ -539,7 +539,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
             catch (System.Exception e)
             {
-                SLogger.Logger.Error(e);
+                GlobalInfo.Log.Error(e);
             }
         }
 
@@ -582,7 +582,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             catch (System.Exception ex)
             {
                 // A read or write failure leaves the record file as it was.
-                SLogger.Logger.Error(ex);
+                GlobalInfo.Log.Error(ex);
             }
         }
 

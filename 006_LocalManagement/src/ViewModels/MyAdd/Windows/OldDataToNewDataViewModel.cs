@@ -115,12 +115,12 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 }
                 else
                 {
-                    var personalDbUtil = new PersonalMyAddDbUtil(false);
-                    var publicDbUtil = new PersonalMyAddDbUtil(true);
+                    var personalDbUtil = new EnterpriseMyAddSqLiteDb();
+                    var publicDbUtil = new EnterpriseMyAddSqLiteDb();
                     // In the personal edition, each disk can hold a personal and a public database
                     // file, and each one is upgraded only if both the file check and the resolved
                     // path exist.
-                    foreach (var disk in GlobalCache.GetDiskInfos(false))
+                    foreach (var disk in DiskUtil.GetDiskList(false))
                     {
                         var diskName = disk.Name;
                         if (personalDbUtil.IsExistDbFile(diskName))

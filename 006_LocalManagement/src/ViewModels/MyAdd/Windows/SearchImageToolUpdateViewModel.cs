@@ -367,7 +367,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 WarmPrompt = "";
                 IsShowRestartBtn = true;
 
-                LogHelper.Instance.Error("更新一键查图工具出错", ex);
+                GlobalInfo.Log.Error("更新一键查图工具出错", ex);
             }
         }
 
@@ -440,7 +440,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                     // 若文件路径不在查图工具目录内，则不下载
                     if (IsPathInFolder(filePath, sourceFileFolder) == false)
                     {
-                        LogHelper.Instance.Warn("文件路径不在查图工具目录内，URL地址：" + fileInfo.file_url, null);
+                        GlobalInfo.Log.Warn("文件路径不在查图工具目录内，URL地址：" + fileInfo.file_url, null);
                         failedCount++;
                         speedFilesize += fileInfo.file_size;
                         continue;
@@ -471,7 +471,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                         else if (string.IsNullOrEmpty(fileInfo.file_md5) == false && fileInfo.file_md5 != FileUtil.GetFileMd5(filePath))
                         {
                             // 校验失败，删除下载的文件
-                            LogHelper.Instance.Warn("文件校验失败，URL地址：" + fileInfo.file_url, null);
+                            GlobalInfo.Log.Warn("文件校验失败，URL地址：" + fileInfo.file_url, null);
                             CoreUtil.DeleteFile(filePath, false, false);
                             failedCount++;
                         }
@@ -683,7 +683,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                                 }
                                 else
                                 {
-                                    LogHelper.Instance.Warn("下载图片失败，地址：" + imageUrl + "，保存路径：" + cachePath, null);
+                                    GlobalInfo.Log.Warn("下载图片失败，地址：" + imageUrl + "，保存路径：" + cachePath, null);
                                 }
                             }
 
@@ -703,7 +703,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
 
                                     if (await dbUtil.AddRecord(record) == false)
                                     {
-                                        LogHelper.Instance.Warn(string.Format("添加查图记录失败，ID：{0}", item.ll_id), null);
+                                        GlobalInfo.Log.Warn(string.Format("添加查图记录失败，ID：{0}", item.ll_id), null);
                                     }
                                 }
 
@@ -770,7 +770,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             {
                 TipMsg = "同步素材出错，请重试";
 
-                LogHelper.Instance.Error("同步查图素材出错", ex);
+                GlobalInfo.Log.Error("同步查图素材出错", ex);
 
                 return false;
             }
@@ -869,7 +869,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
             catch (Exception ex)
             {
-                LogHelper.Instance.Warn("下载文件出错，URL地址：" + requestUrl, ex);
+                GlobalInfo.Log.Warn("下载文件出错，URL地址：" + requestUrl, ex);
                 return false;
             }
         }
@@ -908,7 +908,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             WebResult<SearchImageVersionInfo> result = await PersonalApi.GetSearchImageExeVersionAsync();
             if (result == null || result.IsOk == false)
             {
-                LogHelper.Instance.Error("获取更新一键查图失败，失败原因：" + result?.msg, null);
+                GlobalInfo.Log.Error("获取更新一键查图失败，失败原因：" + result?.msg, null);
                 return;
             }
 

@@ -1,0 +1,32 @@
+using PelneZa;
+using PelneZa.Models;
+using RalriLia.Shared.Render;
+using System.Threading.Tasks;
+
+namespace FirstPage
+{
+    /// <summary>
+    /// The backend's resource-detail requests (ResUrl.DetailUrl), through GlobalInfo.Web.
+    /// </summary>
+    public class ApiPlatform
+    {
+        public static ApiPlatform Instance { get; } = new ApiPlatform();
+
+        /// <summary>
+        /// The detail of a resource by its id; null when the request fails.
+        /// </summary>
+        public Task<OnlineResDetailDto> GetResDetail(ResDto res)
+        {
+            return RefDetail(ResUrl.DetailUrl + res?.LLID);
+        }
+
+        /// <summary>
+        /// The detail behind a detail link; null when the request fails.
+        /// </summary>
+        public async Task<OnlineResDetailDto> RefDetail(string detailUrl)
+        {
+            var result = await GlobalInfo.Web.PostAsync<WebResult<OnlineResDetailDto>>(detailUrl, null, true);
+            return result != null && result.IsOk ? result.data : null;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.IO;
+using static LocalManagement.Constant.MyPubConst;
+
+namespace LocalManagement.Utils.DataBase
+{
+    public partial class EnterpriseMyAddSqLiteDb
+    {
+        /// <summary>
+        /// Whether this store's database file lies on the given disk (callers walk every fixed disk).
+        /// </summary>
+        public bool IsExistDbFile(string diskName)
+        {
+            if (string.IsNullOrEmpty(dataBaseFileDir) || string.IsNullOrEmpty(diskName))
+                return false;
+            return dataBaseFileDir.StartsWith(diskName, StringComparison.OrdinalIgnoreCase) && File.Exists(UrlCombine(dataBaseFileDir, DbFileName));
+        }
+    }
+}
