@@ -8,7 +8,8 @@ namespace PelneZa
         None,
         DownSourceDefault,
         PC,
-        Online
+        Online,
+        比较图片
     }
 
     /// <summary>
@@ -18,7 +19,9 @@ namespace PelneZa
     {
         DownWay1 = 1,
         DirectPath,
-        Detail
+        Detail,
+        批量,
+        单个
     }
 
     /// <summary>
@@ -31,6 +34,7 @@ namespace PelneZa
         Yunku,
         ScaleRender,
         LiuYunKu,
-        Bendi
+        Bendi,
+        图片批量下载
     }
 }

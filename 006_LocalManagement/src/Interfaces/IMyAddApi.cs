@@ -74,6 +74,12 @@ namespace LocalManagement.Interfaces
 
         Task<WebResult> ResSetTopAsync(bool isOnline, int id, bool isSetTop);
 
+        Task<WebResult<LocalManagement.Models.V2.Api.ResTotalInfo>> GetResTotalAsync(DataType dataType);
+
+        Task<WebResult> OftenUseOperateAsync(string ids, bool isOnline, bool isOftenUse);
+
+        Task<WebResult<LocalManagement.Models.V2.Api.CloudSpaceApiInfo>> GetCloudSpaceInfoAsync();
+
         Task<WebResult> SetResCoverOssInfoAsync(string fileExt, long fileSize, string fileHash, int width, int height, string ossUrl);
 
         Task<WebResult> SetResFileOssInfoAsync(string fileExt, long fileSize, string fileHash, string ossUrl);

@@ -15,6 +15,22 @@ using System.Windows.Input;
 namespace LocalManagement.Utils
 {
     /// <summary>
+    /// A tag list the tag shortcuts act on: the old filter's and V2's tag view models.
+    /// </summary>
+    public interface ITagListViewModel
+    {
+        System.Collections.ObjectModel.ObservableCollection<LocalManagement.Models.TagNode> Items { get; }
+
+        int ClickTagNodeId { get; }
+
+        void AddTag(LocalManagement.Models.TagNode selNode);
+
+        void EditTag(LocalManagement.Models.TagNode selNode);
+
+        void DeleteTag(LocalManagement.Models.TagNode selNode);
+    }
+
+    /// <summary>
     /// Routes key presses from several views to actions chosen by the configured shortcuts. The
     /// viewer and tag viewmodels are assigned from outside and may stay null.
     /// </summary>
@@ -25,13 +41,13 @@ namespace LocalManagement.Utils
 
         private InspirationBigPictureViewModel _inspirationBigPictureVm;
 
-        private TagViewModel _tagVm;
+        private ITagListViewModel _tagVm;
 
         public BigPictureViewModel BigPictureVm { get => _bigPictureVm; set => _bigPictureVm = value; }
 
         public InspirationBigPictureViewModel InspirationBigPictureVm { get => _inspirationBigPictureVm; set => _inspirationBigPictureVm = value; }
 
-        public TagViewModel TagVm { get => _tagVm; set => _tagVm = value; }
+        public ITagListViewModel TagVm { get => _tagVm; set => _tagVm = value; }
 
         /// <summary>
         /// 旧版渲染器筛选（Filter/RendererViewModel）

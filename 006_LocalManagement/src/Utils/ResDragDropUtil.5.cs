@@ -11,10 +11,10 @@ namespace LocalManagement.Utils
     public abstract partial class ResDragDropUtil
     {
         /// <summary>
-        /// Shows a modal picker over the candidate images in dic and returns the items the user
+        /// Shows a modal picker over the candidates in dic and returns the items the user
         /// chose, or null when the dialog does not return true.
         /// </summary>
-        private static async Task<List<CommonModel>> SelectPreview(DataType dataType, Dictionary<string, string> dic)
+        public static async Task<List<CommonModel>> ShowSelectDataTypeFilesWindow(DataType dataType, Dictionary<string, string> dic)
         {
             var name = dataType.ToString();
             var result = $"{name}Preview.jpg";
@@ -49,7 +49,7 @@ namespace LocalManagement.Utils
 
             var vm = new SelectItemViewModel(dic, result, tip, isLightCase);
             vm.IsLightCase = isLightCase;
-            var w = Win.ShowDialogAsync(vm, null, settings);
+            var w = Caliburn.Micro.IoC.Get<Caliburn.Micro.IWindowManager>().ShowDialogAsync(vm, null, settings);
 
             // Both false and null (the window closed without a result) count as cancelled and
             // yield null rather than an empty list.

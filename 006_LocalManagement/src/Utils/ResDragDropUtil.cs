@@ -125,7 +125,7 @@ namespace LocalManagement.Utils
 
 
                 // The clipboard gets the resource name before any drag starts.
-                Clipboard.SetData(DataFormats.Text, resInfo.Name);
+                Clipboard.SetData(DataFormats.Text, resInfo.ResName);
 
                 IsSelfDragDrop = true;
 
@@ -201,7 +201,7 @@ namespace LocalManagement.Utils
 
             var fileResInfo = new CommonResInfo();
 
-            fileResInfo.Name = Path.GetFileNameWithoutExtension(resInfo.Name);
+            fileResInfo.Name = Path.GetFileNameWithoutExtension(resInfo.ResName);
             fileResInfo.IsCreatedSecondTime = false;
             // The tag is the DataType's numeric value plus 10000, so a value of 3 gives "10003".
             fileResInfo.TagId = ((int)DataType + 10000).ToString();
@@ -268,7 +268,7 @@ namespace LocalManagement.Utils
                     return;
                 }
 
-                string fileName = thingInfo.Name;
+                string fileName = thingInfo.ResName;
 
                 // True only when ResPath equals Name exactly (ordinal, case-sensitive).
                 var reslut = NasUtil.Execute(() =>
@@ -283,7 +283,7 @@ namespace LocalManagement.Utils
                     return true;
                 });
 
-                Clipboard.SetData(DataFormats.Text, thingInfo.Name);
+                Clipboard.SetData(DataFormats.Text, thingInfo.ResName);
 
                 IsSelfDragDrop = true;
 

@@ -34,6 +34,7 @@ namespace SyviLix.SharedCore
             Covenant.Instance<IMgService>(GlobalInfo.Service);
             Covenant.Instance<IMgTip>(TipService.Instance);
             Covenant.RegisterSingleton(typeof(ISigninService), "SigninService", typeof(SigninService));
+            Covenant.RegisterPerRequest(typeof(AnnouncementViewModel), "AnnouncementViewModel", typeof(AnnouncementViewModel));
             Covenant.Singleton<ShellViewModel>();
 
             // The host fields PelneZa reads.

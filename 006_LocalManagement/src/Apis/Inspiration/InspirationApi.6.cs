@@ -15,8 +15,7 @@ namespace LocalManagement.Apis.Inspiration
         public async Task<WebResult<PageData<InspirationApiInfo>>> InspirationListNetwork(InspirationListParamInfo paramInfo)
         {
             string url = "";
-            // AccountType "1" picks the enterprise endpoints; any other value uses the personal
-            // ones.
+            // Enterprise accounts use the enterprise endpoints; others the personal ones.
             if (GlobalInfo.IsEnterprise)
             {
                 url = UrlInspirationEnterprise.ResList;

@@ -404,6 +404,21 @@ public partial class EnterpriseMyAddApi : IMyAddApi
     /// <summary>
     /// 资源添加常用或者置顶
     /// </summary>
+    public async Task<WebResult<LocalManagement.Models.V2.Api.ResTotalInfo>> GetResTotalAsync(DataType dataType)
+    {
+        return await GlobalInfo.Web.PostJsonAsync<WebResult<LocalManagement.Models.V2.Api.ResTotalInfo>>(UrlMyAddEnterprise.ResTotal, new { type_id = (int)dataType });
+    }
+
+    public async Task<WebResult> OftenUseOperateAsync(string ids, bool isOnline, bool isOftenUse)
+    {
+        return await GlobalInfo.Web.PostJsonAsync<WebResult>(UrlMyAddEnterprise.OftenUse, new { isOnline, id = ids, is_common_use = isOftenUse ? 1 : 0 });
+    }
+
+    public async Task<WebResult<LocalManagement.Models.V2.Api.CloudSpaceApiInfo>> GetCloudSpaceInfoAsync()
+    {
+        return await GlobalInfo.Web.PostJsonAsync<WebResult<LocalManagement.Models.V2.Api.CloudSpaceApiInfo>>(UrlMyAddEnterprise.CloudSpace, new { });
+    }
+
     public async Task<WebResult> ResSetTopAsync(bool isOnline, int id, bool isSetTop)
     {
         return await GlobalInfo.Web.PostJsonAsync<WebResult>(isOnline ? UrlMyAddEnterprise.DownResTop : UrlMyAddEnterprise.LocalResTop,

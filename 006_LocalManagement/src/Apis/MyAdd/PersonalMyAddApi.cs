@@ -279,6 +279,21 @@ namespace LocalManagement.Apis.MyAdd
             });
         }
 
+        public async Task<WebResult<LocalManagement.Models.V2.Api.ResTotalInfo>> GetResTotalAsync(DataType dataType)
+        {
+            return await HttpPostAsync<WebResult<LocalManagement.Models.V2.Api.ResTotalInfo>>(UrlMyAdd.ResTotal, new { type_id = (int)dataType });
+        }
+
+        public async Task<WebResult> OftenUseOperateAsync(string ids, bool isOnline, bool isOftenUse)
+        {
+            return await HttpPostAsync<WebResult>(UrlMyAdd.OftenUse, new { is_online = isOnline ? 1 : 0, id = ids, is_common_use = isOftenUse ? 1 : 0 });
+        }
+
+        public async Task<WebResult<LocalManagement.Models.V2.Api.CloudSpaceApiInfo>> GetCloudSpaceInfoAsync()
+        {
+            return await HttpPostAsync<WebResult<LocalManagement.Models.V2.Api.CloudSpaceApiInfo>>(UrlMyAdd.CloudSpace, new { });
+        }
+
         public async Task<WebResult> ResSetTopAsync(bool isOnline, int id, bool isSetTop)
         {
             // Both flags travel as 1 or 0: type 1 sets the resource on top and type 0 clears it.

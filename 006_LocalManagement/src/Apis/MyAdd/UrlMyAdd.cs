@@ -197,6 +197,21 @@ namespace LocalManagement.Apis.MyAdd
         public static string LocalResTop => $@"{ApiAddress.Main}{"/Stores/Count/LocalResTop"}";
 
         /// <summary>
+        /// 各列表资源数量
+        /// </summary>
+        public static string ResTotal => $@"{ApiAddress.Main}{"/Stores/Count/ResTotal"}";
+
+        /// <summary>
+        /// 设置/取消常用
+        /// </summary>
+        public static string OftenUse => $@"{ApiAddress.Main}{"/Stores/Count/OftenUse"}";
+
+        /// <summary>
+        /// 云存储空间信息
+        /// </summary>
+        public static string CloudSpace => $@"{ApiAddress.Main}{"/Stores/Upload/CloudSpace"}";
+
+        /// <summary>
         /// 设置机器备注
         /// </summary>
         public static string SetComputerRemark => $@"{ApiAddress.Main}{"/Stores/Count/SetComputerRemark"}";

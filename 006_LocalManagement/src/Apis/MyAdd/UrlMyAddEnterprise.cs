@@ -106,6 +106,9 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public static string DownResTop { get { return PelneZa.ApiAddress.Main + "/MyAdd/DownResTop"; } }
         public static string LocalResTop { get { return PelneZa.ApiAddress.Main + "/MyAdd/LocalResTop"; } }
+        public static string ResTotal { get { return PelneZa.ApiAddress.Main + "/MyAdd/ResTotal"; } }
+        public static string OftenUse { get { return PelneZa.ApiAddress.Main + "/MyAdd/OftenUse"; } }
+        public static string CloudSpace { get { return PelneZa.ApiAddress.Main + "/MyAdd/CloudSpace"; } }
         public static string SetComputerRemark { get { return PelneZa.ApiAddress.Main + "/MyAdd/SetComputerRemark"; } }
         /// <summary>
         /// 增加合成资源下载使用量

@@ -28,7 +28,7 @@ namespace LocalManagement.Utils.DragDropUtils
             }
             catch (Exception ex)
             {
-                Log4Helper.Error(typeof(DragDropHelper), "ContainsFilesDropList Exception.", ex);
+                PelneZa.GlobalInfo.Log.Error("ContainsFilesDropList Exception.", ex);
                 return false;
             }
         }
@@ -46,7 +46,7 @@ namespace LocalManagement.Utils.DragDropUtils
             }
             catch (Exception ex)
             {
-                Log4Helper.Error(typeof(DragDropHelper), "GetFileDropList Exception.", ex);
+                PelneZa.GlobalInfo.Log.Error("GetFileDropList Exception.", ex);
                 return false;
             }
 

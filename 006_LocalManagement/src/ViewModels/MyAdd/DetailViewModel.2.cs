@@ -33,18 +33,18 @@ namespace LocalManagement.ViewModels.MyAdd
             // resource type is shown instead of a path.
             if (ResInfo == null) // 新增
             {
-                SelClassify = TreeNode.CreateDefaultNode(DataType.res);
+                SelClassify = TreeNode.CreateDefaultNode(DataType.res, null);
                 SelClassifyName = SelClassify.Name;
                 return;
             }
 
             // Every classification of the resource data type is turned into a node keyed by
             // class_id, so a duplicate class_id keeps only the last one read.
-            List<LocalClassifyInfo> classifyList = GlobalCache.GetClassifyList(DataType.res);
+            List<LocalClassifyInfo> classifyList = GlobalCache.GetClassifyList(DataType.res, true);
             Dictionary<int, TreeNode> dic = new Dictionary<int, TreeNode>();
             foreach (LocalClassifyInfo classifyInfo in classifyList)
             {
-                TreeNode node = new TreeNode((DataType)classifyInfo.sync_type, classifyInfo.class_name,
+                TreeNode node = new TreeNode((DataType)classifyInfo.type_id, classifyInfo.class_name,
                     classifyInfo.class_id)
                 {
                     ParentId = classifyInfo.class_pid
@@ -52,9 +52,9 @@ namespace LocalManagement.ViewModels.MyAdd
                 dic[classifyInfo.class_id] = node;
             }
 
-            // A missing SecondClassId is mapped to -1, which matches no key, so the name and
+            // A missing class id is mapped to -1, which matches no key, so the name and
             // selected node are left as they were.
-            TreeNode valNode = dic.ContainsKey(ResInfo.SecondClassId ?? -1) ? dic[ResInfo.SecondClassId ?? -1] : null;
+            TreeNode valNode = dic.ContainsKey(ResInfo.ResApiInfo?.class_id ?? -1) ? dic[ResInfo.ResApiInfo?.class_id ?? -1] : null;
             if (valNode == null)
             {
                 return;
@@ -81,7 +81,7 @@ namespace LocalManagement.ViewModels.MyAdd
             SelClassifyName = path;
             // This is the same node as valNode; the displayed name is the full path while the
             // selected node is only the leaf.
-            SelClassify = dic[ResInfo.SecondClassId ?? -1];
+            SelClassify = dic[ResInfo.ResApiInfo?.class_id ?? -1];
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // carousel.
             if (e.ClickCount > 1)
             {
-                var windowVm = WindowUtil.GetWindowDataContext<ResDetailMainViewModel>(); // 所属窗口DataContext
+                var windowVm = WindowUtil.GetWindowDataContext<PelneZa.ViewModels.Detail.ResDetailMainViewModel>(); // 所属窗口DataContext
 
                 if (windowVm != null)
                 {
@@ -193,7 +193,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
                 #region 统计日志
                 // The double click is logged even when the owning window is not found.
-                DataCountUtil.Add((int) BehaviorUid.DetailViewDoubleClick);
+                GlobalCache.RecordUserBehavior(BehaviorUid.DetailViewDoubleClick);
                 #endregion
 
                 return;
@@ -217,7 +217,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 return;
             }
 
-            SetLocalResDragDataObject(ResInfo);
+            ResDragDropUtil.QueryContinueDrag(ResInfo);
         }
 
         /// <summary>
@@ -228,7 +228,7 @@ namespace LocalManagement.ViewModels.MyAdd
             #region 统计日志
             // The button use is logged before the null check, so clicks made with no resource
             // loaded still count.
-            DataCountUtil.Add((int) BehaviorUid.DetailViewSearchPicBtn);
+            GlobalCache.RecordUserBehavior(BehaviorUid.DetailViewSearchPicBtn);
             #endregion
 
             if (ResInfo == null)
@@ -237,7 +237,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             // The search uses the relative path of the picture currently shown in the carousel.
-            SearchPictureFromBaiDu(false, ResInfo.DataType, SelImageItem.RelativePath);
+            GlobalCache.SearchPicture(false, ResInfo.DataType, SelImageItem.ImageRelativePath);
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             #region 统计日志
             // Logged before the null check, like the other toolbar actions.
-            DataCountUtil.Add((int) BehaviorUid.DetailViewDownResFromCloudBtn);
+            GlobalCache.RecordUserBehavior(BehaviorUid.DetailViewDownResFromCloudBtn);
             #endregion
 
             if (ResInfo == null)
@@ -264,7 +264,7 @@ namespace LocalManagement.ViewModels.MyAdd
         public void UploadToCloud()
         {
             #region 统计日志
-            DataCountUtil.Add((int) BehaviorUid.DetailViewUploadToCloudBtn);
+            GlobalCache.RecordUserBehavior(BehaviorUid.DetailViewUploadToCloudBtn);
             #endregion
 
             if (ResInfo == null)
@@ -359,7 +359,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     {
                         // The first existing file ends the search; definitions later in the list
                         // are never looked at.
-                        fileDetailInfo = await GetFileDetailAsync(filePath[0], false);
+                        fileDetailInfo = await GetFileDetail(false, filePath[0]);
                         break;
                     }
 
@@ -371,7 +371,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     continue;
                 }
 
-                fileDetailInfo = await GetFileDetailAsync(path, false);
+                fileDetailInfo = await GetFileDetail(false, path);
                 break;
             }
 

@@ -69,7 +69,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 return;
             }
-            PanoramaDetailApiInfo detail = await GetPanoramaDetail(ResInfo);
+            PanoramaDetailApiInfo detail = await GetPanoramaDetailAsync(ResInfo);
             // A null detail passes a null URL on, and the tip is shown anyway.
             GlobalCache.OpenBrowserUrl(detail?.edit_url);
             GlobalInfo.Tip.ShowCenterTip(Properties.Resources.EditPanoramaTip);

@@ -71,18 +71,18 @@ namespace LocalManagement.ViewModels.MyAdd
             // folders.
             foreach (var f in nonEmptyFolders)
             {
-                FileItems.Add(await GetFileDetailAsync(f, false));
+                FileItems.Add(await GetFileDetail(false, f));
             }
 
             //本地文件
             foreach (var f in addFiles)
             {
-                FileItems.Add(await GetFileDetailAsync(f, true));
+                FileItems.Add(await GetFileDetail(true, f));
             }
 
             foreach (var f in otherFolders)
             {
-                FileItems.Add(await GetFileDetailAsync(f, false));
+                FileItems.Add(await GetFileDetail(false, f));
             }
         }
     }

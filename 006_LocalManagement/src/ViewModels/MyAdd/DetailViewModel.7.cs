@@ -65,7 +65,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public async void OpenPanorama()
         {
-            var res = await DetailViewModel.GetPanoramaDetail(ResInfo);
+            var res = await DetailViewModel.GetPanoramaDetailAsync(ResInfo);
             // A null result gives a null url to the browser call, and the message below still
             // shows.
             GlobalCache.OpenBrowserUrl(res?.view_url);

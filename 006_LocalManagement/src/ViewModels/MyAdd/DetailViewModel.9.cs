@@ -53,7 +53,7 @@ namespace LocalManagement.ViewModels.MyAdd
             ResName = ResApiInfo.ResName;
 
             ImageItems.Clear();
-            if (ResInfo.IsHaveSourceFile())
+            if (ResInfo.IsHaveSourceFile)
             {
                 // Images come from the resource's own list; the cached cover is only a fallback
                 // when that list is empty or there is no source file.
@@ -72,7 +72,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // first image, else null.
             if (SelImageItem == null)
             {
-                SelImageItem = ImageItems.FirstOrDefault(x => x.IsCover) ?? ImageItems.FirstOrDefault();
+                SelImageItem = ImageItems.FirstOrDefault(x => x.IsCover == 1) ?? ImageItems.FirstOrDefault();
             }
 
             IsShowPreviousPictureBtn = false;
@@ -112,7 +112,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             RendererItems.Clear();
-            IsHaveSourceFile = ResInfo.IsHaveSourceFile();
+            IsHaveSourceFile = ResInfo.IsHaveSourceFile;
             IsPictureHaveSourceFile = ResInfo.IsPictureRes() && IsHaveSourceFile;
             if (IsHaveSourceFile)
             {
@@ -126,7 +126,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     foreach (var renderer in ResInfo.RendererList)
                     {
                         // Renderers whose type id has no match in the cached list are skipped.
-                        var rendererType = rendererTypes.FirstOrDefault(t => t.Id == renderer.TypeId);
+                        var rendererType = rendererTypes.FirstOrDefault(t => t.Id.ToString() == renderer.RendererId);
                         if (rendererType != null)
                         {
                             RendererItems.Add(new CommonModel(0, rendererType.Name, false, false, renderer, null));

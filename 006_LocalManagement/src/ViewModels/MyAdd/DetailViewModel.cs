@@ -428,7 +428,7 @@ namespace LocalManagement.ViewModels.MyAdd
         public void OpenRightMenu()
         {
             // Uses whatever menu model is assigned at the time of the call.
-            ShowRightMenu(this.RightMenuViewModel);
+            this.RightMenuViewModel.Show();
         }
 
         /// <summary>

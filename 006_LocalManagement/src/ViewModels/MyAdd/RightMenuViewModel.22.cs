@@ -94,7 +94,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             if (!LocalManagement.Utils.PermissionUtil.IsCanOperate(DataType, OperateType.editRes, true))
                 return;
-            PanoramaDetailApiInfo panoramaDetailApiInfo = await DetailViewModel.GetPanoramaDetail(ResInfo);
+            PanoramaDetailApiInfo panoramaDetailApiInfo = await DetailViewModel.GetPanoramaDetailAsync(ResInfo);
             string panoramaUrl;
             if (panoramaDetailApiInfo == null)
             {

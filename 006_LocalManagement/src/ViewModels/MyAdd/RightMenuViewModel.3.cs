@@ -136,7 +136,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             var renderTypeList = GlobalCache.GetRendererTypeList(DataType, true);
-            // i is 1-based because it is matched against RendererTypeId and shown in the label;
+            // i is 1-based because it is matched against RendererId and shown in the label;
             // list position i-1 is assumed to line up with renderer type id i.
             for (int i = 1; i <= renderTypeList.Count; i++)
             {
@@ -150,7 +150,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
                 // A renderer type with no entry for this item adds no menu rows, so the four
                 // renderer lists only hold types the item actually has.
-                var rendererPath = ResInfo.RendererList.FirstOrDefault(r => r.RendererTypeId == i);
+                var rendererPath = ResInfo.RendererList.FirstOrDefault(r => r.RendererId == i.ToString());
                 if (rendererPath == null)
                 {
                     continue;

@@ -171,7 +171,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     }
                     catch (Exception ex)
                     {
-                        GlobalInfo.Log.Error(MethodBase.GetCurrentMethod(),
+                        GlobalInfo.Log.Error(
                             title + ResourceStrings.ResourceLookup.GetResource(22540), ex);
                         context.Selection.Thing.ShowStatusMsg(title + (string)ResourceStrings.ResourceLookup.GetResource(22342),
                             (string)ResourceStrings.ResourceLookup.GetResource(22540) + ex.Message, false);

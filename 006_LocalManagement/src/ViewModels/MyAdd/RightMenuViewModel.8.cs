@@ -115,7 +115,7 @@ namespace LocalManagement.ViewModels.MyAdd
                                 .Select(X => X.PPath).ToHashSet();
                             if (ps.Any())
                             {
-                                SetMaxVersions(matcher.Location, string.Join(',', ps));
+                                SetMaxVersions(matcher.Location, string.Join(",", ps));
                             }
                         }
 
@@ -131,7 +131,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     {
                         // An exception affects only this renderer; the loop continues with the
                         // next one and this renderer is not counted.
-                        GlobalInfo.Log.Error("Build", statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22540), e);
+                        GlobalInfo.Log.Error(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22540), e);
                         context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), (string)ResourceStrings.ResourceLookup.GetResource(22540) + e.Message, false);
                     }
                 }

@@ -7,6 +7,6 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
         /// <summary>
         /// The drop preview shown over the target while dragging, or null.
         /// </summary>
-        private FrameworkElementAdorner mDropPreviewAdorner;
+        protected FrameworkElementAdorner mDropPreviewAdorner;
     }
 }

@@ -21,6 +21,16 @@ namespace LocalManagement.Utils.DragDropUtils.TreeUtils
 
         private CategoryTreeViewItemDragDropBehavior _behaviorTypo;
 
+        /// <summary>
+        /// The adorner layer the drop-insertion adorner of this item is drawn on.
+        /// </summary>
+        public System.Windows.Documents.AdornerLayer AssociatedObject => System.Windows.Documents.AdornerLayer.GetAdornerLayer(this);
+
+        /// <summary>
+        /// A drag event is handled by the item it was raised on.
+        /// </summary>
+        public bool ShouldHandleDragEvent(object sender) => ReferenceEquals(sender, this);
+
         public void EnterDropModeAction(object dataObj)
         {
         }

@@ -152,7 +152,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                 return false;
             }
 
-            if (Enterprise.IsInEnterprise & isRelated)
+            if (GlobalCache.IsEnterprise & isRelated)
             {
                 this.ShowMessage(GlobalRes.M_没有高级账号);
                 return false;
@@ -212,13 +212,13 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
             // 3221225472 bytes is 3 × 1024³, i.e. 3 GiB. Copy mode needs at least this much free
             // space on the disk that holds the database file.
             long minFreeSpace = 3221225472L;
-            var isEnterprise = Enterprise.IsInEnterprise;
+            var isEnterprise = GlobalCache.IsEnterprise;
             var userId = GlobalRt.UserId.GetInt();
 
             IMyAddDb db;
-            if (Enterprise.IsInEnterprise)
+            if (GlobalCache.IsEnterprise)
             {
-                if (Enterprise.IsUseMySql)
+                if (GlobalCache.UseMySql)
                 {
                     if (!Enterprise.MySqlConfig.IsValid)
                     {
@@ -278,7 +278,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                     var resId = Guid.NewGuid().ToString(GlobalRes.P_GuidFormat);
                     var resRelDir = db.ResRelDir + GlobalRes.P_目录分隔符 + resId;
 
-                    if (!Enterprise.IsInEnterprise)
+                    if (!GlobalCache.IsEnterprise)
                     {
                         if (isRelated)
                         {

@@ -8,6 +8,7 @@ using System.Windows;
 using Caliburn.Micro;
 using PelneZa;
 using LocalManagement.Models;
+using LocalManagement.Utils;
 
 namespace LocalManagement.ViewModels.MyAdd.Batch
   {
@@ -157,7 +158,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
         }
 
       var sourceFileItems = Misc.GetCommonData(DataType, false, paths.ToArray());
-      var archiveItems    = Misc.GetCompressFiles(false, paths.ToArray());
+      var archiveItems    = FileDropUtil.GetCompressFiles(false, paths);
       var dirItems        = paths.Where(Directory.Exists).ToList();
       // Loose source files cannot be mixed with archives or folders. IsSingleFile selects Query2
       // or Query4.

@@ -19,7 +19,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
     /// <summary>
     /// 标签视图
     /// </summary>
-    public class TagViewModel : ScreenEx
+    public class TagViewModel : ScreenEx, LocalManagement.Utils.ITagListViewModel
     {
         /// <summary>
         /// 是否已请求加载过数据

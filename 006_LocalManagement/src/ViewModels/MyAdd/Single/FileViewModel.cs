@@ -45,6 +45,14 @@ namespace LocalManagement.ViewModels.MyAdd.Single
         }
 
         /// <summary>
+        /// 构造单个添加页的文件视图模型
+        /// </summary>
+        public FileViewModel(SingleAddViewModel singleAddViewModel) : this(singleAddViewModel.DataType)
+        {
+            this._singleAddViewModel = singleAddViewModel;
+        }
+
+        /// <summary>
         /// 构造文件视图模型
         /// </summary>
         /// <param name="dataType">数据类型</param>

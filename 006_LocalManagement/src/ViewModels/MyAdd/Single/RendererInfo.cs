@@ -293,7 +293,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             // Nothing usable was found, so report the supported suffixes and leave Paths as it is.
             if (!renameFiles.Any())
             {
-                FileViewModel.SaveResUrlXml(ResourceStrings.ResourceLookup.GetResource(24886) + string.Join(',', suffixes) + ResourceStrings.ResourceLookup.GetResource(18366));
+                FileViewModel.SaveResUrlXml(ResourceStrings.ResourceLookup.GetResource(24886) + string.Join(",", suffixes) + ResourceStrings.ResourceLookup.GetResource(18366));
                 return;
             }
 

@@ -204,7 +204,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                                     var outputFiles = ConstUtil.GetDataSourceFile(dataType, dir).Select(t=>new PathInfo(t)).ToList();
                                     // Unlike the multi-archive branch, this assigns even when no
                                     // source files are found, giving an empty string.
-                                    rendererPath.MaxVersions = string.Join(',',outputFiles.Select(t=>t.MaxVersion));
+                                    rendererPath.MaxVersions = string.Join(",",outputFiles.Select(t=>t.MaxVersion));
                                 }
                                 CopyCompressedSubDirToParent(dir, sourceFile, copyMapsType, textureDir);
                             }

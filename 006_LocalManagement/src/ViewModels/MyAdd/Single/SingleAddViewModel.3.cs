@@ -126,7 +126,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 // list is saved as whatever GetRendererDic returns for a null item list.
                 if (rendererDic.Any())
                 {
-                    List<string> rendererIds = GlobalCache.GetRendererTypeList(DataType, true).Select(o => o.RendererId).ToList();
+                    List<string> rendererIds = GlobalCache.GetRendererTypeList(DataType, true).Select(o => o.Id.ToString()).ToList();
                     string unsupportedName = "";
                     foreach (var item in rendererDic)
                     {
@@ -138,7 +138,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                         // Each unsupported renderer overwrites the previous name, so the message
                         // shows the last one found. If no renderer entry matches the id, the name
                         // is null and the save continues.
-                        unsupportedName = item.Key.Renderers.FirstOrDefault(o => o.RendererId == rendererId)?.Key;
+                        unsupportedName = item.Key.Renderers.FirstOrDefault(o => o.Id.ToString() == rendererId)?.Key;
                     }
                     if (!string.IsNullOrEmpty(unsupportedName))
                     {
@@ -160,7 +160,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             // The same id names the resource record and its folder under the personal database
             // folder. The enterprise path leaves folderPath empty.
             string id = Guid.NewGuid().ToString(ResourceStrings.ResourceLookup.GetResource(8998));
-            MyAddDbUtil dbUtil;
+            IMyAddDb dbUtil;
             if (GlobalCache.IsEnterprise)
             {
                 dbUtil = new EnterpriseMyAddDbUtil(false);

@@ -554,7 +554,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 List<string> lst = new List<string>();
                 foreach (var e in ee)
                 {
-                    var texts = e.Split(";", StringSplitOptions.None);
+                    var texts = e.Split(new[] { ";" }, StringSplitOptions.None);
                     // A line is kept only if it has exactly three fields, its second field is an
                     // existing directory, and that field differs from the third; all other lines
                     // are dropped.
