@@ -66,6 +66,8 @@ namespace PelneZa
         Panorama = 21,
 
         // 以下为各模块用到的其余类型
+        作品,
+        Bangumi,
         Atlas,
         Bar,
         Course,

@@ -67,6 +67,11 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 已登录用户的数据（登录或刷新账户数据时设置）
+        /// </summary>
+        public static SigninData SigninData { get; set; }
+
+        /// <summary>
         /// 公司信息
         /// </summary>
         public static CompanyInfo CompanyInfo { get; set; }

@@ -22,6 +22,11 @@ namespace PelneZa
             return jsonString;
         }
 
+        /// <summary>
+        /// 按匿名类型的样子解析 JSON
+        /// </summary>
+        public static T JsonToAnonymousType<T>(string json, T anonymousTypeObject) => Newtonsoft.Json.JsonConvert.DeserializeAnonymousType(json, anonymousTypeObject);
+
         public static T JsonDeserialize<T>(string jsonString)
         {
             T obj;

@@ -9,6 +9,7 @@ namespace PelneZa.Enums
         Large,
         Model,
         Search,
-        Upload
+        Upload,
+        详情页
     }
 }
