@@ -80,6 +80,11 @@ namespace PelneZa
         /// <summary>
         /// A byte count as text: 512 gives "512B", 1536 gives "1.50KB", 3145728 gives "3.00MB".
         /// </summary>
+        /// <summary>
+        /// 同 <see cref="GetFileSizeString"/>
+        /// </summary>
+        public static string FormatFileSize(long bytes) => GetFileSizeString(bytes);
+
         public static string GetFileSizeString(long size)
         {
             string[] units = { "B", "KB", "MB", "GB", "TB" };

@@ -91,6 +91,21 @@ namespace LocalManagement
         public static void ConsoleDebug(string message) => GlobalInfo.Log.Debug(message);
 
         /// <summary>
+        /// 是否调试状态（调试版本）
+        /// </summary>
+        public static bool IsDebug
+        {
+            get
+            {
+#if DEBUG
+                return true;
+#else
+                return false;
+#endif
+            }
+        }
+
+        /// <summary>
         /// 本地插件配置（LocalPlugin.xml）
         /// </summary>
         public static XmlConfigUtil LocalPluginConfig => localPluginConfig ?? (localPluginConfig = new XmlConfigUtil(Path.Combine(GlobalInfo.DataPath, "LocalPlugin.xml"), "LocalPlugin"));
@@ -611,6 +626,19 @@ namespace LocalManagement
         #endregion
 
         #region【8】获取当前数据类型的关联列表
+        /// <summary>
+        /// 获取模块主视图模型（壳中打开的第一个 MainViewModel）
+        /// </summary>
+        public static MainViewModel GetMainViewModel()
+        {
+            var result = GlobalInfo.Service.Invoke("ShellViewModel");
+            if (result.IsOk && result.Data is IEnumerable<IScreen> enumerable)
+            {
+                return enumerable.OfType<MainViewModel>().FirstOrDefault();
+            }
+            return null;
+        }
+
         public static AppViewModel GetAppViewModel(DataType dataType)
         {
             // Returns the first view model for the type, or null when none is open.

@@ -368,5 +368,15 @@ namespace LocalManagement.Controls
             SetPromptText();
         }
 
+        /// <summary>
+        /// 清理错误提示
+        /// </summary>
+        public void ClearErrorTip()
+        {
+            var expression = GetBindingExpression(TextProperty);
+            if (expression != null)
+                Validation.ClearInvalid(expression);
+        }
+
     }
 }

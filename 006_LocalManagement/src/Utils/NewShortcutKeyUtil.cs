@@ -3,9 +3,7 @@ using PelneZa;
 using PelneZa.Options.ViewModels;
 using LocalManagement.Interfaces;
 using LocalManagement.ViewModels;
-using LocalManagement.ViewModels.MyAdd.Inspiration.Windows;
 using LocalManagement.ViewModels.MyAdd.Windows;
-using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
 using System;
 using System.Linq;
 using System.Windows;
@@ -34,20 +32,21 @@ namespace LocalManagement.Utils
     /// Routes key presses from several views to actions chosen by the configured shortcuts. The
     /// viewer and tag viewmodels are assigned from outside and may stay null.
     /// </summary>
-    public class NewShortcutKeyUtil
+    public partial class NewShortcutKeyUtil
     {
 
         private BigPictureViewModel _bigPictureVm;
-
-        private InspirationBigPictureViewModel _inspirationBigPictureVm;
 
         private ITagListViewModel _tagVm;
 
         public BigPictureViewModel BigPictureVm { get => _bigPictureVm; set => _bigPictureVm = value; }
 
-        public InspirationBigPictureViewModel InspirationBigPictureVm { get => _inspirationBigPictureVm; set => _inspirationBigPictureVm = value; }
-
         public ITagListViewModel TagVm { get => _tagVm; set => _tagVm = value; }
+
+        /// <summary>
+        /// 快捷键设置（选项页的快捷键模型）
+        /// </summary>
+        public static ShortcutKeyViewModel ShortcutKeys { get; set; } = new ShortcutKeyViewModel();
 
         /// <summary>
         /// 旧版渲染器筛选（Filter/RendererViewModel）
@@ -101,71 +100,28 @@ namespace LocalManagement.Utils
             var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
             // The settings are read on every key press, so changed shortcuts apply without
             // re-subscribing the handler.
-            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+            var 组信息 = ShortcutKeys;
 
             // These are separate ifs, not else-ifs, so two actions bound to the same key both run.
             // Handled is never set, so the key keeps routing to other handlers.
-            if (IsKeyDown(组信息.刷新, currentVirtualKey))
-            {
-                // With no selected panel or list, the null-conditional chain skips the action.
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.RefreshImageList(false, null, null);
-            }
-            if (IsKeyDown(组信息.Escape, currentVirtualKey))
+            if (IsKeyDown(组信息.CloseWindow, currentVirtualKey))
             {
                 Caliburn.Micro.IoC.Get<IMgService>().Invoke("hfHideWindowByGesture");
             }
-            if (IsKeyDown(组信息.获取选中资源标签, currentVirtualKey))
-            {
-                var imageViewModel = GlobalCache.GetSelectedDataTypeContentPanel()?.ImageListContent?.ImageViewModel;
-                if (imageViewModel != null)
-                {
-                    var selectedItems = imageViewModel.GetSelectedItems();
-                    if (selectedItems.Any())
-                    {
-                        if (selectedItems.Count == 1)
-                        {
-                            // This handler is async void. The search check below runs only after
-                            // the tag edit's await completes, and an exception from it reaches the
-                            // dispatcher.
-                            await LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.TagViewModel.ModifyResTags(selectedItems.First());
-                        }
-                        else
-                        {
-                            // The first item's DataType is used for the whole selection.
-                            await LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.TagViewModel.BatchModifyResTags(selectedItems.First().DataType, selectedItems);
-                        }
-                    }
-                }
-            }
-            if (IsKeyDown(组信息.搜索或新建标签, currentVirtualKey))
-            {
-                var imageListContent = GlobalCache.GetSelectedDataTypeContentPanel()?.GetImageListContent();
-                imageListContent?.FocusSearchTextBox();
-            }
+            // The actions on the selected panel of the new UI are in the V2 piece.
+            this.SelectedPanel_KeyDown(currentVirtualKey, 组信息);
         }
 
+        partial void SelectedPanel_KeyDown(int currentVirtualKey, ShortcutKeyViewModel 组信息);
 
         public void ImageList_KeyDown(object sender, KeyEventArgs e)
         {
             var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
-            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+            var 组信息 = ShortcutKeys;
 
-            // In this list the 删除分类 shortcut deletes the selected items, not a category.
-            if (IsKeyDown(组信息.删除分类, currentVirtualKey))
-            {
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.DeleteSelectedItems();
-            }
-            if (IsKeyDown(组信息.复制ID, currentVirtualKey))
-            {
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.CopyId();
-            }
-            if (IsKeyDown(组信息.滚动到顶部, currentVirtualKey))
+            // Deleting and copying act on the selected panel of the new UI (V2 piece).
+            this.SelectedImageList_KeyDown(currentVirtualKey, 组信息);
+            if (IsKeyDown(组信息.SwitchUpOnList, currentVirtualKey))
             {
                 // Nothing scrolls unless the sender is a DependencyObject and GetVisualChild finds
                 // a ScrollViewer under it.
@@ -175,7 +131,7 @@ namespace LocalManagement.Utils
                     scrollViewer?.ScrollToTop();
                 }
             }
-            if (IsKeyDown(组信息.滚动到底部, currentVirtualKey))
+            if (IsKeyDown(组信息.SwitchDownOnList, currentVirtualKey))
             {
                 if (sender is DependencyObject dependencyObject)
                 {
@@ -187,96 +143,57 @@ namespace LocalManagement.Utils
 
         }
 
-        public void Classify_KeyDown(object sender, KeyEventArgs e)
-        {
-            var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
-            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
-
-            if (IsKeyDown(组信息.上移分类, currentVirtualKey))
-            {
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.MoveUpClassify();
-            }
-            if (IsKeyDown(组信息.下移分类, currentVirtualKey))
-            {
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.MoveDownClassify();
-            }
-            if (IsKeyDown(组信息.新增分类, currentVirtualKey))
-            {
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.AddLevelClassify();
-            }
-            if (IsKeyDown(组信息.删除分类, currentVirtualKey))
-            {
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.DeleteClassify();
-            }
-            if (IsKeyDown(组信息.分类改名, currentVirtualKey))
-            {
-                var dtc = GlobalCache.GetSelectedDataTypeContentPanel();
-                var imageListContent = dtc?.GetImageListContent();
-                imageListContent?.ModifyClassifyName();
-            }
-
-        }
+        partial void SelectedImageList_KeyDown(int currentVirtualKey, ShortcutKeyViewModel 组信息);
 
         public void BigImage_KeyDown(object sender, KeyEventArgs e)
         {
             var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
-            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+            var 组信息 = ShortcutKeys;
 
-            // Both viewers get the call; whichever reference is null is skipped, and if both are
-            // set both move.
-            if (IsKeyDown(组信息.上一张, currentVirtualKey))
+            // Both viewers get the call (the inspiration viewer's in the V2 piece); whichever
+            // reference is null is skipped, and if both are set both move.
+            this.InspirationBigImage_KeyDown(currentVirtualKey, 组信息);
+            if (IsKeyDown(组信息.SwitchLeftOnList, currentVirtualKey))
             {
                 BigPictureVm?.PreviousPicture();
-                InspirationBigPictureVm?.PreviousPicture();
             }
-            if (IsKeyDown(组信息.下一张, currentVirtualKey))
+            if (IsKeyDown(组信息.SwitchRightOnList, currentVirtualKey))
             {
                 BigPictureVm?.NextPicture();
-                InspirationBigPictureVm?.NextPicture();
             }
-            if (IsKeyDown(组信息.提高分辨率, currentVirtualKey))
+            if (IsKeyDown(组信息.ModelPageDown, currentVirtualKey))
             {
-                BigPictureVm?.SwitchRes(true);
-                InspirationBigPictureVm?.NextPicture();
+                BigPictureVm?.SwitchRes(true, GlobalCache.GetMainViewModel());
             }
-            if (IsKeyDown(组信息.降低分辨率, currentVirtualKey))
+            if (IsKeyDown(组信息.ModelPageUp, currentVirtualKey))
             {
-                BigPictureVm?.SwitchRes(false);
-                InspirationBigPictureVm?.PreviousPicture();
+                BigPictureVm?.SwitchRes(false, GlobalCache.GetMainViewModel());
             }
-            if (IsKeyDown(组信息.切换原图, currentVirtualKey))
+            if (IsKeyDown(组信息.ModelPageSwitchOnView, currentVirtualKey))
             {
-                BigPictureVm?.SwitchRes(true);
-                InspirationBigPictureVm?.NextPicture();
+                BigPictureVm?.SwitchRes(true, GlobalCache.GetMainViewModel());
             }
 
 
 
         }
 
+        partial void InspirationBigImage_KeyDown(int currentVirtualKey, ShortcutKeyViewModel 组信息);
+
         public void RendererList_KeyDown(object sender, KeyEventArgs e)
         {
             var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
-            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+            var 组信息 = ShortcutKeys;
 
-            if (IsKeyDown(组信息.新增分类, currentVirtualKey))
+            if (IsKeyDown(组信息.NewClassification, currentVirtualKey))
             {
                 RendererVm.AddRenderer(RendererVm.Items.FirstOrDefault(t => t.Id == RendererVm.ClickRendererNodeId));
             }
-            if (IsKeyDown(组信息.删除分类, currentVirtualKey))
+            if (IsKeyDown(组信息.DeleteOnMouseFocus, currentVirtualKey))
             {
                 RendererVm.DeleteRenderer(RendererVm.Items.FirstOrDefault(t => t.Id == RendererVm.ClickRendererNodeId));
             }
-            if (IsKeyDown(组信息.分类改名, currentVirtualKey))
+            if (IsKeyDown(组信息.RenameOnMouseFocus, currentVirtualKey))
             {
                 RendererVm.EditRenderer(RendererVm.Items.FirstOrDefault(t => t.Id == RendererVm.ClickRendererNodeId));
             }
@@ -285,25 +202,25 @@ namespace LocalManagement.Utils
         public void LocalClassify_KeyDown(object sender, KeyEventArgs e)
         {
             var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
-            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+            var 组信息 = ShortcutKeys;
 
-            if (IsKeyDown(组信息.上移分类, currentVirtualKey))
+            if (IsKeyDown(组信息.ClassificationMoveUp, currentVirtualKey))
             {
                 LocalClassifyVm.MoveUpClassify();
             }
-            if (IsKeyDown(组信息.下移分类, currentVirtualKey))
+            if (IsKeyDown(组信息.ClassificationMoveDown, currentVirtualKey))
             {
                 LocalClassifyVm.MoveDownClassify();
             }
-            if (IsKeyDown(组信息.新增分类, currentVirtualKey))
+            if (IsKeyDown(组信息.NewClassification, currentVirtualKey))
             {
                 LocalClassifyVm.AddLevelClassify();
             }
-            if (IsKeyDown(组信息.删除分类, currentVirtualKey))
+            if (IsKeyDown(组信息.DeleteOnMouseFocus, currentVirtualKey))
             {
                 LocalClassifyVm.DeleteClassify();
             }
-            if (IsKeyDown(组信息.分类改名, currentVirtualKey))
+            if (IsKeyDown(组信息.RenameOnMouseFocus, currentVirtualKey))
             {
                 LocalClassifyVm.ModifyClassifyName();
             }
@@ -312,19 +229,19 @@ namespace LocalManagement.Utils
         public void TagList_KeyDown(object sender, KeyEventArgs e)
         {
             var currentVirtualKey = KeyInterop.VirtualKeyFromKey(e.Key);
-            var 组信息 = Caliburn.Micro.IoC.Get<IOptionsService>().写入选项.快捷键设置;
+            var 组信息 = ShortcutKeys;
 
             // TagVm has no null check, so it must be assigned before this handler is attached.
             // FirstOrDefault passes null when no item has ClickTagNodeId.
-            if (IsKeyDown(组信息.新增分类, currentVirtualKey))
+            if (IsKeyDown(组信息.NewClassification, currentVirtualKey))
             {
                 TagVm.AddTag(TagVm.Items.FirstOrDefault(e => e.Id == TagVm.ClickTagNodeId));
             }
-            if (IsKeyDown(组信息.删除分类, currentVirtualKey))
+            if (IsKeyDown(组信息.DeleteOnMouseFocus, currentVirtualKey))
             {
                 TagVm.DeleteTag(TagVm.Items.FirstOrDefault(e => e.Id == TagVm.ClickTagNodeId));
             }
-            if (IsKeyDown(组信息.分类改名, currentVirtualKey))
+            if (IsKeyDown(组信息.RenameOnMouseFocus, currentVirtualKey))
             {
                 TagVm.EditTag(TagVm.Items.FirstOrDefault(e => e.Id == TagVm.ClickTagNodeId));
             }

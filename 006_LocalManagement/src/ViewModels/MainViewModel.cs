@@ -94,9 +94,9 @@ namespace LocalManagement.ViewModels
         }
 
         /// <summary>
-        /// 新版界面（V2）的根
+        /// 新版界面（V2）的根，由 V2 部分创建（见 ViewModels/V2/GlobalCache.V2.cs）
         /// </summary>
-        public LocalManagement.ViewModels.V2.RootViewModel RootViewModel { get; set; }
+        partial void CreateRootViewModel();
 
         public override void LoadData()
         {
@@ -105,7 +105,7 @@ namespace LocalManagement.ViewModels
             // AppViewModel is created before the services and refresh event are registered, since
             // their handlers read it.
             this.AppViewModel = new AppViewModel(this.CurrentDataType, true, this.SearchResInfo);
-            this.RootViewModel = new LocalManagement.ViewModels.V2.RootViewModel(this.SearchResInfo);
+            this.CreateRootViewModel();
 
             this.InitService();
 

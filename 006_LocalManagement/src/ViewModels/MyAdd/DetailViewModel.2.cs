@@ -90,51 +90,22 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="newRemark"></param>
         public async void EditResRemark(string newRemark)
         {
-            // The lock covers only the null check; ResInfo is read again after each await without
-            // it.
-            lock (this)
+            if (ResInfo == null)
             {
-                if (ResInfo == null)
-                {
-                    return;
-                }
+                return;
             }
 
-            EditResApiInfo editResApiInfo = new EditResApiInfo();
-            editResApiInfo.id = ResInfo.Id;
-            editResApiInfo.memo = newRemark;
-            EditResApiResult editResApiResult = await EditResApi(editResApiInfo);
-            if (editResApiResult == null || editResApiResult.code != 0)
+            SyncParamInfo syncParam = new SyncParamInfo();
+            syncParam.LocalResId = ResApiInfo.local_res_id;
+            syncParam.Remark = newRemark;
+            if (!await SyncResUtil.PushResBaseInfoToCloud(syncParam))
             {
                 MessageBox.Show("编辑失败！");
                 return;
             }
 
-            // The local cache is refreshed from the server even when that fails, and the remark is
-            // then fetched again separately so the screen shows the value the server stored.
-            ThingInfo info = RefreshCacheResByServer(ResInfo.Id);
-            if (info == null)
-            {
-                MessageBox.Show("编辑成功，但刷新本地资源缓存失败");
-            }
-
-            GetResUiApiInfo getResUiDetail = new GetResUiApiInfo();
-            getResUiDetail.id = ResInfo.Id;
-            var getResUiDetailResPonse = await API.SendAsync(getResUiDetail);
-            if (getResUiDetailResPonse == null)
-            {
-                return;
-            }
-
-            GetResUiApiResult resUiResult =
-                JsonConvert.DeserializeObject<GetResUiApiResult>(getResUiDetailResPonse.ResultJson);
-            if (resUiResult == null)
-            {
-                return;
-            }
-
-            // A null memo from the server is shown as an empty remark.
-            ResInfo.Remark = resUiResult.item.memo ?? "";
+            ResApiInfo.remark = newRemark;
+            ResRemark = newRemark;
         }
 
         /// <summary>
@@ -179,7 +150,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // carousel.
             if (e.ClickCount > 1)
             {
-                var windowVm = WindowUtil.GetWindowDataContext<PelneZa.ViewModels.Detail.ResDetailMainViewModel>(); // 所属窗口DataContext
+                var windowVm = WindowUtil.GetWindowDataContext<Caliburn.Micro.IConductor>(); // 所属窗口DataContext
 
                 if (windowVm != null)
                 {
@@ -281,34 +252,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="tag"></param>
         public async void DeleteResTag(TagNode tag)
         {
-
-            lock (this)
-            {
-                if (ResInfo == null)
-                {
-                    return;
-                }
-            }
-
-            ResIdTagIdApiInfo deleteTagApInfo = new ResIdTagIdApiInfo();
-            deleteTagApInfo.resId = ResInfo.Id;
-            deleteTagApInfo.tagId = tag.Id;
-            ResIdTagIdApiResult deleteTagApiResult = await DeleteResTagApi(deleteTagApInfo);
-            if (deleteTagApiResult == null || deleteTagApiResult.code != 0)
-            {
-                MessageBox.Show("删除失败！");
-                return;
-            }
-
-            // The tags are taken from the refreshed cache entry; when the refresh returns null the
-            // removed tag stays on screen even though the server delete worked.
-            ThingInfo resInfo = RefreshCacheResByServer(ResInfo.Id);
-            if (resInfo == null)
-            {
-                return;
-            }
-
-            ResInfo.Tags = resInfo.Tags;
+            DelTag(tag);
         }
 
         /// <summary>
@@ -331,59 +275,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="info"></param>
         public async void OpenMaxWithModel(CommonModel info)
         {
-            // The file definitions of the data type and the download path list are read by the
-            // same index, so filePathList is expected to have at least as many entries as
-            // fileInfoApiList.
-            List<FileInfoApiInfo> fileInfoApiList =
-                COMMON_CONFIG.GetDataTypeById(info.type)?.GetInnerInfo()?.FileList ?? new List<FileInfoApiInfo>();
-            List<string> filePathList = (await CreateDownLoadPathList(info.type, info.concept, info.ContentId, new[] {info})).Item3;
-            FileDetailInfo fileDetailInfo = null;
-            for (int i = 0; i < fileInfoApiList.Count; i++)
-            {
-                FileInfoApiInfo fileInfoApiInfo = fileInfoApiList[i];
-                // Each file sits at its download directory plus the resource name plus the
-                // extension from its definition.
-                string path = filePathList[i] + info.Name + fileInfoApiInfo.exten;
-                
-                // 图片特殊处理
-                if (info.type == (int) DataType.res && fileInfoApiInfo.name == "content")
-                {
-                    string dir = filePathList[i] + info.Name;
-                    if (Directory.Exists(dir) == false)
-                    {
-                        continue;
-                    }
-
-                    string[] filePath = Directory.GetFiles(dir);
-                    if (filePath.Length > 0)
-                    {
-                        // The first existing file ends the search; definitions later in the list
-                        // are never looked at.
-                        fileDetailInfo = await GetFileDetail(false, filePath[0]);
-                        break;
-                    }
-
-                    continue;
-                }
-                
-                if (!File.Exists(path))
-                {
-                    continue;
-                }
-
-                fileDetailInfo = await GetFileDetail(false, path);
-                break;
-            }
-
-            if (fileDetailInfo == null || fileDetailInfo.IsEmpty)
-            {
-                return;
-            }
-
-            string fileOpenPath = fileDetailInfo.Path;
-            // Explorer opens the containing folder with the file selected; the path is quoted so
-            // spaces do not split the argument.
-            Process.Start("explorer", "/select,\"" + fileOpenPath + "\"");
+            LoadEtxItemFileList(info);
         }
         
         /// <summary>
@@ -391,7 +283,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public async void ExecuteFile()
         {
-            if (SelFileItem == null || SelFileItem.IsEmpty)
+            if (SelFileItem == null || string.IsNullOrEmpty(SelFileItem.Path))
             {
                 return;
             }
@@ -410,8 +302,8 @@ namespace LocalManagement.ViewModels.MyAdd
                 return;
             }
 
-            // A null SavePath becomes an empty quoted argument.
-            Process.Start("explorer", "\"" + (ResInfo.SavePath ?? "") + "\"");
+            // A null ResPath becomes an empty quoted argument.
+            Process.Start("explorer", "\"" + (ResInfo.ResPath ?? "") + "\"");
         }
 
         /// <summary>
@@ -460,12 +352,12 @@ namespace LocalManagement.ViewModels.MyAdd
             try
             {
                 // The path may be relative or absolute. Any load failure falls back to the first
-                // default large cover image, so the result is never null.
+                // default cover image.
                 bitmapSource = BitmapFrame.Create(new Uri(path, UriKind.RelativeOrAbsolute));
             }
             catch (Exception)
             {
-                bitmapSource = PelneZa.Config.DefaultLargeCoverImgArray[0];
+                bitmapSource = BitmapFrame.Create(new Uri(Path.Combine(GlobalCache.LocalManagementImageDir, "default_cover.jpg")));
             }
 
             return bitmapSource;
@@ -478,23 +370,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <returns></returns>
         public static async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
         {
-            PanoramaDetailApiInfo detailApiInfo = new PanoramaDetailApiInfo();
-            detailApiInfo.res_id = resInfo.Id;
-            var detailApi = await API.SendAsync(detailApiInfo);
-            // Returns null when the request returns nothing or the body does not deserialize.
-            if (detailApi == null)
-            {
-                return null;
-            }
-
-            PanoramaDetailApiResult detailApiResult =
-                JsonConvert.DeserializeObject<PanoramaDetailApiResult>(detailApi.ResultJson);
-            if (detailApiResult == null)
-            {
-                return null;
-            }
-
-            return detailApiResult.item;
+            return await GetPanoramaDetailAsync(resInfo);
         }
 
         #endregion

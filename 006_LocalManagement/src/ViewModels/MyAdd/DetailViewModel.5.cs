@@ -27,7 +27,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             // The file lookup runs through NasUtil.ExecuteTask so the caller awaits it instead of
             // blocking.
-            return await NasUtil.ExecuteTask(() => NasUtil.GetFileInfo(isFolder, path));
+            return await NasUtil.ExecuteTask(() => GetFileInfo(isFolder, path));
         }
 
         public static async Task<PanoramaDetailApiInfo> GetPanoramaDetailAsync(ThingInfo resInfo)
@@ -43,7 +43,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 }
                 else
                 {
-                    Dialog.ShowMessage(Strings.DetailViewModel_Failed_to_obtain_panoramic_data_information + res.msg, Strings.Tips);
+                    MessageBox.Show(Strings.DetailViewModel_Failed_to_obtain_panoramic_data_information + res.msg, Strings.Tips);
                 }
             }
 

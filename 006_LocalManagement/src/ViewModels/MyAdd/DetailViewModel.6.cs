@@ -56,10 +56,10 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             else
             {
-                // With more than one renderer, each renderer's items sit in a subfolder named by
-                // the main folder name plus the renderer number; with a single renderer they sit
+                // With more than one renderer, each renderer's items sit in the subfolder
+                // "<number>_分段" that CopyFiles writes; with a single renderer they sit
                 // directly in the resource folder.
-                var filePath = this.ResInfo.RendererList.Count > 1 ? Path.Combine(this.ResInfo.ResPath, $"{ResConst.mainFolderName}{path.Number}") : this.ResInfo.ResPath;
+                var filePath = this.ResInfo.RendererList.Count > 1 ? Path.Combine(this.ResInfo.ResPath, $"{path.Number}_分段") : this.ResInfo.ResPath;
 
                 addFiles.AddRange(Directory.GetFiles(filePath, "*.*", SearchOption.TopDirectoryOnly));
                 var folders = Directory.GetDirectories(filePath, "*.*", SearchOption.TopDirectoryOnly);

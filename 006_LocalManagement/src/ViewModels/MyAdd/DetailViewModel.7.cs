@@ -97,7 +97,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 return;
             }
             selection.Keyword = selected.Path;
-            if (GlobalCache.IsTeam)
+            if (GlobalCache.IsEnterprise)
             {
                 // Team users need the PullLocalThingProperty permission before the file can be
                 // opened.
@@ -105,7 +105,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 {
                     return;
                 }
-                if (!GlobalCache.IsLocalDisk)
+                if (GlobalCache.IsNasMode)
                 {
                     //先获取该文件的路径相关目录信息
                     var dir = await GlobalCache.GetNasResFilesCache(ResInfo, false);

@@ -23,9 +23,9 @@ namespace LocalManagement.ViewModels.MyAdd
             // denied.
             IsShowFileListRightMenu = false;
             context.Text = SelFileItem.Path;
-            if (Direction.North())
+            if (GlobalCache.IsEnterprise)
             {
-                if (Direction.West())
+                if (!GlobalCache.IsNasMode)
                 {
                     if (!PermissionUtil.IsCanOperate(ResInfo.DataType, OperateType.OpenFolder, true))
                         return;
@@ -46,7 +46,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     context.Text = fileList.FirstOrDefault(context.MatchesText);
                 }
             }
-            DispatcherHelper.Invoke(context.ProcessText);
+            System.Windows.Application.Current.Dispatcher.Invoke(context.ProcessText);
         }
         #endregion
 

@@ -25,7 +25,7 @@ namespace LocalManagement.ViewModels.MyAdd
             if (ResInfo == null)
                 return;
 
-            if (ProfileManager.Profiles == null)
+            if (GlobalCache.UserInfo == null)
                 return;
 
             // ResApiInfo is overwritten here, so a failed fetch leaves it null while the fields
@@ -40,7 +40,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // Version choices are rebuilt from scratch each time, so reopening the page never
             // duplicates them.
             MaxVersionsModel.Clear();
-            foreach (var version in InstanceHolder12.InstanceSlot17)
+            foreach (var version in GlobalData.DefaultMaxInfo.Select(t => Tuple.Create(Convert.ToInt32(t.MaxVersion), t.MaxPath)))
             {
                 MaxVersionsModel.Add(new CommonModel(version.Item1, string.Format(ResourceStrings.ResourceLookup.GetResource(21826), version.Item1), true, true, version.Item2, null));
             }
@@ -48,9 +48,9 @@ namespace LocalManagement.ViewModels.MyAdd
             ExecuteFileModel = new CommonModel(0, ResourceStrings.ResourceLookup.GetResource(42862), true, true, null, null);
             OpenResPathModel = new CommonModel(0, "打开资源文件路径", true, true, null, null);
 
-            var dataType = (DataType)ResApiInfo.ResType;
+            var dataType = (DataType)ResApiInfo.res_type;
             IsShowStyle = dataType == DataType.Model || dataType == DataType.Material;
-            ResName = ResApiInfo.ResName;
+            ResName = ResApiInfo.res_name;
 
             ImageItems.Clear();
             if (ResInfo.IsHaveSourceFile)
@@ -80,7 +80,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // with two or more images.
             IsShowNextPictureBtn = ImageItems.Count > 1;
 
-            var tagNames = TagNode.SplitTagName(ResApiInfo.TagName);
+            var tagNames = TagNode.SplitTagName(ResApiInfo.tagname_list);
             if (tagNames.Any())
             {
                 var tags = await GlobalCache.GetTagListAsync(dataType, true);
@@ -91,11 +91,11 @@ namespace LocalManagement.ViewModels.MyAdd
                 }
             }
 
-            SetStars(false, ResApiInfo.StarLevel);
-            ResRemark = ResApiInfo.Remark;
+            SetStars(false, ResApiInfo.star_level);
+            ResRemark = ResApiInfo.remark;
             LoadClassifyTree();
 
-            int styleId = ResApiInfo.StyleId;
+            int styleId = ResApiInfo.style_id;
             // A style id of -1 means no style and shows a placeholder entry; an id that finds no
             // cached style leaves SelStyle as it was.
             if (styleId != -1)
@@ -118,7 +118,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 if (ResInfo.IsPictureRes())
                 {
-                    InitializeAsync();
+                    Init();
                 }
                 else
                 {
@@ -129,7 +129,7 @@ namespace LocalManagement.ViewModels.MyAdd
                         var rendererType = rendererTypes.FirstOrDefault(t => t.Id.ToString() == renderer.RendererId);
                         if (rendererType != null)
                         {
-                            RendererItems.Add(new CommonModel(0, rendererType.Name, false, false, renderer, null));
+                            RendererItems.Add(new CommonModel(0, rendererType.Key, false, false, renderer, null));
                         }
                     }
                     SelRenderer = RendererItems.FirstOrDefault();

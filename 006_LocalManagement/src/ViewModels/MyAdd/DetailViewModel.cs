@@ -222,9 +222,8 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 Set(ref selRenderer, value);
 
-                // Every assignment runs InitializeAsync, including the assignments made by
-                // OpenStyleView while it fills the renderer list.
-                InitializeAsync();
+                // Every assignment reloads the file list for the selected renderer.
+                Init();
             }
         }
 
@@ -434,158 +433,25 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <summary>
         /// 打开标签
         /// </summary>
-        public async void OpenTagView()
+        public void OpenTagView()
         {
-            await Task.Run(() =>
-            {
-                // The semaphore lets only one tag load run at a time, so two panel opens cannot
-                // both clear and refill TagItems. Each return path below must release it.
-                sem.Wait();
-                // With more than two tags the list counts as already loaded and is kept as it is.
-                // With two or fewer it is rebuilt from scratch.
-                if (this.TagItems.Count > 2)
-                {
-                    sem.Release();
-                    return;
-                }
-
-                //清空标签数据源
-                this.TagItems.Clear();
-
-                //本地增加资源所有标签
-                var collectionData = JArray.Parse(this.ResApiInfo.Grade);
-                // Grade is read as a JSON array of objects, each with "Id" and "Tag" fields. An
-                // empty array adds no tags.
-                for (int i = 0; i < collectionData.Count; i++)
-                {
-                    this.TagItems.Add(new TagNode
-                    {
-                        LocalResID = this.ResInfo.ThingID,
-                        TagId = collectionData[i]["Id"].ToString(),
-                        TagName = collectionData[i]["Tag"].ToString(),
-                        IsShowDel = true
-                    });
-                }
-
-                var tagInfo = LocalProvider.GetResTags(this.ResInfo.ThingID);
-                if (tagInfo != null && tagInfo.RESOURCE != null)
-                {
-                    //本地修复标签
-                    foreach (var thingRapprovalInfo in tagInfo.RESOURCE.resApprovals)
-                    {
-                        // Compares ids as strings. Only approvals whose tag is not already listed
-                        // are looked up, which keeps each tag id to a single entry.
-                        if (this.TagItems.Any(a => a.TagId == thingRapprovalInfo.tag_id.ToString()) == false)
-                        {
-                            var apiTag = LocalProvider.GetTag(thingRapprovalInfo.tag_id);
-                            if (apiTag != null)
-                            {
-                                var tagdetailInfo = apiTag.FirstOrDefault();
-                                this.TagItems.Add(new TagNode
-                                {
-                                    LocalResID = this.ResInfo.ThingID,
-                                    TagId = thingRapprovalInfo.tag_id.ToString(),
-                                    TagName = tagdetailInfo.Tag,
-                                    IsShowDel = true
-                                });
-
-                                // Tags found only in local storage are passed on here after being
-                                // added to the list.
-                                AppendNewTags(tagdetailInfo.Id);
-                            }
-                        }
-                    }
-                }
-
-                // The tag panel gets a copy, so later changes to either list do not show up in the
-                // other.
-                this.TagView.ViewModel.TagItems = new ObservableCollection<TagNode>(this.TagItems);
-                this.TagView.ViewModel.IsRenderData = false;
-
-                //退出信号量
-                sem.Release();
-            });
+            UpdateResTags();
         }
 
         /// <summary>
         /// 打开风格视图
         /// </summary>
-        public async void OpenStyleView()
+        public void OpenStyleView()
         {
-            await Task.Run(() =>
-            {
-                try
-                {
-                    // The call toggles the panel. Closing it returns at once and leaves the
-                    // renderer list and selection as they are.
-                    this.IsShowStyle = !this.IsShowStyle;
-
-                    if (isShowStyle == false)
-                    {
-                        return;
-                    }
-
-                    var jlzk = LocalProvider.GetPattern();
-
-                    this.RendererItems.Clear();
-                    // The placeholder entry "------" with value "0" always comes first. It is the
-                    // fallback choice when no style matches.
-                    this.RendererItems.Add(new CommonModel() { ID = 0, Key = "0", Text = "------", Value = "0" });
-                    foreach (var item in jlzk)
-                    {
-                        var e = new CommonModel() { ID = 0, Key = item.Id.ToString(), Text = item.Style, Value = item.Id.ToString() };
-                        RendererItems.Add(e);
-                        // Matches on the string form of the id. Each match sets SelRenderer, so
-                        // the last matching style is the one selected.
-                        if (e.Value == this.resApiInfo.RendererID.ToString())
-                        {
-                            SelRenderer = e;
-                        }
-                    }
-
-                    // Only applies when nothing matched and nothing was selected before. A
-                    // selection from an earlier open is kept.
-                    if (SelRenderer == null)
-                    {
-                        SelRenderer = RendererItems.FirstOrDefault();
-                    }
-                }
-                catch (Exception ex)
-                {
-                    // Errors are written to the message log instead of being thrown, because
-                    // nothing catches them from this async void method.
-                    this.Message.AppendLine(ex.ToString());
-                }
-            });
+            SetStyle();
         }
 
         /// <summary>
         /// 打开分类视图
         /// </summary>
-        public async void OpenClassifyView()
+        public void OpenClassifyView()
         {
-            await Task.Run(() =>
-            {
-                try
-                {
-                    var foldInfo = LocalProvider.GetComponentFoldInfoById(this.resApiInfo.ClassifyID);
-                    if (foldInfo != null)
-                    {
-                        // A category found by ClassifyID shows its text. Otherwise the loading
-                        // text stays visible.
-                        this.SelClassifyName = $"{foldInfo.Text}";
-                    }
-                    else
-                    {
-                        this.SelClassifyName = "加载中...";
-                    }
-                }
-                catch (Exception ex)
-                {
-                    // As in the style view, exceptions are only logged.
-                    this.Message.AppendLine(ex.ToString());
-                }
-            });
+            ShowChangeRes();
         }
         #endregion
     }

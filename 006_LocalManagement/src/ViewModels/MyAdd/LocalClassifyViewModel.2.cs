@@ -151,7 +151,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // Default categories cannot be dragged. The user is told why and nothing moves.
                 if (GetIsDefaultNode(drag))
                 {
-                    KeyCodes.Shift(this, string.Concat((string)GetResourceString(18352), (string)GetNodeName(drag), (string)GetResourceString(18366)));
+                    ShowSnackMsg(string.Concat((string)GetResourceString(18352), (string)GetNodeName(drag), (string)GetResourceString(18366)));
                     return;
                 }
 
@@ -196,8 +196,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
         private async void SetDropNodeAsync(TreeNode dropNode)
         {
-            // The flag keeps this method from running again on the same node while a permission
-            // calculation is already in progress.
+            // The flag keeps this method from running again on the same node while its reload is
+            // already being started.
             if (dropNode.IsExpibitDebug)
             {
                 return;
@@ -207,7 +207,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 dropNode.IsExpibitDebug = true;
             }
 
-            PermissionUtil.CalculationChildPermission(dropNode);
+            RefreshExpandedNodes(dropNode);
             dropNode.IsExpibitDebug = false;
         }
 

@@ -111,7 +111,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="view"></param>
         public async void LoadView(bool isFirstLoadView, object view)
         {
-            NotifyChanged(isFirstLoadView, view);
+            base.OnViewLoadedEx(isFirstLoadView, view);
             if (isFirstLoadView)
             {
                 // IsInitFinished keeps the data from loading twice when the first-load path runs

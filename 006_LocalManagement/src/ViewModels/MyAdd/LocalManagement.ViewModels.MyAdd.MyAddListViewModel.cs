@@ -143,9 +143,9 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public void CopyJalvoDorId(ThingInfo thingInfo)
         {
-            if (((string) GetAliasId(thingInfo)).IsNotEmpty())
+            if (StringUtil.IsNotEmpty((string) GetAliasId(thingInfo)))
             {
-                Stop("加载中,请稍后");
+                ShowLoading("加载中,请稍后");
             }
         }
 

@@ -44,7 +44,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // nothing opens.
                 var html = e.Data.GetData(DataFormats.Html);
                 var htmlStr = html == null ? null : html.ToString();
-                var filePath = await htmlStr.GetFileLinkByFileSwitch();
+                var filePath = await WebDownloadUtil.GetImagePathByHtml(htmlStr);
                 if (string.IsNullOrEmpty(filePath))
                 {
                     return;

@@ -76,6 +76,11 @@ namespace LocalManagement.ViewModels.MyAdd
             return ((FilterViewModel)e).SortViewModel;
         }
 
+        internal static object GetAliasId(object e)
+        {
+            return ((ThingInfo)e).JalvoDorIdAlias;
+        }
+
         internal static void ClearThingList(ICollection<ThingInfo> items)
         {
             items.Clear();

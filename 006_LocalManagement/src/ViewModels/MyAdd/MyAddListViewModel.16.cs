@@ -12,14 +12,6 @@ namespace LocalManagement.ViewModels.MyAdd
     public partial class MyAddListViewModel : ScreenEx
     {
         /// <summary>
-        /// 删除磁盘文件
-        /// </summary>
-        public void DeleteSourceFile(params ThingInfo[] items)
-        {
-            DeleteItems(items);
-        }
-
-        /// <summary>
         /// 拖入文件后打开添加窗口
         /// </summary>
         public async void QuickOpenAddWin(List<string> data)

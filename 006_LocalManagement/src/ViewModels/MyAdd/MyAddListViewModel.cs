@@ -174,7 +174,7 @@ namespace LocalManagement.ViewModels.MyAdd
             InternalGlobalRegKeys.BindShowSearchBox(this); //绑定快捷键，打开搜索框
 
             //设置调试状态
-            IsDebug = InternalGlobalVariable.IsDebug || InternalGlobalVariable.EnvironmentMode == EnvironmentMode.Style;
+            IsDebug = GlobalCache.IsDebug;
             
             // The menu is created before the data loads, because LoadViewData hides it.
             RightMenuViewModel = new RightMenuViewModel(DataType, this, null); //初始化右键菜单

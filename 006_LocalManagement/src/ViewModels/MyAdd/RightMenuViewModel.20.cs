@@ -102,7 +102,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             catch (Exception ex)
             {
-                LogManager.WriteAsync(LogLevel.Error, statusText + ResourceStrings.ResourceLookup.GetResource(22540), ex);
+                GlobalInfo.Log.Error(statusText + ResourceStrings.ResourceLookup.GetResource(22540), ex);
                 ShowMessage(statusText + ResourceStrings.ResourceLookup.GetResource(22342));
             }
             finally

@@ -43,7 +43,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 {
                     // The offset is always 1000 here, since IsSetTop was set to true just above;
                     // e.g. a clock of 1700000000000 stores "1700000001000".
-                    long timestamp = CommonUtil.GetTimestampAsLong() + (thingInfo.IsSetTop ? 1000 : 0);
+                    long timestamp = (long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds + (thingInfo.IsSetTop ? 1000 : 0);
                     (thingInfo.ResDetailInfo as LocalResBase).SetTopTimestamp = timestamp.ToString();
                 }
 
@@ -106,7 +106,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             // When no panorama detail is returned, null is passed to the clipboard.
-            ClipboardUtil.SetText(panoramaUrl);
+            System.Windows.Clipboard.SetText(panoramaUrl);
         }
     }
 }

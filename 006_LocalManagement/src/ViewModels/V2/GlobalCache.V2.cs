@@ -11,19 +11,6 @@ namespace LocalManagement
     public abstract partial class GlobalCache
     {
         /// <summary>
-        /// 获取模块主视图模型（壳中打开的第一个 MainViewModel）
-        /// </summary>
-        public static MainViewModel GetMainViewModel()
-        {
-            var result = GlobalInfo.Service.Invoke("ShellViewModel");
-            if (result.IsOk && result.Data is IEnumerable<IScreen> enumerable)
-            {
-                return enumerable.OfType<MainViewModel>().FirstOrDefault();
-            }
-            return null;
-        }
-
-        /// <summary>
         /// 获取新版界面根视图模型
         /// </summary>
         public static RootViewModel GetRootViewModel()
@@ -45,6 +32,22 @@ namespace LocalManagement
         public static DataTypeContent GetSelectedDataTypeContentPanel()
         {
             return GetRootViewModel()?.SelectedItem;
+        }
+    }
+}
+
+namespace LocalManagement.ViewModels
+{
+    public partial class MainViewModel
+    {
+        /// <summary>
+        /// 新版界面（V2）的根
+        /// </summary>
+        public LocalManagement.ViewModels.V2.RootViewModel RootViewModel { get; set; }
+
+        partial void CreateRootViewModel()
+        {
+            this.RootViewModel = new LocalManagement.ViewModels.V2.RootViewModel(this.SearchResInfo);
         }
     }
 }

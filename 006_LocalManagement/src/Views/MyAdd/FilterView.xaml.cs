@@ -36,7 +36,7 @@ namespace LocalManagement.Views.MyAdd
                 // The element under the mouse is often a child, so fall back to its nearest Grid
                 // ancestor; with neither, the click counts as a normal text box click.
                 if (parentGrid == null)
-                    parentGrid = Mouse.DirectlyOver is UIElement element ? TreeExtensions.GetVisualParent<Grid>(element) : null;
+                    parentGrid = Mouse.DirectlyOver is UIElement element ? LocalExtensions.GetVisualParent<Grid>(element) : null;
                 if (parentGrid != null)
                 {
                     // A click inside the history list hides the popup and clears the error tip

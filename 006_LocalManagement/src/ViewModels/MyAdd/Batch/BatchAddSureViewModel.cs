@@ -53,7 +53,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 
         public void SelectDecompressWay(object obj)
         {
-            DecompressWay = (DecompressWay)obj.GetInt();
+            DecompressWay = (DecompressWay)obj.ToInt32();
         }
 
         private bool isAutoIdentifyRenderer;
@@ -213,14 +213,14 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
             // space on the disk that holds the database file.
             long minFreeSpace = 3221225472L;
             var isEnterprise = GlobalCache.IsEnterprise;
-            var userId = GlobalRt.UserId.GetInt();
+            var userId = GlobalCache.UserId.ToInt32();
 
             IMyAddDb db;
             if (GlobalCache.IsEnterprise)
             {
                 if (GlobalCache.UseMySql)
                 {
-                    if (!Enterprise.MySqlConfig.IsValid)
+                    if (NasUtil.MySql == null)
                     {
                         this.ShowMessage(GlobalRes.M_数据库未连接);
                         return;
@@ -240,14 +240,14 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                 {
                     // In personal copy mode the database file is placed on the default disk, after
                     // checking its free space.
-                    var disk = GlobalCache.GetDefaultDisk();
+                    var disk = GlobalCache.CurrentDiskInfo;
                     if (disk.FreeSpace < minFreeSpace)
                     {
-                        this.ShowMessage(GlobalRes.M_磁盘 + disk.Value + GlobalRes.M_剩余空间 + disk.FreeSpace.ToStr() + GlobalRes.M_空间不足);
+                        this.ShowMessage(GlobalRes.M_磁盘 + disk.Path + GlobalRes.M_剩余空间 + CoreUtil.GetFileSizeString(disk.FreeSpace) + GlobalRes.M_空间不足);
                         return;
                     }
 
-                    dbFilePath = await db.GetDbFilePath(disk.Value, true);
+                    dbFilePath = await db.GetDbFilePath(disk.Path, true);
                     await db.AddNewFields(dbFilePath);
                 }
             }
@@ -293,21 +293,21 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                             // dbFilePath carries over between items, and its first character is
                             // the drive letter. Once it has moved to the default disk, later items
                             // are checked against that disk.
-                            var disk = GlobalCache.GetDiskInfoList(false).First(t => t.Value == dbFilePath.Substring(0, 1));
+                            var disk = DiskInfo.GetDiskInfo(false).First(t => t.Path == dbFilePath.Substring(0, 1));
                             if (disk.FreeSpace < minFreeSpace)
                             {
-                                var defaultDisk = GlobalCache.GetDefaultDisk();
+                                var defaultDisk = GlobalCache.CurrentDiskInfo;
                                 // The fallback is used only when the default disk is a different
                                 // drive and has room. Otherwise this item is marked out of space
                                 // and the loop goes on to the next one.
-                                if (defaultDisk.FreeSpace < minFreeSpace || disk.Value == defaultDisk.Value)
+                                if (defaultDisk.FreeSpace < minFreeSpace || disk.Path == defaultDisk.Path)
                                 {
-                                    this.ShowMessage(GlobalRes.M_磁盘 + disk.Value + GlobalRes.M_剩余空间 + disk.FreeSpace.ToStr() + GlobalRes.M_空间不足);
-                                    batchItem.ShowStatusMsg(GlobalRes.P_等待, GlobalRes.P_磁盘 + disk.Value + GlobalRes.P_空间不足, false);
+                                    this.ShowMessage(GlobalRes.M_磁盘 + disk.Path + GlobalRes.M_剩余空间 + CoreUtil.GetFileSizeString(disk.FreeSpace) + GlobalRes.M_空间不足);
+                                    batchItem.ShowStatusMsg(GlobalRes.P_等待, GlobalRes.P_磁盘 + disk.Path + GlobalRes.P_空间不足, false);
                                     continue;
                                 }
 
-                                dbFilePath = await db.GetDbFilePath(defaultDisk.Value, true);
+                                dbFilePath = await db.GetDbFilePath(defaultDisk.Path, true);
                                 await db.AddNewFields(dbFilePath);
                             }
                         }
@@ -315,7 +315,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 
                     var rendererDic = GetRendererDic(DataType, batchItem.Paths, isRelated);
                     var name = batchItem.Name ?? "";
-                    var classifyId = SelClassify.Id.GetInt();
+                    var classifyId = SelClassify.Id.GetNotNull();
 
                     var localRes = new LocalRes(resId, name, DataType, classifyId, resRelDir, null);
                     localRes.RendererList = JsonHelper.JsonSerializer(rendererDic.Values);
@@ -450,14 +450,16 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                 // Paths are grouped by renderer, so one RendererInfo is built per renderer, not
                 // per path.
                 if (render != null)
-                    s3.DictionaryAddKey(render, pathInfo);
+                    CoreUtil.DictionaryAddKey(s3, render, pathInfo);
             }
 
             List<RendererInfo> dicCollection = new List<RendererInfo>();
 
-            foreach (var (key, value) in s3)
+            foreach (var pair in s3)
             {
-                RendererInfo RendererInfo = new RendererInfo();
+                var key = pair.Key;
+                var value = pair.Value;
+                RendererInfo RendererInfo = new RendererInfo(dataType, null, null, null);
                 RendererInfo.SelRenderer = key;
                 RendererInfo.Paths.AddRange(value);
 
@@ -465,7 +467,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
                 RendererInfo.IsDecompress = decompressWay == DecompressWay.AutoDecompress;
                 // Decompress is offered only when every path in the group is a compressed file. If
                 // even one is not, compress is offered instead.
-                RendererInfo.IsShowDecompress = value.Count == CompressUtil.GetCompressFiles(false, value.Select(t => t.Path).ToArray()).Count;
+                RendererInfo.IsShowDecompress = value.Count == FileDropUtil.GetCompressFiles(false, value.Select(t => t.Path).ToArray()).Count;
                 RendererInfo.IsShowCompress = !RendererInfo.IsShowDecompress;
 
                 dicCollection.Add(RendererInfo);

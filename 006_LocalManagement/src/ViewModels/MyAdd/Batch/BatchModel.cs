@@ -32,8 +32,8 @@ public class BatchModel : NotifyBase
         Paths = paths;
         Images = images;
         // A null or empty name falls back to the folder name of the first path. With no paths,
-        // GetFolderName is called on an empty string. A null paths list throws here.
-        Name = string.IsNullOrEmpty(name) ? (paths.FirstOrDefault() ?? "").GetFolderName() : name;
+        // the name is empty. A null paths list throws here.
+        Name = string.IsNullOrEmpty(name) ? System.IO.Path.GetFileName((paths.FirstOrDefault() ?? "").TrimEnd('\\', '/')) : name;
         // The cover is null when there are no images. A null images list throws.
         Cover = images.FirstOrDefault();
     }

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using Caliburn.Micro;
 using PelneZa;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
@@ -19,7 +20,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 
 		public BatchSelectViewModel(DataType dataType, IEnumerable<BatchModel> data)
 		{
-			DisplayName = S.BatchSelect.DisplayName.CombineEx(dataType.TypeName);
+			DisplayName = string.Format(S.BatchSelect.DisplayName, dataType.GetEnumDescription());
 			_data_type = dataType;
 			_data = data;
 			Items = new();
@@ -118,7 +119,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 		{
 			if (SelectedCount == 0)
 			{
-				this.ShowMsg(S.BatchSelect.NoSelectedMsg);
+				ShowMessage(S.BatchSelect.NoSelectedMsg);
 				return;
 			}
 
@@ -219,8 +220,8 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 		{
 			var view_model = new BatchSelectViewModel(dataType, data);
 
-			var res = await LocalShell.OpenDialogAsync(view_model,
-				settings: new()
+			var res = await IoC.Get<IWindowManager>().ShowDialogAsync(view_model, null,
+				new Dictionary<string, object>()
 				{
 					{ "Height", 610 },
 					{ "Width", 862 },
@@ -239,8 +240,8 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 			var db_util = new BatchAddDbUtil();
 			await db_util.VerifyDataBase();
 
-			// With no user type, the lookup uses id 0.
-			var success_add_paths = await db_util.GetPathList(User.UType?.Id ?? 0, (int)DataType);
+			// With no signed-in user, the lookup uses id 0.
+			var success_add_paths = await db_util.GetPathList(GlobalCache.UserId.ToInt32(), (int)DataType);
 			// Keyed by path. If the database returns a path twice, the later record wins.
 			var success_add_paths_dic = new Dictionary<string, LocalBatchAddPath>();
 			foreach (var success_add_path in success_add_paths)
@@ -278,7 +279,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 		/// </summary>
 		public void DeleteSourcePaths()
 		{
-			if (!Ex.ShowMsgEx(Ex.MainWindow, S.BatchSelect.DeleteSureMsg.CombineEx(SelectedCount), S.InformationType.Information.TypeName, S.Common.Ok, S.Common.Cancel, null))
+			if (ShowMessage(string.Format(S.BatchSelect.DeleteSureMsg, SelectedCount), MessageBoxButton.OKCancel) != MessageBoxResult.OK)
 				return;
 
 			// Works on a snapshot, because items are removed from Items inside the loop.
@@ -295,12 +296,12 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 					// A path that is neither an existing folder nor an existing file is skipped.
 					// The item is still removed.
 					if (Directory.Exists(path))
-						Util.SafeDeleteDirectory(path, true, true);
+						DirectoryUtils.DeleteDirectory(path, true);
 					else if (File.Exists(path))
-						Util.SafeDelete(path, false, true);
+						CoreUtil.DeleteFile(path, false, true);
 				}
 
-				el.Images.ForEachEx(e => Util.SafeDelete(e, false, true));
+				el.Images.ForEachEx(e => CoreUtil.DeleteFile(e, false, true));
 				Items.Remove(el);
 			}
 		}
@@ -314,12 +315,12 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 			if (data == null || !data.Paths.Any())
 				return;
 
-			MyDirectory.OpenDirAndSelectedFile(data.Paths.First());
+			System.Diagnostics.Process.Start("explorer", "/select,\"" + data.Paths.First() + "\"");
 		}
 
 		private void SelectChange(string str)
 		{
-			if (StrEx.IsNullOrWhiteSpace(str))
+			if (string.IsNullOrWhiteSpace(str))
 			{
 				Items.ForEachEx(t => t.IsShow = true);
 				return;

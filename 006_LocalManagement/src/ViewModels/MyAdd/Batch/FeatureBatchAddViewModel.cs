@@ -86,7 +86,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
         if (!item.ImageItems.Any() && !item.SourceFileItems.Any())
           continue;
 
-        foreach (var path in item.SourceFileItems.Select(t => t.Data.FullName)) {
+        foreach (var path in item.SourceFileItems.Select(t => (string)t.Data)) {
           if (File.Exists(path) || Directory.Exists(path)) {
             paths.Add(path);
             }
@@ -109,7 +109,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
           }
 
         // This set holds the folders of the source files, and each item must use exactly one.
-        var imageNames = item.SourceFileItems.Select(t => Path.GetDirectoryName(t.Data.FullName)).ToHashSet();
+        var imageNames = item.SourceFileItems.Select(t => Path.GetDirectoryName((string)t.Data)).ToHashSet();
         if (!imageNames.Any()) {
           GlobalInfo.Tip.ShowCenterTip(title + "FeatureBatchAddViewModel.MessageBoxEx.Show4");
           return;
@@ -301,7 +301,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
     public List<BatchModel> Query2(List<string> pics) {
       var codes = new List<BatchModel>();
       foreach (var singleDir in Directory.GetDirectories(Filter.SourceDir, "*", SearchOption.TopDirectoryOnly)) {
-        var datas = ExtractEx.GetFilePaths(DataType, new[] { singleDir });
+        var datas = KuCommonLibrary.PathUtil.GetResPaths(DataType, new[] { singleDir });
         if (datas.Any()) {
           var       imgSet = new HashSet<string>();
           List<string> picList;
@@ -351,7 +351,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
     public List<BatchModel> Query4(List<string> pics) {
       var codes = new List<BatchModel>();
 
-      var allPathList = ExtractEx.GetFilePaths(DataType, Directory.GetFiles(Filter.SourceDir, "*", SearchOption.TopDirectoryOnly))
+      var allPathList = KuCommonLibrary.PathUtil.GetResPaths(DataType, Directory.GetFiles(Filter.SourceDir, "*", SearchOption.TopDirectoryOnly))
                                  .ToList();
       foreach (var x in allPathList) {
         var imgSet  = new HashSet<string>();

@@ -133,7 +133,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
             // Data keeps the full path; Name and ExtraData are both derived from that path.
             var commonModel = new CommonModel(0, "", false, false, null, null)
             {
-                Name = e.FileNameExcludeExtension(),
+                Name = System.IO.Path.GetFileNameWithoutExtension(e),
                 Data = e,
                 ExtraData = RendererInfo.GetFileExtImage(e, DataType)
             };

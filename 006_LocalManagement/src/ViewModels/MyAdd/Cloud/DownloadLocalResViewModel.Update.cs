@@ -97,8 +97,8 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                     nin.ShowStatusMsg(statusTitle, "下载成功", false);
                     // The old file goes to the recycle bin before the copy. The temporary file is
                     // removed whether or not the copy worked.
-                    FileUtil.DeleteToRecycleBin(resPath, false, true);
-                    bool isCopied = FileUtil.CopyFile(tempFilePath, resPath, true);
+                    DeleteToRecycleBin(resPath);
+                    bool isCopied = NasUtil.CopyFile(tempFilePath, resPath, true);
                     CoreUtil.DeleteFile(tempFilePath, false, true);
                     if (!isCopied)
                     {
@@ -178,5 +178,42 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             }
         }
 
+        /// <summary>
+        /// 把文件移到回收站（不弹确认框、不显示错误）；不存在的文件不处理
+        /// </summary>
+        private static void DeleteToRecycleBin(string path)
+        {
+            if (!File.Exists(path))
+                return;
+            var op = new SHFILEOPSTRUCT
+            {
+                wFunc = FO_DELETE,
+                pFrom = path + "\0\0",
+                fFlags = FOF_ALLOWUNDO | FOF_NOCONFIRMATION | FOF_NOERRORUI | FOF_SILENT
+            };
+            SHFileOperation(ref op);
+        }
+
+        private const uint FO_DELETE = 0x0003;
+        private const ushort FOF_SILENT = 0x0004;
+        private const ushort FOF_NOCONFIRMATION = 0x0010;
+        private const ushort FOF_ALLOWUNDO = 0x0040;
+        private const ushort FOF_NOERRORUI = 0x0400;
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private struct SHFILEOPSTRUCT
+        {
+            public IntPtr hwnd;
+            public uint wFunc;
+            public string pFrom;
+            public string pTo;
+            public ushort fFlags;
+            public bool fAnyOperationsAborted;
+            public IntPtr hNameMappings;
+            public string lpszProgressTitle;
+        }
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern int SHFileOperation(ref SHFILEOPSTRUCT fileOp);
     }
 }

@@ -187,7 +187,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                 return;
             }
             ResName = info.title;
-            FileSize = CoreUtil.GetFileSizeText(info.file_size);
+            FileSize = CoreUtil.GetFileSizeString(info.file_size);
             FileSizeDescription = info.file_size_text;
             Price = info.pay_total.ToString();
             PriceDescription = info.pay_total_text;
@@ -291,7 +291,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             }
             DownloadLocalResViewModel viewModel = new DownloadLocalResViewModel(cloudInfos);
             await IoC.Get<IWindowManager>().ShowDialogAsync(viewModel, null,
-                CoreUtil.GetDialogSettings(new { Width = 530, Height = 430 }, true));
+                WindowUtil.CreateSettings(530, 430, viewModel.DisplayName));
         }
 
     }

@@ -18,8 +18,8 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             if (dataResult == null)
             {
                 // The raw reply goes only to the log; the dialog shows fixed text.
-                LogHelper.WriteLog(LogType.Error, string.Format("QR code download result could not be parsed: {0}", json), null);
-                MessageDialogBuilder.Instance.ShowMessage("下载脚本接口执行失败！", null);
+                GlobalInfo.Log.Error(string.Format("QR code download result could not be parsed: {0}", json));
+                this.vm.ShowMessage("下载脚本接口执行失败！");
                 return;
             }
             this.vm.QrCodeDownloadRes(dataResult);

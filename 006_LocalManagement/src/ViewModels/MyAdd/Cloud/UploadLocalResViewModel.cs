@@ -33,6 +33,11 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
 
         private bool _isAutoClearSpace;
 
+        public UploadLocalResViewModel(ThingInfo[] thingInfos)
+        {
+            this.thingInfos = thingInfos;
+        }
+
         private ThingInfo[] ThingInfos => thingInfos;
 
         public bool IsVip
@@ -104,13 +109,13 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
 
             if (!this.ThingInfos.Any())
             {
-                ShowStatusMsg("请选择要上传的本地资源");
+                ShowMessage("请选择要上传的本地资源");
                 return;
             }
 
             // All selected ids go out in one request, so the quota figures cover the whole
             // selection.
-            var ids = this.ThingInfos.Select(t => t.ResApiInfo.ll_id.ToString()).KeepToString();
+            var ids = string.Join(",", this.ThingInfos.Select(t => t.ResApiInfo.ll_id.ToString()));
             var re = await MyAddApi.GetMyAddApi().GetResUploadInfoAsync(ids);
             if (re.IsOk)
             {
@@ -125,7 +130,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             }
             else
             {
-                ShowStatusMsg("获取上传信息失败：" + re.msg);
+                ShowMessage("获取上传信息失败：" + re.msg);
             }
         }
 
@@ -160,7 +165,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
 
             if (IsShowWarningText)
             {
-                ShowStatusMsg("空间不足，无法上传");
+                ShowMessage("空间不足，无法上传");
                 return;
             }
 
@@ -193,25 +198,25 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             // narrowed to items with source files, is uploaded.
             if (thingNews.Any())
             {
-                Showers.Message.Show("选中的资源中包含新增资源，无法上传", null);
+                System.Windows.MessageBox.Show(System.Windows.Application.Current.MainWindow, "选中的资源中包含新增资源，无法上传", null);
                 return;
             }
 
             if (thingUpdates.Any())
             {
-                Showers.Message.Show("选中的资源中包含待更新资源，无法上传", null);
+                System.Windows.MessageBox.Show(System.Windows.Application.Current.MainWindow, "选中的资源中包含待更新资源，无法上传", null);
                 return;
             }
 
             var localThings = thingFileUpdates.Where(t => t.IsLocalResAndHaveSourceFile()).ToArray();
             if (!localThings.Any())
             {
-                Showers.Message.Show("没有可上传的本地资源源文件", null);
+                System.Windows.MessageBox.Show(System.Windows.Application.Current.MainWindow, "没有可上传的本地资源源文件", null);
                 return;
             }
 
             var uploadRoot = new UploadLocalResViewModel(localThings);
-            await Showers.Window.ShowDialogAsync(uploadRoot, null, CustomMessageBox.WindowMinSize(new { width = 480, height = 254 }, true));
+            await IoC.Get<IWindowManager>().ShowDialogAsync(uploadRoot, null, WindowUtil.CreateSettings(480, 254, uploadRoot.DisplayName));
         }
 
         /// <summary>
@@ -242,16 +247,15 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                     }
 
                     thingInfo.ShowStatusMsg(title, "正在打包源文件……", false);
-                    // The archive is named after the folder plus ".zip" and joined to ParentPath's
-                    // result; with a null parent it becomes a bare file name.
-                    string zipPath = (resPath.ParentPath() ?? "") + (Path.GetFileName(resPath) + ".zip");
+                    // The archive is named after the folder plus ".zip" and sits beside the folder.
+                    string zipPath = Path.Combine(Path.GetDirectoryName(resPath) ?? "", Path.GetFileName(resPath) + ".zip");
                     // An archive already at this path is used as is; only a missing one is packed.
                     // It is deleted only after a full success, so an earlier failed attempt leaves
                     // it for reuse.
                     if (!File.Exists(zipPath))
                     {
                         var allFile = Directory.GetFiles(resPath, "*.*", SearchOption.AllDirectories);
-                        if (!ZipUtil.Zip(zipPath, allFile))
+                        if (!NasUtil.CmdCompress(zipPath, allFile))
                         {
                             thingInfo.ShowStatusMsg(title + "失败：", "打包源文件失败", false);
                             continue;
@@ -292,7 +296,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
                 }
                 catch (Exception e)
                 {
-                    Logger.Error(string.Format("上传{0}失败，id信息：{1}", thingInfo.ResApiInfo.local_res_id, thingInfo.ResApiInfo.ll_id), e);
+                    GlobalInfo.Log.Error(string.Format("上传{0}失败，id信息：{1}", thingInfo.ResApiInfo.local_res_id, thingInfo.ResApiInfo.ll_id), e);
                 }
             }
         }

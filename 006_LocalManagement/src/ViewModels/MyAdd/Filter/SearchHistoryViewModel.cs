@@ -51,7 +51,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
         /// <summary>
         ///     搜索历史记录存储目录
         /// </summary>
-        private string HistoryFolder => Path.Combine(App.LocalSavePath, "Datas");
+        private string HistoryFolder => Path.Combine(GlobalInfo.DataPath, "Datas");
 
         /// <summary>
         ///     搜索历史记录存储文件
@@ -126,7 +126,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                     // HashSet enumeration is relied on here to keep insertion order, so the new
                     // word is written first.
                     File.WriteAllLines(HistoryWordsFile, hashSet, Encoding.UTF8);
-                }, true);
+                });
             }));
         }
 
@@ -176,7 +176,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                     }
 
                     File.WriteAllLines(HistoryWordsFile, temp, Encoding.UTF8);
-                }, true);
+                });
             }));
         }
 

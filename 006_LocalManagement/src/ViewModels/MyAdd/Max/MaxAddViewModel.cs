@@ -85,7 +85,7 @@ namespace LocalManagement.ViewModels.MyAdd.Max
             var items = NativeMethodHelper.GetMaxToolWindows();
             if (!items.Any())
             {
-                NativeMethodHelper.Controller.ShowMessage(this, "请先登录极限网盘移动工具！", MessageType.Prompt);
+                ShowMessage("请先登录极限网盘移动工具！");
                 return;
             }
 
@@ -100,7 +100,7 @@ namespace LocalManagement.ViewModels.MyAdd.Max
 
                 var vm = new SelectItemViewModel(data, "请选择极限理器", "打开", false);
                 var result = await IoC.Get<IWindowManager>().ShowDialogAsync(vm, null,
-                    WindowUtil.CreateSettings(new { Width = 500, Height = 360 }, true));
+                    WindowUtil.CreateSettings(500, 360, vm.DisplayName));
                 // Anything but true, including null from a dialog closed without an answer,
                 // cancels.
                 if (result != true)
@@ -110,7 +110,7 @@ namespace LocalManagement.ViewModels.MyAdd.Max
                     return;
 
                 // IntPtr.ToString gives a decimal number, so long.Parse restores the same handle.
-                name = (IntPtr)long.Parse(common.Data);
+                name = (IntPtr)long.Parse(common.Data.ToString());
             }
             else
             {
@@ -124,13 +124,13 @@ namespace LocalManagement.ViewModels.MyAdd.Max
                 var path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MaxTool.exe");
                 if (!System.IO.File.Exists(path))
                 {
-                    NativeMethodHelper.Controller.ShowMessage(this, $"添加{_dataType}失败！", MessageType.Prompt);
+                    ShowMessage($"添加{_dataType}失败！");
                     return;
                 }
 
                 var p = new Process {StartInfo = {CreateNoWindow = false}};
                 p.StartInfo.FileName = path;
-                var rep = GlobalCache.IsLocalAreaNetwork ? 1 : 0;
+                var rep = GlobalCache.IsEnterprise ? 1 : 0;
                 // Argument order is type number, process id, then LAN flag. For example, type 3
                 // with process 4812 on a local network gives "3 4812 1".
                 p.StartInfo.Arguments = string.Format("{0} {1} {2}", (int) _dataType, processId, rep);
@@ -143,8 +143,8 @@ namespace LocalManagement.ViewModels.MyAdd.Max
             }
             catch (Exception e)
             {
-                NativeMethodHelper.Controller.ShowMessage(this, $"添加{_dataType}失败！", MessageType.Prompt);
-                MLog.Logger.Error($"添加{_dataType}失败！", e);
+                ShowMessage($"添加{_dataType}失败！");
+                e.AddErrorLog($"添加{_dataType}失败！");
             }
         }
 
@@ -153,22 +153,22 @@ namespace LocalManagement.ViewModels.MyAdd.Max
             // Inspiration gets a prompt before the connection check is made.
             if (DataType == DataType.inspiration)
             {
-                NativeMethodHelper.Controller.ShowMessage(this, "请先安装123moo插件！", MessageType.Prompt);
+                ShowMessage("请先安装123moo插件！");
                 return;
             }
             if (!GlobalCache.IsSuccessConnectNas(this)) return;
-            Stream.OpenUrl("");
+            GlobalCache.OpenBrowserUrl("");
         }
 
         public void AddByLykBrowser()
         {
             if (DataType == DataType.inspiration)
             {
-                NativeMethodHelper.Controller.ShowMessage(this, "请先安装123moo插件！", MessageType.Prompt);
+                ShowMessage("请先安装123moo插件！");
                 return;
             }
             if (!GlobalCache.IsSuccessConnectNas(this)) return;
-            Stream.OpenUrl("");
+            GlobalCache.OpenBrowserUrl("");
         }
     }
 }

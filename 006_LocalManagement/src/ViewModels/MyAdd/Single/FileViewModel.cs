@@ -115,13 +115,10 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             Items.ForEachEx(t => allPath.AddRange(t.Paths.Select(y => y.Path)));
 
             List<string> thumbnails = new List<string>();
-            foreach (string item in ImageExtensionUtil.GetThumbnail(DataType, allPath.ToArray()))
+            foreach (string filePath in allPath.Select(ImageUtil.GetMaxSuFileThumbnail).Where(t => !string.IsNullOrEmpty(t)))
             {
-                // Drops the first nine characters of each string GetThumbnail returns; a string
-                // shorter than nine characters throws.
-                string filePath = item[9..];
                 // Files already inside the image directory are left out.
-                if (ContainsUtil.Exist(filePath, GlobalCache.LocalManagementImageDir))
+                if (filePath.StartsWith(GlobalCache.LocalManagementImageDir, StringComparison.OrdinalIgnoreCase))
                 {
                     continue;
                 }
@@ -146,7 +143,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             }
 
             // A name that is already set is never overwritten.
-            if (SingleAddViewModel.TextViewModel.ResName.HasValue())
+            if (!string.IsNullOrEmpty(SingleAddViewModel.TextViewModel.ResName))
             {
                 return;
             }
@@ -173,7 +170,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             bool value = false;
             bool value2 = true;
 
-            System.Xml.Linq.XElement configRoot = GlobalCache.AllXConfig.Element(GlobalCache.rootTag);
+            XmlConfigUtil configRoot = GlobalCache.LocalPluginConfig;
             System.Xml.Linq.XElement element = configRoot.Element("是否启用第三方压缩");
             if (element != null)
             {

@@ -220,7 +220,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             }
             // The resource name comes from the MD5 of the first path given, even when that path is
             // filtered out later.
-            FileViewModel.SetResName(newPathList.First().GetMD5());
+            FileViewModel.SetResName(StringUtil.GetMd5(newPathList.First()));
 
             List<PathInfo> renameFiles = new List<PathInfo>();
             var rendererFiles = new List<PathInfo>();
@@ -251,7 +251,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                     var maxRenderer = "";
                     if (DataType == DataType.Model)
                     {
-                        maxRenderer = path.GetMaxRenderer();
+                        maxRenderer = new DependNetLib.MaxAnalyze().GetMaxFileInfo(path);
                     }
                     var pathInfo = new PathInfo(path, maxRenderer);
                     renameFiles.Add(pathInfo);
@@ -268,7 +268,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                             var maxRenderer = "";
                             if (DataType == DataType.Model)
                             {
-                                maxRenderer = files[i].GetMaxRenderer();
+                                maxRenderer = new DependNetLib.MaxAnalyze().GetMaxFileInfo(files[i]);
                             }
                             var pathInfo = new PathInfo(path, maxRenderer);
                             dirFiles.Add(pathInfo);
@@ -293,7 +293,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             // Nothing usable was found, so report the supported suffixes and leave Paths as it is.
             if (!renameFiles.Any())
             {
-                FileViewModel.SaveResUrlXml(ResourceStrings.ResourceLookup.GetResource(24886) + string.Join(",", suffixes) + ResourceStrings.ResourceLookup.GetResource(18366));
+                FileViewModel.ShowMessage(ResourceStrings.ResourceLookup.GetResource(24886) + string.Join(",", suffixes) + ResourceStrings.ResourceLookup.GetResource(18366));
                 return;
             }
 
@@ -307,7 +307,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             {
                 if (rendererFiles.Count(p => !string.IsNullOrEmpty(p.MaxRenderer) && p.MaxRenderer != del) > 0)
                 {
-                    FileViewModel.SaveResUrlXml(ResourceStrings.ResourceLookup.GetResource(24922) + del + ResourceStrings.ResourceLookup.GetResource(24936));
+                    FileViewModel.ShowMessage(ResourceStrings.ResourceLookup.GetResource(24922) + del + ResourceStrings.ResourceLookup.GetResource(24936));
                     return;
                 }
             }
@@ -319,7 +319,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 // renderer is empty, including all non-model files, are never counted.
                 if (hashList.Count > 1)
                 {
-                    FileViewModel.SaveResUrlXml(ResourceStrings.ResourceLookup.GetResource(24954));
+                    FileViewModel.ShowMessage(ResourceStrings.ResourceLookup.GetResource(24954));
                     return;
                 }
                 // A single renderer in the batch becomes the one to select. With none, the current
@@ -352,12 +352,12 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 //需要判断不能重复添加文件夹
                 if (otherPaths.Contains(item.Path))
                 {
-                    FileViewModel.SaveResUrlXml(ResourceStrings.ResourceLookup.GetResource(24992) + item.Path.GetFileNameNoEx() + ResourceStrings.ResourceLookup.GetResource(25002));
+                    FileViewModel.ShowMessage(ResourceStrings.ResourceLookup.GetResource(24992) + Path.GetFileNameWithoutExtension(item.Path) + ResourceStrings.ResourceLookup.GetResource(25002));
                     continue;
                 }
                 Paths.Add(item);
                 // Name follows the last path actually added.
-                Name = item.Path.GetFileNameNoEx();
+                Name = Path.GetFileNameWithoutExtension(item.Path);
             }
 
             // If nothing new was added, the renderer selection stays untouched.
@@ -413,7 +413,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             XElement dataType;
             if (isDecompress)
             {
-                // Only the option that changed is written, under the shared compress config key.
+                // Only the option that changed is written.
                 dataType = new XElement(ResourceStrings.ResourceLookup.GetResource(24610), IsDecompress);
             }
             else
@@ -421,7 +421,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 dataType = new XElement(ResourceStrings.ResourceLookup.GetResource(24548), IsCompress);
             }
 
-            ConfigHandler.SetAppConfig(ConfigHandler.CompressConfigKey, dataType);
+            GlobalCache.LocalPluginConfig.SetElement(dataType);
         }
 
         public static BitmapSource GetFileExtImage(string path, DataType dataType)
@@ -433,7 +433,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             // folder icon.
             if (!isFile)
             {
-                return ImageHelper.LoadBitmap(folderImage, null);
+                return ImageUtil.PathToBitmapSource(folderImage, null);
             }
 
             var imagePath = folderImage;
@@ -482,7 +482,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 }
             }
 
-            return ImageHelper.LoadBitmap(imagePath, null);
+            return ImageUtil.PathToBitmapSource(imagePath, null);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             List<ImageInfo> images;
 
             // A null text counts as empty. The limit is 48 characters.
-            string text = TextViewModel.Text ?? "";
+            string text = TextViewModel.ResName ?? "";
             if (text.Length > 48)
             {
                 ShowMessage(ResourceStrings.ResourceLookup.GetResource(42700));
@@ -47,7 +47,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             {
                 if (GlobalCache.UseMySql)
                 {
-                    if (!GlobalCache.MySqlConfig.IsConfigured)
+                    if (NasUtil.MySql == null)
                     {
                         ShowMessage(ResourceStrings.ResourceLookup.GetResource(16430));
                         return;
@@ -95,20 +95,20 @@ namespace LocalManagement.ViewModels.MyAdd.Single
 
             // An empty name falls back to a default resource string. The panorama upload uses this
             // same name.
-            string name = string.IsNullOrEmpty(TextViewModel.Name) ? ResourceStrings.ResourceLookup.GetResource(42994) : TextViewModel.Name;
+            string name = string.IsNullOrEmpty(TextViewModel.ResName) ? ResourceStrings.ResourceLookup.GetResource(42994) : TextViewModel.ResName;
 
             #region 全景图上传
             string panoramaUrl = null;
             if (isPanorama)
             {
-                WebResult result = await PanoramaApi.UploadPanoramaAsync(name, TextViewModel.ImageItems.Select(o => o.Path).ToList(), 1, false, false, 1);
+                WebResult result = await PanoramaApi.UploadPanoramaAsync(name, TextViewModel.ImageItems.Select(o => o.ImageUrl).ToList(), 1, false, false, 1);
                 if (!result.success)
                 {
                     ShowMessage(((WebResult<object>)result).msg);
                     return;
                 }
                 string url = null;
-                CoreUtil.TryGetProperty<string>(((WebResult<object>)result).data, ResourceStrings.ResourceLookup.GetResource(46046), ref url);
+                CoreUtil.TryGetProperty<string>(((WebResult<object>)result).data, ResourceStrings.ResourceLookup.GetResource(46046), out url);
                 if (string.IsNullOrEmpty(url))
                 {
                     // A successful upload without a URL in its data ends the save with no message.
@@ -180,8 +180,8 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 }
                 dbFilePath = await personalDbUtil.GetDbFilePath(driveName, true);
                 await personalDbUtil.AddNewFields(dbFilePath);
-                // The folder path is FolderPath, a separator resource string and the new id.
-                folderPath = string.Concat(personalDbUtil.FolderPath, ResourceStrings.ResourceLookup.GetResource(16478), id);
+                // The folder path is ResRelDir, a separator resource string and the new id.
+                folderPath = string.Concat(personalDbUtil.ResRelDir, ResourceStrings.ResourceLookup.GetResource(16478), id);
                 dbUtil = personalDbUtil;
             }
             #endregion
@@ -189,14 +189,14 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             #region 生成资源
             // The selected folder id must convert to an int. A non-numeric id makes
             // Convert.ToInt32 throw.
-            int parentId = Convert.ToInt32(TextViewModel.SelectedFolder.Id);
+            int parentId = Convert.ToInt32(TextViewModel.SelClassify.Id);
             LocalRes localRes = new LocalRes(id, name, DataType, parentId, folderPath, null);
             localRes.RendererList = JsonHelper.JsonSerializer(rendererDic.Values);
             localRes.TagNameList = TagNode.MergeTagName(TextViewModel.Tags.Select(o => o.Name));
-            localRes.Summary = TextViewModel.Summary;
-            localRes.CategoryId = TextViewModel.SelectedCategory.Id.ToString();
-            localRes.Text = text;
-            localRes.PanoramaUrl = panoramaUrl;
+            localRes.Remark = TextViewModel.ResRemark ?? "";
+            localRes.StyleId = TextViewModel.SelStyle.Id.ToString();
+            localRes.Stars = TextViewModel.Stars;
+            localRes.PanoramaId = panoramaUrl;
 
             images = new List<ImageInfo>(TextViewModel.ImageItems);
             if (!images.Any())
@@ -205,7 +205,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 List<string> thumbnails = FileViewModel?.GetFileThumbnails();
                 if (thumbnails != null && thumbnails.Any())
                 {
-                    CoreUtil.ForEachEx(thumbnails, o => images.Add(new ImageInfo { Path = o }));
+                    CoreUtil.ForEachEx(thumbnails, o => images.Add(new ImageInfo(o)));
                     // When the cover comes from file thumbnails, the first thumbnail is marked as
                     // the cover.
                     images.First().IsCover = true;
@@ -229,8 +229,8 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 // These values are read once so that CopyFiles gets the form state as it was at
                 // save time.
                 DataType dataType = DataType;
-                CopyMapsType mapsType = TextViewModel.MapsType;
-                string mapsText = TextViewModel.MapsText;
+                CopyMapsType mapsType = TextViewModel.CopyMapsType;
+                string mapsText = TextViewModel.TextureLibPath;
                 if (!isRelated)
                 {
                     CopyFiles(rendererDic, true, resId, id, dataType, mapsType, mapsText);

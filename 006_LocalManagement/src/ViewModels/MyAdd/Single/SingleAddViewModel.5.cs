@@ -117,7 +117,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             }
 
             // A running upload blocks only saves that relate resources.
-            if (GlobalCache.IsUploading && isRelated)
+            if (IsUploading && isRelated)
             {
                 ShowMessage("正在处理中，请稍后");
                 return;

@@ -125,7 +125,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 isTrue = value;
                 // The element name comes from nameof, so renaming the property changes the stored
                 // key, and a value saved under the old name would no longer be found.
-                XmlConfigHelper.CreateIfMissing(Settings.Default.AppDataFolder, new XElement(nameof(IsAutoOpenLocalResAddWin), isTrue));
+                GlobalCache.LocalPluginConfig.SetElement(new XElement(nameof(IsAutoOpenLocalResAddWin), isTrue));
             }
             else
             {
@@ -144,10 +144,10 @@ namespace LocalManagement.ViewModels.MyAdd.Single
         {
             // A missing element or text that is not a valid bool both give true.
             bool isTrue = true;
-            var element = XmlConfigHelper.GetElement(Settings.Default.AppDataFolder, nameof(IsAutoOpenLocalResAddWin));
+            var element = GlobalCache.LocalPluginConfig.GetElement(nameof(IsAutoOpenLocalResAddWin));
             if (element != null)
             {
-                var isTrueStr = XmlConfigHelper.GetInnerText(element);
+                var isTrueStr = element.Value;
                 if (bool.TryParse(isTrueStr, out isTrue))
                 {
                     //返回结果
@@ -248,7 +248,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 // later entry replaces the earlier one.
                 dic[item] = renderer;
             }
-            // A related add stores the source paths as a JSON array and copies nothing. Otherwise
+            // A related add stores the source paths and copies nothing. Otherwise
             // the files are copied, and Paths is not assigned in this method.
             if (isRelated)
             {
@@ -256,7 +256,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 {
                     var rendererInfo = item.Key;
                     var rendererPath = item.Value;
-                    rendererPath.Paths = JsonConvert.SerializeObject(rendererInfo.Paths.Select(n => n.Path).ToArray());
+                    rendererPath.Paths = rendererInfo.Paths.Select(n => n.Path).ToList();
                 }
             }
             else
@@ -298,7 +298,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 }
                 else if (Directory.Exists(chmPath))
                 {
-                    DomDocument.SaveXmlFormatted(chmPath, savePath, true, null);
+                    chmPath.CopyDirectory(savePath, null, null);
                 }
                 // Runs on the folder even when the source is neither a file nor a directory.
                 savePath.ModifyTxtForType(typeExt, copyMapsType, textureDir);

@@ -335,7 +335,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             IsShowCopyMaps = DataType == DataType.Model || DataType == DataType.Material || DataType == DataType.Light || DataType == DataType.Scene;
             IsModify = false;
             // With a startup argument, the second copy text is left empty.
-            if (App.GetStartUpArgument().IsNullOrEmpty())
+            if (string.IsNullOrEmpty(string.Join(" ", Environment.GetCommandLineArgs().Skip(1))))
             {
                 CopyMapsText1 = ResourceStrings.ResourceLookup.GetResource(25596);
                 CopyMapsText2 = ResourceStrings.ResourceLookup.GetResource(25616);
@@ -394,7 +394,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             ResInfo = resInfo;
             ResApiInfo = resApiInfo;
             ResName = resApiInfo.res_name;
-            ImageItems.AddRange(resInfo.ImageList.Select(t => new ImageInfo(t)));
+            ImageItems.AddRange(resInfo.ImageList.Select(t => new ImageInfo(t.ImageRelativePath)));
             // The cover is preferred, then the first image. The selection is null when the entry
             // has no images.
             SelImageItem = ImageItems.FirstOrDefault(t => t.IsCover) ?? ImageItems.FirstOrDefault();

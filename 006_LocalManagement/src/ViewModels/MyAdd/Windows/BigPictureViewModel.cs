@@ -111,18 +111,17 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             int index = 0;
             if (resInfo.IsOnline)
             {
-                var r = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult<ResMaxImageDetail>>(
-                    UrlHelper.获取接口链接(ResUrl.DetailUrl, "获取高清大图",
-                        resInfo.ResApiInfo.detail_url_alias), null, true);
+                var r = await GlobalInfo.Web.PostAsync<WebResult<ResMaxImageDetail>>(
+                    ResUrl.DetailUrl + resInfo.ResApiInfo.detail_url_alias, null, true);
                 // A null response or a non-OK result ends with an empty list.
                 if (r?.IsOk != true)
                 {
                     return;
                 }
                 var resImages = r.data;
-                foreach (var resImage in resImages)
+                foreach (var resImage in resImages.imgs)
                 {
-                    ImageItems.Add(new ImageModel(true, resImage.ImageSavePath, resImage.ImageRelativePath));
+                    ImageItems.Add(new ImageModel(true, resImage.fullimg, resImage.thuimg88));
                 }
             }
             else if (resInfo.IsHaveSourceFile)
@@ -142,7 +141,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 // The cover is downloaded only when no cached file exists; a failed download ends
                 // with an empty list.
                 if (!File.Exists(coverPath) &&
-                    !await HttpWebHelper.DownloadUrlSaveBytesAsync(resInfo.CoverImageUrl, coverPath))
+                    !await WebDownloadUtil.DownloadImageAsync(resInfo.CoverImageUrl, coverPath))
                 {
                     return;
                 }

@@ -29,7 +29,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
 
         private static string RecordFilePath => Path.Combine(BaseDir, GetResourceString(22980));
 
-        private static string ConvertFlagPath => Path.Combine(FileUtil.GetDataPath(), GetResourceString(23024));
+        private static string ConvertFlagPath => Path.Combine(GlobalInfo.DataPath, GetResourceString(23024));
 
         private bool? _IsNotTipThisTime;
 
@@ -57,7 +57,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             set
             {
                 Set(ref _IsNotTipNever, value);
-                ClientConfigService.SystemConfig.SetConfigInfo(new XElement(CacheKey, _IsNotTipNever));
+                GlobalCache.LocalPluginConfig.SetElement(new XElement(CacheKey, _IsNotTipNever));
             }
         }
 
@@ -161,7 +161,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             {
                 await Task.Run(() => ClearRecords());
             }
-            if (LoginContext.CurrentUser == null)
+            if (GlobalCache.UserInfo == null)
             {
                 return false;
             }
@@ -173,7 +173,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             {
                 return false;
             }
-            XElement config = await ClientConfigService.SystemConfig.GetConfigInfoAsync(CacheKey);
+            XElement config = await GlobalCache.LocalPluginConfig.GetElementAsync(CacheKey);
             // The permanent opt-out is stored in the system config as an element named CacheKey,
             // so it outlasts a restart; any value that parses as true keeps the prompt hidden.
             if (config != null && Convert.ToBoolean(config.Value))
@@ -187,9 +187,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             {
                 return false;
             }
-            if (LoginContext.IsEnterprise)
+            if (GlobalCache.IsEnterprise)
             {
-                GlobalInfo.Log.Info(string.Format(GetResourceString(45542), LoginContext.CurrentEnterprise.RoleType), null);
+                GlobalInfo.Log.Info(string.Format(GetResourceString(45542), GlobalInfo.CompanyPermission?.is_root_role), null);
                 // An enterprise migration already running elsewhere suppresses the prompt; false
                 // keeps the message box from appearing during this silent check.
                 if (IsOldDataConverting(false))
@@ -204,20 +204,20 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 {"ResizeMode",ResizeMode.NoResize}
             };
             var vm = new OldDataToNewDataTipViewModel();
-            await WindowUtil.ShowDialogAsync(WindowNames.OldDataToNewDataTip, vm, null, dic);
+            await WindowUtil.ShowDialogAsync(vm, dic);
             // Reported only after the modal dialog closes.
             return vm.IsFinishConvert;
         }
 
         public override async void Determine()
         {
-            if (LoginContext.CurrentUser == null)
+            if (GlobalCache.UserInfo == null)
             {
                 ShowMessage(GetResourceString(45336));
                 return;
             }
-            // In an enterprise context only role type 2 may start the migration.
-            if (LoginContext.IsEnterprise && LoginContext.CurrentEnterprise.RoleType != 2)
+            // In an enterprise context only the root role may start the migration.
+            if (GlobalCache.IsEnterpriseMember)
             {
                 ShowMessage(GetResourceString(45350));
                 return;
@@ -265,11 +265,11 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             // failures reach this catch and stop the migration.
             try
             {
-                if (LoginContext.IsEnterprise)
+                if (GlobalCache.IsEnterprise)
                 {
                     var enterpriseMyAddDbUtil = new EnterpriseMyAddDbUtil(true);
                     // Offline enterprise sessions skip the backup but still verify fields.
-                    if (!LoginContext.IsOffline)
+                    if (!GlobalCache.IsOfflineMode)
                     {
                         await NasUtil.Execute<Task>(async () =>
                         {
@@ -330,7 +330,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 Number = isMain ? 1 : 2,
                 RendererId = rendererTypeInfos.FirstOrDefault(v => isMain ? v.SimpleName == "main" : v.SimpleName == "error")?.Id.ToString(),
                 IsMultiPath = false,
-                Paths = JsonConvert.SerializeObject(new List<string>() { resAbsolutePath }),
+                Paths = new List<string>() { resAbsolutePath },
                 StructType = StructType.Empty
             };
             // MaxVersions is left unset when the path is neither a file nor a directory. For a
@@ -453,6 +453,61 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         #region 迁移老数据
 
         /// <summary>
+        /// 迁移老数据：按资源的文件或文件夹补全渲染器信息，推送并更新数据库
+        /// </summary>
+        private async Task ConvertOldResAsync(List<ThingInfo> oldResList)
+        {
+            // The flag file is held open for the whole run, so IsOldDataConverting sees it in use.
+            using (new FileStream(ConvertFlagPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
+            {
+                var rendererTypeInfos = new Dictionary<DataType, List<RendererTypeInfo>>();
+                for (int i = 0; i < oldResList.Count; i++)
+                {
+                    var item = oldResList[i];
+                    var resDetailInfo = item.ResDetailInfo;
+                    try
+                    {
+                        var dataType = (DataType)resDetailInfo.ResType;
+                        if (!rendererTypeInfos.ContainsKey(dataType)) rendererTypeInfos[dataType] = GlobalCache.GetRendererTypeList(dataType, true);
+                        var rendererPaths = File.Exists(resDetailInfo.ResRelativePath)
+                            ? GetFileRendererPaths(dataType, item, rendererTypeInfos[dataType])
+                            : GetFolderRendererPaths(dataType, item, rendererTypeInfos[dataType]);
+                        resDetailInfo.RendererList = JsonHelper.JsonSerializer(rendererPaths);
+
+                        var imgs = item.ImageList.Select(t => new ImageInfo(t.ImageRelativePath) { IsCover = t.IsCover == 1 }).ToList();
+                        if (!await SyncResUtil.PushResInfo(item.IsRelated, resDetailInfo, imgs, resDetailInfo.ResRelativePath, false))
+                        {
+                            resDetailInfo.RendererList = null;
+                            WriteErrorLog(resDetailInfo.ResRelativePath);
+                            continue;
+                        }
+                        if ((await MyAddDbUtil.ModifyRes(item)).Any())
+                        {
+                            resDetailInfo.RendererList = null;
+                            WriteErrorLog(resDetailInfo.ResRelativePath);
+                            continue;
+                        }
+                        SuccessCount++;
+                    }
+                    catch (System.Exception ex)
+                    {
+                        WriteErrorLog(resDetailInfo?.ResRelativePath, ex);
+                    }
+                    finally
+                    {
+                        ProgressBarValue = (i + 1) * 100 / oldResList.Count;
+                    }
+                }
+            }
+            if (SuccessCount > 0)
+            {
+                GlobalCache.ExistOldDataCount = 0;
+                GlobalCache.SetCache(CacheKey, true.ToString());
+            }
+            IsFinishConvert = true;
+        }
+
+        /// <summary>
         /// 备份数据库文件
         /// </summary>
         private void BackupDbFile(string dbFilePath)
@@ -469,26 +524,26 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                     return;
                 }
                 // A failed copy writes no log entry and copies no images.
-                if (!FileUtil.CopyFile(dbFilePath, backupFile, true))
+                if (!NasUtil.CopyFile(dbFilePath, backupFile, true))
                 {
                     return;
                 }
                 string time = string.Format(GetResourceString(23470), DateTime.Now);
-                string fileName = StringUtil.GetFileName(time);
+                string fileName = string.Concat(time.Split(Path.GetInvalidFileNameChars()));
                 string log = string.Concat(GetResourceString(23520), time, GetResourceString(23536), fileName);
                 File.AppendAllText(Path.Combine(backupDir, GetResourceString(23568)), log, Encoding.UTF8);
                 string imageDir = Path.Combine(dbDir, GetResourceString(23602));
                 // Enterprise images live under the data path rather than beside the database file.
-                if (LoginContext.IsEnterprise)
+                if (GlobalCache.IsEnterprise)
                 {
-                    imageDir = Path.Combine(FileUtil.GetDataPath(), GetResourceString(23620));
+                    imageDir = Path.Combine(GlobalInfo.DataPath, GetResourceString(23620));
                 }
                 if (!Directory.Exists(imageDir))
                 {
                     return;
                 }
                 // Images go into the same directory as the database backup.
-                FileUtil.CopyDirectory(imageDir, backupDir, true);
+                NasUtil.CopyFolder(imageDir, backupDir, true);
             }
             catch (System.Exception e)
             {
@@ -593,18 +648,40 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         {
             // Only enterprise data is checked; personal data never reports a migration in
             // progress.
-            if (!LoginContext.IsEnterprise)
+            if (!GlobalCache.IsEnterprise)
             {
                 return false;
             }
             // The flag file being held open by another process is taken to mean a migration is
             // running.
-            bool isConverting = FileUtil.IsFileInUse(ConvertFlagPath);
+            bool isConverting = IsFileInUse(ConvertFlagPath);
             if (isConverting & isShowTip)
             {
-                MessageBox.Show(WindowUtil.MainWindow, GetResourceString(23888), null);
+                MessageBox.Show(WindowUtil.GetMainWindow(), GetResourceString(23888), null);
             }
             return isConverting;
+        }
+
+        /// <summary>
+        /// 文件是否被其他进程占用；不存在的文件不算占用
+        /// </summary>
+        private static bool IsFileInUse(string filePath)
+        {
+            if (!File.Exists(filePath))
+            {
+                return false;
+            }
+            try
+            {
+                using (new FileStream(filePath, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    return false;
+                }
+            }
+            catch (IOException)
+            {
+                return true;
+            }
         }
 
         /// <summary>
@@ -612,7 +689,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         /// </summary>
         public void ContactCustomerService()
         {
-            IoC.Get<IBrowserService>().OpenUrl(ClientConfigService.SystemConfig.CustomerServiceUrl, false);
+            GlobalInfo.Service.Invoke("【MENU】CUSTOMER_SERVICE");
         }
     }
 }

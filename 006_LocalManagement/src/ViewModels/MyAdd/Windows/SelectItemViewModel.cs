@@ -42,6 +42,14 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         public string ToolTip { get => _toolTip; set => this.Set(ref _toolTip, value); }
         public ObservableCollection<CommonModel> Items { get => items; set => this.Set(ref items, value); }
 
+        /// <summary>
+        /// 在标题提示中显示错误
+        /// </summary>
+        public void SetHeaderToolTipError(string message, bool isError)
+        {
+            ToolTip = isError ? message : null;
+        }
+
         public void SelectedAction(CommonModel current)
         {
             if (!this.isMultiple)
@@ -78,14 +86,14 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             //错误和重复数据统计
             foreach (var item in this.Items.Where(t => t.IsSelected))
             {
-                var url = item.Data;
+                var url = item.Data as string;
                 string arg = url;
                 // Links with no '?' part are counted as mismatched. Otherwise the "type" query
                 // value picks the bucket, and anything other than "0", "1" or "2" is mismatched.
-                var args = arg.Array('?');
+                var args = arg?.Split('?');
 
                 //不匹配的数据统计
-                var errorIds = args?.Length is null or 1 ? errorData : args[1].SplitKeyAndValue().FirstOrDefault(t => t.Key == "type").Value switch
+                var errorIds = args?.Length is null or 1 ? errorData : System.Web.HttpUtility.ParseQueryString(args[1])["type"] switch
                 {
                     "0" => duplicityCheck,
                     "1" => catIdIsAll,
@@ -95,7 +103,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
 
                 // Every selected item lands in exactly one list, so the checks below see each
                 // selection once.
-                errorIds.Add(item.Data);
+                errorIds.Add(url);
             }
 
 

@@ -31,7 +31,7 @@ namespace LocalManagement.Views.MyAdd.Windows
         private void BigImage_KeyDown(object sender, KeyEventArgs e)
         {
             // The close key is checked first, so the shortcut helper never receives it.
-            if (NewShortcutKeyUtil.IsKeyDown(IoC.Get<IOptionsService>().SelectOptions.CloseWin, KeyInterop.VirtualKeyFromKey(e.Key)))
+            if (NewShortcutKeyUtil.IsKeyDown(NewShortcutKeyUtil.ShortcutKeys.CloseWindow, KeyInterop.VirtualKeyFromKey(e.Key)))
             {
                 Close();
                 return;

@@ -1,0 +1,13 @@
+// Stand-in for the missing string-table lookup that SingleAddViewModel calls
+// (InterTools.GetString(key)). It decodes nothing: GetString returns the key itself; no text is
+// stored here.
+namespace LocalManagement.Utils
+{
+    public static class InterTools
+    {
+        public static string GetString(string key)
+        {
+            return key;
+        }
+    }
+}

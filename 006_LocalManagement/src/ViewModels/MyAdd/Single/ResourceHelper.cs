@@ -1,0 +1,26 @@
+// Stand-in for the missing message-resource lookup that RendererInfo calls
+// (ResourceHelper.GetMessage(ResourceKey.X)). It decodes nothing: GetMessage returns the key's
+// own name; no message text is stored here.
+namespace LocalManagement.ViewModels.MyAdd.Single
+{
+    /// <summary>
+    /// 消息资源键
+    /// </summary>
+    public enum ResourceKey
+    {
+        SupportExt,
+        FileFmt,
+        SelPathFile
+    }
+
+    /// <summary>
+    /// 消息资源查找（替身，不解码）
+    /// </summary>
+    public static class ResourceHelper
+    {
+        public static string GetMessage(ResourceKey key)
+        {
+            return key.ToString();
+        }
+    }
+}
