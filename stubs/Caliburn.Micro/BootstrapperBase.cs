@@ -1,5 +1,5 @@
 // Stand-in for Caliburn.Micro's WPF bootstrapper (not served): hooks the application's start and exit,
-// and points IoC at the bootstrapper's container methods.
+// sets the platform provider and points IoC at the bootstrapper's container methods.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +23,7 @@ namespace Caliburn.Micro
         {
             if (isInitialized) return;
             isInitialized = true;
+            PlatformProvider.Current = new XamlPlatformProvider();
             IoC.GetInstance = GetInstance;
             IoC.GetAllInstances = GetAllInstances;
             IoC.BuildUp = BuildUp;

@@ -23,8 +23,6 @@ namespace SyviLix.SharedCore
         protected override void Configure()
         {
             GlobalInfo.Log.Info("创建程序视图管理器");
-            // Execute.OnUIThread and the like run on the application's dispatcher.
-            PlatformProvider.Current = new XamlPlatformProvider();
             Covenant.Instance(Covenant);
             // What the modules take from IoC.
             Covenant.Singleton<IWindowManager, WindowManager>();

@@ -458,7 +458,17 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         private async Task ConvertOldResAsync(List<ThingInfo> oldResList)
         {
             // The flag file is held open for the whole run, so IsOldDataConverting sees it in use.
-            using (new FileStream(ConvertFlagPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
+            // When it cannot be opened the run goes on without it.
+            FileStream flag = null;
+            try
+            {
+                flag = new FileStream(ConvertFlagPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+            }
+            catch (System.Exception ex)
+            {
+                GlobalInfo.Log.Error(ex);
+            }
+            using (flag)
             {
                 var rendererTypeInfos = new Dictionary<DataType, List<RendererTypeInfo>>();
                 for (int i = 0; i < oldResList.Count; i++)
