@@ -73,6 +73,42 @@ namespace PelneZa
         /// </summary>
         public System.Collections.ObjectModel.ObservableCollection<ComparData> CompareCache => WinInfo.ComparDatas;
 
+        private RelayCommand _DeleteComparCmd;
+        /// <summary>
+        /// 从对比列表移除（参数 List&lt;ComparData&gt;）
+        /// </summary>
+        public RelayCommand DeleteComparCmd => _DeleteComparCmd ?? (_DeleteComparCmd = new RelayCommand(o =>
+        {
+            if (o is System.Collections.Generic.List<ComparData> lst)
+            {
+                foreach (var c in lst) CompareCache.Remove(c);
+            }
+        }));
+
+        private RelayCommand _LoveComparCmd;
+        /// <summary>
+        /// 点赞对比图片（参数 List&lt;ComparData&gt;）
+        /// </summary>
+        public RelayCommand LoveComparCmd => _LoveComparCmd ?? (_LoveComparCmd = new RelayCommand(async o =>
+        {
+            if (o is System.Collections.Generic.List<ComparData> lst)
+            {
+                foreach (var c in lst) await LykApi.GetDownloadApi().AddLoves(new PelneZa.Models.Dto.Param.LLIDParams() { ll_id = c.LLID.ToString() });
+            }
+        }));
+
+        private RelayCommand _CollectComparCmd;
+        /// <summary>
+        /// 收藏对比图片（参数 List&lt;ResDto&gt;）
+        /// </summary>
+        public RelayCommand CollectComparCmd => _CollectComparCmd ?? (_CollectComparCmd = new RelayCommand(o =>
+        {
+            if (o is System.Collections.Generic.List<ResDto> lst)
+            {
+                foreach (var r in lst) FavoritesList.Add(r);
+            }
+        }));
+
         private PelneZa.Models.SigninInfo _SigninInfo;
 
         public PelneZa.Models.SigninInfo SigninInfo

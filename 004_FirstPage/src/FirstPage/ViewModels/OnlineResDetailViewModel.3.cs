@@ -122,7 +122,7 @@ namespace FirstPage.ViewModels
 
         private void Setection(object obj)
         {
-            Window w = new ShowMaxImageView(this.OnlineResDetailInfo);
+            Window w = new ShowMaxImageView(this.OnlineResDetailInfo.LLID.ToString());
             w.WindowStartupLocation = WindowStartupLocation.CenterScreen; w.Show();
         }
 
