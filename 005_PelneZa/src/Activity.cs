@@ -106,5 +106,10 @@ namespace PelneZa
         /// </summary>
         [JsonProperty("need_login")]
         public bool login { get; set; } = true;
+
+        /// <summary>
+        /// 活动的营销内容（页面与元素）
+        /// </summary>
+        public System.Collections.Generic.List<Campaign> Campaigns { get; set; } = new System.Collections.Generic.List<Campaign>();
     }
 }

@@ -16,6 +16,7 @@ using MelnoRaKuWinCore.Common;
 using NLog.LayoutRenderers;
 using System.Net.Sockets;
 using System.Windows.Forms;
+using System.Linq;
 
 namespace PelneZa
 {
@@ -33,7 +34,21 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         private CommonStaticProperty()
         {
+            _LoveResCommand = new RelayCommand(LoveRes);
+            _CompareResCommand = new RelayCommand(ShowCompareList);
+            _CollectResCommand = new RelayCommand(o => { if (o is ResDto r) ShowCollectResList(r); else OpenCollect(ToResList(o)); });
+            _DownloadResWinCommand = new RelayCommand(o => ShowDownloadDialog(o));
+            _ToWebsiteDownloadCmd = new RelayCommand(o => ToResList(o).ForEach(r => IoC.Get<IBrowserService>().OpenWithSignin(r.web_down_url)));
+            _CopyInfoCmd = new RelayCommand(o => System.Windows.Clipboard.SetText(string.Join(Environment.NewLine, ToResList(o).Select(r => r.web_down_url))));
+        }
 
+        /// <summary>
+        /// 命令参数（单个 ResDto 或 List&lt;ResDto&gt;）转为资源列表
+        /// </summary>
+        private static System.Collections.Generic.List<ResDto> ToResList(object p)
+        {
+            if (p is ResDto r) return new System.Collections.Generic.List<ResDto> { r };
+            return (p as System.Collections.Generic.IEnumerable<ResDto>)?.ToList() ?? new System.Collections.Generic.List<ResDto>();
         }
 
         #region 配置属性
@@ -51,6 +66,19 @@ namespace PelneZa
         /// 收藏列表
         /// </summary>
         public System.Collections.ObjectModel.ObservableCollection<PelneZa.Models.ResDto> FavoritesList { get; } = new System.Collections.ObjectModel.ObservableCollection<PelneZa.Models.ResDto>();
+
+        /// <summary>
+        /// 已在“更多应用”中的菜单
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<PelneZa.Models.HomeMenuInfo> MoreMenuLst { get => _MoreMenuLst ?? (_MoreMenuLst = new System.Collections.ObjectModel.ObservableCollection<PelneZa.Models.HomeMenuInfo>()); set => _MoreMenuLst = value; }
+
+        // Created on first read, like WinInfo: HomeMenuInfo holds a WPF image, so creating the list when the class loads needs PresentationCore.
+        private System.Collections.ObjectModel.ObservableCollection<PelneZa.Models.HomeMenuInfo> _MoreMenuLst;
+
+        /// <summary>
+        /// 保存的界面配置（同 <see cref="WinInfo"/>）
+        /// </summary>
+        public PelneZa.Models.WinConfigInfo Config => WinInfo;
 
         /// <summary>
         /// 打开单例窗口的处理
@@ -156,13 +184,43 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowCompareList(object a)
         {
-
+            // 加入对比列表（按 LLID 不重复）
+            foreach (var r in ToResList(a))
+            {
+                r.IsCompare = true;
+                if (CompareCache.Any(c => c.LLID == r.LLID)) continue;
+                CompareCache.Add(new ComparData { LLID = r.LLID, ImageUrl = r.ImageUrl, IdAlias = r.LLIDAlias, DataType = r.ResType, DetailUrlAlias = r.detail_url_alias });
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowCollectResList(PelneZa.Models.ResDto a)
         {
+            OpenCollect(new System.Collections.Generic.List<ResDto> { a });
+        }
 
+        /// <summary>
+        /// 打开收藏夹选择（收藏给定的资源）
+        /// </summary>
+        private void OpenCollect(System.Collections.Generic.List<ResDto> res)
+        {
+            if (res.Count == 0) return;
+            GlobalInfo.WindowManager.ShowWindowAsync(new CollectViewModel(res, null));
+        }
+
+        /// <summary>
+        /// 点赞资源
+        /// </summary>
+        private async void LoveRes(object a)
+        {
+            foreach (var r in ToResList(a))
+            {
+                if (await LykApi.GetDownloadApi().AddLoves(new PelneZa.Models.Dto.Param.LLIDParams() { ll_id = r.LLID.ToString() }))
+                {
+                    r.IsLove = true;
+                    r.LoveCount++;
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -178,7 +236,9 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         public async void ShowDownloadDialog(object p, DownSourceEnum down_source = DownSourceEnum.DownSourceDefault, DownWayEnum downWay = DownWayEnum.DownWay1, DownChannelEnum down_channel = DownChannelEnum.DownChannelOnlinePage)
         {
-
+            var res = ToResList(p);
+            if (res.Count == 0) return;
+            await GlobalInfo.WindowManager.ShowDialogAsync(new ChargeDownloadViewModel(res, 1, down_source, downWay, down_channel));
         }
 
 

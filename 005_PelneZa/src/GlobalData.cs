@@ -19,5 +19,10 @@ namespace PelneZa
         /// 已部署脚本工具的 3ds Max
         /// </summary>
         public static List<MaxPathInfo> DefaultMaxInfo { get; } = new List<MaxPathInfo>();
+
+        /// <summary>
+        /// 保存本地标签。标签由服务端保存（RequestManager 的标签接口），本机没有标签文件要写。
+        /// </summary>
+        public static System.Threading.Tasks.Task SaveLocalTag() => System.Threading.Tasks.Task.CompletedTask;
     }
 }

@@ -146,8 +146,8 @@ namespace PelneZa
         /// <summary>
         /// [单例]提示消息
         /// </summary>
-        public static IMgTip Tip => tip ?? (tip = new MgTip());
-        private static MgTip tip;
+        public static IMgTip Tip { get => tip ?? (tip = new MgTip()); set => tip = value; }
+        private static IMgTip tip;
 
         private static IEventAggregator aggregator;
         /// <summary>

@@ -120,6 +120,8 @@ namespace PelneZa
             GlobalInfo.Tip.ShowProgressBar(true);
         }
 
+        public void HideLoading() => GlobalInfo.Tip.ShowProgressBar(false);
+
         /// <summary>
         /// 关闭客户端的主窗口
         /// </summary>

@@ -38,6 +38,22 @@ namespace PelneZa
         public static Window GetMainWindow() => GlobalInfo.MainWindow ?? Application.Current?.MainWindow;
 
         /// <summary>
+        /// 已打开的该类型窗口，没有时为 null
+        /// </summary>
+        public static T GetWindow<T>() where T : Window => Application.Current?.Windows.OfType<T>().FirstOrDefault();
+
+        /// <summary>
+        /// 以主窗口为所有者模态显示窗口
+        /// </summary>
+        public static bool? ShowDialog(Window window)
+        {
+            var owner = GetMainWindow();
+            if (owner != null && owner != window && owner.IsLoaded)
+                window.Owner = owner;
+            return window.ShowDialog();
+        }
+
+        /// <summary>
         /// 以对话框显示视图模型
         /// </summary>
         public static Task<bool?> ShowDialogAsync(object rootModel, IDictionary<string, object> settings = null)

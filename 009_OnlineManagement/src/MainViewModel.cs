@@ -160,14 +160,15 @@ namespace OnlineManagement
         }
 
         /// <summary>
-        /// Lazily creates one view model per tab and selects that tab, mapping 证件照, 商拍抠图, 素材, 图片,
-        /// 亚克力 and 雕刻 to indexes 0 through 5. Item2 is true only when the view model was created by
-        /// this call. Any other data type returns null without touching CurrentIndex.
+        /// Lazily creates one view model per tab and selects that tab, mapping Model, SU, Material,
+        /// Texture, Light and LightCase (the DataTypes the shell passes for the Online* sections) to
+        /// indexes 0 through 5. Item2 is true only when the view model was created by this call.
+        /// Any other data type returns null without touching CurrentIndex.
         /// </summary>
         public Tuple<NewOnlineResViewModel, bool> GetResVM(SearchResInfo searchInfo)
         {
             var type = searchInfo.res_type;
-            if (type == DataType.证件照)
+            if (type == DataType.Model)
             {
                 Util.Statistics("点击同款切换으000和证件照标签页");
                 bool isNew = this.ModelVM == null;
@@ -175,7 +176,7 @@ namespace OnlineManagement
                 this.CurrentIndex = 0;
                 return new Tuple<NewOnlineResViewModel, bool>(this.ModelVM, isNew);
             }
-            else if (type == DataType.商拍抠图)
+            else if (type == DataType.SU)
             {
                 Util.Statistics("点击同款切换으000和商拍制作标签页");
                 bool isNew = this.SUVM == null;
@@ -183,7 +184,7 @@ namespace OnlineManagement
                 this.CurrentIndex = 1;
                 return new Tuple<NewOnlineResViewModel, bool>(this.SUVM, isNew);
             }
-            else if (type == DataType.素材)
+            else if (type == DataType.Material)
             {
                 Util.Statistics("点击同款切换으000和素材标签页");
                 var isNew = this.MatVM == null;
@@ -191,7 +192,7 @@ namespace OnlineManagement
                 this.CurrentIndex = 2;
                 return new Tuple<NewOnlineResViewModel, bool>(this.MatVM, isNew);
             }
-            else if (type == DataType.图片)
+            else if (type == DataType.Texture)
             {
                 Util.Statistics("点击同款切换으000和图片标签页");
                 bool isNew = this.ImageVM == null;
@@ -199,7 +200,7 @@ namespace OnlineManagement
                 this.CurrentIndex = 3;
                 return new Tuple<NewOnlineResViewModel, bool>(this.ImageVM, isNew);
             }
-            else if (type == DataType.亚克力)
+            else if (type == DataType.Light)
             {
                 Util.Statistics("点击同款切换으000和亚克力标签页");
                 bool isNew = this.LightVM == null;
@@ -207,7 +208,7 @@ namespace OnlineManagement
                 this.CurrentIndex = 4;
                 return new Tuple<NewOnlineResViewModel, bool>(this.LightVM, isNew);
             }
-            else if (type == DataType.雕刻)
+            else if (type == DataType.LightCase)
             {
                 Util.Statistics("点击同款切换으000和雕刻标签页");
                 bool isNew = this.Light2VM == null;
@@ -379,27 +380,27 @@ namespace OnlineManagement
         {
             // Maps the selected tab back to its data type using the same indexes that GetResVM
             // assigns, so the two must change together. Any index outside 1 to 5 falls back to
-            // 证件照.
-            var dataType = DataType.证件照;
+            // Model.
+            var dataType = DataType.Model;
             if (this.CurrentIndex == 1)
             {
-                dataType = DataType.商拍抠图;
+                dataType = DataType.SU;
             }
             else if (this.CurrentIndex == 2)
             {
-                dataType = DataType.素材;
+                dataType = DataType.Material;
             }
             else if (this.CurrentIndex == 3)
             {
-                dataType = DataType.图片;
+                dataType = DataType.Texture;
             }
             else if (this.CurrentIndex == 4)
             {
-                dataType = DataType.亚克力;
+                dataType = DataType.Light;
             }
             else if (this.CurrentIndex == 5)
             {
-                dataType = DataType.雕刻;
+                dataType = DataType.LightCase;
             }
 
             await Util.DownCollectModelInfo(dataType, PelneZa.Enums.LocalPageType.Model, null, null);

@@ -55,12 +55,18 @@ namespace OnlineManagement
         }
 
         /// <summary>
-        /// Drops the search text and the suggestions shown for it.
+        /// Drops the search text, the suggestions shown for it and the tab's filter choices.
         /// </summary>
         public void ClearFilterInfo()
         {
             StrSearch = string.Empty;
             SearchInfoLst = null;
+            ClearFilters?.Invoke();
         }
+
+        /// <summary>
+        /// Clears the tab's filter popups; set by the tab (NewOnlineResViewModel).
+        /// </summary>
+        public System.Action ClearFilters { get; set; }
     }
 }

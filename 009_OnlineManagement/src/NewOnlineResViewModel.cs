@@ -39,8 +39,71 @@ namespace OnlineManagement
 			ModelSearchVM . StrSearch = searchResInfo . keyword;
 			ClassVM = new OnlineManagement.ViewModels.ModelClassViewModel ( DataType );
 			ImagePanelVm = new OnlineImagePanel ( searchResInfo );
+			// The filter popups of this type; each narrows ImagePanelVm's search.
+			CostVM = new CostViewModel ( DataType, this );
+			if ( DataType == PelneZa.DataType.Model || DataType == PelneZa.DataType.SU )
+			{
+				StyleSearchVM = new StyleSearchViewModel ( DataType, this );
+			}
+			if ( DataType == PelneZa.DataType.Texture )
+			{
+				ColorVM = new ColorViewModel ( );
+			}
+			if ( DataType == PelneZa.DataType.Light || DataType == PelneZa.DataType.LightCase )
+			{
+				AtmosphereVM = new AtmosphereViewModel ( DataType, this );
+				SpaceVM = new SpaceViewModel ( DataType, this );
+				LightTypeVM = new LightTypeViewModel ( DataType, this );
+			}
+			ModelSearchVM . ClearFilters = ClearFilters;
+			// A category chosen in the class tree popup (its SelectItem2) filters the panel.
+			ClassVM . PropertyChanged += ( s, e ) =>
+			{
+				if ( e . PropertyName == nameof ( ModelClassViewModel . SelectItem2 ) && ClassVM . SelectItem2 != null )
+				{
+					FitterClass ( ClassVM . SelectItem2 );
+				}
+			};
 			m_RefDataState = 1;
 			UpdateResTitle ( );
+		}
+		public CostViewModel CostVM { get; private set; }
+		public StyleSearchViewModel StyleSearchVM { get; private set; }
+		public ColorViewModel ColorVM { get; private set; }
+		public AtmosphereViewModel AtmosphereVM { get; private set; }
+		public SpaceViewModel SpaceVM { get; private set; }
+		public LightTypeViewModel LightTypeVM { get; private set; }
+		/// <summary>
+		/// Drops every filter's choice without reloading (a new text or picture search follows).
+		/// </summary>
+		private void ClearFilters ( )
+		{
+			CostVM . ClearSelect ( );
+			StyleSearchVM ? . ClearSelect ( );
+			AtmosphereVM ? . ClearSelect ( );
+			SpaceVM ? . ClearSelect ( );
+			LightTypeVM ? . ClearSelect ( );
+		}
+		/// <summary>
+		/// The first entry of the tree ("所有", ClassId 0) clears the category filter.
+		/// </summary>
+		private async void FitterClass ( ChildListItem node )
+		{
+			ClassVM . IsOpen = false;
+			ClassVM . ClassTxtInfo = node . ClassId == 0 ? "" : node . Name;
+			ImagePanelVm . SearchCondition . classId = node . ClassId == 0 ? "" : node . ClassId . ToString ( );
+			UpdateResTitle ( );
+			await ImagePanelVm . SearchAsync ( null );
+		}
+		/// <summary>
+		/// A colour picked in the colour popup: "全部" puts back the placeholder label.
+		/// </summary>
+		public async void FitterColor ( int colorId, string colorName )
+		{
+			ColorVM . IsOpen = false;
+			ColorVM . ColorTxtInfo = colorName == "全部" ? "颜色" : colorName;
+			ImagePanelVm . SearchCondition . ColorId = colorId;
+			await ImagePanelVm . SearchAsync ( null );
 		}
 		public  OnlineManagement.ViewModels.ModelClassViewModel ClassVM
 		{

@@ -64,5 +64,15 @@ namespace SyviLix.Tests
             Assert.Equal(AppType.OnlineMt, ((IApp)result.Data).AppType);
             Assert.Same(result.Data, shell.ActiveItem);
         }
+
+        [Fact]
+        public async Task HomePagePickWithoutASectionGoesToTheOnlineSectionOfItsResourceType()
+        {
+            var shell = await OpenShell();
+            var result = GlobalInfo.Service.Invoke("ShowUserInfoSelect", AppType.MainModule, new SearchResInfo(DataType.SU));
+            Assert.True(result.IsOk);
+            Assert.Equal(AppType.OnlineSU, ((IApp)result.Data).AppType);
+            Assert.Same(result.Data, shell.ActiveItem);
+        }
     }
 }

@@ -67,41 +67,35 @@ namespace PelneZa.Model
         /// </summary>
         async void OnEndRename(string newName)
         {
-            // Description is sent empty and SortId as zero, so a rename through this call also
-            // sends those two values for the tag.
-            var webNode = await Global.WebServer.KuWebHelper.UpdatedTagInfoAsync(new TagInfo()
+            var webNode = await LykApi.GetDownloadApi().EditTagName(new
             {
-                TagId = this.Id,
-                TagName = newName,
-                Description = "",
-                SortId = 0,
-                DataType = this.DataType
+                user_token = LykApi.GetUserToken(),
+                tag_id = this.Id,
+                tag_name = newName
             });
-            // Id and Name change only when the server reports success and returns at least one
-            // tag; on failure or an empty list the node keeps its old values.
-            if (webNode.Success)
+            // Name changes only when the server reports success; on failure the node keeps its
+            // old name.
+            if (webNode != null && webNode.IsOk)
             {
-                var newNode = (webNode.Result.TagInfos.Count > 0 ? webNode.Result.TagInfos[0] : null);
-                if (newNode != null)
-                {
-                    // Id is also taken from the response, so the node follows whatever tag id the
-                    // server reports for the rename.
-                    Id = newNode.TagId;
-                    Name = newNode.TagName;
-                }
+                Name = newName;
             }
         }
 
         public TagNode(DataType dataType)
         {
             _dataType = dataType;
+            _endRename = OnEndRename;
         }
 
-        public TagNode(DataType dataType, int id, string name)
+        public TagNode(DataType dataType, int id, string name) : this(dataType)
         {
-            _dataType = dataType;
             _id = id;
             _name = name;
+        }
+
+        public TagNode Clone()
+        {
+            return new TagNode(_dataType, _id, _name) { IsShow = IsShow, IsSelected = IsSelected, IsRename = IsRename };
         }
     }
 }

@@ -66,6 +66,20 @@ namespace PelneZa.Models
         /// 其他地方显示的原价
         /// </summary>
         public string sys_price_comment { get; set; }
+
+        // 付费下载对话框（ChargeDownloadViewModel.InitInfo）读取的下载信息
+        public int type { get; set; }
+        public int resCount { get; set; }
+        public bool downCookie { get; set; }
+        public string syncFilter { get; set; }
+        public List<ResDto> RessAll { get; set; }
+        public string name { get; set; }
+        public bool retire { get; set; }
+        public int channel { get; set; }
+        public int destination { get; set; }
+        public int pay { get; set; }
+        public string renderInfo { get; set; }
+        public string payUrl { get; set; }
     }
 
     /// <summary>
@@ -117,5 +131,13 @@ namespace PelneZa.Models
         /// 价格
         /// </summary>
         public int Value { get; set; }
+        [Newtonsoft.Json.JsonIgnore]
+        public int Id { get => pay_type; set => pay_type = value; }
+        public string Color { get; set; }
+        /// <summary>
+        /// 尚未选定（对话框的初始付费方式）
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public bool Default { get; set; }
     }
 }

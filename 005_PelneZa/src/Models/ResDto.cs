@@ -39,6 +39,24 @@ namespace PelneZa.Models
         public bool IsChecked { get; set; }
 
         /// <summary>
+        /// 列表中选中
+        /// </summary>
+        [JsonIgnore]
+        public bool IsSelect { get; set; }
+
+        /// <summary>
+        /// 推荐列表中一项的到底标记（推荐列表置为 "0"）
+        /// </summary>
+        [JsonIgnore]
+        public string IsBottom { get; set; }
+
+        /// <summary>
+        /// 推荐列表中一项的外边距（System.Windows.Thickness；以 object 存放，模型不依赖 WPF 程序集）
+        /// </summary>
+        [JsonIgnore]
+        public object MarginTop { get; set; }
+
+        /// <summary>
         /// 用于存主播的提示语
         /// </summary>
         public string DownloadMsg { get; set; }
@@ -145,6 +163,22 @@ namespace PelneZa.Models
 
         [JsonProperty("source_second")]
         public int Source_second { get; set; }
+
+        // 选集资源（付费下载对话框按级别、清晰度和大小挑选）
+        public int type { get; set; }
+        public ResStream stream { get; set; } = new ResStream();
+        public long allsize { get; set; }
+        public string service { get; set; }
+
+        public class ResStream
+        {
+            public long pixeCount { get; set; }
+        }
+
+        /// <summary>
+        /// 旧版本的资源ID（详情窗口的旧版本记录）
+        /// </summary>
+        public int OldVersionResId { get; set; }
 
         /// <summary>
         /// 拼接出最终的res_path

@@ -69,6 +69,12 @@ namespace PelneZa.Models
         [XmlElement]
         public bool EnterpriseWelcome { get => _EnterpriseWelcome; set => _EnterpriseWelcome = value; }
 
+        /// <summary>
+        /// 下载时显示下载提示
+        /// </summary>
+        [XmlElement]
+        public bool IsShowDownloadTip { get; set; } = true;
+
 
         /// <summary>
         /// XmlSerializer needs this parameterless constructor and runs it before it reads saved

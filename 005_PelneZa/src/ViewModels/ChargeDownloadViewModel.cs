@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using PelneZa.Helpers;
 using PelneZa.Models;
+using PelneZa.Utils;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Dapper;
 using System.Security.AccessControl;
@@ -35,7 +38,7 @@ namespace PelneZa.ViewModels
         string _StrVipInfo = "";
         string _StrRenderInfo = "";
         string _Assets = "";
-        private DownloadPayType _CurrentPayType = new DownloadPayType();
+        private DownloadPayType _CurrentPayType = new DownloadPayType { Default = true };
 
         private Color _DownloadInfoColor;
 
@@ -45,16 +48,23 @@ namespace PelneZa.ViewModels
         private object _Script;
         public ChargeDownloadViewModel(List<ResDto> res, int checkType = 1, DownSourceEnum down_source = DownSourceEnum.DownSourceDefault, DownWayEnum downWay = DownWayEnum.DownWay1, DownChannelEnum down_channel = DownChannelEnum.DownChannelOnlinePage)
         {
+            Res = res;
+            CheckType = checkType;
+            DownSource = down_source;
+            DownWay = downWay;
+            DownChannel = down_channel;
         }
         protected override void OnViewLoaded(object view)
         {
+            base.OnViewLoaded(view);
+            InitInfo();
         }
         public bool BlnShowNasNot { get; set; } = true;
 
         public async void InitInfo()
         {
-            var ret = await WebRequestHelper.HttpResult<DownloadInfo>(ApiHelper.ApiUrl + "/api/chrome/download_info", null, new WebHeaderCollection() { { "Authorization", string.Format("Bearer {0}", SystemConfigCache.UserCache.Token) } });
-            if (ret.code == WebStatuCodeEnum.SUCCESS)
+            var ret = await WebRequestHelper.HttpResult<DownloadInfo>(ApiAddress.Main + "/api/chrome/download_info", null, new WebHeaderCollection() { { "Authorization", string.Format("Bearer {0}", GlobalInfo.UserToken) } });
+            if (ret.IsOk)
             {
                 InfoDto = ret.data;
                 BlnVRRessCount = InfoDto.type == 4;
@@ -62,30 +72,31 @@ namespace PelneZa.ViewModels
                 {
                     if (InfoDto.downCookie == true)
                     {
-                        var responesWeb = WebRequestHelper.HttpResultWeb<WebResult<List<DownloadDataResult>>>(ApiHelper.ApiUrl + "/api/chrome/get_down_url_by_id", string.Join(",", Res.Select(p => p.id).ToList()), new WebHeaderCollection() { { "Authorization", string.Format("Bearer {0}", SystemConfigCache.UserCache.Token) }, { "hashKey", SystemConfigCache.UserCache.Skey } });
-                        if (responesWeb.code == WebStatuCodeEnum.SUCCESS)
+                        // 用户的 hashKey 在本程序中无处保存，发空值
+                        var responesWeb = WebRequestHelper.HttpResultWeb<WebResult<List<DownloadDataResult>>>(ApiAddress.Main + "/api/chrome/get_down_url_by_id", string.Join(",", Res.Select(p => p.LLID).ToList()), new WebHeaderCollection() { { "Authorization", string.Format("Bearer {0}", GlobalInfo.UserToken) }, { "hashKey", "" } });
+                        if (responesWeb.IsOk)
                         {
                             // HttpResultWeb is not awaited itself. Its data is a task that is
                             // awaited only after the status code has been checked.
                             var respones = await responesWeb.data;
                             List<DownloadDataResult> data = respones.data;
-                            if (data.Any(p => string.IsNullOrWhiteSpace(p.dataUrl)))
+                            if (data.Any(p => string.IsNullOrWhiteSpace(p.url)))
                             {
                                 // resCount is lowered by the number of blank links. For example,
-                                // resCount 5 with 2 blank dataUrl entries becomes 3.
-                                InfoDto.resCount -= data.Count(p => string.IsNullOrWhiteSpace(p.dataUrl));
-                                // Drops only the items the service returned with a blank dataUrl.
+                                // resCount 5 with 2 blank url entries becomes 3.
+                                InfoDto.resCount -= data.Count(p => string.IsNullOrWhiteSpace(p.url));
+                                // Drops only the items the service returned with a blank url.
                                 // An item missing from the response stays in the list, so the
                                 // resCount adjustment above and this filter can disagree.
-                                Res = Res.Where(o => !data.Any(p => p.dataId == o.id && string.IsNullOrWhiteSpace(p.dataUrl))).ToList();
+                                Res = Res.Where(o => !data.Any(p => p.ll_id == o.LLID && string.IsNullOrWhiteSpace(p.url))).ToList();
                             }
                         }
                     }
                     else
                     {
-                        // Only Res[0].id is sent, so Res must not be empty here.
-                        var req = await WebRequestHelper.HttpResponeResult<List<ResDto>>(ApiHelper.ApiUrl + "/api/chrome/sourceinfo/get_res_down", Res[0].id + "", new WebHeaderCollection() { { "Authorization", string.Format("Bearer {0}", SystemConfigCache.UserCache.Token) } });
-                        if (req.code == WebStatuCodeEnum.SUCCESS)
+                        // Only Res[0].LLID is sent, so Res must not be empty here.
+                        var req = await WebRequestHelper.HttpResult<List<ResDto>>(ApiAddress.Main + "/api/chrome/sourceinfo/get_res_down", Res[0].LLID + "", new WebHeaderCollection() { { "Authorization", string.Format("Bearer {0}", GlobalInfo.UserToken) } });
+                        if (req.IsOk)
                         {
                             if (Res.Count != req.data.Count)
                             {
@@ -107,7 +118,7 @@ namespace PelneZa.ViewModels
                     //结合同步过滤，生成新下载链接
                     foreach (var res in Res)
                     {
-                        var id = IdTool.GetIdByUrl(res.url, ids);
+                        var id = IdTool.GetIdByUrl(res.web_down_url, ids);
                         // When no id is found for the url, the item is kept with its current id
                         // instead of being dropped.
                         if (string.IsNullOrEmpty(id))
@@ -115,7 +126,7 @@ namespace PelneZa.ViewModels
                             newRess.Add(res);
                             continue;
                         }
-                        res.id = id;
+                        res.LLID = int.Parse(id);
                         newRess.Add(res);
                     }
                     Res = newRess;
@@ -126,7 +137,7 @@ namespace PelneZa.ViewModels
                 var targetRess = CheckType == 1 ? Res.Where(t => t.type == 1).OrderByDescending(o => o.stream.pixeCount).ThenByDescending(o => o.allsize).ToList() : CheckType == 2 ? Res.Where(t => t.type == 2).OrderByDescending(o => o.stream.pixeCount).ThenByDescending(o => o.allsize).ToList() : CheckType == 3 ? Res.OrderByDescending(o => o.stream.pixeCount).ThenByDescending(o => o.allsize).ToList() : Res;
                 // Picks the largest type-3 item whose index is 0. This is used only by CheckType 4
                 // and 5.
-                var target = Res.Where(t => t.type == 3).OrderByDescending(o => o.stream.pixeCount).ThenByDescending(o => o.allsize).FirstOrDefault(t => t.index == 0);
+                var target = Res.Where(t => t.type == 3).OrderByDescending(o => o.stream.pixeCount).ThenByDescending(o => o.allsize).FirstOrDefault(t => t.PageIndex == 0);
                 // CheckType 4 mails the single picked item and 5 fills in its path. Both return
                 // here, so the pay and info fields below stay unset.
                 if (CheckType == 4 || CheckType == 5)
@@ -142,7 +153,7 @@ namespace PelneZa.ViewModels
                         {
                             foreach (var item in targetRess)
                             {
-                                item.path = DowFileTool.GetVRpath(InfoDto.type, item.service, item.name, item.type, item.index, item.url);
+                                item.savePath = DowFileTool.GetVRpath(InfoDto.type, item.service, item.ResName, item.type, item.PageIndex, item.web_down_url);
                             }
                             InfoDto.RessAll = targetRess;
                         }
@@ -164,16 +175,16 @@ namespace PelneZa.ViewModels
                         return;
                     }
                 }
-                // The NAS notice depends on NasLinkTool.blnVlan and on destination being 0, or
+                // The NAS notice depends on NasUtil.IsConnect and on destination being 0, or
                 // being 2 while channel is not 1.
-                BlnShowNasNot = ((InfoDto.destination == 0 || (InfoDto.destination == 2 && InfoDto.channel != 1)) && NasLinkTool.blnVlan);
+                BlnShowNasNot = ((InfoDto.destination == 0 || (InfoDto.destination == 2 && InfoDto.channel != 1)) && NasUtil.IsConnect);
 
                 // The pay type is looked up from InfoDto.pay only while the current one is still
                 // the default. If no Id matches, FirstOrDefault gives null and the Color read
                 // below fails.
                 if (CurrentPayType.Default)
                 {
-                    CurrentPayType = PayType.Where(o => o.Id == InfoDto.pay).FirstOrDefault();
+                    CurrentPayType = InfoDto.types.Where(o => o.Id == InfoDto.pay).FirstOrDefault();
                 }
                 DownloadInfoColor = ColorConverterHelper.HexToColor(CurrentPayType.Color);
                 // pay 0 means no paid plan, so the pay panel is hidden and recharge is offered
@@ -183,12 +194,12 @@ namespace PelneZa.ViewModels
                     BlnShowPay = false;
                     this.IsShowRecharge = true;
                 }
-                StrVipInfo = InfoDto.vipInfo;
+                StrVipInfo = InfoDto.vip_str;
                 StrRenderInfo = InfoDto.renderInfo;
             }
             else
             {
-                System.Windows.MessageBox.Show($" {ret.message}");
+                System.Windows.MessageBox.Show($" {ret.msg}");
             }
         }
         public DownloadInfo InfoDto { get => _InfoDto; set => _InfoDto = value; }
@@ -197,9 +208,35 @@ namespace PelneZa.ViewModels
         {
             get
             {
-                return _DownloadResCommand = _DownloadResCommand ?? new RelayCommand(a =>
+                return _DownloadResCommand = _DownloadResCommand ?? new RelayCommand(async a =>
                 {
-                });
+                    // 是否已付费由服务端决定：只有服务端给出下载链接的资源才会下载
+                    var payType = a as DownloadPayType ?? CurrentPayType;
+                    var ret = await LykApi.GetDownloadApi().GetDownloadData(new DownloadParams
+                    {
+                        ll_id = string.Join(",", Res.Select(p => p.LLID)),
+                        pay_type = payType.pay_type,
+                        down_way = (int)DownWay,
+                        down_source = (int)DownSource,
+                        down_channel = (int)DownChannel
+                    });
+                    if (ret == null || !ret.IsOk)
+                    {
+                        System.Windows.MessageBox.Show($" {ret?.msg}");
+                        return;
+                    }
+                    var ress = new List<ResDto>();
+                    foreach (var data in ret.data.Where(p => !string.IsNullOrWhiteSpace(p.url)))
+                    {
+                        var res = Res.FirstOrDefault(p => p.LLID == data.ll_id);
+                        if (res == null)
+                            continue;
+                        res.web_down_url = data.url;
+                        ress.Add(res);
+                    }
+                    await TryCloseAsync(true);
+                    await Task.Run(() => DownloadResources(ress));
+                }, a => CanFisrtOk(a as DownloadPayType));
             }
         }
         /// <summary>
@@ -248,7 +285,7 @@ namespace PelneZa.ViewModels
             {
                 //充会员
                 var url = string.Format(InfoDto.payUrl, CurrentPayType.Id);               
-                WebBrowserFactory.GeBrowser().Navigate(url);
+                IoC.Get<IBrowserService>().Open(url);
             }
             catch (Exception ex)
             {
@@ -266,6 +303,18 @@ namespace PelneZa.ViewModels
             }
             catch (Exception ex)
             {
+            }
+        }
+
+        /// <summary>
+        /// 把服务端给出下载链接的资源交给下载器
+        /// </summary>
+        public void DownloadResources(List<ResDto> ress)
+        {
+            foreach (var res in ress)
+            {
+                DownloadProxy.DownloadingLst.Add(res);
+                DownloadProxy.InitializingResourceDownloads(res, res.web_down_url);
             }
         }
 

@@ -1,6 +1,7 @@
 using PelneZa.Models;
 using PelneZa.Views;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 
@@ -8,6 +9,10 @@ namespace PelneZa.ViewModels
 {
     public class DetailCollectViewModel : CollectViewModel
     {
+        public DetailCollectViewModel(List<ResDto> res, Action<string> open) : base(res, open)
+        {
+        }
+
         /// <summary>
         /// 打开上级文件夹命令
         /// </summary>
@@ -27,7 +32,7 @@ namespace PelneZa.ViewModels
             if (CurrentImageList.Count > 0)
             {
                 //打开图片预览窗口
-                ImgPreViewHelper.ShowImgWin(CurrentImageList.First(o => o.type == DataType.collectfile), CurrentImageList);
+                ImgPreViewHelper.ShowImgWin(CurrentImageList.First(o => o.ResType == DataType.collectfile), CurrentImageList);
             }
             else
             {
@@ -90,27 +95,27 @@ namespace PelneZa.ViewModels
             // mapped below.
             var list = await WebCache.instance.GetDataList(uiP, true, DataType.collectfile, new DataPost()
             {
-                tagId = CurrentTag.id,
+                tagId = CurrentTag.TagId,
                 collectPath = BackPathText,
                 isClearPath = isClearPath
             }, nextPageCb: (oi) => oi.ToList()
             .ConvertAll(u => new ResDto()
             {
-                id = u.id,
-                imgUrl = u.imgUrl,
-                path = u.path,
-                size = u.size,
-                type = u.type
+                LLID = u.LLID,
+                Img324Url = u.Img324Url,
+                ResPath = u.ResPath,
+                RarSize = u.RarSize,
+                ResType = u.ResType
             }));
 
             //页面赋值
             ResDtos = list.ConvertAll<ResDto>(oo => new ResDto()
             {
-                id = oo.id,
-                imgUrl = oo.imgUrl,
-                path = oo.path,
-                size = oo.size,
-                type = oo.type
+                LLID = oo.LLID,
+                Img324Url = oo.Img324Url,
+                ResPath = oo.ResPath,
+                RarSize = oo.RarSize,
+                ResType = oo.ResType
             });
         }
     }

@@ -27,8 +27,27 @@ namespace PelneZa.ViewModels
         private SemaphoreSlim loadLock = new SemaphoreSlim(1, 1);
         public DetailRecommendImageViewModel(DetailRecommentParams param)
         {
-
+            DetailParams = param;
         }
+
+        /// <summary>
+        /// 详情页的一项：resInfo 为其资源，type 为其资源类型
+        /// </summary>
+        public DetailRecommendImageViewModel(object resInfo, int type) : this(new DetailRecommentParams
+        {
+            ll_id = (resInfo as ResInfo)?.LLID ?? 0,
+            res_name = (resInfo as ResInfo)?.ResName,
+            ResType = (DataType)type
+        })
+        {
+        }
+
+        /// <summary>
+        /// 加载锁：为 0 时正在加载
+        /// </summary>
+        public SemaphoreSlim HasLoadedMSL => loadLock;
+
+        public object ResImagesViewModel { get; set; }
 
         protected override void OnViewLoaded(object view)
         {
@@ -78,31 +97,27 @@ namespace PelneZa.ViewModels
             {
                 return;
             }
-            // Without an offer id there is nothing to ask for related offers about, so no request
-            // is made.
-            if (string.IsNullOrEmpty(PageParams.CurrentShowRes.Offerid))
+            // Without a resource id there is nothing to ask for related resources about, so no
+            // request is made.
+            if (_DetailParams.ll_id == 0)
             {
                 return;
             }
-            var newres = await ApiHelper.Current.CrossDomainAccess("https://dealer.1688.com/offerlist/ajax/recommendOffer.json?callback=jQuery1830845893737747441_1657199819410", $"RalriLiaSvc1688/Search1688/RecommendToYou", new PageParams1688
-            {
-                PageIndex = PageIndex,
-                OfferId = PageParams.CurrentShowRes.Offerid
-            });
+            var newres = await GlobalInfo.Web.PostAsync<WebResult<List<ResDto>>>(RalriLia.Shared.Render.ResUrl.DetailRecommend + _DetailParams.ll_id, _DetailParams, true);
 
-            if (newres.IsSuccess && newres.Data != null)
+            if (newres != null && newres.IsOk && newres.Data != null)
             {
-                // The offset step comes from PageParams.PageIndex, not from this view's PageIndex,
-                // except on this view's first page where it is forced to 1.
-                int pageIndex = PageParams.PageIndex;
+                // The recommend list comes whole in one reply.
+                IsBottom = true;
+                int pageIndex = PageIndex;
                 if (PageIndex == 1)
                 {
                     pageIndex = 1;
                 }
                 foreach (var v in newres.Data)
                 {
-                    v.ItemPanelWidth = 200;
-                    v.ItemPanelHeigth = 230;
+                    v.Width = 200;
+                    v.Height = 230;
                     v.IsBottom = "0";
                     // Each page shifts its items down by 45 per page. For example, page 3 gives 45
                     // * 3 = 135.
@@ -143,15 +158,15 @@ namespace PelneZa.ViewModels
                 dispatcher.BeginInvoke(new Action(() => DownloadImg(homeRes)));
                 return;
             }
-            var ss = HomePageLst.OrderBy(o => o.ratio).ToList();
+            var ss = HomePageLst.OrderBy(o => o.AspectRatio).ToList();
             // Only the first PageSize items of the page get their address fixed. Any beyond that
             // keep a host-less address.
             for (int i = 0; i < PageSize && i < homeRes.Count; i++)
             {
                 // A "http" prefix also matches "https", so both schemes are left alone.
-                if (!homeRes[i].a1688_pic.StartsWith("http"))
+                if (!homeRes[i].ImageUrl.StartsWith("http"))
                 {
-                    homeRes[i].a1688_pic = $@"http://images.example/{homeRes[i].a1688_pic}";
+                    homeRes[i].ImageUrl = $@"http://images.example/{homeRes[i].ImageUrl}";
                 }
             }
         }

@@ -8,6 +8,11 @@ namespace PelneZa.ViewModels
     /// </summary>
     public class TagInfo : NotifyBase
     {
+        public TagInfo()
+        {
+            EndRename = RenameTag;
+        }
+
         /// <summary>
         /// 结束编辑后的Action
         /// </summary>
@@ -31,7 +36,7 @@ namespace PelneZa.ViewModels
         {
             var tag = await WebCache.Create().UpdateTag(new DataPost()
             {
-                tagId = CurrentTag.id,
+                tagId = CurrentTag.TagId,
                 tagName = newName,
                 type=DataType.collecttag
             });

@@ -49,12 +49,13 @@ namespace PelneZa.ViewModels
         protected override void OnViewLoaded(object view)
         {
             base.OnViewLoaded(view);
+            InitData();
         }
 
         public async void InitData()
         {
             var retData = await RequestManager.GetTagsByDataType(dataType);
-            if (retData.Success)
+            if (retData.IsOk)
             {
                 List<int> referedTagIds = new List<int>();
                 // TagIds must be non-null here or Split throws; blank or non-numeric pieces are
@@ -80,10 +81,9 @@ namespace PelneZa.ViewModels
                 List<TagNode> tags = new List<TagNode>();
                 foreach (var tagInfo in retData.Data)
                 {
-                    var newNode = new TagNode
+                    var newNode = new TagNode(dataType, tagInfo.TagId, tagInfo.TagName)
                     {
-                        TagInfo = tagInfo,
-                        IsChecked = referedTagIds.Contains(tagInfo.Id)
+                        IsSelected = referedTagIds.Contains(tagInfo.TagId)
                     };
                     tags.Add(newNode);
                 }
@@ -112,19 +112,19 @@ namespace PelneZa.ViewModels
 
         public void AddTag(TagNode selNode)
         {
-            if (selNode.IsChecked)
+            if (selNode.IsSelected)
             {
                 // A checked node appends the id of Items[0] and unchecks every node, so the first
                 // item stands for the whole selection.
-                TagIds = $"{ TagIds },{ Items[0].TagInfo.Id }";
+                TagIds = $"{ TagIds },{ Items[0].Id }";
                 foreach (var t in Items)
                 {
-                    t.IsChecked = false;
+                    t.IsSelected = false;
                 }
             }
             else
             {
-                TagIds = $"{ TagIds },{ selNode.TagInfo.Id }";
+                TagIds = $"{ TagIds },{ selNode.Id }";
             }
         }
 
@@ -133,11 +133,10 @@ namespace PelneZa.ViewModels
             if (!string.IsNullOrEmpty(NewTagText))
             {
                 var retData = await RequestManager.AddTag(DataType, NewTagText);
-                if (retData.Success && retData.Data != null)
+                if (retData.IsOk && retData.Data != null)
                 {
-                    var newTagNode = new TagNode();
-                    newTagNode.TagInfo = retData.Data;
-                    newTagNode.IsChecked = false;
+                    var newTagNode = new TagNode(DataType, retData.Data.TagId, retData.Data.TagName);
+                    newTagNode.IsSelected = false;
                     Items.Add(newTagNode);
                     NewTagText = "";
                 }
@@ -146,35 +145,37 @@ namespace PelneZa.ViewModels
 
         public void EditTag(TagNode selNode)
         {
+            // 进入改名状态；改名结束时由节点的 EndRename 提交
+            selNode.IsRename = true;
         }
 
         public async void DeleteTag(TagNode selNode)
         {
             // Deletion is offered only while some checked node has an id other than -1.
-            if (Items.Any(t => t.IsChecked && t.TagInfo.Id != -1))
+            if (Items.Any(t => t.IsSelected && t.Id != -1))
             {
-                var res = MsgBoxKit.MessageBoxShow($"您尝试删除{ selNode.TagInfo.Name }", ConfirmType.Confirm, "注意", MessageBoxButton.OKCancel);
-                if (res == System.Windows.Forms.DialogResult.OK)
+                var res = await GlobalInfo.MsgConfirm($"您尝试删除{ selNode.Name }", "注意");
+                if (res)
                 {
                     // The clone keeps the old name so it can be put back if the server refuses the
                     // delete.
                     var tempClick = selNode.Clone();
                     // The placeholder name shows the pending state until the request returns.
-                    selNode.TagInfo.Name = "正在删除";
+                    selNode.Name = "正在删除";
                     var retData = await RequestManager.DeleteTag(selNode);
-                    if (retData.Success)
+                    if (retData.IsOk)
                     {
                         Items.Remove(selNode);
                         // selNode is already out of Items here, so Items[0] is the node after it;
                         // the list must not be empty.
-                        if (selNode.IsChecked)
+                        if (selNode.IsSelected)
                         {
                             AddTag(Items[0]);
                         }
                     }
                     else
                     {
-                        selNode.TagInfo.Name = tempClick.TagInfo.Name;
+                        selNode.Name = tempClick.Name;
                     }
                 }
             }
@@ -184,20 +185,29 @@ namespace PelneZa.ViewModels
         {
             // When Items[0] is checked, only the -1 entry is returned; otherwise only positive
             // ids, so "all" and specific tags never come back together.
-            if (Items[0].IsChecked)
+            if (Items[0].IsSelected)
             { 
-                return Items.Where(t => t.IsChecked && t.TagInfo.Id == -1).ToList();
+                return Items.Where(t => t.IsSelected && t.Id == -1).ToList();
             }
             else
             {
-                return  Items.Where(t => t.IsChecked && t.TagInfo.Id > 0).ToList();
+                return  Items.Where(t => t.IsSelected && t.Id > 0).ToList();
             }
         }
 
         public static async Task<bool?> OpenTagView(TagViewModel vm, string style = "")
         {
-            var ret = await OpenDialog(vm, "TagView", style, SizeToContent.Manual, false, WindowStartupLocation.CenterOwner);
+            var ret = await WindowUtil.ShowDialogAsync(vm, new Dictionary<string, object> { { "SizeToContent", SizeToContent.Manual }, { "WindowStartupLocation", WindowStartupLocation.CenterOwner } });
             return ret;
+        }
+
+        /// <summary>
+        /// 确定按钮：交出所选标签后以确定关闭
+        /// </summary>
+        public override void Determine()
+        {
+            SureSelect();
+            base.Determine();
         }
 
         public async void SureSelect()

@@ -1,6 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Linq;
+using PelneZa.Models;
+using PelneZa.ViewModels;
 
 namespace PelneZa.Views
 {
@@ -21,11 +24,12 @@ namespace PelneZa.Views
 
         private void Button_MouseUp(object sender, MouseButtonEventArgs e)
         {
+            (DataContext as CollectViewModel)?.OpenRes((sender as FrameworkElement)?.DataContext as ResDto);
         }
 
         private void Button_MouseUp_1(object sender, MouseButtonEventArgs e)
         {
-
+            (DataContext as CollectViewModel)?.AddNewTag(box.Text);
         }
         private void lines_MouseEnter(object sender, MouseEventArgs e)
         {
@@ -33,7 +37,7 @@ namespace PelneZa.Views
         }
         private void Box_OnTextChanged(object sender, TextChangedEventArgs e)
         {
-
+            (DataContext as CollectViewModel)?.SearchTag(box.Text);
         }
 
         /// <summary>
@@ -55,7 +59,14 @@ namespace PelneZa.Views
 
         private void Njk_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            foreach (var res in e.RemovedItems.OfType<ResDto>())
+            {
+                res.IsSelect = false;
+            }
+            foreach (var res in e.AddedItems.OfType<ResDto>())
+            {
+                res.IsSelect = true;
+            }
         }
     }
 }

@@ -76,6 +76,11 @@ namespace LocalManagement.Models
             set { lastWriteTime = value; }
         }
 
+        /// <summary>
+        /// 大小（文本，如 1.50MB）
+        /// </summary>
+        public string Size { get; set; }
+
         private bool isFolder;
         /// <summary>
         /// 是否文件夹

@@ -613,6 +613,17 @@ namespace LocalManagement.Models
             set => base.Set(ref _IsShowCloudIcon, value);
         }
 
+        private bool _IsOftenUse;
+
+        /// <summary>
+        /// 是否常用
+        /// </summary>
+        public bool IsOftenUse
+        {
+            get { return this._IsOftenUse; }
+            set => base.Set(ref _IsOftenUse, value);
+        }
+
         /// <summary>
         /// 是否有源模文件
         /// </summary>
@@ -1251,6 +1262,19 @@ namespace LocalManagement.Models
             if (IsOnline)
                 return false;
             return this.IsHaveSourceFile;
+        }
+
+        /// <summary>
+        /// 素材的云端状态：源文件是否在本地（IsHaveSourceFile）与是否已上传云端（IsShowCloudIcon）
+        /// </summary>
+        public Enums.ResCloudStatus ResCloudStatus
+        {
+            get
+            {
+                if (IsHaveSourceFile)
+                    return IsShowCloudIcon ? Enums.ResCloudStatus.FileExistAndUploaded : Enums.ResCloudStatus.FileExistButNotUpload;
+                return IsShowCloudIcon ? Enums.ResCloudStatus.FileNotExistButUploaded : Enums.ResCloudStatus.NotSupportCloud;
+            }
         }
 
         /// <summary>

@@ -308,8 +308,38 @@ namespace LocalManagement.Models
         public bool IsExpanded
         {
             get => _IsExpanded;
-            set => Set(ref _IsExpanded, value);
+            set => SetIsExpanded(value, true);
         }
+
+        /// <summary>
+        /// 设置展开状态，并确定是否执行展开节点的行为
+        /// </summary>
+        public void SetIsExpanded(bool value, bool isExecAction)
+        {
+            Set(ref _IsExpanded, value, nameof(IsExpanded));
+            if (isExecAction && value)
+                ExpandNodeAction?.Invoke(this);
+        }
+
+        /// <summary>
+        /// 展开节点时执行的行为
+        /// </summary>
+        public Action<TreeNode> ExpandNodeAction { get; set; }
+
+        bool _IsSearching;
+        /// <summary>
+        /// 是否是正在搜索
+        /// </summary>
+        public bool IsSearching
+        {
+            get => _IsSearching;
+            set => Set(ref _IsSearching, value);
+        }
+
+        /// <summary>
+        /// 是否可编辑
+        /// </summary>
+        public bool IsEditable { get; set; } = true;
 
         bool _IsShow = true;
         /// <summary>

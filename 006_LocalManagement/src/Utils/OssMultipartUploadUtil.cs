@@ -84,6 +84,8 @@ namespace LocalManagement.Utils
             _ossConfigPath = ossConfigPath;
             //初始化参数
             _ossClient = new OssClient(Commons.OssConfig.EndPoint, Commons.OssConfig.AccessKeyId, Commons.OssConfig.AccessKeySecret);
+            _bucketName = Commons.OssConfig.BucketName;
+            _ossConfigUtil = new XmlConfigUtil(ossConfigPath, null);
             _partSize = CollectErrorUtil.PartSize;
         }
         /// <summary>

@@ -1,6 +1,7 @@
 using Caliburn.Micro;
 using KuWebHelper;
 using PelneZa;
+using SyviLix.ViewModels;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -76,11 +77,11 @@ namespace SyviLix.Implements
                     nonce = "123",
                     sign = "YOUR_SIGN"
                 };
-                var responeData = await WebHelper.PostAsync<WebResult<Activity>>($"{AppConfig.ApiClient}/activity/getActivityDataDetail", json);
+                var responeData = await GlobalInfo.Web.PostJsonAsync<WebResult<Activity>>($"{AppConfig.ApiClient}/activity/getActivityDataDetail", json);
                 if (responeData == null)
                     throw new Exception("远程返回数据时发生错误");
-                if (!responeData.Status)
-                    throw new Exception(responeData.FormatMessage());
+                if (!responeData.IsOk)
+                    throw new Exception(responeData.Message);
                 if (responeData.Data == null)
                     throw new Exception($"未获取到服务器返回的活动数据,请求地址{AppConfig.ApiClient}/activity/getActivityDataDetail,发送内容{json.ToJson()}");
                 // After the await this may not be the UI thread. WPF views must be created there.

@@ -29,6 +29,9 @@ namespace SyviLix.SharedCore
             Covenant.Singleton<IEventAggregator, EventAggregator>();
             Covenant.Singleton<IBrowserService, BrowserService>();
             Covenant.Singleton<IOptionsService, OptionsService>();
+            Covenant.Singleton<IMarketingService, MarketingService>();
+            Covenant.Singleton<ItemPanel>();
+            Covenant.Singleton<PelneZa.ViewModels.Detail.ResDetailMainViewModel>();
             Covenant.Instance<IMgService>(GlobalInfo.Service);
             Covenant.Instance<IMgTip>(TipService.Instance);
             Covenant.RegisterSingleton(typeof(ISigninService), "SigninService", typeof(SigninService));

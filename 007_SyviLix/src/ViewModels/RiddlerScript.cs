@@ -1,8 +1,6 @@
 using System.Windows;
 using Caliburn.Micro;
 using PelneZa;
-using PelneZa.Forms;
-using PelneZa.Services;
 
 
 namespace SyviLix.ViewModels

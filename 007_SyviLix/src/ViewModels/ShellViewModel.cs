@@ -100,6 +100,9 @@ namespace SyviLix.ViewModels
                 // The section of an AppType (or of a local DataType), brought to the front.
                 new Service("【MENU】SCREEN", p => new Result(null, ShowSection(p))),
                 new Service("SetLocalPageType", p => { ShowSection(p); }),
+                // A home page pick: that AppType's section, else the online section of the
+                // search's resource type; the search is handed to it.
+                new Service("ShowUserInfoSelect", p => SelectSection(p)),
                 // A module's new root, shown as a section.
                 new Service("ShowMainView", p =>
                 {
@@ -125,6 +128,26 @@ namespace SyviLix.ViewModels
             if (section != null)
                 _ = ActivateItemAsync(section);
             return section;
+        }
+
+        /// <summary>
+        /// Activates the section of an AppType (first argument), or else the online section of the
+        /// SearchResInfo's resource type (second argument), and refreshes it with that search.
+        /// </summary>
+        Result SelectSection(object param)
+        {
+            var args = param as object[] ?? new[] { param };
+            var info = args.Length > 1 ? args[1] as SearchResInfo : null;
+            var section = ShowSection(args[0]);
+            if (section == null && info != null)
+            {
+                var online = new[] { AppType.OnlineModel, AppType.OnlineSU, AppType.OnlineMt, AppType.OnlineImg, AppType.OnlineLight2, AppType.OnlineLight };
+                var match = Items.OfType<IApp>().FirstOrDefault(s => online.Contains(s.AppType) && (info.res_type == DataType.All || DataTypeOf(s.AppType) == info.res_type));
+                section = match == null ? null : ShowSection(match.AppType);
+            }
+            if (section is ScreenEx screen && info != null)
+                screen.ActivateViewRefreshData(info);
+            return new Result(section != null, section, null);
         }
 
         Result Forward(string name, object param)

@@ -1,6 +1,8 @@
 using System;
 using Caliburn.Micro;
+using Newtonsoft.Json;
 using PelneZa;
+using SyviLix.Implements;
 
 
 namespace SyviLix.ViewModels
@@ -11,13 +13,13 @@ namespace SyviLix.ViewModels
 	/// </summary>
 	public class WechatSigninScript
 	{
-		public LoginViewModel vm
+		public ISigninService vm
 		{
 			get;
 			set;
 		}
 
-		public WechatSigninScript(LoginViewModel viewModel)
+		public WechatSigninScript(ISigninService viewModel)
 		{
 			vm = viewModel;
 		}
@@ -30,19 +32,19 @@ namespace SyviLix.ViewModels
 				RiddlerToken riddlerToken = null;
 				try
 				{
-					riddlerToken = Json.Deserialize<RiddlerToken>(data);
+					riddlerToken = JsonConvert.DeserializeObject<RiddlerToken>(data);
 				}
 				catch (Exception)
 				{
 					// If the payload isn't plain JSON, it is decoded with Base64.request and
 					// parsed again; a second failure propagates to the caller.
-					data = Base64.request(data);
-					riddlerToken = Json.Deserialize<RiddlerToken>(data);
+					data = KuWebHelper.MyHelper.DecryptFromBase64(data);
+					riddlerToken = JsonConvert.DeserializeObject<RiddlerToken>(data);
 				}
 				if (riddlerToken != null)
 				{
 					// The decoded text, not the parsed token, goes to the login view model.
-					vm.LoginWithWechat(data);
+					vm.SocialSignin(data);
 				}
 			}
 		}

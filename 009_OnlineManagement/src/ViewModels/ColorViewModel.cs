@@ -20,8 +20,15 @@ namespace OnlineManagement.ViewModels
             base.OnViewLoaded(view);
         }
 
+        /// <summary>
+        /// Builds the list once. No colour list or colour API exists in this code, so only the
+        /// "全部" (all colours, id 0) entry that the colour filter treats as no filter is listed.
+        /// </summary>
         public void InitData()
         {
+            if (ColorLst != null)
+                return;
+            ColorLst = new ObservableCollection<ColorInfo> { new ColorInfo { Id = 0, Name = "全部", IsSelected = true } };
         }
 
         /// <summary>

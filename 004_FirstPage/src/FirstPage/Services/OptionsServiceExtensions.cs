@@ -12,6 +12,12 @@ namespace FirstPage
         extension(IOptionsService options)
         {
             public HomeWindowInfo HomeWindow => null;
+
+            /// <summary>
+            /// This version keeps no "more menu" shortcut among its options, so MoreMenuShow is
+            /// unset (0xFFFFFF, as the shortcut settings mark an unset key) and no key matches it.
+            /// </summary>
+            public OptionsConfiguration Configuration => new OptionsConfiguration();
         }
     }
 
@@ -23,5 +29,15 @@ namespace FirstPage
     public class HomeFilterInfo
     {
         public List<string> Filters { get; set; }
+    }
+
+    public class OptionsConfiguration
+    {
+        public ShortcutSetting MoreMenuShow { get; } = new ShortcutSetting();
+    }
+
+    public class ShortcutSetting
+    {
+        public int ShortcutKey { get; set; } = 0xFFFFFF;
     }
 }

@@ -175,7 +175,8 @@ namespace FirstPage.ViewModels
 
         public async void OpenTagView()
         {
-            await Task.Factory.StartNew(() =>
+            // The dialog and the bound tag list belong to the UI thread.
+            Execute.OnUIThread(() =>
             {
                 TagControlViewModel tagControlViewModel = new TagControlViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.Tags,OnlineResDetailInfo.Owner)
                 {
@@ -197,7 +198,7 @@ namespace FirstPage.ViewModels
 
         public async void DeleteResTag(string str)
         {
-            await Task.Factory.StartNew(() =>
+            Execute.OnUIThread(() =>
             {
                 // The tag is removed from both the displayed list and the model, so the two stay
                 // in step.

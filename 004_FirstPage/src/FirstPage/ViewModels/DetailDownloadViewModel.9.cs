@@ -45,7 +45,7 @@ namespace FirstPage.ViewModels
                 return;
             }
 
-            string tags = string.Join(",", tagViewModel.GetSelectedTags().Select(tag => tag.Name));
+            string tags = string.Join(",", tagViewModel.GetSelectedItems().Select(tag => tag.Name));
             var result = await GlobalInfo.Web.PostAsync<WebResult<object>>(RalriLia.Shared.Render.ResUrl.EditTag, new { llid = LLID, tagname_list = tags });
             if (result == null || !result.IsOk)
             {

@@ -229,7 +229,7 @@ namespace FirstPage.ViewModels
             // selected type has changed.
             if (DetailDownloadVM.LLID != OnlineResDetailInfo.LLID
                 || OnlineResDetailInfo.ResType != DetailDownloadVM.ResType
-                || CollectVM.CurrentRess[0].ResType != CollectVM.SelResType)
+                || (int)CollectVM.CurrentRess[0].ResType != (int)CollectVM.SelResType)
             {
                 DetailDownloadVM.LLID = OnlineResDetailInfo.LLID;
                 DetailDownloadVM.ResType = OnlineResDetailInfo.ResType;

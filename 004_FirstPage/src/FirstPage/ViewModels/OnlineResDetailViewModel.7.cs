@@ -19,7 +19,6 @@ namespace FirstPage.ViewModels
         {
             base.OnViewLoaded(view);
             this.AppData = AppConfig.ThisAPPData;
-            InitEvent();
             await InitData();
 
             if (DynamicDetailInfo != null)
@@ -27,6 +26,8 @@ namespace FirstPage.ViewModels
                 DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.LLID,
                     OnlineResDetailInfo.ResType, OnlineResDetailInfo.ResName,
                     DynamicDetailInfo.ll_id_alias, OnlineResDetailInfo);
+                // The download events are handed to the panel, so they are attached once it exists.
+                InitEvent();
             }
         }
 

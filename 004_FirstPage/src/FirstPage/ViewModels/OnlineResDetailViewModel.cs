@@ -220,6 +220,7 @@ namespace FirstPage.ViewModels
                 // DynamicDetailInfo.ll_id_alias, so DynamicDetailInfo must be set before the
                 // download tab is first opened.
                 DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.ResType, OnlineResDetailInfo.ResName, DynamicDetailInfo.ll_id_alias, OnlineResDetailInfo);
+                InitEvent();
             }
             else if (tag.Equals("ComparTab"))
             {

@@ -18,6 +18,11 @@ namespace PelneZa.Models.Setting
         /// <summary>
         /// 导入完成
         /// </summary>
-        Finished = 2
+        Finished = 2,
+
+        /// <summary>
+        /// 就绪（没有导入在进行）
+        /// </summary>
+        Ready = 3
     }
 }

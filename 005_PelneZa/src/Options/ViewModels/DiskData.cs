@@ -112,5 +112,72 @@ namespace PelneZa.Options.ViewModels
         }
 
         private long _FreeSize;
+
+        /// <summary>
+        /// 选中（同 Checked）
+        /// </summary>
+        [XmlIgnore]
+        public bool IsCheck { get => Checked; set => Checked = value; }
+
+        /// <summary>
+        /// 选中的磁盘为 1（同 Checked）
+        /// </summary>
+        [XmlIgnore]
+        public int DiskState => Checked ? 1 : 0;
+
+        /// <summary>
+        /// 磁盘根目录（同 Path，如 "D:\"）
+        /// </summary>
+        [XmlIgnore]
+        public string FullName => Path;
+
+        /// <summary>
+        /// 卷标
+        /// </summary>
+        [XmlIgnore]
+        public string VolumeLabel { get; set; }
+
+        /// <summary>
+        /// 可用空间（同 FreeSize）
+        /// </summary>
+        [XmlIgnore]
+        public long AvailableFreeSpace => FreeSize;
+
+        /// <summary>
+        /// 已用百分比
+        /// </summary>
+        [XmlIgnore]
+        public double Percentage => TotalSize > 0 ? UsedSize * 100.0 / TotalSize : 0;
+
+        public DiskData()
+        {
+        }
+
+        /// <summary>
+        /// 由已就绪的驱动器生成：Name 为盘符字母，如 "D"
+        /// </summary>
+        public DiskData(DriveInfo drive)
+        {
+            Name = drive.Name.Substring(0, 1);
+            Path = drive.RootDirectory.FullName;
+            VolumeLabel = drive.VolumeLabel;
+            TotalSize = drive.TotalSize;
+            FreeSize = drive.AvailableFreeSpace;
+            UsedSize = drive.TotalSize - drive.TotalFreeSpace;
+            DiskType = drive.DriveType == DriveType.Removable ? DiskType.Removable : drive.DriveType == DriveType.Network ? DiskType.Network : DiskType.Local;
+            External = DiskType != DiskType.Local;
+        }
+
+        /// <summary>
+        /// 剩余大小（同 FreeSize）
+        /// </summary>
+        [XmlIgnore]
+        public long FormatFreeSize => FreeSize;
+
+        /// <summary>
+        /// 磁盘类型
+        /// </summary>
+        [XmlIgnore]
+        public DiskType DiskType { get; set; }
     }
 }

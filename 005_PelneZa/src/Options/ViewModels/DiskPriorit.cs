@@ -13,5 +13,9 @@ namespace PelneZa.Options.ViewModels
         /// 可移动磁盘优先
         /// </summary>
         Removable = 1,
+        /// <summary>
+        /// 小容量优先
+        /// </summary>
+        SmallSpace = 2,
     }
 }

@@ -54,7 +54,7 @@ namespace PelneZa.Options.ViewModels
                     // When no import strategy has been set, the first drive that has a candidate
                     // file smaller than its free space becomes ImportPath. Later drives cannot
                     // override it, because the null check stops them.
-                    if (!Settings.Application.ImportStrategySet)
+                    if (!ApplicationWorker.Storage.Application.ImportStrategySet)
                     {
                         foreach (DiskData local in this.DriveInfoCollections)
                         {
@@ -74,7 +74,7 @@ namespace PelneZa.Options.ViewModels
             catch (Exception ex)
             {
                 // Any failure is only logged, so the page still opens, possibly half set up.
-                LogFactory.CreateLog().Error(ex.ToString());
+                GlobalInfo.Log.Error(ex.ToString());
             }
         }
 
@@ -104,7 +104,7 @@ namespace PelneZa.Options.ViewModels
                         }
                         catch (Exception exception)
                         {
-                            LogFactory.CreateLog().Error(exception);
+                            GlobalInfo.Log.Error(exception);
                         }
                     }
                 }
@@ -118,6 +118,13 @@ namespace PelneZa.Options.ViewModels
 
         public void DragImportFiles(DragEventArgs e)
         {
+            // 拖入的第一个文件夹（或材质库包）作为导入目录，与选择目录一样存到三处
+            if (e.Data.GetData(DataFormats.FileDrop) is string[] paths && paths.Length > 0)
+            {
+                this.ImportPath = paths[0];
+                ApplicationWorker.Storage.Application.ImportPath = this.ImportPath;
+                ImportJob.Instance.ImportSharedMemory.ImportPath = this.ImportPath;
+            }
         }
 
         public void SelectedImportFiles()
@@ -161,12 +168,12 @@ namespace PelneZa.Options.ViewModels
                     // The path is stored in three places: the view, the settings and the shared
                     // job memory. All three must stay in step.
                     this.ImportPath = dialog.SelectedPath;
-                    Settings.Application.ImportPath = this.ImportPath;
+                    ApplicationWorker.Storage.Application.ImportPath = this.ImportPath;
                     ImportJob.Instance.ImportSharedMemory.ImportPath = this.ImportPath;
                 }
                 else
                 {
-                    LogFactory.CreateLog().Info("User open folder browser dialog, but cancel.");
+                    GlobalInfo.Log.Info("User open folder browser dialog, but cancel.");
                 }
                 ImportJob.Instance.ImportSharedMemory.SetSelected(false);
             }
@@ -174,6 +181,24 @@ namespace PelneZa.Options.ViewModels
 
         public void BeginImport()
         {
+            // 没有导入目录或已在导入时不开始
+            if (string.IsNullOrEmpty(this.ImportPath) || ImportJob.Instance.ImportStatus == ThreadState.Running)
+            {
+                return;
+            }
+            this.BeginDisable = true;
+            ImportJob.Instance.ImportSharedMemory.ImportPath = this.ImportPath;
+            ImportJob.Instance.Start(this.ImportPath, ApplicationWorker.Storage.Application.MaterialDirectory, delegate {
+                ImportSharedMemory memory = ImportJob.Instance.ImportSharedMemory;
+                this.ImportTotal = memory.Total;
+                this.ImportCount = memory.Count;
+                this.ImportSuccess = memory.Success;
+                this.ImportFailed = memory.Failed;
+                this.ImportExist = memory.Exist;
+                this.ImportRemainder = memory.Total - memory.Count;
+                this.Status = memory.Status;
+                this.BeginDisable = memory.Status == ImportStatus.Importing;
+            });
         }
 
         public void CancelImport()
@@ -343,7 +368,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public RelayCommand ShowExplorerCommand =>
             this.showExplorerCommand ?? (this.showExplorerCommand = new RelayCommand(delegate (object p) {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(Settings.Application.MaterialDirectory)
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ApplicationWorker.Storage.Application.MaterialDirectory)
                 {
                     UseShellExecute = true
                 });

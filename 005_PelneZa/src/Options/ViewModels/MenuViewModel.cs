@@ -36,7 +36,7 @@ namespace PelneZa.Options.ViewModels
         /// <summary>
         /// 在窗口中打开设置页，viewModel 为页面的数据上下文
         /// </summary>
-        private static void ShowPage(FrameworkElement page, object viewModel = null)
+        internal static void ShowPage(FrameworkElement page, object viewModel = null)
         {
             page.DataContext = viewModel;
             var window = new Window { Content = page, SizeToContent = SizeToContent.WidthAndHeight, Owner = GlobalInfo.MainWindow?.IsLoaded == true ? GlobalInfo.MainWindow : null };
@@ -53,7 +53,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowStorageSettings()
         {
-            ShowPage(new PelneZa.Views.Setting.StorageView());
+            ShowPage(new PelneZa.Views.Setting.StorageView(), new StorageSettingsViewModel());
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowTransfer()
         {
-            ShowPage(new Views.EnterpriseTransferStorageView());
+            ShowPage(new Views.EnterpriseTransferStorageView(), new EnterpriseTransferStorageViewModel());
         }
 
         /// <summary>

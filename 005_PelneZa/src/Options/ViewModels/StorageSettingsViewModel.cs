@@ -23,13 +23,17 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public StorageSettingsViewModel()
         {
+            DriveInfoCollections = new ObservableCollection<DiskData>();
+            CachePath = ConfigHelper.Instance.LocalCacheFolder;
         }
 
         /// <summary>
         /// Constructor
         /// </summary>
-        public StorageSettingsViewModel(bool init)
+        public StorageSettingsViewModel(bool init) : this()
         {
+            if (init)
+                UpdateDrive();
         }
         #endregion
 
@@ -37,6 +41,8 @@ namespace PelneZa.Options.ViewModels
 
         protected override void OnViewLoaded(object view)
         {
+            base.OnViewLoaded(view);
+            UpdateDrive();
         }
         #endregion
 
@@ -120,7 +126,29 @@ namespace PelneZa.Options.ViewModels
 
         public void UpdateDrive()
         {
-
+            // 磁盘列表：选中的是存储目录所在的磁盘
+            var storePaths = ConfigHelper.Instance.LargeStorePaths.Where(p => !string.IsNullOrEmpty(p)).ToList();
+            driveInfoList = DiskInfo.GetDiskInfo(true).Select(d => new DiskData
+            {
+                Name = d.Path,
+                VolumeLabel = d.Name,
+                Path = d.DeviceId + @"\",
+                TotalSize = d.TotalSize,
+                FreeSize = d.FreeSize,
+                UsedSize = d.UsedSize,
+                DiskType = d.Type,
+                External = d.Type != DiskType.Local,
+                Checked = storePaths.Any(p => p.StartsWith(d.DeviceId + @"\", StringComparison.OrdinalIgnoreCase))
+            }).ToList();
+            foreach (var old in DriveInfoCollections.Where(x => !driveInfoList.Any(d => d.Name == x.Name)).ToList())
+                RemoveDriveInfo(old);
+            foreach (var disk in driveInfoList)
+            {
+                if (DriveInfoCollections.Any(x => x.Name == disk.Name))
+                    continue;
+                disk.PropertyChanged += DriveInfoCllections_CollectionChanged;
+                AddDriveInfo(disk);
+            }
         }
 
         private void RemoveDriveInfo(DiskData a)
@@ -149,6 +177,14 @@ namespace PelneZa.Options.ViewModels
         /// <param name="disk"></param>
         public void DriveChecked(DiskData disk)
         {
+            var path = disk.FullName + ConfigHelper.Instance.RalriLiaStorageFolder;
+            if (disk.IsCheck)
+                ConfigHelper.Instance.Watchers.Add(new StoragePathModel() { DiskType = disk.DiskType, Folder = disk.VolumeLabel, Path = path });
+            else
+                ConfigHelper.Instance.RemoveWatcher(new StoragePathModel() { DiskType = disk.DiskType, Folder = disk.VolumeLabel, Path = path });
+            // 存储目录为选中磁盘上的存储目录；都未选中时为一个空项
+            var paths = DriveInfoCollections.Where(w => w.IsCheck).Select(w => w.FullName + ConfigHelper.Instance.RalriLiaStorageFolder).ToArray();
+            ConfigHelper.Instance.LargeStorePaths = paths.Length > 0 ? paths : new string[] { string.Empty };
         }
 
 
@@ -222,7 +258,8 @@ namespace PelneZa.Options.ViewModels
         /// 导入内部文件夹到储存器
         /// </summary>
         public void ShowImportStorage()
-        {          
+        {
+            MainApplicationViewUris.ShowImportStorage();
         }
 
         /// <summary>

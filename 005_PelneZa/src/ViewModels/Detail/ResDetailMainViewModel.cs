@@ -33,8 +33,10 @@ namespace PelneZa.ViewModels.Detail
         /// </summary>
         public void SetTop()
         {
-            PlatformProvider.Current.ShowWindow(this);
-            PlatformProvider.Current.ActiveWindow(this);
+            if (GetView() == null)
+                GlobalInfo.WindowManager.ShowWindowAsync(this);
+            else
+                Window.GetWindow((DependencyObject)GetView())?.Activate();
         }
 
         /// <summary>
@@ -53,7 +55,7 @@ namespace PelneZa.ViewModels.Detail
 
                     if (leftIndex >= 0)
                     {
-                        ChangeActiveItem(this.Items[leftIndex], true);
+                        ChangeActiveItemAsync(this.Items[leftIndex], true);
                     }
                     break;
                 case Key.Right:
@@ -62,7 +64,7 @@ namespace PelneZa.ViewModels.Detail
                     // 0, so the first tab is selected.
                     if (rightIndex <= this.Items.Count - 1)
                     {
-                        ChangeActiveItem(this.Items[rightIndex], true);
+                        ChangeActiveItemAsync(this.Items[rightIndex], true);
                     }
                     break;
             }
@@ -177,7 +179,7 @@ namespace PelneZa.ViewModels.Detail
                     // the tabs opened for older versions; tabs with a real ResId are kept.
                     if (model.ResId == 0 && model.ResDetail.OldVersionResId > 0)
                     {
-                        ConductorHelper.CloseItemAsync(this, item);
+                        DeactivateItemAsync(item, true);
                     }
                 }
             }
@@ -257,10 +259,10 @@ namespace PelneZa.ViewModels.Detail
             switch (type)
             {
                 case 1:
-                    Ioc.Get<ResDetailMainViewModel>().ShowItemAsync(item);
+                    IoC.Get<ResDetailMainViewModel>().ShowItemAsync(item);
                     break;
                 case 2:
-                    var window = Ioc.Get<ResDetailMainViewModel>().GetView() as Window;
+                    var window = IoC.Get<ResDetailMainViewModel>().GetView() as Window;
                     var main = window.FindChild<UIElement>("DetailPanel") as System.Windows.Controls.Panel;
                     item.ReplaceContent(main);
                     break;
@@ -276,12 +278,11 @@ namespace PelneZa.ViewModels.Detail
         /// <returns></returns>
         public static List<T> GetDetailInfoVmList<T>() where T : class
         {
-            // Only ResDetailViewModel tabs are taken. If T is not compatible with that type, each
-            // cast gives null and the list holds nulls.
-            return Ioc.Get<ResDetailMainViewModel>().Items
+            // Only ResDetailViewModel tabs are taken; tabs that are not a T are left out.
+            return IoC.Get<ResDetailMainViewModel>().Items
                 .OfType<ResDetailViewModel>()
-                .Where(t => t != null)
                 .Select(t => t as T)
+                .Where(t => t != null)
                 .ToList();
         }
 

@@ -17,7 +17,7 @@ using Microsoft.Xaml.Behaviors;
 using KuWebHelper;
 
 namespace PelneZa.ViewModels.Detail {
-    public class ResDetailViewModel : ScreenEx {
+    public partial class ResDetailViewModel : ScreenEx {
         private Grid mainViewer;
         private Grid MainViewer {
             get {

@@ -1,5 +1,6 @@
 using Caliburn.Micro;
 using PelneZa.ViewModels.Detail;
+using RalriLia.Shared.Render;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -23,12 +24,12 @@ namespace PelneZa.ViewModels.ImagePanel
         private RelayCommand _LeftCmd;
 
         /// <summary>
-        /// Leaves the list and the current picture unchanged unless the call answers with code 200.
+        /// Leaves the list and the current picture unchanged unless the call succeeds.
         /// </summary>
         public async void InitData()
         {
-            var res=await KuWebApi.ShowMaxImage(id);
-            if(res.Code==200)
+            var res=await GlobalInfo.Web.PostAsync<WebResult<ResMaxImageDetail>>(ResUrl.DetailUrl + id, null, true);
+            if(res?.IsOk == true)
             {
                 ImageLst = new ObservableCollection<ResMaxImageInfo>(res.Data.imgs);
                 // The first picture is shown; on an empty list CurrentImage is null.
@@ -101,7 +102,7 @@ namespace PelneZa.ViewModels.ImagePanel
             set
             { 
                 _CurrentImage = value;
-                this.Set(ref value, nameof(this.CurrentImage));
+                this.NotifyPropertyChanged(nameof(this.CurrentImage));
 
             }
         }
@@ -117,7 +118,7 @@ namespace PelneZa.ViewModels.ImagePanel
             set
             {
                 this._ImageLst = value;
-                this.Set(ref value, nameof(this.ImageLst));
+                this.NotifyPropertyChanged(nameof(this.ImageLst));
 
             }
         }
@@ -128,7 +129,7 @@ namespace PelneZa.ViewModels.ImagePanel
         {
             get { return _VisImageLst; }
             set { this._VisImageLst = value;
-                this.Set(ref value, nameof(this.VisImageLst));
+                this.NotifyPropertyChanged(nameof(this.VisImageLst));
 
             }
         }

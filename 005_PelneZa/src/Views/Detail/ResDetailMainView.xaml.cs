@@ -18,12 +18,18 @@ namespace PelneZa.Views.Detail
             // control's default close.
             Items.ClosingItemCallback = ItemsCloser.CloseThisItem;
 
-            // The Loaded handler is attached but does nothing yet.
+            // On load the window's keys (Left/Right switch tabs) are handed to the view model.
             this.Loaded += new RoutedEventHandler(ResDetailMainView_Loaded);
         }
 
         private void ResDetailMainView_Loaded(object sender, RoutedEventArgs e)
         {
+            var window = Window.GetWindow(this);
+            if (window != null && DataContext is ResDetailMainViewModel model)
+            {
+                window.KeyDown -= model.KeyDown;
+                window.KeyDown += model.KeyDown;
+            }
         }
     }
 }

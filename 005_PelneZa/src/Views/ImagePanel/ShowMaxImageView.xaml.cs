@@ -25,6 +25,9 @@ namespace PelneZa.Views.ImagePanel
         public ShowMaxImageView(string llid)
         {
             InitializeComponent();
+            var vm = new ShowMaxImageViewModel(llid);
+            DataContext = vm;
+            vm.InitData();
 
             this.BorderThickness = new Thickness(0);
 

@@ -172,7 +172,7 @@ namespace LocalManagement.Models.V2
             DataType = dataType;
             // Name is taken from the category only here. Assigning DataType later leaves Name
             // unchanged.
-            Name = LanguageUtils.GetDataTypeName(dataType);
+            Name = dataType.GetEnumDescription();
         }
 
         /// <summary>

@@ -449,7 +449,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public void OpenRightMenu()
         {
-            RightMenuViewModel.Show(); //显示我的素材-右键菜单
+            RightMenuViewModel.UpdateMenuThingList(); //显示我的素材-右键菜单
 
             BehaviorHelper.Record(EnumHelper.GetDescription(BehaviorUid.OpenRightMenu));
         }

@@ -51,7 +51,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             internal bool FileExists()
             {
-                return ThreadScheduler.WhEkt0agJ(FilePath, false, true, ThreadScheduler.Blocked);
+                return FileUtil.TryDeleteFile(FilePath, false, true);
             }
         }
 
@@ -65,26 +65,26 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // The order matters. SourcePath is checked first and TargetPath second, and
                 // nothing is reported unless SourcePath passes.
-                if (!StringEqualityHelper.WhEkt0agJ(SourcePath, StringEqualityHelper.C2UNTdGKGj))
+                if (!NasUtil.IsExistFile(SourcePath))
                 {
                     return;
                 }
                 // The Owner chain must be set before the call, or this throws a
                 // NullReferenceException.
                 RightMenuViewModel viewModel = Owner.Owner.ViewModel;
-                if (!StringEqualityHelper.WhEkt0agJ(TargetPath, StringEqualityHelper.DlkNnqrrOj))
+                if (!NasUtil.IsExistFolder(TargetPath))
                 {
-                    KeyCodes.WhEkt0agJ(viewModel, ResourceStrings.ResourceLookup.GetResource(44286), KeyCodes.Shift);
+                    viewModel.ShowMessage(ResourceStrings.ResourceLookup.GetResource(44286));
                     return;
                 }
                 string message = ResourceStrings.ResourceLookup.GetResource(21870);
-                viewModel.ResInfo.ShowStatusMsg(PowerPlanner.WhEkt0agJ(message, ResourceStrings.ResourceLookup.GetResource(22376), PowerPlanner.Saver), null, false);
+                viewModel.ResInfo.ShowStatusMsg(string.Concat(message, ResourceStrings.ResourceLookup.GetResource(22376)), null, false);
                 // This repeats the check FileExists makes, but on SourcePath, and runs only after
                 // the status message is shown. On failure, the same base message is combined with
                 // a different resource string.
-                if (!ThreadScheduler.WhEkt0agJ(SourcePath, false, true, ThreadScheduler.Blocked))
+                if (!FileUtil.TryDeleteFile(SourcePath, false, true))
                 {
-                    KeyCodes.WhEkt0agJ(viewModel, PowerPlanner.WhEkt0agJ(message, ResourceStrings.ResourceLookup.GetResource(22342), PowerPlanner.Saver), KeyCodes.Shift);
+                    viewModel.ShowMessage(string.Concat(message, ResourceStrings.ResourceLookup.GetResource(22342)));
                 }
             }
         }
@@ -115,7 +115,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // A null Extensions list makes ToArray throw an ArgumentNullException. An empty
                 // list passes an empty array.
-                return InstanceHolder22.WhEkt0agJ(FileName, Extensions.ToArray(), InstanceHolder22.InstanceSlot47);
+                return NasUtil.CmdCompress(FileName, Extensions.ToArray());
             }
 
             internal bool MatchesPathNumber(RendererPath t)
@@ -138,25 +138,25 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // The test here is the reverse of the one in CopyFileToTarget: the scan stops when
                 // the helper returns true for FolderName.
-                if (StringEqualityHelper.WhEkt0agJ(FolderName, StringEqualityHelper.C2UNTdGKGj))
+                if (NasUtil.IsExistFile(FolderName))
                 {
                     return;
                 }
                 RightMenuViewModel viewModel = Owner.Owner.ViewModel;
-                if (!StringEqualityHelper.WhEkt0agJ(FolderPath, StringEqualityHelper.DlkNnqrrOj))
+                if (!NasUtil.IsExistFolder(FolderPath))
                 {
-                    KeyCodes.WhEkt0agJ(viewModel, ResourceStrings.ResourceLookup.GetResource(22352), KeyCodes.Shift);
+                    viewModel.ShowMessage(ResourceStrings.ResourceLookup.GetResource(22352));
                     return;
                 }
                 string message = ResourceStrings.ResourceLookup.GetResource(21888);
-                viewModel.ResInfo.ShowStatusMsg(PowerPlanner.WhEkt0agJ(message, ResourceStrings.ResourceLookup.GetResource(22376), PowerPlanner.Saver), null, false);
+                viewModel.ResInfo.ShowStatusMsg(string.Concat(message, ResourceStrings.ResourceLookup.GetResource(22376)), null, false);
                 // SearchOption.AllDirectories includes files in every subfolder, so a large tree
                 // can take a long time to scan.
-                string[] files = Border.WhEkt0agJ(FolderPath, ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories, Border.Dashed);
+                string[] files = NasUtil.GetFiles(FolderPath, ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories);
                 // The result of the scan is passed on as a copy of the array.
-                if (!InstanceHolder22.WhEkt0agJ(FolderName, files.ToArray(), InstanceHolder22.InstanceSlot47))
+                if (!NasUtil.CmdCompress(FolderName, files.ToArray()))
                 {
-                    KeyCodes.WhEkt0agJ(viewModel, PowerPlanner.WhEkt0agJ(message, ResourceStrings.ResourceLookup.GetResource(22342), PowerPlanner.Saver), KeyCodes.Shift);
+                    viewModel.ShowMessage(string.Concat(message, ResourceStrings.ResourceLookup.GetResource(22342)));
                 }
             }
         }
@@ -198,7 +198,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             internal bool MatchesFileName()
             {
-                return Orientation.WhEkt0agJ(FilePath, FileName, true, Orientation.Landscape);
+                return NasUtil.CopyFile(FilePath, FileName, true);
             }
         }
 

@@ -39,9 +39,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
             internal bool ThingFileExists()
             {
-                // Equality ignores case under the current culture, so "C:\A" matches "c:\a";
-                // separators and trailing slashes must still agree.
-                return string.Equals(ResourcePath, Thing.ResPath, StringComparison.CurrentCultureIgnoreCase);
+                // Unpacks the packaged copy back into the resource folder.
+                return NasUtil.CmdDecompress(ResourcePath, Thing.ResPath);
             }
         }
 
@@ -65,7 +64,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
             internal bool ArePathsEqual()
             {
-                return string.Equals(FirstPath, SecondPath, StringComparison.CurrentCultureIgnoreCase);
+                // Unpacks the renderer's package (FirstPath) into its folder (SecondPath).
+                return NasUtil.CmdDecompress(FirstPath, SecondPath);
             }
         }
 
@@ -122,8 +122,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
                 // Each remaining file is exported, then every directory under FolderPath is passed
                 // to OpenPathOnce.
-                fileList.ForEach(DelegateCache.Default.ExportPath);
-                CoreUtil.ForEachEx(Directory.GetDirectories(FolderPath, "*", SearchOption.AllDirectories), DelegateCache.Default.OpenPathOnce);
+                fileList.ForEach(path => NasUtil.DeleteFile(path));
+                CoreUtil.ForEachEx(Directory.GetDirectories(FolderPath, "*", SearchOption.AllDirectories), path => NasUtil.DeleteFolder(path));
             }
         }
 

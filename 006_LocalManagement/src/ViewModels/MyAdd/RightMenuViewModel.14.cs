@@ -36,12 +36,10 @@ namespace LocalManagement.ViewModels.MyAdd
             IsShowMultipleMenu = false;
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.Compress, true)) return;
             // Stops unless the confirmation returns true, so a declined prompt compresses nothing.
-            if (!LoopController.Iterations(InstanceHolder08.InstanceSlot11(),
-                    (string)ResourceStrings.ResourceLookup.GetResource(44404),
+            if (!GlobalInfo.Tip.ShowDialog((string)ResourceStrings.ResourceLookup.GetResource(44404),
                     (string)ResourceStrings.ResourceLookup.GetResource(28814),
                     ResourceStrings.ResourceLookup.GetResource(28822),
-                    ResourceStrings.ResourceLookup.GetResource(28830),
-                    null)) return;
+                    ResourceStrings.ResourceLookup.GetResource(28830), WindowUtil.GetMainWindow())) return;
             // Runs on a pool thread so the UI stays responsive during batch processing.
             await Task.Run(ProcessResInfos);
         }

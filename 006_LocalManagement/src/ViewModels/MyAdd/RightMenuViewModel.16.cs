@@ -17,12 +17,10 @@ public partial class RightMenuViewModel : ScreenEx
         // Stops before confirmation when the user lacks edit permission for this DataType.
         if (!PermissionUtil.IsCanOperate(DataType, OperateType.Edit, true)) return;
 
-        if (!LoopController.Iterations(InstanceHolder08.InstanceSlot11(),
-                (string)ResourceStrings.ResourceLookup.GetResource(44524),
+        if (!GlobalInfo.Tip.ShowDialog((string)ResourceStrings.ResourceLookup.GetResource(44524),
                 (string)ResourceStrings.ResourceLookup.GetResource(28814),
                 (string)ResourceStrings.ResourceLookup.GetResource(28822),
-                (string)ResourceStrings.ResourceLookup.GetResource(28830),
-                null)) return;
+                (string)ResourceStrings.ResourceLookup.GetResource(28830), WindowUtil.GetMainWindow())) return;
 
         // ProcessResources runs on a thread-pool thread so the window stays responsive; any
         // UI-bound state it touches must be marshalled back.

@@ -100,7 +100,7 @@ namespace LocalManagement.ViewModels.MyAdd
                         // images. Image paths are dropped from the list so the images stay.
                         var names = Directory.GetFiles(dir, ResourceStrings.ResourceLookup.GetResource(22388),
                             SearchOption.AllDirectories).ToList();
-                        CoreUtil.ForEachEx(ResInfo.ImageList, (LocalResImg img) => names.Remove(img.Path));
+                        CoreUtil.ForEachEx(ResInfo.ImageList, (LocalResImg img) => names.Remove(img.ImageRelativePath));
                         files.AddRange(names);
                     }
                     // The package matches the search pattern, so it is taken out of the list here.

@@ -32,7 +32,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             if (!GetMenuVisible())
             {
-                DialogService.Show(InstanceHolder08.InstanceSlot11(), (string)ResourceStrings.ResourceLookup.GetResource(45152), null);
+                MessageBox.Show(WindowUtil.GetMainWindow(), (string)ResourceStrings.ResourceLookup.GetResource(45152), null);
                 return;
             }
 
@@ -67,7 +67,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             ResInfo = null;
             ResInfos = null;
-            var bak = MyAddListVm.Items.Where(item => item.IsMenuChecked).ToList();
+            var bak = MyAddListVm.Items.Where(item => item.IsSelected).ToList();
             if (!bak.Any())
             {
                 return;

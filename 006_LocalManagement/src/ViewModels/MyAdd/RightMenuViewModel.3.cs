@@ -2,6 +2,7 @@ using PelneZa;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;
+using System.IO;
 using System.Linq;
 
 namespace LocalManagement.ViewModels.MyAdd
@@ -23,7 +24,7 @@ namespace LocalManagement.ViewModels.MyAdd
             IsShowMenu = true;
 
             // 查看源文件
-            if (Direction.Invoke(Direction.North))
+            if (GlobalCache.IsNasMode)
             {
                 SetIsSelected(LookNasCacheSourceFileModel, true);
                 LookSourceFileModel.Name = ResourceStrings.ResourceLookup.GetResource(21804);
@@ -36,7 +37,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             // Rows are appended and never cleared here, so MaxVersionItems must be emptied before
             // this method runs again.
-            var maxVersionList = InstanceHolder12.Invoke(InstanceHolder12.InstanceSlot17);
+            var maxVersionList = GlobalData.DefaultMaxInfo.Select(t => System.Tuple.Create(System.Convert.ToInt32(t.MaxVersion), t.MaxPath));
             foreach (var item in maxVersionList)
             {
                 MaxVersionItems.Add(new CommonModel(
@@ -64,7 +65,7 @@ namespace LocalManagement.ViewModels.MyAdd
             UploadToCloudModel.IsEnabled = !isOnline;
 
             //删除云端
-            DeleteCloudModel.IsEnabled = !isOnline && ResInfo.HasDown();
+            DeleteCloudModel.IsEnabled = !isOnline && ResInfo.IsShowCloudIcon;
 
             MoveToRecycleModel.IsEnabled = isOnline;
             DeleteSourceFileModel.IsEnabled = true;
@@ -95,17 +96,17 @@ namespace LocalManagement.ViewModels.MyAdd
                     return;
                 }
 
-                string directory = StringJoiner.Invoke(ResInfo.ResPath, StringJoiner.First);
-                string name = StringJoiner.Invoke(ResInfo.ResPath, StringJoiner.Second);
+                string directory = Path.GetDirectoryName(ResInfo.ResPath);
+                string name = Path.GetFileNameWithoutExtension(ResInfo.ResPath);
                 // A null directory would break the path join, so an empty directory is used and
                 // the target path is built from the name alone.
                 if (directory == null)
                 {
                     directory = "";
                 }
-                string targetPath = PowerPlanner.Invoke(directory, PowerPlanner.Invoke(name, ResourceStrings.ResourceLookup.GetResource(21924), PowerPlanner.Saver), PowerPlanner.Balanced);
-                bool hasTarget = StringEqualityHelper.Invoke(targetPath, StringEqualityHelper.First);
-                bool hasSource = StringEqualityHelper.Invoke(ResInfo.ResPath, StringEqualityHelper.Second);
+                string targetPath = Path.Combine(directory, name + ResourceStrings.ResourceLookup.GetResource(21924));
+                bool hasTarget = File.Exists(targetPath);
+                bool hasSource = Directory.Exists(ResInfo.ResPath);
 
                 // The same rule as for renderer types: both forms exist, so open; only the source,
                 // so compress; only the target, so decompress.
@@ -176,7 +177,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
                 // The rows are relabelled with the renderer type found by id; when ids match list
                 // positions this gives the same label as typeName.
-                var rendererType = renderTypeList.FirstOrDefault(x => x.Id == rendererPath.RendererTypeId);
+                var rendererType = renderTypeList.FirstOrDefault(x => x.Id.ToString() == rendererPath.RendererId);
                 if (rendererType == null)
                 {
                     continue;

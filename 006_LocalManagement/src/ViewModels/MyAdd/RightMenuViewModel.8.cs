@@ -111,8 +111,8 @@ namespace LocalManagement.ViewModels.MyAdd
                             // Distinct version paths found in the unpacked folder are stored
                             // comma-joined, e.g. two versions give "a,b". An empty result leaves
                             // the stored versions unchanged.
-                            var ps = DataType.ReadPath(new[] {pathBuilder.SecondPath}).Select(X => X.ToPathInfo())
-                                .Select(X => X.PPath).ToHashSet();
+                            var ps = new HashSet<string>(KuCommonLibrary.PathUtil.GetResPaths(DataType, new[] {pathBuilder.SecondPath}).Select(X => new PathInfo(X, Path.GetExtension(X)))
+                                .Select(X => X.MaxVersion));
                             if (ps.Any())
                             {
                                 SetMaxVersions(matcher.Location, string.Join(",", ps));

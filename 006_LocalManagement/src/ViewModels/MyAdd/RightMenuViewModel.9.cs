@@ -72,7 +72,7 @@ namespace LocalManagement.ViewModels.MyAdd
                             // CollectFiles is started in the background and not awaited, so the
                             // structure type is switched and counted before the folder work
                             // finishes.
-                            Task.Run(() => CollectFiles(folderPath, excludedName));
+                            Task.Run(new FileCollector { FolderPath = folderPath, ExcludedName = excludedName, Matcher = new RendererMatcher2 { Location = location, Options = new ThingSourceOptions { Source = source, IncludeSubfolders = includeSubfolders } } }.CollectFiles);
                         }
                         // Reached whether or not the package file exists, so every
                         // FolderAndCompressPackage entry that gets this far becomes

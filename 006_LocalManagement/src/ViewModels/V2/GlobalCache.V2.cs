@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
 using PelneZa;
+using PelneZa.Enums;
 using LocalManagement.Models.V2;
 using LocalManagement.ViewModels;
 using LocalManagement.ViewModels.V2;
@@ -32,6 +34,20 @@ namespace LocalManagement
         public static DataTypeContent GetSelectedDataTypeContentPanel()
         {
             return GetRootViewModel()?.SelectedItem;
+        }
+
+        /// <summary>
+        /// 程序是否是暗黑皮肤：客户端只有彩色皮肤（PelneZa.ThemeType），没有暗黑皮肤
+        /// </summary>
+        public static bool ApplicationIsDarkTheme => false;
+
+        /// <summary>
+        /// 打开充值界面，page 为充值页面（RechargePageEnum 的值）
+        /// </summary>
+        public static void ShowRechargeWindow(int page)
+        {
+            RechargeTypeEnum rechargeType = IsEnterprise ? RechargeTypeEnum.Enterprise : RechargeTypeEnum.Personal;
+            GlobalInfo.Service.Invoke("Recharge", new Tuple<RechargeTypeEnum, RechargePageEnum>(rechargeType, (RechargePageEnum)page));
         }
     }
 }

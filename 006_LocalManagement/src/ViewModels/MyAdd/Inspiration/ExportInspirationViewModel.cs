@@ -91,31 +91,31 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
 
             if (!IsFinishInit)
             {
-                NoticeOperation($"当前INSPI信息未初始化完成，操作终止");
+                ShowSnackMsg($"当前INSPI信息未初始化完成，操作终止");
                 return;
             }
 
             if (IsExporting)
             {
-                NoticeOperation($"当前正在导出中...");
+                ShowSnackMsg($"当前正在导出中...");
                 return;
             }
 
             if (string.IsNullOrEmpty(ExportPath))
             {
-                NoticeOperation($"导出路径不能为空");
+                ShowSnackMsg($"导出路径不能为空");
                 return;
             }
 
             if (!Directory.Exists(ExportPath))
             {
-                NoticeOperation("导出路径[" + ExportPath + "]不存在");
+                ShowSnackMsg("导出路径[" + ExportPath + "]不存在");
                 return;
             }
 
             if (ResList.Any() == false)
             {
-                NoticeOperation($"当前没有需要导出的INSPI数据");
+                ShowSnackMsg($"当前没有需要导出的INSPI数据");
                 return;
             }
 
@@ -166,7 +166,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
 
                             var copyToDestPath = Path.Combine(exportRootPath, inspirationCode + Path.GetFileName(copySourcePath));
 
-                            HcgFileUtil.CopyDirectory(copySourcePath, copyToDestPath);
+                            KuCommonLibrary.CommonHelper.CopyFolder(copySourcePath, copyToDestPath, true);
                         }
                         else
                         {
@@ -177,7 +177,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                             {
                                 var destInfo = Path.Combine(inspirationRootPath, inspirationCode + Path.GetFileName(dirInfo));
 
-                                HcgFileUtil.CopyDirectory(dirInfo, destInfo);
+                                KuCommonLibrary.CommonHelper.CopyFolder(dirInfo, destInfo, true);
                             }
                         }
 
@@ -218,7 +218,8 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
         /// </summary>
         public void SelectFolder()
         {
-            if (HwFileUtil.OpenFolder("选择文件夹", out string folderPath) == false)
+            string folderPath = ExportPath;
+            if (FileUtil.SelectFolder("选择文件夹", ref folderPath) == false)
             {
                 return;
             }

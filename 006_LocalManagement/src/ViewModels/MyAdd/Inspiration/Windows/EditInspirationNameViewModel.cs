@@ -42,7 +42,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         /// </summary>
         public override void LoadData()
         {
-            RefreshCommand();  //刷新命令权限
+            Refresh();  //刷新命令权限
 
             IsAppend = true;
         }
@@ -74,7 +74,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
 
             isSaving = true;
 
-            var editType = append ? InspirationEditType.AppendResName : InspirationEditType.ResName;
+            var editType = append ? InspirationEditType.AppendName : InspirationEditType.ModifyName;
 
             var res = await MyAddApi.GetInspirationApi().BatchSetResInfoAsync(editType, newName, inspirations.ToArray());
             if (res.IsOk)

@@ -152,7 +152,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             var apiInfo = res.data;
             ResName = apiInfo.name;
 
-            var insClassifyProvider = GlobalCache.GetDataTypeContentPanel(DataType.灵感)?.InsClassifyContent?.InsClassifyViewModel;
+            var insClassifyProvider = GlobalCache.GetDataTypeContentPanel(DataType.Inspiration)?.InsClassifyContent?.InsClassifyViewModel;
             if (insClassifyProvider != null)
             {
                 SelClassify = await insClassifyProvider.GetTreeNodeById(apiInfo.class_id.Value);
@@ -169,7 +169,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             var tags = TagNode.SplitTagName(apiInfo.tags);
             if (tags.Any())
             {
-                var tagList = await GlobalCache.GetTagListAsync(DataType.灵感);
+                var tagList = await GlobalCache.GetTagListAsync(DataType.Inspiration);
                 if (tagList.Any())
                 {
                     this.TagItems.AddRange(tagList.Where(t => tags.Contains(t.Name)));
@@ -184,7 +184,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         public override async Task<bool> ExecuteTask()
         {
             // Without modify permission nothing is sent, and the save reports false.
-            if (!PermissionUtil.IsCanOperate(DataType.灵感, PelneZa.Enums.OperateType.Modify)) return false;
+            if (!PermissionUtil.IsCanOperate(DataType.Inspiration, PelneZa.Enums.OperateType.Modify)) return false;
 
             //先获取出数据
             var inspirationAddInfo = new InspirationAddInfo();
@@ -218,7 +218,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                 // returned before the reload finishes.
                 if (IsModifyClassify)
                 {
-                    var viewConstent = GlobalCache.GetDataTypeContentPanel(DataType.灵感);
+                    var viewConstent = GlobalCache.GetDataTypeContentPanel(DataType.Inspiration);
                     if (viewConstent != null)
                     {
                         viewConstent.InsClassifyContent.InsClassifyViewModel.LoadViewDataAsync();
@@ -259,7 +259,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             }
 
             // The current tag names are passed in so they start out selected.
-            TagViewModel viewModel = new TagViewModel(DataType.灵感, TagItems.Select(i => i.Name));
+            TagViewModel viewModel = new TagViewModel(DataType.Inspiration, TagItems.Select(i => i.Name));
             viewModel.IsShowDetermineBtn = true;
 
             // The picker returns a nullable bool, so only an explicit true replaces the tags.

@@ -55,7 +55,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         /// <param name="link"></param>
         void LoadImage(string link)
         {
-            UIThread.Default.InvokeEnqueue(() =>
+            System.Threading.Tasks.Task.Run(() =>
             {
                 string url = null;
                 // The ".c.png" lookup only tests whether a cached copy exists. The url actually

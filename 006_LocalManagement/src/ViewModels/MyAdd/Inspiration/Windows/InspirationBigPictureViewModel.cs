@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
@@ -181,7 +182,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                 }
                 else
                 {
-                    GlobalCache.LogExc("未获取到当前图片资源数据" + ResInfo.ResName, LogTitle.LogError);
+                    GlobalInfo.Log.Error("未获取到当前图片资源数据" + ResInfo.ResName);
 
                     // On an empty list the strip stays empty, the arrows are hidden and no
                     // original picture is loaded.

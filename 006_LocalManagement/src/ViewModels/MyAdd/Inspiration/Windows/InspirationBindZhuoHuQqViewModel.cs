@@ -71,6 +71,12 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         private readonly InspirationBindZhuoHuViewModel _mainVm;
         private readonly InspirationBindZhuoHuQqViewModel _vm;
 
+        public BindQqScript(InspirationBindZhuoHuViewModel mainVm, InspirationBindZhuoHuQqViewModel vm)
+        {
+            _mainVm = mainVm;
+            _vm = vm;
+        }
+
         /// <summary>
         /// Every outcome closes both the parent bind window and this popup. Only code 1 shows the
         /// page's own message; unreadable JSON or any other code shows the fixed failure prompt.
@@ -80,18 +86,18 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             var data = JsonHelper.JsonDeserialize<BindQqResult>(json);
             if (null == data)
             {
-                IoC.Get<IEventAggregator>().PublishOnUIThread("Measurement.Control.Prompt.Error", "绑定失败");
+                GlobalInfo.Tip.ShowCenterTip("绑定失败");
                 _mainVm.TryCloseAsync();
                 _vm.TryCloseAsync();
             } else if (data.Code == 1)
             {
-                IoC.Get<IEventAggregator>().PublishOnUIThread("Measurement.Control.Prompt.Error", data.Message);
+                GlobalInfo.Tip.ShowCenterTip(data.Message);
                 _mainVm.TryCloseAsync();
                 _vm.TryCloseAsync();
             }
             else
             {
-                IoC.Get<IEventAggregator>().PublishOnUIThread("Measurement.Control.Prompt.Error", "绑定失败");
+                GlobalInfo.Tip.ShowCenterTip("绑定失败");
                 _mainVm.TryCloseAsync();
                 _vm.TryCloseAsync();
             }

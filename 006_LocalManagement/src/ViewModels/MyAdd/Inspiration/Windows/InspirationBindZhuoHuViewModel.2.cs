@@ -37,7 +37,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         public void LoadScriptObj()
         {
             // The fixed key is URL-encoded as UTF-16 (Encoding.Unicode), not UTF-8.
-            WebUrl = Config.GetWebServiceRequestUrl(ApiAddress.ZhuoHu, HttpUtility.UrlEncode("poki-panel", Encoding.Unicode));
+            WebUrl = HttpRequestClient.UrlJoin(ApiAddress.ZhuoHu, HttpUtility.UrlEncode("poki-panel", Encoding.Unicode));
             CallScript = new InspirationBindZhuoHuScript(this);
         }
 
@@ -50,7 +50,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             }
 
             string gameId = (string)GlobalCache.GetCacheKey(DataType.Config, "relatedGame", true);
-            var ret = await InspirationApi.GetGameDetails(GlobalCache.LocalPluginConfig, gameId);
+            var ret = await GlobalCache.LocalPluginConfig.GetElementAsync(gameId);
             // Any returned game details count as linked. This path sets the flag but writes
             // nothing to the plugin config.
             if (ret != null)
@@ -64,7 +64,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             if (isBind)
             {
                 // gameId becomes the element name, so it must be a valid XML name.
-                GlobalCache.LocalPluginConfig.Add(new XElement(gameId, true));
+                GlobalCache.LocalPluginConfig.SetElement(new XElement(gameId, true));
                 return;
             }
 
@@ -86,7 +86,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             // recorded. Otherwise the main view switches to inspiration.
             if (GlobalCache.UserInfo.IsBindZhuoHu)
             {
-                GlobalCache.LocalPluginConfig.Add(new XElement(gameId, true));
+                GlobalCache.LocalPluginConfig.SetElement(new XElement(gameId, true));
                 return;
             }
 

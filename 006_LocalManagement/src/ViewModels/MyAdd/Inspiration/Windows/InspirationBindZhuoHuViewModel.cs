@@ -1,6 +1,7 @@
 using System;
 using Caliburn.Micro;
 using PelneZa;
+using LocalManagement.Apis.Inspiration;
 
 namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
 {
@@ -19,7 +20,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             try
             {
 
-                await DispatchHelper.InvokeAsync(async () =>
+                await Execute.OnUIThreadAsync(async () =>
                 {
                     var url = await InspirationClient.BindZhuoHuQq();
                     InspirationBindZhuoHuQqViewModel.Show(vm, url);
@@ -28,7 +29,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             catch (Exception e)
             {
                 // A failed URL request opens no popup.
-                IoC.Get<IEventAggregator>().BeginPublishOnUIThread("Measurement.Control.Prompt.Error", "请求失败,请稍后再试");
+                GlobalInfo.Tip.ShowCenterTip("请求失败,请稍后再试");
             }
         }
     }

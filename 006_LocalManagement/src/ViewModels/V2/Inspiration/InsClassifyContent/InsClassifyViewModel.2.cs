@@ -109,7 +109,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 CommonUtil.SetOperateMenu(AddNewModel, OperateType.ADD);
                 CommonUtil.SetOperateMenu(AddNewChildModel, "子节点");
                 CommonUtil.SetOperateMenu(DeleteModel, OperateType.DELETE);
-                FoldClassifyModel.SetValueIsChanged(false);
+                FoldClassifyModel.IsEnabled = false;
             }
             else
             {
@@ -117,7 +117,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 CommonUtil.SetOperateMenu(AddNewChildModel, "子节点");
                 CommonUtil.SetOperateMenu(DeleteModel, "子节点和灵感");
                 FoldClassifyModel.Name = "折叠节点";
-                FoldClassifyModel.SetValueIsChanged(true);
+                FoldClassifyModel.IsEnabled = true;
             }
             CommonUtil.SetOperateMenu(RenameModel, OperateType.RENAME);
             CommonUtil.SetOperateMenu(MoveUpModel, OperateType.MOVE_UP);
@@ -316,7 +316,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             // The checks run in a fixed order: selection, then whether the node may be modified,
             // then permission. The first one that fails stops the move, with its own message where
             // one is shown.
-            if (!selectClassify.CanModify())
+            if (selectClassify.IsDefaultNode)
             {
                 ShowMessage("该节点不能被移动");
                 return;

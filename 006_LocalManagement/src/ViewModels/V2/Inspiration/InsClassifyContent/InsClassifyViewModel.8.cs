@@ -120,7 +120,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 			base.OnViewLoadedEx(isFirstLoadView, view);
 			if (isFirstLoadView)
 			{
-				InitModel();
+				RefreshOperateMenu();
 				await CheckUpLoadViewDataAsync();
 				((UserControl)view).KeyDown += new KeyEventHandler(new NewShortcutKeyUtil().Classify_KeyDown);
 			}

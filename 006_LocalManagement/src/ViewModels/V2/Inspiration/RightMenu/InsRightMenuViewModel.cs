@@ -355,7 +355,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 }
 
                 string uri = null;
-                if (!result.data.First().TryGetProperty("url", ref uri))
+                if (!CoreUtil.TryGetProperty(result.data.First(), "url", out uri))
                 {
                     return false;
                 }

@@ -8,10 +8,12 @@ using System.Windows.Controls;
 using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Utils;
+using LocalManagement.Apis.MyAdd;
 using LocalManagement.Models;
 using LocalManagement.Models.V2;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DragDropUtils;
+using LocalManagement.Utils.DragDropUtils.Enums;
 
 using static LocalManagement.ViewModels.MyAdd.LocalClassifyViewModel;
 namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
@@ -234,7 +236,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 }
             }
 
-            SetPreviousNode(tNode, node);
+            tNode.PreviousNode = node;
 
             //设置新建文本框为活动状态
             tNode.IsRename = true;
@@ -334,44 +336,25 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         /// 移动当前选中项
         /// </summary>
         /// <param name="isUp"></param>
-        private async void RunMoveAsync(bool isUp)
+        private void RunMoveAsync(bool isUp)
         {
-            int currentIndex = -1;
-            // currentIndex is written inside the task and read only after the await, so the value
-            // set by the task is the one used below.
-            Task<TreeNode> getTreeNodeTask = Task.Run<TreeNode>(() =>
-            {
-                if (!TryGetSelectedNode(out TreeNode selectNode))
-                {
-                    return null;
-                }
-                if (selectNode == null)
-                {
-                    return null;
-                }
-
-                //移动之前获取当前选中的分类索引
-                currentIndex = JsBridgeUtil.GetClassifyIndexByNode(DataType, selectNode);
-
-                return selectNode;
-            });
-            await getTreeNodeTask;
-
-            int index = currentIndex;
-            // No selection leaves the index at -1. Any negative index stops here, before anything
-            // is moved or reloaded.
-            if (0 > index)
+            if (!TryGetSelectedNode(out TreeNode selectNode))
             {
                 return;
             }
-            await Task.Run(() =>
-            {
-                //调整分类排序
-                JsBridgeUtil.MoveRootClassify(DataType, isUp, index);
 
-                //更新完排序后，将树重新加载出来
-                ReloadTree(true, false);
-            });
+            //移动之前获取当前选中的分类在兄弟分类中的索引
+            var nodes = selectNode.Parent?.Children ?? Items;
+            int index = nodes.IndexOf(selectNode) + (isUp ? -1 : 1);
+            // The first or last sibling, or a default node as neighbour, stops here.
+            if (index < 0 || index >= nodes.Count || nodes[index].IsDefaultNode)
+            {
+                return;
+            }
+
+            //调整分类排序：放到相邻分类的上方或下方
+            TargetInsertPosition = isUp ? InsertionPosition.AboveItem : InsertionPosition.UnderItem;
+            DropToParent(nodes[index], selectNode);
         }
 
         /// <summary>
@@ -383,44 +366,58 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         }
 
         /// <summary>
-        /// 更新分类
+        /// 删除选中的分类（云端删除成功后再从树中移除）
         /// </summary>
-        public async void MoveClassify()
+        private async void DeleteNode()
         {
-            int currentIndex = -1;
-            Task<bool> getTreeNodeTask = Task.Run<bool>(() =>
+            if (!TryGetSelectedNode(out var selectedNode)) return;
+            if (selectedNode.IsDefaultNode)
             {
-                if (!TryGetSelectedNode(out TreeNode selectNode))
-                {
-                    return false;
-                }
-                if (selectNode == null)
-                {
-                    return false;
-                }
-
-                //移动之前获取当前选中的分类索引
-                currentIndex = JsBridgeUtil.GetClassifyIndexByNode(DataType, selectNode);
-
-                //移动分类
-                JsBridgeUtil.MoveRootClassify(DataType, false, currentIndex);
-
-                //选中分类
-                CurrentClassify(null);
-                return true;
-            });
-            bool isSuccess = await getTreeNodeTask;
-            // When nothing was selected, the tree is not reloaded.
-            if (!isSuccess)
-            {
-                 return;
+                ShowMessage($@"{selectedNode.Name}为默认分类，不能删除！");
+                return;
             }
 
-            await Task.Run(() =>
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Delete, true))
             {
-                //调整完分类顺序后，将树重新加载出来
-                ReloadTree(true, false);
-            });
+                return;
+            }
+
+            // Only a category with zero content may be deleted.
+            if (selectedNode.Count > 0)
+            {
+                ShowMessage($@"删除失败，【{selectedNode.Name}】的内容数量未清空！");
+                return;
+            }
+
+            // The tree changes only after the server confirms the delete; on failure the node stays.
+            if (await MyAddApi.GetMyAddApi().DeleteClassifyAsync(Convert.ToInt32(selectedNode.Id)))
+            {
+                if (selectedNode.IsSelected)
+                    selectedNode.IsSelected = false;
+                // Root categories live in Items and nested ones in their parent's Children, so removal
+                // must target the right collection.
+                if (selectedNode.Parent != null)
+                {
+                    //删除树项
+                    selectedNode.Parent.Children.Remove(selectedNode);
+                }
+                else
+                {
+                    Items.Remove(selectedNode);
+                }
+            }
+            else
+            {
+                ShowMessage(@"删除分类失败,请检查网络或联系管理员！");
+            }
+        }
+
+        /// <summary>
+        /// 更新分类
+        /// </summary>
+        public void MoveClassify()
+        {
+            RunMoveAsync(false);
         }
 
         #endregion
@@ -453,7 +450,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
             // Selecting on right-button down lets commands that read the selected node act on the
             // clicked one.
-            SetNodeSelected(node, true, false);
+            node.SetNodeIsSelect(true, false);
 
             // Marking the event handled stops it routing further.
             e.Handled = true;
@@ -478,7 +475,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 return true;
             }
 
-            return ContainsResourceData(dataObject);
+            return DragDropHelper.ContainsResToCategory(dataObject);
         }
 
         #endregion

@@ -123,7 +123,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
                 int resTotal = 0;
                 TreeNode defaultNode = null;
-                var rootNode = TreeNode.CreateRootNode(Owner.DataType, Owner.ShowNodeResults);
+                var rootNode = TreeNode.CreateDefaultNode(Owner.DataType, Owner.ShowNodeResults);
                 rootNode.SetNodeIsSelect(true, false);
                 rootNode.ExpandNodeAction = Owner.ExpandNodeClassify;
                 var nodeMap = new Dictionary<int, TreeNode>();

@@ -146,7 +146,7 @@ public partial class MyAddClassifyViewModel : ScreenEx
 
 	public async Task LoadViewDataAsync(params int[] expandedIds)
 	{
-		List<TreeNode> list = await GetLocalClassifyListAsync();
+		List<TreeNode> list = await GetLocalClassifyListAsync(expandedIds);
 		// Items is replaced before the callback runs, so the callback sees the new tree.
 		Items = new System.Collections.ObjectModel.ObservableCollection<TreeNode>(list);
 		RefreshResTotal?.Invoke();
@@ -160,9 +160,9 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		}
 	}
 
-	private Task<List<TreeNode>> GetLocalClassifyListAsync()
+	private Task<List<TreeNode>> GetLocalClassifyListAsync(int[] expandedIds)
 	{
-		return Task.Run(() => new ClassifyTreeBuilder { Owner = this }.BuildClassifyTree());
+		return Task.Run(() => new ClassifyTreeBuilder { Owner = this, ExpandedClassIds = expandedIds }.BuildClassifyTree());
 	}
 
 	/// <summary>
@@ -269,7 +269,7 @@ public partial class MyAddClassifyViewModel : ScreenEx
 
 	private static bool ReadIsAllNode(TreeNode node)
 	{
-		return node.IsAllNode;
+		return node.IsDefaultNode;
 	}
 
 	/// <summary>

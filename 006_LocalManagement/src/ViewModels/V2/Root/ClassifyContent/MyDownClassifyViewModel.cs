@@ -81,7 +81,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 this.Set(ref this._ResTotal, value);
                 // This keeps the all-resources node's count in step with the total. If that node
                 // is absent, only the property changes.
-                var first = this.Items.FirstOrDefault(t => t.IsAllNode);
+                var first = this.Items.FirstOrDefault(t => t.IsDefaultNode);
                 if (first != null)//设置资源总数
                 {
                     first.Count = value;
@@ -120,8 +120,8 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             if (category != null)
             {
                 //创建根节点--代表 "所有"
-                TreeNode rootNode = TreeNode.CreateRootNode(this.DataType, this.OnSelectOnlineClassify);
-                rootNode.Count = category.ResTotal;//设置资源总数
+                TreeNode rootNode = TreeNode.CreateDefaultNode(this.DataType, this.OnSelectOnlineClassify);
+                rootNode.Count = (int)category.Count;//设置资源总数
                 rootNode.SetNodeIsSelect(true, false);
                 List<TreeNode> listChild = category.List.Select(this.CreateFirstFloorNode).ToList();
                 listChild.Insert(0, rootNode);
@@ -136,7 +136,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                     this.Items.AddRange(listChild);
                     // This runs after AddRange so the setter can find the all-resources node and
                     // copy the total onto it.
-                    this.ResTotal = category.ResTotal;
+                    this.ResTotal = (int)category.Count;
                     this.RefreshResTotal?.Invoke();
                 }
             }
@@ -174,7 +174,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         /// </summary>
         /// <param name="childListItem"></param>
         /// <returns></returns>
-        private TreeNode CreateFirstFloorNode(ChildListItem childListItem)
+        private TreeNode CreateFirstFloorNode(Category.Item childListItem)
         {
             return this.CreateTreeNode(childListItem, null);
         }
@@ -184,21 +184,21 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         /// <param name="childListItem"></param>
         /// <param name="parentNode"></param>
         /// <returns></returns>
-        private TreeNode CreateTreeNode(ChildListItem childListItem, TreeNode parentNode)
+        private TreeNode CreateTreeNode(Category.Item childListItem, TreeNode parentNode)
         {
             //处理当前节点
             TreeNode o = new TreeNode(this.DataType, childListItem.Name, childListItem.Id, parentNode, null, null)
             {
-                Count = childListItem.Count,
+                Count = (int)childListItem.Count,
                 IsFirstFloorNode = parentNode == null,
                 SelNodeAction = this.OnSelectOnlineClassify,
                 IsEditable = false,
             };
             // A null child list is treated as a leaf. Recursion depth equals the depth of the
             // category tree.
-            if (childListItem.Children != null)
+            if (childListItem.List != null)
             {
-                foreach (ChildListItem childItem in childListItem.Children)
+                foreach (Category.Item childItem in childListItem.List)
                 {
                     TreeNode t = this.CreateTreeNode(childItem, o);
                     o.Children.Add(t);
@@ -245,7 +245,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                     // compared case-sensitively, and the all-resources node is always hidden. A
                     // parent hidden here is shown again when a later descendant matches.
                     t.IsShow = t.Name.Contains(searchSrt);
-                    if (t.IsAllNode)
+                    if (t.IsDefaultNode)
                     {//全部特殊节点
                         t.IsShow = false;
                     }
@@ -302,7 +302,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         /// <returns></returns>
         public TreeNode GetDefaultSelectNode()
         {
-            return this.Items.FirstOrDefault(t => t.IsAllNode) ?? this.Items.FirstOrDefault();
+            return this.Items.FirstOrDefault(t => t.IsDefaultNode) ?? this.Items.FirstOrDefault();
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             TreeNode selectNodeDatum = this.GetSelectNode();
             // With no selection or the all-resources node selected, DownClassId is left unchanged,
             // so the list is not filtered by category.
-            if (selectNodeDatum == null || selectNodeDatum.IsAllNode)
+            if (selectNodeDatum == null || selectNodeDatum.IsDefaultNode)
             {//默认选择全部
                 return;
             }

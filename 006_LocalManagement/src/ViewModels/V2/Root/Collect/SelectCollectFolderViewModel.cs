@@ -251,6 +251,33 @@ namespace LocalManagement.ViewModels.V2.Root.Collect
         }
 
         /// <summary>
+        /// 窗口移动时，让界面里打开的弹出框跟着窗口走
+        /// </summary>
+        private void ModifyPopup(bool isFirstLoadView, object view)
+        {
+            if (!isFirstLoadView || !(view is System.Windows.DependencyObject root))
+            {
+                return;
+            }
+
+            var window = System.Windows.Window.GetWindow(root);
+            if (window == null)
+            {
+                return;
+            }
+
+            window.LocationChanged += (s, e) =>
+            {
+                foreach (var popup in root.GetVisualChildren<System.Windows.Controls.Primitives.Popup>().Where(p => p.IsOpen))
+                {
+                    var offset = popup.HorizontalOffset;
+                    popup.HorizontalOffset = offset + 1;
+                    popup.HorizontalOffset = offset;
+                }
+            };
+        }
+
+        /// <summary>
         /// 确定
         /// </summary>
         public override async void Determine()

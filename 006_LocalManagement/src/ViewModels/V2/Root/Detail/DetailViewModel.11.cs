@@ -1,6 +1,6 @@
 using Aliyun.OSS;
 using PelneZa;
-using PelneZa.Net;
+using LocalManagement.Apis.MyAdd;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
@@ -38,11 +38,11 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 return;
             }
 
-            // In the recycle bin the common-use button shows the deletion state instead of the
+            // A deleted resource shows the deletion state on the common-use button instead of the
             // favourite state.
-            if (GlobalCache.IsRecycleBin)
+            if (ResInfo.ResApiInfo?.is_delete == 1)
             {
-                OftenUseBtnText = ResInfo.IsDeleted ? "already deleted" : "the deleted user needs to be restored";
+                OftenUseBtnText = ResInfo.ResApiInfo?.is_delete == 1 ? "already deleted" : "the deleted user needs to be restored";
             }
             else
             {
@@ -52,10 +52,10 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             var dataType = ResInfo.DataType;
             IsPanorama = ResInfo.IsPanorama;
             IsShowStyle = dataType == DataType.Style || dataType == DataType.Material;
-            IsHaveSourceFile = ResInfo.HasSourceFile;
+            IsHaveSourceFile = ResInfo.IsHaveSourceFile;
             // A picture counts as having a source file only when the resource has one; for other
             // types this flag is always false.
-            IsPictureHaveSourceFile = ResInfo.IsPicture ? IsHaveSourceFile : false;
+            IsPictureHaveSourceFile = ResInfo.IsPictureRes() ? IsHaveSourceFile : false;
 
             // StarItems is cleared and rebuilt with ids 1 to 3, which are matched against the star
             // value of the pulled info.
@@ -69,42 +69,42 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 
             GetResCloudStatus();
 
-            var pullInfo = await ((IMyAddApi)CoreIoc.Container.Instance).PullLocalResInfoAsync(ResInfo.ResInfo.res_id);
-            l3ymgHNNMU(pullInfo);
+            var pullInfo = await MyAddApi.GetMyAddApi().PullLocalResInfoAsync(ResInfo.ResApiInfo.res_id);
+            SetPullResApiInfo(pullInfo);
 
             // The pulled info can be null even when ResInfo is set, so the view stops here and
             // later steps never see a missing resource.
-            if (z2BmW7ReZB() == null)
+            if (GetPullResApiInfo() == null)
             {
                 ShowSnackMsg("The resource does not exist");
                 return;
             }
 
-            ResName = z2BmW7ReZB().res_name;
+            ResName = GetPullResApiInfo().res_name;
 
-            SetSelStarItem(StarItems.FirstOrDefault(w => w.Id == z2BmW7ReZB().star), false);
+            SetSelStarItem(StarItems.FirstOrDefault(w => w.Id == GetPullResApiInfo().star_level), false);
 
             // Preview images are the image list when there is a source file, then the source file
             // itself if that list is empty; otherwise only the cached cover, if it exists on disk.
             ImageItems.Clear();
-            if (ResInfo.HasSourceFile)
+            if (ResInfo.IsHaveSourceFile)
             {
                 CoreUtil.AddRange(ImageItems, ResInfo.ImageList);
-                if (!ImageItems.Any() && File.Exists(ResInfo.SourceFile))
+                if (!ImageItems.Any() && File.Exists(ResInfo.ResPath))
                 {
-                    ImageItems.Add(new LocalResImg() { Path = ResInfo.SourceFile });
+                    ImageItems.Add(new LocalResImg() { ImageRelativePath = ResInfo.ResPath });
                 }
             }
             else if (File.Exists(ResInfo.GetCoverCachePath()))
             {
-                ImageItems.Add(new LocalResImg() { Path = ResInfo.GetCoverCachePath() });
+                ImageItems.Add(new LocalResImg() { ImageRelativePath = ResInfo.GetCoverCachePath() });
             }
 
             // A selection that already exists is kept; otherwise the cover is preferred, then the
             // first image.
             if (SelImageItem == null)
             {
-                SetSelImageItem(ImageItems.FirstOrDefault(w => w.Path == ResInfo.GetCoverCachePath()) ?? ImageItems.FirstOrDefault(), false);
+                SetSelImageItem(ImageItems.FirstOrDefault(w => w.ImageRelativePath == ResInfo.GetCoverCachePath()) ?? ImageItems.FirstOrDefault(), false);
             }
 
             IsShowPreviousPictureBtn = false;
@@ -112,21 +112,21 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             // least two images.
             IsShowNextPictureBtn = ImageItems.Count() > 1;
 
-            var tagNames = TagNode.SplitTagName(z2BmW7ReZB().tagname_list);
+            var tagNames = TagNode.SplitTagName(GetPullResApiInfo().tagname_list);
             if (tagNames.Any())
             {
                 var tagList = await GlobalCache.GetTagListAsync(dataType, true);
                 if (tagList.Any())
                 {
                     // Tags are appended without clearing TagItems.
-                    CoreUtil.AddRange(TagItems, tagList.Where(w => tagNames.Contains(w.tagname)));
+                    CoreUtil.AddRange(TagItems, tagList.Where(w => tagNames.Contains(w.Name)));
                 }
             }
 
-            SetStars(false, z2BmW7ReZB().AttributeList);
-            wAHm9FB0Tq();
+            SetStars(false, GetPullResApiInfo().star_level);
+            RebuildClassifyTree();
 
-            var styleId = z2BmW7ReZB().PicStyle;
+            var styleId = GetPullResApiInfo().style_id;
             // A style id of -1 gets a placeholder style; an id that is not found leaves SelStyle
             // unchanged.
             if (styleId == -1)
@@ -145,22 +145,22 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             RendererItems.Clear();
             if (IsHaveSourceFile)
             {
-                if (ResInfo.IsPicture)
+                if (ResInfo.IsPictureRes())
                 {
-                    xl3mqNAnAs();
+                    LoadFileItems();
                 }
                 else
                 {
-                    var rendererTypeList = GlobalCache.GetRendererTypeList(ResInfo.FileType, dataType);
+                    var rendererTypeList = GlobalCache.GetRendererTypeList(dataType, true);
                     foreach (var renderer in ResInfo.RendererList)
                     {
-                        // Renderers whose identification does not match a known renderer type,
-                        // compared case-insensitively, are skipped.
-                        var rendererType = rendererTypeList.FirstOrDefault(w => w.Identification.EqualsIgnoreCase(renderer.Identification));
+                        // Renderers whose type id does not match a known renderer type are
+                        // skipped.
+                        var rendererType = rendererTypeList.FirstOrDefault(w => w.Id.ToString() == renderer.RendererId);
                         if (rendererType != null)
                         {
                             RendererItems.Add(new CommonModel(0,
-                                rendererType.Name,
+                                rendererType.Key,
                                 false, false, renderer, null));
                         }
                     }
@@ -171,10 +171,10 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 
             RightMenuViewModel = new RightMenu.RightMenuViewModel(dataType, null, this);
             RightMenuViewModel.ResInfo = ResInfo;
-            wBQmc8JpYQ();
+            BuildResInfoSummary();
 
             MaxVersionsModel.Clear();
-            foreach (var version in Constant.MAX_VERSIONS)
+            foreach (var version in GlobalData.DefaultMaxInfo.Select(t => Tuple.Create(Convert.ToInt32(t.MaxVersion), t.MaxPath)))
             {
                 MaxVersionsModel.Add(new CommonModel(version.Item1,
                     Str.FormatStr(Str.AtMost_, version.Item1), true, true, version.Item2, null));

@@ -29,7 +29,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             // again.
             if (ResInfo.IsOftenUse)
             {
-                await ViewFactory.OpenMainViewAsync(ResInfo.DataType, LocalPageType.Large, null, null);
+                GlobalInfo.Service.Invoke("SetLocalPageType", ResInfo.DataType, LocalPageType.Large, null, null);
                 return;
             }
 
@@ -48,7 +48,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             // The flag is checked again after the call, so the button text changes only if the
             // resource is now marked.
             if (ResInfo.IsOftenUse)
-                OftenUseBtnText = SingletonHolder19.Slot1 ? CommonUtils.GetLanguageTxt(62902) : CommonUtils.GetLanguageTxt(62934);
+                OftenUseBtnText = GlobalCache.IsEnterprise ? ResourceHost.StringTable.Get(62902) : ResourceHost.StringTable.Get(62934);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 // The cached server record gets the new level only after the save succeeded.
                 GetPullResApiInfo().star_level = value;
             }
-            var item = StarItems.FirstOrDefault(e => e.Value == value);
+            var item = StarItems.FirstOrDefault(e => e.Id == value);
             string starText = item?.Name;
             // With no matching star item or an empty name, the previous StarText stays.
             if (!string.IsNullOrEmpty(starText))

@@ -17,7 +17,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
-using static LocalManagement.ViewModels.V2.Public.MWpDataGridView.MyDataGridViewModel;
 
 namespace LocalManagement.ViewModels.V2.Root.Detail
 {
@@ -26,30 +25,18 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// <summary>
         /// 打开卡片视图
         /// </summary>
-        public async void OpenStyleView()
+        public void OpenStyleView()
         {
-            // 读取数据
-            await Task.Run(() =>
-            {
-                GetImagePathList();
-                OpenView();
-            });
-
-            // 关闭
-            CloseView();
+            StyleInfo();
         }
 
         /// <summary>
         /// 打开 Classify 视图
         /// 包含资料库选择与新分类定义
         /// </summary>
-        public async void OpenClassifyView()
+        public void OpenClassifyView()
         {
-            // 读取并赋值分类相关数据
-            await Task.Run(() => { RebuildClassifyTree(); });
-
-            // 打开独立窗体：数据库管理
-            ActionCallWndHost.Show(this, false);
+            ClassifyTagClick();
         }
 
         /// <summary>
@@ -58,13 +45,13 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// </summary>
         private void RebuildClassifyTree()
         {
-            DataType dataType = (DataType)GetResType(GetPullResApiInfo());
+            DataType dataType = (DataType)GetPullResApiInfo().res_type;
 
             int thingClassifyId = GetPullResApiInfo().class_id;
             TreeNode selClassify = TreeNode.CreateDefaultNode(dataType, null);
             if (thingClassifyId == selClassify.Id)  // 当前物体类型为根
             {
-                SelClassifyName = (string)selClassify.Tag;
+                SelClassifyName = selClassify.Name;
             }
             else
             {
@@ -77,8 +64,8 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                     // are indexed.
                     if (item.type_id != (int)dataType) { continue; }
 
-                    TreeNode model = new TreeNode(dataType, item.name, item.class_id);
-                    model.ParentId = GetClassParentId(item);
+                    TreeNode model = new TreeNode(dataType, item.class_name, item.class_id);
+                    model.ParentId = item.class_pid;
                     // The indexer overwrites, so a duplicate class_id keeps the last item.
                     keyPairs[item.class_id] = model;
                 }
@@ -98,7 +85,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                         if (searchClassify == null) { break; }
 
                         // 获取路径名称
-                        pathName = $@"{(string)searchClassify.Tag}{(string.IsNullOrEmpty(pathName) ? "" : @" > ")}{pathName}";
+                        pathName = $@"{searchClassify.Name}{(string.IsNullOrEmpty(pathName) ? "" : @" > ")}{pathName}";
 
                         // 处理向上节点
                         int parentId = searchClassify.ParentId.GetValueOrDefault(0);
@@ -115,7 +102,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             if (SelClassify == null)
             {
                 SelClassify = selClassify;
-                SelClassifyName = (string)selClassify.Tag;
+                SelClassifyName = selClassify.Name;
             }
         }
 
@@ -123,9 +110,9 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// 重命名物体名称
         /// </summary>
         /// <param name="newResName"></param>
-        public async void EditResName(string newResName)
+        public void EditResName(string newResName)
         {
-            await Task.Run(() => { EditResNameAsync(newResName); });
+            UploadResource(newResName);
         }
 
         /// <summary>
@@ -162,7 +149,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// </summary>
         public void QueryContinueDrag()
         {
-            if (ResInfo != null) { ObjImgViewVM.DragModel(ResInfo); }
+            if (ResInfo != null) { ResDragDropUtil.QueryContinueDrag(ResInfo); }
         }
 
         /// <summary>
@@ -172,7 +159,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         {
             if (ResInfo == null) { return; }
 
-            SearchPicture2(false, GetDataType(ResInfo), GetImageRelativePath(SelImageItem));
+            GlobalCache.SearchPicture(false, ResInfo.DataType, SelImageItem?.ImageRelativePath);
         }
 
         /// <summary>
@@ -205,50 +192,9 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// 删除物体分类
         /// </summary>
         /// <param name="tag">分类对象</param>
-        public async void DeleteResTag(TagNode tag)
+        public void DeleteResTag(TagNode tag)
         {
-            // Tags of cloud data are not edited here.
-            if (CloudDataVM.GetCurIsCloudData() == true)
-            {
-                return;
-            }
-
-            List<int> ints = new()
-            {
-                tag.Id
-            };
-
-            List<TagNode> newTags = new();
-            newTags.AddRange(ResTags);
-            // Iterates a copy because removing from ResTags while enumerating it would throw. Only
-            // the first tag with a matching Id is removed.
-            foreach (TagNode tagNode in newTags)
-            {
-                if (tagNode.Id == tag.Id)
-                {
-                    ResTags.Remove(tagNode);
-                    break;
-                }
-            }
-
-            List<List<CommonModel>> param = new()
-            {
-                new List<CommonModel>() { ResInfo },
-                new List<CommonModel>(ResTags)
-            };
-
-            if (GlobalCache.TryGet(GlobalCacheType.AppControl, param: [ResInfo.Id.GetValueOrDefault(0), 1, ResTags], out AppControlInfo control))
-            {
-                control.TagIds.Clear();
-                foreach (CommonModel item in ObjThingDrag.ResTags)
-                {
-                    control.TagIds.Add(item.Row["id"]);
-                    control.FullTagNames.Add(TagHelper.GetTagModelFullName(item as TagNode, ", ", true) as string);
-                }
-                param = new() { new() { ResInfo }, new() { control } };
-            }
-
-            ObjThingDrag.SetThingInfo([ResInfo], TagHelper.NodeTree);
+            RemoveTag(tag);
         }
 
         /// <summary>
@@ -275,73 +221,11 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         }
 
         /// <summary>
-        /// 使用 maxwell 打开物体
+        /// 使用选中的 3ds Max 版本打开选中的文件
         /// </summary>
-        public async void OpenMaxWithModel(CommonModel info)
+        public void OpenMaxWithModel(CommonModel info)
         {
-            // 获取物体相对路径
-            string wzPath = "";
-            if (info is ThingInfo thing)
-            {
-                wzPath = thing.path + @"\" + thing.name;
-            }
-            else if (info is MyFileInfo)
-            {
-                MyThingFileInfo fInfo = ((MyFileInfo)info).Model;
-                wzPath = string.Format(CacheData.MY_PATH_FORMAT, fInfo.path, fInfo.name);
-            }
-
-            if (CloudDataVM.GetCurIsCloudData() == true)
-            {
-                // 获取“物体+路径”
-                string uriResPath = CacheData.MY_PATH + "/" + wzPath;
-
-                // 获取文件储存路径
-                string resultFilePath = CloudDataVM.GetCurLibraryPath();
-                // Each Combine is normalized to forward slashes, so resultFilePath uses '/'
-                // throughout.
-                resultFilePath = Path.Combine(resultFilePath, CacheData.R_PATH).Replace("\\", "/");
-                resultFilePath = Path.Combine(resultFilePath, wzPath).Replace("\\", "/");
-
-                // Downloads only when the file is not already in the local library.
-                if (File.Exists(resultFilePath) == false)
-                {
-                    DownloadViewModel downloadViewModel = new();
-                    string yNameStr = string.Format(CacheData.MY_NAME_FORMAT, info.Row["name"], info.Row["ext"]);
-                    downloadViewModel.DownloadNames.Add(yNameStr);
-                    downloadViewModel.DownloadPath.Add(uriResPath);
-                    await Task.Run(() =>
-                    {
-                        downloadViewModel.StartDownload();
-                        // 获取文件储存路径
-                        string filePath = CloudDataVM.GetCurLibraryPath();
-                        // In the cloud case wzPath becomes a full path under the library's R_PATH
-                        // folder. In the local case it stays the relative path built above.
-                        wzPath = Path.Combine(filePath, CacheData.R_PATH, wzPath);
-                        // Gives the download a head start, then polls every 500 ms until the file
-                        // exists. This blocks the pool thread until then.
-                        Thread.Sleep(1000);
-                        while (!File.Exists(resultFilePath))
-                        {
-                            Thread.Sleep(500);
-                        }
-                    });
-                }
-            }
-
-            await Task.Run(() =>
-            {
-                try
-                {
-                    MaxScriptHelper.OpenResByMax(wzPath);
-                }
-                catch
-                {
-                    // Any failure while opening in the editor shows a blocking message instead of
-                    // propagating.
-                    new BlockMessage().ShowDialog();
-                }
-            });
+            ApplyCommonInfo(info);
         }
 
         /// <summary>
@@ -353,73 +237,17 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// 执行文件
         /// </summary>
         /// <param name="isRecord">是否记录交互</param>
-        private async void OpenFileAsync(bool isRecord)
+        private void OpenFileAsync(bool isRecord)
         {
-            await Task.Run(() =>
-            {
-                IEnumerable<string> fileLines;
-                // Aliyun library: file content is looked up by md5 in T3dList and always parsed as
-                // t3d. It returns silently when there is no entry, no content, or zero lines.
-                if (CloudDataVM.GetCurIsAliyunLibrary() == true)
-                {
-                    string fileMd5 = (string)SelFileItem.Model.Row["md5"];
-                    YCodeInfo yCode = GlobalCache.T3dList.Find(i => i.value == fileMd5);
-                    if (yCode == null) { return; }
-                    fileLines = MyHttp.GetCloudFileContentLines("http://203.0.113.109:8079/image/" + yCode.content);
-                    if (fileLines == null) { return; }
-                    if (fileLines.Count() == 0) { return; }
-
-                    MaxScriptHelper.T3d.Analysis(fileLines);
-                    return;
-                }
-
-                string path = System.IO.Path.Combine(CacheData.AppDirectory, SelFileItem.Model.path, SelFileItem.Model.name);
-                string fileText = File.ReadAllText(path);
-                // Empty files are not parsed.
-                if (string.IsNullOrEmpty(fileText))
-                {
-                    return;
-                }
-                // Splits on '\n' only, so CRLF lines keep their trailing '\r' and blank CRLF lines
-                // survive as "\r". For example, "a\r\n\r\nb" gives "a\r", "\r", "b". Only truly
-                // empty entries are dropped.
-                fileLines = fileText.Split(new char[] { '\n' },
-                    StringSplitOptions.RemoveEmptyEntries);    // 拆成行
-
-                // 解析指令
-                if (Path.GetExtension(path).ToLower() == CacheData.MCR)     // mcr
-                {
-                    // MacroScript files go to the script handler; other mcr file types are
-                    // imported as pieces.
-                    switch (SelFileItem.Model.filetype_id)
-                    {
-                        case MAXFileType.MacroScript:   // 宏脚本，直接交给宏脚本管理器处理
-                            var resultText = MaxScriptHelper.Handler.LoadScriptFile(path);
-                            // A null load result skips macro registration.
-                            if (resultText != null) MaxScriptHelper.GetMacroScript(resultText, path);
-                            break;
-                        default:
-                            MaxScriptHelper.ImportOpacityPieces(fileLines, SelFileItem.Model.path);
-                            break;
-                    }
-                }
-                else if (Path.GetExtension(path).ToLower() == CacheData.T3D)    // t3d
-                {
-                    MaxScriptHelper.T3d.Analysis(fileLines);
-                    // Recorded only for local t3d files, and only when the caller asks.
-                    // Double-click passes false and records its own behavior.
-                    if (isRecord) GlobalCache.RecordUserBehavior(BehaviorUid.DetailInfo16);
-                }
-            });
+            OpenSelFileItem(isRecord);
         }
 
         /// <summary>
         /// 打开资源路径
         /// </summary>
-        public async void OpenResPath()
+        public void OpenResPath()
         {
-            // Passes null when no file is selected.
-            await Task.Run(() => OpenResPathAsync(SelFileItem?.Model));
+            OpenFileLocation();
         }
 
         /// <summary>

@@ -8,6 +8,9 @@ using LocalManagement.Views.V2.Root.ImageListContent;
 using Microsoft.Win32;
 using System;
 using System.Linq;
+using PelneZa;
+using PelneZa.Enums;
+using LocalManagement.ViewModels.MyAdd;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows;
@@ -78,8 +81,9 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// <summary>
         /// 设置当前素材为常用
         /// </summary>
-        public async void SetResAsOftenUse()
+        public void SetResAsOftenUse()
         {
+            HandleLargeAsync();
         }
 
         #endregion
@@ -89,9 +93,9 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// <summary>
         /// 去添加素材
         /// </summary>
-        public async void GotoAddRes()
+        public void GotoAddRes()
         {
-
+            Refresh();
         }
 
         #endregion
@@ -126,5 +130,20 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         }
 
         #endregion
+
+        public async void Refresh()
+        {
+            GlobalCache.RecordUserBehavior(BehaviorUid.DetailInfo1);
+
+            // When the type has no content panel, its local page is opened first. The add flow
+            // opens in both cases.
+            if (GlobalCache.GetDataTypeContentPanel(ResInfo.DataType) == null)
+            {
+                GlobalInfo.Service.Invoke("SetLocalPageType", ResInfo.DataType, LocalPageType.详情页, null, null);
+                await Task.Delay(500);
+            }
+
+            await AddMainViewModel.Show(ResInfo.DataType);
+        }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using LocalManagement.Apis;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
@@ -37,9 +39,25 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 return;
             }
 
-            if (StringValidator.Validate(url))
+            if (CopyText(url))
             {
                 ShowSnackMsg("链接已复制");
+            }
+        }
+
+        /// <summary>
+        /// 复制文本到剪贴板，剪贴板被其它程序占用时返回 false
+        /// </summary>
+        private static bool CopyText(string text)
+        {
+            try
+            {
+                System.Windows.Clipboard.SetText(text);
+                return true;
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                return false;
             }
         }
 
@@ -132,6 +150,26 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             {
                 ShowSnackMsg($"标签({tag.Name})取消关联失败");
             }
+        }
+
+        public static async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
+        {
+            // The detail is cached on resInfo, so the service is called only while PanoramaDetail
+            // is null. A failed call is logged and leaves it null, so null is returned and the
+            // next call asks again.
+            if (resInfo.PanoramaDetail is null)
+            {
+                var result = await PanoramaApi.GetPanoramaDetailAsync(resInfo.PanoramaUploadId);
+                if (result.IsOk)
+                {
+                    resInfo.PanoramaDetail = result.data;
+                }
+                else
+                {
+                    LogUtil.Logger.Error($"异常:{result.msg}");
+                }
+            }
+            return resInfo.PanoramaDetail;
         }
     }
 }

@@ -9,7 +9,6 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
-using LocalResBase = LocalManagement.ViewModels.V2.LeftTreeView.LocalResBase;
 
 namespace LocalManagement.ViewModels.V2.Root.Detail
 {
@@ -87,12 +86,12 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         {
             FileSearchContext searchContext = new FileSearchContext();
             HideFileListRightMenu(isRecord);
-            searchContext.TargetPath = SelFileItem.FilePath;
+            searchContext.TargetPath = SelFileItem.Path;
             // The selected path is opened as is unless the NAS is offline; then the matching file
             // in the local cache is opened instead.
-            if (GlobalRunData.IsNasRes())
+            if (GlobalCache.IsEnterprise)
             {
-                if (GlobalRunData.IsNasOnLine())
+                if (!GlobalCache.IsNasMode)
                 {
                     if (!PermissionUtil.IsCanOperate(ResInfo.DataType, PelneZa.Enums.OperateType.OpenLocalFile, true))
                     {
@@ -119,6 +118,28 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             }
 
             Execute.OnUIThread(searchContext.OpenTarget);
+        }
+
+        /// <summary>
+        /// 要打开的选中文件（在网络存储上按文件名查找）
+        /// </summary>
+        private sealed class FileSearchContext
+        {
+            public string TargetPath;
+
+            public bool IsSamePath(string file)
+            {
+                return string.Equals(Path.GetFileName(file), Path.GetFileName(TargetPath), StringComparison.OrdinalIgnoreCase);
+            }
+
+            public void OpenTarget()
+            {
+                if (string.IsNullOrEmpty(TargetPath))
+                {
+                    return;
+                }
+                System.Diagnostics.Process.Start(TargetPath);
+            }
         }
     }
 }

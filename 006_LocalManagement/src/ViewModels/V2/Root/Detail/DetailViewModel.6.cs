@@ -9,8 +9,6 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.MyAdd;
 using PelneZa;
-using PelneZa.Apis;
-using PelneZa.Apis.Vod;
 using PelneZa.Enums;
 
 namespace LocalManagement.ViewModels.V2.Root.Detail

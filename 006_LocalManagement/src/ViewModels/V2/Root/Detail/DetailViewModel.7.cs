@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace LocalManagement.ViewModels.V2.Root.Detail
 {
@@ -57,7 +58,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                     {
                         // With several renderers each volume has its own subfolder; Number 2 reads
                         // from ResPath/2卷.
-                        assistDocumentPath = assistDocumentPath.JoinPath($"{rendererPath.Number}卷");
+                        assistDocumentPath = Path.Combine(assistDocumentPath, $"{rendererPath.Number}卷");
                     }
                     fileNames.AddRange(Directory.GetFiles(assistDocumentPath));
                     var Entries = Directory.GetDirectories(assistDocumentPath);
@@ -70,16 +71,16 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 // folder.
                 foreach (var path in ExcludedTags)
                 {
-                    this.FileItems.Add(await this.GetFileDetailAsync(path, false));
+                    this.FileItems.Add(await this.GetFileDetailInfo(true, path));
                 }
                 foreach (var path in fileNames)
                 {
                     // Only loose files are passed true.
-                    this.FileItems.Add(await this.GetFileDetailAsync(path, true));
+                    this.FileItems.Add(await this.GetFileDetailInfo(false, path));
                 }
                 foreach (var path in matchedPaths)
                 {
-                    this.FileItems.Add(await this.GetFileDetailAsync(path, false));
+                    this.FileItems.Add(await this.GetFileDetailInfo(true, path));
                 }
             }
 
@@ -115,5 +116,62 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             return pathes;
         }
 
+
+        /// <summary>
+        /// 文件或文件夹的详情（路径不存在时只带原路径）
+        /// </summary>
+        private async Task<FileDetailInfo> GetFileDetailInfo(bool isFolder, string path)
+        {
+            var info = await NasUtil.ExecuteTask<FileDetailInfo>(() =>
+            {
+                var fileDetailInfo = new FileDetailInfo();
+
+                if (isFolder)
+                {
+                    var folderInfo = new DirectoryInfo(path);
+                    if (folderInfo.Exists)
+                    {
+                        fileDetailInfo.Path = folderInfo.FullName;
+                        fileDetailInfo.Name = folderInfo.Name;
+                        fileDetailInfo.IsFolder = true;
+
+                        // A size of zero is shown as an empty string rather than "0".
+                        long size = NasUtil.GetDirectoryLength(folderInfo.FullName);
+                        fileDetailInfo.Size = size > 0 ? CoreUtil.GetFileSizeString(size) : "";
+                        fileDetailInfo.LastWriteTime = folderInfo.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
+
+                        return fileDetailInfo;
+                    }
+                }
+                else
+                {
+                    var fileInfo = new FileInfo(path);
+
+                    if (fileInfo.Exists)
+                    {
+                        fileDetailInfo.Path = fileInfo.FullName;
+                        fileDetailInfo.Name = fileInfo.Name;
+                        fileDetailInfo.Type = fileInfo.Extension;
+                        fileDetailInfo.IsMaxFile = string.Equals(fileInfo.Extension, ".max", StringComparison.OrdinalIgnoreCase);
+
+                        fileDetailInfo.Size = fileInfo.Length > 0 ? CoreUtil.GetFileSizeString(fileInfo.Length) : "";
+                        fileDetailInfo.LastWriteTime = fileInfo.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss");
+
+                        return fileDetailInfo;
+                    }
+                }
+
+                // A path that matches no existing file or folder is kept as the raw string in
+                // Path, with Size and LastWriteTime left unset.
+                fileDetailInfo.Path = path;
+                return fileDetailInfo;
+            });
+            // The icon is made here, on the caller's thread, and only for existing files.
+            if (!info.IsFolder && File.Exists(info.Path))
+            {
+                info.Icon = LoadFileIcon(info.Path);
+            }
+            return info;
+        }
     }
 }

@@ -43,7 +43,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             {
                 var dataList = new List<ThingInfo>();
                 dataList.Add(ResInfo);
-                var ret = await SelectMyAddClassifyViewModel.OpenClassifyView(dataList, DataType.Image);
+                var ret = await SelectMyAddClassifyViewModel.OpenClassifyView(dataList, ResInfo.DataType);
                 if (ret.Item1)
                 {
                     // Read the old category before class_id is overwritten further down, or the

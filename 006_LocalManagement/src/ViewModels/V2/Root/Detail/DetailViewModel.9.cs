@@ -22,16 +22,16 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 			{
 				return;
 			}
-			// Defaults to the selected file's own path. The branch below replaces it only when
-			// Slot1 holds and Slot4 does not.
+			// Defaults to the selected file's own path. The branch below replaces it only for an
+			// enterprise user on network storage.
 			searchState.Keyword = SelFileItem.Path;
-			if (SingletonHolder19.Invoke(SingletonHolder19.Slot1))
+			if (GlobalCache.IsEnterprise)
 			{
-				if (!PermissionChecker.Invoke(Permissions.EditMaxFile, false, true, PermissionChecker.CheckSlot))
+				if (!GlobalCache.CheckPermission(Permissions.EditMaxFile, false, true))
 				{
 					return;
 				}
-				if (!SingletonHolder19.Invoke(SingletonHolder19.Slot4))
+				if (GlobalCache.IsNasMode)
 				{
 					string folder = await GlobalCache.GetNasResFilesCache(ResInfo, false);
 					if (string.IsNullOrEmpty(folder))
@@ -45,14 +45,14 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 				}
 			}
 			// A null Data is written as an empty string.
-			FileContentWriter.Invoke(info.Data?.ToString() ?? "", searchState.Keyword, FileContentWriter.WriteSlot);
+			System.Diagnostics.Process.Start(info.Data?.ToString() ?? "", searchState.Keyword);
 		}
 
 		public async void OpenPanorama()
 		{
 			PanoramaDetailApiInfo detail = await GetPanoramaDetail(ResInfo);
 			GlobalCache.OpenBrowserUrl(detail?.view_url, OpenBrowserType.OpenWithSignin);
-			SingletonHolder37.Invoke(AppResources.Invoke(AppResources.MessageSlot), SingletonHolder37.Slot3);
+			MessageBox.Show(LocalManagement.ViewModels.MyAdd.ResourceLookup.PanoramaOpened);
 		}
 
 		public async void OpenFileLocation()
@@ -60,9 +60,9 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 			FileListState fileListState = new FileListState();
 			HideFileListRightMenu(true);
 			fileListState.FilePath = SelFileItem.Path;
-			if (SingletonHolder19.Invoke(SingletonHolder19.Slot1))
+			if (GlobalCache.IsEnterprise)
 			{
-				if (SingletonHolder19.Invoke(SingletonHolder19.Slot4))
+				if (!GlobalCache.IsNasMode)
 				{
 					if (!PermissionUtil.IsCanOperate(ResInfo.DataType, OperateType.OpenFolder, true))
 					{
@@ -87,6 +87,41 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 				}
 			}
 			System.Windows.Application.Current.Dispatcher.Invoke(new Action(fileListState.OpenFolder));
+		}
+
+		/// <summary>
+		/// 用外部程序打开的文件（在网络存储上按文件名查找）
+		/// </summary>
+		private sealed class FileSearchState
+		{
+			public string Keyword;
+
+			public bool Matches(string file)
+			{
+				return string.Equals(Path.GetFileName(file), Path.GetFileName(Keyword), StringComparison.OrdinalIgnoreCase);
+			}
+		}
+
+		/// <summary>
+		/// 在资源管理器中选中的文件（在网络存储上按文件名查找）
+		/// </summary>
+		private sealed class FileListState
+		{
+			public string FilePath;
+
+			public bool MatchesFolder(string file)
+			{
+				return string.Equals(Path.GetFileName(file), Path.GetFileName(FilePath), StringComparison.OrdinalIgnoreCase);
+			}
+
+			public void OpenFolder()
+			{
+				if (string.IsNullOrEmpty(FilePath))
+				{
+					return;
+				}
+				System.Diagnostics.Process.Start("explorer", "/select,\"" + FilePath + "\"");
+			}
 		}
 	}
 }

@@ -270,11 +270,11 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             get => selRenderer;
             set
             {
-                // InitializeAsync runs on every assignment, even when the value is unchanged,
+                // The file list is reloaded on every assignment, even when the value is unchanged,
                 // because the result of Set is not checked. It runs after the field is updated so
-                // it sees the new renderer, and it is not awaited.
+                // it lists the new renderer's files, and it is not awaited.
                 Set(ref selRenderer, value);
-                InitializeAsync();
+                LoadFileItems();
                 GlobalCache.RecordUserBehavior(BehaviorUid.DetailInfo11);
             }
         }
@@ -367,9 +367,8 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             Set(ref selStarItem, value);
             if (!isRefresh || SelStarItem == null)
                 return;
-            // The selected folder's Key is read as the star value, so its Key text must convert to
-            // an integer.
-            SetStars(true, SelStarItem.Key.ToInt());
+            // The selected item's Id is the star value (LoadDetail builds the items with ids 1 to 3).
+            SetStars(true, SelStarItem.Id);
         }
         /// <summary>
         /// 收藏按钮的文本
@@ -396,11 +395,8 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// <returns></returns>
         public async void RefreshData()
         {
-            //更新界面
-            ResInfo = await CommonApi.GetThingInfo(ReqHelper, ResInfo.ResId);
-            // This runs after ResInfo has been replaced, so the UI is rebuilt from the freshly
-            // fetched info and not from the old summary.
-            await CommonApi.RefreshUI(ResInfo);
+            //更新界面：从网盘拉取资源信息并重建详情
+            LoadDetail();
         }
         /// <summary>
         /// 打开右键菜单
@@ -412,9 +408,9 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             GlobalCache.RecordUserBehavior(BehaviorUid.DetailPicture6);
             // A pending message that is not a failure message is shown instead of the menu. The
             // return keeps the menu closed in that case.
-            if (GetIsShowMessage(ResInfo) && !GetIsFailMessage(ResInfo))
+            if (ResInfo.IsShowMessage)
             {
-                ShowSnackMsg(GetMessageContent(ResInfo));
+                ShowSnackMsg(ResInfo.MessageContent ?? ResInfo.MessageTitle);
                 return;
             }
             // RightMenuViewModel is not created in the constructor; it must be assigned before
@@ -426,13 +422,8 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
         /// </summary>
         public async void OpenTagView()
         {
-            // The dialog edits the tags of this resource by its ResId and then updates the
-            // resource.
-            var model = new TagViewInfoModel() { ModelType = TagViewInfoModelType.Edit, VmAction = TagViewAction.UpdateRes, ResId = this.ResInfo.ResId };
-            await OpenDialog(ViewName.V2_Dialog_TagView_TagView_View, model);
-            // Reloading after the dialog closes brings the panel in line with any tag changes made
-            // in it.
-            RefreshData();
+            // The tag dialog edits the tags of this resource and updates the panel.
+            TagInfo();
         }
     }
 }

@@ -252,13 +252,13 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 var node = classifyContentViewModel.MyAddClassifyViewModel.GetSelectNode();
                 // An "all" node means no category filter, so the id stays null. The collection
                 // branch has no such check and takes any selected node's id.
-                if (node != null && !node.IsAllNode)
+                if (node != null && !node.IsDefaultNode)
                     id = node.Id;
             }
             else if (classifyContentViewModel.IsCheckedMyDownload)
             {
                 var node = ((ViewModels.V2.Root.ClassifyContent.MyDownClassifyViewModel)classifyContentViewModel.MyDownClassifyViewModel).GetSelectNode();
-                if (node != null && !node.IsAllNode)
+                if (node != null && !node.IsDefaultNode)
                     id = node.Id;
             }
             else if (classifyContentViewModel.IsCheckedMyCollect)

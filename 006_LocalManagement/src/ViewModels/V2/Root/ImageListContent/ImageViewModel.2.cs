@@ -250,7 +250,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
 		internal static bool IsAllNode(object e)
 		{
-			return ((TreeNode)e).IsAllNode;
+			return ((TreeNode)e).IsDefaultNode;
 		}
 
 		internal static object GetMyCollectClassifyViewModel(object e)

@@ -23,31 +23,27 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
         /// <summary>
         /// 初始化列表数据
         /// </summary>
-        public override async Task InitListDataAsync()
+        public async Task InitListDataAsync()
         {
             try
             {
-                PelneZa.CoreUtil.InvokeOnUiThread(CallbackHolder.Shared.ClearImageCaches, true);
                 // Both caches are emptied whatever the list type, so a type that loads only one
                 // leaves the other empty.
                 this.MyAddDataCacheDic.Clear();
                 this.MyDownDataCacheDic.Clear();
                 var loadMyAdd = false;
-                var loadMyDown = false;
                 // MyOftenUse fills both caches, MyCollect shares the MyDown path, and any other
                 // type loads nothing.
                 switch (GetListType2())
                 {
                     case ListType.MyOftenUse:
                         loadMyAdd = true;
-                        loadMyDown = true;
                         break;
                     case ListType.MyAdd:
                         loadMyAdd = true;
                         break;
                     case ListType.MyCollect:
                     case ListType.MyDown:
-                        loadMyDown = true;
                         break;
                 }
 
@@ -67,35 +63,19 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                     #endregion
                 }
 
-                if (loadMyDown)
-                {
-                    #region 从数据库中加载数据
-
-                    var downloadCache = new DownloadCacheHolder();
-                    downloadCache.ResInfoMap = new Dictionary<string, string>();
-                    CoreUtil.ForEachEx(DownloadResUtil.GetDownloadResList(SingletonHolder19.Slot1), downloadCache.FillResInfo);
-                    // Database entries are merged only when SingletonHolder19.Slot1 is true,
-                    // SingletonHolder19.Slot2 is false and SingletonHolder30.Slot1 is set.
-                    if (SingletonHolder19.Slot1 && !SingletonHolder19.Slot2 && SingletonHolder30.Slot1 != null)
-                    {
-                        var DownList = await PelneZa.CoreUtil.InvokeSqliteDbUtilAsync(new PersonSqlliteDB(), ClickCounter.CreateQuery(SingletonHolder30.Slot1));
-                        CoreUtil.ForEachEx(DownList, downloadCache.AddResInfo);
-                    }
-                    CoreUtil.AddRange(this.MyDownDataCacheDic, downloadCache.ResInfoMap);
-
-                    #endregion
-                }
+                // MyDown/MyCollect: no list of downloaded copies is kept in this product, so
+                // MyDownDataCacheDic stays empty (as in the old list's LoadDictionariesAsync).
             }
             catch (Exception e)
             {
                 // Errors are logged, not rethrown, so the caches may stay partly filled.
-                Logger.AddExceptionLog(BinderFactory.Current, nameof(InitListDataAsync), e);
+                GlobalInfo.Log.Error(e);
             }
         }
 
-        public override async Task AddListDataAsync()
+        public async Task AddListDataAsync()
         {
-            if (SessionHolder.Slot1 == null)
+            if (this.ListFilterInfo == null)
             {
                 return;
             }

@@ -54,42 +54,35 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
                     // An earlier page already marked the end, so nothing more is fetched; the
                     // finally block still runs.
-                    if (Config.AppConfig == null || this.ListFilterInfo.IsDataEnd) return;
+                    if (Application.Current == null || this.ListFilterInfo.IsDataEnd) return;
 
-                    Global.GlobalVal.IsLoadingData = true;
+                    GlobalInfo.Tip.ShowProgressBar(true);
 
                     if (IsDebug)
-                        Global.GlobalVal.WriteDebugInfo(string.Format("Loading page {0}", listParam.PageIndex));
+                        GlobalInfo.Log.Debug(string.Format("Loading page {0}", listParam.PageIndex));
 
-                    var isWaterfallLayout = GetListState().IsWaterfallLayout;
-                    var isShowFileName = GetListState().IsShowFileName;
-                    SetItemUniformSize(!isWaterfallLayout);
+                    var isWaterfallLayout = GetContentViewModel().IsShowAdaptivePicture;
+                    var isShowFileName = GetContentViewModel().IsShowResDetailInfo;
 
                     // The request is started before the first-page work so the fetch runs while
                     // local data reloads; it is awaited only afterwards.
-                    var apiTask = ((IMyAddApi)this.API).GetResListAsync(listParam);
+                    var apiTask = Apis.MyAdd.MyAddApi.GetMyAddApi().GetResListAsync(listParam);
 
                     if (isFirstPage)
                     {
-                        GetRootView().ScrollViewer?.ScrollToTop();
-                        // ExecuteTask yields a task wrapping the LoadOriginalData task, so both
-                        // levels are awaited to finish the reload itself.
-                        await await NasUtil.ExecuteTask<Task>(LoadOriginalData);
+                        GetImageView()?.ScrollViewer?.ScrollToTop();
+                        // ExecuteTask yields a task wrapping the InitListDataAsync task (the local
+                        // caches), so both levels are awaited to finish the reload itself.
+                        await await NasUtil.ExecuteTask<Task>(InitListDataAsync);
                     }
 
                     var apiResult = await apiTask;
 
-                    List<ResApiInfo> listP = null;
-                    if (apiResult.IsSuccess && apiResult.data != null)
-                    {
-                        listP = apiResult.data.list;
-                        totalNumRows = apiResult.data.total_num_rows;
-                    }
+                    List<ResApiInfo> listP = apiResult ?? new List<ResApiInfo>();
+                    totalNumRows = Items.Count + listP.Count;
 
-                    if (listP == null) listP = new List<ResApiInfo>();
-
-                    //下一页数据已经没有了
-                    if (totalNumRows <= Items.Count + listP.Count)
+                    //下一页数据已经没有了 (the API gives no total: an empty later page marks the end)
+                    if (!listP.Any() && listParam.PageIndex > 1)
                     {
                         listParam.IsDataEnd = true;
                     }
@@ -103,28 +96,19 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                     }
 
                     thingInfos = new List<ThingInfo>();
-                    var isPicture = DataType == DataType.Photo || DataType == DataType.Cutout ||
-                                    DataType == DataType.Png;
 
                     foreach (var resData in listP)
                     {
+                        // Fields as the old list's RequestListAsync maps them.
                         var thingInfo = new ThingInfo();
-                        thingInfo.IsShowFileName = isShowFileName;
                         thingInfo.ResApiInfo = resData;
-                        thingInfo.IsOnline = resData.is_online == 1;
-                        if (listParam.ListType == ListType.MyCollect)
-                        {
-                            thingInfo.IsCollected = true;
-                            thingInfo.CollectId = resData.id;
-                        }
-
+                        thingInfo.IsOnline = resData.res_source == 1;
                         thingInfo.DataType = DataType;
-                        thingInfo.SearchMode = listParam.SearchMode;
-                        thingInfo.SourceId = resData.pic_id;
-                        thingInfo.DownloadSize = resData.rar_size;
-                        thingInfo.FileName = resData.caption;
-                        thingInfo.IsFree = resData.free_tag == 1;
-                        thingInfo.IsPicture = isPicture;
+                        thingInfo.Keywords = listParam.Keyword;
+                        thingInfo.ResName = resData.res_name;
+                        thingInfo.ResSize = resData.rar_size;
+                        thingInfo.Stars = resData.star_level;
+                        thingInfo.IsSetTop = resData.is_top == 1;
 
                         // A zero width or height would give no usable ratio, so AspectRatio is
                         // left unset and the item keeps its uniform size. For example, 300 by 200
@@ -134,56 +118,52 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                             thingInfo.AspectRatio = (resData.res_img_flow_width * 1d / resData.res_img_flow_height);
                         }
 
-                        thingInfo.LogoImage = resData.thumb;
+                        thingInfo.CoverImageUrl = resData.res_img_flow;
 
-                        // Version, download and VIP fields are read only for collected items.
-                        if (thingInfo.IsCollected)
+                        if (thingInfo.IsOnline)
                         {
-                            thingInfo.ServerResVersion = resData.res_ver;
-                            thingInfo.RenderVersion = resData.run_ver;
-                            thingInfo.IsOnlineResCannotDown = resData.is_cannot_download == 1;
-                            thingInfo.IsVip = resData.vip_level == 3;
+                            thingInfo.JalvoDorIdAlias = resData.ll_id_alias;
+                            thingInfo.RenderVersion = resData.renderer_version;
+                            thingInfo.IsShowVip = resData.pay_type == 3;
+                            thingInfo.IsOnlineResCannotDown = resData.is_delete == 1;
+                        }
+                        else
+                        {
+                            thingInfo.MaxInfo = resData.renderer_version_text;
                         }
 
-                        InitThingInfo(thingInfo);
+                        FillThingDetails(thingInfo);
                         thingInfos.Add(thingInfo);
                     }
 
                     if (thingInfos.Any())
                     {
                         CoreUtil.AddRange(Items, thingInfos);
-                        // The database write runs off the UI thread but is awaited, so the flag
-                        // stays set until caching finishes.
-                        await Task.Run(() => HandleCacheListDataToDb(thingInfos, isFirstPage));
+                        // The items' follow-up (covers, often-use flags, repeated image links) runs
+                        // off the UI thread.
+                        await Task.Run(() => AddInitialData(isFirstPage, thingInfos));
                     }
 
                     if (IsDebug)
-                        Global.GlobalVal.WriteDebugInfo(string.Format("Loaded page {0}", listParam.PageIndex));
+                        GlobalInfo.Log.Debug(string.Format("Loaded page {0}", listParam.PageIndex));
 
                     if (isFirstPage)
                     {
                         new DbBackUpUtil().StartHandleBackupDataBaseFile();
                     }
 
-                    var api = new ListParamInfo(listParam.Key,
-                            this.DataType)
-                        { CollectClassId = listParam.CollectClassId };
-                    // The total is stored only for a successful first page under the default
-                    // filter, compared through a fresh ListParamInfo built from the same key, type
-                    // and collect class.
-                    var isDefaultFilter = listParam.GetFilterKey() == api.GetFilterKey();
-
-                    GetListState().UpdateTotalNumRows(totalNumRows,
-                        apiResult.IsSuccess & isFirstPage & isDefaultFilter);
+                    // The API gives no total, so the title shows the items loaded so far and the
+                    // stored totals (from GetResTotalAsync) are left as they are.
+                    GetContentViewModel().RefreshTitle(totalNumRows, false);
                 }
                 catch (Exception ex)
                 {
-                    LogUtil.Logger.Error(ex);
+                    GlobalInfo.Log.Error(ex);
                 }
             }
             finally
             {
-                Global.GlobalVal.IsLoadingData = false;
+                GlobalInfo.Tip.ShowProgressBar(false);
                 //加载状态提示图
                 if (!Items.Any()) this.NoDataTipViewModel.ShowTip(this.ListSearchType);
                 if (isFirstPage) OldDataToNewDataTipViewModel.Show();

@@ -69,7 +69,6 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                             }
                         }
 
-                        thingInfo.RefreshMaxVersionRendererInfo();  //加载最新版本内容
                     }
 
                     if (listType == ListType.MyAdd)

@@ -30,6 +30,10 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             this.contentViewModel = contentViewModel;
             taskStack = new TaskStack();
             DataType = contentViewModel.DataType;
+            Items = new System.Collections.ObjectModel.ObservableCollection<ThingInfo>();
+            NoDataTipViewModel = new NoDataTipViewModel(this);
+            MyAddDataCacheDic = new Dictionary<string, ThingInfo>();
+            MyDownDataCacheDic = new Dictionary<string, string>();
         }
 
         private ImageListContentViewModel GetContentViewModel()
@@ -155,41 +159,21 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
         private async Task LoadFilteredListAsync(ListParamInfo listParam)
         {
-            // Scheduled under the list type, so loads for the same list type go through the same
-            // TaskDelaySchedule entry.
-            var task = TaskDelaySchedule.Instance.Start(listParam.ListType, null, async () =>
+            // Scheduled on the list's TaskStack, so of loads asked in quick succession only the
+            // latest runs.
+            await taskStack.Schedule(async () =>
             {
                 try
                 {
-                    using var waitHandle = new LoadDataWaitHandle(ReTryLoadData, cancelCallback: CancelLoadDataCallback);
-
                     // Stored only when the scheduled load actually runs, so ReloadCurrentAsync
                     // repeats the last executed query, not the last requested one.
                     ListFilterInfo = listParam;
 
-                    // Only document-image, local or online classify lists fetch data; any other
-                    // classify type just completes the wait handle and leaves Items as they are.
-                    if ((ListClassifyType == ListClassifyType.DocumentImageClassify || IsInclude(ListClassifyType, x => x is ListClassifyType.LocalClassify || x is ListClassifyType.OnlineClassify)))
-                    {
-                        // A false result cancels the wait handle instead of marking success; the
-                        // using declaration disposes it when the callback ends either way.
-                        if (await LoadListCore(listParam, waitHandle) == false)
-                        {
-                            waitHandle.Cancel();
-                        }
-                        else
-                        {
-                            waitHandle.SetSuccess();
-                        }
-                    }
-                    else
-                    {
-                        waitHandle.SetSuccess();
-                    }
+                    await LoadListCore(listParam, null);
                 }
                 catch(Exception e)
                 {
-                    Logger.WriteLine(LogType.Warn, DebugEx.Get(1015, e));
+                    GlobalInfo.Log.Warn(e.ToString());
                 }
             });
         }
@@ -216,7 +200,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
                     if (MyDownDataCacheDic.ContainsKey(downKey))
                     {
-                        SetIsDownloaded(item, true);
+                        item.IsHaveSourceFile = true;
 
                         item.Status = 3;
 
@@ -379,12 +363,12 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
         public void ShowLocalClassifyResList(TreeNode classifyNode)
         {
-            RecordUserBehavior(BehaviorUid.Classify1);
+            RecordUserBehavior(LocalManagement.BehaviorUid.Classify1);
 
             // The "all" node skips the permission check and sets no class id. When the check
             // fails, this returns before filters are reset, so the current list stays.
             // classifyNode.Id must convert to Int32.
-            if (classifyNode.IsAllNode == false && CanUseClassify(false, DataType, Convert.ToInt32(classifyNode.Id), true) == false)
+            if (classifyNode.IsDefaultNode == false && CanUseClassify(false, DataType, Convert.ToInt32(classifyNode.Id), true) == false)
             {
                 return;
             }
@@ -393,7 +377,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
             var listParam = new ListParamInfo(ListType.MyAdd, DataType);
 
-            if (classifyNode.IsAllNode == false)
+            if (classifyNode.IsDefaultNode == false)
             {
                 listParam.LocalClassId = classifyNode.Id;
             }
@@ -407,11 +391,11 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
         public void ShowOnlineClassifyResList(TreeNode classifyNode)
         {
-            RecordUserBehavior(BehaviorUid.Classify1);
+            RecordUserBehavior(LocalManagement.BehaviorUid.Classify1);
 
             // Same rules as the local tree, but online classes filter the MyDown list through
             // DownClassId.
-            if (classifyNode.IsAllNode == false && CanUseClassify(true, DataType, Convert.ToInt32(classifyNode.Id), true) == false)
+            if (classifyNode.IsDefaultNode == false && CanUseClassify(true, DataType, Convert.ToInt32(classifyNode.Id), true) == false)
             {
                 return;
             }
@@ -420,7 +404,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
             var listParam = new ListParamInfo(ListType.MyDown, DataType);
 
-            if (classifyNode.IsAllNode == false)
+            if (classifyNode.IsDefaultNode == false)
             {
                 listParam.DownClassId = classifyNode.Id;
             }

@@ -244,13 +244,13 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
 
             // Recomputed on every show, so batch download follows the current membership state.
-            if (UserBaseInfo.IsLogined)
+            if (GlobalInfo.UserInfo.IsLogin)
             {
-                IsNoble = UserBaseInfo.IsLogined && UserBaseInfo.UserInfo.is_noble;
+                IsNoble = GlobalInfo.UserInfo.IsLogin && GlobalInfo.SigninData?.is_res_noble == 1;
             }
             else
             {
-                IsNoble = UserBaseInfo.IsLogined && UserBaseInfo.UserInfo.is_noble_vip;
+                IsNoble = GlobalInfo.UserInfo.IsLogin && GlobalInfo.SigninData?.is_res_noble == 1;
             }
 
             //更改“复制到”“移动到”可见性

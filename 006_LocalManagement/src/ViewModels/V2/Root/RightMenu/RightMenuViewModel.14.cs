@@ -24,9 +24,9 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 {
                     return;
                 }
-                // Only a picture with positive width and height qualifies; if none does, or
-                // ImageList is null, null is still queued.
-                var img = this.ResInfo.ImageList?.FirstOrDefault(x => x.ImageWidth > 0 && x.ImageHeight > 0);
+                // Only a picture with a path qualifies (image sizes are not stored here); if none
+                // does, or ImageList is null, null is still queued.
+                var img = this.ResInfo.ImageList?.FirstOrDefault(x => !string.IsNullOrEmpty(x.ImageRelativePath));
                 var relativePath = img?.ImageRelativePath;
                 GlobalCache.FastPicPathList.Add(relativePath);
                 await ViewModels.MyAdd.AddMainViewModel.Show(DataType);

@@ -41,12 +41,9 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
 
             // Nothing is sent unless the user confirms.
-            if (!JWindow.Show(Global.ActiveWindow,
+            if (!await GlobalInfo.MsgConfirm(
                     ResourceHost.StringTable.GetString(60496),
-                    ResourceHost.StringTable.GetString(22120),
-                    ResourceHost.StringTable.GetString(22128),
-                    ResourceHost.StringTable.GetString(22136),
-                    null))
+                    ResourceHost.StringTable.GetString(22120)))
             {
                 return;
             }

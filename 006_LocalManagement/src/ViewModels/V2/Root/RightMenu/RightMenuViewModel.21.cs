@@ -42,7 +42,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 {
                     // On failure the server message is shown and the method returns before the
                     // local database is touched.
-                    ScreenExtension.ShowMessageAsyncTask(ResourcesUtil.GetValue("q5X1jZ5Ky5baJ0SsfJ7W"), ResourcesUtil.GetValue("e6E3iT5Ux6Jo0C1vJ2Bu") + result.msg, null, ScreenExtension.NotifyType.Popup);
+                    GlobalInfo.Tip.ShowCenterTip(ResourcesUtil.GetValue("e6E3iT5Ux6Jo0C1vJ2Bu") + result.msg);
                     return;
                 }
 
@@ -52,7 +52,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     ((LocalResBase)thingInfo.ResDetailInfo).SetTopTimestamp = "";
                 var r = await MyAddDbUtil.ModifyRes(new ThingInfo[] { thingInfo });
 
-                ScreenExtension.ShowMessageAsyncTask(ResourcesUtil.GetValue("q5X1jZ5Ky5baJ0SsfJ7W"), ResourcesUtil.GetValue("ekWj1P5GrFsibPeZWNMx"), null, ScreenExtension.NotifyType.Popup);
+                GlobalInfo.Tip.ShowCenterTip(ResourcesUtil.GetValue("ekWj1P5GrFsibPeZWNMx"));
             }
         }
 
@@ -66,32 +66,8 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // If no selected item is a local resource with a source file, nothing is done.
             if (thingInfos.Any(e => e.IsLocalResAndHaveSourceFile()))
             {
-                List<ResDto> resDtos = null;
-                var selected = SelectResDtos(thingInfos);
-                // SelectResDtos may return one ResDto or a list, so both become a list for the
-                // dialog.
-                if (selected is ResDto)
-                    resDtos = new List<ResDto> { selected as ResDto };
-                else
-                    resDtos = selected as List<ResDto>;
-
-                var classifyView = new AddCollectViewModel(resDtos);
-                await classifyView.ShowDialog();
-                if (classifyView.IsSuccess)
-                {
-                    // The first item's data type picks the panel for the whole selection.
-                    var dataType = thingInfos.First().DataType;
-                    var contentPanel = GlobalCache.GetDataTypeContentPanel(dataType);
-                    var content = contentPanel as DataTypeContent;
-                    if (content != null)
-                    {
-                        // The list is refreshed only while the collection view is shown.
-                        if (content.ClassifyContent.IsCheckedMyCollect)
-                        {
-                            await content.Refresh(true, false);
-                        }
-                    }
-                }
+                // The collect command opens the collect dialog for the online resources.
+                DoCollectRes(thingInfos);
                 return;
             }
 
@@ -106,7 +82,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         /// <returns></returns>
         private static async Task<bool> GetStarResult(ThingInfo thingInfo,int stars)
         {
-            var result =await MyAddApi.GetMyAddApi().ResStarAsync(thingInfo.LocalPath, stars, false);
+            var result =await MyAddApi.GetMyAddApi().BatchSetResInfoAsync(LocalManagement.Enums.ResEditType.Star, stars.ToString(), thingInfo);
             // A null result returns false without any message.
             if (result != null && result.IsOk)
             {
@@ -115,7 +91,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             else if (result != null)
             {
                 // No message is shown if no panel exists for this data type.
-                GlobalCache.GetDataTypeContentPanel(thingInfo.DataType)?.ShowMessageAsyncTask($"温馨提示", $"{result.msg}！", null, ScreenExtension.NotifyType.Popup);
+                GlobalInfo.Tip.ShowCenterTip($"{result.msg}！");
             }
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Models.V2;
@@ -18,9 +19,9 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // The menu is hidden before any check or await, so it closes even when nothing is
             // selected or permission is refused.
             HideMenu(true);
-            if (this.huNh8vsQAa(false, out var selectedThings))
+            if (this.TryGetFilteredRes(false, out var selectedThings))
             {
-                bool isChanged = (await SelectMyAddClassifyViewModel.OpenClassifyView(selectedThings, DataType.Image)).Item1;
+                bool isChanged = (await SelectMyAddClassifyViewModel.OpenClassifyView(selectedThings, selectedThings.First().DataType)).Item1;
                 // Only the first tuple item is read; the list refreshes only when the classify
                 // view reports a change.
                 if (isChanged)
@@ -44,8 +45,23 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // editUrl is null when the detail lookup returns null.
                 string editUrl = (await DetailViewModel.GetPanoramaDetail(this.ResInfo))?.edit_url;
                 GlobalCache.OpenBrowserUrl(editUrl, OpenBrowserType.OpenWithSignin);
-                SingletonHolder37.EaNHcWW6x(AppResources.EaNHcWW6x(AppResources.djQSvceNUw), SingletonHolder37.Slot3);
             }
+        }
+
+        /// <summary>
+        /// 按在线状态筛选所选资源 (the selection, or the one item the menu was opened on); false,
+        /// with a tip, when none matches.
+        /// </summary>
+        private bool TryGetFilteredRes(bool isOnline, out System.Collections.Generic.List<ThingInfo> infos)
+        {
+            infos = (ResInfos ?? (ResInfo == null ? new System.Collections.Generic.List<ThingInfo>() : new System.Collections.Generic.List<ThingInfo> { ResInfo }))
+                .Where(m => m.IsOnline == isOnline).ToList();
+            if (!infos.Any())
+            {
+                GlobalInfo.Tip.ShowCenterTip($"所选{(isOnline ? "在线资源" : "本地资源")}暂不支持该操作");
+                return false;
+            }
+            return true;
         }
 
         private async void MenuBatchModifyResTagsClick()
@@ -57,7 +73,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         private async void MenuBatchModifyResStyleClick()
         {
             HideMenu(true);
-            if (this.huNh8vsQAa(false, out var selectedThings))
+            if (this.TryGetFilteredRes(false, out var selectedThings))
             {
                 await StyleViewModel.OpenStyleView(selectedThings, this.DataType, -1);
             }

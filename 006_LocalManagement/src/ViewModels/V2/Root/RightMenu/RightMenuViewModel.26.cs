@@ -6,6 +6,8 @@ using System.Windows;
 using Caliburn.Micro;
 using PelneZa;
 using LocalManagement.Models;
+using LocalManagement.Utils;
+using PelneZa.Enums;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
 using LocalManagement.Views.V2.Root.RightMenu;
@@ -21,6 +23,41 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
 {
     public partial class RightMenuViewModel : ScreenEx
     {
+        /// <summary>
+        /// 复制ID: the item's id, or the ids of the selected items one a line. (RightMenuViewModel.4,
+        /// which held this menu's other actions, is another product's and stays out.)
+        /// </summary>
+        public void CopyId()
+        {
+            HideMenu(true);
+            var infos = ResInfo != null ? new System.Collections.Generic.List<ThingInfo> { ResInfo } : ResInfos;
+            if (infos == null)
+            {
+                return;
+            }
+            string id = string.Join("\n", infos.Where(p => !string.IsNullOrEmpty(p.JalvoDorIdAlias)).Select(p => p.JalvoDorIdAlias));
+            // Nothing is copied when no item has an id.
+            if (string.IsNullOrEmpty(id))
+            {
+                return;
+            }
+            Clipboard.SetText(id);
+            ShowSnackMsg("已复制到剪贴板");
+        }
+
+        /// <summary>
+        /// 修改资源: the edit window, as the old menu's Modify opens it.
+        /// </summary>
+        public void Modify()
+        {
+            HideMenu(true);
+            if (ResInfo == null || !PermissionUtil.IsCanOperate(DataType, OperateType.Update, true))
+            {
+                return;
+            }
+            LocalManagement.ViewModels.MyAdd.EditMainViewModel.Show(ResInfo);
+        }
+
         public async void ModifyTags()
         {
             HideMenu(true);
@@ -79,7 +116,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
             ResInfo = null;
             ResInfos = null;
-            var items = ImageListVm.Items.Where(o => o.IsSelect).ToList();
+            var items = ImageListVm.Items.Where(o => o.IsSelected).ToList();
             if (!items.Any())
             {
                 return;
@@ -95,6 +132,227 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
             ResInfos = items;
             UpdateMultipleMenuState();
+        }
+
+        /// <summary>
+        /// 是否能进行合成全景图 (RightMenuViewModel.4, which held it, is another product's and
+        /// stays out): a resource that is not a panorama already and has an image.
+        /// </summary>
+        public bool CanCompositePanorama()
+        {
+            if (ResInfo == null || ResInfo.IsPanorama)
+                return false;
+            return ResInfo.ImageList?.Any(x => !string.IsNullOrEmpty(x.ImageRelativePath)) == true;
+        }
+
+        // InitializeMenuItems, UpdateMultipleMenuState and UpdateOnlineNotDownMenu were moved here
+        // from RightMenuViewModel.3, whose other members are another product's and stay out.
+
+        /// <summary>
+        /// 构建右键菜单项
+        /// </summary>
+        private void InitializeMenuItems()
+        {
+            // These early returns leave the single-asset menu hidden, because IsShowMenu is set
+            // only after both checks.
+            if (ResInfo.IsShowMessage)
+            {
+                return;
+            }
+
+            if (!PermissionUtil.IsCanUseClassify(ResInfo, true))
+            {
+                return;
+            }
+
+            IsShowMenu = true;
+
+            // NAS mode decides both the NAS-cache selection and which label the source-file item
+            // shows.
+            if (GlobalCache.IsNasMode)
+            {
+                LookNasCacheSourceFileModel.IsSelected = true;
+                LookSourceFileModel.Name = (string)GetResourceString(26886);
+            }
+            else
+            {
+                LookNasCacheSourceFileModel.IsSelected = false;
+                LookSourceFileModel.Name = (string)GetResourceString(26498);
+            }
+
+            // 以图查图菜单项
+            // The installed 3ds Max versions (version number, program path).
+            foreach (var version in GlobalData.DefaultMaxInfo.Select(t => Tuple.Create(Convert.ToInt32(t.MaxVersion), t.MaxPath)))
+            {
+                // Each version item carries the asset's source-file flag, so no version can be
+                // opened without source files.
+                MaxVersionItems.Add(new CommonModel(version.Item1, string.Format((string)GetResourceString(26908), version.Item1), true, ResInfo.IsHaveSourceFile, version.Item2, null));
+            }
+
+            var defaultEnableYun = ResInfo.IsOnline;
+
+            // 单个素材操作
+            CollectMgntModel.IsEnabled = defaultEnableYun;
+            ModifyModel.IsEnabled = true;
+            ConvertMyAddModel.IsEnabled = defaultEnableYun;
+            ExportModel.IsEnabled = true;
+            CompositePanoramaModel.IsEnabled = false;
+            EditPanoramaModel.IsEnabled = false;
+            UploadToCloudModel.IsEnabled = !defaultEnableYun;
+            // Cloud deletion needs an offline asset that also shows the cloud icon, and upload
+            // needs only the asset to be offline.
+            DeleteCloudModel.IsEnabled = !defaultEnableYun && ResInfo.IsShowCloudIcon;
+            MoveToRecycleModel.IsEnabled = defaultEnableYun;
+            DeleteSourceFileModel.IsEnabled = true;
+            IsShowOnlineFuncBtn = defaultEnableYun;
+
+            // Online assets return inside this branch, so they never reach the panorama checks or
+            // the numbered renderer submenus, and panorama composition and editing stay disabled.
+            if (ResInfo.IsOnline)
+            {
+                var folderItem = new CommonModel(0, (string)GetResourceString(26934), true, false, null, null);
+                var rarItem = new CommonModel(0, (string)GetResourceString(26952), true, false, null, null);
+                var compressItem = new CommonModel(0, (string)GetResourceString(26970), true, false, null, null);
+                var decompressItem = new CommonModel(0, (string)GetResourceString(26988), true, false, null, null);
+
+                RendererFolderItems.Add(folderItem);
+                RendererRarItems.Add(rarItem);
+                CompressionItems.Add(compressItem);
+                DecompressItems.Add(decompressItem);
+
+                // Without a source file, the four generic items stay in the lists as constructed,
+                // with no path data and no enable state set from the disk.
+                if (!ResInfo.IsHaveSourceFile)
+                {
+                    return;
+                }
+
+                // GetDirectoryName returns null for a root path, and the fallback to an empty
+                // string makes the package path relative to the current directory.
+                var directory = Path.GetDirectoryName(ResInfo.ResPath) ?? "";
+                var fileName = Path.GetFileNameWithoutExtension(ResInfo.ResPath);
+                var packagePath = Path.Combine(directory, fileName + (string)GetResourceString(27006));
+                var isExistPackage = File.Exists(packagePath);
+                var isExistFolder = Directory.Exists(ResInfo.ResPath);
+
+                // Folder output and archive output need both the folder and the package on disk.
+                // Compress needs the folder without the package, and decompress needs the package
+                // without the folder. For example, a folder with no package enables only compress.
+                folderItem.IsEnabled = isExistPackage && isExistFolder;
+                rarItem.IsEnabled = isExistPackage && isExistFolder;
+                compressItem.IsEnabled = isExistFolder && !isExistPackage;
+                decompressItem.IsEnabled = !isExistFolder && isExistPackage;
+
+                folderItem.Data = ResInfo.ResPath;
+                folderItem.ExtraData = packagePath;
+                rarItem.Data = ResInfo.ResPath;
+                rarItem.ExtraData = packagePath;
+                compressItem.Data = ResInfo.ResPath;
+                compressItem.ExtraData = packagePath;
+                decompressItem.Data = ResInfo.ResPath;
+                decompressItem.ExtraData = packagePath;
+
+                return;
+            }
+
+            if (DataType == DataType.Local && ResInfo.IsHaveSourceFile)
+            {
+                CompositePanoramaModel.IsEnabled = CanCompositePanorama();
+                EditPanoramaModel.IsEnabled = ResInfo.IsPanorama;
+            }
+
+            #region 多层次菜单：输出文件格式菜单集合、输出到压缩包的文件格式菜单集合
+
+            var renderers = GlobalCache.GetRendererTypeList(DataType, ResInfo.IsOnline);
+
+            // Each pass filters for the current slot, 1 to 3. The guard below does not change
+            // between passes, so it skips either all three slots or none.
+            for (var expectedNumber = 1; expectedNumber <= 3; expectedNumber++)
+            {
+                if (ResInfo.IsRelated || !ResInfo.IsHaveSourceFile)
+                {
+                    continue;
+                }
+
+                var number = expectedNumber;
+                // A missing path or an unknown renderer type skips only this slot, so the submenus
+                // can list fewer than three entries.
+                var path = ResInfo.RendererList.FirstOrDefault(t => t.Number == number);
+                if (path == null)
+                {
+                    continue;
+                }
+
+                var rendererType = renderers.FirstOrDefault(t => t.Id.ToString() == path.RendererId);
+                if (rendererType == null)
+                {
+                    continue;
+                }
+
+                var displayName = string.Format((string)GetResourceString(27016), expectedNumber, rendererType.SimpleName);
+
+                // 输出到文件菜单
+                var folderItem = new CommonModel(rendererType.Id, (string)GetResourceString(27042) + displayName + (string)GetResourceString(27050), true, false, expectedNumber, null);
+                folderItem.IsEnabled = path.StructType == StructType.FolderAndCompressPackage;
+
+                // 输出到压缩包菜单
+                var rarItem = new CommonModel(rendererType.Id, (string)GetResourceString(27042) + displayName + (string)GetResourceString(27060), true, false, expectedNumber, null);
+                rarItem.IsEnabled = path.StructType == StructType.FolderAndCompressPackage;
+
+                // 压缩菜单
+                var compressItem = new CommonModel(rendererType.Id, (string)GetResourceString(27070) + displayName + (string)GetResourceString(27050), true, false, expectedNumber, null);
+                compressItem.IsEnabled = path.StructType == StructType.Folder;
+
+                // 解压菜单
+                var decompressItem = new CommonModel(rendererType.Id, (string)GetResourceString(27078) + displayName + (string)GetResourceString(27060), true, false, expectedNumber, null);
+                decompressItem.IsEnabled = path.StructType == StructType.CompressPackage;
+
+                RendererFolderItems.Add(folderItem);
+                RendererRarItems.Add(rarItem);
+                CompressionItems.Add(compressItem);
+                DecompressItems.Add(decompressItem);
+            }
+
+            #endregion
+        }
+
+        /// <summary>
+        /// 勾选模式下的菜单操作
+        /// </summary>
+        private void UpdateMultipleMenuState()
+        {
+            if (!PermissionUtil.IsCanUseClassify(ResInfos))
+            {
+                return;
+            }
+
+            IsShowMultipleMenu = true;
+
+            // A mixed selection enables both groups. An empty selection enables nothing, because
+            // Any returns false.
+            var isAnyOnline = ResInfos.Any(d => d.IsOnline);
+            var isAnyOffline = ResInfos.Any(d => !d.IsOnline);
+
+            LoveManyModel.IsEnabled = isAnyOnline;
+            CompareManyModel.IsEnabled = isAnyOnline;
+            CollectManyModel.IsEnabled = isAnyOnline;
+            EditStyleManyModel.IsEnabled = isAnyOffline;
+            EditNameManyModel.IsEnabled = isAnyOffline;
+
+            EditClassifyManyModel.IsEnabled = isAnyOffline;
+
+            UploadToCloudManyModel.IsEnabled = isAnyOffline;
+        }
+
+        /// <summary>
+        /// 构建右键菜单项
+        /// </summary>
+        private void UpdateOnlineNotDownMenu()
+        {
+            // 收集箱操作
+            IsShowOnlineNotDownResMenu = true;
+            // Collect is enabled here no matter the online state, unlike the single-asset menu.
+            CollectMgntModel.IsEnabled = true;
         }
     }
 }

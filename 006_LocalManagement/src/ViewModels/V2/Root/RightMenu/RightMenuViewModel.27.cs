@@ -48,7 +48,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             renderer.StructType = temp;
             ResInfo.ResDetailInfo.RendererList = rendererList;
 
-            this.PublishEvent(new ShowNotifyEvent(title + MsManager.GetString(1918)));
+            GlobalInfo.Tip.ShowCenterTip(title + ResourceHost.StringTable.GetString(1918));
         }
 
     }

@@ -54,17 +54,18 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         var folder = isMultiple
                             ? Path.Combine(path, string.Format(GetResourceString(27540), pathNum))
                             : path;
-                        var rendererType = rendererTypeList.FirstOrDefault(x => x.Id == renderer.RendererTypeId);
+                        var rendererType = rendererTypeList.FirstOrDefault(x => x.Id.ToString() == renderer.RendererId);
                         // Reassigned per renderer so a failure below is logged with its number and
                         // type name; an unknown type id leaves the name empty.
                         title = string.Format(GetResourceString(27788), pathNum, rendererType?.SimpleName);
                         var compressFile = Path.Combine(folder, itemDetail.Id + renderer.GetCompressExt());
                         if (File.Exists(compressFile))
                         {
+                            // As for online items above: with the package on disk the renderer's
+                            // folder is removed, leaving the package only.
                             Task.Run(() =>
                             {
-                                renderer
-                                    .UpdateFolderAndCompressPackage();
+                                renderer.Paths?.ForEach(p => NasUtil.DeleteFolder(p));
                             });
                             renderer.StructType = StructType.CompressPackage;
                         }

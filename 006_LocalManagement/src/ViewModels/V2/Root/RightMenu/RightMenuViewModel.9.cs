@@ -12,7 +12,6 @@ using Caliburn.Micro;
 
 using LocalManagement.Models;
 
-using ResTypeDefineModel = PelneZa.Models.ResTypeDefineModel;
 using PelneZa;
 using System.Windows.Controls;
 using PelneZa.Models;

@@ -14,80 +14,62 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
     public partial class RightMenuViewModel : ScreenEx
     {
         /// <summary>
-        /// Returns a single ResDto when exactly one item has ResApiInfo, otherwise the whole list,
-        /// which may be empty. Callers pass the result on as a plain object.
+        /// The online resources among the items: the one ResDto itself when there is exactly one,
+        /// otherwise a list of them (as the old menu's BuildResDtos).
         /// </summary>
         private static object SelectResDtos(params ThingInfo[] thingInfos)
         {
-            List<ResDto> resList = null;
-            var results = thingInfos.Where(p => p.ResApiInfo != null)
-                .Select(p => p.ResApiInfo.ToResDto()).ToList();
-            resList = results;
+            List<ResDto> resList = thingInfos.Where(p => p.IsOnline).Select(p => p.GetOnlineResDto()).ToList();
             return resList.Count == 1 ? resList.First() as object : resList;
         }
 
         #region 详情页菜单
         public static void DoDownloadRes(params ThingInfo[] thingInfos)
         {
-            if (!thingInfos.Any(v => v.ResApiInfo != null))
+            if (!thingInfos.Any(v => v.IsOnline))
                 return;
-            // One video item in the selection cancels the download for every item.
-            if (thingInfos.Any(v => v.IsVideoType))
-            {
-                CommonUI.ShowError("获取该资源下载信息时出现错误!");
-                return;
-            }
-
-            CommonStaticProperty.Instance.CommonTaskDownloadResInfo(SelectResDtos(thingInfos), mnCommonDownload.CmdParameterDto.EnumInstallX.Default);
+            CommonStaticProperty.Instance.ShowDownloadDialog(SelectResDtos(thingInfos));
         }
 
         public static void DoLikeRes(params ThingInfo[] thingInfos)
         {
-            if (!thingInfos.Any(v => v.ResApiInfo != null))
+            if (!thingInfos.Any(v => v.IsOnline))
                 return;
-            CommonStaticProperty.Instance.OpenResListUrl(SelectResDtos(thingInfos), ThingInfo.RoutePath_Like);
+            CommonStaticProperty.Instance.LoveResCommand?.Execute(SelectResDtos(thingInfos));
         }
 
         public static void DoCompareRes(params ThingInfo[] thingInfos)
         {
-            if (!thingInfos.Any(v => v.ResApiInfo != null))
+            if (!thingInfos.Any(v => v.IsOnline))
                 return;
-            CommonStaticProperty.Instance.OpenResListUrl(SelectResDtos(thingInfos), ThingInfo.RoutePath_Compare);
+            CommonStaticProperty.Instance.CompareResCommand?.Execute(SelectResDtos(thingInfos));
         }
 
-        public static async void DoCollectRes(params ThingInfo[] thingInfos)
+        public static void DoCollectRes(params ThingInfo[] thingInfos)
         {
-            // Unlike download, like and compare, which need any item to have ResApiInfo,
-            // collecting needs all of them to have it. The error is not shown while IsLoading is
-            // set.
-            if (thingInfos.Any(v => v.ResApiInfo == null))
-            {
-                if (!IsLoading)
-                    CommonUI.ShowError("获取该资源下载信息时出现错误!");
+            if (!thingInfos.Any(v => v.IsOnline))
                 return;
-            }
-            Execute.OnUIThread(() => CommonStaticProperty.Instance.OpenResListUrl(SelectResDtos(thingInfos), CommonUI.RoutePath_ResFavoritesTaskPage));
+            Execute.OnUIThread(() => CommonStaticProperty.Instance.CollectResCommand?.Execute(SelectResDtos(thingInfos)));
         }
 
         public static void DoGoToWebRes(params ThingInfo[] thingInfos)
         {
             // Only the first item is opened, so thingInfos must be non-empty and its first item
             // must have ResApiInfo.
-            GlobalCache.OpenBrowserUrl(thingInfos.First().ResApiInfo.ThingUrl, OpenBrowserType.OpenWithSignin);
+            GlobalCache.OpenBrowserUrl(thingInfos.First().ResApiInfo.web_res_url, OpenBrowserType.OpenWithSignin);
         }
 
         public static void DoShareRes(params ThingInfo[] thingInfos)
         {
-            var list = thingInfos.Where(p => p.ResApiInfo != null).ToList();
+            var list = thingInfos.Where(p => p.IsOnline).ToList();
             if (!list.Any())
             {
-                CommonUI.ShowMessage("没有得到资源列表");
+                GlobalInfo.Tip.ShowCenterTip("没有得到资源列表");
                 return;
             }
-            // Sharing uses only the first item that has ResApiInfo, and any others are ignored.
-            var resInfo = list.First().ResApiInfo;
-            Execute.OnUIThread(async () =>
-             await CommonStaticProperty.Instance.DoSeedFileTask(resInfo.res_name, resInfo.res_size, resInfo.res_code, resInfo.labels, SeedFileType.Res, "", mnCommonDownload.CmdParameterDto.EnumInstallX.DocOnly));
+            // Sharing uses only the first online item: its page link is copied (005's copy-info
+            // command).
+            CommonStaticProperty.Instance.CopyInfoCmd?.Execute(list.First().GetOnlineResDto());
         }
         #endregion
 
@@ -97,9 +79,9 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         /// <param name="thingInfos"></param>
         public void DoToWebsiteDownload(params ThingInfo[] thingInfos)
         {
-            List<ThingInfo> list = thingInfos.Where(v => v.ResApiInfo != null).ToList();
+            List<ThingInfo> list = thingInfos.Where(v => v.IsOnline).ToList();
             if (!list.Any()) return;
-            CommonStaticProperty.Instance.OpenResListUrl(SelectResDtos(list.ToArray()));
+            CommonStaticProperty.Instance.ToWebsiteDownloadCmd?.Execute(SelectResDtos(list.ToArray()));
         }
 
         public void RefreshResUrl(params ThingInfo[] thingInfos)
@@ -128,36 +110,8 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         #region 设置置顶与星级
         public static async Task<bool> DoSetStar(ThingInfo thingInfo, int stars)
         {
-            return await Task.Run(() =>
-            {
-                var state = false;
-                if (thingInfo == null) return state;
-                //若没有RID，则随便匹配一个有相同名称的资源即作为带有星星的
-                var result = 0;
-                if (thingInfo.ResApiInfo.rid == "0")
-                {
-                    // Removes the existing entry before saving, so each name keeps at most one
-                    // cached entry.
-                    var find = CommonStaticProperty.Instance.DoQuery<LocalResCacheEntity>("res_top_list", "res_name = @res_name", new { res_name = thingInfo.ResApiInfo.res_name });
-                    CommonStaticProperty.Instance.DoRemove("res_top_list", find);
-                    result = CommonStaticProperty.Instance.DoSave("res_top_list", thingInfo.ResApiInfo.ToResDto());
-                    if (result > 0)
-                        state = true;
-                    return state;
-                }
-                else
-                {
-                    // The same remove-then-save order keeps one entry per rid. The method returns
-                    // true only when DoSave reports more than zero.
-                    var find = CommonStaticProperty.Instance.DoQuery<LocalResCacheEntity>("res_top_list", "rid = @rid", new { rid = thingInfo.ResApiInfo.rid });
-                    CommonStaticProperty.Instance.DoRemove("res_top_list", find);
-                    result = CommonStaticProperty.Instance.DoSave("res_top_list", thingInfo.ResApiInfo.ToResDto());
-                    if (result > 0)
-                        state = true;
-                    return state;
-                }
-            });
-
+            // The star menu's SetStarAsync saves the rating through the API (and the local row).
+            return await SetStarAsync(thingInfo, stars);
         }
         #endregion
     }

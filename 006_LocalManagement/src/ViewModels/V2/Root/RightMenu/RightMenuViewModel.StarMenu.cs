@@ -19,7 +19,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         /// <summary>
         /// 设置评分
         /// </summary>
-        private async Task<bool> SetStarAsync(ThingInfo thingInfo, int stars)
+        private static async Task<bool> SetStarAsync(ThingInfo thingInfo, int stars)
         {
             //无操作权限
             if (!PermissionUtil.IsCanOperate(thingInfo.DataType, OperateType.SetTop, true))
@@ -36,7 +36,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // and false is returned.
             if (!res.IsOk)
             {
-                ShowSnackMsg($"评分失败：{res.msg}");
+                GlobalInfo.Tip.ShowCenterTip($"评分失败：{res.msg}");
                 return false;
             }
 

@@ -34,7 +34,7 @@ namespace LocalManagement.Views.MyAdd.Inspiration.Windows
             // The mapped close shortcut is checked first and marked handled, so that key never
             // reaches the navigation handling below.
             if (NewShortcutKeyUtil.IsKeyDown(
-                    Caliburn.Micro.IoC.Get<IOptionsService>().OptionsViewModel.MapKeysSettingVm.MapKeys,
+                    NewShortcutKeyUtil.ShortcutKeys.CloseWindow,
                     KeyInterop.VirtualKeyFromKey(e.Key)))
             {
                 this.Close();

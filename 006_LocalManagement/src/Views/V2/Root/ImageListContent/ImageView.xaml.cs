@@ -43,7 +43,7 @@ namespace LocalManagement.Views.V2.Root.ImageListContent
                 }
                 catch (Exception a)
                 {
-                    NLogHelper.Error(nameof(OnItemsSelectionChanged), a);
+                    GlobalInfo.Log.Error(a);
                 }
             });
         }

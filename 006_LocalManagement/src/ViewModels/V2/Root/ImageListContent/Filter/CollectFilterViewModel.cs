@@ -277,8 +277,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
         /// <summary>
         /// Builds only the filters that apply to the current DataType. Cases get no renderer or
         /// cost filter and hide the split line. Only models and scenes get a style filter, only
-        /// materials get colour, and only lights get atmosphere and space. Filters not built here
-        /// stay null, which the null-conditional calls elsewhere rely on.
+        /// materials get colour, and only lights get atmosphere, space and type. Filters not built
+        /// here stay null, which the null-conditional calls elsewhere rely on.
         /// </summary>
         public override void LoadData()
         {
@@ -318,6 +318,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter
                 LightAtmosphereViewModel.ExecuteSelect += ChangeText;
                 LightSpaceViewModel = new LightSpaceViewModel();
                 LightSpaceViewModel.ExecuteSelect += ChangeText;
+                LightTypeViewModel = new LightTypeViewModel();
+                LightTypeViewModel.ExecuteSelect += ChangeText;
             }
         }
 

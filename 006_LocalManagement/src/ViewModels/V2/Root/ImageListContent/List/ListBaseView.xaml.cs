@@ -21,10 +21,10 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                 return;
             }
             // Uncached items are silently skipped; nothing is downloaded or opened here.
-            if (IsThingCached(thingInfo))
+            if (thingInfo.IsHaveSourceFile)
             {
                 var r = await GlobalCache.GetNasResFilesCache(thingInfo, true);
-                FileUtil.OpenFile(r);
+                System.Diagnostics.Process.Start(r);
             }
         }
 
@@ -32,10 +32,6 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
         {
             // A drag that started inside this list is not passed to the add dialog.
             if (ResDragDropUtil.IsSelfDragDrop)
-            {
-                return;
-            }
-            if (IsDropDisabled)
             {
                 return;
             }

@@ -43,7 +43,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
             if (!webResult.IsOk)
             {
-                GlobalCache.CacheControl.MgTip.ShowMgFloatingTip("设置常用失败：" + webResult.msg, null);
+                GlobalInfo.Tip.ShowCenterTip("设置常用失败：" + webResult.msg, this);
 
                 // The stored flag is left unchanged on failure, so copying it back restores the
                 // displayed state to what the server still holds.
@@ -56,7 +56,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
                 thingInfo.IsOftenUse = value;
 
-                GlobalCache.CacheControl.MgTip.ShowMgFloatingTip(!value ? "取消常用成功" : "添加常用成功", null);
+                GlobalInfo.Tip.ShowCenterTip(!value ? "取消常用成功" : "添加常用成功", this);
 
                 DataTypeContent dataTypeContent = GlobalCache.GetDataTypeContentPanel(thingInfo.DataType);
 

@@ -76,7 +76,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
                 if (!thingInfo.IsOnline)
                 {
-                    IoC.Get<PelneZa.ViewModels.Detail.ResDetailMainViewModel>().AddOrUpdate(thingInfo, 1, 0, 0);
+                    // A local item opens the V2 detail screen in the detail window.
+                    _ = IoC.Get<PelneZa.ViewModels.Detail.ResDetailMainViewModel>().ShowItemAsync(new LocalManagement.ViewModels.V2.Root.Detail.DetailViewModel(thingInfo));
                     return;
                 }
 
@@ -150,112 +151,33 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
         public async void QuickOpenAddWin(List<string> data)
         {
-            bool hasFolder = data.Any(t => PublicHelper.IsDirectory(t));
-
-            // Every branch below ends in break, so only the first dropped path decides what
-            // happens. Later paths are handled only when the whole list is passed on, as in the
-            // fast batch add.
-            foreach (string filePath in data)
+            // Queued the way the old list's QuickOpenAddWin queues dropped paths; the add window's
+            // file list takes them when it loads.
+            if (data == null || !data.Any())
             {
-                if (PublicHelper.IsFile(filePath))
-                {
-                    //图片
-                    if (SnapUtil.IsImgFile(filePath))
-                    {
-                        // For images, fast batch add is used only when the drop holds no folder. A
-                        // drop that mixes images and folders opens the normal import for this one
-                        // file.
-                        if (GlobalCache.AppConfigInfo.DragFileToFastBatchAdd
-                            && !hasFolder)
-                        {
-                            // This passes the whole drop list, not just this file, so every
-                            // dropped path goes to the batch repair.
-                            FastBatchAddPicture(DataType.Picture, data);
-
-                            GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileFastAdd);
-
-                            break;
-                        }
-
-                        GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileNormalAdd);
-                        AddPictureViewModel.ImportNew(DataType.Picture, filePath);
-
-                        break;
-                    }
-
-                    //模型
-                    if (SnapUtil.IsModelFile(filePath))
-                    {
-                        if (GlobalCache.AppConfigInfo.DragFileToFastBatchAdd)
-                        {
-                            FastBatchAddPicture(DataType.Model, data);
-
-                            GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileFastAdd);
-
-                            break;
-                        }
-
-                        GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileNormalAdd);
-                        FastBatchAddViewModel.Show(DataType.Model, filePath);
-
-                        break;
-                    }
-
-                    //字体
-                    if (SnapUtil.IsFontFile(filePath))
-                    {
-                        if (GlobalCache.AppConfigInfo.DragFileToFastBatchAdd)
-                        {
-                            FastBatchAddPicture(DataType.Font, data);
-
-                            GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileFastAdd);
-
-                            break;
-                        }
-
-                        GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileNormalAdd);
-                        FastBatchAddViewModel.Show(DataType.Font, filePath);
-
-                        break;
-                    }
-                }
-
-                // A directory check on the first path. A file of an unrecognised type skips this
-                // and falls through to the error toast.
-                if (PublicHelper.IsDirectory(filePath))
-                {
-                    AutoManageViewModel.ShowWin(new List<string>() { filePath });
-                    break;
-                }
-
-                // Reached when the first path is neither a recognised image, model or font file
-                // nor a directory.
-                GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileType);
-
-                _ = ToastViewModel.ShowErrorMessageToast(
-                    UICommonHelper.GetUIString(UIStringTable.DontSupprotThisFileTypeP));
-
-                break;
+                return;
             }
+
+            GlobalCache.RecordUserBehavior(BehaviorUid.DropInFileNormalAdd);
+            GlobalCache.FastPathList.AddRange(data);
+            await AddMainViewModel.Show(DataType);
         }
 
         public async void FastBatchAddPicture(DataType dataType, List<string> pictureList)
         {
-            //批量修复
-            RepairBatchViewModel.ShowWin(pictureList);
-
-            //更新 uStore/ulocal中已使用标志
-            _ = Task.Run(async () =>
-            {
-                await GlobalCache.UStoreCacheHelper.CheckNextTime();
-                await GlobalCache.ULocalCacheHelper.CheckNextTime();
-            });
+            // This product's fast batch add: the add window opens on its batch tab with the
+            // queued paths (see AddWayViewModel).
+            GlobalCache.IsFastBatchAdd = true;
+            GlobalCache.FastPathList.AddRange(pictureList);
+            await AddMainViewModel.Show(dataType);
         }
 
 
         #endregion
 
         #region 自动修复
+
+        private bool IsRunRepair;
 
         public async void RunRepair()
         {
@@ -268,15 +190,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
             IsRunRepair = true;
 
-            await Task.Run(async () =>
-            {
-                //加密操作
-                await EncryptionUtil.CompleteData();
-                await EncryptionUtil.RepairLocalData();
-
-                var packageList = await UStoreHelper.GetRefreshPackageList();
-                await UStoreCacheHelper.Instance.ProcessNewPackage(packageList);
-            });
+            // The repair steps (encryption, package cache) are another product's and exist nowhere
+            // in this tree; nothing more runs here.
+            await Task.Yield();
 
             IsRunRepair = false;
         }

@@ -12,6 +12,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
     {
         private sealed partial class DeleteResourceHelper
         {
+            public LocalManagement.Models.ThingInfo Thing;
+
             /// <summary>
             /// 删除按钮被点击时
             /// </summary>
@@ -29,10 +31,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                     var s = await LocalManagement.Apis.MyAdd.MyAddApi.GetMyAddApi().DeleteOnlineResAsync(this.Thing.ResApiInfo.ll_id.ToString());
                     if (s.IsOk)
                     {
-                        PelneZa.SqlliteDB db = RCcdZ5Tq3OT1TRQ4T8t.EaNHcWW6x(RCcdZ5Tq3OT1TRQ4T8t.deETmM5VDC);
-                        await NlYL14TDyfesmOctfaN.EaNHcWW6x(db, new PelneZa.Models.DataBase.LLRes() { ID = this.Thing.ResApiInfo.ll_id }, NlYL14TDyfesmOctfaN.GJhTyuKns1);
-                        FileOpenService.EaNHcWW6x(this.Thing.ResPath, true, true, FileOpenService.alxqAlTNPs);
-                        FileOpenService.EaNHcWW6x(string.Concat(this.Thing.ResPath, ResourceHost.StringTable.paDV34NEFW(27006)), false, true, FileOpenService.dV8qq96Kmi);
+                        await LykApi.GetSqlLiteDBApi().DeleteLLRes(new PelneZa.Models.DataBase.LLRes() { LLID = this.Thing.ResApiInfo.ll_id });
+                        NasUtil.DeleteFolder(this.Thing.ResPath);
+                        CoreUtil.DeleteFile(string.Concat(this.Thing.ResPath, ResourceHost.StringTable.paDV34NEFW(27006)), false, true);
                         this.Thing.HideStatusMsg();
                         returnV = true;
                     }
@@ -71,7 +72,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                         // removed for it.
                         if (!this.Thing.IsRelated)
                         {
-                            FileOpenService.EaNHcWW6x(this.Thing.ResPath, true, true, FileOpenService.alxqAlTNPs);
+                            NasUtil.DeleteFolder(this.Thing.ResPath);
                         }
                     }
 
@@ -79,31 +80,6 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                     returnV = true;
                 }
                 return returnV;
-            }
-        }
-
-        private sealed class FileUploadHelper
-        {
-            public ListBaseViewModel viewModel;
-            public Dictionary<string, List<string>> fileParams;
-
-            internal Task<PelneZa.WebResult<PelneZa.Models.ResLstDto>> UploadFiles()
-            {
-                // DataType is sent as its integer value next to the files.
-                return WebUtil.Api.HttpUploadFile<PelneZa.Models.ResLstDto>(LocalManagement.Urls.res.UploadTempFile, fileParams, new { DataType = (int)viewModel.DataType });
-            }
-        }
-
-        private sealed class PictureNameFilter
-        {
-            public string expectedValue;
-
-            internal bool IsMatch(string s)
-            {
-                string name = PathHelper.EaNHcWW6x(expectedValue, PathHelper.f4Mf1USvB);
-                // When no name is found, null is passed on to the matcher.
-                string compared = name == null ? null : ExceptionFormatter.EaNHcWW6x(name, ExceptionFormatter.U6tASrvuCa);
-                return SingletonHolder40.EaNHcWW6x(s, compared, SingletonHolder40.Slot1);
             }
         }
 

@@ -6,17 +6,11 @@ using System.Windows.Threading;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
-using PelneZa.Net;
 using LocalManagement.Enums;
 using LocalManagement.Models.Api;
 using LocalManagement.Models.V2;
 using LocalManagement.Utils;
 using LocalManagement.Utils.SearchImage;
-using ClassifyResApplication = LocalManagement.Models.Api.ClassifyResApplication;
-using CollectResApplication = LocalManagement.Models.Api.CollectResApplication;
-using DiscoverResApplication = LocalManagement.Models.Api.DiscoverResApplication;
-using LikeResApplication = LocalManagement.Models.Api.LikeResApplication;
-using QueryLatestPictureListResult = LocalManagement.Models.V2.QueryLatestPictureListResult;
 using ThingInfo = LocalManagement.Models.ThingInfo;
 
 namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
@@ -41,22 +35,22 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             }
 
             // Each note is appended once, however many items match it.
-            if (items.Any(FilterCache.Instance2.IsThingRelated))
+            if (items.Any(t => t.IsRelated))
             {
                 s += "\n包含关联的资源";
             }
 
-            if (items.Any(FilterCache.Instance2.CheckThingOnline))
+            if (items.Any(t => t.IsOnline))
             {
                 s += "\n包含云端资源";
             }
 
-            if (items.Any(FilterCache.Instance2.IsThingOfflineOnly))
+            if (items.Any(t => !t.IsOnline))
             {
                 s += "\n包含本地资源";
             }
 
-            bool result = await DialogBox.Instance.ShowConfirmDialog(s);
+            bool result = await GlobalInfo.MsgConfirm(s, "删除资源");
 
             if (!result) return;
 
@@ -93,20 +87,20 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                 }
             }
 
-            if (items.Any(FilterCache.Instance2.ShowsCloudIcon))
+            if (items.Any(t => t.IsShowCloudIcon))
             {
                 var rootViewModel = GlobalCache.GetRootViewModel();
 
                 rootViewModel?.RefreshCloudSpaceInfo();
             }
 
-            if (items.Any(FilterCache.Instance2.IsThingOftenUse))
+            if (items.Any(t => t.IsOftenUse))
             {
                 var classifyContent = GlobalCache.GetDataTypeContentPanel(DataType).ClassifyContent;
                 // Subtracts only the items that pass CheckThingOftenUse, e.g. a total of 10 with
                 // two such items becomes 8.
                 classifyContent.OftenUseResTotal =
-                    classifyContent.OftenUseResTotal - items.Count(FilterCache.Instance2.CheckThingOftenUse);
+                    classifyContent.OftenUseResTotal - items.Count(t => t.IsOftenUse);
             }
 
             // The panel reloads only when every deletion succeeded; otherwise only the items

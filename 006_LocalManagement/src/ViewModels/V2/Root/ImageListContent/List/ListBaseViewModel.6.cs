@@ -77,7 +77,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                 // if the save reports errors.
                 thing.ResDetailInfo.KeyWords = keyWords;
 
-                var result = await Task.Run(() => ModifyResAsync(thing));
+                var result = await Task.Run(() => LocalManagement.Utils.DataBase.MyAddDbUtil.ModifyRes(thing));
                 // An empty result counts as success; only these raise count.
                 if (!result.Any())
                 {

@@ -27,7 +27,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
             var helper = new MyAddDbUtil(false).Db;
 
-            var dbFilePath = (await helper.GetDbFilePath());//数据库文件
+            var dbFilePath = (await helper.GetDbFilePath(null, true));//数据库文件
 
             string url = string.Concat(helper.ResRelDir, "/", pictureName);
 
@@ -39,7 +39,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             int treeNodeId = dataTypeContentPanel?.ClassifyContent?.MyAddClassifyViewModel?.GetSelectNode()?.Id ?? -1;
 
             LocalRes entity = new LocalRes(pictureName, imageExt, dataType, treeNodeId, url, null);
-            var imageInfoList = new List<ImageInfo>(pictureList.Select(o => new ImageInfo(o, System.IO.Path.GetFileNameWithoutExtension(o))));//图片张数
+            var imageInfoList = new List<ImageInfo>(pictureList.Select(o => new ImageInfo(o)));//图片张数
             imageInfoList.First().IsCover = true;//封面
 
             (string resUrl, _) = await SingleAddViewModel.SaveToDb(helper, dbFilePath, entity, imageInfoList, true, false);
@@ -50,7 +50,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             }
 
             // On push failure the local row stays saved, but no refresh or notice follows.
-            bool isSuccess = await SyncResUtil.PushResInfo(false, entity, imageInfoList, resUrl, true, false);
+            bool isSuccess = await SyncResUtil.PushResInfo(false, entity, imageInfoList, resUrl, true);
             if (!isSuccess)
             {
                 return;

@@ -22,7 +22,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
 /// (IsShowDetermineBtn or IsShowSeparator set), checking tags only records the choice. Otherwise
 /// every selection change refreshes the resource list at once.
 /// </summary>
-public class TagViewModel : ScreenEx
+public class TagViewModel : ScreenEx, LocalManagement.Utils.ITagListViewModel
 {
     /// <summary>
     /// 是否加载完了数据

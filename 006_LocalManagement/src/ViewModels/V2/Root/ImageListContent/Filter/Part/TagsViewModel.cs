@@ -17,7 +17,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
         public TagsViewModel(DataType dataType, params ThingInfo[] thingInfos)
         {
             DataType = dataType;
-            MessagePresenter.OpenResource(this, (string)GetLocalizedText(31918), MessagePresenter.L5OlIXbAoI);
+            DisplayName = (string)GetLocalizedText(31918);
             Items = new ObservableCollection<TagNode>();
             TagNames = new List<string>();
             for (int i = 0; i < thingInfos.Length; i++)
@@ -32,7 +32,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
         public TagsViewModel(DataType dataType, params InspirationInfo[] inspirationInfos)
         {
             DataType = dataType;
-            MessagePresenter.OpenResource(this, (string)GetLocalizedText(31918), MessagePresenter.L5OlIXbAoI);
+            DisplayName = (string)GetLocalizedText(31918);
             Items = new ObservableCollection<TagNode>();
             TagNames = new List<string>();
             for (int i = 0; i < inspirationInfos.Length; i++)
@@ -91,13 +91,6 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
             else
             {
                 Description = LanguageManager.GetValue("Remove");
-            }
-
-            // If this lookup yields null, loading stops here with the list already cleared and
-            // Description set, so the view shows no tags.
-            if (ABLGIEKM30fZf3RTYI.EaNHcWW6x(ABLGIEKM30fZf3RTYI.Slot1) == null)
-            {
-                return;
             }
 
             var searchResult = await GlobalCache.GetTagListAsync(DataType, false);

@@ -111,13 +111,12 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.LightC
             // Items is emptied before the request so options from an earlier load never stay mixed
             // in.
             Items.Clear();
-            var resp = await ClientApi.GetLightInfoResult();
-            // A null response falls back to an empty list, so no options are shown; the cast
-            // DataType value must be a valid index into Infos.
-            var list = resp?.Infos[(int)_dataType] ?? new List<LightStyleResult>();
+            var resp = await LykApi.GetDownloadApi().GetLigthtStyle();
+            // A null response falls back to an empty list, so no options are shown.
+            var list = resp?.space_list ?? new List<LightStyleResult>();
             foreach (var t in list)
             {
-                Items.Add(new CommonModel(t.Id, t.Name, false));
+                Items.Add(new CommonModel(t.ID, t.Name, false));
             }
         }
         #endregion

@@ -100,12 +100,12 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part.LightC
             // Old styles are removed before the await, so the list is empty while the tag service
             // responds.
             Items.Clear();
-            var lightInfos = await TagService.GetLightType();
-            // A null response or null Result leaves the list empty.
-            var lightStyles = lightInfos?.Result ?? new List<PelneZa.Models.LightStyleResult>();
+            var lightInfos = await LykApi.GetDownloadApi().GetLigthtStyle();
+            // A null response or null type_list leaves the list empty.
+            var lightStyles = lightInfos?.type_list ?? new List<PelneZa.Models.LightStyleResult>();
             foreach (var item in lightStyles)
             {
-                Items.Add(new CommonModel(item.Id, item.Name));
+                Items.Add(new CommonModel(item.ID, item.Name));
             }
         }
     }

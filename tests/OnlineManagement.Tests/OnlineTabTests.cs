@@ -1,0 +1,65 @@
+using System.Linq;
+using System.Threading.Tasks;
+using OnlineManagement;
+using PelneZa;
+using PelneZa.Models;
+using Xunit;
+
+namespace OnlineManagement.Tests
+{
+    public class OnlineTabTests
+    {
+        static readonly FeedServer server = new FeedServer();
+
+        static OnlineTabTests()
+        {
+            // The page addresses are built from ApiAddress.Main once, when PageUrl is first used.
+            ApiAddress.Main = server.Address;
+        }
+
+        [Fact]
+        public void ShellSectionTypeOpensItsTabWithTheFiltersOfThatType()
+        {
+            var main = new MainViewModel(new SearchResInfo(DataType.Texture));
+
+            var tab = main.GetResVM(new SearchResInfo(DataType.Texture));
+
+            Assert.True(tab.Item2);
+            Assert.Equal(3, main.CurrentIndex);
+            Assert.Same(tab.Item1, main.ImageVM);
+            Assert.NotNull(tab.Item1.ColorVM);
+            Assert.NotNull(tab.Item1.CostVM);
+            Assert.Null(tab.Item1.StyleSearchVM);
+            Assert.Null(tab.Item1.AtmosphereVM);
+        }
+
+        [Fact]
+        public void ANewSearchClearsTheLightFiltersWithoutTouchingTheList()
+        {
+            var tab = new NewOnlineResViewModel(new SearchResInfo(DataType.Light));
+            tab.SpaceVM.SpaceList = new System.Collections.ObjectModel.ObservableCollection<LightStyleResult> { new LightStyleResult { ID = 2, Name = "a", IsCheck = true } };
+            tab.ImagePanelVm.SearchCondition.light_space = "2";
+
+            tab.ModelSearchVM.ClearFilterInfo();
+
+            Assert.False(tab.SpaceVM.SpaceList.Single().IsCheck);
+            Assert.Equal("", tab.ImagePanelVm.SearchCondition.light_space);
+            Assert.Equal("未获取", tab.SpaceVM.SpaceStr);
+        }
+
+        [Fact]
+        public async Task ChoosingACategoryReloadsTheTabForThatCategory()
+        {
+            server.Reply = "{\"status\":1,\"data\":{\"page\":1,\"pageSize\":20,\"total\":1,\"list\":[{\"ll_id\":5}]}}";
+            var tab = new NewOnlineResViewModel(new SearchResInfo(DataType.Model));
+
+            tab.ClassVM.SelectItem2 = new ChildListItem { ClassId = 12, Name = "Chairs" };
+            for (int i = 0; i < 250 && tab.ImagePanelVm.ResList.Count == 0; i++)
+                await Task.Delay(20);
+
+            Assert.Equal(5, tab.ImagePanelVm.ResList.Single().LLID);
+            Assert.Contains("classId=12", server.Body);
+            Assert.Equal("Chairs", tab.ResTitle);
+        }
+    }
+}
