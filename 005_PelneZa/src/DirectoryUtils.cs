@@ -42,6 +42,23 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 把文件夹改名为同一父目录下的 newName；文件夹被占用等失败时记日志并返回 false
+        /// </summary>
+        public static bool Rename(string dirPath, string newName)
+        {
+            try
+            {
+                Directory.Move(dirPath, Path.Combine(Path.GetDirectoryName(dirPath.TrimEnd('\\', '/')) ?? "", newName));
+                return true;
+            }
+            catch (Exception ex)
+            {
+                GlobalInfo.Log.Error(ex);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// A missing folder counts as success. With recursive false, a non-empty folder makes
         /// Delete throw, which is logged and yields false.
         /// </summary>

@@ -43,6 +43,33 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 把文件或文件夹移到回收站（不弹确认框、不显示错误）；不存在时不处理
+        /// </summary>
+        public static void DeleteToRecycleBin(string path)
+        {
+            if (!System.IO.File.Exists(path) && !System.IO.Directory.Exists(path))
+                return;
+            var op = new ShFileOpStruct { wFunc = 0x0003, pFrom = path + "\0\0", fFlags = 0x0040 | 0x0010 | 0x0400 | 0x0004 };
+            SHFileOperation(ref op);
+        }
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private struct ShFileOpStruct
+        {
+            public System.IntPtr hwnd;
+            public uint wFunc;
+            public string pFrom;
+            public string pTo;
+            public ushort fFlags;
+            public bool fAnyOperationsAborted;
+            public System.IntPtr hNameMappings;
+            public string lpszProgressTitle;
+        }
+
+        [System.Runtime.InteropServices.DllImport("shell32.dll", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern int SHFileOperation(ref ShFileOpStruct lpFileOp);
+
+        /// <summary>
         /// 选择文件夹；选定时 path 为所选目录并返回 true
         /// </summary>
         public static bool SelectFolder(string title, ref string path)

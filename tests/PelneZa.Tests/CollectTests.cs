@@ -78,6 +78,23 @@ namespace PelneZa.Tests
         }
 
         [Fact]
+        public async Task TheTagPickerChecksTheTagsItIsHandedByName()
+        {
+            using (var server = new OneShotServer("{\"status\":1,\"data\":{\"list\":[{\"tag_id\":3,\"tag_name\":\"wood\",\"res_type\":0},{\"tag_id\":4,\"tag_name\":\"metal\",\"res_type\":0}]}}"))
+            {
+                UseServer(server.Prefix);
+                // As the resource detail page opens it: with the resource's tag names.
+                var picker = new TagViewModel(DataType.collecttag, "metal");
+                picker.InitData();
+                for (int i = 0; i < 100 && picker.Items == null; i++)
+                    await Task.Delay(50);
+
+                Assert.False(picker.Items[0].IsSelected);
+                Assert.True(picker.Items[1].IsSelected);
+            }
+        }
+
+        [Fact]
         public async Task ARenamedTagTakesTheNewNameOnceTheServerAccepts()
         {
             using (var server = new OneShotServer("{\"status\":1,\"msg\":\"ok\"}"))

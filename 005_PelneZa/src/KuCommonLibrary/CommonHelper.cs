@@ -135,6 +135,18 @@ namespace KuCommonLibrary
         }
 
         /// <summary>
+        /// 关联资源的路径：NAS 根目录下的改为相对 NAS 根目录的路径，其余不变
+        /// </summary>
+        public static List<string> GetRelativePaths(List<string> paths)
+        {
+            var root = PelneZa.NasUtil.Address;
+            if (string.IsNullOrEmpty(root) || paths == null)
+                return paths;
+            var prefix = root.EndsWith("\\") || root.EndsWith("/") ? root : root + "\\";
+            return paths.Select(p => p != null && p.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ? p.Substring(prefix.Length) : p).ToList();
+        }
+
+        /// <summary>
         /// 删除 NAS 上的文件，只读属性先去掉
         /// </summary>
         public static bool DeleteFileNasPathForce(string filePath)

@@ -83,7 +83,8 @@ namespace PelneZa.ViewModels
                 {
                     var newNode = new TagNode(dataType, tagInfo.TagId, tagInfo.TagName)
                     {
-                        IsSelected = referedTagIds.Contains(tagInfo.TagId)
+                        // The resource detail page hands in tag names, not ids.
+                        IsSelected = referedTagIds.Contains(tagInfo.TagId) || tagIdArr.Contains(tagInfo.TagName)
                     };
                     tags.Add(newNode);
                 }

@@ -90,7 +90,7 @@ namespace LocalManagement.Implements
             else if (!IsRepresentGlobalTask && !IsCloseBtnContinueBackgroundDoing && SuccessState == SuccessState.Executing)
             {
                 //当前任务还在执行中
-                if (!oJF9nDlonkEqn08Ubdr.EaNHcWW6x(LogSource.EaNHcWW6x(LogSource.rcGzOPJ08), ResourceHost.StringTable.paDV34NEFW(48496), ResourceHost.StringTable.paDV34NEFW(22120), ResourceHost.StringTable.paDV34NEFW(22128), ResourceHost.StringTable.paDV34NEFW(22136), null, oJF9nDlonkEqn08Ubdr.Slot1))
+                if (!GlobalInfo.Tip.ShowDialog(ResourceHost.StringTable.paDV34NEFW(48496), ResourceHost.StringTable.paDV34NEFW(22120), ResourceHost.StringTable.paDV34NEFW(22128), ResourceHost.StringTable.paDV34NEFW(22136), WindowUtil.GetMainWindow()))
                     return Task.FromResult(false);
 
                 // Reached only after the confirmation was accepted; Cancel makes later progress
@@ -132,7 +132,7 @@ namespace LocalManagement.Implements
                 TaskTipViewModel.ShowMsg();
             }
 
-            SingletonHolder5.EaNHcWW6x(this, SingletonHolder5.Slot11);
+            TryClose();
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace LocalManagement.Implements
             if (SuccessState == SuccessState.Executing)
             {
                 //当前任务还在执行中
-                if (!oJF9nDlonkEqn08Ubdr.EaNHcWW6x(LogSource.EaNHcWW6x(LogSource.rcGzOPJ08), (string)GetString(48496), (string)GetString(22120), (string)GetString(22128), (string)GetString(22136), null, oJF9nDlonkEqn08Ubdr.Slot1))
+                if (!GlobalInfo.Tip.ShowDialog((string)GetString(48496), (string)GetString(22120), (string)GetString(22128), (string)GetString(22136), WindowUtil.GetMainWindow()))
                 {
                     return;
                 }
@@ -157,7 +157,7 @@ namespace LocalManagement.Implements
                 //关闭悬浮窗
                 TaskTipViewModel?.Hide(true);
 
-                SingletonHolder5.EaNHcWW6x(this, SingletonHolder5.Slot11);
+                TryClose();
             }
         }
 
@@ -175,7 +175,7 @@ namespace LocalManagement.Implements
                 var mainViewModel = this.MainViewModel;
                 if (mainViewModel != null)
                 {
-                    TipProgressHelper.EaNHcWW6x(mainViewModel, false, "", TipProgressHelper.yJ0iOe8epJ);
+                    mainViewModel.HideLoading();
                 }
 
                 TaskTipViewModel?.Hide(false);
@@ -187,7 +187,7 @@ namespace LocalManagement.Implements
                 var mainViewModel = this.MainViewModel;
                 if (mainViewModel != null)
                 {
-                    TipProgressHelper.EaNHcWW6x(mainViewModel, true, msg, TipProgressHelper.yJ0iOe8epJ);
+                    mainViewModel.ShowLoading(msg);
                 }
             }
 
@@ -223,7 +223,7 @@ namespace LocalManagement.Implements
             {
                 // The main progress text is cleared on every completion, including a cancelled
                 // one.
-                TipProgressHelper.EaNHcWW6x(mainViewModel, false, "", TipProgressHelper.yJ0iOe8epJ);
+                mainViewModel.HideLoading();
             }
 
             if (SuccessState == SuccessState.Cancel)
@@ -284,7 +284,7 @@ namespace LocalManagement.Implements
                 TaskTipViewModel.Hide(false);
             }
 
-            RequestClient.EaNHcWW6x(ApiRoutes.EaNHcWW6x(ApiRoutes.HMC9KPXKBY), this, null, _Setting, RequestClient.DTr95wFooD);
+            IoC.Get<IWindowManager>().ShowWindowAsync(this, null, _Setting);
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace LocalManagement.Implements
                 TaskTipViewModel.Hide(false);
             }
 
-            RequestClient.EaNHcWW6x(ApiRoutes.EaNHcWW6x(ApiRoutes.HMC9KPXKBY), this, null, _Setting, RequestClient.DTr95wFooD);
+            IoC.Get<IWindowManager>().ShowWindowAsync(this, null, _Setting);
         }
 
         /// <summary>
@@ -324,11 +324,12 @@ namespace LocalManagement.Implements
             if (mainViewModel == null)
                 return false;
 
-            var (b, info) = ViewModelQuery.EaNHcWW6x(mainViewModel, ViewModelQuery.yxUigbBVCu);
+            var taskTip = ((RootViewModel)mainViewModel.RootViewModel).TaskTipViewModel;
+            var (b, info) = (taskTip != null && taskTip.IsExecuting, taskTip?.ExecutingMsg);
             // When true, the user is told about the task (with info) and the caller gets true.
             if (b)
             {
-                MessagePresenter.EaNHcWW6x(mainViewModel, StringFormatter2.EaNHcWW6x((string)GetString(48570), info, ResourceHost.StringTable.paDV34NEFW(48592), StringFormatter2.E0el4EGBrA), MessagePresenter.ujrHSJlhQa);
+                mainViewModel.ShowMessage(string.Concat((string)GetString(48570), info, ResourceHost.StringTable.paDV34NEFW(48592)));
             }
 
             return b;

@@ -41,6 +41,7 @@ namespace SyviLix.SharedCore
             // The host fields PelneZa reads.
             GlobalInfo.Aggregator = Covenant.GetInstance<IEventAggregator>();
             GlobalInfo.WindowManager = Covenant.GetInstance<IWindowManager>();
+            GlobalInfo.Tip = TipService.Instance;
 
             GlobalInfo.Log.Info("程序视图管理器创建完成");
         }

@@ -8,8 +8,8 @@ using SyviLix.Implements;
 namespace SyviLix.ViewModels
 {
 	/// <summary>
-	/// Handles account callbacks from the browser page and hands the payload to the login view
-	/// model.
+	/// Handles account callbacks from the browser page and hands the payload to the sign-in
+	/// service.
 	/// </summary>
 	public class WechatSigninScript
 	{
@@ -36,14 +36,14 @@ namespace SyviLix.ViewModels
 				}
 				catch (Exception)
 				{
-					// If the payload isn't plain JSON, it is decoded with Base64.request and
+					// If the payload isn't plain JSON, it is decoded from Base64 and
 					// parsed again; a second failure propagates to the caller.
 					data = KuWebHelper.MyHelper.DecryptFromBase64(data);
 					riddlerToken = JsonConvert.DeserializeObject<RiddlerToken>(data);
 				}
 				if (riddlerToken != null)
 				{
-					// The decoded text, not the parsed token, goes to the login view model.
+					// The decoded text, not the parsed token, goes to the sign-in service.
 					vm.SocialSignin(data);
 				}
 			}

@@ -1,6 +1,9 @@
 using Caliburn.Micro;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace PelneZa.Options.ViewModels
 {
@@ -23,6 +26,30 @@ namespace PelneZa.Options.ViewModels
             {
                 this.MaterialCollections.Add(new MaterialData(pair.Key, pair.Value));
             }
+        }
+
+        /// <summary>
+        /// 选择导出目录，把选中的材质库（材质库目录下的同名子目录）复制过去；ExportTotal 为要导出的文件数，ExportCount 为已导出的
+        /// </summary>
+        public void SelectedExportDirectory()
+        {
+            MainApplicationViewUris.ShowFolderBrowserDialog(delegate (string folderPath) {
+                this.ExportPath = folderPath;
+                string materialDirectory = ApplicationWorker.Storage.Application.MaterialDirectory;
+                List<string> libraries = this.MaterialCollections.Where(m => m.Checked).Select(m => Path.Combine(materialDirectory, m.Name)).Where(Directory.Exists).ToList();
+                Task.Run(delegate {
+                    List<string> files = libraries.SelectMany(l => Directory.GetFiles(l, "*", SearchOption.AllDirectories)).ToList();
+                    this.ExportCount = 0;
+                    this.ExportTotal = files.Count;
+                    foreach (string file in files)
+                    {
+                        string dest = Path.Combine(folderPath, file.Substring(materialDirectory.Length).TrimStart('\\', '/'));
+                        Directory.CreateDirectory(Path.GetDirectoryName(dest));
+                        File.Copy(file, dest, true);
+                        this.ExportCount++;
+                    }
+                });
+            });
         }
 
         public ObservableCollection<MaterialData> MaterialCollections

@@ -474,6 +474,11 @@ namespace LocalManagement.Models.Inspiration
         }
 
         /// <summary>
+        /// 上移/下移是否成功
+        /// </summary>
+        public bool isMoveSuccess { get; set; }
+
+        /// <summary>
         /// 是否是最后一个子节点
         /// </summary>
         public bool IsLastChildNode

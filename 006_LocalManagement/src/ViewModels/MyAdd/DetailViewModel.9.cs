@@ -138,6 +138,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
             IsPanorama = ResInfo.IsPanorama;
             RightMenuViewModel = new RightMenuViewModel(dataType, null, this);
+            // No view hosts this menu, so its items are created here rather than on view load.
+            RightMenuViewModel.LoadData();
             RightMenuViewModel.ResInfo = ResInfo;
         }
     }

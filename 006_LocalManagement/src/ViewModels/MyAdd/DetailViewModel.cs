@@ -427,7 +427,7 @@ namespace LocalManagement.ViewModels.MyAdd
         public void OpenRightMenu()
         {
             // Uses whatever menu model is assigned at the time of the call.
-            this.RightMenuViewModel.Show();
+            this.RightMenuViewModel.UpdateMenuThingList();
         }
 
         /// <summary>

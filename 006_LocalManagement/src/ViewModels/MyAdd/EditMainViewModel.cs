@@ -94,7 +94,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             // Without a bound NAS parameter nothing is loaded. ResApiInfo then stays null and
             // ExecuteModify refuses to save.
-            if (ConstHelper.BindingNasParam == null)
+            if (!GlobalCache.IsSuccessConnectNas(this))
                 return;
 
             ResApiInfo = await MyAddApi.GetMyAddApi().PullLocalResInfoAsync(ResInfo.ResApiInfo.ll_id);
@@ -348,7 +348,7 @@ namespace LocalManagement.ViewModels.MyAdd
                         if (ResInfo.IsRelated)
                         {
                             foreach (var item in rendererList)
-                                item.Paths = PathUtil.GetRelativePaths(item.Paths);
+                                item.Paths = KuCommonLibrary.PathUtil.GetRelativePaths(item.Paths);
                         }
 
                         // For related resources the stored paths are made relative before being
@@ -393,7 +393,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     var coverImage = ResInfo.ImageList.FirstOrDefault(t => t.IsCover == 1);
 
                     // 图片临时文件夹
-                    var targetPath = Path.Combine(NasConst.FullLocalResImageForderPath, $"{resBase.Id}_temp");
+                    var targetPath = Path.Combine(GlobalCache.LocalManagementImageDir, $"{resBase.Id}_temp");
 
                     // 图片视频数据集合
                     var imageList = new List<LocalManagement.Models.ImageInfo>();
@@ -426,13 +426,13 @@ namespace LocalManagement.ViewModels.MyAdd
 
                             // An image whose copy fails is left out of the list without any
                             // notice.
-                            if (FileUtil.Copy(item.ImageUrl, target, true))
+                            if (KuCommonLibrary.CommonHelper.CopyFile(item.ImageUrl, target, true))
                                 imageList.Add(new LocalManagement.Models.ImageInfo(target) { IsCover = item.IsCover });
                         }
 
                         // 删除旧图片
                         foreach (var image in ResInfo.ImageList)
-                            FileUtil.Delete(image.ImageRelativePath, false, true);
+                            FileUtil.TryDeleteFile(image.ImageRelativePath, false, true);
                     }
 
                     if (!ResInfo.IsRelated && isModifyFile)
@@ -444,15 +444,15 @@ namespace LocalManagement.ViewModels.MyAdd
                         // copied yet. The old renderer list is written back to the database, the
                         // staged images are copied back into the untouched folder, and the temp
                         // folder is removed.
-                        if (!DirectoryUtil.Rename(folderPath, Path.GetFileName(backupPath)))
+                        if (!DirectoryUtils.Rename(folderPath, Path.GetFileName(backupPath)))
                         {
                             resBase.RendererList = lastRendererList;
                             await SingleAddViewModel.SaveToDb(myAddDb, null, resBase, null, false, true);
 
                             CoreUtil.ForEachEx(imageList,
-                                t => FileUtil.Copy(t.ImageUrl, Path.Combine(folderPath, Path.GetFileName(t.ImageUrl) ?? ""), true));
+                                t => KuCommonLibrary.CommonHelper.CopyFile(t.ImageUrl, Path.Combine(folderPath, Path.GetFileName(t.ImageUrl) ?? ""), true));
 
-                            DirectoryUtil.Delete(targetPath, true, true);
+                            FileUtil.TryDeleteDirectory(targetPath, true, true);
                             GlobalInfo.Tip.ShowCenterTip("资源文件夹被占用, 文件修改失败");
                             return;
                         }
@@ -474,7 +474,7 @@ namespace LocalManagement.ViewModels.MyAdd
                             TextViewModel.CopyMapsType, TextViewModel.TextureLibPath);
 
                         // The backup is only removed after the files have been copied back.
-                        DirectoryUtil.Delete(backupPath, true, true);
+                        FileUtil.TryDeleteDirectory(backupPath, true, true);
 
                         await SaveImagesAsync();
 
@@ -511,7 +511,7 @@ namespace LocalManagement.ViewModels.MyAdd
                             return;
                         }
 
-                        DirectoryUtil.Delete(targetPath, true, true);
+                        FileUtil.TryDeleteDirectory(targetPath, true, true);
 
                         ResInfo.ImageList.Clear();
 

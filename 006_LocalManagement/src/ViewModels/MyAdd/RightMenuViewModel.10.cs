@@ -198,7 +198,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             internal bool MatchesFileName()
             {
-                return NasUtil.CopyFile(FilePath, FileName, true);
+                return NasUtil.CmdDecompress(FilePath, FileName);
             }
         }
 
@@ -207,6 +207,12 @@ namespace LocalManagement.ViewModels.MyAdd
             public string SourcePath;
             public string TargetPath;
             public AddOwner Owner;
+
+            internal bool CopyData()
+            {
+                // Online item: its package TargetPath is unpacked into its folder SourcePath.
+                return NasUtil.CmdDecompress(TargetPath, SourcePath);
+            }
         }
     }
 }

@@ -101,6 +101,12 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             public string FileName;
             public string[] Suffixes;
+
+            internal bool MatchesSuffix()
+            {
+                // Packs the folder's files into the package FileName.
+                return NasUtil.CmdCompress(FileName, Suffixes);
+            }
         }
 
         private sealed class ItemContext2
@@ -121,12 +127,34 @@ namespace LocalManagement.ViewModels.MyAdd
             public string FolderName;
             public string RootPath;
             public ItemContext2 RendererSelection;
+
+            internal void Compress()
+            {
+                // The package FolderName is in place: the unpacked files beside it are removed
+                // (the resource's images stay), so only the package remains.
+                new FileCollector
+                {
+                    FolderPath = RootPath,
+                    ExcludedName = FolderName,
+                    Matcher = new RendererMatcher2
+                    {
+                        Location = RendererSelection.Path,
+                        Options = new ThingSourceOptions { Source = RendererSelection.Selection.Thing, IncludeSubfolders = RendererSelection.Selection.IncludeSubFolders }
+                    }
+                }.CollectFiles();
+            }
         }
 
         private sealed class BatchState
         {
             public List<string> Names;
             public ItemOperation Folder;
+
+            internal bool IsFolderMatched()
+            {
+                // Packs the renderer folder's files into its package.
+                return NasUtil.CmdCompress(Folder.FolderName, Names.ToArray());
+            }
         }
 
         private sealed partial class ImageCollector2

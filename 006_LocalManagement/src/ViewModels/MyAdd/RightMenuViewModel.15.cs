@@ -46,14 +46,16 @@ namespace LocalManagement.ViewModels.MyAdd
 				{
 					string folderPath = info.Data.ToString();
 					string folderName = info.ExtraData.ToString();
+					var scan = new ClosureContext { FolderPath = folderPath, FolderName = folderName, Owner = new ExtensionFilter { Owner = new RendererModelMatcher { ViewModel = this, CurrentModel = info } } };
 					await Task.Run(delegate
 					{
-						ScanFolderForFiles(folderPath, folderName);
+						scan.ScanFolderForFiles();
 					});
 				}
 				else
 				{
-					RendererTypeInfo info2 = GlobalCache.GetRendererTypeList(DataType, true).FirstOrDefault((RendererTypeInfo e) => e.Code == info.Code);
+					var matcher = new RendererModelMatcher { ViewModel = this, CurrentModel = info };
+					RendererTypeInfo info2 = GlobalCache.GetRendererTypeList(DataType, true).FirstOrDefault(matcher.MatchesRendererType);
 					if (info2 == null)
 					{
 						return;
@@ -61,13 +63,13 @@ namespace LocalManagement.ViewModels.MyAdd
 					// CompressionItems is zero-based, so the first item gives rendererNumber 1. If
 					// info is not in the list, IndexOf returns -1 and the number becomes 0.
 					int rendererNumber = CompressionItems.IndexOf(info) + 1;
-					text = StringHelper.ForwardNumberedFormatting(ResourceStrings.ResourceLookup.GetResource(22464), (object)rendererNumber, info2.SimpleName);
+					text = string.Format(ResourceStrings.ResourceLookup.GetResource(22464), rendererNumber, info2.SimpleName);
 					ResInfo.ShowStatusMsg(text + ResourceStrings.ResourceLookup.GetResource(22376), null, false);
 					// A per-renderer subfolder is used only when there is more than one renderer.
 					// A single renderer works directly in ResPath.
 					bool num2 = ResInfo.RendererList.Count > 1;
 					string resPath = ResInfo.ResPath;
-					string folder = ((!num2) ? resPath : (resPath + StringHelper.ForwardNumberedFormatting("解压完成！切换序列：[0]", (object)rendererNumber)));
+					string folder = ((!num2) ? resPath : Path.Combine(resPath, string.Format(ResourceStrings.ResourceLookup.GetResource(22438), rendererNumber)));
 					if (!Directory.Exists(folder))
 					{
 						ShowMessage(ResourceStrings.ResourceLookup.GetResource(44496) + folder + ResourceStrings.ResourceLookup.GetResource(18366));
@@ -80,17 +82,15 @@ namespace LocalManagement.ViewModels.MyAdd
 					}
 					else
 					{
-						List<string> selectedImages = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).ToList();
-						ResInfo.ImageList.ForEachEx(delegate(LocalResImg x)
-						{
-							selectedImages.AddRange(x.ImageList.Select((DownloadFileInfo y) => y.FileAbsolutePath));
-						});
-						files.AddRange(selectedImages);
+						// With a single renderer the files sit beside the resource's images, which are
+						// left out of the package.
+						var batch = new ItemBatch { SelectedImages = Directory.GetFiles(folder, "*", SearchOption.AllDirectories).ToList() };
+						CoreUtil.ForEachEx(ResInfo.ImageList, batch.RemoveImage);
+						files.AddRange(batch.SelectedImages);
 					}
 					string fileName = folder + (ResInfo.ResDetailInfo.Id + ResourceStrings.ResourceLookup.GetResource(21924));
-					// If the scanned folder is empty, files[0] throws and the catch reports the
-					// failure.
-					bool isCompressed = await NasUtil.ExecuteTask<bool>(() => ResInfo.TryGetCompress(Path.Combine(ResInfo.ResPath, files[0])).IsCompress);
+					var filter = new ExtensionFilter { FileName = fileName, Extensions = files, RendererNumber = rendererNumber, Owner = matcher };
+					bool isCompressed = await NasUtil.ExecuteTask<bool>(filter.MatchesAnyExtension);
 					if (!isCompressed)
 					{
 						ShowMessage(text + "]处理失败....");
@@ -99,12 +99,12 @@ namespace LocalManagement.ViewModels.MyAdd
 				}
 				// First throws when no entry has this code. The catch turns that into the same
 				// failure message.
-				RendererPath rendererPath = ResInfo.RendererList.First((RendererPath x) => x.Type == (short)info.Code);
+				RendererPath rendererPath = ResInfo.RendererList.First(x => x.Number == CompressionItems.IndexOf(info) + 1);
 				await UpdateRendererValueAsync(text, rendererPath, StructType.FolderAndCompressPackage);
 			}
 			catch (Exception ex2)
 			{
-				LogHelper.WriteException(MethodBase.GetCurrentMethod(), text + ResourceStrings.ResourceLookup.GetResource(22540), ex2);
+				GlobalInfo.Log.Error(text + ResourceStrings.ResourceLookup.GetResource(22540), ex2);
 				ShowMessage(text + "]处理失败....");
 			}
 			finally

@@ -29,7 +29,7 @@ namespace LocalManagement.ViewModels.MyAdd
             IsShowMenu = false;
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.Edit, true))
                 return;
-            if (!PermissionCore.HasPermission(Permissions.Decompress, false, true))
+            if (!GlobalInfo.IsHaveCompanyPermission(Permissions.Decompress, false, true))
                 return;
             string msg = "";
             try
@@ -81,19 +81,19 @@ namespace LocalManagement.ViewModels.MyAdd
                     this.ShowMessage(ResourceStrings.ResourceLookup.GetResource(44618) + 当前选中.FilePath + ResourceStrings.ResourceLookup.GetResource(18366));
                     return;
                 }
-                var result = await NasUtil.ExecuteTask<bool>(当前选中.Decompress);
+                var result = await NasUtil.ExecuteTask<bool>(当前选中.MatchesFileName);
                 if (!result)
                 {
                     this.ShowMessage(msg + ResourceStrings.ResourceLookup.GetResource(22342));
                     return;
                 }
                 // Every file now in the folder is recorded, not only the ones just unpacked.
-                var pathInfos = FileUtil.GetFiles(DataType, new string[] { 当前选中.FileName })
-                    .Select(DelegateCache.Default.CreatePathInfo2)
+                var pathInfos = KuCommonLibrary.PathUtil.GetResPaths(DataType, new string[] { 当前选中.FileName })
+                    .Select(t => new PathInfo(t, Path.GetExtension(t)))
                     .ToList();
                 // The HashSet drops duplicate paths before they are joined into a comma-separated
                 // list. If nothing was found, MaxVersions keeps its old value.
-                var visitedPaths = new HashSet<string>(pathInfos.Select(DelegateCache.Default.GetPathInfoPath));
+                var visitedPaths = new HashSet<string>(pathInfos.Select(t => t.MaxVersion));
                 if (visitedPaths.Any())
                 {
                     renderPath.MaxVersions = string.Join(",", visitedPaths);
@@ -106,7 +106,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             catch (Exception e)
             {
-                LogHelper.GetLogger().Error(msg + ResourceStrings.ResourceLookup.GetResource(22540), e);
+                GlobalInfo.Log.Error(msg + ResourceStrings.ResourceLookup.GetResource(22540), e);
                 this.ShowMessage(msg + ResourceStrings.ResourceLookup.GetResource(22342));
             }
             finally

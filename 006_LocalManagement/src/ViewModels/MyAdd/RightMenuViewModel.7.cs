@@ -62,7 +62,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     var matched = NasUtil.Execute<bool>(pathInfo.MatchesSuffix);
                     if (matched)
                     {
-                        MyOperate.ExecFileExplorerSelect(state.Thing.ResPath, true);
+                        System.Diagnostics.Process.Start("explorer", "/select,\"" + state.Thing.ResPath + "\"");
                     }
 
                     state.Thing.ShowStatusMsg(title + (string)ResourceStrings.ResourceLookup.GetResource(22342),
@@ -165,7 +165,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
                         // Compression runs through the dispatcher when a thread switch is needed.
                         // The structure type is set only after the call returns without throwing.
-                        DispatcherHelper.DispatcherInvokeIfRequired(new Action(operation.Compress));
+                        Caliburn.Micro.Execute.OnUIThread(new Action(operation.Compress));
                         SetStructType(operation.RendererSelection.Path, StructType.CompressPackage);
                         compressedCount++;
                     }

@@ -245,6 +245,8 @@ namespace FirstPage.ViewModels.Start
             // once the view is shown; only GetDetailContent is removed again on close.
             GlobalInfo.Service.Register(new Service("GetDetailContent", new Func<object, Result>(GetDetailContent)));
             GlobalInfo.Service.Register(new Service("ShowRecharge", new Action<object>(ShowRecharge)));
+            // The download panel's recharge buttons ask for their tab under this name.
+            GlobalInfo.Service.Register(new Service(FirstPage.Model.AppEvent.RechargeTabSwitch.ToString(), new Action<object>(ShowRecharge)));
             GlobalInfo.Service.Register(new Service("ShowCustomerServiceProducts", new Action(ShowCustomerServicProducts)));
             GlobalInfo.Context.AddLoginedEventHandler(RefreshEnterpriseSettled);
             GlobalInfo.Context.AddSoftwareModeEventHandler(RefreshEnterpriseSettled);

@@ -150,14 +150,14 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                             else
                             {
                                 failCount++;
-                                KnifeUtil.SendDebugLog("AddInspirationViewModel.Determine",
+                                GlobalInfo.Log.Debug("AddInspirationViewModel.Determine" + " " +
                                     $"添加灵感失败：{result.Item2}，文件：{picture}");
                             }
                         }
                         catch (Exception ex)
                         {
                             failCount++;
-                            KnifeUtil.SendDebugLog("AddInspirationViewModel.Determine异常，文件：" + picture, ex);
+                            GlobalInfo.Log.Debug("AddInspirationViewModel.Determine异常，文件：" + picture, ex);
                         }
                     }
                     finally
@@ -171,7 +171,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
 
                 if (failCount > 0)
                 {
-                    KnifeUtil.SendDebugLog("AddInspirationViewModel.Determine",
+                    GlobalInfo.Log.Debug("AddInspirationViewModel.Determine" + " " +
                         string.Format("失败{0}张，成功{1}张，路径{2}", failCount, SuccessCount, _addPath));
                 }
 
@@ -214,7 +214,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                     localInfoList.Add(localInfo);
                     if (!extensions.Contains(localInfo.Extension.ToLower()))
                     {
-                        var img = KnifeUtil.ImageUtil.LoadImageToWPF(picture);
+                        var img = ImageUtil.PathToBitmapSource(picture);
                         if (img == null)
                         {
                             continue;
@@ -222,7 +222,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
 
                         var jpgPath = Path.Combine(Path.GetTempPath(),
                             string.Format("{0}.jpg", Guid.NewGuid()));
-                        if (!KnifeUtil.ImageUtil.SaveImage(img, jpgPath, true))
+                        if (!ImageUtil.SaveBitmapSourceToFile(img, jpgPath, true))
                         {
                             continue;
                         }
@@ -266,7 +266,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                     // Server entries whose hash is not among the local files are skipped.
                     if (!cloudFileDict.ContainsKey(imgOssInfo.img_md5))
                     {
-                        KnifeUtil.SendDebugLog("AddInspirationViewModel.AddInspiration",
+                        GlobalInfo.Log.Debug("AddInspirationViewModel.AddInspiration" + " " +
                             "本地找不到照片，hash" + imgOssInfo.img_md5);
                         continue;
                     }
@@ -316,7 +316,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                         .UploadInfoAsync(localInfoLists);
                     if (!uploadRes.IsOk)
                     {
-                        KnifeUtil.SendDebugLog("AddInspirationViewModel.AddInspiration",
+                        GlobalInfo.Log.Debug("AddInspirationViewModel.AddInspiration" + " " +
                             "上传照片信息失败：" + uploadRes.msg);
                         return Tuple.Create(false, "上传文件到服务器出错，请见谅");
                     }
@@ -354,7 +354,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
 
                         if (imgId == 0)
                         {
-                            KnifeUtil.SendDebugLog("AddInspirationViewModel.AddInspiration",
+                            GlobalInfo.Log.Debug("AddInspirationViewModel.AddInspiration" + " " +
                                 "照片没有获取到Id，路径" + localInfoList.First().ImgPath);
                             continue;
                         }
@@ -363,7 +363,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                         // PNG entries may keep cover id 0.
                         if (localInfoList.Count > 1 && coverImgId == 0)
                         {
-                            KnifeUtil.SendDebugLog("AddInspirationViewModel.AddInspiration",
+                            GlobalInfo.Log.Debug("AddInspirationViewModel.AddInspiration" + " " +
                                 "封面没有获取到Id，路径" + localInfoList.Last().ImgPath);
                             continue;
                         }
@@ -401,7 +401,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
             }
             catch (Exception ex)
             {
-                KnifeUtil.SendDebugLog("AddInspirationViewModel.AddInspiration出错", ex);
+                GlobalInfo.Log.Debug("AddInspirationViewModel.AddInspiration出错", ex);
                 return Tuple.Create(false, "上传文件到服务器出错，请见谅");
             }
         }
@@ -418,13 +418,13 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                 return null;
             }
 
-            var hash = picture.ToMd5();
+            var hash = EncryptHelp.GetMD5HashFromFile(picture);
             if (string.IsNullOrEmpty(hash))
             {
                 return null;
             }
 
-            var size = KnifeUtil.ImageUtil.GetImageSize(picture);
+            var size = ImageUtil.GetImageSize(picture);
             var width = Convert.ToInt32(size.Width);
             var height = Convert.ToInt32(size.Height);
             if (width == 0)
@@ -475,7 +475,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                 meta);
             if (tmpResult.HttpStatusCode != System.Net.HttpStatusCode.OK)
             {
-                KnifeUtil.SendDebugLog("AddInspirationViewModel.UploadOss",
+                GlobalInfo.Log.Debug("AddInspirationViewModel.UploadOss" + " " +
                     "上传OSS失败，文件Path" + filePath);
                 return false;
             }
@@ -511,10 +511,10 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
             }
 
             // An empty folder is only logged, and no dialog opens.
-            var pictures = FileUtil.GetPictures(addPath, false);
+            var pictures = ImageUtil.GetPicturesByDir(addPath, false);
             if (!pictures.Any())
             {
-                KnifeUtil.SendDebugLog("AddInspirationViewModel.Show", "所选文件夹中没有照片");
+                GlobalInfo.Log.Debug("AddInspirationViewModel.Show" + " " + "所选文件夹中没有照片");
                 return;
             }
 
@@ -530,7 +530,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
 
         public void ContactCustomerService()
         {
-            GlobalCache.OpenBrowserUrl(AppConfig.Url + "/app/jump/kefu",
+            GlobalCache.OpenBrowserUrl(ApiAddress.WebUrl + "/app/jump/kefu",
                 OpenBrowserType.OpenWhitSystemBrowser);
         }
     }

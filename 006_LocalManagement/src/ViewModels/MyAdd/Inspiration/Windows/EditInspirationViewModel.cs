@@ -146,7 +146,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             // skipped.
             if (!res.IsOk)
             {
-                UIHelper.ShowMessage("获取该灵感详情失败! 原因 " + res.msg, "错误");
+                ShowMessage("获取该灵感详情失败! 原因 " + res.msg);
                 return;
             }
             var apiInfo = res.data;
@@ -169,7 +169,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             var tags = TagNode.SplitTagName(apiInfo.tags);
             if (tags.Any())
             {
-                var tagList = await GlobalCache.GetTagListAsync(DataType.Inspiration);
+                var tagList = await GlobalCache.GetTagListAsync(DataType.Inspiration, true);
                 if (tagList.Any())
                 {
                     this.TagItems.AddRange(tagList.Where(t => tags.Contains(t.Name)));
@@ -192,7 +192,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             inspirationAddInfo.inspiration_id = (insInfo.ApiInfo.inspiration_id);
             // An empty or null name is saved as "未命名". Null description and link are sent as empty
             // strings.
-            inspirationAddInfo.name = ResName.IsNullOrEmpty() ? "未命名" : ResName;
+            inspirationAddInfo.name = string.IsNullOrEmpty(ResName) ? "未命名" : ResName;
             inspirationAddInfo.describe = ResDescribe ?? "";
             inspirationAddInfo.class_id = SelClassify?.Id;
             inspirationAddInfo.from_url = ResSourceLink ?? "";
@@ -206,7 +206,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                 insInfo.ApiInfo.from_url = (inspirationAddInfo.from_url);
                 insInfo.ApiInfo.tags = (inspirationAddInfo.tags);
                 // This follows the link that was saved, so an empty link clears the flag.
-                insInfo.IsHaveInspirationLink = (!inspirationAddInfo.from_url.IsNullOrEmpty());
+                insInfo.IsHaveInspirationLink = (!string.IsNullOrEmpty(inspirationAddInfo.from_url));
                 // The local class_id is overwritten only when a category was sent, so an
                 // unresolved category keeps its previous value.
                 if (inspirationAddInfo.class_id.HasValue)
@@ -228,7 +228,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             }
             else
             {
-                UIHelper.ShowMessage("修改该灵感链接失败! 原因 " + res.msg, "错误");
+                ShowMessage("修改该灵感链接失败! 原因 " + res.msg);
             }
             return false;
         }
@@ -264,7 +264,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
 
             // The picker returns a nullable bool, so only an explicit true replaces the tags.
             // Cancelling leaves TagItems unchanged.
-            if (await viewModel.OpenTagView("") == true)
+            if (await TagViewModel.OpenTagView(viewModel, "") == true)
             {
                 // The list is replaced rather than merged, so tags unselected in the picker are
                 // removed.

@@ -267,7 +267,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             }
 
             // This is null when the resource folder has no file.
-            OriginalPicture = Directory.EnumerateFiles(ResInfo.ResPath, true).FirstOrDefault();
+            OriginalPicture = Directory.EnumerateFiles(ResInfo.ResPath, "*", SearchOption.AllDirectories).FirstOrDefault();
         }
 
         /// <summary>

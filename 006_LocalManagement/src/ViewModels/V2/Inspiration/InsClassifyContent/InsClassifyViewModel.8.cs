@@ -94,7 +94,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 					return;
 				}
 				// Only positive Ids are looked up. Otherwise dropNode1 stays null, and that null
-				// is passed to DropNodeAsync as the target.
+				// is passed to ExecuteNodeDropped as the target.
 				if (upNode.Id > 0)
 				{
 					dropNode1 = await GetTreeNodeById(Convert.ToInt32(upNode.Id));
@@ -112,7 +112,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 			{
 				return;
 			}
-			DropNodeAsync(selectNode, dropNode1);
+			ExecuteNodeDropped(selectNode, dropNode1);
 		}
 
 		public async void LoadView(bool isFirstLoadView, object view)

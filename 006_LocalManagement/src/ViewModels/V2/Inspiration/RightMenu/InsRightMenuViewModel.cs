@@ -179,7 +179,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
         {
             // Opening is refused while another operation runs or before LoadData has finished
             // building the menu models.
-            if (GlobalCache.IsBusy)
+            if (LocalManagement.ViewModels.MyAdd.Windows.OldDataToNewDataTipViewModel.IsOldDataConverting(false))
             {
                 ShowSnackMsg(LanguageManager.GetValue("操作进行中_请稍后"));
                 return;
@@ -376,12 +376,12 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                 // Strips the query string, and the stripped address is both downloaded and used
                 // for the file name, so ".../a.jpg?x=1" is saved as "a.jpg".
                 uri = uri.Split('?').First();
-                var disk = Disk.GetFistLocalDisk();
+                var disk = GlobalCache.CurrentDiskInfo;
                 // Each item gets its own folder, named by its id, under the first local disk.
                 // ResPath later holds this folder, not the file.
-                var path = EnsureDirectory(disk.Path + Consts.SpecialFolder.InspSource + id);
+                var path = EnsureDirectory(disk.Path + GlobalCache.Config.InspirationFolder + id);
                 var fullName = path + Path.GetFileName(uri);
-                var isDown = await GlobalCache.DownloadResAsync(uri, fullName);
+                var isDown = await WebDownloadUtil.DownloadImageAsync(uri, fullName);
 
                 if (!isDown)
                 {
@@ -610,7 +610,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
             // Local source folders go to the recycle bin on a separate task that is not awaited,
             // so true is returned before they are removed. Only items marked as having a source
             // file are touched.
-            new Action(() =>
+            Task.Run(new Action(() =>
             {
                 foreach (var insInfo in inspirationInfos)
                 {
@@ -619,7 +619,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
                         FileUtil.DeleteToRecycleBin(insInfo.ResPath);
                     }
                 }
-            }).RunInNewTask();
+            }));
 
             return true;
         }

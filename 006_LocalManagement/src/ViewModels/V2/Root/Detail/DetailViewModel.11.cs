@@ -170,6 +170,8 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             }
 
             RightMenuViewModel = new RightMenu.RightMenuViewModel(dataType, null, this);
+            // No view hosts the menu, so its menu models are created here.
+            RightMenuViewModel.LoadData();
             RightMenuViewModel.ResInfo = ResInfo;
             BuildResInfoSummary();
 

@@ -414,8 +414,8 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 return;
             }
             // RightMenuViewModel is not created in the constructor; it must be assigned before
-            // this is called.
-            RightMenuViewModel.Show();
+            // this is called. LoadResources fills the menu from ResInfo and shows it.
+            RightMenuViewModel.LoadResources();
         }
         /// <summary>
         /// 打开标签视图

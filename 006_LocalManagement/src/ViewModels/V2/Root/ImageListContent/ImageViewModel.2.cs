@@ -55,7 +55,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 			{
 				return;
 			}
-			rightMenuViewModel.Show();
+			// LoadResources builds the menu for the selected items and shows the single or the
+			// multiple menu itself.
+			rightMenuViewModel.LoadResources();
 		}
 
 		public void ShowAdvertisement(bool value)

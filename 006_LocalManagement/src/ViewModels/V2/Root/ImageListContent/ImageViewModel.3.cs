@@ -32,8 +32,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 this.MyAddDataCacheDic.Clear();
                 this.MyDownDataCacheDic.Clear();
                 var loadMyAdd = false;
-                // MyOftenUse fills both caches, MyCollect shares the MyDown path, and any other
-                // type loads nothing.
+                // MyOftenUse and MyAdd fill the local cache; MyCollect and MyDown use the
+                // download cache (see below), and any other type loads nothing.
                 switch (GetListType2())
                 {
                     case ListType.MyOftenUse:

@@ -43,9 +43,13 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 // Subscribed only on first load, so repeated Init calls add no duplicate handler.
                 GetImageView().KeyDown += new NewShortcutKeyUtil().ImageList_KeyDown;
 
+                // No view hosts the menus, so their items are built here rather than on a view
+                // load.
                 RightMenuViewModel = new RightMenuViewModel(DataType, this, null);
+                RightMenuViewModel.LoadData();
 
                 CollectRightMenuViewModel = new CollectRightMenuViewModel(DataType, this);
+                CollectRightMenuViewModel.LoadData();
 
                 var requestInfo = (SearchResInfo)((DataTypeContent)GetContentViewModel().Root).FirstPageSearchInfo;
 

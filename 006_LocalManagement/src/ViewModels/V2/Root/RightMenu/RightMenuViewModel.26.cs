@@ -9,6 +9,7 @@ using LocalManagement.Models;
 using LocalManagement.Utils;
 using PelneZa.Enums;
 using LocalManagement.ViewModels.MyAdd.Windows;
+using LocalManagement.ViewModels.MyAdd.Cloud;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
 using LocalManagement.Views.V2.Root.RightMenu;
 using Path = System.IO.Path;
@@ -354,5 +355,255 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // Collect is enabled here no matter the online state, unlike the single-asset menu.
             CollectMgntModel.IsEnabled = true;
         }
+
+        // The menu's actions below were moved here from RightMenuViewModel.5, whose remaining
+        // members (export, compress, decompress, folder cleaning, merge) are another product's and
+        // stay out.
+
+        #region 公开方法
+        /// <summary>
+        /// 删除云端资源
+        /// </summary>
+        public void DeleteCloud()
+        {
+            // The cloud delete action asks for confirmation and removes the cloud mark.
+            CloudDeleteClick();
+        }
+
+        /// <summary>
+        /// 下载资源
+        /// </summary>
+        public void DownloadRes()
+        {
+            // The menu is hidden first so it is not left open behind any dialog or window that
+            // follows.
+            HideMenu(true);
+            DoDownloadRes(new[] { ResInfo });
+        }
+
+        /// <summary>
+        /// 喜欢资源
+        /// </summary>
+        public void LikeRes()
+        {
+            HideMenu(true);
+            // The flag is flipped before DoLikeRes, so DoLikeRes receives the new state.
+            ResInfo.IsLikeOnlineRes = !ResInfo.IsLikeOnlineRes;
+            DoLikeRes(new[] { ResInfo });
+        }
+
+        /// <summary>
+        /// 对比资源
+        /// </summary>
+        public void CompareRes()
+        {
+            HideMenu(true);
+            // A single right-clicked item takes precedence over the multi-selection. If both are
+            // null, nothing happens.
+            if (ResInfo != null)
+            {
+                DoCompareRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoCompareRes(ResInfos.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// 收录资源
+        /// </summary>
+        public void CollectRes()
+        {
+            HideMenu(true);
+            if (ResInfo != null)
+            {
+                DoCollectRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoCollectRes(ResInfos.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// 跳转到网页
+        /// </summary>
+        public void GoToWebRes()
+        {
+            HideMenu(true);
+            if (ResInfo != null)
+            {
+                DoGoToWebRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoGoToWebRes(ResInfos.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// 分享资源
+        /// </summary>
+        public void ShareRes()
+        {
+            HideMenu(true);
+            if (ResInfo != null)
+            {
+                DoShareRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoShareRes(ResInfos.ToArray());
+            }
+        }
+        #endregion
+
+        #region 批量操作
+        /// <summary>
+        /// 批量下载
+        /// </summary>
+        public void DownLoadMany()
+        {
+            HideMenu(true);
+            var tuple = ThingInfo.DistinguishRes(ResInfos);
+            var resInfos = tuple.Item1;
+            var lastResInfos = tuple.Item3;
+            // An empty selection, or one with neither kind, returns without any tip.
+            if (!resInfos.Any() && !lastResInfos.Any()) return;
+            // A selection with only Item1 resources goes to DoDownloadRes, and one with only Item3
+            // resources opens the local download window. A mix of both only shows a tip and
+            // downloads nothing. Item2 never decides the path.
+            if (!lastResInfos.Any())
+            {
+                DoDownloadRes(resInfos.ToArray());
+                return;
+            }
+
+            if (!resInfos.Any())
+            {
+                DownloadLocalResViewModel.Show(lastResInfos.ToArray());
+                return;
+            }
+
+            ShowSnackMsg("no_download_res_tip");
+        }
+        /// <summary>
+        /// 批量喜欢
+        /// </summary>
+        public void LoveMany()
+        {
+            HideMenu(true);
+            // Only the online items are liked; a single item flips its flag before DoLikeRes sees
+            // it.
+            if (!TryGetFilteredRes(true, out var resInfoList)) return;
+            if (resInfoList.Count == 1)
+            {
+                var info = resInfoList.First();
+                info.IsLikeOnlineRes = !info.IsLikeOnlineRes;
+            }
+
+            DoLikeRes(resInfoList.ToArray());
+            if (resInfoList.Count <= 1) return;
+            // With several items, DoLikeRes runs first and the flags change afterwards: when all
+            // were liked every flag ends up false, otherwise every flag ends up true.
+            var b = resInfoList.All(x => x.IsLikeOnlineRes);
+            resInfoList.ForEachEx(info => info.IsLikeOnlineRes = !b);
+        }
+        /// <summary>
+        /// 批量对比
+        /// </summary>
+        public void CompareMany()
+        {
+            HideMenu(true);
+            if (!TryGetFilteredRes(true, out var resInfoList)) return;
+            DoCompareRes(resInfoList.ToArray());
+        }
+        /// <summary>
+        /// 批量收录
+        /// </summary>
+        public void CollectMany()
+        {
+            HideMenu(true);
+            if (!TryGetFilteredRes(true, out var resInfoList)) return;
+            DoCollectRes(resInfoList.ToArray());
+        }
+        /// <summary>
+        /// 批量编辑标签
+        /// </summary>
+        public async void EditTagsMany()
+        {
+            HideMenu(true);
+            if (!TryGetFilteredRes(false, out var resInfoList)) return;
+            await TagViewModel.BatchModifyResTags(DataType, resInfoList);
+        }
+        /// <summary>
+        /// 批量编辑风格
+        /// </summary>
+        public async void EditStyleMany()
+        {
+            HideMenu(true);
+            if (!TryGetFilteredRes(false, out var resInfoList)) return;
+            await StyleViewModel.OpenStyleView(resInfoList, DataType, -1);
+        }
+
+        /// <summary>
+        /// 批量编辑名称
+        /// </summary>
+        public void EditNameMany()
+        {
+            HideMenu(true);
+            // The permission check comes before the eligibility filter, so a user without edit
+            // rights never sees the eligibility tip.
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Edit, true)) return;
+            if (!TryGetFilteredRes(false, out var resInfoList)) return;
+            var settings = new System.Collections.Generic.Dictionary<string, object> { ["Width"] = 380, ["Height"] = 260 };
+            _ = IoC.Get<IWindowManager>().ShowDialogAsync(new EditNameViewModel(resInfoList), null, settings);
+        }
+
+        /// <summary>
+        /// 显示编辑类别对话框
+        /// </summary>
+        public async void EditClassifyMany()
+        {
+            HideMenu(true);
+            if (!TryGetFilteredRes(false, out var resInfoList)) return;
+            await LocalManagement.ViewModels.V2.Root.ClassifyContent.SelectMyAddClassifyViewModel.OpenClassifyView(resInfoList, resInfoList.First().DataType);
+        }
+        /// <summary>
+        /// 批量上传云端 
+        /// </summary>
+        public void UploadToCloudMany()
+        {
+            HideMenu(true);
+            if (!TryGetFilteredRes(false, out var resInfoList)) return;
+            UploadLocalResViewModel.Show(resInfoList.ToArray());
+        }
+
+        /// <summary>
+        /// 批量删除
+        /// </summary>
+        public void DeleteResMany()
+        {
+            HideMenu(true);
+            ImageListVm?.DeleteSourceFile(ResInfos.ToArray());
+        }
+        #endregion
+
+        #region 充值VIP
+        /// <summary>
+        /// 充值VIP
+        /// </summary>
+        public void RechargeMoney(CommonModel info)
+        {
+        }
+
+        /// <summary>
+        /// 购买VIP
+        /// </summary>
+        public void BuyNoble(CommonModel info)
+        {
+        }
+        #endregion
     }
 }

@@ -220,7 +220,13 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                 return;
             }
 
-            RightMenuViewModel?.Modify();
+            // The menu's edit action works on the item it is handed.
+            if (RightMenuViewModel == null)
+            {
+                return;
+            }
+            RightMenuViewModel.ResInfo = selItem;
+            RightMenuViewModel.Modify();
         }
 
 
