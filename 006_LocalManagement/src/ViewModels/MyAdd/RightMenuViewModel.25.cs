@@ -1,6 +1,7 @@
 #region using
 
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -29,7 +30,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             // With NAS mode on but the NAS offline, the data type name comes from the cached NAS
             // file list; an empty result ends the action.
-            if (NasUtil.IsNasMode() && !NasUtil.IsNasOnline())
+            if (GlobalCache.IsNasMode && !GlobalCache.IsNasConnected)
             {
                 var dataTypeName = await GlobalCache.GetNasResFilesCache(ResInfo, false);
                 if (string.IsNullOrEmpty(dataTypeName))
@@ -93,6 +94,51 @@ namespace LocalManagement.ViewModels.MyAdd
             // When saving fails, the displayed rating reverts to the value still held in ResInfo.
             if (!await DoSetStar(ResInfo, Stars))
                 Stars = ResInfo.Stars;
+        }
+
+        private sealed class ResourceDropHandler
+        {
+            public RightMenuViewModel Owner;
+            public string SourcePath;
+            public string DataTypeName;
+            public string TargetPath;
+
+            /// <summary>
+            /// 在线资源：资源目录下第一个该数据类型的文件
+            /// </summary>
+            internal string GetFirstDataTypeFile()
+            {
+                return KuCommonLibrary.PathUtil.GetResPaths(Owner.DataType, new[] { DataTypeName }).FirstOrDefault();
+            }
+
+            /// <summary>
+            /// 本地资源：资源目录下该数据类型的文件（路径 → 文件名）
+            /// </summary>
+            internal Dictionary<string, string> GetDataTypeFiles()
+            {
+                return ResDragDropUtil.GetDataTypeFiles(Owner.ResInfo, DataTypeName);
+            }
+
+            /// <summary>
+            /// 用所选版本的 3ds Max（SourcePath）打开文件 TargetPath，同详情页的打开方式
+            /// </summary>
+            internal void CopyResource()
+            {
+                Process.Start(SourcePath, TargetPath);
+            }
+        }
+
+        private sealed class ModelNameResolver
+        {
+            public List<CommonModel> Models;
+
+            /// <summary>
+            /// 所选文件中第一个存在的文件
+            /// </summary>
+            internal string GetFirstModelName()
+            {
+                return Models.Select(m => m.Data?.ToString()).FirstOrDefault(File.Exists);
+            }
         }
     }
 }

@@ -11,6 +11,7 @@ using LocalManagement.Implements;
 using LocalManagement.Models;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Utils;
+using LocalManagement.ViewModels.MyAdd.Inspiration;
 
 namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
 {
@@ -203,7 +204,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         /// </summary>
         public async void DeleteOldData()
         {
-            var result = await PelneZa.NasUtil.ConfirmMsgAsync("数据安全确认", "您确定现在立即清理备份的旧版本灵感的数据吗？(此操作不可逆，点击 是 按钮开始清理，点击 否 跳过本次数据清理)", "是", "否");
+            var result = await GlobalInfo.MsgConfirm("您确定现在立即清理备份的旧版本灵感的数据吗？(此操作不可逆，点击 是 按钮开始清理，点击 否 跳过本次数据清理)", "数据安全确认");
             // Declining leaves all state unchanged.
             if (!result) return;
             IsShowTipMsg = true;
@@ -221,18 +222,18 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         /// <param name="resList"></param>
         public static void Show(List<ThingInfo> resList)
         {
-            if (NasUtil.LiuYunKuMw == null) return;
+            if (Application.Current?.MainWindow == null) return;
             if (WindowUtil.GetWindowDataContext<SyncOldInspirationViewModel>() != null) return;
             // The dialog is not shown without a main window, while one is already open, or after
             // the user opted out.
             if (bool.TryParse(GlobalCache.GetCache<string>(CacheKey), out var isNotTip) && isNotTip) return;
             var setting = new Dictionary<string, object>
             {
-                [Constant.WinSetting.Height] = 280,
-                [Constant.WinSetting.Width] = 505,
-                [Constant.WinSetting.ResizeMode] = ResizeMode.NoResize
+                ["Height"] = 280,
+                ["Width"] = 505,
+                ["ResizeMode"] = ResizeMode.NoResize
             };
-            NasUtil.LiuYunKuMw.ShowChildWindow(new SyncOldInspirationViewModel(resList, setting), null, setting);
+            _ = Caliburn.Micro.IoC.Get<Caliburn.Micro.IWindowManager>().ShowWindowAsync(new SyncOldInspirationViewModel(resList, setting), null, setting);
         }
         #endregion
 
@@ -250,14 +251,14 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                 var arr = new List<string>();
                 arr.Add($"时间：{DateTime.Now}  消息：{msg}");
                 if (e != null) arr.Add($"{e}");
-                arr.Add(Constant.Sundry.BorderLine);
+                arr.Add(new string('-', 60));
                 File.AppendAllLines(LogPath, arr, Encoding.UTF8);
             }
             catch (Exception ee)
             {
                 // Log failures go to the general log instead of propagating, so a log write never
                 // aborts a conversion or deletion.
-                NasUtil.SaveLog(ee.Message, ee);
+                GlobalInfo.Log.Error(ee);
             }
         }
         /// <summary>
@@ -285,13 +286,13 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                 {
                     // The completion button is checked before each item; items after the break
                     // stay untouched.
-                    if (SuccessState == PelneZa.Enums.SuccessState.ClickCompleteButton) break;
+                    if (SuccessState == SuccessState.ClickCompleteButton) break;
                     var isDeleted = await new LocalManagement.Utils.DataBase.MyAddDbUtil(item.IsRelated).Db.DeleteLocalRes(item.ResDetailInfo);
                     // Files are removed only after the database record is gone, so a record that
                     // stays never loses its files.
                     if (isDeleted)
                     {
-                        LocalManagement.Utils.FileHelper.DeleteDirectory(item.ResPath, true, true);
+                        FileUtil.TryDeleteDirectory(item.ResPath, true, true);
                         SuccessCount++;
                     }
                     else
@@ -339,113 +340,48 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                     {
                         bool isOk = false;
                         {
-                            var addedInfo = await MyAddApi.GetInspirationApi().AddNewInspirationAsync(new InspirationAddInfo()
+                            // The old item goes into the new library the way a new inspiration is
+                            // added: its pictures are uploaded and the entry is created
+                            // (AddInspirationViewModel.AddInspiration, through IInspirationApi).
+                            var insInfo = new InspirationAddInfo()
                             {
                                 name = item.ResDetailInfo.ResName,
                                 tags = item.ResDetailInfo.KeyWords
-                            });
-                            if (!addedInfo.IsOk)
+                            };
+                            if (!string.IsNullOrEmpty(item.ResDetailInfo.InspirationLinks)) // 如果存在链接，就添加链接
+                            {
+                                // The entry keeps one source link, the first usable one.
+                                insInfo.from_url = InspirationImageInfo.TryGetObjectList(item.ResDetailInfo.InspirationLinks)?
+                                    .Where(t => !string.IsNullOrEmpty(t.WebUrl)).Select(t => t.WebUrl).FirstOrDefault();
+                            }
+                            var pictures = (item.ImageList ?? new List<LocalResImg>())
+                                .Select(t => ResUtil.GetFullPath(item.ResPath, t.ImageRelativePath))
+                                .Where(File.Exists).ToArray();
+                            var addedInfo = await AddInspirationViewModel.AddInspiration(insInfo, pictures);
+                            if (!addedInfo.Item1)
                             {
                                 failedCount++;
-                                TipMsg = $"转换失败，错误原因：{addedInfo.ErrorMsg}";
+                                TipMsg = $"转换失败，错误原因：{addedInfo.Item2}";
                                 // continue leaves through the finally block, so the progress text
                                 // still updates for this failed item.
                                 continue;
                             }
-                            // 如果都成功了，就把原来的数据修改了
-                            item.ResDetailInfo.ResClassifyId = LocalDataManager.ReadClassify(addedInfo.Value).FirstOrDefault()?.Id ?? -1; // 获取备份分类里面的第一个
-
-                            if (!string.IsNullOrEmpty(item.ResDetailInfo.InspirationLinks)) // 如果存在链接，就添加链接
-                            {
-                                string[] links = InspirationImageInfo.GetObject(item.ResDetailInfo.InspirationLinks).Where(t => !string.IsNullOrEmpty(t.WebUrl)).Select(t => t.WebUrl).ToArray();
-                                if (links.Length > 0)
-                                {
-                                    var refAdd = await MyAddApi.GetInspirationApi().AddLinkWebsAsync(addedInfo.Value, InspirationLinkType.OtherWebsite, links);
-                                }
-                                // Cleared whenever it was non-empty, even if no usable URL was
-                                // found. A non-null newObj below overwrites it again.
-                                item.ResDetailInfo.InspirationLinks = "";
-                            }
+                            // 如果都成功了，就把原来的数据修改了: the old record is marked as moved,
+                            // so the next check no longer offers it.
                             item.ResDetailInfo.OperateType = (int)Enums.LocalResOperateType.Delete;
-
-                            {// 接下来要修改文件命名和文件夹：
-                                var localObj = item.ResDetailInfo;
-                                // A missing Value throws here, and the per-item catch counts the
-                                // item as failed.
-                                var newObj = (await MyAddApi.GetInspirationApi().GetInspirationListAsync(new InspirationFilter()
-                                {
-                                    id = addedInfo.Value
-                                })).Value.List.FirstOrDefault();
-
-                                // When the new record is not found, the local name, tags and links
-                                // are kept.
-                                if (newObj != null)
-                                {
-                                    // 删除空格避免Windows路径出问题
-                                    localObj.ResName = newObj.Name.Replace(" ", "");
-                                    localObj.KeyWords = newObj.Tags;
-                                    localObj.InspirationLinks = newObj.InspirationLinks;
-                                    localObj.VideoThumbnails = newObj.VideoThumbnails;
-                                }
-
-                                // ResPath becomes its parent folder, e.g. D:\Lib\Old\Item1 becomes
-                                // D:\Lib\Old, before the directory lookups and the move.
-                                item.ResPath = Path.GetDirectoryName(item.ResPath);
-                                SaveLog("偶发性检查：" + item.ResPath);
-                                item.IsRelated = true;
-                                isOk = true;
-                            }
+                            isOk = !(await LocalManagement.Utils.DataBase.MyAddDbUtil.ModifyRes(item)).Any();
                         }
 
                         if (isOk)
                         {
-                            // Checked only after the online record was created and the local
-                            // fields were changed, so breaking here leaves this item's files where
-                            // they were.
-                            if (SuccessState == PelneZa.Enums.SuccessState.ClickCompleteButton)
+                            SuccessCount++;
+                            SaveLog($"灵感（ID={item.Id}）已转换到新版本。");
+                            // Checked after each converted item, so the user can stop between
+                            // items.
+                            if (SuccessState == SuccessState.ClickCompleteButton)
                             {
                                 SaveLog("用户点击不转换，已结束。");
                                 break;
-                            }
-
-                            await NasUtil.ExecuteTaskWaitTime(new TimeSpan(0, 0, 0, 10), MyAddApi.GetInspirationApi().GetInspirationListAsync(new InspirationFilter() { id = addedInfo.Value, }));
-
-                            {// 移动数据文件之前检查数据是否完整
-                                var endDataPath = LocalManagement.Utils.FileHelper.GetRealRelationPath(Constant.SysDirPathRule.DataDirName, item.ResPath);
-                                var endLocalParentDirPaths = new List<LocalDirInfo>();
-                                if (Directory.Exists(endDataPath))
-                                {
-                                    // Only the last folder name is passed, not the full path.
-                                    endLocalParentDirPaths.AddRange(LocalDataManager.ReadParentDirTree(Path.GetFileName(endDataPath)));
-                                }
-
-                                var endCollectPath = LocalManagement.Utils.FileHelper.GetRealRelationPath(Constant.SysDirPathRule.CollectionDirName, item.ResPath);
-                                var endLocalSubDirPaths = new List<LocalDirInfo>();
-                                if (Directory.Exists(endCollectPath))
-                                {
-                                    endLocalSubDirPaths.AddRange(LocalDataManager.ReadParentDirTree(Path.GetFileName(endCollectPath)));
-                                }
-
-                                // Parent ids and sub ids are each joined by "&" and separated by
-                                // "|". For example, parents 3 and 7 and sub 12 give "3&7|12", and
-                                // when neither directory exists the result is "|".
-                                item.ResDetailInfo.IntroductionU = string.Join("&", endLocalParentDirPaths.Select(t => t.Id))
-                                    + "|" + string.Join("&", endLocalSubDirPaths.Select(t => t.Id));
-                            }
-
-                            {// 之后才移动数据文件
-                                // A failed move is only logged and is not counted in failedCount.
-                                var mvResult = await (await MyAddApi.GetInspirationApi().ChangeResPathAsync(addedInfo.Value, item.ResPath)).UnWrapAsync();
-                                if (!mvResult.IsOk)
-                                {
-                                    // The new record may not be found, which leaves NewId blank in
-                                    // the log.
-                                    SaveLog($"加载中... 灵感（ID={item.Id}，NewId={(await LocalDataManager.WaitGetNewInspirationAsync(item.Id))?.Id}）触发移动文件出错！");
-                                }
-                                else
-                                {
-                                    SaveLog($"加载中... 灵感（ID={item.Id}，NewId={(await LocalDataManager.WaitGetNewInspirationAsync(item.Id))?.Id}）移动文件成功！");
-                                }
                             }
                         }
                         else
@@ -473,7 +409,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                 {
                     // The user is pointed to the root path for manual migration when any item
                     // failed.
-                    TipMsg = "以下内容的转换过程中遇到问题，您可以手动迁移数据到新版本中：" + Environment.NewLine + $"路径：{NasUtil.AppSetting.NasRootPath}";
+                    TipMsg = "以下内容的转换过程中遇到问题，您可以手动迁移数据到新版本中：" + Environment.NewLine + $"路径：{GlobalCache.NasRootPath}";
                 }
                 IsFinishConvert = true;
             }
