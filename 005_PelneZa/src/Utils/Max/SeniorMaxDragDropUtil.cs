@@ -27,9 +27,7 @@ namespace PelneZa.Utils.Max
             using (StreamReader sr = new StreamReader(maxScriptFile))
             {
                 string line;
-                // Reading stops at the first empty line as well as at end of file, so script lines
-                // after a blank line are never sent.
-                while (!string.IsNullOrEmpty(line = sr.ReadLine()))
+                while ((line = sr.ReadLine()) != null)
                 {
                     lstMS.Add(line);
                 }
@@ -38,12 +36,12 @@ namespace PelneZa.Utils.Max
             IntPtr hMScriptListener = new IntPtr(0);
             try
             {
-                // The listener control is picked by its handle's decimal text ending in "1176";
-                // the first match stops enumeration. If none matches, the handle stays zero and
+                // The listener control is picked by its control id 1176; the first match stops
+                // enumeration. If none matches, the handle stays zero and
                 // the messages below go to a zero handle.
                 EnumChildWindows((int)maxHandle, (h, p) =>
                 {
-                    if (h.ToString().EndsWith("1176"))
+                    if (GetDlgCtrlID(h) == 1176)
                     {
                         hMScriptListener = h;
                         return false;
@@ -78,7 +76,7 @@ namespace PelneZa.Utils.Max
             {
                 EnumChildWindows((int)maxHandle, (h, p) =>
                 {
-                    if (h.ToString().EndsWith("1176"))
+                    if (GetDlgCtrlID(h) == 1176)
                     {
                         hMScriptListener = h;
                         return false;

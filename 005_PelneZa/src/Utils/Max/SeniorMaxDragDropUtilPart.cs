@@ -7,5 +7,8 @@ namespace PelneZa.Utils.Max
     {
         [DllImport("User32.dll")]
         private static extern bool EnumChildWindows(int hWndParent, EnumWindowsProc lpEnumFunc, IntPtr lParam);
+
+        [DllImport("User32.dll")]
+        private static extern int GetDlgCtrlID(IntPtr hWnd);
     }
 }

@@ -306,7 +306,7 @@ namespace LocalManagement.ViewModels.V2
             foreach (var item in Items)
             {
                 // Only tabs that have been built are updated. Unbuilt tabs receive the advert in
-                // BuildContentViewModels. The Recommend tab keeps its list in InsImageListContent.
+                // BuildContentViewModels. The Inspiration tab keeps its list in InsImageListContent.
                 if (item.GetImageListContent() != null)
                 {
                     switch (item.DataType)
@@ -330,7 +330,7 @@ namespace LocalManagement.ViewModels.V2
         /// </summary>
         public async void RefreshCloudSpaceInfo()
         {
-            // A null result leaves every panel unchanged. Only built non-Recommend tabs have
+            // A null result leaves every panel unchanged. Only built non-Inspiration tabs have
             // DynamicContent, and only those whose panel currently holds a cloud disk view are
             // updated.
             var result = await LocalManagement.ViewModels.V2.Root.DynamicContent.CloudDiskViewModel.GetCloudSpaceInfoAsync();
