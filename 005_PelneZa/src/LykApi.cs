@@ -29,6 +29,14 @@ namespace PelneZa
 
         public static SqlliteDB GetSqlLiteDBApi()
         {
+            // Nothing else opens the local resource database: it is opened, and its tables made, on first use.
+            if (SqlliteDB.Instance == null)
+            {
+                System.IO.Directory.CreateDirectory(GlobalInfo.DataPath);
+                var db = new EnterpriseSqlDB { dbPath = System.IO.Path.Combine(GlobalInfo.DataPath, "LLRes.db") };
+                db.InitTable().Wait();
+                SqlliteDB.Instance = db;
+            }
             return SqlliteDB.Instance;
         }
 

@@ -19,5 +19,16 @@ namespace PelneZa.Tests
             }
             Assert.IsType<PersonPageApi>(LykApi.GetHomePageApi());
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task TheLocalResourceDatabaseIsOpenedOnFirstUseAndKeepsRecords()
+        {
+            GlobalInfo.ProgramStartupInfo = new PelneZa.Models.ProgramStartupInfo { CacheBasePath = System.IO.Path.GetTempPath() };
+            var db = LykApi.GetSqlLiteDBApi();
+            Assert.Same(db, LykApi.GetSqlLiteDBApi());
+            var name = "res-" + System.Guid.NewGuid().ToString("N");
+            await db.AddRess(new System.Collections.Generic.List<PelneZa.Models.DataBase.LLRes> { new PelneZa.Models.DataBase.LLRes { ResName = name } });
+            Assert.Contains(await db.GetRes(0), r => r.ResName == name);
+        }
     }
 }

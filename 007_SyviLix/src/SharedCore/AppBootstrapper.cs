@@ -42,6 +42,8 @@ namespace SyviLix.SharedCore
             GlobalInfo.Aggregator = Covenant.GetInstance<IEventAggregator>();
             GlobalInfo.WindowManager = Covenant.GetInstance<IWindowManager>();
             GlobalInfo.Tip = TipService.Instance;
+            // GlobalInfo.DataPath and the other cache paths are read under the program's folder.
+            GlobalInfo.ProgramStartupInfo = new PelneZa.Models.ProgramStartupInfo { CacheBasePath = AppDomain.CurrentDomain.BaseDirectory };
 
             GlobalInfo.Log.Info("程序视图管理器创建完成");
         }
