@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
+using FirstPage.Tests;
 using OnlineManagement;
 using PelneZa;
 using PelneZa.Models;
