@@ -22,50 +22,6 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
          await LoadViewDataAsync();
     }
 
-    private async void DeleteNode()
-    {
-      if (!TryGetSelectedNode(out var selectedNode)) return;
-      if (selectedNode.IsDefaultNode)
-      {
-        ShowMessage($@"{selectedNode.Name}为默认分类，不能删除！");
-        return;
-      }
-
-      if (!PermissionUtil.IsCanOperate(DataType, OperateType.Delete, true))
-      {
-        return;
-      }
-
-      // Only a category with zero content may be deleted.
-      if (selectedNode.Count > 0)
-      {
-        ShowMessage($@"删除失败，【{selectedNode.Name}】的内容数量未清空！");
-        return;
-      }
-
-      // The tree changes only after the server confirms the delete; on failure the node stays.
-      if (await MyAddApi.GetMyAddApi().DeleteClassifyAsync(Convert.ToInt32(selectedNode.Id)))
-      {
-        if (selectedNode.IsSelected)
-          selectedNode.IsSelected = false;
-        // Root categories live in Items and nested ones in their parent's Children, so removal
-        // must target the right collection.
-        if (selectedNode.Parent != null)
-        {
-          //删除树项
-          selectedNode.Parent.Children.Remove(selectedNode);
-        }
-        else
-        {
-          Items.Remove(selectedNode);
-        }
-      }
-      else
-      {
-        ShowMessage(@"删除分类失败,请检查网络或联系管理员！");
-      }
-    }
-
          /// <summary>
       /// 删除分类下的图片
       /// </summary>

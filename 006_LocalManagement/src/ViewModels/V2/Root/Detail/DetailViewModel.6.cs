@@ -123,26 +123,6 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
             });
         }
 
-        public static async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
-        {
-            // The detail is cached on resInfo, so the service is called only while PanoramaDetail
-            // is null. A failed call is logged and leaves it null, so null is returned and the
-            // next call asks again.
-            if (resInfo.PanoramaDetail is null)
-            {
-                var result = await PanoramaApi.GetPanoramaDetailAsync(resInfo.PanoramaUploadId);
-                if (result.IsOk)
-                {
-                    resInfo.PanoramaDetail = result.data;
-                }
-                else
-                {
-                    LogUtil.Logger.Error($"异常:{result.msg}");
-                }
-            }
-            return resInfo.PanoramaDetail;
-        }
-
         public async void Refresh()
         {
             GlobalCache.RecordUserBehavior(BehaviorUid.DetailInfo1);
