@@ -1,3 +1,4 @@
+using Panorama.Tests;
 using PelneZa;
 using SyviLix.ViewModels;
 using System;
@@ -10,7 +11,7 @@ namespace SyviLix.Tests
     public class AnnouncementViewModelTests
     {
         // LoadAnnouncement is what the view's Loaded runs; it is async void, so wait for its result.
-        static async Task<AnnouncementViewModel> Load(AccountServer server)
+        static async Task<AnnouncementViewModel> Load(BackstageServer server)
         {
             ApiAddress.Main = server.Address;
             var vm = new AnnouncementViewModel();
@@ -24,7 +25,7 @@ namespace SyviLix.Tests
         [Fact]
         public async Task AnnouncementIsTheTopTextAd()
         {
-            using (var server = new AccountServer("{\"status\":1,\"data\":{\"ad_id\":7,\"ad_link\":\"http://127.0.0.1/a\",\"link_type\":1,\"activity_id\":9}}"))
+            using (var server = new BackstageServer("{\"status\":1,\"data\":{\"ad_id\":7,\"ad_link\":\"http://127.0.0.1/a\",\"link_type\":1,\"activity_id\":9}}"))
             {
                 var vm = await Load(server);
                 Assert.Equal("/Ad/Text/Top", server.Path);
@@ -36,7 +37,7 @@ namespace SyviLix.Tests
         [Fact]
         public async Task UnsuccessfulReplyLeavesNoAnnouncement()
         {
-            using (var server = new AccountServer("{\"status\":0,\"msg\":\"none\",\"data\":{\"ad_id\":7}}"))
+            using (var server = new BackstageServer("{\"status\":0,\"msg\":\"none\",\"data\":{\"ad_id\":7}}"))
             {
                 var vm = await Load(server);
                 Assert.Equal("/Ad/Text/Top", server.Path);

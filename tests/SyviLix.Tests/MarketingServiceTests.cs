@@ -1,3 +1,4 @@
+using Panorama.Tests;
 using Caliburn.Micro;
 using DotNetBrowser.Browser;
 using PelneZa;
@@ -33,7 +34,7 @@ namespace SyviLix.Tests
         [Fact]
         public async Task CampaignDownloadsItsVideoWritesItsDataAndOpensTheActivityPage()
         {
-            using (var server = new AccountServer("movie"))
+            using (var server = new BackstageServer("movie"))
             {
                 var pages = new OpenedPages();
                 IoC.GetInstance = (type, key) => type == typeof(IBrowserService) ? pages : null;

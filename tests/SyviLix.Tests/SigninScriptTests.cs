@@ -1,3 +1,4 @@
+using Panorama.Tests;
 using PelneZa;
 using SyviLix.Implements;
 using SyviLix.ViewModels;
@@ -14,7 +15,7 @@ namespace SyviLix.Tests
         [Fact]
         public async Task WechatCallbackInBase64SignsInThroughTheTokenSignin()
         {
-            using (var server = new AccountServer("{\"status\":1,\"token\":\"t-wx\",\"data\":{\"userId\":\"77\"}}"))
+            using (var server = new BackstageServer("{\"status\":1,\"token\":\"t-wx\",\"data\":{\"userId\":\"77\"}}"))
             {
                 ApiAddress.User = server.Address;
                 var payload = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"token\":\"riddler\"}"));

@@ -1,3 +1,4 @@
+using Panorama.Tests;
 using PelneZa;
 using SyviLix.Implements;
 using System;
@@ -25,7 +26,7 @@ namespace SyviLix.Tests
         [Fact]
         public async Task SigninTakesTheSignedInUserAndToken()
         {
-            using (var server = new AccountServer("{\"status\":1,\"token\":\"t-42\",\"data\":{\"userId\":\"42\"}}"))
+            using (var server = new BackstageServer("{\"status\":1,\"token\":\"t-42\",\"data\":{\"userId\":\"42\"}}"))
             {
                 ApiAddress.User = server.Address;
                 var code = await new SigninService().Signin("13800000000", "secret");
@@ -42,7 +43,7 @@ namespace SyviLix.Tests
         [Fact]
         public async Task UidSigninSendsTheDoubleHashedPasswordAndReturnsTheServerCode()
         {
-            using (var server = new AccountServer("{\"status\":4,\"msg\":\"wrong\"}"))
+            using (var server = new BackstageServer("{\"status\":4,\"msg\":\"wrong\"}"))
             {
                 ApiAddress.User = server.Address;
                 var service = new SigninService();
