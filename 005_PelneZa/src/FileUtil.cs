@@ -21,6 +21,25 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 下载 url 到 localPath（目录不存在时创建），失败时记日志并返回 false
+        /// </summary>
+        public static bool DownloadFile(string url, string localPath)
+        {
+            try
+            {
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(localPath)));
+                using (var client = new System.Net.WebClient())
+                    client.DownloadFile(url, localPath);
+                return true;
+            }
+            catch (System.Exception e)
+            {
+                GlobalInfo.Log.Warn("下载文件失败：" + url, e);
+                return false;
+            }
+        }
+
+        /// <summary>
         /// 删除文件；force 时先去掉只读属性；ignoreError 时出错只记日志，返回是否已删除
         /// </summary>
         public static bool TryDeleteFile(string file, bool force, bool ignoreError)

@@ -26,5 +26,18 @@ namespace PelneZa
             var description = field?.GetCustomAttribute<DescriptionAttribute>();
             return description?.Description ?? language.ToString();
         }
+
+        /// <summary>
+        /// 按键取界面文字（Languages/Resource）
+        /// </summary>
+        public static string Get(string key)
+        {
+            return Languages.Resource.ResourceManager.GetString(key, Languages.Resource.Culture);
+        }
+
+        /// <summary>
+        /// 文字在当前语言下的译文，没有时为原文
+        /// </summary>
+        public static string GetTranslate(this System.Windows.Application application, string text) => LanguageManager.GetValue(text);
     }
 }

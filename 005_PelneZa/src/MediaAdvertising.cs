@@ -101,6 +101,21 @@ namespace PelneZa
             }
         }
         /// <summary>
+        /// 所在横幅
+        /// </summary>
+        public MediaAdvertisingBanner Banner { get; set; }
+
+        /// <summary>
+        /// 关联的活动ID
+        /// </summary>
+        public int ActivityId { get; set; }
+
+        /// <summary>
+        /// 广告类型
+        /// </summary>
+        public Enums.MediaAdvertisingType MediaAdvertisingType { get; set; }
+
+        /// <summary>
         /// The public parameterless constructor lets Newtonsoft.Json create instances during
         /// deserialisation.
         /// </summary>

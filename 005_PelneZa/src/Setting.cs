@@ -16,6 +16,17 @@ namespace PelneZa
         /// 账户数据
         /// </summary>
         public static AccountData AccountData { get; } = new AccountData();
+
+        /// <summary>
+        /// 配置文件中的键
+        /// </summary>
+        public static class Constant
+        {
+            /// <summary>
+            /// 已安装插件的版本
+            /// </summary>
+            public const string SysPlugins = "SysPlugins";
+        }
     }
 
     /// <summary>

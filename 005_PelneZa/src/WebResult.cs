@@ -45,6 +45,8 @@ namespace PelneZa
         [JsonIgnore]
         public bool success => IsOk;
         [JsonIgnore]
+        public bool Success => IsOk;
+        [JsonIgnore]
         public int Status { get => status; set => status = value; }
         [JsonIgnore]
         public int Code { get => status; set => status = value; }

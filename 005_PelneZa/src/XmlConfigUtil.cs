@@ -27,6 +27,36 @@ namespace PelneZa
 		}
 
 		/// <summary>
+		/// 程序的配置文件（<see cref="GlobalInfo.LYKConfigPath"/>，未设置时为程序目录下的 config.xml）
+		/// </summary>
+		public XmlConfigUtil() : this(GlobalInfo.LYKConfigPath ?? System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config.xml"), null)
+		{
+		}
+
+		/// <summary>
+		/// 读取根元素下名为 key 的子元素（XML 序列化的 T），没有时为 new T()
+		/// </summary>
+		public T LoadConfig<T>(string key) where T : new()
+		{
+			var element = GetElement(key);
+			if (element == null)
+				return new T();
+			using (var reader = element.CreateReader())
+				return (T)new System.Xml.Serialization.XmlSerializer(typeof(T), new System.Xml.Serialization.XmlRootAttribute(key)).Deserialize(reader);
+		}
+
+		/// <summary>
+		/// 把 value 以 XML 序列化后存为根元素下名为 key 的子元素
+		/// </summary>
+		public void SaveConfig(string key, object value)
+		{
+			var document = new XDocument();
+			using (var writer = document.CreateWriter())
+				new System.Xml.Serialization.XmlSerializer(value.GetType(), new System.Xml.Serialization.XmlRootAttribute(key)).Serialize(writer, value);
+			SetElement(document.Root);
+		}
+
+		/// <summary>
 		/// 打开配置文件
 		/// </summary>
 		public static XmlConfigUtil Open(string configFile) => new XmlConfigUtil(configFile, null);

@@ -62,6 +62,8 @@ namespace SyviLix.Enums
         /// <summary>
         /// 消息
         /// </summary>
-        LykTip = 12
+        LykTip = 12,
+
+        Feedback = 13
     }
 }

@@ -17,7 +17,7 @@ namespace SyviLix.Implements
         /// </summary>
         List<PluginData> PrepPluginVersions { get; set; }
 
-        List<AppType> Plugins { get; set; }
+        List<PluginInfo> Plugins { get; set; }
 
         XmlConfigUtil Config { get; set; }
 
@@ -30,7 +30,7 @@ namespace SyviLix.Implements
         /// <summary>
         /// 检测所有插件更新
         /// </summary>
-        Task<bool> CheckUpdateForPlugin(AppType app);
+        Task<bool> CheckUpdateForPlugin(PluginInfo app);
 
         /// <summary>
         /// 更新框架

@@ -4,7 +4,7 @@ using PelneZa;
 using PelneZa.ApiService;
 using PelneZa.Helpers;
 using PelneZa.Models.Api;
-using PelneZa.Setting;
+using static PelneZa.Setting;
 using PelneZa.Utils;
 using Newtonsoft.Json;
 using System;
@@ -22,13 +22,13 @@ namespace SyviLix.Implements
     {
         private bool Downoading { get; set; }
         public List<PluginData> PrepPluginVersions { get; set; }
-        public List<AppType> Plugins { get; set; }
+        public List<PluginInfo> Plugins { get; set; }
         public XmlConfigUtil Config { get; set; }
 
         public UpgradeService()
         {
             this.Config = new XmlConfigUtil();
-            this.Plugins = this.Config.LoadConfig<List<AppType>>(Constant.SysPlugins);
+            this.Plugins = this.Config.LoadConfig<List<PluginInfo>>(Constant.SysPlugins);
             this.Downoading = false;
         }
 
@@ -39,14 +39,14 @@ namespace SyviLix.Implements
             this.DownloadAndInstall(GetFrameworkDataFromApi(), false);
         }
 
-        public async Task<bool> CheckUpdateForPlugin(AppType app)
+        public async Task<bool> CheckUpdateForPlugin(PluginInfo app)
         {
             PluginData _plugin = await GetPluginDataFromApi(app); //从api获取插件
 
             if (this.Plugins.Count == 0)
             {
                 // 更新 
-                app.Version = _plugin.Version;
+                app.Version = _plugin.version_name;
                 app.AutoUpgrade = true;  // 默认升级
                 app.DelOldVersion = true; // 默认删除老版本
                 this.Plugins.Add(app);
@@ -194,18 +194,18 @@ namespace SyviLix.Implements
         {
             // 遍历 判断
             var app = this.Plugins.Find(p => p.AppId == Convert.ToInt32(result.AppId));
-            if (app.Version != result.Version)
+            if (app.Version != result.version_name)
             {
                 // 版本不等 更新
                 NewVersionViewModel _vm = new NewVersionViewModel(); // 新版弹框
-                var confirmed = await _vm.ShowMessageAsync("新版本可用", "版本号" + result.Version + "可用，您想现在就安装吗？", "", "更新");
+                var confirmed = await _vm.ShowMessageAsync("新版本可用", "版本号" + result.version_name + "可用，您想现在就安装吗？", "", "更新");
                 if (confirmed == true)
                 {
                     // 同意升级了
                     this.DownloadAndInstall(result.Updater.FrameworkData, false);
 
                     // 更新缓存
-                    app.Version = result.Version;
+                    app.Version = result.version_name;
                     app.AutoUpgrade = true;  // 默认升级
                     app.DelOldVersion = true; // 默认删除老版本
                     this.SaveVersionsData();
@@ -228,12 +228,12 @@ namespace SyviLix.Implements
             if ("exit".Equals(data))
             {
                 // 直接退出
-                App.ActivityManager.MainWindowViewModel.Exit();
+                App.ActivityManager.MainWindowViewModel.TryCloseAsync();
             }
             else if ("force".Equals(data))
             {
                 // 强制升级
-                FrameworkData fdata = JsonConvert.DeserializeObject<FrameworkData>(data);
+                FrameworkData fdata = GetFrameworkDataFromApi();
                 this.DownloadAndInstall(fdata, true);
             }
         }
@@ -272,9 +272,9 @@ namespace SyviLix.Implements
                 ApiPluginService _service = new ApiPluginService(_client);
                 Result result = _service.UpdatePlugin(plugin.Key);
                 // 通知插件更新版本
-                if (result.IsSuccess)
+                if (result.IsOk)
                 {
-                    plugin.Version = pdata.Version;
+                    plugin.Version = pdata.version_name;
                     // 保存缓存
                     Config.SaveConfig(PelneZa.Setting.Constant.SysPlugins, Plugins);
                 }
@@ -284,9 +284,9 @@ namespace SyviLix.Implements
         // 插件升级结果通知
         public void UpgradedForPlugin(int versionid)
         {
-            var data = this.PrepPluginVersions.Find(p => p.UpdatedVersionId == versionid);
+            var data = this.PrepPluginVersions.Find(p => p.version_id == versionid);
             if (data == null) return;
-            var plugin = App.ActivityManager.Plugins.Find(p => p.ValueID == Convert.ToInt32(data.AppId));
+            var plugin = App.ActivityManager.Plugins.Find(p => p.AppId == Convert.ToInt32(data.AppId));
             if (plugin != null)
             {
                 WafClient _client = new WafClient();
@@ -296,9 +296,9 @@ namespace SyviLix.Implements
         }
         public void UpgradedExceptionForPlugin(int versionid)
         {
-            var data = this.PrepPluginVersions.Find(p => p.UpdatedVersionId == versionid);
+            var data = this.PrepPluginVersions.Find(p => p.version_id == versionid);
             if (data == null) return;
-            var plugin = App.ActivityManager.Plugins.Find(p => p.ValueID == Convert.ToInt32(data.AppId));
+            var plugin = App.ActivityManager.Plugins.Find(p => p.AppId == Convert.ToInt32(data.AppId));
             if (plugin != null)
             {
                 WafClient _client = new WafClient();
@@ -318,7 +318,7 @@ namespace SyviLix.Implements
             }
             catch (Exception ex)
             {
-                Logger.Debug(ex.Message);
+                GlobalInfo.Log.Debug(ex.Message);
             }
         }
     }

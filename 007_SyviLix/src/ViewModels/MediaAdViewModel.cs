@@ -1,8 +1,6 @@
 using Caliburn.Micro;
-using SyviLix.Services.ContentServer;
-using SyviLix.Services.Navigation;
-using SyviLix.ViewModels.Pages;
 using PelneZa;
+using PelneZa.Enums;
 using System;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -39,11 +37,11 @@ namespace SyviLix.ViewModels
         public async void Loaded()
         {
             // On failure ad keeps its previous value; while it is null, a click only goes home.
-            var result = await GlobalComponents.WebHelper.RequestJsonAsync<WebResult<MediaAdvertising>>(new WebAccessRequest("app/banner/current"));
+            var result = await GlobalInfo.Web.GetAsync<WebResult<MediaAdvertising>>("app/banner/current", null);
 
-            if (result.IsSuccessful)
+            if (result.IsOk)
             {
-                ad = result.Target;
+                ad = result.Data;
             }
         }
 
@@ -53,26 +51,26 @@ namespace SyviLix.ViewModels
             // below.
             if (ad is null)
             {
-                GlobalComponents.PageNavigation.Jump(Caches.Globals.GlobalConfig.IndexSwitchView.Home);
+                GlobalInfo.Service.Invoke("【MENU】SCREEN", AppType.HomePage);
                 Display = false;
                 return;
             }
 
             // The banner detail request must succeed before the activity is fetched; any failed
             // step goes home and hides the banner.
-            var ret = await GlobalComponents.WebHelper.GetAsync(new WebAccessRequest($"app/banner/{ad.Banner.Id}?detail"));
+            var ret = (await GlobalInfo.Web.GetAsync<WebResult>($"app/banner/{ad.Banner.Id}?detail", null))?.IsOk == true;
             if (ret)
             {
-                var webres = await GlobalComponents.WebHelper.RequestJsonAsync<WebResult<Activity>>(new WebAccessRequest($"app/activities/{ad.ActivityId}"));
-                if (webres.IsSuccessful)
+                var webres = await GlobalInfo.Web.GetAsync<WebResult<Activity>>($"app/activities/{ad.ActivityId}", null);
+                if (webres.IsOk)
                 {
                     // For activity ads only a released right button navigates, and a pressed one
                     // does nothing; other ad types go home on a pressed right button.
-                    if (ad.MediaAdvertisingType == SyviLix.Enums.MediaAdvertisingType.活动)
+                    if (ad.MediaAdvertisingType == MediaAdvertisingType.活动)
                     {
                         if (args.RightButton == System.Windows.Input.MouseButtonState.Released)
                         {
-                            GlobalComponents.PageNavigation.Jump(Caches.Globals.GlobalConfig.IndexSwitchView.Activity, ViewModelParameters.Create(nameof(ActivityDetailViewModel.Activity), webres.Target));
+                            IoC.Get<IBrowserService>().OpenWithSignin(webres.Data.WebUrl);
                             // Clearing ad sends any later click down the go-home path; Cancel then
                             // signals the shared MediaAdvertisingTokenSource.
                             ad = null;
@@ -83,31 +81,31 @@ namespace SyviLix.ViewModels
                     {
                         if (args.RightButton == System.Windows.Input.MouseButtonState.Released)
                         {
-                            GlobalComponents.PageNavigation.Jump(Caches.Globals.GlobalConfig.IndexSwitchView.Activity, ViewModelParameters.Create(nameof(ActivityDetailViewModel.Activity), webres.Target));
+                            IoC.Get<IBrowserService>().OpenWithSignin(webres.Data.WebUrl);
                             ad = null;
                             GlobalComponents.MediaAdvertisingTokenSource.Cancel();
                         }
                         else if (args.RightButton == MouseButtonState.Pressed)
                         {
-                            GlobalComponents.PageNavigation.Jump(Caches.Globals.GlobalConfig.IndexSwitchView.Home);
+                            GlobalInfo.Service.Invoke("【MENU】SCREEN", AppType.HomePage);
                             Display = false;
                         }
                     }
                 }
                 else
                 {
-                    GlobalComponents.PageNavigation.Jump(Caches.Globals.GlobalConfig.IndexSwitchView.Home);
+                    GlobalInfo.Service.Invoke("【MENU】SCREEN", AppType.HomePage);
                     Display = false;
                 }
             }
             else
             {
-                GlobalComponents.PageNavigation.Jump(Caches.Globals.GlobalConfig.IndexSwitchView.Home);
+                GlobalInfo.Service.Invoke("【MENU】SCREEN", AppType.HomePage);
                 Display = false;
             }
 
             // Reached on every path except the null-ad return.
-            GlobalComponents.Logger.Debug("广告点击");
+            GlobalInfo.Log.Debug("广告点击");
         }
     }
 }

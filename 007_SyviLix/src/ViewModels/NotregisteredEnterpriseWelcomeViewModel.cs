@@ -1,16 +1,12 @@
+using System.Linq;
 using System.Windows;
 using Caliburn.Micro;
+using SyviLix.Implements;
+using SyviLix.Views;
 using SyviLix.Views.Container;
-using SyviLix.Views.Header;
-using SyviLix.Views.Login;
 using SyviLix.Views.User;
 using PelneZa;
-using PelneZa.Forms;
 using PelneZa.Properties;
-using PelneZa.Services;
-using PelneZa.ShopCart;
-using PelneZa.Sys;
-using PelneZa.View.Login;
 
 namespace SyviLix.ViewModels
 {
@@ -22,7 +18,7 @@ namespace SyviLix.ViewModels
 		/// </summary>
 		public void HomePage()
 		{
-			HeaderViewModel.Instance.HomePage(null);
+			GlobalInfo.Service.Invoke("【MENU】SCREEN", AppType.HomePage);
 
 			if (!(GoodsDecorator.Instance != null && GoodsDecorator.Instance.IsVisible))
 			{
@@ -42,7 +38,7 @@ namespace SyviLix.ViewModels
 										{
 											if (!(RegisterdEnterpriseApplyViewModel.Instance != null))
 											{
-												LoginViewModel.Instance.TryClose();
+												Application.Current.Windows.OfType<SigninView>().FirstOrDefault()?.Close();
 											}
 											else
 											{
@@ -94,22 +90,22 @@ namespace SyviLix.ViewModels
 		public void Registered()
 		{
 			// Sets the login type to 2 just before reading it back, so the switch picks the
-			// enterprise branch when 2 is LoginType.EnterpriseLogin.
+			// enterprise branch when 2 is LoginType.UNIFIED_LOGIN.
 			Application.Current.Properties.Regenerate((int)StringToken.ApplicationSettings_RegLoad, 1);
 			Application.Current.Properties.Regenerate((int)StringToken.Login_Type, 2);
 
 			switch ((LoginType)Application.Current.Properties.ReduceTo((int)StringToken.Login_Type))
 			{
-				case LoginType.UserLogin:
-					LoginViewModel.Instance.ShowUserLogin();
+				case LoginType.PERSONAL:
+					IoC.Get<ISigninService>().ChangedSigninMode(true);
 					break;
-				case LoginType.EnterpriseLogin:
-					LoginViewModel.Instance.ShowEnterpriseLogin();
+				case LoginType.UNIFIED_LOGIN:
+					IoC.Get<ISigninService>().ChangedSigninMode(false);
 					break;
 			}
 
 			// The login view is hosted after the matching login form is chosen.
-			Application.Current.LoadHwndHost(new LoginView(), StringToken.LoginView);
+			IoC.Get<ISigninService>().LoginView();
 		}
 	}
 }

@@ -24,5 +24,23 @@ namespace PelneZa.Models.Api
         public int main_app_version_id { get; set; }
         [XmlAttribute]
         public string main_app_version_name { get; set; }
+
+        /// <summary>
+        /// 插件应用编号
+        /// </summary>
+        [XmlIgnore]
+        public string AppId { get; set; }
+
+        /// <summary>
+        /// 为 "force" 时强制升级
+        /// </summary>
+        [XmlIgnore]
+        public string ForceUpdate { get; set; }
+
+        /// <summary>
+        /// 升级包
+        /// </summary>
+        [XmlIgnore]
+        public Updater Updater { get; set; }
     }
 }

@@ -2,7 +2,6 @@ using SyviLix.Controls;
 using SyviLix.Services;
 using SyviLix.Views.Lottery;
 using PelneZa;
-using PelneZa.Data;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -103,16 +102,16 @@ namespace SyviLix.ViewModels.Lottery
             var result = await XApp.WebSend(this, "turntable/get");
             // On failure the tips are cleared, but lotteryData and the prize lists keep their
             // earlier values.
-            if (result.Code != (int)PelneZa.Type.Success)
+            if (!result.IsOk)
             {
                 Tips = null;
                 return;
             }
-            var carousel = (JsonConvert.DeserializeObject<LotteryData>(result.Body));
-            lotteryData = carousel;
-            Tips = "今日免费抽奖资格有" + carousel.Number + "次";
-            OrdinaryPrizes = new ObservableCollection<Prize>(carousel.Prize.Ordinary);
-            GuaranteedPrizes = new ObservableCollection<Prize>(carousel.Prize.Guaranteed);
+            var carousel = (JsonConvert.DeserializeObject<LotteryData>(result.Data));
+            lotteryData = LotteryData.Instance = carousel;
+            Tips = "今日免费抽奖资格有" + carousel.TodayCount + "次";
+            OrdinaryPrizes = new ObservableCollection<Prize>(carousel.Ordinarys);
+            GuaranteedPrizes = new ObservableCollection<Prize>(carousel.Guaranteeds);
         }
 
         /// <summary>
@@ -127,12 +126,12 @@ namespace SyviLix.ViewModels.Lottery
 
             // Needs Loaded to have stored lotteryData first. Keys are 0-based wheel positions and
             // values are prize ids. If an id repeats, GetAnimationsId finds its first position.
-            OrdinaryAnimations = lotteryData.Prize.Ordinary.Select((a, b) =>
+            OrdinaryAnimations = lotteryData.Ordinarys.Select((a, b) =>
             {
                 return new { Key = b, Value = a.Id };
             }).ToDictionary(a => a.Key, a => a.Value);
 
-            GuaranteedAnimations = lotteryData.Prize.Guaranteed.Select((a, b) =>
+            GuaranteedAnimations = lotteryData.Guaranteeds.Select((a, b) =>
             {
                 return new { Key = b, Value = a.Id };
             }).ToDictionary(a => a.Key, a => a.Value);
@@ -170,24 +169,24 @@ namespace SyviLix.ViewModels.Lottery
                 {
                     { "index",random }
                 });
-                if (result.Code == (Int32)PelneZa.Type.Success)
+                if (result.IsOk)
                 {
-                    var reward = XApp.GJson<LotteryReward>(result.Body);
-                    int rewardid = reward.prize_id;
-                    var Animations = (lotteryData.Type == 0) ? OrdinaryAnimations : GuaranteedAnimations;
+                    var reward = JsonConvert.DeserializeObject<LotteryReward>(result.Data);
+                    int rewardid = reward.Id;
+                    var Animations = !Guaranteed ? OrdinaryAnimations : GuaranteedAnimations;
                     // Example with Len 10: random 3 and the prize at position 4 give
                     // GetAnimationsId 5, so RandomNumber(3, 6) returns 3 slots.
                     int AnimationValue = RandomNumber(random, GetAnimationsId(Animations, rewardid) + 1);
                     // Not awaited, so the prize text appears while the wheel is still spinning.
                     ShowReward(reward);
-                    AddKeyFrameAnimation(lotteryData.Type == 0 ? OrdinaryTurntable : GuaranteedTurntable, AnimationValue, () =>
+                    AddKeyFrameAnimation(!Guaranteed ? OrdinaryTurntable : GuaranteedTurntable, AnimationValue, () =>
                     {
                             // The count is decremented locally, only after the spin completes, and
                             // is not re-read from the server.
-                            Tips = "今日免费抽奖资格有" + --lotteryData.Number + "次";
+                            Tips = "今日免费抽奖资格有" + --lotteryData.TodayCount + "次";
                             Lottering = false;
-                            Log.W("奖品索引" + random);
-                            Log.W("轮盘索引" + AnimationValue);
+                            GlobalInfo.Log.Info("奖品索引" + random);
+                            GlobalInfo.Log.Info("轮盘索引" + AnimationValue);
                     });
 
                 }
@@ -203,7 +202,7 @@ namespace SyviLix.ViewModels.Lottery
                 // The spin's completion callback runs later, so its exceptions are not caught
                 // here.
                 Lottering = false;
-                Log.E(ex);
+                GlobalInfo.Log.Error(ex);
             }
         }
 
@@ -215,17 +214,17 @@ namespace SyviLix.ViewModels.Lottery
         {
             // Only the ordinary list is searched. An id missing from it is logged and leaves
             // RewardTips unchanged.
-            var prize = lotteryData.Prize.Ordinary.Where(a => a.Id == data.prize_id).FirstOrDefault();
+            var prize = lotteryData.Ordinarys.Where(a => a.Id == data.Id).FirstOrDefault();
             if (prize == null)
             {
-                Log.E("找不到对应的奖品");
+                GlobalInfo.Log.Error("找不到对应的奖品");
                 return;
             }
-            RewardTips = prize.Name + "x" + data.prize_num;
+            RewardTips = prize.Name + "x" + data.Reward;
             await Task.Delay(1000);
             if (prize.Number != 0)
             {
-                XApp.Message(this, "有" + data.prize_num + "人中奖", MessageType.Success);
+                XApp.Message(this, "有" + data.Reward + "人中奖", MessageType.Success);
             }
         }
 

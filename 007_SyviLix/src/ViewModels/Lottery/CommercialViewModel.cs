@@ -141,7 +141,7 @@ namespace SyviLix.ViewModels.Lottery
         private async void HitAdvertising(MediaAdvertising mediaAd)
         {
             WebResult<Activity> result =
-                await AdHelper.HitScreenAdvertising(User.Instance.LastLoginUser.Token, mediaAd.Id);
+                await AdHelper.HitScreenAdvertising(GlobalInfo.UserToken, mediaAd.Id);
 
             if (result.Code == 0)
             {
@@ -152,7 +152,7 @@ namespace SyviLix.ViewModels.Lottery
                     // This compares against SecondMediaAd as it is when the response arrives, not
                     // when the request was made. Link is read only on this branch.
                     if (Equals(mediaAd, SecondMediaAd))
-                        XamlGlobal.HomepageActivity(result.Data.Link);
+                        XamlGlobal.HomepageActivity(result.Data.AdLinkUrl);
                     else XamlGlobal.Commercial();
                 });
             }

@@ -50,9 +50,9 @@ namespace SyviLix.ViewModels.Lottery
             // A draw needs TotalNum of at least Price, so equality is enough: TotalNum 10 with
             // Price 10 still draws. When short, this screen closes before the low-balance screen
             // opens.
-            if (LotteryData.Instance.Balance.TotalNum < LotteryData.Instance.Price)
+            if (LotteryData.Instance.Balance.Total < LotteryData.Instance.Price)
             {
-                TryClose();
+                TryCloseAsync();
                 XamlGlobal.Insufficient();
             }
             else
@@ -108,7 +108,7 @@ namespace SyviLix.ViewModels.Lottery
                     }
                     // Runs after every successful draw, including unlisted ids, so this screen
                     // always closes once a result arrives.
-                    TryClose();
+                    TryCloseAsync();
                 }
             }
         }

@@ -20,9 +20,9 @@ namespace SyviLix.ViewModels.Lottery
         public void OneMoreTime()
         {
             // Same rule as the win screen: a TotalNum equal to Price still allows a draw.
-            if (LotteryData.Instance.Balance.TotalNum < LotteryData.Instance.Price)
+            if (LotteryData.Instance.Balance.Total < LotteryData.Instance.Price)
             {
-                TryClose();
+                TryCloseAsync();
                 XamlGlobal.Insufficient();
             }
             else
@@ -47,7 +47,7 @@ namespace SyviLix.ViewModels.Lottery
                             XamlGlobal.FreeOne();
                             break;
                     }
-                    TryClose();
+                    TryCloseAsync();
                 }
             }
         }

@@ -28,6 +28,12 @@ namespace SyviLix.ViewModels.Lottery
         /// </summary>
         [JsonProperty("guaranteed_prize_list")]
         public List<Prize> Guaranteeds { get; set; }
+
+        /// <summary>
+        /// 转盘格数（普通奖的个数）
+        /// </summary>
+        [JsonIgnore]
+        public int Len => Ordinarys.Count;
         
         /// <summary>
         /// 抽奖价格

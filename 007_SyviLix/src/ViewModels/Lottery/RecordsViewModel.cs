@@ -1,5 +1,4 @@
 using Caliburn.Micro;
-using SyviLix.Service;
 using PelneZa;
 using PelneZa.Extensions;
 using PelneZa.Models;

@@ -23,6 +23,12 @@ namespace SyviLix.ViewModels.Message
         /// 已回复
         /// </summary>
         [Description("已回复")]
-        Replied
+        Replied,
+
+        /// <summary>
+        /// 可用
+        /// </summary>
+        [Description("可用")]
+        Enble
     }
 }

@@ -152,6 +152,61 @@ namespace SyviLix.ViewModels.Message
         /// <summary>
         /// 企业渲云任务
         /// </summary>
-        EnterpriseRenderTask
+        EnterpriseRenderTask,
+
+        /// <summary>
+        /// 私密
+        /// </summary>
+        Private,
+
+        /// <summary>
+        /// 付费
+        /// </summary>
+        PayFor,
+
+        /// <summary>
+        /// 礼物
+        /// </summary>
+        Reward,
+
+        /// <summary>
+        /// VIP秀
+        /// </summary>
+        VipShow,
+
+        /// <summary>
+        /// VIP文章
+        /// </summary>
+        VipPost,
+
+        /// <summary>
+        /// 转发
+        /// </summary>
+        Forward,
+
+        /// <summary>
+        /// 评论（动态）
+        /// </summary>
+        Comments,
+
+        /// <summary>
+        /// 收藏
+        /// </summary>
+        Collection,
+
+        /// <summary>
+        /// 预约卡片
+        /// </summary>
+        AppointmentCards,
+
+        /// <summary>
+        /// 聊天卡片
+        /// </summary>
+        ChatCards,
+
+        /// <summary>
+        /// 购物车
+        /// </summary>
+        StoreCarts
     }
 }

@@ -32,7 +32,7 @@ namespace SyviLix.ViewModels.Message
 
         public MyDynamicsViewModel()
         {
-
+            Messages = new BindableCollection<IChildCards>();
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace SyviLix.ViewModels.Message
         /// <summary>
         /// Fills in like, collection and comment details for each feed item, then appends its card.
         /// </summary>
-        private void PushDynamicsData(List<PelneZa.Models.Api.DynamicData> dynamics, bool toBottom = false) => Task.Run(async () =>
+        private void PushDynamicsData(List<Entities.DynamicData> dynamics, bool toBottom = false) => Task.Run(async () =>
         {
 
             foreach (var item in dynamics)
@@ -127,10 +127,11 @@ namespace SyviLix.ViewModels.Message
                             Messages.Remove(more);
 
                         Messages.Add(card);
-                        Messages.Add(more = new MoreCards() { ControlClick = () => LoadedData() });
+                        Messages.Add(more = new MoreCards());
+                        more.OnClickEvent += () => LoadedData();
                     });
                 }
-                catch (Exception e) { ICache.Instance.Logger.Exception(e); }
+                catch (Exception e) { ICache.Instance.Logger.Error(e); }
             }
             if (toBottom == false)
                 return;

@@ -31,5 +31,11 @@ namespace SyviLix.ViewModels.Message
         /// </summary>
         [Description("优惠券")]
         Coupons,
+
+        /// <summary>
+        /// 购物车
+        /// </summary>
+        [Description("购物车")]
+        MyShoppingCart,
     }
 }

@@ -66,7 +66,7 @@ namespace SyviLix.ViewModels.SecurityCenter {
 
             // A code is requested only when the phone is reported as bound to the current account.
             // Otherwise the user is told it is not bound.
-            if (await AccountSecurityCenterViewModel.CheckPhoneBound(App.Token, null, PhoneNumber, CountryCodes.AreaCode)) {
+            if (await AccountSecurityCenterViewModel.CheckPhoneBound(GlobalInfo.UserToken, null, PhoneNumber, CountryCodes.Code)) {
                 // The captcha type is derived from Type plus 5, so Type 0 requests type 5.
                 var result = await UserAPIHelper.Auth.GetCaptcha(
                     new GetCaptchaArgs() {
@@ -74,7 +74,7 @@ namespace SyviLix.ViewModels.SecurityCenter {
                         AreaCode = "86",
                         Type = Type + 5
                     });
-                if (result.Code != 0) {
+                if (!result.IsOk) {
                     MessageBox.Show(result.Message);
                     return;
                 }
@@ -91,7 +91,7 @@ namespace SyviLix.ViewModels.SecurityCenter {
                 return;
             }
 
-            if (await AccountSecurityCenterViewModel.CheckPhoneBound(App.Token, null, PhoneNumber, CountryCodes.AreaCode)) {
+            if (await AccountSecurityCenterViewModel.CheckPhoneBound(GlobalInfo.UserToken, null, PhoneNumber, CountryCodes.Code)) {
                 var result = await UserAPIHelper.Auth.GetCaptcha(
                     new GetCaptchaArgs() {
                         PhoneNumber = PhoneNumber,
@@ -100,7 +100,7 @@ namespace SyviLix.ViewModels.SecurityCenter {
                         Type = Type + 5
                     }
                 );
-                if (result.Code != 0) {
+                if (!result.IsOk) {
                     MessageBox.Show(result.Message);
                     return;
                 }
@@ -139,8 +139,8 @@ namespace SyviLix.ViewModels.SecurityCenter {
                     MessageBox.Show(Application.Current.GetTranslate("区号不能为空"));
                     return;
                 }
-                var SetPass = await UserAPIHelper.Auth.SetNewPassword(PhoneNumber, VerificationCode, Password, CountryCodes.AreaCode);
-                if (SetPass.Code != 0) {
+                var SetPass = await UserAPIHelper.Auth.SetNewPassword(PhoneNumber, VerificationCode, Password, CountryCodes.Code);
+                if (!SetPass.IsOk) {
                     MessageBox.Show(SetPass.Message);
                     return;
                 }

@@ -30,8 +30,8 @@ namespace SyviLix.ViewModels.SecurityCenter {
         }
 
         public async void GetVerificationCode() {
-            var result = await UserAPIHelper.Auth.SendEmailVerificationCode(this.Email, App.Token);
-            if (result.Code != 0) {
+            var result = await UserAPIHelper.Auth.SendEmailVerificationCode(this.Email, GlobalInfo.UserToken);
+            if (!result.IsOk) {
                 MessageBox.Show(result.Message);
                 return;
             }
@@ -47,8 +47,8 @@ namespace SyviLix.ViewModels.SecurityCenter {
                 return;
             }
 
-            var result = await UserAPIHelper.Auth.EmailBinding(Email, VerificationCode, App.Token);
-            if (result.Code != 0) {
+            var result = await UserAPIHelper.Auth.EmailBinding(Email, VerificationCode, GlobalInfo.UserToken);
+            if (!result.IsOk) {
                 MessageBox.Show(result.Message);
                 return;
             }

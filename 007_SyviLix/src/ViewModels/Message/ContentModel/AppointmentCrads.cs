@@ -1,4 +1,3 @@
-using SyviLix.Base;
 using SyviLix.Helper;
 using Newtonsoft.Json;
 

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using Caliburn.Micro;
 using SyviLix.Messages;
 using PelneZa.Controls;
-using PelneZa.Models.Api.Dynamics;
-using PelneZa.Models.Chat.Forwards.Card;
-using PelneZa.Models.Login;
 
 namespace SyviLix.ViewModels.Message.ContentModel
 {
@@ -80,7 +77,7 @@ namespace SyviLix.ViewModels.Message.ContentModel
         public void TargetAction()
         {
             //通知外部打开用户
-            SendMessage.Handler.HandleEvent(InvokeType.OpenUser, Target.User);
+            SendMessage.Handler.HandleEvent(InvokeType.OpenUser, Target.HomePage);
         }
 
         /// <summary>

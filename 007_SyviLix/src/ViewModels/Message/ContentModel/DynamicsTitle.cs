@@ -1,7 +1,5 @@
 using Caliburn.Micro;
-using SyviLix.Messages;
-using SyviLix.Resources.Languages;
-using PelneZa.Models.Chat.Forwards.Card;
+using PelneZa;
 
 namespace SyviLix.ViewModels.Message.ContentModel
 {

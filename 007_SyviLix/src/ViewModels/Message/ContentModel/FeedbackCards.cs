@@ -1,4 +1,3 @@
-using SyviLix.Global;
 using SyviLix.Helper;
 using Newtonsoft.Json;
 

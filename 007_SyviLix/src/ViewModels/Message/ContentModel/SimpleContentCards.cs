@@ -1,10 +1,6 @@
 using System;
-using SyviLix.Base;
-using SyviLix.Core.Models.Config;
 using SyviLix.Enums;
-using SyviLix.Global;
 using SyviLix.Helper;
-using SyviLix.ViewModels.Message.FeedBackMessageItems;
 using Newtonsoft.Json;
 
 namespace SyviLix.ViewModels.Message.ContentModel

@@ -3,14 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
-using HandyControl.Data;
-using HandyControl.Tools;
 using Newtonsoft.Json;
-using SyviLix.Network.Api.Forms;
-using SyviLix.Network.Web;
-using SyviLix.ViewModels.Management;
 using SyviLix.Views;
-using SyviLix.Views.Components;
 
 namespace SyviLix.ViewModels.Message.ContentModel;
 

@@ -1,0 +1,7 @@
+namespace SyviLix
+{
+    public partial class App
+    {
+        public static ActivityManager ActivityManager { get; } = new ActivityManager();
+    }
+}

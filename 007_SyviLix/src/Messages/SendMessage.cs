@@ -1,0 +1,13 @@
+namespace SyviLix.Messages
+{
+    /// <summary>
+    /// 卡片向外部发出的操作请求
+    /// </summary>
+    public static class SendMessage
+    {
+        /// <summary>
+        /// 操作请求的处理者
+        /// </summary>
+        public static InvokeHandler Handler { get; } = new InvokeHandler();
+    }
+}

@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace SyviLix.Views.Lottery
+{
+    public partial class CarouselRecordsViews : UserControl
+    {
+        public CarouselRecordsViews()
+        {
+            InitializeComponent();
+        }
+    }
+}

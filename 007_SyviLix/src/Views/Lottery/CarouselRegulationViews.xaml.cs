@@ -1,0 +1,12 @@
+using System.Windows.Controls;
+
+namespace SyviLix.Views.Lottery
+{
+    public partial class CarouselRegulationViews : UserControl
+    {
+        public CarouselRegulationViews()
+        {
+            InitializeComponent();
+        }
+    }
+}
