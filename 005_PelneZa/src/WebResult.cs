@@ -59,7 +59,7 @@ namespace PelneZa
         [JsonIgnore]
         public T Data { get => data; set => data = value; }
         [JsonIgnore]
-        public T ResultObject => data;
+        public T ResultObject { get => data; set => data = value; }
     }
 
     public class PageData<T>

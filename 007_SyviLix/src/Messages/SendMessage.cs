@@ -9,5 +9,10 @@ namespace SyviLix.Messages
         /// 操作请求的处理者
         /// </summary>
         public static InvokeHandler Handler { get; } = new InvokeHandler();
+
+        /// <summary>
+        /// 外部面板的切换
+        /// </summary>
+        public static PanelManager PanelManager { get; } = new PanelManager();
     }
 }

@@ -35,6 +35,7 @@ namespace SyviLix.SharedCore
             Covenant.Instance<IMgService>(GlobalInfo.Service);
             Covenant.Instance<IMgTip>(TipService.Instance);
             Covenant.RegisterSingleton(typeof(ISigninService), "SigninService", typeof(SigninService));
+            Covenant.RegisterSingleton(typeof(IUpgradeService), "UpgradeService", typeof(UpgradeService));
             Covenant.RegisterPerRequest(typeof(AnnouncementViewModel), "AnnouncementViewModel", typeof(AnnouncementViewModel));
             Covenant.Singleton<ShellViewModel>();
 
@@ -116,6 +117,12 @@ namespace SyviLix.SharedCore
             else
             {
                 signinService.AutomaticallySignin();
+            }
+
+            // Framework updates are checked only for a logged-in user.
+            if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
+            {
+                Covenant.GetInstance<IUpgradeService>().CheckUpdateForFramework();
             }
 
             GlobalInfo.Log.Info("SignIn finished!");

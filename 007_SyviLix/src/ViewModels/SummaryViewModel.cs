@@ -120,7 +120,7 @@ namespace SyviLix.ViewModels
             
         }
 
-        public void CouponsView() { }
+        public void CouponsView() => GlobalInfo.WindowManager.ShowWindowAsync(new Message.CouponsViewModel());
 
         public void EnterpriseEarnings()
         {
@@ -164,7 +164,13 @@ namespace SyviLix.ViewModels
 
         public void Message()
         {
-            
+            GlobalInfo.WindowManager.ShowWindowAsync(new Message.MessageViewModel
+            {
+                Synopsis = new Message.SynopsisViewModel(),
+                SuggestFeedback = new Message.SuggestFeedbackViewModel(),
+                MyDynamics = new Message.MyDynamicsViewModel(),
+                Coupons = new Message.CouponsViewModel()
+            });
         }
 
         public void Connection()

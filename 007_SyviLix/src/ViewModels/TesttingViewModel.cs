@@ -6,7 +6,6 @@ using PelneZa.Controls;
 using SyviLix.Controls;
 using KuWebHelper;
 using System.Windows.Controls;
-using PelneZa.Services;
 
 namespace SyviLix.ViewModels
 {
@@ -51,7 +50,7 @@ namespace SyviLix.ViewModels
 
         public void Sender(SendContentEventArgs a)
         {
-            foreach (RichContent item in a.Content.Contents)
+            foreach (var item in a.Document.Blocks)
             {
                 
             }
@@ -97,7 +96,7 @@ namespace SyviLix.ViewModels
 
         public void ToWeb()
         {
-            WebHelper.Web("https://portal.example/");
+            IoC.Get<PelneZa.IBrowserService>().Open("https://portal.example/");
         }
     }
 

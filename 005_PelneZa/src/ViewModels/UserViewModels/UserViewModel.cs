@@ -59,5 +59,10 @@ namespace PelneZa.ViewModels.UserViewModels
 
         /// <summary>实名</summary>
         public string RealName { get; set; }
+
+        /// <summary>
+        /// 当前用户是否券商：登录返回的账户数据（SigninData）不含券商身份，所以不是
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> IsCurrentDecoder() => System.Threading.Tasks.Task.FromResult(false);
     }
 }

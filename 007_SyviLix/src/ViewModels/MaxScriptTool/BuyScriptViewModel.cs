@@ -19,9 +19,9 @@ namespace SyviLix.ViewModels.MaxScriptTool
 
         public BuyScriptViewModel(MaxScriptToolMsg toolInfo)
         {
-            // Privilege levels above 1 count as members; members are charged the member price and
-            // see it as the cheapest option.
-            IsVip = App.GlobalData.UserPrivilege > 1;  
+            // A supreme-VIP account (the signed-in user's is_super_vip) counts as a member; members
+            // are charged the member price and see it as the cheapest option.
+            IsVip = GlobalInfo.SigninData?.is_super_vip == 1;  
             Price = IsVip? toolInfo.NozzlePrice: toolInfo.Price;
             NoblePrice = toolInfo.NozzlePrice;
             PriceApiPath = "MaxscriptsToolApi/BuildPriceApi";

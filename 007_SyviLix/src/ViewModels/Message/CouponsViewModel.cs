@@ -8,8 +8,8 @@ using PelneZa;
 namespace SyviLix.ViewModels.Message
 {
     /// <summary>
-    /// Lists the user's coupons for the state in CurrentState, appending each fetched page to
-    /// Coupons.
+    /// Lists the user's coupons for the state in CurrentState, adding the fetched list to Coupons
+    /// when the view loads.
     /// </summary>
     public class CouponsViewModel : Screen
     {

@@ -168,12 +168,12 @@ namespace SyviLix.ViewModels.Message
                 var aliossbucket = "example-bucket";
                 // Object key is user ID, file MD5 and a second-resolution "yyyyMMddHHmmss"
                 // timestamp, then the original extension.
-                var location = "location/message/" + UserBasic.Instance.UserID + "_" + CommonHelper.FileHelper.GetFileMD5(item) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ext;
+                var location = "location/message/" + UserBasic.Instance.UserID + "_" + EncryptHelp.GetMD5HashFromFile(item) + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ext;
                 var locationbaseuri = "http://example-bucket.oss.example/";
                 var aliossendpoint = "http://oss-cn-beijing.aliyuncs.com";
                 var aliosskeyid = "<ACCESS_KEY_ID>";
                 var aliossseckey = "<ACCESS_KEY_SECRET>";
-                oss.SetEndpoint(aliossendpoint);
+                oss.SetEndpoint(aliossendpoint, aliosskeyid, aliossseckey);
                 
                 // Images with no client are skipped, so they are left out of imagelist and the
                 // request.
@@ -183,10 +183,7 @@ namespace SyviLix.ViewModels.Message
                 }
 
 
-                oss.client.SetProgress((s, a) =>
-                {
-                    
-                }, item);
+                oss.client.PutObject(aliossbucket, location, item, null);
 
                 index++;
                 imagelist.Add(locationbaseuri + location);
@@ -254,7 +251,7 @@ namespace SyviLix.ViewModels.Message
                 AliossSecStr = aliosssecstr
             };
 
-            var jsonstr = PelneZa.Assist.JsonHelper.ObjectToJson(jsonref);
+            var jsonstr = PelneZa.JsonHelper.JsonSerializer(jsonref);
 
             WebResult web_result;
             try

@@ -94,5 +94,15 @@ namespace PelneZa.Models.Api.User
         /// </summary>
         NobleExperience = 17,
         #endregion
+
+        /// <summary>
+        /// 资产管理（账单）
+        /// </summary>
+        AssetManage = 18,
+
+        /// <summary>
+        /// 美化
+        /// </summary>
+        Beautify = 19,
     }
 }

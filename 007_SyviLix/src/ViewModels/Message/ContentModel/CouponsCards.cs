@@ -1,12 +1,9 @@
 using Caliburn.Micro;
 using KuWebHelper;
 using SyviLix.Enums;
-using SyviLix.Helper.Api;
 using SyviLix.Messages;
 using PelneZa;
 using PelneZa.Models.Api.User;
-using PelneZa.Models.Chat.Forwards.Card;
-using PelneZa.Models.Login;
 using System;
 
 namespace SyviLix.ViewModels.Message.ContentModel
@@ -73,7 +70,7 @@ namespace SyviLix.ViewModels.Message.ContentModel
         {
             // Decoders always take this branch and only get the button-list panel; the scenario
             // switch below never runs for them, even when Url is set.
-            if(await App.LoginedUser.IsCurrentDecoder())
+            if(await GlobalInfo.UserInfo.IsCurrentDecoder())
             {
                 //使用券
                 SendMessage.PanelManager.SwitchPanel(new Panels() { type = OutPanelsType.ButtonList });

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using SyviLix.Messages;
 using PelneZa;
 
 namespace SyviLix.ViewModels.Message.ContentModel

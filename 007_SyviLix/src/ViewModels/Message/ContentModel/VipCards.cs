@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using System.Windows;
+using SyviLix.Helper;
 using SyviLix.Enums;
 using System.Windows.Threading;
 
