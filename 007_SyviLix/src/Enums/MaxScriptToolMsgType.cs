@@ -64,6 +64,9 @@ namespace SyviLix.Enums
         /// </summary>
         LykTip = 12,
 
+        /// <summary>
+        /// 反馈回复
+        /// </summary>
         Feedback = 13
     }
 }

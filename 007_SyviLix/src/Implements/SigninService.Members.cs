@@ -47,6 +47,7 @@ namespace SyviLix.Implements
             if (result.Data == null)
                 return;
             GlobalInfo.UserInfo = JToken.FromObject(result.Data).ToObject<UserViewModel>();
+            GlobalInfo.SigninData = JToken.FromObject(result.Data).ToObject<SigninData>();
             GlobalInfo.UserToken = result.token ?? GlobalInfo.UserInfo.token;
         }
 

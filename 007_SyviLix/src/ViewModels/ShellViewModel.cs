@@ -113,7 +113,9 @@ namespace SyviLix.ViewModels
                 // Recharge and customer service are the home page module's.
                 new Service("Recharge", p => Forward("ShowRecharge", p)),
                 new Service("GoToRecharge", p => Forward("ShowRecharge", p)),
-                new Service("【MENU】CUSTOMER_SERVICE", () => Forward("ShowCustomerServiceProducts", null)));
+                new Service("【MENU】CUSTOMER_SERVICE", () => Forward("ShowCustomerServiceProducts", null)),
+                // The options menu's suggestion form.
+                new Service("【MENU】SUGGESTIONS", () => GlobalInfo.WindowManager.ShowWindowAsync(new Message.NewSuggestViewModel())));
         }
 
         /// <summary>

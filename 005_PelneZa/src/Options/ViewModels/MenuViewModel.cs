@@ -142,7 +142,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowSuggestions()
         {
-            
+            GlobalInfo.Service.Invoke("【MENU】SUGGESTIONS");
         }
 
         /// <summary>

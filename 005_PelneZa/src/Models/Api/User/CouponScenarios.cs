@@ -104,5 +104,10 @@ namespace PelneZa.Models.Api.User
         /// 美化
         /// </summary>
         Beautify = 19,
+
+        /// <summary>
+        /// 续费
+        /// </summary>
+        续费 = 20,
     }
 }

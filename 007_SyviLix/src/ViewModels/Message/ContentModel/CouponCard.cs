@@ -1,8 +1,5 @@
 using System;
 using Caliburn.Micro;
-using HandyControl.Tools;
-using SyviLix.Network.Api.Forms;
-using SyviLix.Network.Web;
 using SyviLix.Packages.Alipay.Server;
 using PelneZa.Models.Api.User;
 using Newtonsoft.Json;
@@ -76,11 +73,11 @@ public class CouponCard : PropertyChangedBase, ICard
     public async void Use()
     {
         string result;
-        if (Scenarios == CouponScenarios.会员 || Scenarios == CouponScenarios.续费)
+        if (Scenarios == CouponScenarios.PurchaseVIP || Scenarios == CouponScenarios.续费)
         {
             if (await VipPayment.OrderAndPayView(Packages.Alipay.Shared.AliPaymentType.InAppPayment, Price))
             {
-                result = await WebRequset.PostAsync<string>(Config.Host + Url);
+                result = await PelneZa.GlobalInfo.Web.PostAsync<string>(Url, null);
             }
             else
             {
@@ -94,7 +91,7 @@ public class CouponCard : PropertyChangedBase, ICard
         }
         else
         {
-            result = await WebRequset.PostAsync<string>(Config.Host + Url);
+            result = await PelneZa.GlobalInfo.Web.PostAsync<string>(Url, null);
         }
         // A reply that fails to parse, or parses to null, only shows the failure box and leaves
         // _IsUsed unchanged.

@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
@@ -16,12 +17,16 @@ namespace SyviLix.ViewModels.Message.ContentModel
         {
             if (string.IsNullOrEmpty(url))
                 return null;
-            var image = new BitmapImage();
-            image.BeginInit();
-            image.UriSource = new Uri(url, UriKind.RelativeOrAbsolute);
-            image.DecodePixelWidth = 200;
-            image.EndInit();
-            return image;
+            // Created on the UI thread, which the views that show it use.
+            return Application.Current.Dispatcher.Invoke(() =>
+            {
+                var image = new BitmapImage();
+                image.BeginInit();
+                image.UriSource = new Uri(url, UriKind.RelativeOrAbsolute);
+                image.DecodePixelWidth = 200;
+                image.EndInit();
+                return (ImageSource)image;
+            });
         }
     }
 }
