@@ -15,5 +15,13 @@ namespace PelneZa.Controls
         /// </summary>
         public List<string> Images { get; set; }
         public FlowDocument Document { get; set; }
+        /// <summary>
+        /// 被点击的按钮（其 Tag 表示操作）
+        /// </summary>
+        public System.Windows.Controls.Button ClickButton { get; set; }
+        /// <summary>
+        /// 所回复内容的 ID
+        /// </summary>
+        public List<string> IDs { get; set; }
     }
 }

@@ -59,5 +59,34 @@ namespace SyviLix.ViewModels.Message
             // own constructor are still default inside CombinedTitle.
             CombinedTitle();
         }
+
+        /// <summary>
+        /// 是否已读
+        /// </summary>
+        public bool Readed { get; set; }
+
+        /// <summary>
+        /// 处理与否
+        /// </summary>
+        public bool Process { get; set; }
+
+        protected ConciseBase(DateTime time, int id, bool readed, bool process, CardType type, FromerModel fromer, string content, string extra)
+        {
+            _time = time;
+            _id = id;
+            Readed = readed;
+            Process = process;
+            _type = type;
+            _fromer = fromer;
+            _content = content;
+            _extraContent = extra;
+            // The fields are set first, so CombinedTitle can read the type and sender.
+            CombinedTitle();
+        }
+
+        /// <summary>
+        /// 显示用的时间文本
+        /// </summary>
+        protected string Displaytype(DateTime time) => time.ToString("yyyy-MM-dd HH:mm");
     }
 }

@@ -9,6 +9,7 @@ using PelneZa.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Controls;
 
 namespace SyviLix.ViewModels.Message.ContentModel
 {
@@ -33,64 +34,64 @@ namespace SyviLix.ViewModels.Message.ContentModel
         /// </summary>
         public override void CombinedTitle()
         {
-            Title = "评论 " + Fromer.Name + " 的消息";
+            Title = new TextBlock { Text = "评论 " + Fromer.Name + " 的消息" };
         }
         /// <summary>
         /// Each case loads the reply by the card ID. Any other MsgType does nothing.
         /// </summary>
         public override void ViewAction()
         {
-            switch (MsgType)
+            switch (Type)
             {
                 case CardType.FeedBackComment:
                     {
-                        var reply = OperationHelper.ReadFeedbackReply(ID);
-                        var dataitem = new FeedBackCarrier(ID, reply, DateTime.Now);
+                        var reply = OperationHelper.ReadFeedbackReply(Id);
+                        var dataitem = new FeedBackCarrier(Id, reply, DateTime.Now);
                         // Admin replies show a fixed name and the kf.jpg icon from the host. Other
                         // replies show the signed-in user's nickname and avatar.
                         var item = new FromerModel
                         {
                             IsAdmin = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin,
                             Name = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin ? "管理员" : UserBasic.Instance.UserNikeName,
-                            Url = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin ? PelneZa.Assist.CommonHelper.RalriLiaHostAssist(Caliburn.Micro.IoC.Get<IGlobalConfig>().HostUrl + "Assets/icons/kf.jpg") : UserBasic.Instance.UserHeadImgUrl
+                            Avatar = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin ? Url.Combine(ApiAddress.Main, "Assets/icons/kf.jpg") : UserBasic.Instance.UserHeadImgUrl
                         };
 
                         var vm = new SuggestFeedBackViewModel();
-                        vm.SetData(item.Url, item.Name, Displaytype(reply.LogDate), reply.Content);
+                        vm.SetData(item.Avatar, item.Name, Displaytype(reply.LogDate), reply.Content);
                         vm.PicturesLink = reply.UserUploadImages.ToList();
                         ViewManager.TryShowWindowOfPopUp<SuggestFeedBackView>(vm);
                         break;
                     }
                 case CardType.ActivityComment:
                     {
-                        var reply = OperationHelper.ReadActivityReply(ID);
-                        var dataitem = new ActivityReplyCarrier(ID, reply, DateTime.Now);
+                        var reply = OperationHelper.ReadActivityReply(Id);
+                        var dataitem = new ActivityReplyCarrier(Id, reply, DateTime.Now);
                         // The activity popup shows this card's own sender rather than fields from
                         // the reply.
                         var item = new FromerModel
                         {
                             IsAdmin = false,
                             Name = Fromer.Name,
-                            Url = Fromer.Url
+                            Avatar = Fromer.Avatar
                         };
                         var vm = new ActivityReplyViewModel();
-                        vm.SetData(item.Url, item.Name, Displaytype(reply.DateTime), dataitem);
+                        vm.SetData(item.Avatar, item.Name, Displaytype(reply.DateTime), dataitem);
                         ViewManager.TryShowWindowOfPopUp<ActivityReplyView>(vm);
                         break;
                     }
                 case CardType.ArticleComment:
                     {
-                        var reply = OperationHelper.ReadArticleReply(ID);
-                        var dataitem = new ArticleReplyCarrier(ID, reply, DateTime.Now);
+                        var reply = OperationHelper.ReadArticleReply(Id);
+                        var dataitem = new ArticleReplyCarrier(Id, reply, DateTime.Now);
                         // Article replies take name and avatar from the reply itself.
                         var item = new FromerModel()
                         {
                             IsAdmin = reply.CommentUserType == PelneZa.Enums.CommentUserType.Administrator ? true : false,
                             Name = reply.UserName,
-                            Url = reply.HeadImg
+                            Avatar = reply.HeadImg
                         };
                         var vm = new ArticleReplyViewModel();
-                        vm.SetData(item.Url, item.Name, Displaytype(reply.LogDate), dataitem);
+                        vm.SetData(item.Avatar, item.Name, Displaytype(reply.LogDate), dataitem);
                         ViewManager.TryShowWindowOfPopUp<ArticleReplyView>(vm);
                         break;
                     }
@@ -98,7 +99,7 @@ namespace SyviLix.ViewModels.Message.ContentModel
         }
         public void PicturesClick(PicturesClickEventArgs args)
         {
-            ViewManager.LookImg(args.ItemLink);
+            Dialog.CM.Window(args.Image);
         }
         /// <summary>
         /// The clicked button's Tag picks the action; a null Tag or any value other than SendClick
@@ -118,7 +119,7 @@ namespace SyviLix.ViewModels.Message.ContentModel
                     {
                         // Only article and feedback comments send a reply. Other card types fall
                         // through and do nothing.
-                        switch (MsgType)
+                        switch (Type)
                         {
                             case CardType.ArticleComment:
                                 {
@@ -133,20 +134,20 @@ namespace SyviLix.ViewModels.Message.ContentModel
                                     // must be integers. e.IDs[0] must be an integer as well. A
                                     // short or non-numeric value throws here, before the try
                                     // block.
-                                    var argument = Extra.Split('|');
+                                    var argument = ExtraContent.Split('|');
                                     int auaiCommentId = Convert.ToInt32(e.IDs[0]);
                                     int auaiCommentCommunion = Convert.ToInt32(argument[0]);
                                     int auaiCommentType = Convert.ToInt32(argument[1]);
 
                                     var content = new ArticleActivityContent
                                     {
-                                        AuaiCommentContent = e.ContentInner,
+                                        AuaiCommentContent = e.TextContent,
                                         AuaiCommentId = auaiCommentId,
                                         AuaiCommentCommunion = auaiCommentCommunion,
                                         AuaiCommentType = auaiCommentType
                                     };
 
-                                    var jsonstr = PelneZa.Assist.JsonHelper.ObjectToJson(content);
+                                    var jsonstr = PelneZa.JsonHelper.JsonSerializer(content);
                                     WebResult web_result;
                                     try
                                     {
@@ -191,7 +192,7 @@ namespace SyviLix.ViewModels.Message.ContentModel
                                     // For feedback, Extra needs at least three parts. Part 0 is
                                     // the feedback ID and part 2 is the commenter user type; part
                                     // 1 is not read.
-                                    var argument = Extra.Split('|');
+                                    var argument = ExtraContent.Split('|');
                                     int guid = Convert.ToInt32(argument[0]);
                                     // The reply is addressed to the signed-in user's own ID.
                                     int to_user_id = SyviLix.Controllers.UserBasic.Instance.UserID;
@@ -200,12 +201,12 @@ namespace SyviLix.ViewModels.Message.ContentModel
                                     var content = new FeedBackActivityContent
                                     {
                                         FeedbackId = guid,
-                                        Content = e.ContentInner,
+                                        Content = e.TextContent,
                                         ToUser = to_user_id,
                                         CommentsUserType = (PelneZa.Enums.CommentUserType)commit_user_type,
                                     };
 
-                                    var jsonstr = PelneZa.Assist.JsonHelper.ObjectToJson(content);
+                                    var jsonstr = PelneZa.JsonHelper.JsonSerializer(content);
                                     WebResult web_result;
                                     try
                                     {

@@ -6,6 +6,7 @@ using PelneZa;
 using PelneZa.Enums;
 using System;
 using System.Linq;
+using System.Windows.Controls;
 
 namespace SyviLix.ViewModels.Message.ContentModel
 {
@@ -25,57 +26,57 @@ namespace SyviLix.ViewModels.Message.ContentModel
         /// </summary>
         public override void CombinedTitle()
         {
-            switch (MsgType)
+            switch (Type)
             {
                 case CardType.PlatformAuditResult:
-                    Title = "审核通知";
+                    Title = new TextBlock { Text = "审核通知" };
                     break;
                 case CardType.ActivitySignUpdate:
-                    Title = "报名状态更新";
+                    Title = new TextBlock { Text = "报名状态更新" };
                     break;
                 case CardType.AttRemind:
-                    Title = "关注提醒";
+                    Title = new TextBlock { Text = "关注提醒" };
                     break;
                 case CardType.SysRecommend:
-                    Title = "系统信息订阅";
+                    Title = new TextBlock { Text = "系统信息订阅" };
                     break;
                 default:
-                    Title = "系统信息";
+                    Title = new TextBlock { Text = "系统信息" };
                     break;
             }
         }
 
         public override void ViewAction()
         {
-            switch (MsgType)
+            switch (Type)
             {
                 // Uses Fromer for avatar and name. The constructor defaults Fromer to null, so
                 // feedback result cards must be given one.
                 case CardType.FeedBackResult:
                     {
-                        var feedback = OperationHelper.ReadFeedback(ID);
-                        var feedbackdatacarrier = new FeedBackCarrier(ID, feedback, DateTime.Now);
+                        var feedback = OperationHelper.ReadFeedback(Id);
+                        var feedbackdatacarrier = new FeedBackCarrier(Id, feedback, DateTime.Now);
                         var vm = new SuggestFeedBackViewModel();
-                        vm.SetData(Fromer.Url, Fromer.Name, Displaytype(feedback.LogDate), feedback.Content);
+                        vm.SetData(Fromer.Avatar, Fromer.Name, Displaytype(feedback.LogDate), feedback.Content);
                         vm.PicturesLink = feedback.UserUploadImages.ToList();
                         ViewManager.TryShowWindowOfPopUp<SuggestFeedBackView>(vm);
                         break;
                     }
                 case CardType.PlatformAuditResult:
                     {
-                        var reply = OperationHelper.ReadPlatformAduitResult(ID);
-                        var datacarrier = new PlatformAduitResultCarrier(ID, reply, DateTime.Now);
+                        var reply = OperationHelper.ReadPlatformAduitResult(Id);
+                        var datacarrier = new PlatformAduitResultCarrier(Id, reply, DateTime.Now);
                         // Same admin and user display rule as on comment cards: a fixed name and
                         // icon for admins, otherwise the signed-in user.
                         var item = new FromerModel
                         {
                             IsAdmin = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin,
                             Name = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin ? "管理员" : UserBasic.Instance.UserNikeName,
-                            Url = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin ? PelneZa.Assist.CommonHelper.RalriLiaHostAssist(Caliburn.Micro.IoC.Get<IGlobalConfig>().HostUrl + "Assets/icons/kf.jpg") : UserBasic.Instance.UserHeadImgUrl
+                            Avatar = reply.FeedbackUserType == PelneZa.Enums.FeedbackUserType.IsAdmin ? Url.Combine(ApiAddress.Main, "Assets/icons/kf.jpg") : UserBasic.Instance.UserHeadImgUrl
                         };
 
                         var vm = new SuggestFeedBackViewModel();
-                        vm.SetData(item.Url, item.Name
+                        vm.SetData(item.Avatar, item.Name
                             , Displaytype(reply.LogDate), reply.Content);
                         vm.PicturesLink = reply.UserUploadImages.ToList();
                         ViewManager.TryShowWindowOfPopUp<SuggestFeedBackView>(vm);

@@ -32,5 +32,10 @@ namespace SyviLix.ViewModels.Message.ContentModel
             set => _homepage = value;
         }
 
+        /// <summary>
+        /// 是否管理员
+        /// </summary>
+        public bool IsAdmin { get; set; }
+
     }
 }
