@@ -4,9 +4,11 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build Suite.slnx -nologo -v q -clp:ErrorsOnly
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
-dlls=()
+# One process per test assembly, run in its own folder without a separate AppDomain: unloading a test
+# AppDomain can abort Mono's timer thread and hang the runner.
+status=0
 for proj in tests/*/*.Tests.csproj; do
   name=$(basename "$proj" .csproj)
-  dlls+=("$(dirname "$proj")/bin/Debug/net48/$name.dll")
+  (cd "$(dirname "$proj")/bin/Debug/net48" && MONO_IOMAP=all mono "$runner" "$name.dll" -parallel none -noappdomain) || status=1
 done
-MONO_IOMAP=all mono "$runner" "${dlls[@]}" -parallel none
+exit $status

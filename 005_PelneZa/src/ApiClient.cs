@@ -46,6 +46,28 @@ namespace PelneZa
 
         public T Get<T>(string apiPath, object urlParam, bool encrypted) => GetAsync<T>(apiPath, urlParam, encrypted).GetAwaiter().GetResult();
 
+        /// <summary>
+        /// 带 Cookie 的 GET：发送 cookies 中属于该地址的 Cookie，应答的 Set-Cookie 存回 cookies
+        /// </summary>
+        public async Task<T> GetAsync<T>(string apiPath, object urlParam, System.Net.CookieContainer cookies)
+        {
+            var uri = new Uri(GetUrl(apiPath, urlParam));
+            using (var request = new HttpRequestMessage(HttpMethod.Get, uri))
+            {
+                var header = cookies.GetCookieHeader(uri);
+                if (header.Length > 0)
+                    request.Headers.Add("Cookie", header);
+                using (var response = await Http.SendAsync(request).ConfigureAwait(false))
+                {
+                    response.EnsureSuccessStatusCode();
+                    if (response.Headers.TryGetValues("Set-Cookie", out var setCookies))
+                        foreach (var setCookie in setCookies)
+                            cookies.SetCookies(uri, setCookie);
+                    return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                }
+            }
+        }
+
         public async Task<T> PostAsync<T>(string apiPath, object urlParam, bool encrypted = true)
         {
             return Convert<T>(await PostAsync(apiPath, urlParam).ConfigureAwait(false));

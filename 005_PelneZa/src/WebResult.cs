@@ -84,6 +84,11 @@ namespace PelneZa
         public int pageSize { get; set; }
         public int total { get; set; }
         public List<T> list { get; set; }
+
+        /// <summary>
+        /// 钱包分页（用户优惠券列表把分页放在这里）
+        /// </summary>
+        public PageData<T> walletPagination { get; set; }
     }
 
     /// <summary>

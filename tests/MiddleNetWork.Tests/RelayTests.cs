@@ -76,7 +76,7 @@ namespace MiddleNetWork.Tests
             var server = new KuSocketServer(IPAddress.Loopback, port);
             KuSocketServer.BackendIp = "127.0.0.1";
             KuSocketServer.BackendPort = FreePort();
-            server.AddStaticContent(path: "/", contentPath: "wwwroot");
+            server.AddStaticContent(path: "/", contentPath: Path.Combine(Path.GetDirectoryName(typeof(RelayTests).Assembly.Location), "wwwroot"));
             try
             {
                 Assert.True(server.Start());

@@ -11,22 +11,26 @@ namespace SyviLix.Tests
 {
     public class MessageTests
     {
-        // The coupons view asks the user API for the list of its state when its view loads.
+        // The coupons view asks for the first page of its state's coupons when its view loads and
+        // maps each one to a card.
         [Fact]
         public async Task CouponsAreRequestedByStateAndBecomeCards()
         {
-            using (var server = new BackstageServer("{\"status\":1,\"data\":{\"page\":1,\"total\":1,\"list\":[{\"coupon_id\":5,\"coupon_title\":\"t\",\"coupon_status\":1,\"coupon_price\":8.5,\"coupon_end_time\":0}]}}"))
+            using (var server = new BackstageServer("{\"hasErr\":false,\"msg\":{\"walletPagination\":{\"list\":[{\"id\":5,\"amount\":100.6,\"kind\":2,\"value\":85,\"source\":1,\"molds\":\"会员\",\"status\":0,\"deadline\":\"2026-03-05T00:00:00\",\"scenariosList\":[{\"name\":\"不限/全部\"}]}]}}}"))
             {
-                ApiAddress.User = server.Address;
+                ApiAddress.Main = server.Address;
                 var vm = new CouponsViewModel { CurrentState = CouponsListState.Used };
                 typeof(CouponsViewModel).GetMethod("OnViewLoaded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(vm, new object[] { null });
                 for (int i = 0; i < 50 && vm.Indeterminate; i++)
                     await Task.Delay(100);
-                Assert.Equal("/api/user/coupons-list", server.Path);
-                Assert.Contains("state=2", server.Body);
+                Assert.Equal("/api/v1/user/coupons/2?page=0", server.Path);
                 var card = Assert.Single(vm.Coupons);
                 Assert.Equal(5, card.Id);
-                Assert.Equal(8.5, card.Price);
+                Assert.Equal(8, card.Price);
+                Assert.Equal(3, card.LastDay);
+                Assert.Equal("会员优惠券", card.SourceDescription);
+                Assert.Equal("订单金额到 100 元 折8.5折", card.ScenarioDescription);
+                Assert.True(card.Valid && card.SortAnomaly && !card.IsSelected);
             }
         }
 

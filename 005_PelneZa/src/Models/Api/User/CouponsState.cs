@@ -36,5 +36,15 @@ namespace PelneZa.Models.Api.User
         /// </summary>
         [Description("待领取")]
         Claimed = 4,
+
+        /// <summary>
+        /// 已使用（同 <see cref="Used"/>）
+        /// </summary>
+        已使用 = Used,
+
+        /// <summary>
+        /// 正常使用：未使用、可用（同 <see cref="NotUsed"/>）
+        /// </summary>
+        正常使用 = NotUsed,
     }
 }

@@ -64,6 +64,56 @@ namespace SyviLix.ViewModels.Message.ContentModel
         public string Url { get; set; }
 
         /// <summary>
+        /// 订单金额门槛
+        /// </summary>
+        public double Amount { get; set; }
+
+        /// <summary>
+        /// 说明
+        /// </summary>
+        public string Description { get; set; }
+
+        /// <summary>
+        /// 到期月份
+        /// </summary>
+        public int LastDay { get; set; }
+
+        /// <summary>
+        /// 发放时间
+        /// </summary>
+        public DateTime Release { get; set; }
+
+        /// <summary>
+        /// 不限场景
+        /// </summary>
+        public bool SortAnomaly { get; set; }
+
+        /// <summary>
+        /// 已使用
+        /// </summary>
+        public bool IsSelected { get; set; }
+
+        /// <summary>
+        /// 可用
+        /// </summary>
+        public bool Valid { get; set; }
+
+        /// <summary>
+        /// 来源说明
+        /// </summary>
+        public string SourceDescription { get; set; }
+
+        /// <summary>
+        /// 有效期说明
+        /// </summary>
+        public string ValidityDescription { get; set; }
+
+        /// <summary>
+        /// 使用条件说明
+        /// </summary>
+        public string ScenarioDescription { get; set; }
+
+        /// <summary>
         /// 使用优惠卷
         /// </summary>
         public async void Use()
