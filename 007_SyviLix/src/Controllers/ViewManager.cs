@@ -1,3 +1,4 @@
+using Caliburn.Micro;
 using PelneZa;
 using System.Linq;
 using System.Windows;
@@ -7,7 +8,7 @@ namespace SyviLix.Controllers
     /// <summary>
     /// 提示与窗口
     /// </summary>
-    public static partial class ViewManager
+    public static class ViewManager
     {
         /// <summary>
         /// 居中提示一条消息
@@ -23,6 +24,18 @@ namespace SyviLix.Controllers
             window.Show();
             window.Activate();
             return window;
+        }
+
+        /// <summary>
+        /// 以 viewModel 为数据新开一个 TView 弹窗
+        /// </summary>
+        public static void TryShowWindowOfPopUp<TView>(object viewModel) where TView : Window, new()
+        {
+            var view = new TView { DataContext = viewModel };
+            if (Application.Current.MainWindow != null && Application.Current.MainWindow.IsLoaded)
+                view.Owner = Application.Current.MainWindow;
+            (viewModel as IViewAware)?.AttachView(view);
+            view.Show();
         }
     }
 }

@@ -46,8 +46,9 @@ namespace SyviLix.Implements
         {
             if (result.Data == null)
                 return;
-            GlobalInfo.UserInfo = JToken.FromObject(result.Data).ToObject<UserViewModel>();
-            GlobalInfo.SigninData = JToken.FromObject(result.Data).ToObject<SigninData>();
+            var data = JToken.FromObject(result.Data);
+            GlobalInfo.UserInfo = data.ToObject<UserViewModel>();
+            GlobalInfo.SigninData = data.ToObject<SigninData>();
             GlobalInfo.UserToken = result.token ?? GlobalInfo.UserInfo.token;
         }
 

@@ -6,19 +6,10 @@ namespace SyviLix.ViewModels.Message.PopupModel
     /// <summary>
     /// 弹窗所用的活动评论的回复：卡片 ID、读到的数据和读取时间
     /// </summary>
-    public class ActivityReplyCarrier
+    public class ActivityReplyCarrier : Carrier<ActivityReply>
     {
-        public ActivityReplyCarrier(int id, ActivityReply data, DateTime time)
+        public ActivityReplyCarrier(int id, ActivityReply data, DateTime time) : base(id, data, time)
         {
-            Id = id;
-            Data = data;
-            Time = time;
         }
-
-        public int Id { get; }
-
-        public ActivityReply Data { get; }
-
-        public DateTime Time { get; }
     }
 }

@@ -6,19 +6,10 @@ namespace SyviLix.ViewModels.Message.PopupModel
     /// <summary>
     /// 弹窗所用的平台审核结果：卡片 ID、读到的数据和读取时间
     /// </summary>
-    public class PlatformAduitResultCarrier
+    public class PlatformAduitResultCarrier : Carrier<FeedbackReply>
     {
-        public PlatformAduitResultCarrier(int id, FeedbackReply data, DateTime time)
+        public PlatformAduitResultCarrier(int id, FeedbackReply data, DateTime time) : base(id, data, time)
         {
-            Id = id;
-            Data = data;
-            Time = time;
         }
-
-        public int Id { get; }
-
-        public FeedbackReply Data { get; }
-
-        public DateTime Time { get; }
     }
 }
