@@ -1,25 +1,29 @@
+using PelneZa;
 using PelneZa.Models;
-using System.Collections.Generic;
+using PelneZa.Models.Dto.Param;
+using System.Threading.Tasks;
 
 namespace FirstPage
 {
     /// <summary>
-    /// The user's favourites: adding a resource locks it up (IsLockUp), adding it again removes it.
+    /// The user's favourites, kept on the server through the download API: a resource not yet loved
+    /// is added (AddLoves), a loved one removed (RemoveLove); IsLockUp follows the server's answer.
     /// </summary>
     public static class CollectImagesManager
     {
-        public static void AddOrRemove(ICollection<ResDto> favorites, OnlineResDetailDto res)
+        /// <summary>
+        /// Toggles the resource's favourite; false when the server refused, leaving it as it was.
+        /// </summary>
+        public static async Task<bool> AddOrRemove(OnlineResDetailDto res)
         {
-            if (favorites.Contains(res))
-            {
-                favorites.Remove(res);
-                res.IsLockUp = false;
-            }
-            else
-            {
-                favorites.Add(res);
-                res.IsLockUp = true;
-            }
+            var loved = res.IsLockUp || res.IsLove;
+            var pars = new LLIDParams() { ll_id = res.LLID.ToString() };
+            var api = LykApi.GetDownloadApi();
+            if (!(loved ? await api.RemoveLove(pars) : await api.AddLoves(pars)))
+                return false;
+
+            res.IsLockUp = res.IsLove = !loved;
+            return true;
         }
     }
 }

@@ -207,7 +207,9 @@ namespace FirstPage.ViewModels
                     var res = d.Select(o => new ResDto()
                     {
                         ImageUrl = o.ImageUrl,
-                        LLIDAlias = o.IdAlias
+                        LLIDAlias = o.IdAlias,
+                        LLID = o.LLID,
+                        ResType = o.DataType
                     }).ToList();
                     // One checked image is sent as a single download, two or more as a batch.
                     CommonStaticProperty.Instance.ShowDownloadDialog(res, DownSourceEnum.比较图片, res.Count > 1 ? DownWayEnum.批量 : DownWayEnum.单个, DownChannelEnum.图片批量下载);
@@ -260,7 +262,9 @@ namespace FirstPage.ViewModels
             var res = d.Select(o => new ResDto()
             {
                 ImageUrl = o.ImageUrl,
-                LLIDAlias = o.IdAlias
+                LLIDAlias = o.IdAlias,
+                LLID = o.LLID,
+                ResType = o.DataType
             }).ToList();
             CommonStaticProperty.Instance.CollectComparCmd.Execute(res);
         }

@@ -225,11 +225,11 @@ namespace FirstPage.ViewModels
                 DetailDownloadVM.InitData();
             }
 
-            // The download panel is retargeted only when its item, its type, or the collection's
-            // selected type has changed.
-            if (DetailDownloadVM.LLID != OnlineResDetailInfo.LLID
+            // The download panel, once made, is retargeted only when its item, its type, or the
+            // collection's selected type (once the collection is open) has changed.
+            if (DetailDownloadVM != null && (DetailDownloadVM.LLID != OnlineResDetailInfo.LLID
                 || OnlineResDetailInfo.ResType != DetailDownloadVM.ResType
-                || (int)CollectVM.CurrentRess[0].ResType != (int)CollectVM.SelResType)
+                || CollectVM != null && (int)CollectVM.CurrentRess[0].ResType != (int)CollectVM.SelResType))
             {
                 DetailDownloadVM.LLID = OnlineResDetailInfo.LLID;
                 DetailDownloadVM.ResType = OnlineResDetailInfo.ResType;
@@ -248,10 +248,6 @@ namespace FirstPage.ViewModels
         }
 
         /// <summary>
-        /// AddOrRemove toggles the favourite. IsLockUp is read afterwards, so the displayed count
-        /// rises by one when the item became locked up and drops by one otherwise.
-        /// </summary>
-        /// <summary>
         /// Shows the current item's love state (from the detail) on the dynamic info.
         /// </summary>
         private void UpdateLoveOfApp()
@@ -260,9 +256,16 @@ namespace FirstPage.ViewModels
                 DynamicDetailInfo.is_like = OnlineResDetailInfo.IsLove;
         }
 
-        public void Love()
+        /// <summary>
+        /// AddOrRemove toggles the favourite on the server. IsLockUp is read afterwards, so the
+        /// displayed count rises by one when the item became locked up and drops by one otherwise;
+        /// a refused request changes nothing.
+        /// </summary>
+        public async void Love()
         {
-            CollectImagesManager.AddOrRemove(CommonStaticProperty.Instance.FavoritesList, OnlineResDetailInfo);
+            if (!await CollectImagesManager.AddOrRemove(OnlineResDetailInfo))
+                return;
+            UpdateLoveOfApp();
             if (OnlineResDetailInfo.IsLockUp)
             {
                 DynamicDetailInfo.like_count = DynamicDetailInfo.like_count + 1;

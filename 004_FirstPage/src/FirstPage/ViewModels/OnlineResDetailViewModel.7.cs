@@ -13,13 +13,15 @@ namespace FirstPage.ViewModels
     {
         /// <summary>
         /// async void override, so exceptions thrown after the await are not observed by the
-        /// caller; the download panel is only built once InitData has finished.
+        /// caller; the download panel is only built once InitData and FreshView (which loads the
+        /// dynamic info it reads) have finished.
         /// </summary>
         protected override async void OnViewLoaded(object view)
         {
             base.OnViewLoaded(view);
             this.AppData = AppConfig.ThisAPPData;
             await InitData();
+            await FreshView();
 
             if (DynamicDetailInfo != null)
             {

@@ -24,5 +24,20 @@ namespace FirstPage.ViewModels
         public ObservableCollection<string> Tags { get; }
 
         public Screen DetailPageView { get; set; }
+
+        private PelneZa.RelayCommand _removeCmd;
+        /// <summary>
+        /// Removes a tag (the parameter) from the resource: the panel saves the remaining tags on the
+        /// server (RemoveTag, which checks the user may edit the resource) and drops it from its list
+        /// and the detail (DeleteResTag); the dialog drops it too.
+        /// </summary>
+        public PelneZa.RelayCommand RemoveCmd => _removeCmd ?? (_removeCmd = new PelneZa.RelayCommand(o =>
+        {
+            if (!(o is string tag) || !(DetailPageView is DetailDownloadViewModel panel))
+                return;
+            panel.RemoveTag(tag);
+            panel.DeleteResTag(tag);
+            Tags.Remove(tag);
+        }));
     }
 }

@@ -15,8 +15,7 @@ namespace FirstPage.Views.Start
     {
         public ResourcesView()
         {
-            // Loads the XAML layout, which declares no child elements, so this view has no
-            // controls of its own.
+            // Loads the XAML layout: the host of the home page list (HomePageVM).
             InitializeComponent();
         }
     }
