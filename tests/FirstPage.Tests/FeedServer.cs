@@ -14,6 +14,19 @@ namespace FirstPage.Tests
     {
         readonly HttpListener listener = new HttpListener();
 
+        /// <summary>
+        /// The one server ApiAddress.Main points at: the addresses built from it once, on first use
+        /// (the home feed's, ResUrl's, UrlDownload's), all reach it whichever test runs first.
+        /// </summary>
+        public static FeedServer Shared { get; } = StartShared();
+
+        static FeedServer StartShared()
+        {
+            var server = new FeedServer();
+            PelneZa.ApiAddress.Main = server.Address;
+            return server;
+        }
+
         public FeedServer()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);

@@ -8,13 +8,8 @@ namespace FirstPage.Tests
 {
     public class HomeFeedTests
     {
-        static readonly FeedServer server = new FeedServer();
-
-        static HomeFeedTests()
-        {
-            // The feed address is built from ApiAddress.Main once, when PageUrl is first used.
-            ApiAddress.Main = server.Address;
-        }
+        // The feed address is built from ApiAddress.Main once, when PageUrl is first used.
+        static readonly FeedServer server = FeedServer.Shared;
 
         [Fact]
         public async Task TheHomeFeedPostsTheSearchAndReturnsThePage()
