@@ -1,16 +1,22 @@
 // Stand-in for Caliburn.Micro's WPF platform provider (not served): runs Execute.OnUIThread and the like on the
-// application's dispatcher, and closes a screen's window when the screen asks to close.
+// application's dispatcher, closes a screen's window when the screen asks to close, and looks through the window
+// the window manager makes around a view to the view itself.
 using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Threading;
 
 namespace Caliburn.Micro
 {
     public class XamlPlatformProvider : IPlatformProvider
     {
+        /// <summary>Marks a window the window manager made to host a view.</summary>
+        internal static readonly DependencyProperty IsGeneratedProperty =
+            DependencyProperty.RegisterAttached("IsGenerated", typeof(bool), typeof(XamlPlatformProvider));
+
         private readonly Dispatcher dispatcher = Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher;
 
         public bool InDesignMode => false;
@@ -27,7 +33,8 @@ namespace Caliburn.Micro
             else dispatcher.Invoke(action);
         }
 
-        public object GetFirstNonGeneratedView(object view) => view;
+        public object GetFirstNonGeneratedView(object view)
+            => view is ContentControl host && (bool)host.GetValue(IsGeneratedProperty) ? host.Content : view;
 
         public void ExecuteOnFirstLoad(object view, Action<object> handler)
         {

@@ -31,10 +31,10 @@ namespace SyviLix.Controllers
         /// </summary>
         public static void TryShowWindowOfPopUp<TView>(object viewModel) where TView : Window, new()
         {
-            var view = new TView { DataContext = viewModel };
+            var view = new TView();
             if (Application.Current.MainWindow != null && Application.Current.MainWindow.IsLoaded)
                 view.Owner = Application.Current.MainWindow;
-            (viewModel as IViewAware)?.AttachView(view);
+            ViewModelBinder.Bind(viewModel, view);
             view.Show();
         }
     }

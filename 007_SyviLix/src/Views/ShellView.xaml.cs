@@ -35,10 +35,16 @@ namespace SyviLix.Views
             _ = (DataContext as ViewModels.ShellViewModel)?.ShowOptions();
         }
 
+        /// <summary>
+        /// Places the active section's view: the one it already has, else one located and attached
+        /// to it, so the section's OnViewLoaded runs.
+        /// </summary>
         void ShowActiveItem()
         {
             var item = (DataContext as IHaveActiveItem)?.ActiveItem;
-            ActiveItemView.Content = item == null ? null : ViewLocator.LocateForModel(item);
+            ActiveItemView.Content = item == null ? null
+                : (item as IViewAware)?.GetView(null) is UIElement view && !(view is Window) ? view
+                : ViewLocator.LocateForModel(item);
         }
     }
 }
