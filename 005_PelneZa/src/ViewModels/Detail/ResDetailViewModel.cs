@@ -14,10 +14,12 @@ using System.Diagnostics;
 using Newtonsoft.Json;
 using NLog.Config;
 using Microsoft.Xaml.Behaviors;
+using PelneZa.Helpers;
+using PelneZa.Views.Search;
 using KuWebHelper;
 
 namespace PelneZa.ViewModels.Detail {
-    public partial class ResDetailViewModel : ScreenEx {
+    public class ResDetailViewModel : ScreenEx {
         private Grid mainViewer;
         private Grid MainViewer {
             get {
