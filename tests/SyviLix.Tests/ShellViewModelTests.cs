@@ -74,5 +74,15 @@ namespace SyviLix.Tests
             Assert.Equal(AppType.OnlineSU, ((IApp)result.Data).AppType);
             Assert.Same(result.Data, shell.ActiveItem);
         }
+
+        [Fact]
+        public async Task RenderSeatChangeOpensTheHomePageRecharge()
+        {
+            await OpenShell();
+            object asked = null;
+            GlobalInfo.Service.Register(new Service("ShowRecharge", p => { asked = p; }));
+            GlobalInfo.Service.Invoke("Dispatcher", "ShowSeatChange", null, new System.Collections.Generic.Dictionary<string, object> { { "price", 0 } });
+            Assert.Equal(Tuple.Create(PelneZa.Enums.RechargeTypeEnum.Common, PelneZa.Enums.RechargePageEnum.Normal), asked);
+        }
     }
 }

@@ -2,6 +2,7 @@ using Panorama.Tests;
 using PelneZa;
 using SyviLix.Implements;
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading.Tasks;
@@ -37,6 +38,27 @@ namespace SyviLix.Tests
                 Assert.Equal("secret", form["password"]);
                 Assert.Equal("42", GlobalInfo.UserInfo.userId);
                 Assert.Equal("t-42", GlobalInfo.UserToken);
+            }
+        }
+
+        [Fact]
+        public async Task ALaterStartSignsInWithTheTokenKeptFromTheLastSignin()
+        {
+            using (var server = new BackstageServer("{\"status\":1,\"token\":\"t-7\",\"data\":{\"userId\":\"7\"}}"))
+            {
+                ApiAddress.User = server.Address;
+                await new SigninService().Signin("13800000000", "secret");
+                Assert.Contains("t-7", File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SyviLix.config.xml")));
+
+                // A second start: nobody is signed in yet.
+                GlobalInfo.UserToken = null;
+                GlobalInfo.UserInfo = null;
+                var code = await new SigninService().TokenSignin();
+                Assert.Equal(StatusCode.NORMAL, code);
+                Assert.Equal("/api/user/token-signin", server.Path);
+                Assert.Equal("t-7", HttpUtility.ParseQueryString(server.Body)["token"]);
+                Assert.Equal("7", GlobalInfo.UserInfo.userId);
+                Assert.Equal("t-7", GlobalInfo.UserToken);
             }
         }
 

@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using PelneZa;
 using PelneZa.ViewModels.UserViewModels;
 using SyviLix.Dialogs;
+using SyviLix.SharedCore;
 using SyviLix.ViewModels;
 using System.Net.NetworkInformation;
 using System.Threading.Tasks;
@@ -50,6 +51,20 @@ namespace SyviLix.Implements
             GlobalInfo.UserInfo = data.ToObject<UserViewModel>();
             GlobalInfo.SigninData = data.ToObject<SigninData>();
             GlobalInfo.UserToken = result.token ?? GlobalInfo.UserInfo.token;
+            Config.Set(SettingKeys.TokenKey, GlobalInfo.UserToken);
+            Config.Save();
+        }
+
+        /// <summary>
+        /// Token sign-in with the token given, else the one kept from the last sign-in; returns
+        /// the status code (0 when there is no token).
+        /// </summary>
+        public async Task<int> TokenSignin(string token = null)
+        {
+            token ??= Config.Get(SettingKeys.TokenKey);
+            if (string.IsNullOrEmpty(token))
+                return 0;
+            return SinginStatusHandle(await UserApi.Request("/api/user/token-signin", ("token", token)).ConfigureAwait(false));
         }
 
         void handleAccountPassword(int code, string account, string title, string description, int kind)
@@ -92,7 +107,7 @@ namespace SyviLix.Implements
 
         async Task<bool> CheckLoginExistBlock()
         {
-            return SinginStatusHandle(await UserApi.TokenSignin().ConfigureAwait(false)) == StatusCode.NORMAL;
+            return await TokenSignin().ConfigureAwait(false) == StatusCode.NORMAL;
         }
     }
 }

@@ -142,7 +142,7 @@ namespace SyviLix.Implements
 
             // The callback data has signed in on the server; the token sign-in takes that session.
             // The call is not awaited, so the gate is held only until it is issued.
-            _ = UserApi.TokenSignin().ContinueWith(t => SinginStatusHandle(t.Result), TaskContinuationOptions.OnlyOnRanToCompletion);
+            _ = TokenSignin(data);
 
             SigninSemaphore.Release();
         }
@@ -195,9 +195,8 @@ namespace SyviLix.Implements
                 return true;
             }
 
-            // The stored token is tried first; without it the login view is shown.
-            var result = await UserApi.TokenSignin().ConfigureAwait(false);
-            if (SinginStatusHandle(result) != StatusCode.NORMAL)
+            // The kept token is tried first; without it the login view is shown.
+            if (await TokenSignin().ConfigureAwait(false) != StatusCode.NORMAL)
             {
                 OpenSelectDialog();
             }
@@ -211,9 +210,7 @@ namespace SyviLix.Implements
         /// </summary>
         public async void AutomaticallySignin()
         {
-            var result = await UserApi.TokenSignin().ConfigureAwait(false);
-
-            if (SinginStatusHandle(result) == StatusCode.NORMAL)
+            if (await TokenSignin().ConfigureAwait(false) == StatusCode.NORMAL)
             {
                 OpenStartManage();
             }

@@ -1,9 +1,13 @@
 using Caliburn.Micro;
 using SyviLix.Implements;
 using SyviLix.ViewModels;
+using SyviLix.ViewModels.Message;
 using PelneZa;
+using PelneZa.Models.Api;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Reflection;
 using System.Windows;
 
@@ -23,6 +27,7 @@ namespace SyviLix.SharedCore
         protected override void Configure()
         {
             GlobalInfo.Log.Info("创建程序视图管理器");
+            ReadApiAddress(ConfigurationManager.AppSettings);
             Covenant.Instance(Covenant);
             // What the modules take from IoC.
             Covenant.Singleton<IWindowManager, WindowManager>();
@@ -37,6 +42,10 @@ namespace SyviLix.SharedCore
             Covenant.RegisterSingleton(typeof(ISigninService), "SigninService", typeof(SigninService));
             Covenant.RegisterSingleton(typeof(IUpgradeService), "UpgradeService", typeof(UpgradeService));
             Covenant.RegisterPerRequest(typeof(AnnouncementViewModel), "AnnouncementViewModel", typeof(AnnouncementViewModel));
+            Covenant.RegisterPerRequest(typeof(MyDynamicsViewModel), "MyDynamicsViewModel", typeof(MyDynamicsViewModel));
+            Covenant.RegisterPerRequest(typeof(SuggestFeedbackViewModel), "SuggestFeedbackViewModel", typeof(SuggestFeedbackViewModel));
+            Covenant.RegisterPerRequest(typeof(CouponsListState), "CouponsListState", typeof(CouponsListState));
+            Covenant.RegisterPerRequest(typeof(PluginData), "InstallData", typeof(PluginData));
             Covenant.Singleton<ShellViewModel>();
 
             // The host fields PelneZa reads.
@@ -47,6 +56,44 @@ namespace SyviLix.SharedCore
             GlobalInfo.ProgramStartupInfo = new PelneZa.Models.ProgramStartupInfo { CacheBasePath = AppDomain.CurrentDomain.BaseDirectory };
 
             GlobalInfo.Log.Info("程序视图管理器创建完成");
+        }
+
+        /// <summary>
+        /// The server addresses, one appSettings key per ApiAddress field ("ApiAddress.Main" and
+        /// so on); a key left empty keeps the field as it is.
+        /// </summary>
+        internal static void ReadApiAddress(NameValueCollection settings)
+        {
+            string Read(string field, string value) => string.IsNullOrEmpty(settings["ApiAddress." + field]) ? value : settings["ApiAddress." + field];
+            ApiAddress.Main = Read(nameof(ApiAddress.Main), ApiAddress.Main);
+            ApiAddress.Work = Read(nameof(ApiAddress.Work), ApiAddress.Work);
+            ApiAddress.User = Read(nameof(ApiAddress.User), ApiAddress.User);
+            ApiAddress.Service = Read(nameof(ApiAddress.Service), ApiAddress.Service);
+            ApiAddress.Render = Read(nameof(ApiAddress.Render), ApiAddress.Render);
+            ApiAddress.Render3x = Read(nameof(ApiAddress.Render3x), ApiAddress.Render3x);
+            ApiAddress.VR = Read(nameof(ApiAddress.VR), ApiAddress.VR);
+            ApiAddress.ZhuoHu = Read(nameof(ApiAddress.ZhuoHu), ApiAddress.ZhuoHu);
+            ApiAddress.Spaces = Read(nameof(ApiAddress.Spaces), ApiAddress.Spaces);
+            ApiAddress.UploadPublicExpression = Read(nameof(ApiAddress.UploadPublicExpression), ApiAddress.UploadPublicExpression);
+            ApiAddress.Recharge = Read(nameof(ApiAddress.Recharge), ApiAddress.Recharge);
+            ApiAddress.TokenName = Read(nameof(ApiAddress.TokenName), ApiAddress.TokenName);
+            ApiAddress.RealTokenName = Read(nameof(ApiAddress.RealTokenName), ApiAddress.RealTokenName);
+            ApiAddress.QuickLogin = Read(nameof(ApiAddress.QuickLogin), ApiAddress.QuickLogin);
+            ApiAddress.WebUrl = Read(nameof(ApiAddress.WebUrl), ApiAddress.WebUrl);
+            ApiAddress.EqualSign = Read(nameof(ApiAddress.EqualSign), ApiAddress.EqualSign);
+        }
+
+        /// <summary>
+        /// Registers the view model under the key only if nothing is registered there yet, so an
+        /// existing registration always wins.
+        /// </summary>
+        public void PerModel(string key, Type viewModel)
+        {
+            if (Covenant.HasHandler(viewModel, key))
+            {
+                return;
+            }
+            Covenant.RegisterPerRequest(viewModel, key, viewModel);
         }
 
         /// <summary>
@@ -109,10 +156,13 @@ namespace SyviLix.SharedCore
             {
                 // The login view is modal, so sign-in has run when it returns.
                 signinService.LoginView();
-                // The flag is written only after the login view closes, so an exit before login
-                // shows the login view again next time.
-                Config.Set(SettingKeys.AppInitializtionKey, "1");
-                Config.Save();
+                // The flag is written only after a sign-in, so closing the login view without one
+                // shows it again next time.
+                if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
+                {
+                    Config.Set(SettingKeys.AppInitializtionKey, "1");
+                    Config.Save();
+                }
             }
             else
             {

@@ -5,6 +5,7 @@ using PelneZa.Enums;
 using PelneZa.Models;
 using PelneZa.Options.ViewModels;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -99,7 +100,9 @@ namespace SyviLix.ViewModels
                 new Service("ShellViewModel", () => new Result(null, Items.OfType<IScreen>().ToList())),
                 // The section of an AppType (or of a local DataType), brought to the front.
                 new Service("【MENU】SCREEN", p => new Result(null, ShowSection(p))),
-                new Service("SetLocalPageType", p => { ShowSection(p); }),
+                new Service("使用客户端导航", p => new Result(null, ShowSection(p))),
+                // A local page: the section, handed its search with the page type asked for.
+                new Service("SetLocalPageType", p => SetLocalPage(p)),
                 // A home page pick: that AppType's section, else the online section of the
                 // search's resource type; the search is handed to it.
                 new Service("ShowUserInfoSelect", p => SelectSection(p)),
@@ -113,6 +116,14 @@ namespace SyviLix.ViewModels
                 // Recharge and customer service are the home page module's.
                 new Service("Recharge", p => Forward("ShowRecharge", p)),
                 new Service("GoToRecharge", p => Forward("ShowRecharge", p)),
+                new Service("OpenRecharge", p => Forward("ShowRecharge", p)),
+                new Service("RenderNoticListWindowView", p => Forward("ShowRecharge", p)),
+                new Service("DisplayProductRechargeListView", p => Forward("ShowRecharge", p)),
+                // Cloud render's requests: "ShowSet" shows the dialog it is handed with its window
+                // settings, "ShowSeatChange" opens recharge.
+                new Service("Dispatcher", p => Dispatch(p as object[])),
+                // The hide-window shortcut.
+                new Service("hfHideWindowByGesture", () => Execute.OnUIThread(() => GlobalInfo.MainWindow?.Hide())),
                 new Service("【MENU】CUSTOMER_SERVICE", () => Forward("ShowCustomerServiceProducts", null)),
                 // The options menu's suggestion form.
                 new Service("【MENU】SUGGESTIONS", () => GlobalInfo.WindowManager.ShowWindowAsync(new Message.NewSuggestViewModel())));
@@ -150,6 +161,39 @@ namespace SyviLix.ViewModels
             if (section is ScreenEx screen && info != null)
                 screen.ActivateViewRefreshData(info);
             return new Result(section != null, section, null);
+        }
+
+        /// <summary>
+        /// Activates the section of an AppType or local DataType (first argument) and hands it
+        /// the search given (else a new one of that DataType) with the page type given.
+        /// </summary>
+        Result SetLocalPage(object param)
+        {
+            var args = param as object[] ?? new[] { param };
+            var section = ShowSection(args[0]);
+            var info = args.OfType<SearchResInfo>().FirstOrDefault();
+            if (args.Length > 1 && args[1] is LocalPageType pageType)
+            {
+                info ??= new SearchResInfo(args[0] is DataType dataType ? dataType : DataTypeOf((AppType)args[0]));
+                info.LocalPageType = pageType;
+            }
+            if (section is ScreenEx screen && info != null)
+                screen.ActivateViewRefreshData(info);
+            return new Result(section != null, section, null);
+        }
+
+        Result Dispatch(object[] args)
+        {
+            switch (args?[0] as string)
+            {
+                case "ShowSet":
+                    _ = GlobalInfo.WindowManager.ShowDialogAsync(args[1], null, args[2] as IDictionary<string, object>);
+                    return new Result(true, args[1], null);
+                case "ShowSeatChange":
+                    return Forward("ShowRecharge", Tuple.Create(RechargeTypeEnum.Common, RechargePageEnum.Normal));
+                default:
+                    return new Result(false, null, "Dispatcher");
+            }
         }
 
         Result Forward(string name, object param)

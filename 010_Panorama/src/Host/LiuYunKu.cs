@@ -2,8 +2,8 @@ namespace Panorama.ViewModels
 {
     /// <summary>
     /// Stand-in for the account and billing front the copy dialog asks: no membership is sold
-    /// here, so every membership type reads "0" (unpaid) and a recharge request opens nothing;
-    /// texts are shown as the code gives them.
+    /// here, so every membership type reads "0" (unpaid) and a recharge request goes to the
+    /// client's "Recharge" service; texts are shown as the code gives them.
     /// </summary>
     internal static class LiuYunKu
     {
@@ -15,6 +15,8 @@ namespace Panorama.ViewModels
 
         public static void ExternalProcessing(ExecuteType type, string title, object parameter)
         {
+            if (type == ExecuteType.Recharge)
+                PelneZa.GlobalInfo.Service.Invoke("Recharge", parameter);
         }
 
         internal class Account
