@@ -8,8 +8,8 @@ namespace FirstPage
     public static class ResourceHelper
     {
         /// <summary>
-        /// Asks the local library module, through the shared service "ShowUpload", to open its
-        /// upload page for the type.
+        /// Asks the client, through the shared service "ShowUpload", to open the upload page for
+        /// the type; no module in this tree serves it yet, so the call finds no host.
         /// </summary>
         public static Task<Result> ShowUploadAsync(DataType type, LocalPageType pageType, object param, object extra)
         {
