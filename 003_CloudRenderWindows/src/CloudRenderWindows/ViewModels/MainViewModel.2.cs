@@ -144,9 +144,8 @@ namespace CloudRenderWindows.ViewModels
 
             msg = new Tuple<RechargeTypeEnum, RechargePageEnum>(rechargeType, RechargePageEnum.Normal);
 
-            // Published on a background thread, so handlers of "ShowRecharge" that touch UI must
-            // marshal back themselves.
-            IoC.Get<IEventAggregator>().PublishOnBackgroundThreadAsync(msg);
+            // Handed to the shell's registered "ShowRecharge" service.
+            GlobalInfo.Service.Invoke("ShowRecharge", msg);
         }
 
         /// <summary>
@@ -166,7 +165,7 @@ namespace CloudRenderWindows.ViewModels
             else
                 msg = new Tuple<RechargeTypeEnum, RechargePageEnum>(RechargeTypeEnum.HFQ, RechargePageEnum.Normal);
 
-            IoC.Get<IEventAggregator>().PublishOnBackgroundThreadAsync(msg);
+            GlobalInfo.Service.Invoke("ShowRecharge", msg);
         }
 
         /// <summary>
@@ -483,11 +482,11 @@ namespace CloudRenderWindows.ViewModels
                 }
                 else
                 {
-                    if (w7AxQLOFIn == 1)
+                    // The filter is the selected member's user_id as text. The first, programmatic
+                    // pick only records it; later picks restart at the first page and search.
+                    Render1VM.searchUserId = CurrentCompanyMember.user_id.ToString();
+                    if (w7AxQLOFIn != 1)
                     {
-                        // The filter is the selected member's user_id as text, and paging restarts
-                        // at the first page so results are not read from a page past the new end.
-                        Render1VM.searchUserId = CurrentCompanyMember.user_id.ToString();
                         Render1VM.pageIndex = 1;
                         Render1VM.SearchData();
                     }

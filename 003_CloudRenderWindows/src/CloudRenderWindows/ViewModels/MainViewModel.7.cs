@@ -21,6 +21,10 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
+            // Activation comes before the view loads, so the two task lists (the same singletons
+            // OnView takes) are set here before the member filter and the searches use them.
+            Render3xVM = Render3xViewModel.Instance;
+            Render1VM = Render1ViewModel.Instance;
             SelectIndex = 1;
             IsCompany = GlobalInfo.IsEnterprise;
             if (IsCompany)

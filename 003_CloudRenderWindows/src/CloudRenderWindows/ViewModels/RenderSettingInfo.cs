@@ -25,9 +25,10 @@ namespace CloudRenderWindows.ViewModels
         public static List<LLRender> Renders { get; private set; } = new List<LLRender>();
 
         /// <summary>
-        /// 3x 结果的保存格式：1 为 max，2 为 NORMENO
+        /// 3x 结果的保存格式：1 为 max，2 为 NORMENO；启动时取已保存的设置，未保存过为 1
         /// </summary>
-        public static int Render3xSaveDownloadFileType { get; set; } = 1;
+        public static int Render3xSaveDownloadFileType { get; set; } =
+            (int?)Properties.Settings.Default.RenderSetting?.Attribute("Render3xSaveDownloadFileType") ?? 1;
 
         /// <summary>
         /// 从本地库读取已下载的任务

@@ -168,6 +168,7 @@ namespace CloudRenderWindows.ViewModels
             var xml = new XElement("RenderSetting",
                 new XAttribute("Render3xSaveDownloadFileType", fileType));
             CloudRenderWindows.Properties.Settings.Default.RenderSetting = xml;
+            CloudRenderWindows.Properties.Settings.Default.Save();
             RenderSettingInfo.Render3xSaveDownloadFileType = fileType;
 
             await this.TryCloseAsync();
