@@ -41,10 +41,10 @@ namespace OnlineManagement
                 return;
             }
 
-            // M and T get four options; P, W, DQ and C get only the codes 3 and 0. Any other type
-            // leaves Costs null, and SelectCost and the clear methods then run against a null
-            // list.
-            if (_dataType == DataType.M || _dataType == DataType.T)
+            // The tabs' types, in GetResVM's tab order: Model and SU get four options; Material,
+            // Texture, Light and LightCase get only the codes 3 and 0. Any other type leaves Costs
+            // null, and SelectCost and the clear methods then run against a null list.
+            if (_dataType == DataType.Model || _dataType == DataType.SU)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
                         new ModelStyleResult{ ID=1, Name="费用选项1" , IsCheck=false},
@@ -54,7 +54,7 @@ namespace OnlineManagement
                         
                     };
             }
-            else if (_dataType == DataType.P)
+            else if (_dataType == DataType.Material)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
                         new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
@@ -62,7 +62,7 @@ namespace OnlineManagement
 
                     };
             }
-            else if (_dataType == DataType.W)
+            else if (_dataType == DataType.Texture)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
                         new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
@@ -70,7 +70,7 @@ namespace OnlineManagement
                         
                     };
             }
-            else if (_dataType == DataType.DQ)
+            else if (_dataType == DataType.Light)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
                         new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},
@@ -78,7 +78,7 @@ namespace OnlineManagement
                         
                     };
             }
-            else if (_dataType == DataType.C)
+            else if (_dataType == DataType.LightCase)
             {
                 Costs = new ObservableCollection<ModelStyleResult>{
                         new ModelStyleResult{ ID=3, Name="由外部提供" , IsCheck=false},

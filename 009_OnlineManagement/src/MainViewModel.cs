@@ -81,11 +81,25 @@ namespace OnlineManagement
         }
 
         /// <summary>
-        /// The search the side menu opened the module with becomes the one it shows.
+        /// The search the side menu opened the module with becomes the one it shows. A tab that is
+        /// already open takes the new keyword and searches again, as "图片搜索结果" does; a new
+        /// tab is built from this search and loads it itself.
         /// </summary>
-        void SideMenuRefresh(SearchResInfo searchInfo)
+        async void SideMenuRefresh(SearchResInfo searchInfo)
         {
             this.searchResInfo = searchInfo;
+            var tp = this.GetResVM(searchInfo);
+            if (tp == null || tp.Item2)
+            {
+                return;
+            }
+            tp.Item1.ModelSearchVM.ClearFilterInfo();
+            tp.Item1.ModelSearchVM.SearchPicturePath = string.Empty;
+            tp.Item1.ModelSearchVM.ShowImage = false;
+            tp.Item1.ModelSearchVM.VisImageSearch = false;
+            tp.Item1.ModelSearchVM.StrSearch = searchInfo.keyword;
+            tp.Item1.ImagePanelVm.SearchCondition.keyword = searchInfo.keyword;
+            await tp.Item1.ImagePanelVm.SearchAsync(null);
         }
 
         public async void InitAd()

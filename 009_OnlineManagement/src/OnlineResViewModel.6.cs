@@ -6,6 +6,7 @@ using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Models;
 using PelneZa.Utils;
+using OnlineManagement.Models;
 using OnlineManagement.ViewModels;
 
 namespace OnlineManagement

@@ -157,9 +157,8 @@ namespace OnlineManagement
             });
             // This is null when dataTypeTag matches none of the six categories. In that case
             // nothing is selected.
-            CurrentTypeModel = TypeItems.FirstOrDefault((TypeModel x) => x.DataType == dataTypeTag);
+            CurrentTypeModel = TypeItems.FirstOrDefault((TypeModel x) => x.Type == dataTypeTag);
 
-            InitItemPanelHeight();
             InitSearchInfo();
 
             // Events are subscribed only once the view has loaded. They are unsubscribed in
@@ -214,7 +213,7 @@ namespace OnlineManagement
             // The selection is looked up by this screen's own dataTypeTag, not by the clicked
             // item. This keeps the highlight on the screen's category. If that category is not in
             // the list, the selection is left unchanged.
-            TypeModel currentTypeModel = TypeItems.FirstOrDefault((TypeModel x) => x.DataType == dataTypeTag);
+            TypeModel currentTypeModel = TypeItems.FirstOrDefault((TypeModel x) => x.Type == dataTypeTag);
 
             if (currentTypeModel == null)
             {
@@ -276,7 +275,7 @@ namespace OnlineManagement
             }
             set
             {
-                Set(ref imagePanelVm, value, "ImagePanelVm");
+                Set(ref imagePanelVm, value, "Panel");
             }
         }
 
@@ -292,7 +291,7 @@ namespace OnlineManagement
             }
             set
             {
-                Set(ref imageShowManagerVm, value, "ImageShowMangagerVM");
+                Set(ref imageShowManagerVm, value, "ShowMgr");
             }
         }
 
@@ -319,7 +318,7 @@ namespace OnlineManagement
         /// This runs on a worker task after the view loads. It overwrites any saved height with the
         /// theme's icon length, and that value is saved in turn.
         /// </summary>
-        public async void InitItemPanelHeight()
+        public async void InitSearchInfo()
         {
             await Task.Factory.StartNew(delegate
             {

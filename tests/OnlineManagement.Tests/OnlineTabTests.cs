@@ -62,5 +62,40 @@ namespace OnlineManagement.Tests
             Assert.Contains("classId=12", server.Body);
             Assert.Equal("Chairs", tab.ResTitle);
         }
+
+        [Fact]
+        public async Task TickingACostOnTheModelTabSearchesWithThatCost()
+        {
+            server.Reply = "{\"status\":1,\"data\":{\"page\":1,\"pageSize\":20,\"total\":1,\"list\":[{\"ll_id\":7}]}}";
+            var tab = new NewOnlineResViewModel(new SearchResInfo(DataType.Model));
+
+            tab.CostVM.ShowPopup();
+            Assert.Equal(new[] { 1, 2, 3, 0 }, tab.CostVM.Costs.Select(c => c.ID));
+            tab.CostVM.Costs[2].IsCheck = true;
+            tab.CostVM.SelectCost(tab.CostVM.Costs[2]);
+            for (int i = 0; i < 250 && tab.ImagePanelVm.ResList.Count == 0; i++)
+                await Task.Delay(20);
+
+            Assert.Equal(7, tab.ImagePanelVm.ResList.Single().LLID);
+            Assert.Equal("3,", tab.ImagePanelVm.SearchCondition.Cost);
+            Assert.Equal("由外部提供", tab.CostVM.CostInfoStr);
+            Assert.Contains("Cost=3", server.Body);
+        }
+
+        [Fact]
+        public async Task AHomePageSearchIntoAnOpenTabSearchesThatTab()
+        {
+            var main = new MainViewModel(new SearchResInfo(DataType.Material));
+            var tab = main.GetResVM(new SearchResInfo(DataType.Material)).Item1;
+            server.Reply = "{\"status\":1,\"data\":{\"page\":1,\"pageSize\":20,\"total\":1,\"list\":[{\"ll_id\":9}]}}";
+
+            main.ActivateViewRefreshData(new SearchResInfo(DataType.Material, 0, "oak"));
+            for (int i = 0; i < 250 && tab.ImagePanelVm.ResList.Count == 0; i++)
+                await Task.Delay(20);
+
+            Assert.Equal(9, tab.ImagePanelVm.ResList.Single().LLID);
+            Assert.Equal("oak", tab.ModelSearchVM.StrSearch);
+            Assert.Contains("oak", server.Body);
+        }
     }
 }

@@ -21,7 +21,8 @@ namespace OnlineManagement.ViewModels
         }
 
         /// <summary>
-        /// Builds the list once. No colour list or colour API exists in this code, so only the
+        /// Builds the list once. The palette's ids are in 006 (the inspiration colour filter's
+        /// LoadData), but their names and colours sit behind the hidden string table, so only the
         /// "全部" (all colours, id 0) entry that the colour filter treats as no filter is listed.
         /// </summary>
         public void InitData()

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
 using Panorama.Models;
+using static Panorama.API.API;
 
 namespace Panorama.API
 {

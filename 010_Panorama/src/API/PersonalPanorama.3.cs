@@ -3,8 +3,12 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
+using Panorama.Core;
 using System.Net.Http;
 using System.Net;
+using Panorama.Core.Modules.P2P;
+using Panorama.Core.Util;
+using static Panorama.API.PanoramaAPI;
 using System.Windows;
 
 namespace Panorama.API

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Web;
 using Newtonsoft.Json;
+using Panorama.Helper;
 using Panorama.ViewModels;
 
 namespace Panorama.API

@@ -1,8 +1,11 @@
 using PelneZa;
+using Panorama.Models.PersonalModel;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Panorama.Models;
+using static PelneZa.HttpAsyncClient;
+using static PelneZa.HttpClient;
 
 namespace Panorama.API
 {

@@ -1,4 +1,5 @@
 using PelneZa;
+using Panorama.Controls;
 using Panorama.Models;
 using Panorama.ViewModels;
 using System;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Caliburn.Micro;
 using PelneZa;
 using Newtonsoft.Json;
+using Panorama.Bean;
 
 namespace Panorama.API
 {

@@ -1,4 +1,4 @@
-using PelneZa;
+using CloudRenderWindows.Helper;
 using PelneZa.Business.Render;
 using PelneZa.Models.DataBase;
 using System;
@@ -31,12 +31,12 @@ namespace CloudRenderWindows.Transfer
                         Render3xViewModel.Instance.DownloadUpdataTask(DownloadInfo.ex_taskId, Render3xStatus.DownloadFail, 0);
                         if (RenderData.downloadFail3Infos.FirstOrDefault(IsFailInfo) == null)
                             RenderData.downloadFail3Infos.Add(DownloadInfo);
-                        GlobalInfo.Log.Debug(string.Format("{0} DownloadFail", DownloadInfo.ex_taskId));
+                        Logger.Debug(string.Format("{0} DownloadFail", DownloadInfo.ex_taskId));
                         return;
                     }
                     BucketPortInfo model = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(IsOssMarkLine);
-                    GlobalInfo.Log.Debug(string.Format("{0} OssMark {1}", DownloadInfo.ex_taskId, Render3xUrl.OssMarkUrl));
-                    bool result = await Api.OssMark(DownloadInfo.ex_taskId, "download", Render3xUrl.OssMarkUrl);
+                    Logger.Debug(string.Format("{0} OssMark {1}", DownloadInfo.ex_taskId, model.ex_Url + Render3xUrl.OssMarkUrl));
+                    bool result = await Api.OssMark(DownloadInfo.ex_taskId, "download", model.ex_Url + Render3xUrl.OssMarkUrl);
                     // Only a successful mark resets the task to RenderFinishTransitData; otherwise
                     // the status is left unchanged.
                     if (result)
@@ -64,8 +64,8 @@ namespace CloudRenderWindows.Transfer
 
                 Render3xViewModel.Instance.DownloadUpdataTask(DownloadInfo.ex_taskId, Render3xStatus.Downloaded, 0);
                 BucketPortInfo dp = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(IsTaskCountLine);
-                string http = Render3xUrl.DownloadTaskCountUrl;
-                await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(http, new { userid = GlobalInfo.UserInfo.UserId, taskid = DownloadInfo.ex_taskId }, CancellationToken.None);
+                string http = dp.ex_Url + Render3xUrl.DownloadTaskCountUrl;
+                await ApiHelper.ApiClient.RenderAsyncEx<Render3xResultDto>(http, new { userid = Global.UserInfo.Id, taskid = DownloadInfo.ex_taskId }, CancellationToken.None);
             }
         }
 

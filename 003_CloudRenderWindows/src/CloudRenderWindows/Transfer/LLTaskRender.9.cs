@@ -76,7 +76,7 @@ namespace CloudRenderWindows.Transfer
 
                         // The Tencent path reports "cos_end" to the line's address, while the
                         // other path reports "oss_end" to the job's own ossEndpoint.
-                        ossResult = await Api.OssMark(uploadRenderDto.taskId, "cos_end", Render3xUrl.OssMarkUrl);
+                        ossResult = await Api.OssMark(uploadRenderDto.taskId, "cos_end", port.ex_Url + Render3xUrl.OssMarkUrl);
                     }
                     else
                     {

@@ -1,9 +1,15 @@
+using CloudRenderWindows.Resources;
 using CloudRenderWindows.Transfer;
 using CloudRenderWindows.Views;
 using PelneZa;
 using PelneZa.Implements;
 using PelneZa.Implements.Api;
+using PelneZa.Interface;
+using PelneZa.Interface.Api;
+using PelneZa.Resources;
+using PelneZa.Templative;
 using System;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
@@ -106,7 +112,7 @@ namespace CloudRenderWindows.ViewModels
             {
                 // Divides the 450 base size by the DPI factor; at a DpiX of 1.5 both Height and
                 // Width become 300.
-                Height = Width = 450 / Helper.DpiX;
+                Height = Width = 450 / Utils.DpiX;
             });
 #pragma warning restore 4014 // 由于此调用不会等待，因此会在调用完成前继续执行当前方法
 
