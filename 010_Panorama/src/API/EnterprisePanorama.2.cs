@@ -38,22 +38,22 @@ namespace Panorama.API
                 {
                     if (d.id == 0)
                     {
-                        var obj = new FileStream(d.src, FileMode.Open, FileAccess.Read);
+                        var obj = new FileStream(d.loaclUrl, FileMode.Open, FileAccess.Read);
                         // The index is 1-based and counts only new files, so existing images don't
                         // move it.
                         var progress = new ProgressHttpContent(counter + 1, nsetCount, obj, obj.Length, ProgressCallback);
-                        content.Add(progress, "obj", Path.GetFileName(d.src));
+                        content.Add(progress, "obj", Path.GetFileName(d.loaclUrl));
                         ++counter;
                     }
                     else
-                        content.Add(new StringContent(d.sortOrder.ToString()), "imageIds");
+                        content.Add(new StringContent(d.order.ToString()), "imageIds");
                 }
                 httpRequestMessage.Content = content;
                 using HttpResponseMessage view = await httpClient.SendAsync(httpRequestMessage);
                 if (view.IsSuccessStatusCode)
                 {
                     string result1 = await view.Content.ReadAsStringAsync();
-                    PelneZa.WebResult result2 = PelneZa.JsonHelper.JsonDeserialize<PelneZa.WebResult>(result1, "Result");
+                    PelneZa.WebResult result2 = PelneZa.JsonHelper.JsonDeserialize<PelneZa.WebResult>(result1);
                     return result2;
                 }
             }

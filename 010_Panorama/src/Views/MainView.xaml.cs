@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Panorama.Business;
+using Panorama.ViewModels;
 
 namespace Panorama.Views
 {
@@ -15,5 +17,14 @@ namespace Panorama.Views
             InstanceUtilities.MainWindow = this;
             InitializeComponent();
         }
+
+        // The filters hand their changes to the view model's handlers.
+        private void TypeSelectionChanged(object sender, SelectionChangedEventArgs e) => (DataContext as MainViewModel)?.TypeSelectedChanged();
+
+        private void MemberSelectionChanged(object sender, SelectionChangedEventArgs e) => (DataContext as MainViewModel)?.MemberSelectedChanged();
+
+        private void KeywordKeyDown(object sender, KeyEventArgs e) => (DataContext as MainViewModel)?.KeywordEnter(e);
+
+        private void KeywordTextChanged(object sender, TextChangedEventArgs e) => (DataContext as MainViewModel)?.KeywordChanged(e);
     }
 }
