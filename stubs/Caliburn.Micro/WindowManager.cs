@@ -99,13 +99,20 @@ namespace Caliburn.Micro
                 : (UIElement)Activator.CreateInstance(viewType);
         }
 
-        /// <summary>The model's view type, searched in every loaded assembly; null when there is none.</summary>
+        /// <summary>The view type of the model's class, or else of its nearest base class that has one (a panel
+        /// model such as OnlineImagePanel shows its base ImagePanelViewModel's view), searched in every loaded
+        /// assembly; null when there is none.</summary>
         internal static Type FindViewType(object model)
         {
-            var name = model.GetType().FullName.Replace("ViewModel", "View");
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .Select(a => a.GetType(name, false))
-                .FirstOrDefault(t => t != null && typeof(UIElement).IsAssignableFrom(t));
+            for (var type = model.GetType(); type != null && type != typeof(object); type = type.BaseType)
+            {
+                var name = type.FullName.Replace("ViewModel", "View");
+                var viewType = AppDomain.CurrentDomain.GetAssemblies()
+                    .Select(a => a.GetType(name, false))
+                    .FirstOrDefault(t => t != null && typeof(UIElement).IsAssignableFrom(t));
+                if (viewType != null) return viewType;
+            }
+            return null;
         }
     }
 }

@@ -70,7 +70,7 @@ namespace CloudRenderWindows.ViewModels
             var result = AdInfo;
             if (result != null)
             {
-                GlobalInfo.Service.Invoke("ShowTicketAd", result.place_id);
+                GlobalHelpers.ShowTicketAd(result.place_id);
             }
         }
 
