@@ -473,6 +473,8 @@ namespace MImageWaterfallView
                 return;
 
             viewportSize = size;
+            // One page is as many scroll steps as fit in the viewport.
+            pageScrollCount = Math.Max(1, (int)(size.Height / ScrollHeight));
 
             if (scrollOwner != null)
                 scrollOwner.InvalidateScrollInfo();
@@ -1215,8 +1217,6 @@ namespace MImageWaterfallView
 
         public void PageDown()
         {
-            // pageScrollCount is never assigned in this class, so it stays 0 unless set from
-            // elsewhere.
             SetVerticalOffset(VerticalOffset + pageScrollCount * ScrollHeight);
         }
 

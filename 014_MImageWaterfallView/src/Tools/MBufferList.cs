@@ -10,7 +10,7 @@ namespace MImageWaterfallView.Tools
     public class MBufferList<T>
     {
         /// <summary>
-        /// Items are written into one list while the pop methods drain the other.
+        /// Items are written into the current list; a pop drains that list and turns writing to the other.
         /// </summary>
         private List<T> _firstList;
 
