@@ -102,5 +102,27 @@ namespace MiddleNetWork.Tests
             Assert.Equal(new[] { "a 1", "a 2" }, new XmlHelper().ReadAllChildallValue("g", file));
             Assert.Null(new XmlHelper().ReadAllChild("g", file + ".none"));
         }
+
+        [Fact]
+        public void XmlHelperCreatesInsertsUpdatesAndDeletesNodesInTheFile()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            var xml = new XmlHelper();
+            Assert.True(xml.CreateXmlDocument(file, "root", "utf-8"));
+            Assert.True(xml.InsertNode(file, "g", true, "/root",
+                new System.Collections.Hashtable { { "id", "a" } }, new System.Collections.Hashtable { { "x", "1" } }));
+            Assert.Equal("a", XmlHelper.XmlReadNodeAttributeValue(file, "/root/g", "id"));
+            Assert.Equal("<x>1</x>", XmlHelper.GetNodeInfoByNodeName(file, "/root/g"));
+
+            Assert.True(xml.UpdateNode(file, "/root",
+                new System.Collections.Hashtable { { "id", "b" } }, new System.Collections.Hashtable { { "x", "2" } }));
+            Assert.Equal("b", XmlHelper.XmlReadNodeAttributeValue(file, "/root/g", "id"));
+            Assert.Equal("<x>2</x>", XmlHelper.GetNodeInfoByNodeName(file, "/root/g"));
+
+            Assert.True(xml.DeleteNodes(file, "/root"));
+            Assert.Equal("", XmlHelper.GetNodeInfoByNodeName(file, "/root"));
+            Assert.False(xml.DeleteNodes(file, "/none"));
+            File.Delete(file);
+        }
     }
 }

@@ -15,19 +15,84 @@ namespace MiddleNetWork.Tools
         private XmlElement xmlElement;
         public bool CreateXmlDocument(String FileName, String rootName, String Encode)
         {
-            return true;
+            try
+            {
+                xmlDoc = new XmlDocument();
+                xmlDoc.AppendChild(xmlDoc.CreateXmlDeclaration("1.0", Encode, null));
+                xmlElement = xmlDoc.CreateElement(rootName);
+                xmlDoc.AppendChild(xmlElement);
+                xmlDoc.Save(FileName);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
+        /// <summary>
+        /// Appends a NewNodeName element, with the attributes (when HasAttributes) and child elements
+        /// given, under the first node that the fatherNode XPath selects, and saves the file.
+        /// </summary>
         public bool InsertNode(String XmlFile, String NewNodeName, Boolean HasAttributes, String fatherNode, Hashtable htAtt, Hashtable htSubNode)
         {
-            return true;
+            try
+            {
+                xmlDoc = new XmlDocument();
+                xmlDoc.Load(XmlFile);
+                xmlNode = xmlDoc.SelectSingleNode(fatherNode);
+                xmlElement = xmlDoc.CreateElement(NewNodeName);
+                if (HasAttributes)
+                    CreateXmlElementWithAtt(xmlElement, htAtt);
+                if (htSubNode != null)
+                    CreateXmlElementWithSubNode(XmlFile, xmlDoc, xmlElement, htSubNode);
+                xmlNode.AppendChild(xmlElement);
+                xmlDoc.Save(XmlFile);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
+        /// <summary>
+        /// Updates the children of the first node that the fatherNode XPath selects (see
+        /// UpdateAllNode) and saves the file.
+        /// </summary>
         public bool UpdateNode(String XmlFile, String fatherNode, Hashtable htAtt, Hashtable htSubNode)
-        { 
-            return true;
+        {
+            try
+            {
+                xmlDoc = new XmlDocument();
+                xmlDoc.Load(XmlFile);
+                xmlNode = xmlDoc.SelectSingleNode(fatherNode);
+                UpdateAllNode(xmlNode.ChildNodes, htAtt, htSubNode);
+                xmlDoc.Save(XmlFile);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
+        /// <summary>
+        /// Removes every child of the first node that the fatherNode XPath selects and saves the file.
+        /// </summary>
         public bool DeleteNodes(String XmlFile, String fatherNode)
         {
-            return true;
+            try
+            {
+                xmlDoc = new XmlDocument();
+                xmlDoc.Load(XmlFile);
+                xmlNode = xmlDoc.SelectSingleNode(fatherNode);
+                while (xmlNode.HasChildNodes)
+                    xmlNode.RemoveChild(xmlNode.FirstChild);
+                xmlDoc.Save(XmlFile);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
         /// <summary>
         /// The node argument is an XPath expression, and the named attribute is read from the first
