@@ -65,6 +65,15 @@ namespace PelneZa
         }
 
         /// <summary>
+        /// 取消：不确定，关闭
+        /// </summary>
+        public virtual void Cancel()
+        {
+            isConfirm = false;
+            Passive();
+        }
+
+        /// <summary>
         /// 删除
         /// </summary>
         public virtual void Delete()

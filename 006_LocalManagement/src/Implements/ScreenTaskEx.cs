@@ -256,11 +256,13 @@ namespace LocalManagement.Implements
         /// </summary>
         private void InitDrawer()
         {
-            // When this is null, no tip is bound and every tip and main-window update is skipped.
+            // When this is null, no tip is bound and every tip and main-window update is skipped;
+            // the tip is also skipped while the V2 root has not been shown and made it.
             var mainViewModel = GlobalCache.GetMainViewModel();
-            if (mainViewModel != null)
+            var taskTip = (mainViewModel?.RootViewModel as RootViewModel)?.TaskTipViewModel as TaskTipViewModel;
+            if (taskTip != null)
             {
-                TaskTipViewModel = (TaskTipViewModel)((RootViewModel)mainViewModel.RootViewModel).TaskTipViewModel;
+                TaskTipViewModel = taskTip;
                 TaskTipViewModel.Hide(true);
                 // These assignments replace any actions an earlier instance set on the same tip.
                 TaskTipViewModel.OpenExecutingTaskAction = OpenExecutingTask;

@@ -1,5 +1,5 @@
 // Stand-in for the missing string-table lookup that SingleAddViewModel calls
-// (InterTools.GetString(key)). It decodes nothing: GetString returns the key itself; no text is
+// (InterTools.GetString(key)). It decodes nothing: GetString returns an empty string; no text is
 // stored here.
 namespace LocalManagement.Utils
 {
@@ -7,7 +7,7 @@ namespace LocalManagement.Utils
     {
         public static string GetString(string key)
         {
-            return key;
+            return string.Empty;
         }
     }
 }

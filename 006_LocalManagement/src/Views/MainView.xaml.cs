@@ -27,6 +27,8 @@ namespace LocalManagement.Views
                     var view = new AppView();
                     view.DataContext = model.AppViewModel;
                     this.AppMainView.Content = view;
+                    // Attached as Caliburn.Micro does, so the model's OnViewLoaded (StartInit) runs.
+                    ((Caliburn.Micro.IViewAware)model.AppViewModel).AttachView(view);
                     break;
                 }
                 // Resume on the UI thread before touching DataContext.

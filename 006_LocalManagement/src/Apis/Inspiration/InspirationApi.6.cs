@@ -19,9 +19,8 @@ namespace LocalManagement.Apis.Inspiration
             if (GlobalInfo.IsEnterprise)
             {
                 url = UrlInspirationEnterprise.ResList;
-                // Only an exact empty Keyword keeps the plain list; any other value, null
-                // included, switches to the search endpoint.
-                if (paramInfo.Keyword != "")
+                // No keyword keeps the plain list; any other value switches to the search endpoint.
+                if (!string.IsNullOrEmpty(paramInfo.Keyword))
                 {
                     url = UrlInspirationEnterprise.SearchResList;
                 }
@@ -29,7 +28,7 @@ namespace LocalManagement.Apis.Inspiration
             else
             {
                 url = UrlInspiration.ResList;
-                if (paramInfo.Keyword != "")
+                if (!string.IsNullOrEmpty(paramInfo.Keyword))
                 {
                     url = UrlInspiration.SearchResList;
                 }

@@ -17,12 +17,12 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<List<ResApiInfo>> GetResListAsync(ListParamInfo paramInfo)
         {
             WebResult<List<ResApiInfo>> webResult;
-            // An empty SearchImage means a form post; any other value is sent as a multipart file
+            // No SearchImage means a form post; any other value is sent as a multipart file
             // in the "Image" field to the search endpoint.
-            if (paramInfo.SearchImage == string.Empty)
+            if (string.IsNullOrEmpty(paramInfo.SearchImage))
             {
                 // An empty keyword loads the plain list; any keyword uses the search endpoint.
-                var url = paramInfo.Keyword == string.Empty ? UrlMyAddEnterprise.ResList : UrlMyAddEnterprise.SearchResList;
+                var url = string.IsNullOrEmpty(paramInfo.Keyword) ? UrlMyAddEnterprise.ResList : UrlMyAddEnterprise.SearchResList;
                 webResult = await GlobalInfo.Web.PostAsync<WebResult<List<ResApiInfo>>>(url, paramInfo.GetDictionary(), true);
             }
             else

@@ -21,11 +21,11 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<List<ResApiInfo>> SearchAsync(ListParamInfo paramInfo)
         {
             WebResult<List<ResApiInfo>> vos;
-            if (paramInfo.SearchImage == string.Empty)
+            if (string.IsNullOrEmpty(paramInfo.SearchImage))
             {
                 // Without an image, an empty keyword lists all resources and any other keyword
                 // runs a text search.
-                var url = paramInfo.Keyword == string.Empty ? UrlMyAdd.ResList : UrlMyAdd.SearchResList;
+                var url = string.IsNullOrEmpty(paramInfo.Keyword) ? UrlMyAdd.ResList : UrlMyAdd.SearchResList;
                 vos = await GlobalInfo.Web.PostAsync<WebResult<List<ResApiInfo>>>(url, paramInfo.GetDictionary(), true);
             }
             else

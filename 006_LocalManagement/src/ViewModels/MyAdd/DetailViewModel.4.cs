@@ -74,5 +74,30 @@ namespace LocalManagement.ViewModels.MyAdd
             GlobalCache.OpenBrowserUrl(detail?.edit_url);
             GlobalInfo.Tip.ShowCenterTip(Properties.Resources.EditPanoramaTip);
         }
+
+        /// <summary>
+        /// 复制全景链接
+        /// </summary>
+        public async void CopyPanoramaLink()
+        {
+            PanoramaDetailApiInfo detail = await GetPanoramaDetailAsync(ResInfo);
+            string url = detail?.share_url;
+
+            // A missing detail or an empty share link ends silently, with no message.
+            if (string.IsNullOrEmpty(url))
+            {
+                return;
+            }
+
+            try
+            {
+                System.Windows.Clipboard.SetText(url);
+                ShowSnackMsg("链接已复制");
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                // The clipboard is held by another program: nothing is copied.
+            }
+        }
     }
 }

@@ -88,7 +88,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
         internal static void HideRightMenu(object e)
         {
-            ((RightMenuViewModel)e).HideMenu();
+            // The menu is made when the list's view loads; a reload before that has no menu to hide.
+            ((RightMenuViewModel)e)?.HideMenu();
         }
 
         internal static void SetKeyword(object e, string value)

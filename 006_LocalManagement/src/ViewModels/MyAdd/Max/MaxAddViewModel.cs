@@ -160,7 +160,7 @@ namespace LocalManagement.ViewModels.MyAdd.Max
             GlobalCache.OpenBrowserUrl("");
         }
 
-        public void AddByLykBrowser()
+        public void AddByNormenoBrowser()
         {
             if (DataType == DataType.inspiration)
             {

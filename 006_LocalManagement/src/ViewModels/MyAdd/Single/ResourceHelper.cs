@@ -1,6 +1,6 @@
 // Stand-in for the missing message-resource lookup that RendererInfo calls
-// (ResourceHelper.GetMessage(ResourceKey.X)). It decodes nothing: GetMessage returns the key's
-// own name; no message text is stored here.
+// (ResourceHelper.GetMessage(ResourceKey.X)). It decodes nothing: GetMessage returns an empty
+// string; no message text is stored here.
 namespace LocalManagement.ViewModels.MyAdd.Single
 {
     /// <summary>
@@ -20,7 +20,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
     {
         public static string GetMessage(ResourceKey key)
         {
-            return key.ToString();
+            return string.Empty;
         }
     }
 }

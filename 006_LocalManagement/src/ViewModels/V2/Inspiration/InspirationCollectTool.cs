@@ -1,3 +1,6 @@
+using LocalManagement.Apis.Inspiration;
+using PelneZa;
+
 namespace LocalManagement.ViewModels.V2.Inspiration
 {
     /// <summary>
@@ -7,9 +10,15 @@ namespace LocalManagement.ViewModels.V2.Inspiration
     {
         public static InspirationCollectTool Instance { get; } = new InspirationCollectTool();
 
+        private string _collectInspirationToolUrl;
+
         /// <summary>
-        /// 灵感采集工具地址；未设置时按钮不打开网页
+        /// 灵感采集工具地址；未另行设置时为灵感接口下的采集工具页
         /// </summary>
-        public string CollectInspirationToolUrl { get; set; }
+        public string CollectInspirationToolUrl
+        {
+            get => _collectInspirationToolUrl ?? HttpRequestClient.UrlJoin(UrlInspiration.ApiUrl, "collectTool");
+            set => _collectInspirationToolUrl = value;
+        }
     }
 }
