@@ -434,6 +434,30 @@ namespace LocalManagement.ViewModels
         }
 
         /// <summary>
+        /// 同步旧版灵感：本地有渲染图、待同步的灵感交给同步窗口
+        /// </summary>
+        public async void SyncInspirationRes()
+        {
+            var resList = await Utils.DataBase.MyAddDbUtil.GetAllLocalRes(false, DataType.Inspiration);
+            var list = new System.Collections.Generic.List<ThingInfo>();
+            foreach (var item in resList)
+            {
+                if (!string.IsNullOrEmpty((string)item.ResDetailInfo.RendererList) && item.ResDetailInfo.OperateType == 1)
+                {
+                    list.Add(item);
+                }
+            }
+
+            if (list.Count == 0)
+            {
+                ShowSnackMsg("没有需要同步的灵感");
+                return;
+            }
+
+            ViewModels.MyAdd.Inspiration.Windows.SyncOldInspirationViewModel.Show(list);
+        }
+
+        /// <summary>
         /// 刷新数据
         /// </summary>
         public void RefreshData()

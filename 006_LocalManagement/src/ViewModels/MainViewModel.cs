@@ -274,7 +274,7 @@ namespace LocalManagement.ViewModels
                 IMyAddDb addDb;
                 if (!GlobalCache.IsEnterprise)
                 {
-                    var dbUtil = new LocalManagement.Utils.DataBase.EnterpriseMyAddSqLiteDb();
+                    var dbUtil = new LocalManagement.Utils.DataBase.EnterpriseMyAddSqLiteDb(false);
                     // The drive letter is the first character of the resource path, e.g. "E" for
                     // "E:\res\a.max". It is null when the path is null.
                     var driveName = resPath != null ? resPath.Substring(0, 1) : null;

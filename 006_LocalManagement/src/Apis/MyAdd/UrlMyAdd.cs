@@ -304,5 +304,10 @@ namespace LocalManagement.Apis.MyAdd
         public static string VrDelete => $@"{ApiAddress.Main}{"/Stores/VrComposite/VrDelete"}";
         #endregion
 
+        /// <summary>
+        /// 批量添加教程页
+        /// </summary>
+        public static string BatchAddTutorial => $@"{ApiAddress.Main}{"/Help/BatchAdd"}";
+
     }
 }

@@ -61,7 +61,8 @@ namespace LocalManagement.Utils.DataBase
 
                 if (!GlobalInfo.IsEnterprise)
                 {
-                    var personalDbUtil = new EnterpriseMyAddSqLiteDb();
+                    var personalDbUtil = new EnterpriseMyAddSqLiteDb(false);
+                    var personalDbUtilEx = new EnterpriseMyAddSqLiteDb(true);
 
                     foreach (var i in DiskInfo.GetDiskInfo(false))
                     {
@@ -69,6 +70,9 @@ namespace LocalManagement.Utils.DataBase
 
                         if (personalDbUtil.IsExistDbFile(logicalDriveName))
                             myAddDbFilePath.Add(await personalDbUtil.GetDbFilePath(logicalDriveName, true));
+
+                        if (personalDbUtilEx.IsExistDbFile(logicalDriveName))
+                            myAddDbFilePath.Add(await personalDbUtilEx.GetDbFilePath(logicalDriveName, true));
                     }
                 }
                 else if (!GlobalInfo.IsOffline && GlobalInfo.UserInfo?.IsLogin == true)
@@ -115,7 +119,8 @@ namespace LocalManagement.Utils.DataBase
         {
             if (!GlobalInfo.IsEnterprise)
             {
-                var personalDbUtil = new EnterpriseMyAddSqLiteDb();
+                var personalDbUtil = new EnterpriseMyAddSqLiteDb(false);
+                var personalDbUtilEx = new EnterpriseMyAddSqLiteDb(true);
 
                 foreach (var i in DiskInfo.GetDiskInfo(false))
                 {
@@ -127,6 +132,9 @@ namespace LocalManagement.Utils.DataBase
 
                         if (personalDbUtil.IsExistDbFile(logicalDriveName))
                             myAddDbFilePath.Add(await personalDbUtil.GetDbFilePath(logicalDriveName, true));
+
+                        if (personalDbUtilEx.IsExistDbFile(logicalDriveName))
+                            myAddDbFilePath.Add(await personalDbUtilEx.GetDbFilePath(logicalDriveName, true));
 
                         foreach (var dbFile in myAddDbFilePath)
                         {

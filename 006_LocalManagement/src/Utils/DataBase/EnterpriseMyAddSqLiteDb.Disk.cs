@@ -13,7 +13,9 @@ namespace LocalManagement.Utils.DataBase
         {
             if (string.IsNullOrEmpty(dataBaseFileDir) || string.IsNullOrEmpty(diskName))
                 return false;
-            return dataBaseFileDir.StartsWith(diskName, StringComparison.OrdinalIgnoreCase) && File.Exists(UrlCombine(dataBaseFileDir, DbFileName));
+            // Disk names read "[D:Name]": the store lies on that disk when its folder's drive is D.
+            var drive = diskName.TrimStart('[').Substring(0, 1);
+            return dataBaseFileDir.StartsWith(drive, StringComparison.OrdinalIgnoreCase) && File.Exists(UrlCombine(dataBaseFileDir, DbFileName));
         }
     }
 }

@@ -47,12 +47,17 @@ namespace LocalManagement.Utils.DataBase
         }
 
         /// <summary>
-        /// Returns null when device.json is not at the top of the Windows disk, empty when no
+        /// The personal store gives its own file (made on first use). The enterprise store
+        /// returns null when device.json is not at the top of the Windows disk, empty when no
         /// database file is found, otherwise a path. The verify branch calls VerifyAndMergeDataBase
         /// with isVerify false, and that method calls back here with false, so the two do not loop.
         /// </summary>
         private async Task<string> GetDbFilePathInternal(bool isVerify)
         {
+            if (personalDir != null)
+            {
+                return await GetPersonalDbFilePath();
+            }
             var disk = OsCheckHelper.GetWindowsDisk();
             var files = Directory.GetFiles(disk, "device.json", SearchOption.TopDirectoryOnly);
             if ((files.Length > 0) && File.Exists(files[0]))

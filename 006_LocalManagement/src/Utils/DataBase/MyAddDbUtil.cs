@@ -22,7 +22,7 @@ namespace LocalManagement.Utils.DataBase
         {
             if (!GlobalInfo.IsEnterprise)
             {
-                this.myDb = new EnterpriseMyAddSqLiteDb();
+                this.myDb = new EnterpriseMyAddSqLiteDb(isRelated);
             }
             else
             {
@@ -84,9 +84,10 @@ namespace LocalManagement.Utils.DataBase
                 #region 普通的屏幕
                 if (!GlobalInfo.IsEnterprise)
                 {
-                    // Personal systems read the same SQLite store as enterprise ones: one database, the related one.
-                    EnterpriseMyAddSqLiteDb personalMyAddDbUtil = new EnterpriseMyAddSqLiteDb();
-                    // Each fixed drive is checked; only the drive holding the store's database is read.
+                    EnterpriseMyAddSqLiteDb personalMyAddDbUtilNoRelated = new EnterpriseMyAddSqLiteDb(false);
+                    EnterpriseMyAddSqLiteDb personalMyAddDbUtil = new EnterpriseMyAddSqLiteDb(true);
+                    // The non-related and the related databases are both read, each on the drive
+                    // that holds it.
                     List<DiskInfo> diskInfos = DiskInfo.GetDiskInfo(false);
 
                     foreach (DiskInfo diskInfo in diskInfos)
@@ -94,6 +95,18 @@ namespace LocalManagement.Utils.DataBase
                         List<LocalRes> tempResList = new List<LocalRes>();
                         List<LocalRes> relatedLocalRes = new List<LocalRes>();
                         List<LocalResImg> localResImgList = new List<LocalResImg>();
+
+                        if (personalMyAddDbUtilNoRelated.IsExistDbFile(diskInfo.DiskName))
+                        {
+                            string dbPath = await personalMyAddDbUtilNoRelated.GetDbFilePath(diskInfo.DiskName, true);
+                            if (File.Exists(dbPath))
+                            {
+                                List<LocalRes> resList = await personalMyAddDbUtilNoRelated.GetLocalResByUserId(dbPath, GlobalCache.Username);
+                                List<LocalResImg> imgList = await personalMyAddDbUtilNoRelated.GetLocalResImageByDb(dbPath);
+                                tempResList.AddRange(resList);
+                                localResImgList.AddRange(imgList);
+                            }
+                        }
 
                         if (personalMyAddDbUtil.IsExistDbFile(diskInfo.DiskName))
                         {

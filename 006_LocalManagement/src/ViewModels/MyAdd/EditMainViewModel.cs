@@ -295,7 +295,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     // 数据提交事件
                     var myAddDb = _resInfo.IsOnline
                         ? (IMyAddDb) new EnterpriseMyAddDbUtil(false)
-                        : new EnterpriseMyAddSqLiteDb();
+                        : new EnterpriseMyAddSqLiteDb(ResInfo.IsRelated);
 
                     // 渲染列表详情
                     var rendererPathDic = SingleAddViewModel.GetRendererDic(FileViewModel?.Items.ToList(), ResInfo.IsRelated);

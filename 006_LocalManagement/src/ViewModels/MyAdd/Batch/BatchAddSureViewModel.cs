@@ -235,7 +235,7 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
             }
             else
             {
-                db = new EnterpriseMyAddSqLiteDb();
+                db = new EnterpriseMyAddSqLiteDb(isRelated);
                 if (!isRelated)
                 {
                     // In personal copy mode the database file is placed on the default disk, after

@@ -42,6 +42,14 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
         }
 
         /// <summary>
+        /// 打开批量添加教程
+        /// </summary>
+        public void OpenTutorial()
+        {
+            GlobalCache.OpenBrowserUrl(Apis.MyAdd.UrlMyAdd.BatchAddTutorial);
+        }
+
+        /// <summary>
         /// 查询：每个子文件夹的源文件与图片组成一个资源，再选择要添加的资源
         /// </summary>
         public async void QueryData()

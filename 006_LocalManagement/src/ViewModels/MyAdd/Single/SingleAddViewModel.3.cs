@@ -168,7 +168,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             }
             else
             {
-                EnterpriseMyAddSqLiteDb personalDbUtil = new EnterpriseMyAddSqLiteDb();
+                EnterpriseMyAddSqLiteDb personalDbUtil = new EnterpriseMyAddSqLiteDb(isRelated);
                 string driveName = "";
                 if (isRelated && FileViewModel != null)
                 {

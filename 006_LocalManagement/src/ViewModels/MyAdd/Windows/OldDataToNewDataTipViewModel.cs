@@ -281,8 +281,8 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 }
                 else
                 {
-                    var personalMyAddDbUtil = new EnterpriseMyAddSqLiteDb();
-                    var personalMyAddDbUtil2 = new EnterpriseMyAddSqLiteDb();
+                    var personalMyAddDbUtil = new EnterpriseMyAddSqLiteDb(false);
+                    var personalMyAddDbUtil2 = new EnterpriseMyAddSqLiteDb(true);
                     // Both personal database kinds are checked on every disk; each file is backed
                     // up before it is verified, so a verification that changes the file leaves the
                     // prior copy intact.

@@ -234,6 +234,17 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
         }
 
         /// <summary>
+        /// 确定：修改保存成功后以确定关闭，失败时窗口留着
+        /// </summary>
+        public async void DetermineExecute()
+        {
+            if (await ExecuteTask())
+            {
+                Determine();
+            }
+        }
+
+        /// <summary>
         /// 添加资源标签
         /// </summary>
         /// <param name="e"></param>
