@@ -230,7 +230,7 @@ namespace LocalManagement.Utils
                 }
                 catch (Exception e)
                 {
-                    GlobalInfo.Log.Error("上传task异常", "未知错误", e);
+                    LogUtil.Error("上传task异常", "未知错误", e);
                 }
             }
             finally

@@ -84,8 +84,6 @@ namespace LocalManagement.Utils
             _ossConfigPath = ossConfigPath;
             //初始化参数
             _ossClient = new OssClient(Commons.OssConfig.EndPoint, Commons.OssConfig.AccessKeyId, Commons.OssConfig.AccessKeySecret);
-            _bucketName = Commons.OssConfig.BucketName;
-            _ossConfigUtil = new XmlConfigUtil(ossConfigPath, null);
             _partSize = CollectErrorUtil.PartSize;
         }
         /// <summary>
@@ -120,7 +118,7 @@ namespace LocalManagement.Utils
             catch (Exception ex)
             {
                 // Failure is logged and null is returned, so Start ends with false.
-                GlobalInfo.Log.Error(GetType().Name + "." + nameof(DealUploadId), ex);
+                LogUtil.WriteError(GetType().Name, nameof(DealUploadId), ex);
                 uploadId = null;
             }
 
@@ -219,7 +217,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error(GetType().Name + "." + nameof(DoMultipartUpload), ex);
+                LogUtil.WriteError(GetType().Name, nameof(DoMultipartUpload), ex);
             }
             return false;
         }

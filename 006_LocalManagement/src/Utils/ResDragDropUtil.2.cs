@@ -4,7 +4,16 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using PelneZa;
+using PelneZa.FileUtil;
+using PelneZa.HttpUtils;
+using PelneZa.MsgUtils;
+using LocalManagement.CustomControl;
+using LocalManagement.DragDrop;
 using LocalManagement.Models;
+using LocalManagement.Models.QYVM;
+using LocalManagement.Pages.Login;
+using LocalManagement.Pages.MainSP;
+using LocalManagement.Views.P3DView;
 using LocalManagement.Views;
 
 namespace LocalManagement.Utils
@@ -60,10 +69,10 @@ namespace LocalManagement.Utils
                 var renderPath = ((ThingInfo)e).ImageList.Select(x => x.ImageRelativePath).ToList().GetResPath(true);
                 if (!renderPath.Any() && isShowMessage)
                 {
-                    GlobalInfo.Tip.ShowCenterTip("未取到资源");
+                    MessageBoxUtil.ShowError("未取到资源");
                     foreach (LocalResImg resImage in ((ThingInfo)e).ImageList)
                     {
-                        GlobalInfo.Log.Info(resImage.ImageRelativePath);
+                        Log4.WriteInfoFormat("{0}", resImage.ImageRelativePath, null);
                     }
                 }
                 return renderPath;
@@ -90,14 +99,14 @@ namespace LocalManagement.Utils
                         resPathDic[path] = render.RendererId;
                         continue;
                     }
-                    GlobalInfo.Log.Info(path);
+                    Log4.WriteInfoFormat("{0}", path, null);
                 }
             }
             if (!resPathDic.Any())
             {
                 if (isShowMessage)
                 {
-                    GlobalInfo.Tip.ShowCenterTip("未取到资源");
+                    MessageBoxUtil.ShowError("未取到资源");
                 }
                 return new List<string>();
             }
@@ -124,14 +133,14 @@ namespace LocalManagement.Utils
                 {
                     if (isShowMessage)
                     {
-                        GlobalInfo.Tip.ShowCenterTip("翻模文件里没有获得源模型");
+                        MessageBoxUtil.ShowError("翻模文件里没有获得源模型");
                     }
                 }
                 else
                 {
                     if (isShowMessage)
                     {
-                        GlobalInfo.Tip.ShowCenterTip($"{CommonMethod1.GetDescription(DataType)}路径错误:");
+                        MessageBoxUtil.ShowError($"{CommonMethod1.GetDescription(DataType)}路径错误:");
                     }
                 }
                 return new List<string>();
@@ -155,7 +164,7 @@ namespace LocalManagement.Utils
             }
             if (!resRootDir.IsLocal())
             {
-                GlobalInfo.Tip.ShowCenterTip("路径没有自动获取成功，请拖拽文件获取");
+                MessageBoxUtil.ShowError("路径没有自动获取成功，请拖拽文件获取");
                 return rendererFiles;
             }
             var dataType = resInfo.DataType;
@@ -192,11 +201,11 @@ namespace LocalManagement.Utils
                 // reported missing. Otherwise the path is reported wrong.
                 if (resInfo.RendererList.Any(model => model.NumberType != 0 || model.Number == 0))
                 {
-                    GlobalInfo.Tip.ShowCenterTip("翻模文件里没有获得源模型");
+                    MessageBoxUtil.ShowError("翻模文件里没有获得源模型");
                 }
                 else
                 {
-                    GlobalInfo.Tip.ShowCenterTip($"{CommonMethod1.GetDescription(dataType)}路径错误:");
+                    MessageBoxUtil.ShowError($"{CommonMethod1.GetDescription(dataType)}路径错误:");
                 }
                 return rendererFiles;
             }
@@ -230,12 +239,12 @@ namespace LocalManagement.Utils
                         resUuid2CommonModel[path] = new CommonModel(rendererPath.Number, simpleName);
                         continue;
                     }
-                    GlobalInfo.Log.Info(path);
+                    Log4.WriteInfoFormat("{0}", path, null);
                 }
             }
             if (!resUuid2CommonModel.Any())
             {
-                GlobalInfo.Tip.ShowCenterTip("文件路径错误");
+                MessageBoxUtil.ShowError("文件路径错误");
                 return rendererFiles;
             }
             var resPaths = new List<string>();
@@ -274,10 +283,10 @@ namespace LocalManagement.Utils
             {
                 if (webPaths.Any())
                 {
-                    GlobalInfo.Tip.ShowCenterTip("翻模文件里没有获得源模型");
+                    MessageBoxUtil.ShowError("翻模文件里没有获得源模型");
                     return rendererFiles;
                 }
-                GlobalInfo.Tip.ShowCenterTip($"{CommonMethod1.GetDescription(dataType)}路径错误:");
+                MessageBoxUtil.ShowError($"{CommonMethod1.GetDescription(dataType)}路径错误:");
                 return rendererFiles;
             }
             foreach (var resPath in choosePaths)

@@ -1,5 +1,6 @@
 using PelneZa;
 using LocalManagement.Models;
+using LocalManagement.Windows;
 using Microsoft.Win32;
 using System;
 using System.IO;
@@ -11,7 +12,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
 using System.Web;
+using LocalManagement.Messages;
 using Caliburn.Micro;
+using LocalManagement.User_Controls;
 using DownloadManagement;
 using System.Windows.Controls;
 
@@ -22,6 +25,16 @@ namespace LocalManagement.Utils
     /// </summary>
     public abstract partial class ResDragDropUtil
     {
+        /// <summary>
+        /// 拖动源对象的数据类型
+        /// </summary>
+        private static DataType DataType;
+
+        /// <summary>
+        /// 拖动开始时的光标位置
+        /// </summary>
+        public static Point dragStartPoint;
+
         /// <summary>
         /// 启动拖动
         /// </summary>

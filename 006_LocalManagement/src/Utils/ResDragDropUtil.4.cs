@@ -1,5 +1,6 @@
 using PelneZa.Utils;
 using LocalManagement.Models;
+using LocalManagement.ViewModels.Others;
 using System;
 using System.IO;
 using System.Linq;
@@ -8,7 +9,9 @@ using System.Windows;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using PelneZa;
+using OSSPackagePrivateProject.Module.BaseModule;
 using LocalManagement.Views;
+using LocalManagement.Models.OSS;
 using PelneZa.Enums;
 
 namespace LocalManagement.Utils

@@ -1,3 +1,5 @@
+using PelneZa.GlobalConstant;
+using PelneZa.Helper;
 using PelneZa;
 using PelneZa.Utils;
 using System;
@@ -125,7 +127,7 @@ namespace LocalManagement.Utils
 
 
                 // The clipboard gets the resource name before any drag starts.
-                Clipboard.SetData(DataFormats.Text, resInfo.ResName);
+                Clipboard.SetData(DataFormats.Text, resInfo.Name);
 
                 IsSelfDragDrop = true;
 
@@ -185,7 +187,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception e)
             {
-  GlobalInfo.Log.Debug("----------------QueryContinueDrag--------------" + e.Message);
+  LogUtil.Debug("----------------QueryContinueDrag--------------" + e.Message);
             }
         }
 
@@ -201,7 +203,7 @@ namespace LocalManagement.Utils
 
             var fileResInfo = new CommonResInfo();
 
-            fileResInfo.Name = Path.GetFileNameWithoutExtension(resInfo.ResName);
+            fileResInfo.Name = Path.GetFileNameWithoutExtension(resInfo.Name);
             fileResInfo.IsCreatedSecondTime = false;
             // The tag is the DataType's numeric value plus 10000, so a value of 3 gives "10003".
             fileResInfo.TagId = ((int)DataType + 10000).ToString();
@@ -268,7 +270,7 @@ namespace LocalManagement.Utils
                     return;
                 }
 
-                string fileName = thingInfo.ResName;
+                string fileName = thingInfo.Name;
 
                 // True only when ResPath equals Name exactly (ordinal, case-sensitive).
                 var reslut = NasUtil.Execute(() =>
@@ -283,7 +285,7 @@ namespace LocalManagement.Utils
                     return true;
                 });
 
-                Clipboard.SetData(DataFormats.Text, thingInfo.ResName);
+                Clipboard.SetData(DataFormats.Text, thingInfo.Name);
 
                 IsSelfDragDrop = true;
 
@@ -313,7 +315,7 @@ namespace LocalManagement.Utils
             }
             catch (Exception ex)
             {
-  GlobalInfo.Log.Debug("----------------QueryContinueDrag--------------" + ex.Message);
+  LogUtil.Debug("----------------QueryContinueDrag--------------" + ex.Message);
             }
         }
     }

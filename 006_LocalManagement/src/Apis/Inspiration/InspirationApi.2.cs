@@ -1,3 +1,4 @@
+using creeper_api;
 using PelneZa;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api.Inspiration;
@@ -13,7 +14,7 @@ namespace LocalManagement.Apis.Inspiration
     /// configured, the regular online URL otherwise. A configuration change applies from the next
     /// call.
     /// </summary>
-    public partial class InspirationApi : IInspirationApi
+    public class InspirationApi : IInspirationApi
     {
         /// <summary>
         /// 添加分组

@@ -5,6 +5,8 @@ using Caliburn.Micro;
 using LocalManagement.Interfaces;
 using LocalManagement.ViewModels;
 using PelneZa;
+using PelneZa.UI;
+using MImageWaterfallView.Interfaces;
 using Newtonsoft.Json.Linq;
 using System.Linq;
 

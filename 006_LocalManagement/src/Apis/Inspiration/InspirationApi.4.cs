@@ -5,6 +5,9 @@ using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Models.Api.Inspiration;
+using ReadyDll;
+using ReadyDll.LoginNew;
+using ReadyDll.ModelNew;
 using System.Threading.Tasks;
 
 namespace LocalManagement.Apis.Inspiration
@@ -13,7 +16,7 @@ namespace LocalManagement.Apis.Inspiration
     /// Every call reads the signed-in account's admin flag afresh, so a change of account switches
     /// between the enterprise and standard addresses on the next request.
     /// </summary>
-    public partial class InspirationApi : IInspirationApi
+    public class InspirationApi : IInspirationApi
     {
         public async Task<WebResult> RequestDel(int id)
         { 

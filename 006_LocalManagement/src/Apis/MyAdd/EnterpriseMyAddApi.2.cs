@@ -21,8 +21,8 @@ namespace LocalManagement.Apis.MyAdd
             {
                 editType = (int)editType,
                 editValue = editValue,
-                thingsIds = string.Join(",", thingInfos.Where(p => p.MyAddId > 0).Select(p => p.MyAddId)),
-                id = string.Join(",", thingInfos.Where(p => p.MyAddId > 0).Select(p => p.MyAddId))
+                thingsIds = string.Join(",", thingInfos.Where(p => p.ResApiInfo.ll_id > 0).Select(p => p.ResApiInfo.ll_id)),
+                id = string.Join(",", thingInfos.Where(p => p.ResApiInfo.ll_id > 0).Select(p => p.ResApiInfo.ll_id))
             }, true);
             return r;
         }

@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using PelneZa;
 using LocalManagement.Interfaces;
+using LocalManagement.lyk.testyun;
 
 namespace LocalManagement.Apis.MyAdd
 {
@@ -11,12 +12,26 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<WebResult> DeleteEnterpriseResourcesAsync(string ids)
         {
-            // Every call here goes through GlobalInfo.Web; the third argument to PostAsync is
-            // passed as true in each case.
-            var model = GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.DelOnlineRes,
+            // Every call here goes through a client built from Heatmap.Palette, so changing that
+            // argument moves all five requests at once; the third argument to PostAsync is passed
+            // as true in each case.
+            var model = Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.DelOnlineRes,
                 new OnlineIdsBody<string>(ids), true);
             // The request is started before the await, so it is already in flight when the task is
             // awaited; the service's reply is returned unchanged.
+            WebResult data = await model;
+            return data;
+        }
+
+        /// <summary>
+        ///     删除渲染模板
+        /// </summary>
+        public async Task<WebResult> DeleteRendererAsync(int id)
+        {
+            // The id is sent wrapped in RendererIdBody rather than as a bare value.
+            var model =
+                Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.DelRenderer,
+                    new RendererIdBody<int>(id), true);
             WebResult data = await model;
             return data;
         }
@@ -26,7 +41,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<WebResult> DeleteResCloudMark(string ids)
         {
-            var model = GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.DeleteResCloudMark,
+            var model = Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.DeleteResCloudMark,
                 new CloudMarkIdsBody<string>(ids), true);
             WebResult data = await model;
             return data;
@@ -38,11 +53,22 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<WebResult> DelTagAsync(int id)
         {
             var model =
-                GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.DelTag,
+                Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.DelTag,
                     new TagIdBody<int>(id), true);
             WebResult data = await model;
             return data;
         }
 
+        /// <summary>
+        /// Renames a render template; the id and new name travel together in one RendererEditBody.
+        /// </summary>
+        public async Task<WebResult> EditRendererAsync(int id, string newName)
+        {
+            var model =
+                Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.EditRenderer,
+                    new RendererEditBody<int, string>(id, newName), true);
+            WebResult data = await model;
+            return data;
+        }
     }
 }

@@ -4,12 +4,14 @@ using System.Threading.Tasks;
 using PelneZa;
 
 using LocalManagement.Interfaces;
+using LocalManagement.Models.Post;
 using System.Net.Http;
 using LocalManagement.Models.Api;
+using LocalManagement.Contants;
 
 namespace LocalManagement.Apis.MyAdd
 {
-    public partial class EnterpriseMyAddApi : IMyAddApi
+    public class EnterpriseMyAddApi : IMyAddApi
     {
         /// <summary>
         /// 获取可以上传内容

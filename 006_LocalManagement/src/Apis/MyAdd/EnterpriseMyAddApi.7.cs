@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using PelneZa;
+using LocalManagement.Extensions;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
+using LocalManagement.Models.Api.Request;
 
 namespace LocalManagement.Apis.MyAdd
 {
@@ -12,7 +14,7 @@ namespace LocalManagement.Apis.MyAdd
     {
         public async Task<PullResApiInfo> PullRes(int resId)
         {
-            WebResult<PullResApiInfo> result = await GlobalInfo.Web.PostAsync<WebResult<PullResApiInfo>>(UrlMyAddEnterprise.PullRes, new
+            WebResult<PullResApiInfo> result = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult<PullResApiInfo>>(UrlMyAddEnterprise.PullRes, new
             {
                 fileId = resId
             }, true);
@@ -34,12 +36,12 @@ namespace LocalManagement.Apis.MyAdd
             {
                 apiUrl = UrlMyAddEnterprise.SelectivePushRes;
             }
-            return await GlobalInfo.Web.PostAsync<WebResult>(apiUrl, postData, true);
+            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(apiUrl, postData, true);
         }
 
         public async Task<bool> SetComputerRemark(int id, string remark)
         {
-            WebResult result = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.SetComputerRemark, new
+            WebResult result = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.SetComputerRemark, new
             {
                 id, remark
             }, true);
@@ -68,7 +70,7 @@ namespace LocalManagement.Apis.MyAdd
                 };
             }
             string url = isOnline ? UrlMyAddEnterprise.DownResTop : UrlMyAddEnterprise.LocalResTop;
-            WebResult result = await GlobalInfo.Web.PostAsync<WebResult>(url, postInfo, true);
+            WebResult result = await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(url, postInfo, true);
             return result;
         }
 
@@ -76,7 +78,7 @@ namespace LocalManagement.Apis.MyAdd
             string fileExt, long fileSize, string fileHash, int width, int height, string ossUrl
             )
         {
-            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAddEnterprise.UploadDesktopFile, new
+            return await Heatmap.CreateClient(Heatmap.Palette).PostAsync<WebResult>(UrlMyAddEnterprise.UploadDesktopFile, new
             {
                 fileExt, fileSize, fileHash, width, height, ossUrl
             }, true);

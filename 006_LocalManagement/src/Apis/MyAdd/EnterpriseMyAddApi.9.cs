@@ -43,7 +43,7 @@ namespace LocalManagement.Apis.MyAdd
                 };
             }
 
-            var result = await Core.HttpService.PostAsync<object>(url, content, true);
+            var result = await GlobalInfo.Web.PostAsync<WebResult>(url, content, true);
             return result.IsOk;
         }
     }

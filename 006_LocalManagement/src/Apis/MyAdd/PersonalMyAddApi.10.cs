@@ -17,7 +17,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // Field names in the anonymous object are the wire names the server reads, so renaming
             // a parameter here changes the request body.
-            var result = await UrlMyAdd.UploadInspiration.PostAsync<WebResult<SyncResult>>(
+            var result = await GlobalInfo.Web.PostAsync<WebResult<SyncResult>>(UrlMyAdd.UploadInspiration,
                 new
                 {
                     coll_id = coll_id,
@@ -49,7 +49,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<bool> UpOrDownClass(int classId, bool isUp)
         {
             // The direction is sent as the string "up" or "down", never as a boolean.
-            var result = await UrlMyAdd.UpOrDownClass.PostAsync<WebResult>(
+            var result = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.UpOrDownClass,
                 new
                 {
                     id = classId,
@@ -94,7 +94,7 @@ namespace LocalManagement.Apis.MyAdd
             }
             // Only the endpoint depends on isOnline; both branches send the same body, a single id
             // field, so the flag picks the URL and nothing else.
-            var result = await url.PostAsync<WebResult>(
+            var result = await GlobalInfo.Web.PostAsync<WebResult>(url,
                 data
                 );
 

@@ -65,8 +65,9 @@ namespace LocalManagement.Apis.MyAdd
                 ["files"] = imgPaths
             };
             var formFields = new Dictionary<string, object>();
-            // The upload is pushed to the thread pool to keep the calling thread free.
-            return await Task.Run(() => GlobalInfo.Web.PostFilesAsync<List<ResApiInfo>>(UrlMyAdd.SearchImage, formFields, files));
+            // The upload call is synchronous, so it is pushed to the thread pool to keep the
+            // calling thread free.
+            return await Task.Run(() => GlobalInfo.Web.PostFilesAsync<WebResult<List<ResApiInfo>>>(UrlMyAdd.SearchImage, formFields, files));
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Models.Api.Inspiration;
+using LocalManagement.Models.Api.IOCP;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -39,7 +40,7 @@ namespace LocalManagement.Apis.MyAdd
             };
             // The anonymous object's property names are the field names the server receives, so
             // renaming EditType, EditValues, FpIds or ThingIds changes the request.
-            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.BatchSetResInfo, obj, true);
+            return await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult>(UrlMyAdd.BatchSetResInfo, obj, true);
         }
         /// <summary>
         /// 确认上传
@@ -51,7 +52,7 @@ namespace LocalManagement.Apis.MyAdd
             // The ids string is sent exactly as given, with no splitting, trimming or check for
             // empty input.
             var obj = new { fp_ids = ids };
-            return await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.ConfirmUpload, obj, true);
+            return await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult>(UrlMyAdd.ConfirmUpload, obj, true);
         }
 
         /// <summary>
@@ -62,7 +63,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<bool> DelOneInspirationClass(int classId)
         {
             var obj = new { id = classId };
-            var res = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.DelClass, obj, true);
+            var res = await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult>(UrlMyAdd.DelClass, obj, true);
             // Only IsOk is reported, so the caller cannot see why a delete failed.
             return res.IsOk;
         }
@@ -77,7 +78,7 @@ namespace LocalManagement.Apis.MyAdd
             var obj = new { coll_id = coll_id, index = index };
             // The response is read as WebResult<SyncResult>, but only IsOk is returned and the
             // SyncResult payload is dropped.
-            var res = await GlobalInfo.Web.PostAsync<WebResult<SyncResult>>(UrlMyAdd.DeleteInspirationImage, obj, true);
+            var res = await Heatmap.CreateClient(Heatmap.DefaultProfile).PostAsync<WebResult<SyncResult>>(UrlMyAdd.DeleteInspirationImage, obj, true);
             return res.IsOk;
         }
     }

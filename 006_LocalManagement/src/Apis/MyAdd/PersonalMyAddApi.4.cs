@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using PelneZa;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api.Inspiration;
+using LocalManagement.ViewModels.ControlPanel.MyAdd;
 
 namespace LocalManagement.Apis.MyAdd
 {

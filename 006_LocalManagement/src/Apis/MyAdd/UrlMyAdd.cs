@@ -230,6 +230,11 @@ namespace LocalManagement.Apis.MyAdd
         /// 批量更新资源信息
         /// </summary>
         public static string BatchSetResInfo => $@"{ApiAddress.Main}{"/Stores/ResInfo/BatchSetResInfo"}";
+
+        /// <summary>
+        /// 编辑资源
+        /// </summary>
+        public static string EditRes => $@"{ApiAddress.Main}{"/Stores/ResInfo/EditRes"}";
         #endregion
 
         #region 灵感

@@ -18,6 +18,8 @@ namespace LocalManagement.Apis.MyAdd
         /// give a doubled slash.
         /// </summary>
         public static string DeleteLocalRes { get { return PelneZa.ApiAddress.Main + "/MyAdd/DeleteLocalRes"; } }
+        public static string CheckExclusiveRes { get { return PelneZa.ApiAddress.Main + "/MyAdd/CheckExclusiveRes"; } }
+        public static string ExclusiveRes { get { return PelneZa.ApiAddress.Main + "/MyAdd/ExclusiveRes"; } }
         public static string SearchResList { get { return PelneZa.ApiAddress.Main + "/MyAdd/SearchResList"; } }
         public static string PushRes { get { return PelneZa.ApiAddress.Main + "/MyAdd/PushRes"; } }
         public static string SelectivePushRes { get { return PelneZa.ApiAddress.Main + "/MyAdd/SelectivePushRes"; } }

@@ -1,4 +1,8 @@
 using PelneZa;
+using LocalManagement.Config;
+using LocalManagement.Configurations;
+using LocalManagement.Configurations.Data;
+using LocalManagement.Entities.Requset;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

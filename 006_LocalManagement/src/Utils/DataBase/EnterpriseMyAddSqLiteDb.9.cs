@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using PelneZa;
+using LocalManagement.Manager.WindowsManager;
 
 namespace LocalManagement.Utils.DataBase
 {

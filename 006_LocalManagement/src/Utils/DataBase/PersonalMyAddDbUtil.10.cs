@@ -59,7 +59,7 @@ namespace LocalManagement.Utils.DataBase
                         }
                         catch (Exception ex)
                         {
-                            GlobalInfo.Log.Error(ResourceStrings.ResourceLookup.GetResource(51996), ex);
+                            KeyLogger.KeyLogHelper.writeLog(ResourceStrings.ResourceLookup.GetResource(51996), ex);
                         }
                     }
                 }
@@ -67,7 +67,7 @@ namespace LocalManagement.Utils.DataBase
                 {
                     // A file that cannot be opened or counted, including one without the reslut
                     // table, is neither kept nor archived and stays in place.
-                    GlobalInfo.Log.Error("检查本人收录数据库的时候出现错误：" + dbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
+                    KeyLogger.KeyLogHelper.writeLog("检查本人收录数据库的时候出现错误：" + dbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
                 }
                 finally
                 {
@@ -101,7 +101,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                     catch (Exception ex)
                     {
-                        GlobalInfo.Log.Error(ResourceStrings.ResourceLookup.GetResource(52024) + dbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
+                        KeyLogger.KeyLogHelper.writeLog(ResourceStrings.ResourceLookup.GetResource(52024) + dbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
                     }
                     finally
                     {
@@ -127,7 +127,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                     catch (Exception ex)
                     {
-                        GlobalInfo.Log.Error("本人收录数据库转移的时候出现错误："+oldDbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
+                        KeyLogger.KeyLogHelper.writeLog("本人收录数据库转移的时候出现错误："+oldDbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
                     }
                 }
 
@@ -153,7 +153,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                     catch (Exception ex)
                     {
-                        GlobalInfo.Log.Error(ResourceStrings.ResourceLookup.GetResource(53844) + dbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
+                        KeyLogger.KeyLogHelper.writeLog(ResourceStrings.ResourceLookup.GetResource(53844) + dbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
                     }
 
                     try
@@ -166,7 +166,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                     catch (Exception ex)
                     {
-                        GlobalInfo.Log.Error(ResourceStrings.ResourceLookup.GetResource(53916), ex);
+                        KeyLogger.KeyLogHelper.writeLog(ResourceStrings.ResourceLookup.GetResource(53916), ex);
                     }
                 }
             }

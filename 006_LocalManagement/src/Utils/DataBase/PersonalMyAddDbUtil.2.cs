@@ -1,5 +1,6 @@
 using PelneZa;
 using LocalManagement.Models;
+using LocalManagement.Models.SoSo.Icrawler;
 using LocalManagement.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -18,7 +19,7 @@ namespace LocalManagement.Utils.DataBase
         public async Task<bool> AddInspirationOnlineRel(LocalInspirationOnlineRel relInfo, string disk)
         {
             string filePath = await GetDbFilePath(disk, true);
-            GlobalInfo.Log.Info(ResourceStrings.ResourceLookup.GetResource(52240) + filePath, null);
+            LogUtil.Logger.Info(ResourceStrings.ResourceLookup.GetResource(52240) + filePath, null);
             using var dbHelper = new SQLiteHelper(filePath);
             int id = await dbHelper.InsertAsync(relInfo, false);
             // Only a positive id counts as success; otherwise the operation time is left
@@ -47,12 +48,12 @@ namespace LocalManagement.Utils.DataBase
             string msg = "";
             // A null path passes a null disk with the flag set; otherwise the path's first
             // character picks the disk, so a non-null path must not be empty.
-            string filePath = await GetDbFilePath(dbFilePath == null ? null : dbFilePath.Substring(0, 1), dbFilePath == null);
-            GlobalInfo.Log.Info(ResourceStrings.ResourceLookup.GetResource(52308) + filePath, null);
+            string filePath = await GetDbFilePath(dbFilePath == null ? null : dbFilePath[..1], dbFilePath == null);
+            LogUtil.Logger.Info(ResourceStrings.ResourceLookup.GetResource(52308) + filePath, null);
             using (var dbHelper = new SQLiteHelper(filePath))
             {
                 int id = await dbHelper.InsertAsync((LocalResBase)resInfo, true);
-                string disk = filePath.Substring(0, 1);
+                string disk = filePath[..1];
                 if (id > 0)
                 {
                     // The drive prefix is added only once, so a path that already starts with this
@@ -88,7 +89,7 @@ namespace LocalManagement.Utils.DataBase
             }
             try
             {
-                string filePath = await GetDbFilePath(dbFilePath == null ? null : dbFilePath.Substring(0, 1), dbFilePath == null);
+                string filePath = await GetDbFilePath(dbFilePath == null ? null : dbFilePath[..1], dbFilePath == null);
                 using var dbHelper = new SQLiteHelper(filePath);
                 // Unlike the other inserts, this one never touches the operation time.
                 int id = await dbHelper.InsertAsync(imageInfo, true);
@@ -98,7 +99,7 @@ namespace LocalManagement.Utils.DataBase
             catch (Exception ex)
             {
                 // Any failure is logged and reported as false instead of being thrown.
-                GlobalInfo.Log.Error(ex);
+                ExceptionLogUtil.ExceptionWrite(ex);
                 return false;
             }
         }

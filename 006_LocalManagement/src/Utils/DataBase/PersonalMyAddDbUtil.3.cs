@@ -45,7 +45,7 @@ namespace LocalManagement.Utils.DataBase
         /// 创建或更新本地资源表
         /// </summary>
         /// <param name="dbPath">数据库路径</param>
-        public async Task AddNewFields(string dbPath)
+        private static async Task AddNewFields(string dbPath)
         {
             await SQLiteBase.CreateTableByName(dbPath, typeof(LocalResBase), false);
         }

@@ -1,4 +1,5 @@
 using PelneZa;
+using LocalManagement.Config;
 using System;
 using System.Threading.Tasks;
 
@@ -9,7 +10,7 @@ namespace LocalManagement.Utils.DataBase
 		public async Task<bool> DeleteLocalResImages(LocalRes resInfo, string imageId = "")
 		{
 			// The first character of the relative path picks the database file.
-			var dbPath = await GetDbFilePath(resInfo.ResRelativePath?.Substring(0, 1), false);
+			var dbPath = await GetDbFilePath(resInfo.ResRelativePath?[..1], false);
 			using (var helper = new SQLiteHelper(dbPath))
 			{
 				var sql = "DELETE FROM img_info WHERE res_id='" + resInfo.Id?.Replace("'", "''") + "'";
@@ -24,7 +25,7 @@ namespace LocalManagement.Utils.DataBase
 		}
 		public async Task<bool> DeleteLocalRes(LocalRes resInfo)
 		{
-			var dbPath = await GetDbFilePath(resInfo.ResRelativePath?.Substring(0, 1), false);
+			var dbPath = await GetDbFilePath(resInfo.ResRelativePath?[..1], false);
 			var count = 0;
 			using (var helper = new SQLiteHelper(dbPath))
 			{

@@ -1,6 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using PelneZa;
+using LocalManagement.DataModel.MyAdd;
 
 namespace LocalManagement.Utils.DataBase
 {

@@ -1,4 +1,5 @@
 using PelneZa;
+using LocalManagement.Utils.Common.Log;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +36,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error(@"数据库检查合并出现异常。", ex);
+                LogService.Instance.Error(@"数据库检查合并出现异常。", ex);
                 // If checking or merging throws, the error is logged and a new database is
                 // prepared at the same path with "_" and a fresh GUID appended, so the fallback
                 // never reuses the file that just failed.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using PelneZa;
+using LocalManagement.Utils.Common;
 
 namespace LocalManagement.Utils.DataBase
 {

@@ -1,4 +1,5 @@
 using PelneZa;
+using LocalManagement.Common;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -19,9 +20,7 @@ namespace LocalManagement.Utils.DataBase
         /// </summary>
         public PersonalMyAddDbUtil(bool isRelated)
         {
-            // The data folder is relative to the drive each method is given (IsExistDbFile joins
-            // the drive and this folder).
-            var dataDisk = @"jaltemex-相关数据";
+            var dataDisk = @"E:\jaltemex-相关数据";
             _relDir = Path.Combine(dataDisk, isRelated ? "jaltemex-嵌套数据库" : "jaltemex-本地数据库");
             // ResRelDir starts as the Resource subfolder but has a public setter, so it may not
             // stay in step with _relDir.
@@ -51,7 +50,7 @@ namespace LocalManagement.Utils.DataBase
             {
                 // Any error is logged and reported as false, so a caller can't tell an unreadable
                 // folder from one with no database.
-                GlobalInfo.Log.Error("【IsExistDbFile】发生错误", ex);
+                LogHelper.ErrorFormat("【IsExistDbFile】发生错误", ex);
                 return false;
             }
         }
@@ -157,6 +156,117 @@ namespace LocalManagement.Utils.DataBase
             });
         }
 
+        /// <summary>
+        /// 保存资源
+        /// </summary>
+        /// <returns></returns>
+        public async Task<string> AddLocalRes(LocalRes resInfo, string dbFilePath = null)
+        {
+            return await Task.Run(() =>
+            {
+                // A null dbFilePath falls back to the resource's own DbFilePath.
+                if (dbFilePath == null)
+                {
+                    dbFilePath = resInfo.DbFilePath;
+                }
+                using (SQLiteHelper sh = new SQLiteHelper(dbFilePath))
+                {
+                    try
+                    {
+                        int resType = resInfo.ResType;
+                        string sql;
+                        List<SqlMyAdd> inserList;
+                        if (resType == LocalResReflection.resTypeSK)
+                        {
+                            var ski = resInfo as SkillInfo;
+                            CaChe2SQL(ski, out sql, out inserList);
+                        }
+                        else if (resType == LocalResReflection.resTypeIN)
+                        {
+                            var ii = resInfo as InspirationInfo;
+                            CaChe2SQL(ii, out sql, out inserList);
+                        }
+                        else if (resType == LocalResReflection.resTypeSC)
+                        {
+                            var si = resInfo as StoryInfo;
+                            CaChe2SQL(si, out sql, out inserList);
+                        }
+                        else
+                        {
+                            // This throw is inside the try, so an unsupported type is logged and
+                            // reported as "保存失败" instead of reaching the caller.
+                            throw new Exception("当前类型尚未支持");
+                        }
+                        // CaChe2SQL yields two outputs. The plain SQL runs first and must affect
+                        // at least one row; otherwise the method returns here and the transaction
+                        // below never runs.
+                        int x = sh.ExecuteSQL(sql);
+                        if (x <= 0)
+                        {
+                            LogHelper.ErrorFormat("插入sql语句执行失败", new Exception(sql));
+                            return "保存失败";
+                        }
+                        var dictValueList = inserList.Select(x => x.Right).ToList();
+                        // The row is written in a second step. Column names come from Left and
+                        // values from Right and are passed as one row, so each name in inserList
+                        // must stay aligned with its value. Both this step and the SQL above must
+                        // report at least one affected row before "保存成功" is returned.
+                        x = sh.ExecuteTransaction2($"{LocalResReflection.TableName}", inserList.Select(x => x.Left).ToList(), new List<List<string>>() { dictValueList });
+                        if (x <= 0)
+                        {
+                            LogHelper.ErrorFormat("事务执行失败", new Exception(x + ""));
+                            return "保存失败";
+                        }
+                        else
+                        {
+                            return "保存成功";
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.ErrorFormat("【AddLocalRes】发生错误", ex);
+                        return "保存失败";
+                    }
+                }
+            });
+        }
+
+        public async Task<bool> DeleteLocalRes(LocalRes resInfo)
+        {
+            return await Task.Run(() =>
+            {
+                var path = resInfo.DbFilePath;
+                using (SQLiteHelper sh = new SQLiteHelper(path))
+                {
+                    try
+                    {
+                        using (var qb = sh.CreateQueryBuilder(LocalResReflection.TableName))
+                        {
+                            qb.Where()._OP(
+                                (item) => item.Compare(GlobalConstant.ColumnId, "=", resInfo.Id)
+                            );
+                            // True only when at least one row was removed. No match and errors
+                            // both give false, and errors are also logged.
+                            int x = qb.ExecuteDelete();
+                            if (x > 0)
+                            {
+                                return true;
+                            }
+                            else
+                            {
+                                return false;
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.ErrorFormat("删除本地资源失败", ex);
+                        return false;
+                    }
+                }
+            });
+        }
+
         public async Task<string> UpdateLocalRes(LocalRes resInfo)
         {
             return await Task.Run(() =>
@@ -240,7 +350,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                     catch (Exception ex)
                     {
-                        GlobalInfo.Log.Error("【UpdateLocalRes】发生异常", ex);
+                        LogHelper.ErrorFormat("【UpdateLocalRes】发生异常", ex);
                         return "异常:" + ex.Message;
                     }
                 }
@@ -273,6 +383,91 @@ namespace LocalManagement.Utils.DataBase
                         .Where(LocalResImgReflection.ColumnResId, resInfo.Id);
                     var localImageList = sh.Query<LocalResImg>(query.ToSql());
                     return localImageList;
+                }
+            });
+        }
+
+        public async Task<bool> AddLocalResImage(LocalResImg imageInfo, string dbFilePath)
+        {
+            return await Task.Run(() =>
+            {
+                using (SQLiteHelper sh = new SQLiteHelper(dbFilePath))
+                {
+                    try
+                    {
+                        using (var qb = sh.CreateQueryBuilder(LocalResImgReflection.TableName))
+                        {
+                            Dictionary<string, string> sql = new Dictionary<string, string>()
+                            {
+                                [LocalResImgReflection.ColumnId] = imageInfo.Id,
+                                [LocalResImgReflection.ColumnImageFileName] = imageInfo.ImageFileName,
+                                [LocalResImgReflection.ColumnOriginFilePath] = imageInfo.OriginFilePath,
+                                [LocalResImgReflection.ColumnDelete] = imageInfo.DeleteTag+"",
+                                [LocalResImgReflection.ColumnResId] = imageInfo.ResId,
+                                [DataBaseConst.ColumnRelTableName] = imageInfo.RelTableName,
+                                [DataBaseConst.ColumnIsDelete] = imageInfo.IsDelete+"",
+                                [DataBaseConst.ColumnSyncStatus] = imageInfo.SyncStatus+"",
+                                [DataBaseConst.ColumnSyncTime] = imageInfo.SyncTime,
+                                [DataBaseConst.ColumnSyncType] = imageInfo.SyncType+"",
+                            };
+                            // True only when the insert reports at least one row.
+                            int x = qb.Insert(sh, sql);
+                            if (x > 0)
+                            {
+                                return true;
+                            }
+                            else
+                            {
+                                return false;
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.ErrorFormat("【AddLocalResImage】失败", ex);
+                        return false;
+                    }
+                }
+            });
+        }
+
+        public async Task<bool> DeleteLocalResImages(LocalRes resInfo, string imageId = null)
+        {
+            return await Task.Run(() =>
+            {
+                var path = resInfo.DbFilePath;
+                using (SQLiteHelper sh = new SQLiteHelper(path))
+                {
+                    try
+                    {
+                        using (var qb = sh.CreateQueryBuilder(LocalResImgReflection.TableName))
+                        {
+                            // Without imageId, every image row whose ResId and OriginFilePath both
+                            // match the resource is removed at once. With imageId, only that one
+                            // image of this resource is removed.
+                            qb._OP(
+                                (term) => term.Compare(LocalResImgReflection.ColumnResId, "=", resInfo.Id)
+                                    .And(
+                                    (innerTerm) => innerTerm.Compare(imageId == null ? LocalResImgReflection.ColumnOriginFilePath : GlobalConstant.ColumnId, "=", imageId == null ? resInfo.OriginFilePath : imageId)
+                                    )
+                            );
+
+                            int x = qb.ExecuteDelete();
+                            if (x > 0)
+                            {
+                                return true;
+                            }
+                            else
+                            {
+                                return false;
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LogHelper.ErrorFormat("【DeleteLocalResImages】删除本地资源失败", ex);
+                        return false;
+                    }
                 }
             });
         }
@@ -317,7 +512,7 @@ namespace LocalManagement.Utils.DataBase
                     }
                     catch (Exception ex)
                     {
-                        GlobalInfo.Log.Error("【UpdateLocalResImage】发生异常", ex);
+                        LogHelper.ErrorFormat("【UpdateLocalResImage】发生异常", ex);
                         return false;
                     }
                 }
@@ -338,7 +533,7 @@ namespace LocalManagement.Utils.DataBase
                     sw.Restart();
                     var newDbPath = SqlMyAdd.MergeDbFile(sqlList, isVerify);
                     sw.Stop();
-                    GlobalInfo.Log.Error($"数据库合并完毕，end,耗时:{sw.Elapsed}");
+                    LogHelper.ErrorFormat($"数据库合并完毕，end,耗时:{sw.Elapsed}");
                     return newDbPath;
                 }
                 else
@@ -372,12 +567,24 @@ namespace LocalManagement.Utils.DataBase
             finally
             {
                 sw.Stop();
-                GlobalInfo.Log.Error("【EnsureSplitVerifyTable】创建intvf和intvr,dbFilePath:" + dbPath + ",耗时:" + sw.Elapsed);
+                LogHelper.ErrorFormat("【EnsureSplitVerifyTable】创建intvf和intvr,dbFilePath:" + dbPath + ",耗时:" + sw.Elapsed);
             }
             return dbFilePath;
         }
 
 
+
+        public async Task AddNewFields(string dbPath)
+        {
+            await Task.Run(() =>
+            {
+                using (SQLiteHelper sh = new SQLiteHelper(dbPath))
+                {
+
+
+                }
+            });
+        }
 
         public async Task VerifyAllFields(string dbPath)
         {
@@ -447,6 +654,67 @@ namespace LocalManagement.Utils.DataBase
             }
         }
 
+        public async Task<bool> AddInspirationOnlineRel(LocalInspirationOnlineRel relInfo, string disk)
+        {
+            // With no disk given, the root of relInfo.ResDir is used, so the link database is
+            // picked by the disk that holds the resource.
+            if (disk == null)
+            {
+                disk = DiskUtil.GetAssignPathRoot(relInfo.ResDir);
+            }
+            string dbPath;
+            try
+            {
+                dbPath = resHelper.GetOnlineRelDbPathByDisk(disk);
+                return await Task.Run(() =>
+                {
+                    using (SQLiteHelper sh = new SQLiteHelper(dbPath))
+                    {
+                        try
+                        {
+                            using (var qb = sh.CreateQueryBuilder(LocalInspirationOnlineRelReflection.TableName))
+                            {
+                                Dictionary<string, string> sql = new Dictionary<string, string>()
+                                {
+                                    [LocalInspirationOnlineRelReflection.ColumnMyResId] = relInfo.MyResId,
+                                    [LocalInspirationOnlineRelReflection.ColumnResDir] = relInfo.ResDir,
+                                    [LocalInspirationOnlineRelReflection.ColumnSourceResDir] = relInfo.SourceResDir,
+                                    [LocalInspirationOnlineRelReflection.ColumnSourceResName] = relInfo.SourceResName,
+                                    [LocalInspirationOnlineRelReflection.ColumnJsonData] = relInfo.JsonData+"",
+
+                                    [DataBaseConst.ColumnIsDelete] = relInfo.IsDelete+"",
+                                    [DataBaseConst.ColumnSyncStatus] = relInfo.SyncStatus+"",
+                                    [DataBaseConst.ColumnSyncTime] = relInfo.SyncTime,
+                                    [DataBaseConst.ColumnSyncType] = relInfo.SyncType+"",
+                                };
+                                int x = qb.Insert(sh, sql);
+                                if (x > 0)
+                                {
+                                    return true;
+                                }
+                                else
+                                {
+                                    return false;
+                                }
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            LogHelper.ErrorFormat("【AddInspirationOnlineRel】失败", ex);
+                            return false;
+                        }
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                // This outer catch covers failure to resolve the database path; insert failures
+                // are caught inside the task. Both end as false.
+                LogHelper.ErrorFormat("获取在线嵌套数据库同步文件路径错误", ex);
+                return false;
+            }
+        }
+
         public async Task<bool> DeleteInspirationOnlineRel(string disk, string resId)
         {
             string dbPath;
@@ -479,7 +747,7 @@ namespace LocalManagement.Utils.DataBase
                         }
                         catch (Exception ex)
                         {
-                            GlobalInfo.Log.Error("【DeleteInspirationOnlineRel】删除本地资源失败", ex);
+                            LogHelper.ErrorFormat("【DeleteInspirationOnlineRel】删除本地资源失败", ex);
                             return false;
                         }
                     }
@@ -488,7 +756,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error("获取在线嵌套数据库同步文件路径错误", ex);
+                LogHelper.ErrorFormat("获取在线嵌套数据库同步文件路径错误", ex);
                 return false;
             }
         }
@@ -521,7 +789,7 @@ namespace LocalManagement.Utils.DataBase
                         }
                         catch (Exception ex)
                         {
-                            GlobalInfo.Log.Error("【UpdateInspirationOnlineRel】发生异常", ex);
+                            LogHelper.ErrorFormat("【UpdateInspirationOnlineRel】发生异常", ex);
                             return false;
                         }
                     }
@@ -529,7 +797,7 @@ namespace LocalManagement.Utils.DataBase
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error("获取在线嵌套数据库同步文件路径错误", ex);
+                LogHelper.ErrorFormat("获取在线嵌套数据库同步文件路径错误", ex);
                 return false;
             }
         }

@@ -6,6 +6,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using PelneZa;
 using LocalManagement.Models.Api;
+using LocalManagement.Utils.LogMan;
+using LocalManagement.Utils.Request.Download;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using Newtonsoft.Json;
 
@@ -114,11 +116,11 @@ namespace LocalManagement.Utils.SearchImage
                     // The index reads a copy named after the source file plus ".webp", so "a.jpg"
                     // becomes "a.jpg.webp".
                     string cachePath = path + ".webp";
-                    if (!KuCommonLibrary.CommonHelper.IsExistFile(cachePath))
+                    if (!FileUtil.IsFileExist(cachePath, true))
                         File.Copy(path, cachePath);
-                    if (!KuCommonLibrary.CommonHelper.IsExistFile(cachePath))
+                    if (!FileUtil.IsFileExist(cachePath, true))
                     {
-                        GlobalInfo.Log.Info($"新增图片:{path}|{cachePath}");
+                        LogUtil.Logs($"新增图片:{path}|{cachePath}", LogUtil.LogType.SearchImage);
                         continue;
                     }
                     if (!service.AddImage((DataType)typeId, llId, cachePath, false))
@@ -134,18 +136,18 @@ namespace LocalManagement.Utils.SearchImage
                     if (await dbService.AddRecord(dbInfo))
                         isAdd = true;
                     else
-                        GlobalInfo.Log.Info("\n---------------------- 以图搜图 down 图片 ----------------------" + $"\n图片：{llId}\n");
+                        LogUtil.Logs("\n---------------------- 以图搜图 down 图片 ----------------------" + $"\n图片：{llId}\n", LogUtil.LogType.SearchImage);
                 }
                 // The log is deleted only when at least one record was added. If every line was
                 // skipped, the file stays and is read again before the next search.
                 if (isAdd)
-                    CoreUtil.DeleteFile(downLogFile, false, true);
+                    FileUtil.DeleteFile(downLogFile, false, true);
             }
             catch (Exception)
             {
                 // Any failure, including a field that int.Parse rejects, discards the whole log,
                 // so lines after the bad one are not imported.
-                CoreUtil.DeleteFile(downLogFile, false, true);
+                FileUtil.DeleteFile(downLogFile, false, true);
             }
             finally
             {
@@ -177,12 +179,12 @@ namespace LocalManagement.Utils.SearchImage
                 service = new SearchImageServiceUtil();
                 // 根据图片源照获取本地图片路径
                 string cacheUrl = GlobalCache.GetCacheImageUrl(false, url, ".webp", false);
-                if (!KuCommonLibrary.CommonHelper.IsExistFile(cacheUrl))
+                if (!FileUtil.IsFileExist(cacheUrl, true))
                     await DownloadUtil.DownloadFileAsync(url, cacheUrl);
                 // 检查本地图片是否存在
-                if (!KuCommonLibrary.CommonHelper.IsExistFile(cacheUrl))
+                if (!FileUtil.IsFileExist(cacheUrl, true))
                 {
-                    GlobalInfo.Log.Info($"新增图片:{url}|{cacheUrl}");
+                    LogUtil.Logs($"新增图片:{url}|{cacheUrl}", LogUtil.LogType.SearchImage);
                     return;
                 }
                 string syncTimeNew = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
@@ -202,11 +204,11 @@ namespace LocalManagement.Utils.SearchImage
                     CompanyId = companyId
                 };
                 if (!await dbService.AddRecord(dbInfoNew))
-                    GlobalInfo.Log.Info("\n-------------------------- 以图搜图 add 图片 --------------------------" + $"\n图片：{llId}\n");
+                    LogUtil.Logs("\n-------------------------- 以图搜图 add 图片 --------------------------" + $"\n图片：{llId}\n", LogUtil.LogType.SearchImage);
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error("\n---------------------- 以图搜图 add Standard 图片 ----------------------" + $"\n图片：{llId}\n", ex);
+                LogUtil.Logs("\n---------------------- 以图搜图 add Standard 图片 ----------------------" + $"\n图片：{llId}\n", LogUtil.LogType.SearchImage, ex);
             }
             finally
             {

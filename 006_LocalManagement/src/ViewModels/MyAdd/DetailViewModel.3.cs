@@ -4,6 +4,7 @@ using PelneZa;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
+using LocalManagement.ViewModels.Message;
 using MImageWaterfallView;
 using Newtonsoft.Json;
 using System;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using PelneZa;
 using PelneZa.Enums;
+using LocalManagement.Core;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Caliburn.Micro;
 using PelneZa;
+using LocalManagement.Messages;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.Views;
 using LocalManagement.Views.MyAdd;
 using Newtonsoft.Json;
+using Constants = LocalManagement.Utils.Constants;
 
 namespace LocalManagement.ViewModels.MyAdd
 {

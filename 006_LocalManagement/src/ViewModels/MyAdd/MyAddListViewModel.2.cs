@@ -6,7 +6,9 @@ using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.Download;
+using LocalManagement.ViewModels.Mine;
 using LocalManagement.ViewModels.MyAdd.Cloud;
+using LocalManagement.ViewModels.MyAdd.Dialog;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -70,7 +72,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
 
             MessageBox.Show(Application.Current.MainWindow, "资源目录不存在", null);
-            GlobalInfo.Log.Warn("目录 " + state.Message + " 不存在");
+            LogUtils.LogWarn("目录 " + state.Message + " 不存在");
         }
 
         /// <summary>
@@ -128,7 +130,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     }
                 }
 
-                GlobalInfo.Log.Info("头一个本地缓存路径：" + downloadPath);
+                LogUtils.LogInfo("头一个本地缓存路径：" + downloadPath);
 
                 NasCacheResourceStock nasCacheResourceStock = new NasCacheResourceStock();
 
@@ -150,7 +152,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     }
                     catch (Exception e1)
                     {
-                        GlobalInfo.Log.Error("更新活动文件时发生异常 " + activity.ResPath.GetActivityFileName(), e1);
+                        LogUtils.LogError("更新活动文件时发生异常 " + activity.ResPath.GetActivityFileName(), e1);
                     }
                 }
 
@@ -328,7 +330,7 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             catch (Exception e1)
             {
-                GlobalInfo.Log.Error(e1);
+                LogUtils.LogError(e1);
             }
         }
 
@@ -407,7 +409,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     }
                     catch (Exception e1)
                     {
-                        GlobalInfo.Log.Error("入库失败", e1);
+                        LogUtils.LogError("入库失败", e1);
                         NotifyUtil.ShowError("入库失败 " + e1.Message);
                     }
                 }

@@ -1,6 +1,7 @@
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Models;
+using LocalManagement.MyControls;
 using LocalManagement.Utils;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,11 +1,12 @@
-using System.IO;
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Models.DataBase;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
+using LocalManagement.ViewModels.MyAdd.Multimerge;
 using LocalManagement.ViewModels.MyAdd.Single;
+using MImageWaterfallView.UserControls;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -36,24 +37,24 @@ namespace LocalManagement.ViewModels.MyAdd
 			// In NAS mode the database path and resource folder stay empty strings.
 			if (!GlobalCache.IsNasMode)
 			{
-				text = await myAddDb.GetDbFilePath(null, true);
+				text = await myAddDb.GetDbFilePath(null, isAbsolute: true);
 				resRelDir = myAddDb.ResRelDir + "/" + resId;
 			}
 			// The resource name is taken from the first picture.
-			string text2 = Path.GetFileNameWithoutExtension(pictureList.First());
+			string text2 = pictureList.First().ReplaceFormat();
 			// With no category node selected, the resource is linked to id 0.
 			int selLocalClassifyId = (((LocalClassifyViewModel)GetAppViewModel().LocalClassifyViewModel).GetSelectNode()?.Id).GetValueOrDefault();
 			LocalRes localRes = new LocalRes(resId, text2, dataType, selLocalClassifyId, resRelDir, null);
-			List<ImageInfo> addList2 = pictureList.Select((string o) => new ImageInfo(o)).ToList();
+			List<ImageInfo> addList2 = pictureList.Select((string o) => new ImageInfo(o, isAbsolute: false)).ToList();
 			// The first picture becomes the cover of the new resource.
 			addList2.First().IsCover = true;
-			(string relFilePath, string absFilePath) absoluteRelativeFilePath = await SingleAddViewModel.SaveToDb(myAddDb, text, localRes, addList2, true, false);
+			(string relFilePath, string absFilePath) absoluteRelativeFilePath = await SingleAddViewModel.SaveToDb(myAddDb, text, localRes, addList2, isMove: true, isStep: false);
 			// An empty relative path means saving failed, so nothing is synced or refreshed.
 			if (string.IsNullOrEmpty(absoluteRelativeFilePath.relFilePath))
 			{
 				return;
 			}
-			if (!(await SyncResUtil.PushResInfo(false, localRes, addList2, absoluteRelativeFilePath.relFilePath, true)))
+			if (!(await SyncResUtil.PushResInfo(isAsync: false, localRes, addList2, absoluteRelativeFilePath.relFilePath, true)))
 			{
 				return;
 			}

@@ -1,14 +1,19 @@
 using Caliburn.Micro;
 using PelneZa;
 using PelneZa.Enums;
+using PelneZa.Tools;
 using Microsoft.Xaml.Behaviors;
 using System;
 using System.Linq;
 using System.Runtime;
 using System.Threading.Tasks;
 using System.Windows;
+using LocalManagement.EventAggregatorExt;
+using LocalManagement.LocalManagements;
 using LocalManagement.Models;
 using LocalManagement.Utils;
+using LocalManagement.ViewModels.MyChild;
+using LocalManagement.Views.Popups;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
@@ -36,10 +41,12 @@ namespace LocalManagement.ViewModels.MyAdd
             IsShowMultipleMenu = false;
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.Compress, true)) return;
             // Stops unless the confirmation returns true, so a declined prompt compresses nothing.
-            if (!GlobalInfo.Tip.ShowDialog((string)ResourceStrings.ResourceLookup.GetResource(44404),
+            if (!LoopController.Iterations(InstanceHolder08.InstanceSlot11(),
+                    (string)ResourceStrings.ResourceLookup.GetResource(44404),
                     (string)ResourceStrings.ResourceLookup.GetResource(28814),
                     ResourceStrings.ResourceLookup.GetResource(28822),
-                    ResourceStrings.ResourceLookup.GetResource(28830), WindowUtil.GetMainWindow())) return;
+                    ResourceStrings.ResourceLookup.GetResource(28830),
+                    null)) return;
             // Runs on a pool thread so the UI stays responsive during batch processing.
             await Task.Run(ProcessResInfos);
         }

@@ -6,10 +6,25 @@ using LocalManagement.Models.Api;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.Download;
 using LocalManagement.Views.MyAdd;
+using LocalManagement.Views.RightMenus;
+using LocalManagement.Views.Users;
 using System;
 using System.Windows.Controls;
+using ImageViewLib.Model;
+using static LocalManagement.Utils.BtnUtil;
+using LocalManagement.Views.Common;
 using Newtonsoft.Json;
+using LocalManagement.UploadDownload;
+using static LocalManagement.ViewModels.Download.DownloadUtil;
+using LocalManagement.ViewModels.Cmd;
+using LocalManagement.Views.Windows;
 using LocalManagement.Enums;
+using LocalManagement.Models.Ue;
+using LocalManagement.DataBases;
+using LocalManagement.Apis.setting;
+using LocalManagement.HttpUtils;
+using LocalManagement.Utils.E80;
+using LocalManagement.Utils.FenFa;
 
 namespace LocalManagement.ViewModels.MyAdd
 {

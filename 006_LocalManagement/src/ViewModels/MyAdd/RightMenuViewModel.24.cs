@@ -52,7 +52,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // Items without a source file or an existing folder add no files and do not stop
                 // the merge.
-                if (!resInfo.IsHaveSourceFile || !Directory.Exists(resInfo.ResPath))
+                if (!resInfo.HasSourceFile || !Directory.Exists(resInfo.ResPath))
                 {
                     continue;
                 }
@@ -102,7 +102,7 @@ namespace LocalManagement.ViewModels.MyAdd
             //遍历选择的词条
             foreach (var thingInfo in helper.Things)
             {
-                if (!thingInfo.IsHaveSourceFile)
+                if (!thingInfo.HasSourceFile)
                 {
                     continue;
                 }

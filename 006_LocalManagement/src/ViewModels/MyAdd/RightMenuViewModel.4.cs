@@ -10,7 +10,9 @@ using PelneZa.Enums;
 using PelneZa.Models;
 using PelneZa.Utils;
 using LocalManagement.Models;
+using LocalManagement.Usings;
 using LocalManagement.Utils;
+using LocalManagement.ViewModels.MyAdd.Editor;
 using LocalManagement.ViewModels.MyAdd.Inspiration;
 using LocalManagement.Views.MyAdd.Windows;
 
@@ -22,6 +24,48 @@ namespace LocalManagement.ViewModels.MyAdd
     public partial class RightMenuViewModel : ScreenEx
     {
         /// <summary>
+        /// 删除井喷原图
+        /// </summary>
+        public async void DeleteRendererRar(CommonModel info)
+        {
+            if (await new ConfirmWindowFileRelated(this, GlobalManager.GetLanguage("DeleteTip")).ShowDialogAsync())
+            {
+                // The delete and model update run on a worker thread; the notice below is shown
+                // only after they finish.
+                await Task.Run(() =>
+                {
+                    // The archive is removed from OSS storage or from the local import folder,
+                    // depending on the OssStorageEnable setting, never from both.
+                    if (SettingManager.SettingUserInfo.CommonSetting.OssStorageEnable)
+                    {
+                        OssHelper.DeleteObject(SettingManager.SettingUserInfo.OssStorageSetting.OssEndPoint, SettingManager.SettingUserInfo.OssStorageSetting.AccessKeyId, SettingManager.SettingUserInfo.OssStorageSetting.AccessKeySecret, SettingManager.SettingUserInfo.OssStorageSetting.BucketName, info.RendererOssFileName);
+                    }
+                    else
+                    {
+                        // The local archive sits at
+                        // ImportFilePath/JalvoDorIdAlias/DirCompressorName/RendererRarName.
+                        string filePath = Path.Combine(SettingManager.SettingUserInfo.AssetSetting.ImportFilePath, info.JalvoDorIdAlias, JalvoDorStrs.DirCompressorName, info.RendererRarName);
+                        IOUtil.DeleteFile(filePath);
+                    }
+
+                    // Only images obtained from the renderer are dropped; images from other
+                    // sources stay in the list.
+                    var imgList = info.ImageList.Where(x => x.HowGetImage == (int)HowGetImage.Renderer).ToList();
+                    // The matches are copied into a separate list first, because removing from
+                    // ImageList while enumerating it would invalidate the enumeration.
+                    imgList.ForEach(x =>
+                    info.ImageList.Remove(x));
+                    // The item is marked as modified so the removal of its renderer images is
+                    // picked up by sync; UpdateCommonModel then persists the change.
+                    info.JalvoDorSyncState = (int)JalvoDorSyncStateEnum.Modify;
+                    UpdateCommonModel(info);
+                });
+
+                NoticeManager.ShowTipNotice(RelateStr.Delete);
+            }
+        }
+
+        /// <summary>
         /// 压缩源文件
         /// </summary>
         public async void CompressRendererFolder(CommonModel info)
@@ -30,12 +74,22 @@ namespace LocalManagement.ViewModels.MyAdd
             // asked.
             if (file_details.GetRendererFolderFileCount(info) == -1)
             {
-                GlobalInfo.Tip.ShowCenterTip(PelneZa.GlobalManager.GetLanguage("FileNotExist"));
+                MessageBoxUtil.Show(PelneZa.GlobalManager.GetLanguage("FileNotExist"));
                 return;
             }
 
             // The confirmation result is awaited but not used.
             await new ConfirmWindowFileRelated(this, GlobalManager.GetLanguage("CompressTip")).ShowDialogAsync();
+        }
+
+        /// <summary>
+        /// 解压井喷原图压缩包
+        /// </summary>
+        public async void DecompressRendererRar(CommonModel info)
+        {
+            if (await new ConfirmWindowFileRelated(this, GlobalManager.GetLanguage("DecompressTip")).ShowDialogAsync())
+            {
+            }
         }
 
         /// <summary>
@@ -119,7 +173,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // ResInfo must not be null here; only online items may be edited.
             if (!ResInfo.IsOnline)
             {
-                GlobalInfo.Tip.ShowCenterTip(RelateStr.OnlineAssetCanModify, PelneZa.GlobalManager.GetLanguage("Tip"));
+                MessageBoxUtil.ShowError(RelateStr.OnlineAssetCanModify, PelneZa.GlobalManager.GetLanguage("Tip"));
                 return;
             }
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.EDIT, true)) return;
@@ -198,14 +252,14 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 if (ResInfos?.Any() != true)
                 {
-                    GlobalInfo.Tip.ShowCenterTip(RelateStr.NotSelectedExportAssets);
+                    MessageBoxUtil.ShowToast(RelateStr.NotSelectedExportAssets);
                     return;
                 }
                 infos.AddRange(ResInfos.Where(x => x != null).ToList());
                 // This catches a selection that held only null entries.
                 if (!infos.Any())
                 {
-                    GlobalInfo.Tip.ShowCenterTip(RelateStr.NotSelectedExportAssets);
+                    MessageBoxUtil.ShowToast(RelateStr.NotSelectedExportAssets);
                     return;
                 }
             }
@@ -217,7 +271,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             if (!UserManager.IsLogin())
             {
-                GlobalInfo.Tip.ShowCenterTip(RelateStr.PhotoNotLoginNotCanExport);
+                MessageBoxUtil.Show(RelateStr.PhotoNotLoginNotCanExport);
                 return;
             }
 
@@ -238,7 +292,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // One unsaved item blocks the whole batch.
             if (infos.Any(x => !x.IsSave2Server))
             {
-                GlobalInfo.Tip.ShowCenterTip(RelateStr.NotSave2ServerCantExport2Lingxiantu);
+                MessageBoxUtil.Show(RelateStr.NotSave2ServerCantExport2Lingxiantu);
                 return;
             }
             ExportInspirationViewModel.Instance.LoadData(infos);
@@ -287,7 +341,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 return;
             }
 
-            GlobalInfo.Tip.ShowCenterTip("合成失败");
+            MessageBoxUtil.ShowWarning("合成失败");
         }
 
         /// <summary>

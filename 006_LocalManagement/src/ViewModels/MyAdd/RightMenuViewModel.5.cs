@@ -1,3 +1,4 @@
+using HandyControl.Controls;
 using PelneZa;
 using PelneZa.Enums;
 using LocalManagement.Models;
@@ -52,11 +53,11 @@ namespace LocalManagement.ViewModels.MyAdd {
             // The success tip appears only when the item was in the cloud at the time the menu
             // action started.
             if (isInCloud) {
-              GlobalInfo.Tip.ShowCenterTip($"删除成功");
+              Msg.ShowTip($"删除成功");
             }
           }
           else {
-            GlobalInfo.Tip.ShowCenterTip($"删除失败");
+            Msg.ShowError($"删除失败");
           }
         }
 
@@ -289,10 +290,10 @@ namespace LocalManagement.ViewModels.MyAdd {
       var isSuccess = await Services.VideoMergeService.CompressByVideoSegmentsFile(infos, crypto, isOriginal, Services.VideoMergeService.Description);
 
       if (isSuccess) {
-        GlobalInfo.Tip.ShowCenterTip($"压缩成功");
+        Msg.ShowTip($"压缩成功");
       }
       else {
-        GlobalInfo.Tip.ShowCenterTip($"压缩失败");
+        Msg.ShowError($"压缩失败");
       }
     }
 
@@ -330,10 +331,10 @@ namespace LocalManagement.ViewModels.MyAdd {
       var isSuccess = result.Item1;
       var msg = result.Item2;
       if (isSuccess) {
-        GlobalInfo.Tip.ShowCenterTip($"{TAG}完成，{msg}");
+        Msg.ShowTip($"{TAG}完成，{msg}");
       }
       else {
-        GlobalInfo.Tip.ShowCenterTip($"{TAG}失败");
+        Msg.ShowError($"{TAG}失败");
       }
     }
 
@@ -361,10 +362,10 @@ namespace LocalManagement.ViewModels.MyAdd {
       var resList = await Services.VideoMergeService.CreateBigVideoBySmallVideos(DataType.合并, false, infos, exc, FileUploadMethod.MergeUpload, destFolder);
 
       if (resList.Any()) {
-        GlobalInfo.Tip.ShowCenterTip($"合并转码成功，请查看{SourceName.LocalRes}");
+        Msg.ShowTip($"合并转码成功，请查看{SourceName.LocalRes}");
       }
       else {
-        GlobalInfo.Tip.ShowCenterTip($"合并转码失败");
+        Msg.ShowError($"合并转码失败");
       }
     }
     #endregion 弹出批量操作

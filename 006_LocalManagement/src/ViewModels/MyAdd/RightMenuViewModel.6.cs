@@ -1,6 +1,8 @@
 using Caliburn.Micro;
+using DownloadManagement.ViewModels;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
+using LocalManagement.ViewModels.ComicData;
 using PelneZa;
 using PelneZa.Models;
 using System;
@@ -8,7 +10,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using MsgBox = LocalManagement.MsgBoxEx;
+using LocalManagement.Services;
 using Application = System.Windows.Application;
+using DownloadManagement.Views;
+using DownloadManagement.Views.DownloadWins;
 using Microsoft.Win32;
 
 namespace LocalManagement.ViewModels.MyAdd

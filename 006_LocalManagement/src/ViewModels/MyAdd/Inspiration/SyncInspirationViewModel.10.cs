@@ -96,7 +96,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                     }
                     catch (Exception e)
                     {
-                        GlobalInfo.Log.Info($"缩略图上传失败--{filePath}--{thumb.file_thumbnail_size},{thumb.file_thumbnail_direction},", e);
+                        LogHelper.Info($"缩略图上传失败--{filePath}--{thumb.file_thumbnail_size},{thumb.file_thumbnail_direction},", e);
                     }
                 }
 
@@ -174,7 +174,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                 }
                 catch (Exception e)
                 {
-                    GlobalInfo.Log.Info("失败", e);
+                    LogHelper.Info("失败", e);
                 }
             }
 

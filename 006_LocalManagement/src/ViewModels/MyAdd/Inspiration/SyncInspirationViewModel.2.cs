@@ -2,11 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using PelneZa.Global;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Interfaces;
+using LocalManagement.ViewModels.Local.MyInspiration;
 using Caliburn.Micro;
 using PelneZa;
 using LocalManagement.Models;
+using LocalManagement.ViewModels.Dialog;
 using Window = System.Windows.Window;
 using LocalManagement.Models.Api.Inspiration;
 

@@ -1,4 +1,3 @@
-using LocalManagement.Utils.DataBase;
 using System;
 using System.Linq;
 using PelneZa;

@@ -2,6 +2,7 @@ using PelneZa;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Models;
 using LocalManagement.Models.Api.Inspiration;
+using LocalManagement.Models.DataBase;
 using LocalManagement.Utils.DataBase;
 using System;
 using System.Collections.Generic;

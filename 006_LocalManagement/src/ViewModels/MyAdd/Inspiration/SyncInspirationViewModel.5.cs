@@ -1,4 +1,3 @@
-using LocalManagement.Utils.DataBase;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +10,9 @@ using Newtonsoft.Json;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using PelneZa;
+using PelneZa.Dialog;
+using LocalManagement.Helper;
+using LocalManagement.Interface.MyAdd;
 using LocalManagement.Controls;
 
 namespace LocalManagement.ViewModels.MyAdd.Inspiration {

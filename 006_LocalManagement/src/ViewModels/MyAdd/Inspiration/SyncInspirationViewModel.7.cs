@@ -1,11 +1,15 @@
 using PelneZa;
+using LocalManagement.EventArgss;
+using LocalManagement.EventArgss.UC;
 using LocalManagement.Models;
 using LocalManagement.Utils.DataBase;
+using LocalManagement.ViewModels.Setting;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows;
+using LocalManagement.ViewModels.Main;
 using LocalManagement.Apis.MyAdd;
 
 namespace LocalManagement.ViewModels.MyAdd.Inspiration
@@ -47,7 +51,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
             {
                 // Any failure is logged and the entries gathered so far are still returned, so a
                 // partial map is possible.
-                GlobalInfo.Log.Error(typeof(SyncInspirationViewModel), "刷新灵感在线数据失败", ex);
+                LogHelper.Error(typeof(SyncInspirationViewModel), "刷新灵感在线数据失败", ex);
             }
             return inspirationOnlineRelMap;
         }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using LocalManagement.Events;
 using LocalManagement.Interfaces;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Utils.DataBase;
@@ -283,7 +284,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                     // One failing item is logged and counted, and the loop carries on with the
                     // rest.
                     pendingIndex++;
-                    GlobalInfo.Log.Error(string.Concat(ResourceStrings.ResourceLookup.GetResource(47592), thing.ResDetailInfo.Id, ResourceStrings.ResourceLookup.GetResource(47030)), ex);
+                    LogUtil.Instance.Error(string.Concat(ResourceStrings.ResourceLookup.GetResource(47592), thing.ResDetailInfo.Id, ResourceStrings.ResourceLookup.GetResource(47030)), ex);
                 }
             }
 

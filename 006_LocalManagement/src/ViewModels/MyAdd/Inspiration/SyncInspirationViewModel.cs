@@ -5,6 +5,7 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api.Inspiration;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
+using LocalManagement.Views.MyAdd.Sync;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -115,12 +115,12 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 }
                 else
                 {
-                    var personalDbUtil = new EnterpriseMyAddSqLiteDb();
-                    var publicDbUtil = new EnterpriseMyAddSqLiteDb();
+                    var personalDbUtil = new PersonalMyAddDbUtil(false);
+                    var publicDbUtil = new PersonalMyAddDbUtil(true);
                     // In the personal edition, each disk can hold a personal and a public database
                     // file, and each one is upgraded only if both the file check and the resolved
                     // path exist.
-                    foreach (var disk in DiskUtil.GetDiskList(false))
+                    foreach (var disk in GlobalCache.GetDiskInfos(false))
                     {
                         var diskName = disk.Name;
                         if (personalDbUtil.IsExistDbFile(diskName))
@@ -278,7 +278,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                         }
                         // One maximum version per top-level subfolder, joined by commas, for
                         // example "1.2,2.0".
-                        rendererPath.MaxVersions = string.Join(",", versions);
+                        rendererPath.MaxVersions = string.Join(',', versions);
                     }
                     else
                     {

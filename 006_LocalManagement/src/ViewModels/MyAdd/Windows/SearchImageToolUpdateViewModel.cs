@@ -6,6 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using PelneZa;
 using LocalManagement.Apis;
+using LocalManagement.Business;
 using LocalManagement.Models.Api.SearchImage;
 using LocalManagement.Utils.SearchImage;
 using System.Xml.Linq;
@@ -44,9 +45,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             this.imagePath = imagePath;
 
             // 记录打开窗口时的企业和用户
-            companyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.company_id : 0;
+            companyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.CompanyId : 0;
 
-            userId = GlobalCache.LoginUser.user_id;
+            userId = GlobalCache.LoginUser.UserId;
         }
 
         #endregion
@@ -215,9 +216,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 return true;
             }
 
-            int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.company_id : 0;
+            int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.CompanyId : 0;
 
-            int currentUserId = GlobalCache.LoginUser.user_id;
+            int currentUserId = GlobalCache.LoginUser.UserId;
 
             // 如果企业发生变化
             if (currentCompanyId != companyId)
@@ -367,7 +368,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 WarmPrompt = "";
                 IsShowRestartBtn = true;
 
-                GlobalInfo.Log.Error("更新一键查图工具出错", ex);
+                LogHelper.Instance.Error("更新一键查图工具出错", ex);
             }
         }
 
@@ -440,7 +441,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                     // 若文件路径不在查图工具目录内，则不下载
                     if (IsPathInFolder(filePath, sourceFileFolder) == false)
                     {
-                        GlobalInfo.Log.Warn("文件路径不在查图工具目录内，URL地址：" + fileInfo.file_url, null);
+                        LogHelper.Instance.Warn("文件路径不在查图工具目录内，URL地址：" + fileInfo.file_url, null);
                         failedCount++;
                         speedFilesize += fileInfo.file_size;
                         continue;
@@ -456,7 +457,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                         else
                         {
                             // 删除本地文件，重新下载
-                            CoreUtil.DeleteFile(filePath, false, false);
+                            FileUtil.DeleteFile(filePath, false, false);
                         }
                     }
 
@@ -471,8 +472,8 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                         else if (string.IsNullOrEmpty(fileInfo.file_md5) == false && fileInfo.file_md5 != FileUtil.GetFileMd5(filePath))
                         {
                             // 校验失败，删除下载的文件
-                            GlobalInfo.Log.Warn("文件校验失败，URL地址：" + fileInfo.file_url, null);
-                            CoreUtil.DeleteFile(filePath, false, false);
+                            LogHelper.Instance.Warn("文件校验失败，URL地址：" + fileInfo.file_url, null);
+                            FileUtil.DeleteFile(filePath, false, false);
                             failedCount++;
                         }
                     }
@@ -540,7 +541,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             GlobalCache.LocalPluginConfig.SetElement(element2);
 
             // 删除压缩包
-            CoreUtil.DeleteFile(zipFilePath, false, false);
+            FileUtil.DeleteFile(zipFilePath, false, false);
 
             return true;
         }
@@ -567,9 +568,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
 
                 await Task.Delay(500);
 
-                int currentUserId = GlobalCache.LoginUser.user_id;
+                int currentUserId = GlobalCache.LoginUser.UserId;
 
-                int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.company_id : 0;
+                int currentCompanyId = GlobalCache.IsCompanyUser ? GlobalCache.LoginCompany.CompanyId : 0;
 
                 SearchImageDbUtil dbUtil = new SearchImageDbUtil();
 
@@ -683,7 +684,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                                 }
                                 else
                                 {
-                                    GlobalInfo.Log.Warn("下载图片失败，地址：" + imageUrl + "，保存路径：" + cachePath, null);
+                                    LogHelper.Instance.Warn("下载图片失败，地址：" + imageUrl + "，保存路径：" + cachePath, null);
                                 }
                             }
 
@@ -703,7 +704,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
 
                                     if (await dbUtil.AddRecord(record) == false)
                                     {
-                                        GlobalInfo.Log.Warn(string.Format("添加查图记录失败，ID：{0}", item.ll_id), null);
+                                        LogHelper.Instance.Warn(string.Format("添加查图记录失败，ID：{0}", item.ll_id), null);
                                     }
                                 }
 
@@ -770,7 +771,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             {
                 TipMsg = "同步素材出错，请重试";
 
-                GlobalInfo.Log.Error("同步查图素材出错", ex);
+                LogHelper.Instance.Error("同步查图素材出错", ex);
 
                 return false;
             }
@@ -869,7 +870,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Warn("下载文件出错，URL地址：" + requestUrl, ex);
+                LogHelper.Instance.Warn("下载文件出错，URL地址：" + requestUrl, ex);
                 return false;
             }
         }
@@ -908,7 +909,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             WebResult<SearchImageVersionInfo> result = await PersonalApi.GetSearchImageExeVersionAsync();
             if (result == null || result.IsOk == false)
             {
-                GlobalInfo.Log.Error("获取更新一键查图失败，失败原因：" + result?.msg, null);
+                LogHelper.Instance.Error("获取更新一键查图失败，失败原因：" + result?.msg, null);
                 return;
             }
 

@@ -4,7 +4,9 @@
 
 using PelneZa;
 using LocalManagement.Models;
+using LocalManagement.Models.V4;
 using LocalManagement.ViewModels;
+using LocalManagement.Views.Services;
 using MColor = System.Drawing.Color;
 using System;
 using System.Collections.Generic;

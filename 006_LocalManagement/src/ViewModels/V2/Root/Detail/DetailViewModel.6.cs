@@ -9,6 +9,8 @@ using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.ViewModels.MyAdd;
 using PelneZa;
+using PelneZa.Apis;
+using PelneZa.Apis.Vod;
 using PelneZa.Enums;
 
 namespace LocalManagement.ViewModels.V2.Root.Detail
@@ -121,6 +123,26 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
                 fileDetailInfo.Path = path;
                 return fileDetailInfo;
             });
+        }
+
+        public async Task<PanoramaDetailApiInfo> GetPanoramaDetail(ThingInfo resInfo)
+        {
+            // The detail is cached on resInfo, so the service is called only while PanoramaDetail
+            // is null. A failed call is logged and leaves it null, so null is returned and the
+            // next call asks again.
+            if (resInfo.PanoramaDetail is null)
+            {
+                var result = await PanoramaApi.GetPanoramaDetailAsync(resInfo.PanoramaUploadId);
+                if (result.IsOk)
+                {
+                    resInfo.PanoramaDetail = result.data;
+                }
+                else
+                {
+                    Logger.Instance.Error($"异常:{result.msg}", null);
+                }
+            }
+            return resInfo.PanoramaDetail;
         }
 
         public async void Refresh()

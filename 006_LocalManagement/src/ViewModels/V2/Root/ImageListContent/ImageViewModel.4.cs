@@ -1,12 +1,20 @@
 using System;
 using System.Threading.Tasks;
+using LocalManagement.ViewModels.V2.Root.MessageTip;
+using LocalManagement.Services;
 using LocalManagement.Utils;
 using LocalManagement.Models.Api;
 using Newtonsoft.Json;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using PelneZa;
+using DownloadManagement.Model;
+using LocalManagement.Utils.Api;
+using LocalManagement.Const;
+using LocalManagement.Planty.Extend;
+using LocalManagement.Utils.Debug;
 using LocalManagement.ViewModels.V2.Root.RightMenu;
+using LocalManagement.CustomError.Api;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
 using LocalManagement.Utils.SearchImage;
 
@@ -27,12 +35,12 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             // When the image search handler returns true, the page load is queued through
             // taskStack and this method returns, so the no-results branch below never runs.
             if (await new SearchImageUtil().HandleSearchImage(listParam)) {
-                await thisVm.taskStack.Schedule(() => thisVm.RunLoadAsync(listParam));
+                await thisVm.taskStack.Do(() => thisVm.RunLoadAsync(listParam));
                 return;
             }
             // Reached only when the handler returned false; an empty SearchImage leaves the list
             // as it is, with no notice shown.
-            if (!string.IsNullOrEmpty(listParam.SearchImage)) {
+            if (!listParam.SearchImage.IsNullOrEmpty()) {
                 //赋值当前搜索关键词
                 thisVm.ListFilterInfo = listParam;
                 thisVm.NoDataTipViewModel.ShowTip(Enums.ListSearchType.SearchImage);

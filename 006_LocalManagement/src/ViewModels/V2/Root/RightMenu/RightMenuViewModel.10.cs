@@ -75,18 +75,18 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     string title = ResourceHost.StringTable.paDV34NEFW(26952);
                     // The status is posted before the open call, so it stays on screen even if
                     // that call returns false.
-                    Filter.Owner.ViewModel.ResInfo.ShowStatusMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27478)), null, false);
+                    Filter.Owner.ViewModel.ResInfo.ShowStatusMsg(StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27478), StringFormatter.DwukpykJt), null, false);
                     if (FileOpenService.EaNHcWW6x(SourceFolder, false, true, FileOpenService.dV8qq96Kmi))
                     {
                         // A true result ends the job quietly; only a false result reaches the
                         // message below.
                         return;
                     }
-                    Filter.Owner.ViewModel.ShowSnackMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27444)));
+                    MessagePresenter.OpenResource(Filter.Owner.ViewModel, StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27444), StringFormatter.DwukpykJt), MessagePresenter.Aq89DfPiod);
                     return;
                 }
                 // Reached only when the source check passed and the target check returned false.
-                Filter.Owner.ViewModel.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(60068));
+                MessagePresenter.OpenResource(Filter.Owner.ViewModel, ResourceHost.StringTable.paDV34NEFW(60068), MessagePresenter.Aq89DfPiod);
             }
         }
 
@@ -136,11 +136,11 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 }
                 if (!StringHelper.EaNHcWW6x(RootFolder, StringHelper.nCjdSRM3N7))
                 {
-                    Owner.Owner.ViewModel.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(27454));
+                    MessagePresenter.OpenResource(Owner.Owner.ViewModel, ResourceHost.StringTable.paDV34NEFW(27454), MessagePresenter.Aq89DfPiod);
                     return;
                 }
                 string title = ResourceHost.StringTable.paDV34NEFW(26970);
-                Owner.Owner.ViewModel.ResInfo.ShowStatusMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27478)), null, false);
+                Owner.Owner.ViewModel.ResInfo.ShowStatusMsg(StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27478), StringFormatter.DwukpykJt), null, false);
                 // SearchOption.AllDirectories walks every subfolder, so the cost grows with the
                 // whole tree under RootFolder.
                 string[] files = JPmgec9GIF3vameEklk.EaNHcWW6x(RootFolder, ResourceHost.StringTable.paDV34NEFW(27490), SearchOption.AllDirectories, JPmgec9GIF3vameEklk.Slot3);
@@ -148,7 +148,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 {
                     return;
                 }
-                Owner.Owner.ViewModel.ShowSnackMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27444)));
+                MessagePresenter.OpenResource(Owner.Owner.ViewModel, StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27444), StringFormatter.DwukpykJt), MessagePresenter.Aq89DfPiod);
             }
         }
 

@@ -19,14 +19,14 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
 
                 if (!StringHelper.EaNHcWW6x(Path, StringHelper.hDy90EAsDF))
                 {
-                    Context.Owner.ViewModel.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(27664));
+                    MessagePresenter.OpenResource(Context.Owner.ViewModel, ResourceHost.StringTable.paDV34NEFW(27664), MessagePresenter.Aq89DfPiod);
                     return;
                 }
 
                 var prefix = ResourceHost.StringTable.paDV34NEFW(26988);
                 // The status is posted before the call below, so it shows even when that call
                 // returns false.
-                Context.Owner.ViewModel.ResInfo.ShowStatusMsg(string.Concat(prefix, ResourceHost.StringTable.paDV34NEFW(27478)), null, false);
+                Context.Owner.ViewModel.ResInfo.ShowStatusMsg(StringFormatter.EaNHcWW6x(prefix, ResourceHost.StringTable.paDV34NEFW(27478), StringFormatter.DwukpykJt), null, false);
                 // A true result ends here with only the status shown. Otherwise the same prefix
                 // starts the error message.
                 if (global::PathMatcher.EaNHcWW6x(Path, Name, true, global::PathMatcher.DqgA5nXRjR))
@@ -34,7 +34,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                Context.Owner.ViewModel.ShowSnackMsg(string.Concat(prefix, ResourceHost.StringTable.paDV34NEFW(27444)));
+                MessagePresenter.OpenResource(Context.Owner.ViewModel, StringFormatter.EaNHcWW6x(prefix, ResourceHost.StringTable.paDV34NEFW(27444), StringFormatter.DwukpykJt), MessagePresenter.Aq89DfPiod);
             }
         }
 

@@ -6,9 +6,13 @@ using LocalManagement.Apis.MyAdd;
 using LocalManagement.Interfaces;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
+using LocalManagement.ServiceAdders;
 using LocalManagement.Utils;
 using LocalManagement.Utils.DataBase;
+using LocalManagement.Utils.EventUtil;
 using LocalManagement.ViewModels.MyAdd.Single;
+using LocalManagement.ViewModels.Root.LeftMenu.MyAddMenu;
+using LocalManagement.ViewModels.V2.Root.MyAdd;
 
 namespace LocalManagement.ViewModels.V2.Root.RightMenu
 {

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows;
 using PelneZa;
+using PelneZa.Attr;
 using PelneZa.Enums;
 using LocalManagement.Enums;
 using LocalManagement.Models;
@@ -44,7 +45,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 context.Owner = filter;
                 if (this.ResInfo.IsRelated)
                 {
-                    ShowMessage("请先打开库");
+                    InformUtil.Error(this, "请先打开库");
                     return;
                 }
 
@@ -60,7 +61,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                RendererTypeInfo rendererType = GlobalCache.GetRendererTypeList(this.DataType, this.ResInfo.IsOnline).FirstOrDefault(context.Owner.MatchesModelType);
+                RendererTypeInfo rendererType = GlobalCache.GetRendererTypeList(this.ResInfo.IsOnline, this.DataType).FirstOrDefault(context.Owner.MatchesModelType);
                 if (rendererType == null)
                 {
                     return;
@@ -85,7 +86,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 string filePath1 = rendererTypeCount ? resPath + string.Format("\\{0}", context.Number) : resPath;
                 if (!Directory.Exists(filePath1))
                 {
-                    ShowMessage("目录" + filePath1 + "不存在");
+                    InformUtil.Error(this, "目录" + filePath1 + "不存在");
                     return;
                 }
 
@@ -107,7 +108,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 context.Pattern = filePath1 + (this.ResInfo.ResDetailInfo.Id + ".zip");
                 if (!await NasUtil.ExecuteTask<bool>(context.ContainsName))
                 {
-                    ShowMessage(statusMsg + "失败");
+                    InformUtil.Error(this, statusMsg + "失败");
                     return;
                 }
 
@@ -122,8 +123,8 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
             catch (Exception e)
             {
-                LogUtil.Logger.Error(e, statusMsg + "出错");
-                ShowMessage(statusMsg + "失败");
+                Debug.Error(MethodBase.GetCurrentMethod(), statusMsg + "出错", e);
+                InformUtil.Error(this, statusMsg + "失败");
             }
             finally
             {

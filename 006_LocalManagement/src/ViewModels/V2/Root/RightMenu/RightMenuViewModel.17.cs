@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using PelneZa;
 using PelneZa.Enums;
+using LocalManagement.Common;
 using LocalManagement.Enums;
 using LocalManagement.Models;
 using LocalManagement.Utils;
@@ -54,7 +55,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                var rendererType = GlobalCache.GetRendererTypeList(model.DataType, model.ResInfo.IsOnline)
+                var rendererType = GlobalCache.GetRendererTypeList(model.ResInfo.IsOnline, model.DataType)
                     .FirstOrDefault(matcher.Owner.MatchesModelType);
                 if (rendererType == null)
                 {
@@ -115,7 +116,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // An empty scan leaves the previous MaxVersions unchanged.
                 if (pathSet.Any())
                 {
-                    rendererPath.MaxVersions = string.Join(",", pathSet);
+                    rendererPath.MaxVersions = string.Join(',', pathSet);
                 }
 
                 // Runs even when no versions were found.
@@ -128,7 +129,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
             catch (Exception ex)
             {
-                LogUtil.Logger.Error(ex, key + "失败");
+                LogHelper.WriteError(LogModule.UnKnow, key + "失败", ex);
                 model.ShowMessage(key + " 失败");
             }
             finally

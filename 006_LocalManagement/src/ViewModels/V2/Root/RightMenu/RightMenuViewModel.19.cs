@@ -1,8 +1,11 @@
+using DownloadManagement.Model;
 using PelneZa;
 using PelneZa.Enums;
 using PelneZa.Utils;
 using LocalManagement.Enums;
+using LocalManagement.Model;
 using LocalManagement.Models;
+using LocalManagement.Services;
 using LocalManagement.Utils;
 using System;
 using System.Collections.Generic;
@@ -52,7 +55,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     await Task.Run(operation.RunResourceOperation);
                     return;
                 }
-                RendererTypeInfo info2 = GlobalCache.GetRendererTypeList(DataType, ResInfo.IsOnline).FirstOrDefault(matcher.MatchesModelType);
+                RendererTypeInfo info2 = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType).FirstOrDefault(matcher.MatchesModelType);
                 if (info2 == null)
                 {
                     return;
@@ -114,7 +117,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             catch (Exception ex)
             {
                 // res stays empty if the failure happens before the variant is parsed.
-                LogUtil.Logger.Error(ex, res + ResourceHost.StringTable.GetString(27650));
+                ConsoleManage.WriteLine(res + ResourceHost.StringTable.GetString(27650), ex, ConsoleColor.Red);
                 ShowMessage(res + ResourceHost.StringTable.GetString(27444));
             }
             finally

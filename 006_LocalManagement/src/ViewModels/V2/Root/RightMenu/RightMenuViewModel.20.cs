@@ -47,7 +47,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                var rendererType = GlobalCache.GetRendererTypeList(DataType, ResInfo.IsOnline).FirstOrDefault(state.Owner.MatchesModelType);
+                var rendererType = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType).FirstOrDefault(state.Owner.MatchesModelType);
                 if (rendererType == null)
                 {
                     return;
@@ -96,7 +96,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
             catch (Exception e1)
             {
-                LogUtil.Logger.Error(title + ResourceHost.StringTable.GetString(27650), e1);
+                LogUtil.GetLogger().Error(title + ResourceHost.StringTable.GetString(27650), e1);
                 ShowMessage(title + ResourceHost.StringTable.GetString(27444));
             }
             finally

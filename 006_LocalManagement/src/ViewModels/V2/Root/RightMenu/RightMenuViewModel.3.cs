@@ -16,6 +16,214 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
     /// </summary>
     public partial class RightMenuViewModel : ScreenEx
     {
+        /// <summary>
+        /// 构建右键菜单项
+        /// </summary>
+        private void InitializeMenuItems()
+        {
+            // These early returns leave the single-asset menu hidden, because IsShowMenu is set
+            // only after both checks.
+            if (ResInfo.IsShowMessage)
+            {
+                return;
+            }
+
+            if (!PermissionUtil.IsCanUseClassify(ResInfo, true))
+            {
+                return;
+            }
+
+            IsShowMenu = true;
+
+            // The result of Slot1 decides both the NAS-cache selection and which label the
+            // source-file item shows.
+            if (SingletonHolder19.Slot1())
+            {
+                SetIsSelected(LookNasCacheSourceFileModel, true);
+                LookSourceFileModel.Name = (string)GetResourceString(26886);
+            }
+            else
+            {
+                SetIsSelected(LookNasCacheSourceFileModel, false);
+                LookSourceFileModel.Name = (string)GetResourceString(26498);
+            }
+
+            // 以图查图菜单项
+            foreach (var version in MaxVersionProvider.GetVersions())
+            {
+                // Each version item carries the asset's source-file flag, so no version can be
+                // opened without source files.
+                MaxVersionItems.Add(new CommonModel(version.Item1, string.Format((string)GetResourceString(26908), version.Item1), true, ResInfo.IsHaveSourceFile, version.Item2, null));
+            }
+
+            var defaultEnableYun = ResInfo.IsOnline;
+
+            // 单个素材操作
+            CollectMgntModel.IsEnabled = defaultEnableYun;
+            ModifyModel.IsEnabled = true;
+            ConvertMyAddModel.IsEnabled = defaultEnableYun;
+            ExportModel.IsEnabled = true;
+            CompositePanoramaModel.IsEnabled = false;
+            EditPanoramaModel.IsEnabled = false;
+            UploadToCloudModel.IsEnabled = !defaultEnableYun;
+            // Cloud deletion needs an offline asset that also shows the cloud icon, and upload
+            // needs only the asset to be offline.
+            DeleteCloudModel.IsEnabled = !defaultEnableYun && ShowsCloudIcon(ResInfo);
+            MoveToRecycleModel.IsEnabled = defaultEnableYun;
+            DeleteSourceFileModel.IsEnabled = true;
+            IsShowOnlineFuncBtn = defaultEnableYun;
+
+            // Online assets return inside this branch, so they never reach the panorama checks or
+            // the numbered renderer submenus, and panorama composition and editing stay disabled.
+            if (ResInfo.IsOnline)
+            {
+                var folderItem = new CommonModel(0, (string)GetResourceString(26934), true, false, null, null);
+                var rarItem = new CommonModel(0, (string)GetResourceString(26952), true, false, null, null);
+                var compressItem = new CommonModel(0, (string)GetResourceString(26970), true, false, null, null);
+                var decompressItem = new CommonModel(0, (string)GetResourceString(26988), true, false, null, null);
+
+                RendererFolderItems.Add(folderItem);
+                RendererRarItems.Add(rarItem);
+                CompressionItems.Add(compressItem);
+                DecompressItems.Add(decompressItem);
+
+                // Without a source file, the four generic items stay in the lists as constructed,
+                // with no path data and no enable state set from the disk.
+                if (!ResInfo.IsHaveSourceFile)
+                {
+                    return;
+                }
+
+                // GetDirectoryName returns null for a root path, and the fallback to an empty
+                // string makes the package path relative to the current directory.
+                var directory = Path.GetDirectoryName(ResInfo.ResPath) ?? "";
+                var fileName = Path.GetFileNameWithoutExtension(ResInfo.ResPath);
+                var packagePath = Path.Combine(directory, fileName + (string)GetResourceString(27006));
+                var isExistPackage = File.Exists(packagePath);
+                var isExistFolder = Directory.Exists(ResInfo.ResPath);
+
+                // Folder output and archive output need both the folder and the package on disk.
+                // Compress needs the folder without the package, and decompress needs the package
+                // without the folder. For example, a folder with no package enables only compress.
+                folderItem.IsEnabled = isExistPackage && isExistFolder;
+                rarItem.IsEnabled = isExistPackage && isExistFolder;
+                compressItem.IsEnabled = isExistFolder && !isExistPackage;
+                decompressItem.IsEnabled = !isExistFolder && isExistPackage;
+
+                SetData(folderItem, ResInfo.ResPath);
+                folderItem.ExtraData = packagePath;
+                SetData(rarItem, ResInfo.ResPath);
+                rarItem.ExtraData = packagePath;
+                SetData(compressItem, ResInfo.ResPath);
+                compressItem.ExtraData = packagePath;
+                SetData(decompressItem, ResInfo.ResPath);
+                decompressItem.ExtraData = packagePath;
+
+                return;
+            }
+
+            if (DataType == DataType.Local && ResInfo.IsHaveSourceFile)
+            {
+                CompositePanoramaModel.IsEnabled = CanCompositePanorama();
+                EditPanoramaModel.IsEnabled = IsPanoramaThing(ResInfo);
+            }
+
+            #region 多层次菜单：输出文件格式菜单集合、输出到压缩包的文件格式菜单集合
+
+            var renderers = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType);
+
+            var matcher = new RendererNumberMatcher();
+            // MatchesNumber reads ExpectedNumber from the matcher, so each pass filters for the
+            // current slot, 1 to 3. The guard below does not change between passes, so it skips
+            // either all three slots or none.
+            for (matcher.ExpectedNumber = 1; matcher.ExpectedNumber <= 3; matcher.ExpectedNumber++)
+            {
+                if (ResInfo.IsRelated || !ResInfo.IsHaveSourceFile)
+                {
+                    continue;
+                }
+
+                var lookup = new RendererLookupState();
+                // A missing path or an unknown renderer type skips only this slot, so the submenus
+                // can list fewer than three entries.
+                lookup.Path = ResInfo.RendererList.FirstOrDefault(matcher.MatchesNumber);
+                if (lookup.Path == null)
+                {
+                    continue;
+                }
+
+                var rendererType = renderers.FirstOrDefault(lookup.MatchesRendererType);
+                if (rendererType == null)
+                {
+                    continue;
+                }
+
+                var displayName = string.Format((string)GetResourceString(27016), matcher.ExpectedNumber, rendererType.SimpleName);
+
+                // 输出到文件菜单
+                var folderItem = new CommonModel(rendererType.Id, (string)GetResourceString(27042) + displayName + (string)GetResourceString(27050), true, false, matcher.ExpectedNumber, null);
+                folderItem.IsEnabled = lookup.Path.StructType == StructType.FolderAndCompressPackage;
+
+                // 输出到压缩包菜单
+                var rarItem = new CommonModel(rendererType.Id, (string)GetResourceString(27042) + displayName + (string)GetResourceString(27060), true, false, matcher.ExpectedNumber, null);
+                rarItem.IsEnabled = lookup.Path.StructType == StructType.FolderAndCompressPackage;
+
+                // 压缩菜单
+                var compressItem = new CommonModel(rendererType.Id, (string)GetResourceString(27070) + displayName + (string)GetResourceString(27050), true, false, matcher.ExpectedNumber, null);
+                compressItem.IsEnabled = lookup.Path.StructType == StructType.Folder;
+
+                // 解压菜单
+                var decompressItem = new CommonModel(rendererType.Id, (string)GetResourceString(27078) + displayName + (string)GetResourceString(27060), true, false, matcher.ExpectedNumber, null);
+                decompressItem.IsEnabled = lookup.Path.StructType == StructType.CompressPackage;
+
+                RendererFolderItems.Add(folderItem);
+                RendererRarItems.Add(rarItem);
+                CompressionItems.Add(compressItem);
+                DecompressItems.Add(decompressItem);
+            }
+
+            #endregion
+        }
+
+        /// <summary>
+        /// 勾选模式下的菜单操作
+        /// </summary>
+        private void UpdateMultipleMenuState()
+        {
+            if (!PermissionUtil.IsCanUseClassify(ResInfos))
+            {
+                return;
+            }
+
+            IsShowMultipleMenu = true;
+
+            // A mixed selection enables both groups. An empty selection enables nothing, because
+            // Any returns false.
+            var isAnyOnline = ResInfos.Any(d => d.IsOnline);
+            var isAnyOffline = ResInfos.Any(d => !d.IsOnline);
+
+            LoveManyModel.IsEnabled = isAnyOnline;
+            CompareManyModel.IsEnabled = isAnyOnline;
+            CollectManyModel.IsEnabled = isAnyOnline;
+            EditStyleManyModel.IsEnabled = isAnyOffline;
+            EditNameManyModel.IsEnabled = isAnyOffline;
+
+            EditClassifyManyModel.IsEnabled = isAnyOffline;
+
+            UploadToCloudManyModel.IsEnabled = isAnyOffline;
+        }
+
+        /// <summary>
+        /// 构建右键菜单项
+        /// </summary>
+        private void UpdateOnlineNotDownMenu()
+        {
+            // 收集箱操作
+            IsShowOnlineNotDownResMenu = true;
+            // Collect is enabled here no matter the online state, unlike the single-asset menu.
+            CollectMgntModel.IsEnabled = true;
+        }
+
         #region 多层次菜单：根据注册信息获取以图查图菜单内容
 
         /// <summary>

@@ -82,12 +82,12 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 			if (!id.IsNotNullOrEmptyThis()) {
 				return;
 			}
-			LogUtil.Logger.Info(id);
+			LogUtil.Info(id);
 			// The confirmation shows only when the clipboard write succeeded.
 			if (!ClipboardUtil.SetText(id)) {
 				return;
 			}
-			ShowSnackMsg("已复制到剪贴板");
+			MessageUtil.Add("已复制到剪贴板");
 		}
 
 		public void CollectMgnt() {
@@ -106,7 +106,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				return;
 			}
 			if (ResInfo.IsOnlineResCannotDown) {
-				ShowSnackMsg("该资源不能修改");
+				MessageUtil.Add("该资源不能修改");
 				return;
 			}
 			var window = Caliburn.Micro.IoC.Get<ResDetailMainViewModel>()
@@ -144,6 +144,35 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 		}
 
 
+		public async void SetTop() {
+			if (ResInfo == null) {
+				return;
+			}
+			await Task.Run(() => {
+				// A RelationCount of -1 marks a pinned item, so the negated value is the state
+				// being requested.
+				var isTop = ResInfo.RelationCount == -1;
+				isTop = !isTop;
+				var result = new APIResult();
+				var id = ResInfo.JalvoDorIdAlias;
+				try {
+					if (isTop) {
+						result = APIUtil.API2.RelationContinueThing.SetTopInfo(id);
+					} else {
+						result = APIUtil.API2.RelationContinueThing.CancelTopInfo(id);
+					}
+				} catch (Exception e) {
+					LogUtil.Error($"设置或取消置顶失败:", e);
+					return;
+				}
+
+				if (!result.IsSucceed) {
+					MessageUtil.Add(result.Message);
+					return;
+				}
+				ResInfo.RelationCount = -1;
+			});
+		}
 
 		public async void SetTag() {
 			if (ResInfo == null) {
@@ -163,12 +192,12 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				try {
 					result = APIUtil.API2.LocalThing.UpdateTagInfo(id, oldTag, newTag);
 				} catch (Exception e) {
-					LogUtil.Logger.Error(e, $"修改标签信息失败:");
+					LogUtil.Error($"修改标签信息失败:", e);
 					return;
 				}
 
 				if (!result.IsSucceed) {
-					ShowSnackMsg(result.Message);
+					MessageUtil.Add(result.Message);
 					curInfo.TagName = oldTag;
 					curInfo.TagId =  ResInfo.TagId;
 					return;
@@ -198,12 +227,12 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 						result = APIUtil.API2.RelationContinueThing.CancelStartInfo(id);
 					}
 				} catch (Exception e) {
-					LogUtil.Logger.Error(e, $"设置或取消加星失败:");
+					LogUtil.Error($"设置或取消加星失败:", e);
 					return;
 				}
 
 				if (!result.IsSucceed) {
-					ShowSnackMsg(result.Message);
+					MessageUtil.Add(result.Message);
 					return;
 				}
 				ResInfo.RelationLevel = 5;
@@ -221,19 +250,19 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				// resource.
 				infos.AddRange(ResInfos.Where(p => p.IsResource()));
 				if (!infos.Any()) {
-					ShowSnackMsg("请选择要导出的结果集");
+					MessageUtil.Add("请选择要导出的结果集");
 					return;
 				}
 			} else {
 				if (ResInfo == null || !ResInfo.IsResource()) {
-					ShowSnackMsg("该资源没有本地源文件");
+					MessageUtil.Add("该资源没有本地源文件");
 					return;
 				}
 				infos.Add(ResInfo);
 			}
 			// One render-farm item blocks the whole export.
 			if (infos.Any(p => p.IsRenderFarm())) {
-				ShowSnackMsg("所选资源中包含不能导出的资源");
+				MessageUtil.Add("所选资源中包含不能导出的资源");
 				return;
 			}
 
@@ -247,7 +276,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				if (!PermissionUtil.IsCanOperate(DataType, OperateType.Export, true)) {
 					return;
 				}
-				ShowSnackMsg("当前数据类型不支持导出");
+				MessageUtil.Add("当前数据类型不支持导出");
 				return;
 			}
 			// An export window that is already open is brought forward instead of opening a second
@@ -304,7 +333,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 			// This takes the first image whatever its Status, unlike CompositePanorama.
 			var image = ResInfo.ImageList.FirstOrDefault();
 			if (image == null) {
-				ShowSnackMsg("请先添加原图");
+				MessageUtil.Add("请先添加原图");
 				return;
 			}
 			var info = new EditUploadImageTagModel(image);

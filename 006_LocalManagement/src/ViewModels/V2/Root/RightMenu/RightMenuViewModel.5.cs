@@ -8,13 +8,203 @@ using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd.Cloud;
 using LocalManagement.ViewModels.MyAdd.Windows;
 using LocalManagement.ViewModels.V2.Root.ImageListContent;
+using LocalManagement.Views.V2.MessageBox;
 using System.Threading.Tasks;
 
 namespace LocalManagement.ViewModels.V2.Root.RightMenu
 {
     public partial class RightMenuViewModel : ScreenEx
     {
+        #region 公开方法
+        /// <summary>
+        /// 删除云端资源
+        /// </summary>
+        public async void DeleteCloud()
+        {
+            var result = await DialogBox.ShowDialog("确定要删除该云端资源吗？");
+            // Any answer other than Yes, including closing the dialog, cancels the deletion.
+            if (result != MessageResult.Yes)
+                return;
 
+            await DoDeleteCloud(ResInfo);
+        }
+
+        /// <summary>
+        /// 下载资源
+        /// </summary>
+        public void DownloadRes()
+        {
+            // The menu is hidden first so it is not left open behind any dialog or window that
+            // follows.
+            HideMenu(true);
+            DoDownloadRes(new[] { ResInfo });
+        }
+
+        /// <summary>
+        /// 喜欢资源
+        /// </summary>
+        public void LikeRes()
+        {
+            HideMenu(true);
+            // The flag is flipped before DoLikeRes, so DoLikeRes receives the new state.
+            ResInfo.IsLikeOnlineRes = !ResInfo.IsLikeOnlineRes;
+            DoLikeRes(new[] { ResInfo });
+        }
+
+        /// <summary>
+        /// 对比资源
+        /// </summary>
+        public void CompareRes()
+        {
+            HideMenu(true);
+            // A single right-clicked item takes precedence over the multi-selection. If both are
+            // null, nothing happens.
+            if (ResInfo != null)
+            {
+                DoCompareRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoCompareRes(ResInfos.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// 收录资源
+        /// </summary>
+        public void CollectRes()
+        {
+            HideMenu(true);
+            if (ResInfo != null)
+            {
+                DoCollectRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoCollectRes(ResInfos.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// 跳转到网页
+        /// </summary>
+        public void GoToWebRes()
+        {
+            HideMenu(true);
+            if (ResInfo != null)
+            {
+                DoGoToWebRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoGoToWebRes(ResInfos.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// 分享资源
+        /// </summary>
+        public void ShareRes()
+        {
+            HideMenu(true);
+            if (ResInfo != null)
+            {
+                DoShareRes(new[] { ResInfo });
+            }
+            else if (ResInfos != null)
+            {
+                DoShareRes(ResInfos.ToArray());
+            }
+        }
+        #endregion
+
+        #region 批量操作
+        /// <summary>
+        /// 批量下载
+        /// </summary>
+        public void DownLoadMany()
+        {
+            HideMenu(true);
+            var tuple = ThingInfo.DistinguishRes(ResInfos);
+            var resInfos = tuple.Item1;
+            var lastResInfos = tuple.Item3;
+            // An empty selection, or one with neither kind, returns without any tip.
+            if (!resInfos.Any() && !lastResInfos.Any()) return;
+            // A selection with only Item1 resources goes to DoDownloadRes, and one with only Item3
+            // resources opens the local download window. A mix of both only shows a tip and
+            // downloads nothing. Item2 never decides the path.
+            if (!lastResInfos.Any())
+            {
+                DoDownloadRes(resInfos.ToArray());
+                return;
+            }
+
+            if (!resInfos.Any())
+            {
+                DownloadLocalResViewModel.Show(lastResInfos.ToArray());
+                return;
+            }
+
+            MessagePresenter.OpenResource(this, "no_download_res_tip", MessagePresenter.TipHandle);
+        }
+        /// <summary>
+        /// 批量喜欢
+        /// </summary>
+        public void LoveMany()
+        {
+            HideMenu(true);
+            // Every item that passes this filter is already liked, so a single item flips to
+            // unliked before DoLikeRes sees it.
+            if (!EditNameVM(true, out var resInfoList)) return;
+            if (resInfoList.Count == 1)
+            {
+                var info = resInfoList.First();
+                info.IsLikeOnlineRes = !info.IsLikeOnlineRes;
+            }
+
+            DoLikeRes(resInfoList.ToArray());
+            if (resInfoList.Count <= 1) return;
+            // With several items, DoLikeRes runs first and the flags change afterwards. Since all
+            // filtered items are liked, b is always true here, so every flag ends up false.
+            var b = resInfoList.All(x => x.IsLikeOnlineRes);
+            resInfoList.ForEachEx(info => info.IsLikeOnlineRes = !b);
+        }
+        /// <summary>
+        /// 批量对比
+        /// </summary>
+        public void CompareMany()
+        {
+            HideMenu(true);
+            if (!EditNameVM(true, out var resInfoList)) return;
+            DoCompareRes(resInfoList.ToArray());
+        }
+        /// <summary>
+        /// 批量收录
+        /// </summary>
+        public void CollectMany()
+        {
+            HideMenu(true);
+            if (!EditNameVM(true, out var resInfoList)) return;
+            DoCollectRes(resInfoList.ToArray());
+        }
+        /// <summary>
+        /// 批量编辑标签
+        /// </summary>
+        public async void EditTagsMany()
+        {
+            HideMenu(true);
+            if (!EditNameVM(false, out var resInfoList)) return;
+            await resInfoList.ShowEditTagWd(this);
+        }
+        /// <summary>
+        /// 批量编辑风格
+        /// </summary>
+        public async void EditStyleMany()
+        {
+            HideMenu(true);
+            if (!EditNameVM(false, out var resInfoList)) return;
+            await resInfoList.ShowEditStyleWd(this);
+        }
 
         /// <summary>
         /// 筛选选中资源中符合条件的资源，没有符合条件的资源时给出提示
@@ -44,7 +234,11 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             var anyResInfo = resInfos.Any();
             if (!anyResInfo)
             {
-                ShowSnackMsg(string.Concat(ResourceHost.StringTable.GetString(27318), needLove ? "eligible_res_tip" : "no_eligible_res_tip", ResourceHost.StringTable.GetString(27358)));
+                MessagePresenter.OpenResource(this,
+                    StringFormatter2.Concat(ResourceHost.StringTable.GetString(27318),
+                        needLove ? "eligible_res_tip" : "no_eligible_res_tip",
+                        ResourceHost.StringTable.GetString(27358), StringFormatter2.ConcatHandle),
+                    MessagePresenter.TipHandle);
                 // Callers must not use the out list when this returns false. It is null then, and
                 // the tip has already been shown.
                 resInfos = null;
@@ -54,6 +248,39 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             return true;
         }
 
+        /// <summary>
+        /// 批量编辑名称
+        /// </summary>
+        public void EditNameMany()
+        {
+            HideMenu(true);
+            // The permission check comes before the eligibility filter, so a user without edit
+            // rights never sees the eligibility tip.
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Edit, true)) return;
+            if (!EditNameVM(false, out var resInfoList)) return;
+            RequestClient.Send(ApiRoutes.Resolve(ApiRoutes.ResolveHandle), new EditNameViewModel(resInfoList), null,
+                ParameterBuilder.Build(new SizePair<int, int>(380, 260), true, ParameterBuilder.BuildHandle),
+                RequestClient.SendHandle);
+        }
+
+        /// <summary>
+        /// 显示编辑类别对话框
+        /// </summary>
+        public async void EditClassifyMany()
+        {
+            HideMenu(true);
+            if (!EditNameVM(false, out var resInfoList)) return;
+            await resInfoList.ShowEditClassifyWd(this);
+        }
+        /// <summary>
+        /// 批量上传云端 
+        /// </summary>
+        public void UploadToCloudMany()
+        {
+            HideMenu(true);
+            if (!EditNameVM(false, out var resInfoList)) return;
+            UploadLocalResViewModel.Show(resInfoList.ToArray());
+        }
         /// <summary>
         /// 批量导出
         /// </summary>
@@ -73,7 +300,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             var isIllegal = resInfoList.Any(info => !(info.CurrentFileType == FileType.Dir || info.CurrentFileType == FileType.File));
             if (isIllegal)
             {
-                ShowSnackMsg("not_but_folder_tip");
+                MessagePresenter.OpenResource(this, "not_but_folder_tip", MessagePresenter.TipHandle);
                 return;
             }
 
@@ -100,7 +327,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // Only OnlineResInfo directories count. Any other selected items are ignored.
             if (!dirInfos.Any())
             {
-                ShowSnackMsg("not_but_folder_tip");
+                MessagePresenter.OpenResource(this, "not_but_folder_tip", MessagePresenter.TipHandle);
                 return;
             }
 
@@ -113,6 +340,14 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             }
         }
 
+        /// <summary>
+        /// 批量删除
+        /// </summary>
+        public void DeleteResMany()
+        {
+            HideMenu(true);
+            ImageListVm?.DeleteSourceFile(ResInfos.ToArray());
+        }
         /// <summary>
         /// 批量合并
         /// </summary>
@@ -128,7 +363,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             var resInfo = resInfos.FirstOrDefault(info => info.IsSelectModel);
             if (resInfo == null)
             {
-                ShowSnackMsg("selection_mode_tip");
+                MessagePresenter.OpenResource(this, "selection_mode_tip", MessagePresenter.TipHandle);
                 return;
             }
 
@@ -137,5 +372,20 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
 
         #endregion
 
+        #region 充值VIP
+        /// <summary>
+        /// 充值VIP
+        /// </summary>
+        public void RechargeMoney(CommonModel info)
+        {
+        }
+
+        /// <summary>
+        /// 购买VIP
+        /// </summary>
+        public void BuyNoble(CommonModel info)
+        {
+        }
+        #endregion
     }
 }

@@ -8,6 +8,11 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
     using LocalManagement;
     using LocalManagement.Enums;
     using LocalManagement.Models;
+    using LocalManagement.ViewModels.V2.Tool.BigImageBrowse;
+    using LocalManagement.Views.V2.Tool.BigImageBrowse;
+    using LocalManagement.Views.V2.Tool.ResDetailTool;
+    using LocalManagement.Views.V2.Tool.ResRenameTool;
+    using LocalManagement.Views.V2.Tool.ResSelectPath;
 
     public partial class RightMenuViewModel : ScreenEx
     {
@@ -29,14 +34,14 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     PathMatcher matcher = new PathMatcher();
                     string first = PathHelper.Invoke((string)GetResPath(item.Thing), PathHelper.Slot1);
                     string second = PathHelper.Invoke((string)GetResPath(item.Thing), PathHelper.Slot2);
-                    matcher.Name = string.Concat(first ?? "", string.Concat(second, (string)GetResourceString(27006)));
+                    matcher.Name = StringFormatter.Invoke(first ?? "", StringFormatter.Invoke(second, (string)GetResourceString(27006), StringFormatter.Slot1), StringFormatter.Slot2);
                     if (!StringHelper.Invoke(item.Thing.ResPath, StringHelper.Slot1))
                     {
-                        item.Thing.ShowStatusMsg(string.Concat(message, (string)GetResourceString(27444)), ResourceHost.StringTable.GetString(27454), false);
+                        item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), ResourceHost.StringTable.GetString(27454), false);
                         continue;
                     }
 
-                    item.Thing.ShowStatusMsg(string.Concat(message, ResourceHost.StringTable.GetString(27478)), null, false);
+                    item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, ResourceHost.StringTable.GetString(27478), StringFormatter.Slot1), null, false);
                     matcher.Patterns = FileSearcher.Invoke((string)GetResPath(item.Thing), (string)GetResourceString(27490), SearchOption.AllDirectories, FileSearcher.Slot1);
                     // The status flag is the match result, and the path call runs only when the
                     // match succeeded.
@@ -46,14 +51,14 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         SingletonHolder9.Invoke((string)GetResPath(item.Thing), true, SingletonHolder9.Slot1);
                     }
 
-                    item.Thing.ShowStatusMsg(string.Concat(message, (string)GetResourceString(27444)), (string)GetResourceString(27500), matched);
+                    item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), (string)GetResourceString(27500), matched);
                     // Online items end here and never reach the per-renderer packing below.
                     continue;
                 }
 
                 if (!HasSourceFile(item.Thing))
                 {
-                    item.Thing.ShowStatusMsg(string.Concat(message, ResourceHost.StringTable.GetString(27444)), (string)GetResourceString(27522), false);
+                    item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, ResourceHost.StringTable.GetString(27444), StringFormatter.Slot1), (string)GetResourceString(27522), false);
                     continue;
                 }
 
@@ -69,7 +74,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 item.HasImages = GetRendererPathCount(item.Thing.RendererList) > 1;
                 string resPath = (string)GetResPath(item.Thing);
                 int processed = 0;
-                List<RendererTypeInfo> rendererTypes = GlobalCache.GetRendererTypeList(DataType, IsThingOnline(item.Thing));
+                List<RendererTypeInfo> rendererTypes = GlobalCache.GetRendererTypeList(IsThingOnline(item.Thing), DataType);
 
                 foreach (RendererPath rendererPath in item.Thing.RendererList)
                 {
@@ -82,7 +87,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         collector.Renderer = binding;
                         int number = collector.Renderer.RendererPath.Number;
                         collector.Folder = collector.Renderer.Holder.HasImages
-                            ? string.Concat(resPath, string.Format((string)GetResourceString(27540), number))
+                            ? StringFormatter.Invoke(resPath, TextFormatter.Invoke((string)GetResourceString(27540), number, TextFormatter.Slot1), StringFormatter.Slot2)
                             : resPath;
                         RendererTypeInfo rendererType = rendererTypes.FirstOrDefault(collector.Renderer.IsRendererValid);
                         // The message is rebuilt for each renderer and names its number.
@@ -92,18 +97,18 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
 
                         if (!StringHelper.Invoke(collector.Folder, StringHelper.Slot1))
                         {
-                            collector.Renderer.Holder.Thing.ShowStatusMsg(string.Concat(message, (string)GetResourceString(27444)), string.Concat((string)GetResourceString(27602), collector.Folder, (string)GetResourceString(27620)), false);
+                            collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), StringFormatter2.Invoke((string)GetResourceString(27602), collector.Folder, (string)GetResourceString(27620), StringFormatter2.Slot1), false);
                             continue;
                         }
 
-                        collector.ImageName = string.Concat(collector.Folder, string.Concat(detail.Id, (string)GetCompressExt2(collector.Renderer.RendererPath)));
+                        collector.ImageName = StringFormatter.Invoke(collector.Folder, StringFormatter.Invoke(detail.Id, (string)GetCompressExt2(collector.Renderer.RendererPath), StringFormatter.Slot1), StringFormatter.Slot2);
                         // Only Folder-structured renderers must pass the name match. Any other
                         // structure goes straight to collection.
                         if (GetStructType(collector.Renderer.RendererPath) == StructType.Folder)
                         {
                             FileNameMatcher nameMatcher = new FileNameMatcher();
                             nameMatcher.Collector = collector;
-                            nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(string.Concat(message, (string)GetResourceString(27478)), null, false);
+                            nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27478), StringFormatter.Slot1), null, false);
                             nameMatcher.Names = new List<string>();
                             // With several renderers, every file found in the renderer folder is
                             // kept. With a single renderer, each entry of Thing.ImageList first
@@ -123,7 +128,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                             // A failed match skips only this renderer.
                             if (!NasUtil.Execute<bool>(new Func<bool>(nameMatcher.Matches)))
                             {
-                                nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(string.Concat(message, (string)GetResourceString(27444)), (string)GetResourceString(27628), false);
+                                nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), (string)GetResourceString(27628), false);
                                 continue;
                             }
                         }
@@ -131,14 +136,14 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         // CollectFiles runs through UiDispatcher before the renderer is marked as
                         // CompressPackage and counted. If it throws, the catch below leaves both
                         // the structure type and the count unchanged.
-                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(collector.CollectFiles));
+                        UiDispatcher.Invoke(new Action(collector.CollectFiles), UiDispatcher.Slot1);
                         SetStructType(collector.Renderer.RendererPath, StructType.CompressPackage);
                         processed++;
                     }
                     catch (Exception ex)
                     {
-                        Logger.Invoke(BinderFactory.Invoke(BinderFactory.Slot1), string.Concat(message, ResourceHost.StringTable.GetString(27650)), ex, Logger.Slot1);
-                        binding.Holder.Thing.ShowStatusMsg(string.Concat(message, (string)GetResourceString(27444)), string.Concat((string)GetResourceString(27650), ExceptionFormatter.Invoke(ex, ExceptionFormatter.Slot1)), false);
+                        Logger.Invoke(BinderFactory.Invoke(BinderFactory.Slot1), StringFormatter.Invoke(message, ResourceHost.StringTable.GetString(27650), StringFormatter.Slot1), ex, Logger.Slot1);
+                        binding.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), StringFormatter.Invoke((string)GetResourceString(27650), ExceptionFormatter.Invoke(ex, ExceptionFormatter.Slot1), StringFormatter.Slot1), false);
                     }
                 }
 

@@ -28,8 +28,8 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 prefix = (string)GetResourceString(26988);
                 if (IsThingOnline(res.Host))
                 {
-                    var folder = System.IO.Path.GetDirectoryName(res.Host.ResPath);
-                    var name = System.IO.Path.GetFileName(res.Host.ResPath);
+                    var folder = PathHelper.Invoke(res.Host.ResPath, PathHelper.DirectoryPart);
+                    var name = PathHelper.Invoke(res.Host.ResPath, PathHelper.NamePart);
                     res.TargetPath = Path.Combine(folder ?? "", name + (string)GetResourceString(27006));
                     if (!File.Exists(res.TargetPath))
                     {
@@ -65,7 +65,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 var multiple = res.Host.RendererList.Count > 1;
                 var resPath = (string)GetResPath(res.Host);
                 var changed = 0;
-                var typeList = GlobalCache.GetRendererTypeList(DataType, IsThingOnline(res.Host));
+                var typeList = GlobalCache.GetRendererTypeList(IsThingOnline(res.Host), DataType);
                 foreach (var renderer in res.Host.RendererList)
                 {
                     var itemContext = new ListItemContext();
@@ -114,7 +114,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                             var versions = new HashSet<string>(pathInfos.Select(DelegateCache.Instance.GetMaxVersion));
                             if (versions.Any())
                             {
-                                SetMaxVersions(itemContext.Item, string.Join(",", versions));
+                                SetMaxVersions(itemContext.Item, string.Join(',', versions));
                             }
                         }
 

@@ -12,6 +12,7 @@ using Caliburn.Micro;
 
 using LocalManagement.Models;
 
+using ResTypeDefineModel = PelneZa.Models.ResTypeDefineModel;
 using PelneZa;
 using System.Windows.Controls;
 using PelneZa.Models;
@@ -317,19 +318,19 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // stopping, so the two checks must stay in this order.
                 if (!StringHelper.EaNHcWW6x(SecondPath, StringHelper.hDy90EAsDF))
                 {
-                    owner.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(60024));
+                    MessagePresenter.OpenResource(owner, ResourceHost.StringTable.paDV34NEFW(60024), MessagePresenter.Aq89DfPiod);
                     return;
                 }
 
                 string title = GetResourceString(26934);
                 // The status message goes up before the open is attempted, so it shows even if
                 // opening then fails.
-                owner.ResInfo.ShowStatusMsg(string.Concat(title, GetResourceString(27478)), null, false);
+                owner.ResInfo.ShowStatusMsg(StringFormatter.EaNHcWW6x(title, GetResourceString(27478), StringFormatter.DwukpykJt), null, false);
                 // Same arguments as OpenFolder. A false result is reported with the same title as
                 // the status message, so both messages read as one operation.
                 if (!FileOpenService.EaNHcWW6x(FirstPath, true, true, FileOpenService.alxqAlTNPs))
                 {
-                    owner.ShowSnackMsg(string.Concat(title, ResourceHost.StringTable.paDV34NEFW(27444)));
+                    MessagePresenter.OpenResource(owner, StringFormatter.EaNHcWW6x(title, ResourceHost.StringTable.paDV34NEFW(27444), StringFormatter.DwukpykJt), MessagePresenter.Aq89DfPiod);
                 }
             }
 

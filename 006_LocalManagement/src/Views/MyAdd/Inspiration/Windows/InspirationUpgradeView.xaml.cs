@@ -1,14 +1,18 @@
+using LiuYunKu;
+using LiuYunKu.Win;
 using PelneZa;
 using System;
 using System.Drawing.Imaging;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using WpfAnimatedGif;
 using System.Xml.Linq;
 using System.Net.Http.Headers;
 using PelneZa.Models;
 using System.Windows.Threading;
 using System.Net.Http;
+using System.Text.Json;
 
 
 namespace LocalManagement.Views.MyAdd.Inspiration.Windows

@@ -80,16 +80,16 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                     // The cover is cached only after the service accepts the item.
                     ImageHostUtil.BuildImageUrlActive(GlobalCache.GetCacheImageUrl(useTempDir, syncParamInfo.ResCover), decode: false);
                     itemIndex++;
-                    ShowSnackMsg(string.Format("日志报告: Conut-Index:{0}-{1}-{2}", pushedCount, itemIndex, Items.Count));
+                    NoticeUtil.ShowNotice(NoticeType.提示, string.Format("日志报告: Conut-Index:{0}-{1}-{2}", pushedCount, itemIndex, Items.Count));
                 }
                 else
                 {
-                    ShowSnackMsg(pushResult.msg);
+                    NoticeUtil.ShowNotice(NoticeType.错误, pushResult.msg);
                 }
             }
 
             // Shown after the loop even if some pushes failed.
-            ShowSnackMsg("已执行发布资源到线上指令");
+            NoticeUtil.ShowNotice(NoticeType.提示, "已执行发布资源到线上指令");
         }
     }
 }

@@ -60,7 +60,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             }
             catch (Exception ex)
             {
-                LogUtil.Logger.Error(ex, "查看图片出错：");
+                LogHelper.NormalLogAsync("查看图片出错：", ex);
             }
             finally
             {

@@ -82,7 +82,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             }
             catch (Exception ex)
             {
-                LogUtil.Logger.Error(ex);
+                Logger.Error(Logger.Message(), ex);
             }
         }
         #endregion
