@@ -29,8 +29,9 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public static void WriteWarningText(string resDirPath)
         {
-            // The note's text exists only in the other product's copy of this member; nothing is
-            // written for this product.
+            // The first-commit body stays out of the build in MyAddListViewModel.2.cs: it rests on
+            // another product's helpers (warning switch, meme-picture filter, comment-file writer)
+            // that this tree lacks, so nothing is written here.
         }
     }
 }

@@ -14,6 +14,15 @@ namespace LocalManagement
                 return string.Empty;
             }
 
+            /// <summary>
+            /// A hidden format text filled with args: the text stays hidden, only the arguments are
+            /// given, joined by spaces.
+            /// </summary>
+            public static string Get(int id, params object[] args)
+            {
+                return string.Join(" ", args);
+            }
+
             public static string GetString(int id)
             {
                 return string.Empty;

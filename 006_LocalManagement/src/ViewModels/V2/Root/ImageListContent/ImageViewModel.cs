@@ -173,7 +173,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 }
                 catch(Exception e)
                 {
-                    GlobalInfo.Log.Warn(e.ToString());
+                    GlobalInfo.Log.Warn(ResourceHost.StringTable.Get(1015, e));
                 }
             });
         }

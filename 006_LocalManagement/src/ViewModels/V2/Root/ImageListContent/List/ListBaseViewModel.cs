@@ -232,16 +232,6 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
 
         /// <summary>
-        /// 写警告文字
-        /// </summary>
-        /// <param name="resDirPath"></param>
-        public static void WriteWarningText(string resDirPath)
-        {
-            // The note's text exists only in the other product's copy of this member; nothing is
-            // written for this product (as in the old list's WriteWarningText).
-        }
-
-        /// <summary>
         /// 传到在线搜图
         /// </summary>
         public void GotoOnlineSearchImage(ThingInfo thingInfo)
