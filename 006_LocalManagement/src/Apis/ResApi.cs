@@ -1,3 +1,6 @@
+using System.Linq;
+using PelneZa;
+
 namespace LocalManagement.Apis
 {
     /// <summary>
@@ -6,13 +9,16 @@ namespace LocalManagement.Apis
     public static class ResApi
     {
         /// <summary>
-        /// 在线资源的类别名：下载目录下存放该资源文件的文件夹名。
-        /// No endpoint for the category lookup is known in this tree, so the resource's own id names
-        /// the folder, as local_res_id does for local resources.
+        /// 在线资源的类别名：下载目录下存放该资源文件的名称。
+        /// The category is looked up in the program's local resource database (the online
+        /// resources it keeps, by ll_id): the resource type's name. A resource the database does
+        /// not hold keeps its own id as the name.
         /// </summary>
         public static string GetResCategoryStr(int ll_id)
         {
-            return ll_id.ToString();
+            var res = LykApi.GetSqlLiteDBApi().GetRes(GlobalCache.Username).Result
+                .FirstOrDefault(t => t.LLID == ll_id);
+            return res == null ? ll_id.ToString() : res.ResType.GetDescription();
         }
     }
 }
