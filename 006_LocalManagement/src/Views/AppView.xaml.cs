@@ -41,7 +41,7 @@ namespace LocalManagement.Views
             var filterView = new FilterView();
             filterView.DataContext = viewModel.FilterViewModel;
             FilterView.Content = filterView;
-            ((Caliburn.Micro.IViewAware)viewModel.FilterViewModel).AttachView(filterView);
+            Caliburn.Micro.ViewModelBinder.Bind(viewModel.FilterViewModel, filterView);
 
             // The image loads only after the filter panel is in place.
             await System.Threading.Tasks.Task.Delay(500);

@@ -27,8 +27,9 @@ namespace LocalManagement.Views
                     var view = new AppView();
                     view.DataContext = model.AppViewModel;
                     this.AppMainView.Content = view;
-                    // Attached as Caliburn.Micro does, so the model's OnViewLoaded (StartInit) runs.
-                    ((Caliburn.Micro.IViewAware)model.AppViewModel).AttachView(view);
+                    // Bound and attached the Caliburn.Micro way, so the named elements reach the model and
+                    // its OnViewLoaded (StartInit) runs.
+                    Caliburn.Micro.ViewModelBinder.Bind(model.AppViewModel, view);
                     break;
                 }
                 // Resume on the UI thread before touching DataContext.

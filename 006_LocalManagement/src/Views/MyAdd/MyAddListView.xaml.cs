@@ -68,7 +68,7 @@ namespace LocalManagement.Views.MyAdd
                         DataContext = info.RightMenuViewModel
                     };
                     RightMenuView.Content = rightMenuView;
-                    ((Caliburn.Micro.IViewAware)info.RightMenuViewModel).AttachView(rightMenuView);
+                    Caliburn.Micro.ViewModelBinder.Bind(info.RightMenuViewModel, rightMenuView);
                     return;
                 }
 
