@@ -27,6 +27,9 @@ namespace LocalManagement.Views
                     var view = new AppView();
                     view.DataContext = model.AppViewModel;
                     this.AppMainView.Content = view;
+                    // Bound and attached the Caliburn.Micro way, so the named elements reach the model and
+                    // its OnViewLoaded (StartInit) runs.
+                    Caliburn.Micro.ViewModelBinder.Bind(model.AppViewModel, view);
                     break;
                 }
                 // Resume on the UI thread before touching DataContext.

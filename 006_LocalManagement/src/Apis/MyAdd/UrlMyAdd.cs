@@ -230,6 +230,11 @@ namespace LocalManagement.Apis.MyAdd
         /// 批量更新资源信息
         /// </summary>
         public static string BatchSetResInfo => $@"{ApiAddress.Main}{"/Stores/ResInfo/BatchSetResInfo"}";
+
+        /// <summary>
+        /// 编辑资源
+        /// </summary>
+        public static string EditRes => $@"{ApiAddress.Main}{"/Stores/ResInfo/EditRes"}";
         #endregion
 
         #region 灵感
@@ -303,6 +308,11 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public static string VrDelete => $@"{ApiAddress.Main}{"/Stores/VrComposite/VrDelete"}";
         #endregion
+
+        /// <summary>
+        /// 批量添加教程页
+        /// </summary>
+        public static string BatchAddTutorial => $@"{ApiAddress.Main}{"/Help/BatchAdd"}";
 
     }
 }
