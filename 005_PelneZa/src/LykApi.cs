@@ -34,7 +34,8 @@ namespace PelneZa
             {
                 System.IO.Directory.CreateDirectory(GlobalInfo.DataPath);
                 var db = new EnterpriseSqlDB { dbPath = System.IO.Path.Combine(GlobalInfo.DataPath, "LLRes.db") };
-                db.InitTable().Wait();
+                // Made on a pool thread: the first callers are on the UI thread, where InitTable's continuation would wait for the blocked thread.
+                System.Threading.Tasks.Task.Run(() => db.InitTable()).Wait();
                 SqlliteDB.Instance = db;
             }
             return SqlliteDB.Instance;

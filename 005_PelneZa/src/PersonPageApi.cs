@@ -16,8 +16,7 @@ namespace PelneZa
 
 
         /// <summary>
-        /// Each override returns a null Task rather than a Task holding null, so awaiting the
-        /// result throws.
+        /// Each override posts the search and returns the answer's data (null when there is no answer).
         /// </summary>
         public override async Task<ResLstDto> GetOnlinePageForSearch(SearchResInfo search)
         {

@@ -195,7 +195,7 @@ namespace PelneZa
 
         public async Task<bool> ContainsColumn(string tableName, string columnName)
         {
-            var columns = await _connection.QueryAsync<string>($"SELECT name FROM pragma_table_info('{tableName.Replace("'", "''")}')", null, _transaction);
+            var columns = await _connection.QueryAsync<string>("SELECT name FROM pragma_table_info(@tableName)", new { tableName }, _transaction);
             return columns.Any(c => string.Equals(c, columnName, StringComparison.OrdinalIgnoreCase));
         }
 

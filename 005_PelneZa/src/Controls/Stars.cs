@@ -179,7 +179,7 @@ namespace PelneZa.Controls
                     // string' result.
                     var path = new Path {
                         StrokeThickness = PathThickness,
-                        Data = Geometry.Parse(PathData as string),
+                        Data = System.Windows.Media.Geometry.Parse(PathData as string),
                         Stroke = NormalColor,
                         Width = PathWidth,
                         Height = PathHeight,
@@ -211,7 +211,7 @@ namespace PelneZa.Controls
             {
                 var path = new Path {
                 StrokeThickness = PathThickness,
-                Data = Geometry.Parse(PathData as string),
+                Data = System.Windows.Media.Geometry.Parse(PathData as string),
                 Stroke = NormalColor,
                     Width = PathWidth,
                     Height = PathHeight,

@@ -22,6 +22,6 @@ namespace PelneZa.Models
         /// The Geometry is not saved and has to be rebuilt from IconKey after loading.
         /// </summary>
         [XmlIgnore]
-        public Geometry Icon { get; set; }
+        public System.Windows.Media.Geometry Icon { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace PelneZa.Utils
         //用来缓存Style对象
         private static Dictionary<string, Style> MapStyles = new Dictionary<string, Style>();
         //用来缓存Geometry对象
-        private static Dictionary<string, Geometry> MapGeometry = new Dictionary<string, Geometry>();
+        private static Dictionary<string, System.Windows.Media.Geometry> MapGeometry = new Dictionary<string, System.Windows.Media.Geometry>();
 
 
         /// <summary>
@@ -61,9 +61,9 @@ namespace PelneZa.Utils
             return style;
         }
 
-        public static Geometry FindGeometry(string key)
+        public static System.Windows.Media.Geometry FindGeometry(string key)
         {
-            if (MapGeometry.TryGetValue(key, out Geometry style))
+            if (MapGeometry.TryGetValue(key, out System.Windows.Media.Geometry style))
             {
                 return style;
             }
@@ -71,7 +71,7 @@ namespace PelneZa.Utils
             {
                 // Geometry lookup follows the same rules as DataTemplate and Style: cache hits
                 // return directly, misses are not cached.
-                style = Application.Current.TryFindResource(key) as Geometry;
+                style = Application.Current.TryFindResource(key) as System.Windows.Media.Geometry;
                 if (style != null)
                 {
                     MapGeometry[key] = style;
