@@ -23,5 +23,14 @@ namespace PelneZa.Options.Views
             SettingContextMenu.PlacementTarget = SettingButton;
             SettingContextMenu.IsOpen = true;
         }
+
+        /// <summary>
+        /// Each item's Tag names the MenuViewModel entry it opens; the entry is called on this view's model.
+        /// </summary>
+        private void SettingMenuItemClick(object sender, RoutedEventArgs e)
+        {
+            var entry = (string)((MenuItem)sender).Tag;
+            DataContext?.GetType().GetMethod(entry)?.Invoke(DataContext, null);
+        }
     }
 }
