@@ -30,6 +30,43 @@ namespace PelneZa.Utils
         }
 
         /// <summary>
+        /// 警告提示
+        /// </summary>
+        public const string Warning = "w";
+
+        /// <summary>
+        /// 最近注入了脚本对象的页面（页面脚本的回调在这里执行后续脚本）
+        /// </summary>
+        public static DotNetBrowser.Browser.IFrame ScriptFrame { get; set; }
+
+        /// <summary>
+        /// 把页面传来的 JSON 解析为 T
+        /// </summary>
+        public static Task<T> Get<T>(string json)
+        {
+            return Task.Run(() => JsonConvert.DeserializeObject<T>(json));
+        }
+
+        /// <summary>
+        /// 在注入脚本对象的页面中执行脚本
+        /// </summary>
+        public static void ExecProcess(string script)
+        {
+            ScriptFrame?.ExecuteJavaScript(script);
+        }
+
+        /// <summary>
+        /// 提示消息：警告显示在中央，其余显示在左下角
+        /// </summary>
+        public static void Msg(string message, string type)
+        {
+            if (type == Warning)
+                GlobalInfo.Tip.ShowCenterTip(message);
+            else
+                GlobalInfo.Tip.ShowBottomLeftTip(message);
+        }
+
+        /// <summary>
         /// 关闭当前活动的窗口
         /// </summary>
         public static void TryClose()

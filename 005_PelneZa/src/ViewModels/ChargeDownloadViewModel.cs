@@ -320,11 +320,14 @@ namespace PelneZa.ViewModels
 
         public string Url { get => _Url; set => _Url = value; }
         public object Script { get => _Script; set => _Script = value; }
+        /// <summary>
+        /// 页面脚本可调用的桥接对象（扫码下载回调）
+        /// </summary>
         public void InitSm()
         {
             try
             {
-                
+                Script = new QRDownloadScript(this);
             }
             catch (Exception e)
             {

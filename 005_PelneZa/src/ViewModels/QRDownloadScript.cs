@@ -27,7 +27,7 @@ namespace PelneZa.ViewModels
             var result = await CaliburnUtil.Get<WebResult<List<ResDto>>>(json);
             Console.WriteLine($"拦截时间测试结束时间01：{System.DateTime.Now.ToLongTimeString()}");
 
-            if (result.Status)
+            if (result.IsOk)
             {
                 // An empty or null list is a warning, and the page is then never told to continue.
                 if (result.Data != null && result.Data.Count > 0)

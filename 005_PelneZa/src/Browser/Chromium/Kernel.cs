@@ -159,6 +159,7 @@ namespace PelneZa.Browser.Chromium
             // The script is cast with as, so a value that is not a string reaches
             // ExecuteJavaScript as null.
             LocalBrowser.MainFrame.ExecuteJavaScript(script as string);
+            PelneZa.Utils.CaliburnUtil.ScriptFrame = LocalBrowser.MainFrame;
         }
 
         #endregion

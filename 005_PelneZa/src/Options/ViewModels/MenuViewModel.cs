@@ -61,7 +61,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowEnterpriseStorageSettings()
         {
-            ShowPage(new Views.EnterpriseStorageSettingsView());
+            ShowPage(new Views.EnterpriseStorageSettingsView(), new EnterpriseStorageSettingsViewModel());
         }
 
 
@@ -94,7 +94,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowClientSettings()
         {
-            ShowPage(new Views.ClientSettingsView());
+            ShowPage(new Views.ClientSettingsView(), new ClientSettingsViewModel());
         }
 
         /// <summary>
