@@ -128,15 +128,9 @@ namespace PelneZa
 
         private RelayCommand _CollectComparCmd;
         /// <summary>
-        /// 收藏对比图片（参数 List&lt;ResDto&gt;）
+        /// 收藏对比图片（参数 List&lt;ResDto&gt;）：打开收藏夹选择，同 <see cref="CollectResCommand"/>
         /// </summary>
-        public RelayCommand CollectComparCmd => _CollectComparCmd ?? (_CollectComparCmd = new RelayCommand(o =>
-        {
-            if (o is System.Collections.Generic.List<ResDto> lst)
-            {
-                foreach (var r in lst) FavoritesList.Add(r);
-            }
-        }));
+        public RelayCommand CollectComparCmd => _CollectComparCmd ?? (_CollectComparCmd = new RelayCommand(o => OpenCollect(ToResList(o))));
 
         private PelneZa.Models.SigninInfo _SigninInfo;
 

@@ -82,13 +82,21 @@ namespace PelneZa.ViewModels
                 res_type = res == null ? 0 : (int)res.ResType
             }) ?? new List<CollectTagInfo>();
             Tags = new ObservableCollection<TagInfo>(list.Select(o => new TagInfo { CurrentTag = o, IsEdit = false }));
-            await SelectTag(Tags.FirstOrDefault());
+            await LoadTag(Tags.FirstOrDefault());
         }
 
         /// <summary>
-        /// 打开一个标签：读取它的第一页
+        /// 选择一个标签：把要收藏的资源加入它，再打开它
         /// </summary>
         public async System.Threading.Tasks.Task SelectTag(TagInfo tag)
+        {
+            await LoadTag(tag, true);
+        }
+
+        /// <summary>
+        /// 打开一个标签：读取它的第一页（collect 时先把 <see cref="CurrentRess"/> 加入该标签）
+        /// </summary>
+        private async System.Threading.Tasks.Task LoadTag(TagInfo tag, bool collect = false)
         {
             if (tag == null || IsBusy)
             {
@@ -97,6 +105,17 @@ namespace PelneZa.ViewModels
             IsBusy = true;
             try
             {
+                if (collect)
+                {
+                    foreach (var res in CurrentRess ?? new List<ResDto>())
+                    {
+                        var added = await LykApi.GetDownloadApi().AddTagDetail(new { user_token = LykApi.GetUserToken(), tag_id = tag.CurrentTag.TagId, ll_id = res.LLID });
+                        if (added == null || !added.IsOk)
+                        {
+                            GlobalInfo.Tip.ShowBottomLeftTip(added?.msg ?? "收藏失败");
+                        }
+                    }
+                }
                 CurrentTag = tag.CurrentTag;
                 BackPathText = "";
                 ResDtos = await WebCache.instance.GetDataList(uiP, true, DataType.collectfile, new DataPost { tagId = CurrentTag.TagId });
@@ -137,7 +156,7 @@ namespace PelneZa.ViewModels
             var index = Tags.IndexOf(Tags.FirstOrDefault(o => o.CurrentTag == CurrentTag));
             if (index > 0)
             {
-                await SelectTag(Tags[index - 1]);
+                await LoadTag(Tags[index - 1]);
             }
         }
 
@@ -146,7 +165,7 @@ namespace PelneZa.ViewModels
             var index = Tags.IndexOf(Tags.FirstOrDefault(o => o.CurrentTag == CurrentTag));
             if (index < Tags.Count - 1)
             {
-                await SelectTag(Tags[index + 1]);
+                await LoadTag(Tags[index + 1]);
             }
         }
 
@@ -211,7 +230,7 @@ namespace PelneZa.ViewModels
                 InitData();
                 return;
             }
-            await SelectTag(tag);
+            await LoadTag(tag);
         }
     }
 }
