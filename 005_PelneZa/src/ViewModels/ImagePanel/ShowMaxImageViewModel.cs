@@ -103,7 +103,41 @@ namespace PelneZa.ViewModels.ImagePanel
             { 
                 _CurrentImage = value;
                 this.NotifyPropertyChanged(nameof(this.CurrentImage));
+                RecordShownImage(value);
 
+            }
+        }
+
+        /// <summary>
+        /// 记录显示的图片：资源 id 为 ComicName、图片文件名为 PageName，原图存到 MImage 的缓存目录（窗口的保存从这里复制）
+        /// </summary>
+        private async void RecordShownImage(ResMaxImageInfo image)
+        {
+            if (string.IsNullOrEmpty(image?.fullimg) || !int.TryParse(id, out var llid) || !Uri.TryCreate(image.fullimg, UriKind.Absolute, out var url))
+                return;
+            var page = System.IO.Path.GetFileNameWithoutExtension(url.AbsolutePath);
+            var data = MImageViewer.ImageList.Controls.MImageBox.IM.GetInstance().FindRuntimeData(llid);
+            data.ComicName = id;
+            data.PageName = page;
+            if (MImageViewer.ImageList.Controls.MImageBox.MImage.GetTempPath(id, page) != null)
+                return;
+            var dir = System.IO.Path.Combine(MImageViewer.ImageList.Controls.MImageBox.MImage.TempDirectory, id);
+            System.IO.Directory.CreateDirectory(dir);
+            var ext = System.IO.Path.GetExtension(url.AbsolutePath);
+            // Downloaded under another name first, so a half-written file is never found as the page.
+            var part = System.IO.Path.Combine(dir, "~" + page);
+            try
+            {
+                if (await WebDownloadUtil.DownloadImageAsync(image.fullimg, part))
+                {
+                    var target = System.IO.Path.Combine(dir, page + (string.IsNullOrEmpty(ext) ? ".jpg" : ext));
+                    if (!System.IO.File.Exists(target))
+                        System.IO.File.Move(part, target);
+                }
+            }
+            catch (Exception ex)
+            {
+                GlobalInfo.Log.Error(ex);
             }
         }
 
