@@ -61,7 +61,10 @@ namespace PelneZa
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static BitmapSource PathToBitmapSource(string picturePath, int? actualSize = (null))
         {
-            return null;
+            // With a size the picture is read as a thumbnail whose longer side is that size.
+            if (actualSize.HasValue)
+                return GenerateThumbnailForFile(picturePath, new ThumbnailGenerationOptions(actualSize.Value, ThumbnailGenerationFlags.KeepRatio));
+            return GetOriginalPicture(picturePath);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -86,29 +89,43 @@ namespace PelneZa
         public static BitmapSource GetThumbnail(string filePath, int retriesCount, ThumbnailGenerationOptions op,
             out bool isSpecialType)
         {
-            // An out parameter must be assigned on every return path, so it is set before
-            // returning.
-            isSpecialType = false;
-            return null;
+            return LoadThumbnail(filePath, retriesCount, op, out _, out isSpecialType);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static BitmapSource GetOriginalPicture(string filePath)
         {
-            return null;
+            return LoadFullSizeImage(filePath);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static System.Windows.Size GetImageSize(string picture)
         {
-            // default(Size) is 0 by 0. Size.Empty is different: its sides are negative infinity.
-            return default(System.Windows.Size);
+            // 0 by 0 when the file is no picture FreeImage can read.
+            return new FreeImageThumbnailReader().GetImageSize(picture);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool CanReadFile(string filePath, int retriesCount)
         {
-            return true;
+            // A file another program is still writing is retried every 50 ms.
+            for (int i = 0; i < retriesCount; i++)
+            {
+                try
+                {
+                    using (var fileStream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
+                    {
+                        fileStream.ReadByte();
+                        return true;
+                    }
+                }
+                catch (System.IO.IOException)
+                {
+                    if (i < retriesCount - 1)
+                        System.Threading.Thread.Sleep(50);
+                }
+            }
+            return false;
         }
 
         /// <summary>
@@ -120,31 +137,74 @@ namespace PelneZa
         {
             size = default(System.Windows.Size);
             isSpecialType = false;
-            return null;
+            string path = filePath;
+            if (!CanReadFile(path, retriesCount))
+                return null;
+            size = GetImageSize(path);
+            BitmapSource thumbnail = GenerateThumbnailForFile(path, (ThumbnailGenerationOptions)options);
+            // A readable file that gives no picture is one FreeImage cannot decode.
+            isSpecialType = thumbnail == null;
+            return thumbnail;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static BitmapSource GenerateThumbnailForFile(string filePath, ThumbnailGenerationOptions options)
         {
-            return null;
+            return new FreeImageThumbnailReader().GenerateThumbnailForFile(filePath, options.PreviewThumbBigSide, (int)options.ThumbnailGenerationFlags);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static BitmapSource LoadFullSizeImage(dynamic filePath)
         {
-            return null;
+            string path = filePath;
+            return CanReadFile(path, 1) ? GenerateFullSizeImageForFile(path) : null;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static BitmapSource GenerateFullSizeImageForFile(string filePath)
         {
-            return null;
+            return new FreeImageThumbnailReader().GenerateFullSizeImageForFile(filePath);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool MakeThumbnail(string originalImagePath, string thumbnailPath, int width, int height, string mode)
         {
-            return true;
+            // mode "Width": the given width, height by the picture's ratio; "Height": the reverse; else both as given.
+            try
+            {
+                var fiBitmap = FreeImageAPI.FreeImage.LoadEx(originalImagePath);
+                if (fiBitmap.IsNull)
+                    return false;
+                Bitmap original;
+                try
+                {
+                    original = FreeImageAPI.FreeImage.GetBitmap(fiBitmap);
+                }
+                finally
+                {
+                    FreeImageAPI.FreeImage.UnloadEx(ref fiBitmap);
+                }
+                if (original == null)
+                    return false;
+                using (original)
+                {
+                    if (mode == "Width")
+                        height = original.Height * width / original.Width;
+                    else if (mode == "Height")
+                        width = original.Width * height / original.Height;
+                    using (var thumbnail = new Bitmap(original, System.Math.Max(1, width), System.Math.Max(1, height)))
+                    {
+                        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(thumbnailPath)));
+                        thumbnail.Save(thumbnailPath, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    }
+                }
+                return true;
+            }
+            catch (System.Exception e)
+            {
+                LogUtil.Error(e);
+                return false;
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
