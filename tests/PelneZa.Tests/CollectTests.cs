@@ -19,7 +19,7 @@ namespace PelneZa.Tests
     [Collection("UrlDownload addresses")]
     public class CollectTests : IDisposable
     {
-        private readonly string tagDetail, tagList, renameTag;
+        private readonly string tagDetail, tagList, renameTag, tagDetailAdd;
 
         public CollectTests()
         {
@@ -28,6 +28,7 @@ namespace PelneZa.Tests
             tagDetail = UrlDownload.tag_detail;
             tagList = UrlDownload.tag_list;
             renameTag = UrlDownload.renameTag;
+            tagDetailAdd = UrlDownload.tag_detail_add;
         }
 
         public void Dispose()
@@ -35,6 +36,7 @@ namespace PelneZa.Tests
             UrlDownload.tag_detail = tagDetail;
             UrlDownload.tag_list = tagList;
             UrlDownload.renameTag = renameTag;
+            UrlDownload.tag_detail_add = tagDetailAdd;
         }
 
         private static void UseServer(string prefix)
@@ -60,6 +62,25 @@ namespace PelneZa.Tests
                 Assert.Contains("tag_id=7", server.Body);
                 Assert.Contains("pageindex=0", server.Body);
                 Assert.Contains("pagecount=20", server.Body);
+            }
+        }
+
+        [Fact]
+        public async Task ChoosingATagStoresTheResourcesInIt()
+        {
+            using (var server = new LoopbackServer("{\"status\":1,\"data\":{\"fav_info\":[]}}"))
+            {
+                UseServer(server.Prefix);
+                UrlDownload.tag_detail_add = server.Prefix + "module/Tag/tagadd";
+                // As CollectViewModel.SelectTag stores the resources the collect window was opened with.
+                var failures = await RequestManager.AddToTag(7, new[] { new PelneZa.Models.ResDto { LLID = 11 }, new PelneZa.Models.ResDto { LLID = 12 } });
+
+                Assert.Empty(failures);
+                var added = server.Requests.FindAll(r => r.path == "/module/Tag/tagadd");
+                Assert.Equal(2, added.Count);
+                Assert.Contains("tag_id=7", added[0].body);
+                Assert.Contains("ll_id=11", added[0].body);
+                Assert.Contains("ll_id=12", added[1].body);
             }
         }
 
@@ -110,5 +131,45 @@ namespace PelneZa.Tests
                 Assert.Contains("tag_name=new", server.Body);
             }
         }
+    }
+
+    /// <summary>
+    /// Answers every request with the same JSON and records each path and body.
+    /// </summary>
+    internal sealed class LoopbackServer : IDisposable
+    {
+        private readonly System.Net.HttpListener _listener = new System.Net.HttpListener();
+        public string Prefix { get; }
+        public System.Collections.Generic.List<(string path, string body)> Requests { get; } = new System.Collections.Generic.List<(string path, string body)>();
+
+        public LoopbackServer(string json)
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Prefix = $"http://127.0.0.1:{port}/";
+            _listener.Prefixes.Add(Prefix);
+            _listener.Start();
+            Task.Run(async () =>
+            {
+                while (_listener.IsListening)
+                {
+                    var ctx = await _listener.GetContextAsync();
+                    using (var reader = new System.IO.StreamReader(ctx.Request.InputStream))
+                    {
+                        var body = reader.ReadToEnd();
+                        lock (Requests)
+                            Requests.Add((ctx.Request.Url.AbsolutePath, body));
+                    }
+                    var bytes = System.Text.Encoding.UTF8.GetBytes(json);
+                    ctx.Response.ContentType = "application/json";
+                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    ctx.Response.Close();
+                }
+            });
+        }
+
+        public void Dispose() => _listener.Close();
     }
 }

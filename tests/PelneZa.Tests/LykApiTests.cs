@@ -20,6 +20,31 @@ namespace PelneZa.Tests
             Assert.IsType<PersonPageApi>(LykApi.GetHomePageApi());
         }
 
+        /// <summary>
+        /// A synchronization context whose thread is busy (as the UI thread blocked in the call): posted work never runs.
+        /// </summary>
+        private sealed class BlockedContext : System.Threading.SynchronizationContext
+        {
+            public override void Post(System.Threading.SendOrPostCallback d, object state) { }
+        }
+
+        [Fact]
+        public void TheLocalDatabaseIsMadeWhenItsFirstCallerIsOnTheUIThread()
+        {
+            GlobalInfo.ProgramStartupInfo = new PelneZa.Models.ProgramStartupInfo { CacheBasePath = System.IO.Path.GetTempPath() };
+            typeof(SqlliteDB).GetField("Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            SqlliteDB db = null;
+            var uiThread = new System.Threading.Thread(() =>
+            {
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new BlockedContext());
+                db = LykApi.GetSqlLiteDBApi();
+            }) { IsBackground = true };
+            uiThread.Start();
+
+            Assert.True(uiThread.Join(System.TimeSpan.FromSeconds(30)), "the first call did not return");
+            Assert.NotNull(db);
+        }
+
         [Fact]
         public async System.Threading.Tasks.Task TheLocalResourceDatabaseIsOpenedOnFirstUseAndKeepsRecords()
         {

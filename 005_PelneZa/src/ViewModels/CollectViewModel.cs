@@ -105,15 +105,11 @@ namespace PelneZa.ViewModels
             IsBusy = true;
             try
             {
-                if (collect)
+                if (collect && CurrentRess != null)
                 {
-                    foreach (var res in CurrentRess ?? new List<ResDto>())
+                    foreach (var failure in await RequestManager.AddToTag(tag.CurrentTag.TagId, CurrentRess))
                     {
-                        var added = await LykApi.GetDownloadApi().AddTagDetail(new { user_token = LykApi.GetUserToken(), tag_id = tag.CurrentTag.TagId, ll_id = res.LLID });
-                        if (added == null || !added.IsOk)
-                        {
-                            GlobalInfo.Tip.ShowBottomLeftTip(added?.msg ?? "收藏失败");
-                        }
+                        GlobalInfo.Tip.ShowBottomLeftTip(failure);
                     }
                 }
                 CurrentTag = tag.CurrentTag;

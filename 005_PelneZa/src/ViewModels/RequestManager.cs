@@ -38,6 +38,23 @@ namespace PelneZa.ViewModels
         }
 
         /// <summary>
+        /// 把资源收藏到标签中（每个资源一次请求），返回未能收藏的资源的提示
+        /// </summary>
+        public static async Task<List<string>> AddToTag(int tagId, IEnumerable<PelneZa.Models.ResDto> ress)
+        {
+            var failures = new List<string>();
+            foreach (var res in ress)
+            {
+                var added = await LykApi.GetDownloadApi().AddTagDetail(new { user_token = LykApi.GetUserToken(), tag_id = tagId, ll_id = res.LLID });
+                if (added == null || !added.IsOk)
+                {
+                    failures.Add(added?.msg ?? "收藏失败");
+                }
+            }
+            return failures;
+        }
+
+        /// <summary>
         /// 删除标签
         /// </summary>
         public static async Task<WebResult> DeleteTag(TagNode node)
