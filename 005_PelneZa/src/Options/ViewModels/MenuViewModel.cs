@@ -61,7 +61,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowEnterpriseStorageSettings()
         {
-            ShowPage(new Views.EnterpriseStorageSettingsView(), new EnterpriseStorageSettingsViewModel());
+            GlobalInfo.WindowManager.ShowWindowAsync(new EnterpriseStorageSettingsViewModel());
         }
 
 
@@ -94,7 +94,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowClientSettings()
         {
-            ShowPage(new Views.ClientSettingsView(), new ClientSettingsViewModel());
+            GlobalInfo.WindowManager.ShowWindowAsync(new ClientSettingsViewModel());
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowRightClickMenuSettings()
         {
-            ShowPage(new Views.RightClickMenuSettingsView());
+            GlobalInfo.WindowManager.ShowWindowAsync(new RightClickMenuSettingsViewModel());
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace PelneZa.Options.ViewModels
     /// <summary>
     /// 右键菜单
     /// </summary>
-    public class RightClickMenuSettingsViewModel : ScreenEx
+    public partial class RightClickMenuSettingsViewModel : ScreenEx
     {
         /// <summary>
         /// 选择的软件列表
