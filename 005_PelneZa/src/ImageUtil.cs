@@ -216,13 +216,31 @@ namespace PelneZa
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static BitmapImage GetBitmapImage(string imagePath)
         {
-            return null;
+            return System.IO.File.Exists(imagePath) ? GetBitmapImage(System.IO.File.ReadAllBytes(imagePath)) : null;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static BitmapImage GetBitmapImage(byte[] bytes)
         {
-            return null;
+            // Read whole into memory (the file is not kept open) and frozen, so it can be shown from any thread.
+            try
+            {
+                var image = new BitmapImage();
+                using (var stream = new System.IO.MemoryStream(bytes))
+                {
+                    image.BeginInit();
+                    image.CacheOption = BitmapCacheOption.OnLoad;
+                    image.StreamSource = stream;
+                    image.EndInit();
+                }
+                image.Freeze();
+                return image;
+            }
+            catch (System.Exception e)
+            {
+                LogUtil.Error(e);
+                return null;
+            }
         }
 
         /// <summary>
