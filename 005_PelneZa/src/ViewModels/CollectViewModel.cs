@@ -82,13 +82,21 @@ namespace PelneZa.ViewModels
                 res_type = res == null ? 0 : (int)res.ResType
             }) ?? new List<CollectTagInfo>();
             Tags = new ObservableCollection<TagInfo>(list.Select(o => new TagInfo { CurrentTag = o, IsEdit = false }));
-            await SelectTag(Tags.FirstOrDefault());
+            await LoadTag(Tags.FirstOrDefault());
         }
 
         /// <summary>
-        /// 打开一个标签：读取它的第一页
+        /// 选择一个标签：把要收藏的资源加入它，再打开它
         /// </summary>
         public async System.Threading.Tasks.Task SelectTag(TagInfo tag)
+        {
+            await LoadTag(tag, true);
+        }
+
+        /// <summary>
+        /// 打开一个标签：读取它的第一页（collect 时先把 <see cref="CurrentRess"/> 加入该标签）
+        /// </summary>
+        private async System.Threading.Tasks.Task LoadTag(TagInfo tag, bool collect = false)
         {
             if (tag == null || IsBusy)
             {
@@ -97,6 +105,13 @@ namespace PelneZa.ViewModels
             IsBusy = true;
             try
             {
+                if (collect && CurrentRess != null)
+                {
+                    foreach (var failure in await RequestManager.AddToTag(tag.CurrentTag.TagId, CurrentRess))
+                    {
+                        GlobalInfo.Tip.ShowBottomLeftTip(failure);
+                    }
+                }
                 CurrentTag = tag.CurrentTag;
                 BackPathText = "";
                 ResDtos = await WebCache.instance.GetDataList(uiP, true, DataType.collectfile, new DataPost { tagId = CurrentTag.TagId });
@@ -137,7 +152,7 @@ namespace PelneZa.ViewModels
             var index = Tags.IndexOf(Tags.FirstOrDefault(o => o.CurrentTag == CurrentTag));
             if (index > 0)
             {
-                await SelectTag(Tags[index - 1]);
+                await LoadTag(Tags[index - 1]);
             }
         }
 
@@ -146,7 +161,7 @@ namespace PelneZa.ViewModels
             var index = Tags.IndexOf(Tags.FirstOrDefault(o => o.CurrentTag == CurrentTag));
             if (index < Tags.Count - 1)
             {
-                await SelectTag(Tags[index + 1]);
+                await LoadTag(Tags[index + 1]);
             }
         }
 
@@ -211,7 +226,7 @@ namespace PelneZa.ViewModels
                 InitData();
                 return;
             }
-            await SelectTag(tag);
+            await LoadTag(tag);
         }
     }
 }
