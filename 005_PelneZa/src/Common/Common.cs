@@ -29,11 +29,11 @@ namespace PelneZa.Common
     /// </summary>
     public static class Strings
     {
-        public const string RightClickMenuDesc_CreateNote = "在右键菜单中用所选程序打开文件";
+        public const string RightClickMenuDesc_CreateNote = "在右键菜单中新建笔记";
         public const string RightClickMenuDesc_Decryption = "在右键菜单中加密或解密文件";
         public const string RightClickMenuDesc_FileToMp3 = "在右键菜单中把文件转为 MP3";
-        public const string RightClickMenuDesc_FileToFormat = "在右键菜单中用 Total Commander 打开";
-        public const string RightClickMenuDesc_FileToPic = "在右键菜单中合并图片";
+        public const string RightClickMenuDesc_FileToFormat = "在右键菜单中转换文件格式";
+        public const string RightClickMenuDesc_FileToPic = "在右键菜单中把文件转为图片";
         public const string RightClickMenuDesc_ConvertWebpToFormat = "在右键菜单中把 WebP 图片转为其它格式";
         public const string RightClickMenuDesc_OpenedByConvertTool = "在右键菜单中用转换工具打开";
         public const string RightClickMenuDesc_OpenedPath = "在右键菜单中用 {0} 打开所选文件夹";

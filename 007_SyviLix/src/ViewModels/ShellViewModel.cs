@@ -213,6 +213,7 @@ namespace SyviLix.ViewModels
         {
             base.OnViewAttached(view, context);
             GlobalInfo.MainWindow = view as Window;
+            if (view is Window shell) ShortcutKeyViewModel.RegisterHotKeys(shell);
             Services.LykOperateReceiver.Attach(view as Window);
         }
     }

@@ -4,6 +4,7 @@ using System.Windows.Media;
 
 namespace LocalManagement.Utils.DragDropUtils
 {
+    using Geometry = System.Windows.Media.Geometry;
     /// <summary>
     /// GeneralDropFeedbackView.xaml 的交互逻辑
     /// </summary>

@@ -15,6 +15,7 @@ using TreeView = System.Windows.Controls.TreeView;
 
 namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
 {
+    using Geometry = System.Windows.Media.Geometry;
     /// <summary>
     /// 分类树节点拖放行为类
     /// </summary>

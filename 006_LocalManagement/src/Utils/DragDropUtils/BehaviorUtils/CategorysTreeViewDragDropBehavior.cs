@@ -15,6 +15,7 @@ using System.Windows.Media;
 
 namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
 {
+    using Geometry = System.Windows.Media.Geometry;
     // <summary>
     /// 资源管理器分类树视图拖拽操作实现
     /// </summary>
