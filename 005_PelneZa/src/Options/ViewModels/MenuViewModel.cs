@@ -34,11 +34,12 @@ namespace PelneZa.Options.ViewModels
         }
 
         /// <summary>
-        /// 在窗口中打开设置页，viewModel 为页面的数据上下文
+        /// 在窗口中打开设置页，viewModel 为页面的数据上下文（按名称绑定并附加到页面）
         /// </summary>
         internal static void ShowPage(FrameworkElement page, object viewModel = null)
         {
-            page.DataContext = viewModel;
+            if (viewModel != null)
+                ViewModelBinder.Bind(viewModel, page);
             var window = new Window { Content = page, SizeToContent = SizeToContent.WidthAndHeight, Owner = GlobalInfo.MainWindow?.IsLoaded == true ? GlobalInfo.MainWindow : null };
             if (viewModel != null)
             {
