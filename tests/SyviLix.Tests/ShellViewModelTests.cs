@@ -26,6 +26,19 @@ namespace SyviLix.Tests
         public AppType AppType { get; set; }
     }
 
+    /// <summary>
+    /// A local section as 006's root is: a ScreenEx that takes a search on activation (not
+    /// public: xunit would read ScreenEx's WPF members).
+    /// </summary>
+    internal class FakeLocalSection : ScreenEx, IApp
+    {
+        public SearchResInfo Handed { get; private set; }
+
+        public AppType AppType { get; set; }
+
+        public override void ActivateViewRefreshData(SearchResInfo searchInfo) => Handed = searchInfo;
+    }
+
     public class ShellViewModelTests
     {
         static async Task<ShellViewModel> OpenShell()
@@ -73,6 +86,20 @@ namespace SyviLix.Tests
             Assert.True(result.IsOk);
             Assert.Equal(AppType.OnlineSU, ((IApp)result.Data).AppType);
             Assert.Same(result.Data, shell.ActiveItem);
+        }
+
+        [Fact]
+        public async Task LocalPageRequestHandsTheSectionItsPageType()
+        {
+            var shell = await OpenShell();
+            var local = new FakeLocalSection { AppType = AppType.LocalModel };
+            GlobalInfo.Service.Invoke("ShowMainView", local);
+            // As 006's detail page asks for the large page of its resource type.
+            var result = GlobalInfo.Service.Invoke("SetLocalPageType", DataType.Model, PelneZa.Enums.LocalPageType.Large, null, null);
+            Assert.Same(local, result.Data);
+            Assert.Same(local, shell.ActiveItem);
+            Assert.Equal(DataType.Model, local.Handed.res_type);
+            Assert.Equal(PelneZa.Enums.LocalPageType.Large, local.Handed.LocalPageType);
         }
 
         [Fact]

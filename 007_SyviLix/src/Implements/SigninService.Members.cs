@@ -57,12 +57,14 @@ namespace SyviLix.Implements
 
         /// <summary>
         /// Token sign-in with the token given, else the one kept from the last sign-in; returns
-        /// the status code (0 when there is no token).
+        /// the status code (0 when there is no token). As PersonalUserApi.TokenSignin, the request
+        /// is sent only while no login data is stored; the token goes as its "token" parameter,
+        /// because GlobalInfo.UserToken may be set only for a signed-in user.
         /// </summary>
         public async Task<int> TokenSignin(string token = null)
         {
             token ??= Config.Get(SettingKeys.TokenKey);
-            if (string.IsNullOrEmpty(token))
+            if (string.IsNullOrEmpty(token) || Setting.GetLgoinData() != null)
                 return 0;
             return SinginStatusHandle(await UserApi.Request("/api/user/token-signin", ("token", token)).ConfigureAwait(false));
         }

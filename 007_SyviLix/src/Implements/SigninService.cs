@@ -140,8 +140,8 @@ namespace SyviLix.Implements
         {
             SigninSemaphore.Wait();
 
-            // The callback data has signed in on the server; the token sign-in takes that session.
-            // The call is not awaited, so the gate is held only until it is issued.
+            // The callback data has signed in on the server; the token sign-in sends it as the token
+            // and takes that session. The call is not awaited, so the gate is held only until it is issued.
             _ = TokenSignin(data);
 
             SigninSemaphore.Release();

@@ -1,4 +1,7 @@
+using SyviLix.ViewModels.Message;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace SyviLix.Views.Message
 {
@@ -11,5 +14,14 @@ namespace SyviLix.Views.Message
         {
             InitializeComponent();
         }
+
+        void Content_TextChanged(object sender, TextChangedEventArgs e) => (DataContext as NewSuggestViewModel)?.ContentChanged((TextBox)sender);
+
+        void Content_PreviewTextInput(object sender, TextCompositionEventArgs e) => (DataContext as NewSuggestViewModel)?.ContentTextInput(e);
+
+        /// <summary>
+        /// A picture's button removes that picture.
+        /// </summary>
+        void RemoveImage_Click(object sender, RoutedEventArgs e) => (DataContext as NewSuggestViewModel)?.RemoveImage((string)((Button)sender).DataContext);
     }
 }
