@@ -4,10 +4,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Interop;
+
+[assembly: InternalsVisibleTo("SyviLix.Tests")]
 
 namespace SyviLix.Services
 {

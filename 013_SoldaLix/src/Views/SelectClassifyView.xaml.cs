@@ -1,3 +1,4 @@
+using SoldaLix.ViewModels;
 using System.Windows;
 using System.Windows.Input;
 
@@ -20,6 +21,24 @@ namespace SoldaLix.Views
         private void Grid_MouseLeftButtonDown(object c, MouseButtonEventArgs e)
         {
             DragMove();
+        }
+
+        /// <summary>
+        /// A new folder beside the selected one (at the top when none is selected), named in place.
+        /// </summary>
+        private void AddLevelClassify_Click(object c, RoutedEventArgs e)
+        {
+            var model = (SelectClassifyViewModel)DataContext;
+            model.AddLevelClassifyByNode(model.GetSelectNode());
+        }
+
+        /// <summary>
+        /// A new folder inside the selected one, named in place.
+        /// </summary>
+        private void AddChildClassify_Click(object c, RoutedEventArgs e)
+        {
+            var model = (SelectClassifyViewModel)DataContext;
+            model.AddChildClassifyByNode(model.GetSelectNode());
         }
     }
 }
