@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace OnlineManagement
@@ -11,5 +12,10 @@ namespace OnlineManagement
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// An entry ticked or unticked in the popup filters the list.
+        /// </summary>
+        private void Item_Click(object sender, RoutedEventArgs e) => (DataContext as CostViewModel)?.SelectCost((PelneZa.Models.ModelStyleResult)((FrameworkElement)sender).DataContext);
     }
 }

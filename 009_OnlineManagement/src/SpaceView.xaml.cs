@@ -12,5 +12,10 @@ namespace OnlineManagement
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// An entry ticked or unticked in the popup filters the list.
+        /// </summary>
+        private void Item_Click(object sender, RoutedEventArgs e) => (DataContext as SpaceViewModel)?.SelectSpace((PelneZa.Models.LightStyleResult)((FrameworkElement)sender).DataContext);
     }
 }

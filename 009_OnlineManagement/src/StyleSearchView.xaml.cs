@@ -13,5 +13,10 @@ namespace OnlineManagement
             // Loads the markup; the popup field stays null until this runs.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// An entry ticked or unticked in the popup filters the list.
+        /// </summary>
+        private void Item_Click(object sender, RoutedEventArgs e) => (DataContext as StyleSearchViewModel)?.SelectStyle((PelneZa.Models.ModelStyleResult)((FrameworkElement)sender).DataContext);
     }
 }

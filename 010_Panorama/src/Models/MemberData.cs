@@ -24,10 +24,11 @@ namespace Panorama.Models
         public string Jid { get; set; }
 
         /// <summary>
-        /// The member's licence number.
+        /// The member's key in the list filter: no licence numbers are issued here, so it is the
+        /// member's id as text ("0", no member, for the None entry).
         /// </summary>
-        [JsonProperty("license_key")]
-        public string LiceseKey { get; set; }
+        [JsonIgnore]
+        public string LiceseKey => Id.ToString();
 
         /// <summary>
         /// Raised when the member is marked, so the list reloads.

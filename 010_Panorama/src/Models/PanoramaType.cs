@@ -33,7 +33,17 @@ namespace Panorama.Models
         [JsonProperty("name")]
         public string Name { get; set; }
 
+        string value;
+
+        /// <summary>
+        /// The category's value in the list filter: the one the code/name/value form gives, else the
+        /// id as text (a category loaded from the server).
+        /// </summary>
         [JsonIgnore]
-        public string Value { get; set; }
+        public string Value
+        {
+            get => value ?? Id.ToString();
+            set => this.value = value;
+        }
     }
 }

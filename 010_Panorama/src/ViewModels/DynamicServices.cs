@@ -51,7 +51,8 @@ namespace Panorama.ViewModels
         public static async Task<bool> GetPanorama(string licenseKey, string keyword, AppType appType, int page, string memberKey, string typeValue, Func<PanoramaPage, int, bool> loaded)
         {
             int.TryParse(typeValue, out var typeid);
-            var result = await Implements.GetAPI().PanoramaList(typeid, 0, 0, 0, page, 8, keyword);
+            int.TryParse(memberKey, out var memberid);
+            var result = await Implements.GetAPI().PanoramaList(typeid, memberid, 0, 0, page, 8, keyword);
             if (result == null || result.status != 1)
                 return false;
             var items = new PanoramaPage();

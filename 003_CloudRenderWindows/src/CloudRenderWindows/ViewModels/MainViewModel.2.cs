@@ -144,8 +144,8 @@ namespace CloudRenderWindows.ViewModels
 
             msg = new Tuple<RechargeTypeEnum, RechargePageEnum>(rechargeType, RechargePageEnum.Normal);
 
-            // Handed to the shell's registered "ShowRecharge" service.
-            GlobalInfo.Service.Invoke("ShowRecharge", msg);
+            // Handed through the shell's "Recharge" service to the registered "ShowRecharge" one.
+            GlobalInfo.Service.Invoke("Recharge", msg);
         }
 
         /// <summary>
@@ -165,7 +165,7 @@ namespace CloudRenderWindows.ViewModels
             else
                 msg = new Tuple<RechargeTypeEnum, RechargePageEnum>(RechargeTypeEnum.HFQ, RechargePageEnum.Normal);
 
-            GlobalInfo.Service.Invoke("ShowRecharge", msg);
+            GlobalInfo.Service.Invoke("Recharge", msg);
         }
 
         /// <summary>
