@@ -32,7 +32,7 @@ namespace Panorama.ViewModels
         }
 
         /// <summary>
-        /// The enterprise members holding the given licence number.
+        /// The enterprise members of the given key (MemberData.LiceseKey, the member id as text).
         /// </summary>
         public static IEnumerable<MemberData> GetMemberData(string licenseNo, AppType appType)
         {
