@@ -901,7 +901,7 @@ namespace LocalManagement
                 // The old file is deleted first, so the File.Exists check after the download
                 // reflects this download and not a stale copy.
                 CoreUtil.DeleteFile(resFilePath, true, true);
-                NasUtil.CopyFile(resImageUrl, Path.Combine(GlobalData.DefaultDownloadPath, Path.GetFileName(resImageUrl)), true);
+                NasUtil.CopyFile(resImageUrl, resFilePath, true);
             });
 
             // The download goes into the download folder. Only a file at the expected name

@@ -172,6 +172,8 @@ namespace LocalManagement.ViewModels
             {
                 return GetUrl(info as string);
             }));
+            // The same tool import under a plain name, for the shell's tool receiver, which can't name the hidden one.
+            GlobalInfo.Service.Register(new PelneZa.Service("MyAdd.SaveInfoToDb", (info) => GetUrl(info as string)));
 
             GlobalInfo.Service.Register(new PelneZa.Service(ResourceStrings.ResourceLookup.GetResource(15926), TestEvent1));
 
@@ -237,6 +239,7 @@ namespace LocalManagement.ViewModels
             GlobalInfo.Service.UnRegister("MyAdd.GetAllClassify");
             GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15814));
             GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15876));
+            GlobalInfo.Service.UnRegister("MyAdd.SaveInfoToDb");
             GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15926));
             GlobalInfo.Service.UnRegister(ResourceStrings.ResourceLookup.GetResource(15988));
             GlobalInfo.Service.UnRegister("MyAdd.AddClassify");

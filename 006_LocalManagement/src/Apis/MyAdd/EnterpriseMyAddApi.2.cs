@@ -11,7 +11,7 @@ namespace LocalManagement.Apis.MyAdd
     public partial class EnterpriseMyAddApi : IMyAddApi
     {
         /// <summary>
-        /// Only items with a MyAddId above zero are sent, so ids 5, 0 and 9 become "5,9". If none
+        /// Only items whose ResApiInfo.ll_id is above zero are sent, so ids 5, 0 and 9 become "5,9". If none
         /// qualify, both lists go out as empty strings.
         /// </summary>
         public async Task<WebResult> BatchSetResInfo(ResEditType editType, string editValue, params ThingInfo[] thingInfos)

@@ -65,8 +65,7 @@ namespace LocalManagement.Apis.MyAdd
                 ["files"] = imgPaths
             };
             var formFields = new Dictionary<string, object>();
-            // The upload call is synchronous, so it is pushed to the thread pool to keep the
-            // calling thread free.
+            // The upload is pushed to the thread pool to keep the calling thread free.
             return await Task.Run(() => GlobalInfo.Web.PostFilesAsync<WebResult<List<ResApiInfo>>>(UrlMyAdd.SearchImage, formFields, files));
         }
 

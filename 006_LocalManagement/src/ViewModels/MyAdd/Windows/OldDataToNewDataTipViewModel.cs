@@ -288,7 +288,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                     // prior copy intact.
                     foreach (var disk in DiskUtil.GetDiskList(false))
                     {
-                        string diskName = disk.Name;
+                        string diskName = disk.DiskName;
                         if (personalMyAddDbUtil.IsExistDbFile(diskName))
                         {
                             string dbFile = await personalMyAddDbUtil.GetDbFilePath(diskName, true);
