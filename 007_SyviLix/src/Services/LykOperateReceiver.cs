@@ -3,7 +3,6 @@ using PelneZa;
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Threading.Tasks;
@@ -121,12 +120,8 @@ namespace SyviLix.Services
                     }
                 case LykOperate.SaveInfoToDb:
                     {
-                        // 006's tool-import service (registered under a hidden name) is MainViewModel.GetUrl, which
-                        // takes SoldaLix's JSON as it is.
-                        var getUrl = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(a => a.GetName().Name == "LocalManagement")
-                            ?.GetType("LocalManagement.ViewModels.MainViewModel")
-                            ?.GetMethod("GetUrl", BindingFlags.NonPublic | BindingFlags.Static);
-                        var result = getUrl?.Invoke(null, new object[] { text }) as Result;
+                        // 006's tool import (MainViewModel.GetUrl) takes SoldaLix's JSON as it is.
+                        var result = GlobalInfo.Service.Invoke("MyAdd.SaveInfoToDb", (object)text);
                         return (result?.IsOk == true).ToString();
                     }
                 case LykOperate.GetStyleList:

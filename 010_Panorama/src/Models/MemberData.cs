@@ -24,11 +24,10 @@ namespace Panorama.Models
         public string Jid { get; set; }
 
         /// <summary>
-        /// The member's key in the list filter: no licence numbers are issued here, so it is the
-        /// member's id as text ("0", no member, for the None entry).
+        /// The member's licence number.
         /// </summary>
-        [JsonIgnore]
-        public string LiceseKey => Id.ToString();
+        [JsonProperty("license_key")]
+        public string LiceseKey { get; set; }
 
         /// <summary>
         /// Raised when the member is marked, so the list reloads.

@@ -32,7 +32,7 @@ namespace Panorama.ViewModels
         }
 
         /// <summary>
-        /// The enterprise members of the given key (MemberData.LiceseKey, the member id as text).
+        /// The enterprise members holding the given licence number.
         /// </summary>
         public static IEnumerable<MemberData> GetMemberData(string licenseNo, AppType appType)
         {
@@ -51,8 +51,7 @@ namespace Panorama.ViewModels
         public static async Task<bool> GetPanorama(string licenseKey, string keyword, AppType appType, int page, string memberKey, string typeValue, Func<PanoramaPage, int, bool> loaded)
         {
             int.TryParse(typeValue, out var typeid);
-            int.TryParse(memberKey, out var memberid);
-            var result = await Implements.GetAPI().PanoramaList(typeid, memberid, 0, 0, page, 8, keyword);
+            var result = await Implements.GetAPI().PanoramaList(typeid, 0, 0, 0, page, 8, keyword);
             if (result == null || result.status != 1)
                 return false;
             var items = new PanoramaPage();
