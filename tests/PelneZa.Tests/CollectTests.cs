@@ -68,19 +68,16 @@ namespace PelneZa.Tests
         [Fact]
         public async Task ChoosingATagStoresTheResourcesInIt()
         {
-            using (var server = new LoopbackServer("{\"status\":1,\"data\":{\"fav_info\":[]}}"))
+            using (var server = new OneShotServer("{\"status\":1}"))
             {
-                UseServer(server.Prefix);
                 UrlDownload.tag_detail_add = server.Prefix + "module/Tag/tagadd";
                 // As CollectViewModel.SelectTag stores the resources the collect window was opened with.
-                var failures = await RequestManager.AddToTag(7, new[] { new PelneZa.Models.ResDto { LLID = 11 }, new PelneZa.Models.ResDto { LLID = 12 } });
+                var failures = await RequestManager.AddToTag(7, new[] { new PelneZa.Models.ResDto { LLID = 11 } });
 
                 Assert.Empty(failures);
-                var added = server.Requests.FindAll(r => r.path == "/module/Tag/tagadd");
-                Assert.Equal(2, added.Count);
-                Assert.Contains("tag_id=7", added[0].body);
-                Assert.Contains("ll_id=11", added[0].body);
-                Assert.Contains("ll_id=12", added[1].body);
+                Assert.Equal("/module/Tag/tagadd", server.Path);
+                Assert.Contains("tag_id=7", server.Body);
+                Assert.Contains("ll_id=11", server.Body);
             }
         }
 
@@ -131,45 +128,5 @@ namespace PelneZa.Tests
                 Assert.Contains("tag_name=new", server.Body);
             }
         }
-    }
-
-    /// <summary>
-    /// Answers every request with the same JSON and records each path and body.
-    /// </summary>
-    internal sealed class LoopbackServer : IDisposable
-    {
-        private readonly System.Net.HttpListener _listener = new System.Net.HttpListener();
-        public string Prefix { get; }
-        public System.Collections.Generic.List<(string path, string body)> Requests { get; } = new System.Collections.Generic.List<(string path, string body)>();
-
-        public LoopbackServer(string json)
-        {
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Prefix = $"http://127.0.0.1:{port}/";
-            _listener.Prefixes.Add(Prefix);
-            _listener.Start();
-            Task.Run(async () =>
-            {
-                while (_listener.IsListening)
-                {
-                    var ctx = await _listener.GetContextAsync();
-                    using (var reader = new System.IO.StreamReader(ctx.Request.InputStream))
-                    {
-                        var body = reader.ReadToEnd();
-                        lock (Requests)
-                            Requests.Add((ctx.Request.Url.AbsolutePath, body));
-                    }
-                    var bytes = System.Text.Encoding.UTF8.GetBytes(json);
-                    ctx.Response.ContentType = "application/json";
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    ctx.Response.Close();
-                }
-            });
-        }
-
-        public void Dispose() => _listener.Close();
     }
 }

@@ -28,14 +28,16 @@ namespace FirstPage.ViewModels
         private PelneZa.RelayCommand _removeCmd;
         /// <summary>
         /// Removes a tag (the parameter) from the resource: the panel saves the remaining tags on the
-        /// server (RemoveTag, which checks the user may edit the resource) and drops it from its list
-        /// and the detail (DeleteResTag); the dialog drops it too.
+        /// server (RemoveTag, which checks the user may edit the resource and only then takes the tag
+        /// off its list); once it has, the tag is dropped from the detail (DeleteResTag) and the dialog.
         /// </summary>
         public PelneZa.RelayCommand RemoveCmd => _removeCmd ?? (_removeCmd = new PelneZa.RelayCommand(o =>
         {
             if (!(o is string tag) || !(DetailPageView is DetailDownloadViewModel panel))
                 return;
             panel.RemoveTag(tag);
+            if (panel.TagLst?.Contains(tag) != false)
+                return;
             panel.DeleteResTag(tag);
             Tags.Remove(tag);
         }));
