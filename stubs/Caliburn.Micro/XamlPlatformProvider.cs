@@ -1,6 +1,6 @@
 // Stand-in for Caliburn.Micro's WPF platform provider (not served): runs Execute.OnUIThread and the like on the
-// application's dispatcher, closes a screen's window when the screen asks to close, and looks through the window
-// the window manager makes around a view to the view itself.
+// application's dispatcher, closes a screen's window (its own, or the one it is placed in) when the screen asks to
+// close, and looks through the window the window manager makes around a view to the view itself.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -63,7 +63,8 @@ namespace Caliburn.Micro
             {
                 foreach (var view in views)
                 {
-                    if (view is Window window)
+                    // A view placed straight in a window made around it (as 005's options pages are) closes that window.
+                    if ((view as Window ?? (view as FrameworkElement)?.Parent) is Window window)
                     {
                         if (dialogResult != null && window.IsVisible && System.Windows.Interop.ComponentDispatcher.IsThreadModal)
                             window.DialogResult = dialogResult;
