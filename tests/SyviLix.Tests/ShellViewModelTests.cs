@@ -98,6 +98,10 @@ namespace SyviLix.Tests
             var result = GlobalInfo.Service.Invoke("SetLocalPageType", DataType.Model, PelneZa.Enums.LocalPageType.Large, null, null);
             Assert.Same(local, result.Data);
             Assert.Same(local, shell.ActiveItem);
+            // The search waits for the section's view (ShellView attaches it on showing the
+            // section), since the section starts when its view loads.
+            Assert.Null(local.Handed);
+            ((IViewAware)local).AttachView(new object(), null);
             Assert.Equal(DataType.Model, local.Handed.res_type);
             Assert.Equal(PelneZa.Enums.LocalPageType.Large, local.Handed.LocalPageType);
         }

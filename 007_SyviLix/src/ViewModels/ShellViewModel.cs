@@ -159,7 +159,7 @@ namespace SyviLix.ViewModels
                 section = match == null ? null : ShowSection(match.AppType);
             }
             if (section is ScreenEx screen && info != null)
-                screen.ActivateViewRefreshData(info);
+                RefreshWhenLoaded(screen, info);
             return new Result(section != null, section, null);
         }
 
@@ -178,8 +178,25 @@ namespace SyviLix.ViewModels
                 info.LocalPageType = pageType;
             }
             if (section is ScreenEx screen && info != null)
-                screen.ActivateViewRefreshData(info);
+                RefreshWhenLoaded(screen, info);
             return new Result(section != null, section, null);
+        }
+
+        /// <summary>
+        /// Hands the section its search once its view has loaded: a section shown for the first time
+        /// gets its view from ShellView and starts (OnViewLoaded) only when that view loads.
+        /// </summary>
+        static void RefreshWhenLoaded(ScreenEx screen, SearchResInfo info)
+        {
+            EventHandler<ViewAttachedEventArgs> attached = null;
+            attached = (s, e) => { screen.ViewAttached -= attached; PlatformProvider.Current.ExecuteOnFirstLoad(e.View, _ => screen.ActivateViewRefreshData(info)); };
+            Execute.OnUIThread(() =>
+            {
+                if (screen.GetView() is object view)
+                    attached(screen, new ViewAttachedEventArgs { View = view });
+                else
+                    screen.ViewAttached += attached;
+            });
         }
 
         Result Dispatch(object[] args)
