@@ -66,103 +66,103 @@ public class ShortcutKeyViewModel : Screen
     /// 全屏切换
     /// </summary>
     [XmlElement]
-    public Mapkeys FullScreenSwitch { get; set; } = new Mapkeys("FullScreenSwitch", (int)Key.F11);
+    public Mapkeys FullScreenSwitch { get; set; } = new Mapkeys("FullScreenSwitch", KeyInterop.VirtualKeyFromKey(Key.F11));
 
     /// <summary>
     /// 打开教程
     /// </summary>
     [XmlElement]
-    public Mapkeys Tutorial { get; set; } = new Mapkeys("Tutorial", (int)Key.F1);
+    public Mapkeys Tutorial { get; set; } = new Mapkeys("Tutorial", KeyInterop.VirtualKeyFromKey(Key.F1));
 
     /// <summary>
     /// 模特上一页
     /// </summary>
     [XmlElement]
-    public Mapkeys ModelPageUp { get; set; } = new Mapkeys("ModelPageUp", (int)Key.OemMinus);
+    public Mapkeys ModelPageUp { get; set; } = new Mapkeys("ModelPageUp", KeyInterop.VirtualKeyFromKey(Key.OemMinus));
 
     /// <summary>
     /// 模特下一页
     /// </summary>
     [XmlElement]
-    public Mapkeys ModelPageDown { get; set; } = new Mapkeys("ModelPageDown", (int)Key.OemPlus);
+    public Mapkeys ModelPageDown { get; set; } = new Mapkeys("ModelPageDown", KeyInterop.VirtualKeyFromKey(Key.OemPlus));
 
     /// <summary>
     /// 模特目录鼠标在视图
     /// </summary>
     [XmlElement]
-    public Mapkeys ModelPageSwitchOnView { get; set; } = new Mapkeys("ModelPageSwitchOnView", (int)Key.T);
+    public Mapkeys ModelPageSwitchOnView { get; set; } = new Mapkeys("ModelPageSwitchOnView", KeyInterop.VirtualKeyFromKey(Key.T));
 
     /// <summary>
     /// 左视图
     /// </summary>
     [XmlElement]
-    public Mapkeys SwitchLeftOnList { get; set; } = new Mapkeys("SwitchLeftOnList", (int)Key.Left);
+    public Mapkeys SwitchLeftOnList { get; set; } = new Mapkeys("SwitchLeftOnList", KeyInterop.VirtualKeyFromKey(Key.Left));
 
     /// <summary>
     /// 右视图
     /// </summary>
     [XmlElement]
-    public Mapkeys SwitchRightOnList { get; set; } = new Mapkeys("SwitchRightOnList", (int)Key.Right);
+    public Mapkeys SwitchRightOnList { get; set; } = new Mapkeys("SwitchRightOnList", KeyInterop.VirtualKeyFromKey(Key.Right));
 
     /// <summary>
     /// 上视图
     /// </summary>
     [XmlElement]
-    public Mapkeys SwitchUpOnList { get; set; } = new Mapkeys("SwitchUpOnList", (int)Key.Up);
+    public Mapkeys SwitchUpOnList { get; set; } = new Mapkeys("SwitchUpOnList", KeyInterop.VirtualKeyFromKey(Key.Up));
 
     /// <summary>
     /// 下视图
     /// </summary>
     [XmlElement]
-    public Mapkeys SwitchDownOnList { get; set; } = new Mapkeys("SwitchDownOnList", (int)Key.Down);
+    public Mapkeys SwitchDownOnList { get; set; } = new Mapkeys("SwitchDownOnList", KeyInterop.VirtualKeyFromKey(Key.Down));
 
     /// <summary>
     /// 鼠标在视图上的搜索，修饰焦点
     /// </summary>
     [XmlElement]
-    public Mapkeys SearchOnMouseFocus { get; set; } = new Mapkeys("SearchOnMouseFocus", (int)Key.F);
+    public Mapkeys SearchOnMouseFocus { get; set; } = new Mapkeys("SearchOnMouseFocus", KeyInterop.VirtualKeyFromKey(Key.F));
 
     /// <summary>
     /// 新分类
     /// </summary>
     [XmlElement]
-    public Mapkeys NewClassification { get; set; } = new Mapkeys("NewClassification", (int)Key.N);
+    public Mapkeys NewClassification { get; set; } = new Mapkeys("NewClassification", KeyInterop.VirtualKeyFromKey(Key.N));
 
     /// <summary>
     /// 删除图片所在的分类
     /// </summary>
     [XmlElement]
-    public Mapkeys DeleteOnMouseFocus { get; set; } = new Mapkeys("DeleteOnMouseFocus", (int)Key.Delete);
+    public Mapkeys DeleteOnMouseFocus { get; set; } = new Mapkeys("DeleteOnMouseFocus", KeyInterop.VirtualKeyFromKey(Key.Delete));
 
     /// <summary>
     /// 鼠标在视图上的重命名
     /// </summary>
     [XmlElement]
-    public Mapkeys RenameOnMouseFocus { get; set; } = new Mapkeys("RenameOnMouseFocus", (int)Key.F2);
+    public Mapkeys RenameOnMouseFocus { get; set; } = new Mapkeys("RenameOnMouseFocus", KeyInterop.VirtualKeyFromKey(Key.F2));
 
     /// <summary>
     /// 分类上移
     /// </summary>
     [XmlElement]
-    public Mapkeys ClassificationMoveUp { get; set; } = new Mapkeys("ClassificationMoveUp", (int)Key.PageUp);
+    public Mapkeys ClassificationMoveUp { get; set; } = new Mapkeys("ClassificationMoveUp", KeyInterop.VirtualKeyFromKey(Key.PageUp));
 
     /// <summary>
     /// 分类下移
     /// </summary>
     [XmlElement]
-    public Mapkeys ClassificationMoveDown { get; set; } = new Mapkeys("ClassificationMoveDown", (int)Key.PageDown);
+    public Mapkeys ClassificationMoveDown { get; set; } = new Mapkeys("ClassificationMoveDown", KeyInterop.VirtualKeyFromKey(Key.PageDown));
 
     /// <summary>
     /// 新增标签
     /// </summary>
     [XmlElement]
-    public Mapkeys AddedTags { get; set; } = new Mapkeys("AddedTags", (int)Key.Z);
+    public Mapkeys AddedTags { get; set; } = new Mapkeys("AddedTags", KeyInterop.VirtualKeyFromKey(Key.Z));
 
     /// <summary>
     /// 关闭窗口
     /// </summary>
     [XmlElement]
-    public Mapkeys CloseWindow { get; set; } = new Mapkeys("CloseWindow", (int)Key.Escape);
+    public Mapkeys CloseWindow { get; set; } = new Mapkeys("CloseWindow", KeyInterop.VirtualKeyFromKey(Key.Escape));
 
     /// <summary>
     /// 刷新页面
@@ -182,27 +182,27 @@ public class ShortcutKeyViewModel : Screen
     {
         // These values match the property initializers, except CallOut, CopyLink, CopyId and
         // Paste, which get 65100 here but 0xFFFFFF when first created.
-        ModelPageUp.VirtualKey = (int)Key.OemMinus;
-        ModelPageDown.VirtualKey = (int)Key.OemPlus;
-        ModelPageSwitchOnView.VirtualKey = (int)Key.T;
-        SwitchLeftOnList.VirtualKey = (int)Key.Left;
-        SwitchRightOnList.VirtualKey = (int)Key.Right;
-        SwitchUpOnList.VirtualKey = (int)Key.Up;
-        SwitchDownOnList.VirtualKey = (int)Key.Down;
-        SearchOnMouseFocus.VirtualKey = (int)Key.F;
-        NewClassification.VirtualKey = (int)Key.N;
-        DeleteOnMouseFocus.VirtualKey = (int)Key.Delete;
-        RenameOnMouseFocus.VirtualKey = (int)Key.F2;
-        ClassificationMoveUp.VirtualKey = (int)Key.PageUp;
-        ClassificationMoveDown.VirtualKey = (int)Key.PageDown;
-        AddedTags.VirtualKey = (int)Key.Z;
-        CloseWindow.VirtualKey = (int)Key.Escape;
+        ModelPageUp.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.OemMinus);
+        ModelPageDown.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.OemPlus);
+        ModelPageSwitchOnView.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.T);
+        SwitchLeftOnList.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.Left);
+        SwitchRightOnList.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.Right);
+        SwitchUpOnList.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.Up);
+        SwitchDownOnList.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.Down);
+        SearchOnMouseFocus.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.F);
+        NewClassification.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.N);
+        DeleteOnMouseFocus.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.Delete);
+        RenameOnMouseFocus.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.F2);
+        ClassificationMoveUp.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.PageUp);
+        ClassificationMoveDown.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.PageDown);
+        AddedTags.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.Z);
+        CloseWindow.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.Escape);
         CallOut.VirtualKey = 65100;
         CopyLink.VirtualKey = 65100;
         CopyId.VirtualKey = 65100;
         Paste.VirtualKey = 65100;
-        FullScreenSwitch.VirtualKey = (int)Key.F11;
-        Tutorial.VirtualKey = (int)Key.F1;
+        FullScreenSwitch.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.F11);
+        Tutorial.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.F1);
         RefreshPage.VirtualKey = 0x00052;
     }
 
@@ -218,9 +218,9 @@ public class ShortcutKeyViewModel : Screen
                        || (args.Key == Key.LWin) || (args.Key == Key.RWin))
 
             return;
-        // Packs the shortcut as modifiers in the high 16 bits and the WPF Key in the low 16. For
-        // example, Ctrl (2) with Key.F (49) gives 0x20031.
-        k.VirtualKey = ((int)Keyboard.Modifiers << 16) | (int)args.Key;
+        // Packs the shortcut as modifiers in the high 16 bits and the Win32 virtual key in the low 16.
+        // For example, Ctrl (2) with F (VK 0x46) gives 0x20046.
+        k.VirtualKey = ((int)Keyboard.Modifiers << 16) | KeyInterop.VirtualKeyFromKey(args.Key);
         NotifyOfPropertyChange(propertyName);
     }
 
@@ -253,8 +253,8 @@ public class ShortcutKeyViewModel : Screen
         var wParam16 = wParam.ToInt32();
         // Masks the low word down to the four modifier flags; any other bits in it are dropped.
         KeyModifiers gange = (KeyModifiers)wParam16 & (KeyModifiers.Alt | KeyModifiers.Ctrl | KeyModifiers.Shift | KeyModifiers.WindowsKey);
-        // The high word holds the key code, read here as a WPF Key.
-        Key key = (Key)((wParam16 >> 16) & 0xFFFF);
+        // The high word holds the Win32 virtual key, turned back into a WPF Key.
+        Key key = KeyInterop.KeyFromVirtualKey((wParam16 >> 16) & 0xFFFF);
         // Only presses without modifiers are forwarded; a hotkey pressed with any modifier is
         // received but nothing is called.
         if (gange == KeyModifiers.None)

@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using PelneZa.Options.ViewModels;
 
 namespace PelneZa.Views.Setting
 {
@@ -12,5 +14,12 @@ namespace PelneZa.Views.Setting
             // Only loads the XAML-defined system settings layout.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Each check box saves its flag once the click has set it.
+        /// </summary>
+        private void DoNotLoadedExceptionScriptClick(object sender, RoutedEventArgs e) => (DataContext as SystemSettingsViewModel)?.DoNotLoadedExceptionScriptChecked();
+
+        private void DoNotChangedUACClick(object sender, RoutedEventArgs e) => (DataContext as SystemSettingsViewModel)?.DoNotChangedUACChecked();
     }
 }
