@@ -30,6 +30,9 @@ namespace PelneZa
                     return new[] { "skp" };
                 case DataType.Material:
                     return new[] { "mat", "max" };
+                case DataType.LightCase:
+                    // 光影方案是一个 3ds Max 场景（SoldaLix 的 SaveMaxScenes 写出）
+                    return new[] { "max" };
                 case DataType.Light:
                     return new[] { "ies" };
                 case DataType.Script:

@@ -135,7 +135,7 @@ namespace ObreDor
             try
             {
                 // Path.Combine throws on null, and the catch turns that into an empty string.
-                return Path.Combine(GetLykInstallDir(), "liuyunku.exe");
+                return Path.Combine(GetLykInstallDir(), "SyviLix.exe");
             }
             catch (Exception e)
             {
