@@ -26,8 +26,14 @@ namespace SoldaLix.Controls
 		{
 			OutFileImage outFileImage = (OutFileImage)d;
 			string text = e.NewValue as string;
+			// No path clears the picture, so a reset or a new capture no longer shows the old one.
+			if (string.IsNullOrEmpty(text))
+			{
+				outFileImage.Source = null;
+				return;
+			}
 			// A path to an existing file shows that file, read at once so the file stays free to
-			// delete. Null never matches, so it goes on to decoding, where it throws and is logged.
+			// delete.
 			if (File.Exists(text))
 			{
 				BitmapImage fileImage = new BitmapImage();
