@@ -30,6 +30,7 @@ namespace ObreDor.Tests
                 finally
                 {
                     host.Kill();
+                    host.WaitForExit();
                 }
             }
         }

@@ -53,6 +53,7 @@ namespace ObreDor.Tests
                 finally
                 {
                     host.Kill();
+                    host.WaitForExit();
                 }
             }
         }
