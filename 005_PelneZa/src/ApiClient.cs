@@ -185,8 +185,8 @@ namespace PelneZa
         {
             if (value is string s) return s;
             if (value is bool b) return b ? "1" : "0";
-            if (value is IFormattable f) return f.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
             if (value is Enum) return ((int)value).ToString();
+            if (value is IFormattable f) return f.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
             if (value.GetType().IsClass) return JsonConvert.SerializeObject(value);
             return value.ToString();
         }

@@ -104,7 +104,10 @@ namespace PelneZa.Options.ViewModels
     {
         public ImportStatus Status { get; set; } = ImportStatus.Ready;
 
-        public string ImportPath { get; set; }
+        /// <summary>
+        /// 导入目录，起始为保存的设置
+        /// </summary>
+        public string ImportPath { get; set; } = ApplicationWorker.Storage.Application.ImportPath;
 
         /// <summary>
         /// 正在选择导入目录

@@ -30,5 +30,14 @@ namespace FirstPage.Views.Start
             TopHeaderPopup.StaysOpen = true;
             searchBox.SelectAll();
         }
+
+        /// <summary>
+        /// A picked suggestion is searched by the model; clearing the pick afterwards adds nothing.
+        /// </summary>
+        private void SearchInfoLst_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.AddedItems.Count > 0)
+                (DataContext as FirstPage.ViewModels.Start.MainViewModel)?.SelectChangedCommand.Execute(null);
+        }
     }
 }
