@@ -1,6 +1,7 @@
 using PelneZa.Languages;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
@@ -11,12 +12,12 @@ namespace PelneZa
         #region 字段域 
 
         /// <summary>
-        /// Instance returns this field, and nothing shown assigns it, so Instance may be null.
+        /// Created on the first read of Instance.
         /// </summary>
         private static LanguageManager instance;
         private readonly ObservableCollection<LanguageInfo> languages;
         /// <summary>
-        /// Starts as null because the constructor never sets it.
+        /// Null until ChangedLanguage sets it (the client's start does).
         /// </summary>
         private LanguageInfo current;
         /// <summary>
@@ -31,8 +32,8 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         private LanguageManager()
         {
-            // The collection is created empty and readonly; the Languages property does not expose
-            // it.
+            // The collection is created empty and readonly; ChangedLanguage adds each language
+            // asked for.
             languages = new ObservableCollection<LanguageInfo>();
             resource = new Resource();
         }
@@ -54,6 +55,15 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ChangedLanguage(Language language)
         {
+            var info = languages.FirstOrDefault(l => l.Type == language);
+            if (info == null)
+            {
+                info = new LanguageInfo(language);
+                languages.Add(info);
+            }
+            current = info;
+            Resource.Culture = info.Culture;
+            RaisePropertyChanged(nameof(Current));
         }
 
         #endregion 属性集 
@@ -90,6 +100,7 @@ namespace PelneZa
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void RaisePropertyChanged([CallerMemberName] string propertyName = null)
         {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         #endregion

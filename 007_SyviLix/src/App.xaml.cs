@@ -21,6 +21,8 @@ namespace SyviLix
 
         public App()
         {
+            // The client's texts are in Chinese: that is its language.
+            LanguageManager.Instance.ChangedLanguage(PelneZa.Language.Chinese);
             InitializeApp();
         }
 

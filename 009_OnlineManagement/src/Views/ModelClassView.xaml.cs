@@ -27,5 +27,10 @@ namespace OnlineManagement.Views
         private void Border_OnMouseLeave(object sender, MouseEventArgs e)
         {
         }
+
+        /// <summary>
+        /// A category clicked in the tree is chosen (the model's SelectItem2), which filters the list.
+        /// </summary>
+        private void Item_Click(object sender, RoutedEventArgs e) => (DataContext as ViewModels.ModelClassViewModel)?.MouseMove((PelneZa.ChildListItem)((FrameworkElement)sender).DataContext, 2);
     }
 }

@@ -33,7 +33,7 @@ namespace Panorama.ViewModels
             }
             var d = new Dictionary<string, object>() {
                 { "Width" , 320},
-                { "SizeToContent" , 224},
+                { "Height" , 224},
                 { "ShowInTaskbar" , true},
                 { "ResizeMode" , ResizeMode.NoResize}
             };

@@ -23,7 +23,7 @@ namespace Panorama.ViewModels
 		/// Asks for a name (and, for enterprise users, a target), requests the copy from the
 		/// service, then refreshes the list or shows the service's message.
 		/// </summary>
-		private async void CopyPackage(PanoramaViewModel p)
+		public async void CopyPackage(PanoramaViewModel p)
 		{
 			if (!GlobalInfo.IsHaveCompanyPermission(Permissions.PanoramaCopy, false, true))
 			{

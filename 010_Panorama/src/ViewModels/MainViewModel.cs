@@ -240,9 +240,9 @@ namespace Panorama.ViewModels
                 {
                     CoreUtil.ForEachEx(PanoramaCollections.Where(c => c.Selected), r => { r.Selected = false; });
                 }
-                // The list is cleared only when it is empty or past the last page; otherwise new
-                // items are appended to the ones already shown.
-                if (PanoramaCollections.Count == 0 || currentPage * 8 > t) PanoramaCollections.Clear();
+                // The list is cleared for a new search (page 1), or when it is empty or past the
+                // last page; otherwise new items are appended to the ones already shown.
+                if (currentPage == 1 || PanoramaCollections.Count == 0 || currentPage * 8 > t) PanoramaCollections.Clear();
                 CoreUtil.ForEachEx(p.Select(r =>
                 {
                     // Index is the item's place in the list.

@@ -15,5 +15,10 @@ namespace Panorama.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// A footage item ticked or unticked is chosen or dropped for the composite.
+        /// </summary>
+        private void FootageClick(object sender, RoutedEventArgs e) => (DataContext as ViewModels.FootageLibViewModel)?.FootageClick((Models.Footage)((FrameworkElement)sender).DataContext);
     }
 }

@@ -97,7 +97,7 @@ namespace CloudRenderWindows.ViewModels
                     // With exactly one unbilled task, its OverTime value becomes the price passed
                     // to the settings dialog; with zero or several the price stays 0.
                     var end_time = r3xVMTasks.FirstOrDefault().TaskInfo.OverTime;
-                    price = Convert.ToInt32(end_time.ToString());
+                    price = end_time ?? 0;
                 }
                 billTicket = string.Join(",", r3xVMTasks.Select(p => p.TaskInfo.submit_id));
             }

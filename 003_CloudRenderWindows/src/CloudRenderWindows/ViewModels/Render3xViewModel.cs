@@ -117,6 +117,8 @@ namespace CloudRenderWindows.ViewModels
             }
             // Only the first non-null line is used for the request.
             BucketPortInfo line = LineInfo.Values.FirstOrDefault(o => o != null);
+            // A personal user has every permission but no company: the team search needs one.
+            bool team = PelneZa.GlobalInfo.CompanyInfo != null && PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false);
             var param = new
             {
                 searchTime = searchTime,
@@ -125,8 +127,8 @@ namespace CloudRenderWindows.ViewModels
                 pageIndex = pageIndex,
                 pageSize = 30,
                 feeStatus = feeStatus,
-                searchUserId = PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false) ? searchUserId.ToString() : PelneZa.GlobalInfo.UserInfo.UserId,
-                companyId = PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false) ? PelneZa.GlobalInfo.CompanyInfo.company_id.ToString() : ""
+                searchUserId = team ? searchUserId.ToString() : PelneZa.GlobalInfo.UserInfo.UserId,
+                companyId = team ? PelneZa.GlobalInfo.CompanyInfo.company_id.ToString() : ""
             };
 
             Render3xResultDto<NewTasks> result = await GlobalInfo.Web.RenderGetResponseAsync<Render3xResultDto<NewTasks>>(RalriLia.Shared.Render.Render3xUrl.GetRenderListUrl, (object)param);
