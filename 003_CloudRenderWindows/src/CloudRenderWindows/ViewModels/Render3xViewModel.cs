@@ -117,19 +117,7 @@ namespace CloudRenderWindows.ViewModels
             }
             // Only the first non-null line is used for the request.
             BucketPortInfo line = LineInfo.Values.FirstOrDefault(o => o != null);
-            // A personal user has every permission but no company: the team search needs one.
-            bool team = PelneZa.GlobalInfo.CompanyInfo != null && PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false);
-            var param = new
-            {
-                searchTime = searchTime,
-                filterStr = filterStr,
-                keyword = keyword,
-                pageIndex = pageIndex,
-                pageSize = 30,
-                feeStatus = feeStatus,
-                searchUserId = team ? searchUserId.ToString() : PelneZa.GlobalInfo.UserInfo.UserId,
-                companyId = team ? PelneZa.GlobalInfo.CompanyInfo.company_id.ToString() : ""
-            };
+            var param = SearchParam();
 
             Render3xResultDto<NewTasks> result = await GlobalInfo.Web.RenderGetResponseAsync<Render3xResultDto<NewTasks>>(RalriLia.Shared.Render.Render3xUrl.GetRenderListUrl, (object)param);
             if (result == null || !result.ApiResult)
@@ -181,6 +169,26 @@ namespace CloudRenderWindows.ViewModels
                 else
                     NoData = false;
             }
+        }
+
+        /// <summary>
+        /// 任务列表的查询参数
+        /// </summary>
+        public object SearchParam()
+        {
+            // A personal user has every permission but no company: the team search needs one.
+            bool team = PelneZa.GlobalInfo.CompanyInfo != null && PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ManageTeamTask, false, false);
+            return new
+            {
+                searchTime = searchTime,
+                filterStr = filterStr,
+                keyword = keyword,
+                pageIndex = pageIndex,
+                pageSize = 30,
+                feeStatus = feeStatus,
+                searchUserId = team ? searchUserId.ToString() : PelneZa.GlobalInfo.UserInfo.UserId,
+                companyId = team ? PelneZa.GlobalInfo.CompanyInfo.company_id.ToString() : ""
+            };
         }
 
         bool noData = false;
