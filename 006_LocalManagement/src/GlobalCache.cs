@@ -659,7 +659,8 @@ namespace LocalManagement
                 {
                     foreach (var item in enumerable)
                     {
-                        if (item is MainViewModel value)
+                        // A section's AppViewModel is null until that section has been shown.
+                        if (item is MainViewModel value && value.AppViewModel != null)
                         {
                             list.Add(value.AppViewModel);
                         }

@@ -32,7 +32,8 @@ namespace LocalManagement.ViewModels.MyAdd
             }
         }
 
-        private ObservableCollection<TreeNode> _items;
+        // The tree is loaded off the UI thread too (RefreshViewData), so its changes go through the UI thread.
+        private ObservableCollection<TreeNode> _items = new Caliburn.Micro.BindableCollection<TreeNode>();
         public ObservableCollection<TreeNode> Items
         {
             get => _items;
@@ -82,16 +83,14 @@ namespace LocalManagement.ViewModels.MyAdd
         public Action<TreeNode> ShowSelfThingsAction { get; set; }
 
 
-        protected async override void OnViewLoadedEx(bool isFirstLoadView, object view)
+        protected override void OnViewLoadedEx(bool isFirstLoadView, object view)
         {
             if (!isFirstLoadView)
                 return;
 
             // Loading happens only on the first view load; later loads keep the existing tree.
-            await Task.Run(() =>
-            {
-                RefreshViewData();
-            });
+            // LoadView loads it, marks the tree ready for searches and attaches the tree's keys.
+            LoadView(isFirstLoadView, view);
         }
 
         /// <summary>
@@ -396,11 +395,9 @@ namespace LocalManagement.ViewModels.MyAdd
         /// 移动位置
         /// </summary>
         /// <param name="isUp">上移：true;下移：false</param>
-        private async void MoveNode(bool isUp)
+        private void MoveNode(bool isUp)
         {
-            await Task.Run(() =>
-            {
-            });
+            UpOrDownClassify(isUp);
         }
     }
 }
