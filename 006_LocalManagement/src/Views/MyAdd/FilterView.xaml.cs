@@ -27,6 +27,14 @@ namespace LocalManagement.Views.MyAdd
                 SearchHistoryPopup.StaysOpen = false;
         }
 
+        /// <summary>
+        /// 搜索框按键交给视图模型（回车搜索）
+        /// </summary>
+        private void SearchTxt_OnPreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            (DataContext as FilterViewModel)?.SearchTxt_OnPreviewKeyDown(sender, e);
+        }
+
         private async void SearchTextBox_PreviewMouseUp(object sender, MouseButtonEventArgs e)
         {
             if (DataContext is FilterViewModel viewModel)

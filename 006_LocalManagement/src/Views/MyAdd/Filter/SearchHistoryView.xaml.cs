@@ -1,4 +1,7 @@
+using System.Windows;
 using System.Windows.Controls;
+using LocalManagement.Models;
+using LocalManagement.ViewModels.MyAdd.Filter;
 
 namespace LocalManagement.Views.MyAdd.Filter
 {
@@ -10,6 +13,24 @@ namespace LocalManagement.Views.MyAdd.Filter
         public SearchHistoryView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 点击历史记录：以该词搜索
+        /// </summary>
+        private void Word_Click(object sender, RoutedEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.DataContext is CommonModel word)
+                (DataContext as SearchHistoryViewModel)?.ClickWord(word);
+        }
+
+        /// <summary>
+        /// 删除历史记录
+        /// </summary>
+        private void DeleteWord_Click(object sender, RoutedEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.DataContext is CommonModel word)
+                (DataContext as SearchHistoryViewModel)?.DeleteWord(word);
         }
     }
 }

@@ -1,4 +1,8 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
+using LocalManagement.Models;
+using LocalManagement.ViewModels.MyAdd.Filter;
 
 namespace LocalManagement.Views.MyAdd.Filter
 {
@@ -10,6 +14,15 @@ namespace LocalManagement.Views.MyAdd.Filter
         public StarView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 点击评分：筛选在选中状态切换之前执行（视图模型按点击前的状态计算）
+        /// </summary>
+        private void Item_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            if ((sender as FrameworkElement)?.DataContext is CommonModel node)
+                (DataContext as StarViewModel)?.ResListFilter(node);
         }
     }
 }
