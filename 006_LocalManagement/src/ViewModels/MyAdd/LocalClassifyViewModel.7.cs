@@ -118,7 +118,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // The "all" entry is inserted only after the tree is built, so it always ends up first
             // and is never nested or counted as a child; a default one is made when the data has
             // no such row.
-            topNodes.Insert(0, allNode ?? TreeNode.CreateDefaultNode(DataType, null));
+            topNodes.Insert(0, allNode ?? TreeNode.CreateDefaultNode(DataType, SelNodeAction));
 
             //排序后加载
             lock (LockObject)
