@@ -237,7 +237,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // first-level node, or a null node, gets its new sibling in Items instead.
             if (parent != null)
             {
-                newNode = new TreeNode(DataType, null, parent: parent);
+                newNode = new TreeNode(DataType, null, parent: parent, selNodeAction: SelNodeAction);
 
                 // The sibling is inserted right after the current node. When the node is last, or
                 // is not found in the list, the sibling is appended at the end.
@@ -264,7 +264,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // A top-level sibling is built with RemoveNode as its callback and is flagged as a
                 // first-floor node. A child sibling gets neither.
-                newNode = new TreeNode(DataType, null, null, null, RemoveNode, null);
+                newNode = new TreeNode(DataType, null, null, null, RemoveNode, SelNodeAction);
                 newNode.IsFirstFloorNode = true;
 
                 int itemIndex = -1;
@@ -342,7 +342,7 @@ namespace LocalManagement.ViewModels.MyAdd
             if (!IsCanOperate)
                 return;
 
-            TreeNode newNode = new TreeNode(DataType, null, parent: node);
+            TreeNode newNode = new TreeNode(DataType, null, parent: node, selNodeAction: SelNodeAction);
             newNode.IsRename = true;
             // A new child is placed first among the children. Expanding the parent afterwards
             // keeps the node visible while it is in rename mode.
