@@ -32,7 +32,8 @@ namespace LocalManagement.ViewModels.MyAdd
             }
         }
 
-        private ObservableCollection<TreeNode> _items;
+        // The tree is loaded off the UI thread too (RefreshViewData), so its changes go through the UI thread.
+        private ObservableCollection<TreeNode> _items = new Caliburn.Micro.BindableCollection<TreeNode>();
         public ObservableCollection<TreeNode> Items
         {
             get => _items;
@@ -82,16 +83,14 @@ namespace LocalManagement.ViewModels.MyAdd
         public Action<TreeNode> ShowSelfThingsAction { get; set; }
 
 
-        protected async override void OnViewLoadedEx(bool isFirstLoadView, object view)
+        protected override void OnViewLoadedEx(bool isFirstLoadView, object view)
         {
             if (!isFirstLoadView)
                 return;
 
             // Loading happens only on the first view load; later loads keep the existing tree.
-            await Task.Run(() =>
-            {
-                RefreshViewData();
-            });
+            // LoadView loads it, marks the tree ready for searches and attaches the tree's keys.
+            LoadView(isFirstLoadView, view);
         }
 
         /// <summary>
@@ -238,7 +237,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // first-level node, or a null node, gets its new sibling in Items instead.
             if (parent != null)
             {
-                newNode = new TreeNode(DataType, null, parent: parent);
+                newNode = new TreeNode(DataType, null, parent: parent, selNodeAction: SelNodeAction);
 
                 // The sibling is inserted right after the current node. When the node is last, or
                 // is not found in the list, the sibling is appended at the end.
@@ -265,7 +264,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 // A top-level sibling is built with RemoveNode as its callback and is flagged as a
                 // first-floor node. A child sibling gets neither.
-                newNode = new TreeNode(DataType, null, null, null, RemoveNode, null);
+                newNode = new TreeNode(DataType, null, null, null, RemoveNode, SelNodeAction);
                 newNode.IsFirstFloorNode = true;
 
                 int itemIndex = -1;
@@ -343,7 +342,7 @@ namespace LocalManagement.ViewModels.MyAdd
             if (!IsCanOperate)
                 return;
 
-            TreeNode newNode = new TreeNode(DataType, null, parent: node);
+            TreeNode newNode = new TreeNode(DataType, null, parent: node, selNodeAction: SelNodeAction);
             newNode.IsRename = true;
             // A new child is placed first among the children. Expanding the parent afterwards
             // keeps the node visible while it is in rename mode.
@@ -396,11 +395,9 @@ namespace LocalManagement.ViewModels.MyAdd
         /// 移动位置
         /// </summary>
         /// <param name="isUp">上移：true;下移：false</param>
-        private async void MoveNode(bool isUp)
+        private void MoveNode(bool isUp)
         {
-            await Task.Run(() =>
-            {
-            });
+            UpOrDownClassify(isUp);
         }
     }
 }
