@@ -11,5 +11,10 @@ namespace PelneZa
         /// 快捷键
         /// </summary>
         public Mapkeys Mapkeys { get; set; }
+
+        /// <summary>
+        /// 快捷键设置：选项页编辑、006 读取的那一份
+        /// </summary>
+        public ShortcutKeyViewModel ShortcutKeys { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for Caliburn.Micro's WPF view-model binder and name conventions (not served): joins each element the
 // view names (x:Name) to the model member of that name, sets the model as DataContext and attaches the view.
 // A method runs on a button's Click (Can<Name> drives IsEnabled); a property is bound to the element's default
-// property, and a ContentControl (or an ItemsControl's items) shows the view located for the property's value.
+// property, and a ContentControl (or an ItemsControl's items, a TabControl's pages under DisplayName headers) shows
+// the view located for the property's value.
 // An element that already sets that property, Click or Command is left as it is.
 using System.Collections.Generic;
 using System.Linq;
@@ -23,6 +24,9 @@ namespace Caliburn.Micro
 
         /// <summary>The item template of a bound ItemsControl: each item shown through ModelProperty.</summary>
         static readonly DataTemplate ItemTemplate = CreateItemTemplate();
+
+        /// <summary>The header template of a bound TabControl: each item's DisplayName.</summary>
+        static readonly DataTemplate HeaderTemplate = CreateHeaderTemplate();
 
         /// <summary>Applies the name conventions to the view (the one a generated window hosts), sets the model as its DataContext and attaches the view to the model.</summary>
         public static void Bind(object model, DependencyObject view)
@@ -70,8 +74,17 @@ namespace Caliburn.Micro
                 if (element is ItemsControl items)
                 {
                     var itemType = property.PropertyType.IsGenericType ? property.PropertyType.GetGenericArguments()[0] : null;
-                    if (itemType != null && !itemType.IsValueType && itemType != typeof(string)
-                        && items.ItemTemplate == null && items.ItemTemplateSelector == null && string.IsNullOrEmpty(items.DisplayMemberPath))
+                    var templated = itemType != null && !itemType.IsValueType && itemType != typeof(string)
+                        && items.ItemTemplate == null && items.ItemTemplateSelector == null && string.IsNullOrEmpty(items.DisplayMemberPath);
+                    // A TabControl's item template is its tab header: the view goes into the page, the header shows the DisplayName.
+                    if (templated && items is TabControl tabs)
+                    {
+                        if (tabs.ContentTemplate == null && tabs.ContentTemplateSelector == null)
+                            tabs.ContentTemplate = ItemTemplate;
+                        if (typeof(IHaveDisplayName).IsAssignableFrom(itemType))
+                            tabs.ItemTemplate = HeaderTemplate;
+                    }
+                    else if (templated)
                         items.ItemTemplate = ItemTemplate;
                     // The selection goes to Active/Selected/Current + the singular of the list's name.
                     var singular = property.Name.EndsWith("ies") ? property.Name.Substring(0, property.Name.Length - 3) + "y" : property.Name.TrimEnd('s');
@@ -97,6 +110,13 @@ namespace Caliburn.Micro
             var host = new FrameworkElementFactory(typeof(ContentControl));
             host.SetBinding(ModelProperty, new Binding());
             return new DataTemplate { VisualTree = host };
+        }
+
+        static DataTemplate CreateHeaderTemplate()
+        {
+            var text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new Binding(nameof(IHaveDisplayName.DisplayName)));
+            return new DataTemplate { VisualTree = text };
         }
 
         static void SetBinding(FrameworkElement element, DependencyProperty target, object model, PropertyInfo property)

@@ -44,9 +44,9 @@ namespace LocalManagement.Utils
         public ITagListViewModel TagVm { get => _tagVm; set => _tagVm = value; }
 
         /// <summary>
-        /// 快捷键设置（选项页的快捷键模型）
+        /// 快捷键设置（选项服务里由选项页编辑的那一份）
         /// </summary>
-        public static ShortcutKeyViewModel ShortcutKeys { get; set; } = new ShortcutKeyViewModel();
+        public static ShortcutKeyViewModel ShortcutKeys => Caliburn.Micro.IoC.Get<IOptionsService>().Options.ShortcutKeys;
 
         /// <summary>
         /// 旧版渲染器筛选（Filter/RendererViewModel）

@@ -43,6 +43,9 @@ namespace SyviLix.Implements
 
         public void OpenWhitSystemBrowser(string url, bool cycle = false)
         {
+            // An address left unset (e.g. an empty CustomerServiceUrl) has nothing to open.
+            if (string.IsNullOrEmpty(url))
+                return;
             Process.Start(url);
         }
     }

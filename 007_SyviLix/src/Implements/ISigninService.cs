@@ -35,7 +35,7 @@ namespace SyviLix.Implements
         /// </summary>
         Task<bool> EnsureSignin();
 
-        void AutomaticallySignin();
+        Task AutomaticallySignin();
 
         void RefreshAccount();
 

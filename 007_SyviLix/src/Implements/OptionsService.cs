@@ -19,15 +19,18 @@ namespace SyviLix.Implements
         {
             Config = new XmlConfigUtil(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Options.xml"), "Options");
             var mapkeys = Config.ReadConfigInfo(nameof(OptionsSubject.Mapkeys))?.Value;
+            var shortcutKeys = Config.ReadConfigInfo(nameof(OptionsSubject.ShortcutKeys))?.Value;
             Options = new OptionsSubject
             {
-                Mapkeys = string.IsNullOrEmpty(mapkeys) ? new Mapkeys() : JsonConvert.DeserializeObject<Mapkeys>(mapkeys)
+                Mapkeys = string.IsNullOrEmpty(mapkeys) ? new Mapkeys() : JsonConvert.DeserializeObject<Mapkeys>(mapkeys),
+                ShortcutKeys = string.IsNullOrEmpty(shortcutKeys) ? new ShortcutKeyViewModel() : JsonConvert.DeserializeObject<ShortcutKeyViewModel>(shortcutKeys)
             };
         }
 
         public void SaveOptionsData()
         {
             Config?.SetValue(nameof(OptionsSubject.Mapkeys), JsonConvert.SerializeObject(Options?.Mapkeys));
+            Config?.SetValue(nameof(OptionsSubject.ShortcutKeys), JsonConvert.SerializeObject(Options?.ShortcutKeys));
         }
     }
 }

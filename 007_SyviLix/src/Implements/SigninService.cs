@@ -199,6 +199,12 @@ namespace SyviLix.Implements
             if (await TokenSignin().ConfigureAwait(false) != StatusCode.NORMAL)
             {
                 OpenSelectDialog();
+                // A sign-in through the dialog marks the first run done, as the start's first-run sign-in does.
+                if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
+                {
+                    SharedCore.Config.Set(SharedCore.SettingKeys.AppInitializtionKey, "1");
+                    SharedCore.Config.Save();
+                }
             }
 
             OpenStartManageOrSelectDialog();
@@ -208,7 +214,7 @@ namespace SyviLix.Implements
         /// <summary>
         /// 登录后自动处理
         /// </summary>
-        public async void AutomaticallySignin()
+        public async Task AutomaticallySignin()
         {
             if (await TokenSignin().ConfigureAwait(false) == StatusCode.NORMAL)
             {

@@ -36,7 +36,13 @@ namespace SyviLix.Implements
 
         public void CheckUpdateForFramework()
         {
-            this.DownloadAndInstall(GetFrameworkDataFromApi(), false);
+            var data = GetFrameworkDataFromApi();
+            // No answer: nothing to list or install.
+            if (data == null)
+                return;
+            // The options page 检查更新 lists what the server answered.
+            GlobalInfo.FrameworVersion = data;
+            this.DownloadAndInstall(data, false);
         }
 
         public async Task<bool> CheckUpdateForPlugin(PluginInfo app)

@@ -3,6 +3,7 @@ using SyviLix.Implements;
 using SyviLix.ViewModels;
 using SyviLix.ViewModels.Message;
 using PelneZa;
+using PelneZa.Implements.Api;
 using PelneZa.Models.Api;
 using System;
 using System.Collections.Generic;
@@ -144,6 +145,9 @@ namespace SyviLix.SharedCore
         protected override async void OnStartup(object sender, StartupEventArgs e)
         {
             Covenant.GetInstance<IOptionsService>().InitializationOptionsService();
+            // The customer-service page that the home page's button and the options menu's 联系客服 open. Read here,
+            // not in Configure: WebUrl's other fields take their base from the addresses Configure reads.
+            WebUrl.qqCustomer = ConfigurationManager.AppSettings["CustomerServiceUrl"];
 
             var signinService = Covenant.GetInstance<ISigninService>();
 
@@ -166,7 +170,8 @@ namespace SyviLix.SharedCore
             }
             else
             {
-                signinService.AutomaticallySignin();
+                // The update check below reads the token this sign-in takes, so it is waited for.
+                await signinService.AutomaticallySignin();
             }
 
             // Framework updates are checked only for a logged-in user.

@@ -122,9 +122,11 @@ namespace SyviLix.ViewModels
                 // Cloud render's requests: "ShowSet" shows the dialog it is handed with its window
                 // settings, "ShowSeatChange" opens recharge.
                 new Service("Dispatcher", p => Dispatch(p as object[])),
-                // The hide-window shortcut.
-                new Service("hfHideWindowByGesture", () => Execute.OnUIThread(() => GlobalInfo.MainWindow?.Hide())),
+                // The hide-window shortcut: minimised, so the taskbar brings the window back.
+                new Service("hfHideWindowByGesture", () => Execute.OnUIThread(() => { if (GlobalInfo.MainWindow != null) GlobalInfo.MainWindow.WindowState = WindowState.Minimized; })),
                 new Service("【MENU】CUSTOMER_SERVICE", () => Forward("ShowCustomerServiceProducts", null)),
+                // The options menu's update check (the page lists what it answered).
+                new Service("【MENU】CHECK_UPDATE", () => IoC.Get<Implements.IUpgradeService>().CheckUpdateForFramework()),
                 // The options menu's suggestion form.
                 new Service("【MENU】SUGGESTIONS", () => GlobalInfo.WindowManager.ShowWindowAsync(new Message.NewSuggestViewModel())));
         }
@@ -230,7 +232,6 @@ namespace SyviLix.ViewModels
         {
             base.OnViewAttached(view, context);
             GlobalInfo.MainWindow = view as Window;
-            if (view is Window shell) ShortcutKeyViewModel.RegisterHotKeys(shell);
             Services.LykOperateReceiver.Attach(view as Window);
         }
     }

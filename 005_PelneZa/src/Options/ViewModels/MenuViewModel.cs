@@ -87,7 +87,8 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowShortcutKey()
         {
-            ShowPage(new PelneZa.Views.Setting.ShortcutKeyView(), new ShortcutKeyViewModel());
+            // The options' own keys: kept with the options and read by the modules.
+            ShowPage(new PelneZa.Views.Setting.ShortcutKeyView(), IoC.Get<IOptionsService>().Options.ShortcutKeys);
         }
 
         /// <summary>
@@ -127,6 +128,8 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowUpdate()
         {
+            // The host's update check keeps the server's answer in GlobalInfo.FrameworVersion, which the page lists.
+            GlobalInfo.Service.Invoke("【MENU】CHECK_UPDATE");
             GlobalInfo.WindowManager.ShowWindowAsync(new UpdateViewModel());
         }
 

@@ -204,6 +204,8 @@ public class ShortcutKeyViewModel : Screen
         FullScreenSwitch.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.F11);
         Tutorial.VirtualKey = KeyInterop.VirtualKeyFromKey(Key.F1);
         RefreshPage.VirtualKey = 0x00052;
+        // The page's boxes read the keys again.
+        Refresh();
     }
 
     /// <summary>
@@ -261,49 +263,6 @@ public class ShortcutKeyViewModel : Screen
         {
             GlobalInfo.Context.ShortcutKeyEvent(key.ToString());
         }
-    }
-
-    /// <summary>
-    /// 主窗口建立后注册全部快捷键：主窗口的 WM_HOTKEY 交给 <see cref="WindowProc"/>，快捷键事件交给 <see cref="RaiseShortcutKey"/>
-    /// </summary>
-    public static ShortcutKeyViewModel RegisterHotKeys(Window window)
-    {
-        var shortcutKeys = new ShortcutKeyViewModel();
-        void register()
-        {
-            // The hotkeys are registered on Application.Current.MainWindow, which is the shell window.
-            Application.Current.MainWindow = window;
-            HwndSource.FromHwnd(new WindowInteropHelper(window).EnsureHandle()).AddHook((IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled) =>
-            {
-                // WM_HOTKEY carries the modifiers in the low word of lParam and the key in the high word.
-                if (msg == WM_HOTKEY)
-                    shortcutKeys.WindowProc(lParam);
-                return IntPtr.Zero;
-            });
-            GlobalInfo.Context.AddShortcutKeyEventHandler(RaiseShortcutKey);
-            shortcutKeys.InitializationAllHotKey();
-        }
-        if (window.IsLoaded)
-            register();
-        else
-            window.Loaded += (s, e) => register();
-        return shortcutKeys;
-    }
-
-    /// <summary>
-    /// A registered hotkey no longer reaches the window as a key press, so it is raised as one on the focused element
-    /// (nothing when no element of the client has the keyboard focus).
-    /// </summary>
-    public static void RaiseShortcutKey(string keyName)
-    {
-        var target = Keyboard.FocusedElement as UIElement;
-        var source = target == null ? null : PresentationSource.FromVisual(target as System.Windows.Media.Visual);
-        if (source == null || !Enum.TryParse(keyName, out Key key))
-            return;
-        var preview = new KeyEventArgs(Keyboard.PrimaryDevice, source, 0, key) { RoutedEvent = Keyboard.PreviewKeyDownEvent };
-        target.RaiseEvent(preview);
-        if (!preview.Handled)
-            target.RaiseEvent(new KeyEventArgs(Keyboard.PrimaryDevice, source, 0, key) { RoutedEvent = Keyboard.KeyDownEvent });
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace PelneZa.Options.ViewModels
         }
 
         /// <summary>
-        /// 列出当前客户端版本（<see cref="GlobalInfo.FrameworVersion"/>），更新时间取版本文件的写入时间
+        /// 列出检查更新得到的客户端版本（<see cref="GlobalInfo.FrameworVersion"/>），更新时间取版本文件的写入时间
         /// </summary>
         public UpdateViewModel()
         {

@@ -265,6 +265,8 @@ namespace FirstPage.ViewModels.Start
         private void ShowCustomerServicProducts()
         {
             EnterpriseSettled = false;
+            // The options menu's 联系客服 opens the customer-service address the host sets, as the navigation's button does.
+            IoC.Get<IBrowserService>().OpenWhitSystemBrowser(PelneZa.Implements.Api.WebUrl.qqCustomer, true);
         }
         private void RefreshEnterpriseSettled()
         {

@@ -81,7 +81,8 @@ namespace FirstPage.ViewModels.Start
 
         public async void CustomerService()
         {
-            IoC.Get<IBrowserService>().OpenWhitSystemBrowser(CtxOptModel.Instance.Member.QQWebsite, true);
+            // The customer-service address the host sets at the start.
+            IoC.Get<IBrowserService>().OpenWhitSystemBrowser(PelneZa.Implements.Api.WebUrl.qqCustomer, true);
         }
 
         /// <summary>
