@@ -1,7 +1,8 @@
 // Stand-in for Caliburn.Micro's WPF view-model binder and name conventions (not served): joins each element the
 // view names (x:Name) to the model member of that name, sets the model as DataContext and attaches the view.
 // A method runs on a button's Click (Can<Name> drives IsEnabled); a property is bound to the element's default
-// property, and a ContentControl (or an ItemsControl's items) shows the view located for the property's value.
+// property, and a ContentControl (or an ItemsControl's items, or a TabControl's tab contents under each item's
+// DisplayName) shows the view located for the property's value.
 // An element that already sets that property, Click or Command is left as it is.
 using System.Collections.Generic;
 using System.Linq;
@@ -72,7 +73,16 @@ namespace Caliburn.Micro
                     var itemType = property.PropertyType.IsGenericType ? property.PropertyType.GetGenericArguments()[0] : null;
                     if (itemType != null && !itemType.IsValueType && itemType != typeof(string)
                         && items.ItemTemplate == null && items.ItemTemplateSelector == null && string.IsNullOrEmpty(items.DisplayMemberPath))
-                        items.ItemTemplate = ItemTemplate;
+                    {
+                        // A TabControl shows each item's view as its tab's content, headed by the item's DisplayName.
+                        if (items is TabControl tabs && tabs.ContentTemplate == null)
+                        {
+                            tabs.ContentTemplate = ItemTemplate;
+                            tabs.DisplayMemberPath = "DisplayName";
+                        }
+                        else
+                            items.ItemTemplate = ItemTemplate;
+                    }
                     // The selection goes to Active/Selected/Current + the singular of the list's name.
                     var singular = property.Name.EndsWith("ies") ? property.Name.Substring(0, property.Name.Length - 3) + "y" : property.Name.TrimEnd('s');
                     var selected = new[] { "Active", "Selected", "Current" }.Select(p => PropertyOf(type, p + singular)).FirstOrDefault(p => p != null);

@@ -121,5 +121,13 @@ namespace PelneZa.ViewModels
         {
             await SearchAsync(null);
         }
+
+        /// <summary>
+        /// 打开资源详情：列表的资源都来自服务端，在详情窗口中作为在线资源打开
+        /// </summary>
+        public void OpenDetail(ResDto res)
+        {
+            IoC.Get<Detail.ResDetailMainViewModel>().AddOrUpdate(res, 2, 0, 0);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using PelneZa.Models;
 using PelneZa.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
@@ -21,6 +22,14 @@ namespace PelneZa.Views
         private void UserControl_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
             this.contextMenu.Hide();
+        }
+
+        /// <summary>
+        /// A clicked item opens its detail.
+        /// </summary>
+        private void Item_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as ImagePanelViewModel)?.OpenDetail((ResDto)((FrameworkElement)sender).DataContext);
         }
     }
 }

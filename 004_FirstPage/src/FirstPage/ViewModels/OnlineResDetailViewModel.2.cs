@@ -24,7 +24,7 @@ namespace FirstPage.ViewModels
         private RelayCommand pvI2trOI1Y;
         private ImagePanelRightViewModel SSs2oNfq10;
         private OnlineResDetailDto dFE2jRDi3B;
-        private ObservableCollection<ResDto> pJv2r8LACm;
+        private ObservableCollection<ResDto> pJv2r8LACm = new ObservableCollection<ResDto>();
         private RelayCommand wK02RdnLU5;
         private System.Windows.Visibility ajR2vcdvuU;
 
@@ -86,16 +86,15 @@ namespace FirstPage.ViewModels
         }
 
         /// <summary>
-        /// Every assignment queues RefMaxImage, including the one RefMaxImage itself makes, so each
-        /// queued run schedules another.
+        /// A new image queues RefMaxImage; the same image set again (as RefMaxImage does) queues nothing.
         /// </summary>
         public DetailImageInfo SelImageItem
         {
             get { return kIQ2PqUunT; }
             set
             {
-                Set(ref kIQ2PqUunT, value);
-                RefMaxImage();
+                if (Set(ref kIQ2PqUunT, value))
+                    RefMaxImage();
             }
         }
         /// <summary>

@@ -79,7 +79,7 @@ namespace FirstPage.ViewModels
             // new LLID or DetailUUID the next time TabSelectionChanged runs.
             OnlineResDetailInfo = newRes;
 
-            var detailUrl = newRes.OnlineDetailReq.DetailReqUrl;
+            var detailUrl = newRes?.OnlineDetailReq.DetailReqUrl;
             {
                 Console.WriteLine("详情界面：详情数据获取成功");
             }

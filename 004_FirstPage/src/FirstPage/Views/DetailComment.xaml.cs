@@ -1,3 +1,6 @@
+using FirstPage.ViewModels;
+using PelneZa.Controls;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Windows;
 using System.Windows.Controls;
@@ -28,6 +31,23 @@ namespace FirstPage.Views
             // MouseWheelEvent bubbles, so raising it on lv passes it up to lv's ancestors. Source
             // is set to the element that first received the wheel.
             lv.RaiseEvent(message);
+        }
+
+        /// <summary>
+        /// Scrolling near the end of the list loads the next page.
+        /// </summary>
+        private void lv_ScrollChanged(object sender, ScrollChangedEventArgs e)
+        {
+            (DataContext as DetailCommentViewModel)?.ScrollViewer_OnScrollChanged(sender, e);
+        }
+
+        /// <summary>
+        /// Sends the typed text as a new comment (no pictures).
+        /// </summary>
+        private void Send_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DetailCommentViewModel)?.Comment(new SendContentEventArgs { TextContent = commentText.Text, Images = new List<string>() });
+            commentText.Clear();
         }
     }
 }
