@@ -209,6 +209,49 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         }
 
 
+        /// <summary>
+        /// 移动灵感
+        /// </summary>
+        public void MoveClassify()
+        {
+            InspirationNode dropNode;
+            switch (TargetInsertPosition)
+            {
+                case InsertionPosition.AboveItem:
+                    //向上插入
+                    dropNode = (InspirationNode)DropTarget;
+                    if (dropNode.IsFirstFloorNode)
+                    {
+                        dropNode.PreviousNode.IsFirstFloorNode = true;
+                        dropNode.IsFirstFloorNode = false;
+                        return;
+                    }
+
+                    InspirationNode target = dropNode.PreviousNode ?? (InspirationNode)dropNode.Parent;
+
+                    if (target.IsFirstFloorNode && DropTarget == target.FirstChildNode)
+                    {
+                        target.IsFirstFloorNode = false;
+                    }
+
+                    dropNode.PreviousNode = target.PreviousNode;
+
+                    target.PreviousNode = dropNode;
+
+
+
+                    break;
+                case LocalManagement.Utils.DragDropUtils.Enums.InsertionPosition.UnderItem:
+                    //向下插入
+                    break;
+                case LocalManagement.Utils.DragDropUtils.Enums.InsertionPosition.IntoItem:
+                    //插入为子项目
+                    break;
+                default:
+                    break;
+            }
+        }
+
         #endregion
     }
 }
