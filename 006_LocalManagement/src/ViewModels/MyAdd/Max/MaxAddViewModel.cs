@@ -15,7 +15,7 @@ namespace LocalManagement.ViewModels.MyAdd.Max
 {
     /// <summary>
     /// Screen for moving library resources into the external transfer tool: it locates the tool
-    /// window, launches the MaxTool.exe helper against it, or opens a browser page.
+    /// window, launches the SoldaLix.exe tool against it, or opens a browser page.
     /// </summary>
     public class MaxAddViewModel : ScreenEx
     {
@@ -121,7 +121,7 @@ namespace LocalManagement.ViewModels.MyAdd.Max
             try
             {
                 NativeMethodHelper.GetWindowThreadProcessId(name, out var processId);
-                var path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MaxTool.exe");
+                var path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SoldaLix.exe");
                 if (!System.IO.File.Exists(path))
                 {
                     ShowMessage($"添加{_dataType}失败！");
@@ -131,9 +131,9 @@ namespace LocalManagement.ViewModels.MyAdd.Max
                 var p = new Process {StartInfo = {CreateNoWindow = false}};
                 p.StartInfo.FileName = path;
                 var rep = GlobalCache.IsEnterprise ? 1 : 0;
-                // Argument order is type number, process id, then LAN flag. For example, type 3
-                // with process 4812 on a local network gives "3 4812 1".
-                p.StartInfo.Arguments = string.Format("{0} {1} {2}", (int) _dataType, processId, rep);
+                // SoldaLix takes "<type> <3ds Max pid> 1 <flag>" as ObreDor starts it (light is its
+                // type 7). For example, a model with process 4812 on a local network gives "1 4812 1 1".
+                p.StartInfo.Arguments = string.Format("{0} {1} 1 {2}", _dataType == DataType.Light ? 7 : (int) _dataType, processId, rep);
                 p.Start();
 
                 // Reached only when the helper started without throwing.
