@@ -198,7 +198,8 @@ namespace LocalManagement.ViewModels.MyAdd
             // The detail view is refreshed afterwards whether or not the save succeeded.
             await NasUtil.Execute(ExecuteModify);
 
-            var detailViewModel = ResDetailMainViewModel.GetDetailInfoVmList<DetailViewModel>()
+            // The local detail is a tab of the detail window (the list opens it there).
+            var detailViewModel = IoC.Get<ResDetailMainViewModel>().Items.OfType<DetailViewModel>()
                 .FirstOrDefault(t => Equals(t.ResInfo, ResInfo));
 
             // 刷新最新数据.图片, 文件等

@@ -1,13 +1,18 @@
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using Caliburn.Micro;
 using LocalManagement.Models;
 using PelneZa;
+using PelneZa.ViewModels.Detail;
 
 namespace LocalManagement.ViewModels.MyAdd
 {
     /// <summary>
-    /// The list members the menus, the drop handler and GlobalCache call, which only the piece kept
-    /// out (MyAddListViewModel.2, another product's bodies) defined.
+    /// The list members the menus, the drop handler, the list view and GlobalCache call, which only
+    /// the piece kept out (MyAddListViewModel.2, another product's bodies) or V2's empty-list tip
+    /// defined.
     /// </summary>
     public partial class MyAddListViewModel : ScreenEx
     {
@@ -22,6 +27,75 @@ namespace LocalManagement.ViewModels.MyAdd
                 return;
             GlobalCache.FastPathList.AddRange(data);
             await AddMainViewModel.Show(DataType);
+        }
+
+        /// <summary>
+        /// 查看源文件: the resource's folder in Explorer
+        /// </summary>
+        public static void OpenSourceFile(ThingInfo selItem)
+        {
+            if (selItem == null || !Directory.Exists(selItem.ResPath))
+            {
+                GlobalInfo.Tip.ShowCenterTip("资源目录不存在");
+                return;
+            }
+            Process.Start("explorer", "\"" + selItem.ResPath + "\"");
+        }
+
+        /// <summary>
+        /// 删除资源及其源文件, one after another, each through DeleteThing
+        /// </summary>
+        public async void DeleteSourceFile(params ThingInfo[] items)
+        {
+            if (items == null)
+            {
+                return;
+            }
+            foreach (var item in items)
+            {
+                await DeleteThing(item);
+            }
+        }
+
+        /// <summary>
+        /// 列表为空时的添加入口, as AddLocalRes
+        /// </summary>
+        public async void GoToAddLocalRes()
+        {
+            await AddMainViewModel.Show(DataType);
+        }
+
+        public async void GoToAddOnlineRes()
+        {
+            await AddMainViewModel.Show(DataType);
+        }
+
+        /// <summary>
+        /// 双击打开详情: a local resource opens the section's detail page (its "二级页面" service) in
+        /// the detail window, an online one the resource detail.
+        /// </summary>
+        public void OpenDetail(ThingInfo thingInfo)
+        {
+            if (thingInfo == null)
+            {
+                return;
+            }
+            var detailWindow = IoC.Get<ResDetailMainViewModel>();
+            if (!thingInfo.IsOnline)
+            {
+                var result = GlobalInfo.Service.Invoke(string.Format(ResourceStrings.ResourceLookup.GetResource(16120), DataType), thingInfo);
+                if (result.IsOk && result.Data is DetailViewModel detail)
+                {
+                    _ = detailWindow.ShowItemAsync(detail);
+                }
+                return;
+            }
+            if (thingInfo.IsOnlineResCannotDown)
+            {
+                GlobalInfo.Tip.ShowCenterTip("您没有权限查看作品");
+                return;
+            }
+            detailWindow.AddOrUpdate(thingInfo.GetOnlineResDto(), 2, 0, 0);
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using LocalManagement.Models;
 using LocalManagement.Utils;
 using LocalManagement.ViewModels.MyAdd;
@@ -94,6 +95,31 @@ namespace LocalManagement.Views.MyAdd
                 foreach (var thingInfo in e.RemovedItems.OfType<ThingInfo>()) 
                     thingInfo.IsSelected = false;
             });
+        }
+
+        /// <summary>
+        ///     右键列表：打开右键菜单
+        /// </summary>
+        private void Items_OnMouseRightButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as MyAddListViewModel)?.OpenRightMenu();
+        }
+
+        /// <summary>
+        ///     双击列表项：打开详情
+        /// </summary>
+        private void Items_OnMouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            if (Items.SelectedItem is ThingInfo thingInfo)
+                (DataContext as MyAddListViewModel)?.OpenDetail(thingInfo);
+        }
+
+        /// <summary>
+        ///     拖入文件：打开添加窗口
+        /// </summary>
+        private void Items_OnDrop(object sender, DragEventArgs e)
+        {
+            (DataContext as MyAddListViewModel)?.Drop(sender, e);
         }
 
         /// <summary>

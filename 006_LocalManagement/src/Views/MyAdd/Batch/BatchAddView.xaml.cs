@@ -8,5 +8,9 @@ namespace LocalManagement.Views.MyAdd.Batch
     /// </summary>
     public partial class BatchAddView : UserControl
     {
+        public BatchAddView()
+        {
+            InitializeComponent();
+        }
     }
 }

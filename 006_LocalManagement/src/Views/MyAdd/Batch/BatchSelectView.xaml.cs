@@ -10,6 +10,11 @@ namespace LocalManagement.Views.MyAdd.Batch
     /// </summary>
     public partial class BatchSelectView : UserControl
     {
+        public BatchSelectView()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// The top Grid's background is Transparent rather than unset, so clicks anywhere on it
         /// raise this.
