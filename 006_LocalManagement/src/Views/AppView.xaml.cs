@@ -48,6 +48,22 @@ namespace LocalManagement.Views
             await new Utils.ObreNiaHelper().LoadAdvertImage(LittleHelperGif);
         }
 
+        /// <summary>
+        /// The download panel's header: shows its list, a double click folds it.
+        /// </summary>
+        private void OnlineClassify_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as AppViewModel)?.ClickOnlineClassify(e);
+        }
+
+        /// <summary>
+        /// The local panel's header: shows its list, a double click folds it.
+        /// </summary>
+        private void LocalClassify_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as AppViewModel)?.ClickLocalClassify(e);
+        }
+
         private void LittleHelperGif_OnMouseDown(object sender, MouseButtonEventArgs e)
         {
             new Utils.ObreNiaHelper().ClickAdvertImage(e);
