@@ -83,8 +83,9 @@ namespace LocalManagement.ViewModels.MyAdd
             var detailWindow = IoC.Get<ResDetailMainViewModel>();
             if (!thingInfo.IsOnline)
             {
-                var result = GlobalInfo.Service.Invoke(string.Format(ResourceStrings.ResourceLookup.GetResource(16120), DataType), thingInfo);
-                if (result.IsOk && result.Data is DetailViewModel detail)
+                var key = string.Format(ResourceStrings.ResourceLookup.GetResource(16120), DataType);
+                var result = GlobalInfo.Service.IsExist(key) ? GlobalInfo.Service.Invoke(key, thingInfo) : null;
+                if (result != null && result.IsOk && result.Data is DetailViewModel detail)
                 {
                     _ = detailWindow.ShowItemAsync(detail);
                 }

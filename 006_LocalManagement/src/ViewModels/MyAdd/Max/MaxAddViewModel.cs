@@ -131,9 +131,9 @@ namespace LocalManagement.ViewModels.MyAdd.Max
                 var p = new Process {StartInfo = {CreateNoWindow = false}};
                 p.StartInfo.FileName = path;
                 var rep = GlobalCache.IsEnterprise ? 1 : 0;
-                // SoldaLix takes "<type> <3ds Max pid> 1 <flag>" as ObreDor starts it (light is its
-                // type 7). For example, a model with process 4812 on a local network gives "1 4812 1 1".
-                p.StartInfo.Arguments = string.Format("{0} {1} 1 {2}", _dataType == DataType.Light ? 7 : (int) _dataType, processId, rep);
+                // SoldaLix takes "<type> <3ds Max pid> 1 <flag>" as ObreDor starts it. For example,
+                // a model with process 4812 on a local network gives "1 4812 1 1".
+                p.StartInfo.Arguments = string.Format("{0} {1} 1 {2}", (int) _dataType, processId, rep);
                 p.Start();
 
                 // Reached only when the helper started without throwing.
