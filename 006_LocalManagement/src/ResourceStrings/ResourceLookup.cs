@@ -5,9 +5,10 @@ namespace ResourceStrings
     /// <summary>
     /// Stand-in for the string table the code looks its hidden strings up in. It decodes
     /// nothing: an id the code uses as a key (a registered service's name, a cache, dictionary,
-    /// header or form key, a property, element or resource name, a marker it matches) gives an
-    /// opaque key for its id ("s" + id); every other id (texts, formats, patterns) gives an empty
-    /// string, as GlobalRes and InterTools do. Never the hidden text.
+    /// header or form key, a property, element or resource name, a file it writes and reads
+    /// back, a marker it matches) gives an opaque key for its id ("s" + id); every other id
+    /// (texts, formats, patterns) gives an empty string, as GlobalRes and InterTools do. Never
+    /// the hidden text.
     /// </summary>
     internal static class ResourceLookup
     {
@@ -22,6 +23,7 @@ namespace ResourceStrings
             24548, 24610,                                             // element names (RendererInfo)
             11778, 11802, 14324, 42304,                               // resource keys, item tag
             22896, 22914,                                             // the folder part replaced (OldDataToNewDataTip)
+            22946, 22980, 23024, 23414, 23446, 23568, 23602, 23620,   // its files and folders, written and read back
             30452, 30478, 30508,                                      // panorama id markers (PanoramaUtil)
         };
 
