@@ -49,7 +49,7 @@ namespace LocalManagement.Views
         }
 
         /// <summary>
-        /// The download panel's header: shows its list, a double click folds it.
+        /// The download panel's header: shows its list, a double click toggles its check box.
         /// </summary>
         private void OnlineClassify_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
@@ -57,7 +57,7 @@ namespace LocalManagement.Views
         }
 
         /// <summary>
-        /// The local panel's header: shows its list, a double click folds it.
+        /// The local panel's header: shows its list, a double click toggles its check box.
         /// </summary>
         private void LocalClassify_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
