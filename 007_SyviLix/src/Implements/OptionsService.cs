@@ -3,6 +3,7 @@ using PelneZa;
 using PelneZa.Options.ViewModels;
 using System;
 using System.IO;
+using System.Xml.Linq;
 
 namespace SyviLix.Implements
 {
@@ -19,7 +20,8 @@ namespace SyviLix.Implements
         {
             Config = new XmlConfigUtil(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Options.xml"), "Options");
             var mapkeys = Config.ReadConfigInfo(nameof(OptionsSubject.Mapkeys))?.Value;
-            var shortcutKeys = Config.ReadConfigInfo(nameof(OptionsSubject.ShortcutKeys))?.Value;
+            // The shortcut keys are kept in Options.xml itself (ReadConfigInfo/SetValue read and write only the built-in settings).
+            var shortcutKeys = Config.GetElement(nameof(OptionsSubject.ShortcutKeys))?.Value;
             Options = new OptionsSubject
             {
                 Mapkeys = string.IsNullOrEmpty(mapkeys) ? new Mapkeys() : JsonConvert.DeserializeObject<Mapkeys>(mapkeys),
@@ -30,7 +32,7 @@ namespace SyviLix.Implements
         public void SaveOptionsData()
         {
             Config?.SetValue(nameof(OptionsSubject.Mapkeys), JsonConvert.SerializeObject(Options?.Mapkeys));
-            Config?.SetValue(nameof(OptionsSubject.ShortcutKeys), JsonConvert.SerializeObject(Options?.ShortcutKeys));
+            Config?.SetElement(new XElement(nameof(OptionsSubject.ShortcutKeys), JsonConvert.SerializeObject(Options?.ShortcutKeys)));
         }
     }
 }

@@ -1,9 +1,11 @@
 using Caliburn.Micro;
+using Newtonsoft.Json;
 using System.Windows.Input;
 using System.Xml.Serialization;
 
 namespace PelneZa.Options.ViewModels;
 
+[JsonObject(MemberSerialization.OptOut)]
 public class Mapkeys : PropertyChangedBase
 {
     [XmlAttribute]

@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -13,6 +14,8 @@ using System.Xml.Serialization;
 
 namespace PelneZa.Options.ViewModels;
 
+// Kept as JSON with the options: Caliburn's PropertyChangedBase is a data contract, so Json.NET writes only marked members unless told otherwise.
+[JsonObject(MemberSerialization.OptOut)]
 public class ShortcutKeyViewModel : Screen
 {
     public const int WM_HOTKEY = 0x0312;
