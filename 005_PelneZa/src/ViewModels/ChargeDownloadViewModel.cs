@@ -180,11 +180,10 @@ namespace PelneZa.ViewModels
                 BlnShowNasNot = ((InfoDto.destination == 0 || (InfoDto.destination == 2 && InfoDto.channel != 1)) && NasUtil.IsConnect);
 
                 // The pay type is looked up from InfoDto.pay only while the current one is still
-                // the default. If no Id matches, FirstOrDefault gives null and the Color read
-                // below fails.
+                // the default. A pay no type names (pay 0, no paid plan) keeps the default.
                 if (CurrentPayType.Default)
                 {
-                    CurrentPayType = InfoDto.types.Where(o => o.Id == InfoDto.pay).FirstOrDefault();
+                    CurrentPayType = InfoDto.types.Where(o => o.Id == InfoDto.pay).FirstOrDefault() ?? CurrentPayType;
                 }
                 DownloadInfoColor = ColorConverterHelper.HexToColor(CurrentPayType.Color);
                 // pay 0 means no paid plan, so the pay panel is hidden and recharge is offered
