@@ -226,9 +226,9 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
 					{ "Height", 610 },
 					{ "Width", 862 },
 					{ "ResizeMode", ResizeMode.CanMinimize },
-					{ "Background", "Transparent" },
+					{ "Background", System.Windows.Media.Brushes.Transparent },
 					{ "ShowInTaskbar", true },
-					{ "SizeToContent", "Manual" }
+					{ "SizeToContent", SizeToContent.Manual }
 				});
 		}
 

@@ -504,14 +504,14 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 ["Height"] = 370,
                 ["Width"] = 270,
                 ["ResizeMode"] = ResizeMode.NoResize,
-                ["WindowStartupLocation"] = nameof(WindowStartupLocation.Manual)
+                ["WindowStartupLocation"] = WindowStartupLocation.Manual
             };
 
             // Without a style name, the dialog opens with the default window style.
             if (!string.IsNullOrWhiteSpace(style))
             {
                 setting["IsCustomStyle"] = true;
-                setting["Style"] = style;
+                setting["Style"] = Application.Current.TryFindResource(style);
             }
 
             // 打开对话框

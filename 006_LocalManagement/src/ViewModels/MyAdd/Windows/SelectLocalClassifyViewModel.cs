@@ -112,7 +112,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             var setting = new Dictionary<string, object>();
             setting["Width"] = 540;
             setting["Height"] = 460;
-            setting["WindowStyle"] = ResizeMode.NoResize;
+            setting["ResizeMode"] = ResizeMode.NoResize;
             setting[nameof(Window.ShowInTaskbar)] = false;
 
             var result = await new WindowManager().ShowDialogAsync(model, null, setting);

@@ -23,5 +23,13 @@ namespace LocalManagement.Views.MyAdd.Batch
         {
             this.GetVisualParent<Window>().TryToMoveWindow();
         }
+
+        /// <summary>
+        /// A picked or cleared row updates the selected count that the add checks.
+        /// </summary>
+        private void Items_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as LocalManagement.ViewModels.MyAdd.Batch.BatchSelectViewModel)?.ItemsOnSelectionChanged();
+        }
     }
 }

@@ -75,6 +75,22 @@ namespace LocalManagement.Views.MyAdd.Single
             if (rectangle != null) rectangle.Fill = (Application.Current.Resources[nameof(SystemColors.ActiveBorderBrush)] as SolidColorBrush);
         }
 
+        /// <summary>
+        /// Pictures dropped on the preview are added.
+        /// </summary>
+        private void ImageGrid_OnDrop(object sender, DragEventArgs e)
+        {
+            (DataContext as TextViewModel)?.ImageGrid_OnDrop(sender, e);
+        }
+
+        /// <summary>
+        /// A click on the preview opens the picture dialog.
+        /// </summary>
+        private void Pictures_OnMouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            (DataContext as TextViewModel)?.Pictures_OnMouseLeftButtonDown(sender, e);
+        }
+
         private void ListBoxItem_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
             // Hides without the image check, so this also holds after a skipped enter.
