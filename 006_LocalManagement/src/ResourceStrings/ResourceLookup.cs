@@ -24,7 +24,7 @@ namespace ResourceStrings
             11778, 11802, 14324, 42304,                               // resource keys, item tag
             22896, 22914,                                             // the folder part replaced (OldDataToNewDataTip)
             22946, 22980, 23024, 23414, 23446, 23568, 23602, 23620,   // its files and folders, written and read back
-            30452, 30478, 30508,                                      // panorama id markers (PanoramaUtil)
+            30452, 30478, 30508, 55308,                               // panorama id and message markers (PanoramaUtil)
         };
 
         public static string GetResource(int id)
