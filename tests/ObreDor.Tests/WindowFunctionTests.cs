@@ -49,6 +49,8 @@ namespace ObreDor.Tests
                     new WindowFunction().OpenExportView(7);
                     for (var i = 0; i < 50 && !File.Exists(argsFile); i++) Thread.Sleep(100);
                     Assert.Equal($"7 {Process.GetCurrentProcess().Id} 1 0", File.ReadAllText(argsFile).Trim());
+                    // The client's own file in its folder.
+                    Assert.Equal(Path.Combine(dir, "SyviLix.exe"), new WindowFunction().GetLykExePath());
                 }
                 finally
                 {

@@ -5,7 +5,7 @@ using System;
 
 namespace LocalManagement.Models
 {
-    public class RendererNode : NotifyBase
+    public class RendererNode : NotifyBase, IRenameNode
     {
         #region 私有字段
 

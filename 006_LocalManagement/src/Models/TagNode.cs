@@ -12,7 +12,7 @@ namespace LocalManagement.Models
     /// <summary>
     /// 标签节点
     /// </summary>
-    public class TagNode : NotifyBase
+    public class TagNode : NotifyBase, IRenameNode
     {
         #region Id
         private int? id;

@@ -14,7 +14,7 @@ namespace LocalManagement.Models
     /// Category tree node. Id null means the category does not yet exist on the server, and
     /// EndRename then creates it instead of renaming it.
     /// </summary>
-    public class TreeNode : NotifyBase
+    public class TreeNode : NotifyBase, IRenameNode
     {
         /// <summary>
         /// 实例化节点

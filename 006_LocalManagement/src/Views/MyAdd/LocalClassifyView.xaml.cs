@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
-using LocalManagement.Models;
 
 namespace LocalManagement.Views.MyAdd
 {
@@ -39,48 +37,6 @@ namespace LocalManagement.Views.MyAdd
             {
                 scrollViewer.ScrollToHorizontalOffset(0);
             }
-        }
-
-        /// <summary>
-        /// 重命名框出现时：填入当前名称并获得焦点
-        /// </summary>
-        private void RenameBox_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
-        {
-            if (!(bool)e.NewValue || !(sender is TextBox box) || !(box.DataContext is TreeNode node))
-                return;
-            box.Text = node.Name;
-            box.Focus();
-            box.SelectAll();
-        }
-
-        /// <summary>
-        /// 回车结束重命名
-        /// </summary>
-        private void RenameBox_KeyDown(object sender, KeyEventArgs e)
-        {
-            if (e.Key != Key.Enter)
-                return;
-            e.Handled = true;
-            EndRename(sender);
-        }
-
-        /// <summary>
-        /// 失去焦点结束重命名
-        /// </summary>
-        private void RenameBox_LostFocus(object sender, RoutedEventArgs e)
-        {
-            EndRename(sender);
-        }
-
-        /// <summary>
-        /// 结束重命名：交给节点的 EndRename（新节点创建、已有节点改名），只执行一次
-        /// </summary>
-        private static void EndRename(object sender)
-        {
-            if (!(sender is TextBox box) || !(box.DataContext is TreeNode node) || !node.IsRename)
-                return;
-            node.IsRename = false;
-            node.EndRename?.Invoke(box.Text);
         }
     }
 }
