@@ -30,8 +30,7 @@ namespace CloudRenderWindows.Transfer
             // Cold renders send an empty node id; other renders send this machine's configured
             // node.
             string nodeId = uploadRenderDto.ColdRender ? "" : AppSetting.Instance.NodeId.ToString();
-            // Picks the first server line whose port matches the requested one; if none matches,
-            // line is null and the next access throws.
+            // Picks the first server line whose port matches the requested one.
             BucketPortInfo line = Render3xViewModel.Instance.LineInfo.Values
                 .FirstOrDefault(X => X.Port == uploadRenderDto.SpecifiedPort);
             var data = new { userId = GlobalInfo.UserInfo.UserId, nodeId = nodeId, json = json };

@@ -16,8 +16,7 @@ namespace CloudRenderWindows.ViewModels
     public partial class MainViewModel : Screen, IApp
     {
         /// <summary>
-        /// Async void override: the awaits below let the framework continue activation before the
-        /// task lists reload.
+        /// Activation waits for the member list and the ad, then starts both task lists' searches.
         /// </summary>
         protected override async System.Threading.Tasks.Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
@@ -102,7 +101,7 @@ namespace CloudRenderWindows.ViewModels
                             }));
 
                             activityVM.CloseAction = () => view.Close();
-                            view.DataContext = activityVM;
+                            ViewModelBinder.Bind(activityVM, view);
                             view.ShowDialog();
                         }
                         else

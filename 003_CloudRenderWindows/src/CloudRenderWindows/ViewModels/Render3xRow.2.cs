@@ -284,7 +284,7 @@ namespace CloudRenderWindows.ViewModels
             // The owner is passed by window name, so a window registered as "winLyMain" must exist
             // for this to resolve.
             p.Add("owner", "winLyMain");
-            p.Add("WindowStyle", "ToolWindow");
+            p.Add("WindowStyle", WindowStyle.ToolWindow);
             // The detail view model gets this row itself, so it works on the same TaskInfo and
             // progress values the list shows.
             GlobalInfo.WindowManager.ShowWindowAsync(new Render3xDetailViewModel(this), null, p);

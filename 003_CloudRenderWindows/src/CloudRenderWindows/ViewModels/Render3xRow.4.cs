@@ -31,8 +31,7 @@ namespace CloudRenderWindows.ViewModels
                 cft_AppSign = (int)Render3xAppSign.RalriLiaClient,
                 TaskId = this.TaskInfo.TaskId
             };
-            // The render line is found by matching the task's BucketPortNo against ex_No. If no
-            // line matches, bucketPortInfo is null and the next line throws.
+            // The render line is found by matching the task's BucketPortNo against ex_No.
             var bucketPortInfo = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(x => x.ex_No == this.TaskInfo.BucketPortNo);
             var taskResult = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.StopTaskUrl, reqObj, HttpMethod.Post);
             // A null result ends the handler without a message to the user.

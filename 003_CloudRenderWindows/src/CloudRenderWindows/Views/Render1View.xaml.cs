@@ -24,6 +24,10 @@ namespace CloudRenderWindows.Views
         {
             try
             {
+                foreach (var item in e.RemovedItems)
+                {
+                    ((dynamic)item).IsSelected = false;
+                }
                 foreach (var item in imglst.SelectedItems)
                 {
                     ((dynamic)item).IsSelected = true;

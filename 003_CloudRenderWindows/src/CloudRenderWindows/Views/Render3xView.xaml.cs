@@ -27,6 +27,10 @@ namespace CloudRenderWindows.Views
             // swallowed here and also skips the remaining items.
             try
             {
+                foreach(var item in e.RemovedItems)
+                {
+                    ((dynamic)item).IsSelected = false;
+                }
                 foreach(var item in imglst.SelectedItems)
                 {
                     ((dynamic)item).IsSelected = true;
