@@ -45,7 +45,7 @@ namespace PelneZa
 
             // Create helper 
             MySqlHelper helper =
-                new MySqlHelper(mySqlInfo.Address, mySqlInfo.DataBaseName, mySqlInfo.Account, mySqlInfo.Password, mySqlInfo.Port);
+                new MySqlHelper(mySqlInfo.Server, mySqlInfo.Port, mySqlInfo.Db, mySqlInfo.User, mySqlInfo.Password);
             return helper;
         }
 

@@ -8,9 +8,9 @@ namespace PelneZa
     public class OptionsSubject
     {
         /// <summary>
-        /// 快捷键
+        /// 关闭窗口的快捷键（<see cref="ShortcutKeyViewModel.CloseWindow"/>）
         /// </summary>
-        public Mapkeys Mapkeys { get; set; }
+        public Mapkeys Mapkeys => ShortcutKeys.CloseWindow;
 
         /// <summary>
         /// 快捷键设置：选项页编辑、006 读取的那一份

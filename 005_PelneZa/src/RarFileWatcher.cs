@@ -69,7 +69,7 @@ namespace PelneZa
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error(ex);
+                Logger.Instance.Error(ex);
             }
         }
 
@@ -81,7 +81,7 @@ namespace PelneZa
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error(ex);
+                Logger.Instance.Error(ex);
             }
         }
 
@@ -97,7 +97,7 @@ namespace PelneZa
             }
             catch (Exception ex)
             {
-                GlobalInfo.Log.Error(ex);
+                Logger.Instance.Error(ex);
             }
         }
 
@@ -110,7 +110,7 @@ namespace PelneZa
         {
             if (filepath.EndsWith(".rar") && EncodingUtils.GetContentType(filepath) != MHtmlBodyFormat.RarContent)
             {
-                GlobalInfo.Log.Warn($"文件 {filepath} 不是有效的 RAR 文件");
+                Logger.Instance.Warn($"文件 {filepath} 不是有效的 RAR 文件");
             }
         }
     }

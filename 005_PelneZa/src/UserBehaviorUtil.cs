@@ -1,5 +1,6 @@
 using PelneZa.Models;
 using System.Threading.Tasks;
+using PelneZa.Util;
 
 namespace PelneZa
 {

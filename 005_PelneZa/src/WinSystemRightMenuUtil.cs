@@ -1,3 +1,7 @@
+using LYKDBAccess.DBAccess;
+using NORMENOInterface;
+using NORMENOSharp;
+using NORMENOUtil;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 // Stand-in for Caliburn.Micro's WPF view-model binder and name conventions (not served): joins each element the
-// view names (x:Name) to the model member of that name, sets the model as DataContext and attaches the view.
+// view names (x:Name) to the model member of that name, sets the model as DataContext (also of a window made around
+// the view, as Caliburn.Micro binds that window) and attaches the view.
 // A method runs on a button's Click (Can<Name> drives IsEnabled); a property is bound to the element's default
 // property, and a ContentControl (or an ItemsControl's items, a TabControl's pages under DisplayName headers) shows
 // the view located for the property's value.
@@ -28,7 +29,7 @@ namespace Caliburn.Micro
         /// <summary>The header template of a bound TabControl: each item's DisplayName.</summary>
         static readonly DataTemplate HeaderTemplate = CreateHeaderTemplate();
 
-        /// <summary>Applies the name conventions to the view (the one a generated window hosts), sets the model as its DataContext and attaches the view to the model.</summary>
+        /// <summary>Applies the name conventions to the view (the one a generated window hosts), sets the model as its DataContext (and the generated window's) and attaches the view to the model.</summary>
         public static void Bind(object model, DependencyObject view)
         {
             if (PlatformProvider.Current.GetFirstNonGeneratedView(view) is FrameworkElement root)
@@ -36,6 +37,8 @@ namespace Caliburn.Micro
                 ApplyConventions(model, root);
                 root.DataContext = model;
             }
+            if (view is Window window)
+                window.DataContext = model;
             (model as IViewAware)?.AttachView(view, null);
         }
 

@@ -1,3 +1,5 @@
+// Stand-in for the online location lookup GetGoogleEndpointAttribution (not in the tree): it asks no server and
+// answers with this machine's own region, as GetEndpointAttribution gives it.
 using System.Threading.Tasks;
 
 namespace MiddleNetWork.Machine

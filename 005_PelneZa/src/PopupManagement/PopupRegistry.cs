@@ -1,5 +1,6 @@
 using PelneZa.Extensions;
 using PelneZa.Utils;
+using RalriLia.Core.ViewModels;
 using Popups;
 using System;
 using System.Collections.Generic;

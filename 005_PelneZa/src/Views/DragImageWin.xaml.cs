@@ -1,3 +1,4 @@
+using NLog.Talnoro;
 using System;
 using System.Threading.Tasks;
 using System.Windows;

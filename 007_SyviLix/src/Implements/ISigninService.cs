@@ -7,8 +7,7 @@ namespace SyviLix.Implements
     public interface ISigninService
     {
         /// <summary>
-        /// When true, startup deactivates the global collection view around the framework update
-        /// check.
+        /// When true, the next account or uid sign-in then opens the enterprise sign-in, once.
         /// </summary>
         bool OpenWithSigninEnterprise { get; set; }
 
@@ -40,8 +39,8 @@ namespace SyviLix.Implements
         void RefreshAccount();
 
         /// <summary>
-        /// Startup hooks this into the core as the bind-enterprise window builder, so the flag
-        /// chooses personal (true) or enterprise.
+        /// Switches the sign-in mode: personal (true) signs out and shows the account choice, false
+        /// signs in the enterprise account again.
         /// </summary>
         void ChangedSigninMode(bool personal);
 

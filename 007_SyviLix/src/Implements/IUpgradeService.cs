@@ -7,8 +7,8 @@ using System.Threading.Tasks;
 namespace SyviLix.Implements
 {
     /// <summary>
-    /// Startup reaches this through the core framework and only calls the framework check when a
-    /// user is logged in.
+    /// The start calls the framework check after sign-in, only when a user is logged in; the
+    /// options page's 检查更新 calls it too.
     /// </summary>
     public interface IUpgradeService
     {

@@ -19,19 +19,16 @@ namespace SyviLix.Implements
         public void InitializationOptionsService()
         {
             Config = new XmlConfigUtil(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Options.xml"), "Options");
-            var mapkeys = Config.ReadConfigInfo(nameof(OptionsSubject.Mapkeys))?.Value;
             // The shortcut keys are kept in Options.xml itself (ReadConfigInfo/SetValue read and write only the built-in settings).
             var shortcutKeys = Config.GetElement(nameof(OptionsSubject.ShortcutKeys))?.Value;
             Options = new OptionsSubject
             {
-                Mapkeys = string.IsNullOrEmpty(mapkeys) ? new Mapkeys() : JsonConvert.DeserializeObject<Mapkeys>(mapkeys),
                 ShortcutKeys = string.IsNullOrEmpty(shortcutKeys) ? new ShortcutKeyViewModel() : JsonConvert.DeserializeObject<ShortcutKeyViewModel>(shortcutKeys)
             };
         }
 
         public void SaveOptionsData()
         {
-            Config?.SetValue(nameof(OptionsSubject.Mapkeys), JsonConvert.SerializeObject(Options?.Mapkeys));
             Config?.SetElement(new XElement(nameof(OptionsSubject.ShortcutKeys), JsonConvert.SerializeObject(Options?.ShortcutKeys)));
         }
     }

@@ -1,3 +1,4 @@
+using PelneZa.Download;
 using PelneZa.Models;
 using PelneZa.ViewModels;
 using System;

@@ -127,6 +127,7 @@ namespace PelneZa.Options.ViewModels
 
         public void ShowCachePath()
         {
+            Directory.CreateDirectory(this.CachePath);
             Process.Start(new ProcessStartInfo(this.CachePath)
             {
                 UseShellExecute = true
@@ -167,8 +168,8 @@ namespace PelneZa.Options.ViewModels
                     }
                     pattern = pattern + ")$";
                     Regex regex = new Regex(pattern);
-                    // All subfolders are scanned. If the folder does not exist, Directory.GetFiles
-                    // throws, and nothing catches it here.
+                    // All subfolders are scanned; a folder not made yet is made (and is empty).
+                    Directory.CreateDirectory(cachePath);
                     foreach (string str4 in Directory.GetFiles(cachePath, "*", SearchOption.AllDirectories))
                     {
                         // Each file path is rebased from the view-model path onto the stored path,

@@ -221,18 +221,19 @@ namespace PelneZa.Options.ViewModels
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 // Choosing that same root again leaves the configuration unchanged.
-                if (folderBrowserDialog.SelectedPath != DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault().FullName)
+                if (folderBrowserDialog.SelectedPath != DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault()?.FullName)
                 {
                     var changeDrive = DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault();
                     CachePath = folderBrowserDialog.SelectedPath;
 
-                    // The old drive's watcher is removed before the store path is replaced. The
+                    // The old drive's watcher (when a drive was checked) is removed before the store path is replaced. The
                     // folder is the label of the first drive that shares the changed drive's type.
-                    ConfigHelper.Instance.RemoveWatcher(new StoragePathModel()
-                    {
-                        Folder = DriveInfoCollections.Where(x => x.DiskType == changeDrive.DiskType).FirstOrDefault().VolumeLabel,
-                        Path = changeDrive.FullName + "Pixiv"
-                    });
+                    if (changeDrive != null)
+                        ConfigHelper.Instance.RemoveWatcher(new StoragePathModel()
+                        {
+                            Folder = DriveInfoCollections.Where(x => x.DiskType == changeDrive.DiskType).FirstOrDefault().VolumeLabel,
+                            Path = changeDrive.FullName + "Pixiv"
+                        });
                     // The store paths are set to a single empty entry first and then to the chosen
                     // folder. Both assignments reach the setter, in this order.
                     ConfigHelper.Instance.LargeStorePaths = new string[] { string.Empty };
@@ -251,7 +252,7 @@ namespace PelneZa.Options.ViewModels
         {
             // The path is wrapped in quotes so that a folder with spaces reaches explorer as one
             // argument.
-            Process.Start("explorer.exe", $"\"{DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault().FullName}\"");
+            Process.Start("explorer.exe", $"\"{DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault()?.FullName}\"");
         }
 
         /// <summary>
@@ -267,7 +268,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowImport3DL()
         {
-            Process.Start("explorer.exe", $"\"{DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault().FullName}\"");
+            Process.Start("explorer.exe", $"\"{DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault()?.FullName}\"");
         }
 
         /// <summary>
@@ -275,7 +276,7 @@ namespace PelneZa.Options.ViewModels
         /// </summary>
         public void ShowExport3DL()
         {
-            Process.Start("explorer.exe", $"\"{DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault().FullName}\"");
+            Process.Start("explorer.exe", $"\"{DriveInfoCollections.Where(w => w.DiskState == 1).FirstOrDefault()?.FullName}\"");
         }
 
         /// <summary>

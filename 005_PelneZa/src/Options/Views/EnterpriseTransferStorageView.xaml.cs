@@ -10,8 +10,13 @@ namespace PelneZa.Options.Views
     {
         public EnterpriseTransferStorageView()
         {
-            // Builds the four buttons, which Caliburn.Micro wires by name to view-model actions.
+            // Builds the buttons, which Caliburn.Micro wires by name to view-model actions.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// A folder button hands the path it sets (its Tag) to the model's folder choice.
+        /// </summary>
+        private void FolderClick(object sender, RoutedEventArgs e) => (DataContext as ViewModels.EnterpriseTransferStorageViewModel)?.ShowFolderBrowserDialog((string)((FrameworkElement)sender).Tag);
     }
 }

@@ -13,5 +13,15 @@ namespace PelneZa.Options.Views
             // Builds the named controls that Caliburn.Micro binds to the view model by name.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// 卸载: runs the model's UnInstallCommand when it can (the command never tells when that changes).
+        /// </summary>
+        private void UnInstallClick(object sender, RoutedEventArgs e)
+        {
+            var command = (DataContext as ViewModels.RightClickMenuSettingsViewModel)?.UnInstallCommand;
+            if (command?.CanExecute(null) == true)
+                command.Execute(null);
+        }
     }
 }
