@@ -16,22 +16,6 @@ namespace Panorama.ViewModels
     internal static class DynamicServices
     {
         /// <summary>
-        /// The categories as code/name/value entries (code and value are the category id).
-        /// </summary>
-        public static IEnumerable<Dictionary<string, string>> GetPanoramaType(AppType appType)
-        {
-            var result = Task.Run(() => Implements.GetAPI().PanoramaClass()).GetAwaiter().GetResult();
-            if (result == null || result.status != 1 || result.data == null)
-                return Enumerable.Empty<Dictionary<string, string>>();
-            return result.data.Select(t => new Dictionary<string, string>
-            {
-                { PanoramaType.CODE, t.Id.ToString() },
-                { PanoramaType.NAME, t.Name },
-                { PanoramaType.VALUE, t.Id.ToString() }
-            }).ToList();
-        }
-
-        /// <summary>
         /// The enterprise members holding the given licence number.
         /// </summary>
         public static IEnumerable<MemberData> GetMemberData(string licenseNo, AppType appType)

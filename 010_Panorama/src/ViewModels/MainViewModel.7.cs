@@ -12,8 +12,8 @@ namespace Panorama.ViewModels
     public partial class MainViewModel : Screen, IApp, IHandle<CompositeViewModel>
     {
         /// <summary>
-        /// Async void override: exceptions from the awaited calls are not caught here, and the
-        /// method returns to the caller at the first await.
+        /// Fills the categories (and, in enterprise mode, the members), then starts loading page 1
+        /// of the list; the returned task ends when the filters are filled.
         /// </summary>
         protected override async Task OnActivateAsync(System.Threading.CancellationToken cancellationToken)
         {
@@ -65,6 +65,7 @@ namespace Panorama.ViewModels
             isLoaded = true;
 
             // Also reached when status is not 1, with the lists left as they were.
+            ResetSelection();
             LoadedData(false);
         }
     }

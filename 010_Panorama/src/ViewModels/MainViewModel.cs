@@ -22,6 +22,8 @@ namespace Panorama.ViewModels
     {
         bool EventEnabled = false;
         int currentPage = 1;
+        // Whether a page after the ones shown remains; false while a page is loading.
+        bool morePages = false;
         bool isInitialized = false;
         #region Properties
 
@@ -166,18 +168,7 @@ namespace Panorama.ViewModels
         /// </summary>
         public async void InitializeData()
         {
-            #region 加载分类记录
-
-            // Categories load only for this app type. Entry 0 is an "uncategorised" entry with an
-            // empty code and value, so an empty string is the category filter it stands for.
-            if (AppType == AppType.Panorama)
-            {
-                PanoramaTypeCollections.Add(new PanoramaType(new Dictionary<string, string>() { { PanoramaType.CODE, string.Empty }, { PanoramaType.NAME, "未分类" }, { PanoramaType.VALUE, string.Empty } }));
-                CoreUtil.ForEachEx(DynamicServices.GetPanoramaType(AppType).Select(c => new PanoramaType(c)), d => { PanoramaTypeCollections.Add(d); });
-                TypeSelected = PanoramaTypeCollections.Take(1).FirstOrDefault();
-            }
-
-            #endregion
+            // The categories are filled once, by activation (OnActivateAsync).
 
             #region 加载成员记录
 
@@ -227,22 +218,23 @@ namespace Panorama.ViewModels
         /// <param name="scroll">是否滚动到列表顶部</param>
         public async void LoadedData(bool scroll = false)
         {
+            // The page asked for: the answer is read against it, not against a later request's.
+            int page = currentPage;
+            morePages = false;
             // An absent member or category is sent as an empty string rather than null.
-            await DynamicServices.GetPanorama(AuthHelper.License.LiceseKey, Keyword, AppType, currentPage, MemberSelected != null ? MemberSelected.LiceseKey : string.Empty, TypeSelected != null ? TypeSelected.Value : string.Empty, (p, t) =>
+            morePages = await DynamicServices.GetPanorama(AuthHelper.License.LiceseKey, Keyword, AppType, page, MemberSelected != null ? MemberSelected.LiceseKey : string.Empty, TypeSelected != null ? TypeSelected.Value : string.Empty, (p, t) =>
             {
                 p.AppDispatcher = AppDispatcher;
                 // Ceiling division into pages of 8: for 17 items, 17/8 = 2 plus one for the
                 // remainder 1, giving 3 pages; an exact 16 gives 2.
                 int partePages = (t / 8 + ((0 == t % 8) ? 0 : 1));
-                // Once currentPage * 8 exceeds the total, the last page is reached or passed, so
-                // any selection on the current list is dropped before the list is rebuilt.
-                if (currentPage * 8 > t)
+                // Page 1 (a new search) drops the selection and the list shown; a later page is
+                // appended to the ones already shown.
+                if (page == 1)
                 {
                     CoreUtil.ForEachEx(PanoramaCollections.Where(c => c.Selected), r => { r.Selected = false; });
+                    PanoramaCollections.Clear();
                 }
-                // The list is cleared for a new search (page 1), or when it is empty or past the
-                // last page; otherwise new items are appended to the ones already shown.
-                if (currentPage == 1 || PanoramaCollections.Count == 0 || currentPage * 8 > t) PanoramaCollections.Clear();
                 CoreUtil.ForEachEx(p.Select(r =>
                 {
                     // Index is the item's place in the list.
@@ -255,7 +247,7 @@ namespace Panorama.ViewModels
                 {
                     PanoramaCollections.Add(m);
                 });
-                currentPage++;
+                currentPage = page + 1;
                 LoadAds();
                 // The scroll only runs when the caller asks for it and assumes panoramaScroller
                 // has been assigned; ResetSelection checks it for null, this line does not.
@@ -264,6 +256,16 @@ namespace Panorama.ViewModels
                 // caller sees whether more remain.
                 return currentPage <= partePages;
             });
+        }
+
+        /// <summary>
+        /// A scroll to the bottom of the list, or a page that leaves it short of the bottom, loads
+        /// the next page while one remains.
+        /// </summary>
+        public void PanoramaScroll(ScrollChangedEventArgs e)
+        {
+            panoramaScroller = e.OriginalSource as ScrollViewer;
+            if (morePages && (e.VerticalChange > 0 || e.ExtentHeightChange > 0) && e.VerticalOffset + e.ViewportHeight >= e.ExtentHeight) LoadedData();
         }
 
         public void TypeSelectedChanged()

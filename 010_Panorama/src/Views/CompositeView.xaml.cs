@@ -16,5 +16,13 @@ namespace Panorama.Views
         {
             InitializeComponent();
         }
+
+        // Files dropped on the list are imported; a row's remove button takes it out.
+        private void RenderDrop(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(DataFormats.FileDrop)) (DataContext as ViewModels.CompositeViewModel)?.DragImportFiles(e);
+        }
+
+        private void RenderRemoveClick(object sender, RoutedEventArgs e) => (DataContext as ViewModels.CompositeViewModel)?.RenderRemove((Models.PanoramaDataImage)((FrameworkElement)sender).DataContext);
     }
 }

@@ -26,5 +26,10 @@ namespace Panorama.Views
         private void KeywordKeyDown(object sender, KeyEventArgs e) => (DataContext as MainViewModel)?.KeywordEnter(e);
 
         private void KeywordTextChanged(object sender, TextChangedEventArgs e) => (DataContext as MainViewModel)?.KeywordChanged(e);
+
+        // Select all ticks the listed panoramas (1) or clears them (0).
+        private void AllSelectedClick(object sender, RoutedEventArgs e) => (DataContext as MainViewModel)?.AllSelected(((CheckBox)sender).IsChecked == true ? 1 : 0);
+
+        private void PanoramaScrollChanged(object sender, ScrollChangedEventArgs e) => (DataContext as MainViewModel)?.PanoramaScroll(e);
     }
 }
