@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 
 namespace OnlineManagement
 {
@@ -11,5 +13,10 @@ namespace OnlineManagement
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// A tab chosen opens its list; its Tag is the DataType of the tab.
+        /// </summary>
+        private void TabChosen(object sender, MouseButtonEventArgs e) => (DataContext as MainViewModel)?.Activate(int.Parse((string)((FrameworkElement)sender).Tag));
     }
 }

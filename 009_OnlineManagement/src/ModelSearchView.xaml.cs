@@ -40,6 +40,31 @@ namespace OnlineManagement
             });
         }
 
+        /// <summary>
+        /// Enter searches the tab's list for the text.
+        /// </summary>
+        private void SearchBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key != Key.Enter)
+                return;
+            popup.IsOpen = false;
+            (DataContext as ModelSearchViewModel)?.Search?.Invoke();
+        }
+
+        /// <summary>
+        /// A suggestion picked becomes the text and is searched.
+        /// </summary>
+        private void Suggestion_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            var list = (ListBox)sender;
+            if (!(list.SelectedItem is string text) || !(DataContext is ModelSearchViewModel viewModel))
+                return;
+            list.UnselectAll();
+            popup.IsOpen = false;
+            viewModel.StrSearch = text;
+            viewModel.Search?.Invoke();
+        }
+
         private void search_MouseLeave(object sender, MouseEventArgs e)
         {
             if (popup.IsOpen)

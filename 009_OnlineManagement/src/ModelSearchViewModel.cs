@@ -68,5 +68,10 @@ namespace OnlineManagement
         /// Clears the tab's filter popups; set by the tab (NewOnlineResViewModel).
         /// </summary>
         public System.Action ClearFilters { get; set; }
+
+        /// <summary>
+        /// Searches the tab's list for StrSearch; set by the tab.
+        /// </summary>
+        public System.Action Search { get; set; }
     }
 }

@@ -20,7 +20,10 @@ namespace OnlineManagement
         /// </summary>
         private void Setting_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            Console.WriteLine("Online resource settings");
+            (DataContext as NewOnlineResViewModel)?.ShowSetting();
         }
+
+        // Either view mode chosen switches the list to it.
+        private void ViewModeClick(object sender, RoutedEventArgs e) => (DataContext as NewOnlineResViewModel)?.UpdateView();
     }
 }

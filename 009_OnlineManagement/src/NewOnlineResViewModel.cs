@@ -56,6 +56,7 @@ namespace OnlineManagement
 				LightTypeVM = new LightTypeViewModel ( DataType, this );
 			}
 			ModelSearchVM . ClearFilters = ClearFilters;
+			ModelSearchVM . Search = SearchText;
 			// A category chosen in the class tree popup (its SelectItem2) filters the panel.
 			ClassVM . PropertyChanged += ( s, e ) =>
 			{
@@ -83,6 +84,17 @@ namespace OnlineManagement
 			AtmosphereVM ? . ClearSelect ( );
 			SpaceVM ? . ClearSelect ( );
 			LightTypeVM ? . ClearSelect ( );
+		}
+		/// <summary>
+		/// The search box's text (Enter, or a suggestion picked) searches the list, as a text
+		/// search handed in by the shell does.
+		/// </summary>
+		private async void SearchText ( )
+		{
+			ModelSearchVM . ShowImage = false;
+			ModelSearchVM . VisImageSearch = false;
+			ImagePanelVm . SearchCondition . keyword = ModelSearchVM . StrSearch;
+			await ImagePanelVm . SearchAsync ( null );
 		}
 		/// <summary>
 		/// The first entry of the tree ("所有", ClassId 0) clears the category filter.
