@@ -82,7 +82,7 @@ namespace OnlineManagement
 
         /// <summary>
         /// The search the side menu opened the module with becomes the one it shows. A tab that is
-        /// already open takes the new keyword and searches again, as "图片搜索结果" does; a new
+        /// already open takes the new keyword (and the list it is given, if any) and searches again, as "图片搜索结果" does; a new
         /// tab is built from this search and loads it itself.
         /// </summary>
         async void SideMenuRefresh(SearchResInfo searchInfo)
@@ -99,6 +99,7 @@ namespace OnlineManagement
             tp.Item1.ModelSearchVM.VisImageSearch = false;
             tp.Item1.ModelSearchVM.StrSearch = searchInfo.keyword;
             tp.Item1.ImagePanelVm.SearchCondition.keyword = searchInfo.keyword;
+            tp.Item1.ImagePanelVm.SearchCondition.Ress = searchInfo.Ress;
             await tp.Item1.ImagePanelVm.SearchAsync(null);
         }
 

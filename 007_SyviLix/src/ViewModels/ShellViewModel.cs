@@ -159,6 +159,9 @@ namespace SyviLix.ViewModels
                 var online = new[] { AppType.OnlineModel, AppType.OnlineSU, AppType.OnlineMt, AppType.OnlineImg, AppType.OnlineLight2, AppType.OnlineLight };
                 var match = Items.OfType<IApp>().FirstOrDefault(s => online.Contains(s.AppType) && (info.res_type == DataType.All || DataTypeOf(s.AppType) == info.res_type));
                 section = match == null ? null : ShowSection(match.AppType);
+                // A search over all types is handed on as one of that section's type.
+                if (match != null && info.res_type == DataType.All)
+                    info.res_type = DataTypeOf(match.AppType);
             }
             if (section is ScreenEx screen && info != null)
                 RefreshWhenLoaded(screen, info);

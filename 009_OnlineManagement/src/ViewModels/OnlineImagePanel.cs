@@ -17,6 +17,14 @@ namespace OnlineManagement.ViewModels
 
         public override async Task<ResLstDto> GetPageLst()
         {
+            // A given list (a picture search's matches) is shown once; the next search asks the server.
+            var given = this.SearchCondition.Ress;
+            this.SearchCondition.Ress = null;
+            if (given != null)
+            {
+                return given;
+            }
+
             // Order matters: the keyword branch must run before the plain loaded branch, since
             // both test IsHaveLoad.
             if (this.SearchCondition.IsLocalFile && !string.IsNullOrEmpty(this.SearchCondition.keyword))

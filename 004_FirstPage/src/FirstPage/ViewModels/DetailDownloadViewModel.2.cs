@@ -178,6 +178,8 @@ namespace FirstPage.ViewModels
             // The dialog and the bound tag list belong to the UI thread.
             Execute.OnUIThread(() =>
             {
+                // The dialog's removals edit this list of the detail's tags.
+                TagLst = new ObservableCollection<string>(OnlineResDetailInfo.Tags ?? new List<string>());
                 TagControlViewModel tagControlViewModel = new TagControlViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.Tags,OnlineResDetailInfo.Owner)
                 {
                     DetailPageView = this

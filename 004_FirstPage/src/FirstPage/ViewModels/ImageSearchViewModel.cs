@@ -525,17 +525,20 @@ namespace FirstPage.ViewModels
                 SauceNaoIqdb.SearchRes(string.Join(",", webResult.data.list.Select(_ => _.LLID)), restype, 4);
             }
 
-            var realResult = new Result<MainShowMenuControlInfo>("ResConcreteMainMenuViewModel", new MainShowMenuControlInfo()
+            var realResult = new Result<MainShowMenuControlInfo>("ShowMenuControl", new MainShowMenuControlInfo()
             {
-                ShowType = HomeMenuType.Online,
+                ShowType = HomeMenuType.SpecifyOnlineResShow,
+                IsSpecify = true,
+                ClassId = DataType.All,
+                ResLst = webResult.data,
                 DataType = restype,
                 Data = webResult.data,
                 IsSucceed = true,
                 OtherValue = SearchPicturePath
             });
 
-            // The result goes out as a message and the main menu screen picks it up by the name
-            // "ResConcreteMainMenuViewModel"; the path rides along in OtherValue.
+            // The matches go out as a given list: the home page (MainViewModel.HandleAsync,
+            // OpenOnlineRes) hands them to an online section, whose list shows them.
             await IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(realResult);
 
             IsShowProgressBar = false;
@@ -549,13 +552,15 @@ namespace FirstPage.ViewModels
         {
             var showMenuControlInfo = new MainShowMenuControlInfo()
             {
-                ShowType = HomeMenuType.Local,
+                ShowType = HomeMenuType.SpecifyOnlineResShow,
+                IsSpecify = true,
+                ClassId = DataType.All,
                 DataType = resType,
                 IsSucceed = true,
                 OtherValue = SearchPicturePath
             };
 
-            var realResult = new Result<MainShowMenuControlInfo>("ResConcreteMainMenuViewModel", showMenuControlInfo);
+            var realResult = new Result<MainShowMenuControlInfo>("ShowMenuControl", showMenuControlInfo);
 
             await IoC.Get<IEventAggregator>().PublishOnUIThreadAsync(realResult);
 

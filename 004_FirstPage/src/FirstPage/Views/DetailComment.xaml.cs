@@ -1,3 +1,4 @@
+using FirstPage.Model;
 using FirstPage.ViewModels;
 using PelneZa.Controls;
 using System.Collections.Generic;
@@ -48,6 +49,32 @@ namespace FirstPage.Views
         {
             (DataContext as DetailCommentViewModel)?.Comment(new SendContentEventArgs { TextContent = commentText.Text, Images = new List<string>() });
             commentText.Clear();
+        }
+
+        /// <summary>
+        /// Likes the comment (or reply) of the clicked button, or takes the like back.
+        /// </summary>
+        private void Like_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DetailCommentViewModel)?.DetailCommentLike((sender as FrameworkElement)?.DataContext as CommentInfo);
+        }
+
+        /// <summary>
+        /// Loads the next page of the comment's replies.
+        /// </summary>
+        private void AllReply_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as DetailCommentViewModel)?.ShowAllReply((sender as FrameworkElement)?.DataContext as CommentInfo);
+        }
+
+        /// <summary>
+        /// Sends the reply box's text (no pictures) as a reply to its comment.
+        /// </summary>
+        private void Reply_Click(object sender, RoutedEventArgs e)
+        {
+            var box = (TextBox)((FrameworkElement)sender).Tag;
+            ((sender as FrameworkElement)?.DataContext as CommentInfo)?.ReplyComment(new SendContentEventArgs { TextContent = box.Text, Images = new List<string>() });
+            box.Clear();
         }
     }
 }

@@ -248,6 +248,13 @@ namespace FirstPage.ViewModels.Start
             // The download panel's recharge buttons ask for their tab under this name.
             GlobalInfo.Service.Register(new Service(FirstPage.Model.AppEvent.RechargeTabSwitch.ToString(), new Action<object>(ShowRecharge)));
             GlobalInfo.Service.Register(new Service("ShowCustomerServiceProducts", new Action(ShowCustomerServicProducts)));
+            // 006's picture search (isOnline, type, picture path, isHome) opens this page's picture search.
+            GlobalInfo.Service.Register(new Service("SearchInternetImg", new Func<object, Result>(p =>
+            {
+                var a = (List<object>)p;
+                Searcher.ShowImageSearch((bool)a[3], (DataType)a[1], (string)a[2], (bool)a[0], !(bool)a[0]);
+                return new Result(true, null, null);
+            })));
             GlobalInfo.Context.AddLoginedEventHandler(RefreshEnterpriseSettled);
             GlobalInfo.Context.AddSoftwareModeEventHandler(RefreshEnterpriseSettled);
             Navigation = new NavigationViewModel();

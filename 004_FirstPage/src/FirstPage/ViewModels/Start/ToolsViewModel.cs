@@ -239,7 +239,11 @@ namespace FirstPage.ViewModels.Start
         public async void ToolsPages()
         {
             if (await AppPublic.UserService.CheckLoginAsync())
-                GlobalInfo.Service.Invoke("AddSpreadUserNewRecharge", new object[] { AppType.Tools });
+            {
+                // Only a client that hosts this service answers the button.
+                if (GlobalInfo.Service.IsExist("AddSpreadUserNewRecharge"))
+                    GlobalInfo.Service.Invoke("AddSpreadUserNewRecharge", new object[] { AppType.Tools });
+            }
             else
                 AppPublic.UserService.ShowTips("申请登录", null);
         }

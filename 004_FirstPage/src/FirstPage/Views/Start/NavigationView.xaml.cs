@@ -12,5 +12,13 @@ namespace FirstPage.Views.Start
             // Creates the controls declared in the XAML, including CollapsedCheck.
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The navigation's 收徒 entry.
+        /// </summary>
+        private void Apprentice_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (DataContext as FirstPage.ViewModels.Start.NavigationViewModel)?.Navigation("收徒");
+        }
     }
 }
