@@ -82,8 +82,8 @@ namespace OnlineManagement
 
         /// <summary>
         /// The search the side menu opened the module with becomes the one it shows. A tab that is
-        /// already open takes the new keyword (and the list it is given, if any) and searches again, as "图片搜索结果" does; a new
-        /// tab is built from this search and loads it itself.
+        /// already open shows a list it is given, else takes the new keyword and searches again, as
+        /// "图片搜索结果" does; a new tab is built from this search and loads it itself.
         /// </summary>
         async void SideMenuRefresh(SearchResInfo searchInfo)
         {
@@ -93,13 +93,20 @@ namespace OnlineManagement
             {
                 return;
             }
+            // A given list (a picture search's matches) is shown as it is: clearing the filters
+            // would search again (the style filter does) and replace it.
+            if (searchInfo.Ress != null)
+            {
+                tp.Item1.ImagePanelVm.SearchCondition.Ress = searchInfo.Ress;
+                await tp.Item1.ImagePanelVm.SearchAsync(null);
+                return;
+            }
             tp.Item1.ModelSearchVM.ClearFilterInfo();
             tp.Item1.ModelSearchVM.SearchPicturePath = string.Empty;
             tp.Item1.ModelSearchVM.ShowImage = false;
             tp.Item1.ModelSearchVM.VisImageSearch = false;
             tp.Item1.ModelSearchVM.StrSearch = searchInfo.keyword;
             tp.Item1.ImagePanelVm.SearchCondition.keyword = searchInfo.keyword;
-            tp.Item1.ImagePanelVm.SearchCondition.Ress = searchInfo.Ress;
             await tp.Item1.ImagePanelVm.SearchAsync(null);
         }
 

@@ -83,6 +83,22 @@ namespace OnlineManagement.Tests
         }
 
         [Fact]
+        public async Task APictureSearchsMatchesHandedToAnOpenTabAreWhatItShows()
+        {
+            var main = new MainViewModel(new SearchResInfo(DataType.Model));
+            var tab = main.GetResVM(new SearchResInfo(DataType.Model)).Item1;
+            server.Reply = "{\"status\":1,\"data\":{\"page\":1,\"pageSize\":20,\"total\":1,\"list\":[{\"ll_id\":9}]}}";
+            var matches = new ResLstDto { list = new System.Collections.Generic.List<ResDto> { new ResDto { LLID = 21 }, new ResDto { LLID = 22 } } };
+
+            // As the home page hands on the picture search's matches (OpenOnlineRes, IsSpecify).
+            main.ActivateViewRefreshData(new SearchResInfo(DataType.Model, 0, "", matches));
+            for (int i = 0; i < 250 && tab.ImagePanelVm.ResList.Count == 0; i++)
+                await Task.Delay(20);
+
+            Assert.Equal(new[] { 21, 22 }, tab.ImagePanelVm.ResList.Select(r => r.LLID));
+        }
+
+        [Fact]
         public async Task AHomePageSearchIntoAnOpenTabSearchesThatTab()
         {
             var main = new MainViewModel(new SearchResInfo(DataType.Material));
