@@ -76,6 +76,17 @@ namespace OnlineManagement.ViewModels
             return searchResDto;
         }
 
+        /// <summary>
+        /// A list handed to the tab before its view first loads (a picture search's matches) stays.
+        /// </summary>
+        public override void LoadData()
+        {
+            if (this.ResList.Count == 0)
+            {
+                base.LoadData();
+            }
+        }
+
         private async Task<string> GetLoadedResIds()
         {
             // While logged in and the download list is not yet finished, ids come from the local
