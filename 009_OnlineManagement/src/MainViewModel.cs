@@ -82,8 +82,8 @@ namespace OnlineManagement
 
         /// <summary>
         /// The search the side menu opened the module with becomes the one it shows. A tab that is
-        /// already open takes the new keyword and searches again, as "图片搜索结果" does; a new
-        /// tab is built from this search and loads it itself.
+        /// already open shows a list it is given, else takes the new keyword and searches again, as
+        /// "图片搜索结果" does; a new tab is built from this search and loads it itself.
         /// </summary>
         async void SideMenuRefresh(SearchResInfo searchInfo)
         {
@@ -91,6 +91,14 @@ namespace OnlineManagement
             var tp = this.GetResVM(searchInfo);
             if (tp == null || tp.Item2)
             {
+                return;
+            }
+            // A given list (a picture search's matches) is shown as it is: clearing the filters
+            // would search again (the style filter does) and replace it.
+            if (searchInfo.Ress != null)
+            {
+                tp.Item1.ImagePanelVm.SearchCondition.Ress = searchInfo.Ress;
+                await tp.Item1.ImagePanelVm.SearchAsync(null);
                 return;
             }
             tp.Item1.ModelSearchVM.ClearFilterInfo();

@@ -17,6 +17,14 @@ namespace OnlineManagement.ViewModels
 
         public override async Task<ResLstDto> GetPageLst()
         {
+            // A given list (a picture search's matches) is shown once; the next search asks the server.
+            var given = this.SearchCondition.Ress;
+            this.SearchCondition.Ress = null;
+            if (given != null)
+            {
+                return given;
+            }
+
             // Order matters: the keyword branch must run before the plain loaded branch, since
             // both test IsHaveLoad.
             if (this.SearchCondition.IsLocalFile && !string.IsNullOrEmpty(this.SearchCondition.keyword))
@@ -66,6 +74,17 @@ namespace OnlineManagement.ViewModels
                 PelneZa.OnlineHelper.InitOper.ResOper.AddBrowseRecord(string.Join(",", searchResDto.Lst.Select(m => m.LLID)), this.SearchCondition.res_type.ToString(), 3);
             }
             return searchResDto;
+        }
+
+        /// <summary>
+        /// A list handed to the tab before its view first loads (a picture search's matches) stays.
+        /// </summary>
+        public override void LoadData()
+        {
+            if (this.ResList.Count == 0)
+            {
+                base.LoadData();
+            }
         }
 
         private async Task<string> GetLoadedResIds()
