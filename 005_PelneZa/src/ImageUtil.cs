@@ -46,7 +46,12 @@ namespace PelneZa
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetMaxSuFileThumbnail(string filePath)
         {
-            return null;
+            // A .max file's own thumbnail, written as a jpg among the temporary files; none for other files.
+            if (!".max".Equals(System.IO.Path.GetExtension(filePath), System.StringComparison.OrdinalIgnoreCase))
+                return null;
+            string thumbnailPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".jpg");
+            return DependNetLib.MaxAnalyze.GetMaxFileThumbnail(filePath, thumbnailPath) is BitmapSource thumbnail
+                && SaveBitmapSourceToFile(thumbnail, thumbnailPath, true) ? thumbnailPath : null;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -70,7 +75,20 @@ namespace PelneZa
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool SaveBitmapSourceToFile(BitmapSource bitmapSource, string filePath, bool isJpg)
         {
-            return true;
+            try
+            {
+                BitmapEncoder encoder = isJpg ? new JpegBitmapEncoder() : (BitmapEncoder)new PngBitmapEncoder();
+                encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(filePath)));
+                using (var stream = System.IO.File.Create(filePath))
+                    encoder.Save(stream);
+                return true;
+            }
+            catch (System.Exception e)
+            {
+                LogUtil.Error(e);
+                return false;
+            }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

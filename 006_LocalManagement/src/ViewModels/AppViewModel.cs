@@ -318,6 +318,8 @@ namespace LocalManagement.ViewModels
             _ctorFlag = isMainApp;
         }
 
+        /// <summary>
+        /// 获取设置中保存的图片项高度，最小为200
         /// </summary>
         /// <returns></returns>
         private int GetItemHeight()
@@ -359,8 +361,6 @@ namespace LocalManagement.ViewModels
                 FullSearchToPush();
 
                 // Data is refreshed on first load and again on close only when _ctorFlag is false.
-                // The field is never assigned in this file, so it keeps its default unless another
-                // part of the class sets it.
                 if (!CtorFlag)
                 {
                     // RefreshData runs on a pool thread and moves the reload onto the UI thread
