@@ -53,7 +53,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 else
                 {
                     var rendererType = GlobalCache.GetRendererTypeList(DataType, true)
-                        .FirstOrDefault(it => it.SimpleName == ((RendererTypeInfo)info.Data).SimpleName);
+                        .FirstOrDefault(it => it.Id == info.Id);
                     // A renderer type missing from the cache ends the action silently, without a
                     // message.
                     if (rendererType == null) return;

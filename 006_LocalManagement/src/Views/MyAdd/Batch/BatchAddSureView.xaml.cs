@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using LocalManagement.ViewModels.MyAdd.Single;
 
 namespace LocalManagement.Views.MyAdd.Batch
 {
@@ -13,6 +15,14 @@ namespace LocalManagement.Views.MyAdd.Batch
         public BatchAddSureView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 复制贴图方式：所选项的 Tag（0/1/2）交给 CopyMapsAgents
+        /// </summary>
+        private void CopyMaps_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as TextViewModel)?.CopyMapsAgents(((FrameworkElement)sender).Tag);
         }
     }
 }

@@ -19,6 +19,14 @@ namespace LocalManagement.Views.MyAdd.Single
         }
 
         /// <summary>
+        /// 复制贴图方式：所选项的 Tag（0/1/2）交给 CopyMapsAgents
+        /// </summary>
+        private void CopyMaps_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as TextViewModel)?.CopyMapsAgents(((FrameworkElement)sender).Tag);
+        }
+
+        /// <summary>
         /// Moves the strip one item width per selection change; the direction depends only on which
         /// half of the parent holds the item.
         /// </summary>
