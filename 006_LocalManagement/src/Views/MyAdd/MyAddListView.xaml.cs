@@ -122,6 +122,57 @@ namespace LocalManagement.Views.MyAdd
             (DataContext as MyAddListViewModel)?.Drop(sender, e);
         }
 
+        private MyAddListViewModel Model => DataContext as MyAddListViewModel;
+
+        /// <summary>
+        ///     所点按钮所在的列表项
+        /// </summary>
+        private static ThingInfo ItemOf(object sender) => (sender as FrameworkElement)?.DataContext as ThingInfo;
+
+        private void DownloadRes_Click(object sender, RoutedEventArgs e) => Model?.DownloadRes(ItemOf(sender));
+
+        private void LikeRes_Click(object sender, RoutedEventArgs e) => Model?.LikeRes(ItemOf(sender));
+
+        private void CompareRes_Click(object sender, RoutedEventArgs e) => Model?.CompareRes(ItemOf(sender));
+
+        private void CollectRes_Click(object sender, RoutedEventArgs e) => Model?.CollectRes(ItemOf(sender));
+
+        private void DownloadAgain_Click(object sender, RoutedEventArgs e) => Model?.DownloadAgain(ItemOf(sender));
+
+        private void ToWebsiteDownload_Click(object sender, RoutedEventArgs e) => Model?.ToWebsiteDownload(ItemOf(sender));
+
+        private void LaterProcess_Click(object sender, RoutedEventArgs e) => Model?.LaterProcess(ItemOf(sender));
+
+        /// <summary>
+        ///     置顶/取消置顶
+        /// </summary>
+        private void SetTop_Click(object sender, RoutedEventArgs e)
+        {
+            var thingInfo = ItemOf(sender);
+            if (thingInfo.IsSetTop)
+                Model?.CancelSetTopRes(thingInfo);
+            else
+                Model?.SetTopRes(thingInfo);
+        }
+
+        /// <summary>
+        ///     按下封面：记下拖出的起点
+        /// </summary>
+        private void Cover_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            ResDragDropUtil.OnMouseDownImage(sender, ItemOf(sender));
+        }
+
+        /// <summary>
+        ///     按住拖动封面：拖出到 3ds Max（本地资源带其文件，在线资源带其资源信息）
+        /// </summary>
+        private void Cover_OnMouseMove(object sender, MouseEventArgs e)
+        {
+            var thingInfo = ItemOf(sender);
+            if (e.LeftButton == MouseButtonState.Pressed && thingInfo != null)
+                ResDragDropUtil.QueryContinueDrag(thingInfo.IsOnline ? thingInfo.GetCommonResInfo() : thingInfo);
+        }
+
         /// <summary>
         ///     列表滚动事件
         /// </summary>
