@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using LocalManagement.Models;
+using LocalManagement.ViewModels.MyAdd;
 
 namespace LocalManagement.Views.MyAdd
 {
@@ -10,6 +12,27 @@ namespace LocalManagement.Views.MyAdd
         {
             InitializeComponent();
         }
+
+        private DetailViewModel Model => DataContext as DetailViewModel;
+
+        /// <summary>
+        /// 点击图片：看大图（双击切换窗口大小）
+        /// </summary>
+        private void ImageControl_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e) => Model?.OnMouseDownImage(sender, e);
+
+        private void DeleteResTag_Click(object sender, RoutedEventArgs e) => Model?.DeleteResTag((TagNode)((FrameworkElement)sender).DataContext);
+
+        /// <summary>
+        /// 双击文件：打开它
+        /// </summary>
+        private void FileItems_OnMouseDoubleClick(object sender, MouseButtonEventArgs e) => Model?.ExecuteFile();
+
+        /// <summary>
+        /// 右键文件：文件菜单
+        /// </summary>
+        private void FileItems_OnMouseRightButtonUp(object sender, MouseButtonEventArgs e) => Model?.ShowFileListRightMenu();
+
+        private void OpenMaxWithModel_Click(object sender, RoutedEventArgs e) => Model?.OpenMaxWithModel((CommonModel)((FrameworkElement)sender).DataContext);
 
         #region 触显标签编辑器
         /// <summary>
