@@ -1,5 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
+using LocalManagement.Models;
+using LocalManagement.Utils.DragDropUtils.BehaviorUtils;
+using LocalManagement.Utils.DragDropUtils.DropUtils;
+using LocalManagement.ViewModels.MyAdd;
 
 namespace LocalManagement.Views.MyAdd
 {
@@ -11,6 +16,35 @@ namespace LocalManagement.Views.MyAdd
         public LocalClassifyView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 分类树的拖放（每次加载挂上，卸载时行为自行清理）：落点节点和插入位置写回模型，落下时交给 CompleteDropCommand
+        /// </summary>
+        private void ClassifyTree_OnLoaded(object sender, RoutedEventArgs e)
+        {
+            if (!(DataContext is LocalClassifyViewModel vm))
+                return;
+            var behavior = new CategorysTreeViewDragDropBehavior
+            {
+                UseCustomDragSource = true,
+                IsItemInserter = true,
+                TargetItemsControl = ClassifyTree,
+                DropTargetAdvisor = new DropTargetAdvisor { CompleteDrop = vm.CompleteDropCommand },
+            };
+            BindingOperations.SetBinding(behavior, CategorysTreeViewDragDropBehavior.DropTargetItemDataContextProperty,
+                new Binding(nameof(vm.DropTarget)) { Source = vm, Mode = BindingMode.OneWayToSource });
+            BindingOperations.SetBinding(behavior, CategorysTreeViewDragDropBehavior.InsertPositionProperty,
+                new Binding(nameof(vm.TargetInsertPosition)) { Source = vm, Mode = BindingMode.OneWayToSource });
+            behavior.Attach(ClassifyTree);
+        }
+
+        /// <summary>
+        /// 节点的直属资源
+        /// </summary>
+        private void OpenClassifyNotDistribute_Click(object sender, RoutedEventArgs e)
+        {
+            (DataContext as LocalClassifyViewModel)?.OpenClassifyNotDistribute((TreeNode)((FrameworkElement)sender).DataContext);
         }
         /// <summary>
         /// 是否需要滚动到最左侧

@@ -22,6 +22,14 @@ namespace LocalManagement.Utils.DragDropUtils.TreeUtils
         private CategoryTreeViewItemDragDropBehavior _behaviorTypo;
 
         /// <summary>
+        /// Each node, once loaded, becomes a drag source (its behavior is made in EnsureBindings).
+        /// </summary>
+        public CategoryTreeViewItem()
+        {
+            Loaded += OnLoaded;
+        }
+
+        /// <summary>
         /// The adorner layer the drop-insertion adorner of this item is drawn on.
         /// </summary>
         public System.Windows.Documents.AdornerLayer AssociatedObject => System.Windows.Documents.AdornerLayer.GetAdornerLayer(this);
