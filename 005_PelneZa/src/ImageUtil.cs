@@ -79,7 +79,6 @@ namespace PelneZa
             {
                 BitmapEncoder encoder = isJpg ? new JpegBitmapEncoder() : (BitmapEncoder)new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
-                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(filePath)));
                 using (var stream = System.IO.File.Create(filePath))
                     encoder.Save(stream);
                 return true;

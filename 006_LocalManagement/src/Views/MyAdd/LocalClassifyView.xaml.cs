@@ -18,13 +18,16 @@ namespace LocalManagement.Views.MyAdd
             InitializeComponent();
         }
 
+        private bool _isTreeDropAttached;
+
         /// <summary>
-        /// 分类树的拖放（每次加载挂上，卸载时行为自行清理）：落点节点和插入位置写回模型，落下时交给 CompleteDropCommand
+        /// 分类树的拖放（首次加载挂上一次：卸载不解除其事件，再挂会让一次落下执行两遍）：落点节点和插入位置写回模型，落下时交给 CompleteDropCommand
         /// </summary>
         private void ClassifyTree_OnLoaded(object sender, RoutedEventArgs e)
         {
-            if (!(DataContext is LocalClassifyViewModel vm))
+            if (_isTreeDropAttached || !(DataContext is LocalClassifyViewModel vm))
                 return;
+            _isTreeDropAttached = true;
             var behavior = new CategorysTreeViewDragDropBehavior
             {
                 UseCustomDragSource = true,
