@@ -138,7 +138,9 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public void InitData()
         {
-            // Precondition: TaskInfo and NodeTaskLst are set, since this line does not check them.
+            // A task listed before it has nodes (no RenderTasks) has nothing to show.
+            if (this.TaskInfo.TaskInfo.NodeTaskLst == null)
+                return;
             // TaskNodes is rebuilt on every call, from type 1 nodes only.
             this.TaskInfo.TaskInfo.TaskNodes = new ObservableCollection<NodeTaskInfo>(this.TaskInfo.TaskInfo.NodeTaskLst.Where(o => o.NodeTaskType == 1).ToList());
 
