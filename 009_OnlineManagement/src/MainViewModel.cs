@@ -101,6 +101,12 @@ namespace OnlineManagement
                 await tp.Item1.ImagePanelVm.SearchAsync(null);
                 return;
             }
+            // An in-site picture search (its picture in ImgUrl) is the local search result.
+            if (searchInfo.ImgUrl != null)
+            {
+                await HandleAsync(new Result<object>("本地搜索结果", searchInfo), CancellationToken.None);
+                return;
+            }
             tp.Item1.ModelSearchVM.ClearFilterInfo();
             tp.Item1.ModelSearchVM.SearchPicturePath = string.Empty;
             tp.Item1.ModelSearchVM.ShowImage = false;

@@ -557,6 +557,7 @@ namespace FirstPage.ViewModels
                 ClassId = DataType.All,
                 DataType = resType,
                 IsSucceed = true,
+                ImageUrl = SearchPicturePath,
                 OtherValue = SearchPicturePath
             };
 

@@ -340,6 +340,7 @@ namespace FirstPage.ViewModels.Start
             {
                 SearchResInfo info = new SearchResInfo(menuInfo.ClassId, 0, menuInfo.Keyword, menuInfo.ResLst);
                 info.ResourceName = menuInfo.ResourceName;
+                info.ImgUrl = menuInfo.ImageUrl;
                 GlobalInfo.Service.Invoke("ShowUserInfoSelect", appType, info);
             }
             else if (menuInfo.IsSearch)
