@@ -265,21 +265,21 @@ namespace Panorama.ViewModels
         public void PanoramaScroll(ScrollChangedEventArgs e)
         {
             panoramaScroller = e.OriginalSource as ScrollViewer;
-            if (morePages && (e.VerticalChange > 0 || e.ExtentHeightChange > 0) && e.VerticalOffset + e.ViewportHeight >= e.ExtentHeight) LoadedData();
+            if (morePages && e.VerticalOffset + e.ViewportHeight >= e.ExtentHeight) LoadedData();
         }
 
         public void TypeSelectedChanged()
         {
-            // These handlers do nothing until EventEnabled is true, so setting the selections
-            // during initialisation triggers no reload.
-            if (!EventEnabled) return;
+            // These handlers do nothing until EventEnabled is true, nor while activation fills the
+            // lists (isLoaded false), so setting the selections there triggers no reload.
+            if (!EventEnabled || !isLoaded) return;
             ResetSelection();
             LoadedData();
         }
 
         public void MemberSelectedChanged()
         {
-            if (!EventEnabled) return;
+            if (!EventEnabled || !isLoaded) return;
             ResetSelection();
             LoadedData();
         }
