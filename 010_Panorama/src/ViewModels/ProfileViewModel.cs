@@ -49,9 +49,9 @@ namespace Panorama.ViewModels
             }
         }
 
-        private List<HistoryImg> _qrcodeCollections;
+        private List<HistoryImg> _qrcodeCollections = new List<HistoryImg>();
 
-        private List<HistoryImg> _logoCollections;
+        private List<HistoryImg> _logoCollections = new List<HistoryImg>();
 
         private HistoryImg _selectedQRCodeImage;
 
@@ -192,7 +192,7 @@ namespace Panorama.ViewModels
                 this.QRCodeImage = new HistoryImg() { url = data.qrcode, id = 0 };
                 this.LogoImage = new HistoryImg() { url = data.logo, id = 0 };
                 // History lists are fetched only after the profile loads. Until this completes,
-                // _qrcodeCollections and _logoCollections stay null.
+                // _qrcodeCollections and _logoCollections stay empty.
                 SelectHistoryImage();
             }
         }
