@@ -40,8 +40,15 @@ namespace PelneZa
 
         public async Task<T> GetAsync<T>(string apiPath, object urlParam, bool encrypted = true)
         {
-            var text = await Http.GetStringAsync(GetUrl(apiPath, urlParam)).ConfigureAwait(false);
-            return Convert<T>(text);
+            try
+            {
+                var text = await Http.GetStringAsync(GetUrl(apiPath, urlParam)).ConfigureAwait(false);
+                return Convert<T>(text);
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return default;
+            }
         }
 
         public T Get<T>(string apiPath, object urlParam, bool encrypted) => GetAsync<T>(apiPath, urlParam, encrypted).GetAwaiter().GetResult();
@@ -51,20 +58,27 @@ namespace PelneZa
         /// </summary>
         public async Task<T> GetAsync<T>(string apiPath, object urlParam, System.Net.CookieContainer cookies)
         {
-            var uri = new Uri(GetUrl(apiPath, urlParam));
-            using (var request = new HttpRequestMessage(HttpMethod.Get, uri))
+            try
             {
-                var header = cookies.GetCookieHeader(uri);
-                if (header.Length > 0)
-                    request.Headers.Add("Cookie", header);
-                using (var response = await Http.SendAsync(request).ConfigureAwait(false))
+                var uri = new Uri(GetUrl(apiPath, urlParam));
+                using (var request = new HttpRequestMessage(HttpMethod.Get, uri))
                 {
-                    response.EnsureSuccessStatusCode();
-                    if (response.Headers.TryGetValues("Set-Cookie", out var setCookies))
-                        foreach (var setCookie in setCookies)
-                            cookies.SetCookies(uri, setCookie);
-                    return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                    var header = cookies.GetCookieHeader(uri);
+                    if (header.Length > 0)
+                        request.Headers.Add("Cookie", header);
+                    using (var response = await Http.SendAsync(request).ConfigureAwait(false))
+                    {
+                        response.EnsureSuccessStatusCode();
+                        if (response.Headers.TryGetValues("Set-Cookie", out var setCookies))
+                            foreach (var setCookie in setCookies)
+                                cookies.SetCookies(uri, setCookie);
+                        return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                    }
                 }
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return default;
             }
         }
 
@@ -83,10 +97,17 @@ namespace PelneZa
         /// </summary>
         public async Task<T> PostJsonAsync<T>(string apiPath, object body)
         {
-            using (var content = new StringContent(JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json"))
-            using (var response = await Http.PostAsync(ResolveUrl(apiPath), content).ConfigureAwait(false))
+            try
             {
-                return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                using (var content = new StringContent(JsonConvert.SerializeObject(body), System.Text.Encoding.UTF8, "application/json"))
+                using (var response = await Http.PostAsync(ResolveUrl(apiPath), content).ConfigureAwait(false))
+                {
+                    return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                }
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return default;
             }
         }
 
@@ -95,20 +116,27 @@ namespace PelneZa
         /// </summary>
         public async Task<T> PostFilesAsync<T>(string apiPath, IDictionary<string, object> formFields, IDictionary<string, List<string>> fileFields)
         {
-            using (var content = new MultipartFormDataContent())
+            try
             {
-                if (formFields != null)
-                    foreach (var field in formFields)
-                        if (field.Value != null)
-                            content.Add(new StringContent(ValueText(field.Value)), field.Key);
-                if (fileFields != null)
-                    foreach (var field in fileFields)
-                        foreach (var path in field.Value ?? new List<string>())
-                            content.Add(new ByteArrayContent(System.IO.File.ReadAllBytes(path)), field.Key, System.IO.Path.GetFileName(path));
-                using (var response = await Http.PostAsync(ResolveUrl(apiPath), content).ConfigureAwait(false))
+                using (var content = new MultipartFormDataContent())
                 {
-                    return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                    if (formFields != null)
+                        foreach (var field in formFields)
+                            if (field.Value != null)
+                                content.Add(new StringContent(ValueText(field.Value)), field.Key);
+                    if (fileFields != null)
+                        foreach (var field in fileFields)
+                            foreach (var path in field.Value ?? new List<string>())
+                                content.Add(new ByteArrayContent(System.IO.File.ReadAllBytes(path)), field.Key, System.IO.Path.GetFileName(path));
+                    using (var response = await Http.PostAsync(ResolveUrl(apiPath), content).ConfigureAwait(false))
+                    {
+                        return Convert<T>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                    }
                 }
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return default;
             }
         }
 
@@ -117,10 +145,17 @@ namespace PelneZa
         /// </summary>
         public static async Task<string> PostAsync(string url, object pars)
         {
-            using (var content = new FormUrlEncodedContent(ToPairs(pars)))
-            using (var response = await Http.PostAsync(ResolveUrl(url), content).ConfigureAwait(false))
+            try
             {
-                return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                using (var content = new FormUrlEncodedContent(ToPairs(pars)))
+                using (var response = await Http.PostAsync(ResolveUrl(url), content).ConfigureAwait(false))
+                {
+                    return await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                }
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return null;
             }
         }
 
@@ -145,8 +180,15 @@ namespace PelneZa
         {
             if (typeof(T) == typeof(string))
                 return (T)(object)text;
+            if (string.IsNullOrEmpty(text))
+                return default;
             return JsonConvert.DeserializeObject<T>(text);
         }
+
+        /// <summary>
+        /// 请求发不出去（连不上、超时、地址为空或无效）：调用方得到 null 文本 / default(T)
+        /// </summary>
+        private static bool SendFailed(Exception e) => e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException;
 
         private static string Join(string a, string b)
         {

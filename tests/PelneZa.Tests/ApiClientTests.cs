@@ -93,6 +93,17 @@ namespace PelneZa.Tests
         }
 
         [Fact]
+        public async Task RequestToAClosedPortGivesDefault()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            Assert.Null(await new ApiClient().PostAsync<WebResult>($"http://127.0.0.1:{port}/api/user/signin", new { number = "1" }));
+        }
+
+        [Fact]
         public void UnparsableReplyGivesNull()
         {
             Assert.Null("<html>".JsonTo<WebResult>());

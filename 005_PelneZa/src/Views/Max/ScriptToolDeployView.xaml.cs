@@ -1,4 +1,6 @@
+using System.Windows;
 using System.Windows.Controls;
+using PelneZa.ViewModels.Max;
 
 namespace PelneZa.Views.Max
 {
@@ -8,11 +10,16 @@ namespace PelneZa.Views.Max
     public partial class ScriptToolDeployView : UserControl                       
     {
         /// <summary>
-        /// Code-behind only loads the XAML for the script-tool deployment prompt.
+        /// Loads the XAML for the script-tool deployment prompt.
         /// </summary>
         public ScriptToolDeployView()
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// An installation's 安装 button installs the script tool into it.
+        /// </summary>
+        private void InstallClick(object sender, RoutedEventArgs e) => (DataContext as ScriptToolDeployViewModel)?.Install((MaxPathInfo)((FrameworkElement)sender).DataContext);
     }
 }
