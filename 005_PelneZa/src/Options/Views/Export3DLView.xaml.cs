@@ -10,7 +10,7 @@ namespace PelneZa.Options.Views
     {
         public Export3DLView()
         {
-            // Creates the list, path box and progress bar that are bound by their x:Name values.
+            // Creates the list and path box that are bound by their x:Name values, and the progress bar.
             InitializeComponent();
         }
     }
