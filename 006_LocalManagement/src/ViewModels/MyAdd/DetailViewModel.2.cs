@@ -202,7 +202,7 @@ namespace LocalManagement.ViewModels.MyAdd
             GlobalCache.RecordUserBehavior(BehaviorUid.DetailViewSearchPicBtn);
             #endregion
 
-            if (ResInfo == null)
+            if (ResInfo == null || SelImageItem == null)
             {
                 return;
             }

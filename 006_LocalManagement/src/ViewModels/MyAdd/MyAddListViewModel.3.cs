@@ -70,9 +70,8 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="thingInfo"></param>
         public async void SetTopRes(ThingInfo thingInfo)
         {
-            // Runs on a thread-pool thread, unlike the cancel path, which runs on the caller's
-            // thread.
-            await Task.Run(() => RightMenuViewModel.DoSetTopRes(thingInfo));
+            // Awaited on the caller's thread: the pin moves the item in the bound Items.
+            await RightMenuViewModel.DoSetTopRes(thingInfo);
         }
 
         #endregion
