@@ -16,9 +16,9 @@ namespace OnlineManagement
         }
 
         /// <summary>
-        /// Runs on the tunnelling preview press, before the Button handles it, not on click.
+        /// Runs on the button's Click, once the press has ended, so the popup it opens keeps the mouse.
         /// </summary>
-        private void Setting_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void Setting_MouseLeftButtonDown(object sender, RoutedEventArgs e)
         {
             (DataContext as NewOnlineResViewModel)?.ShowSetting();
         }

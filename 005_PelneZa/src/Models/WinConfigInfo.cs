@@ -16,8 +16,8 @@ namespace PelneZa.Models
         private ObservableCollection<HomeMenuInfo> _commonMenus;
         private ObservableCollection<ComparData> _comparDatas;
         /// <summary>
-        /// A public field, not a property; XmlSerializer still writes it, and it is null unless
-        /// loaded or assigned.
+        /// A public field, not a property; XmlSerializer still writes it. The constructor creates it
+        /// with its defaults.
         /// </summary>
         [XmlElement]
         public ImagePanelElementSetting ImagePanelEleSetting;
@@ -118,9 +118,10 @@ namespace PelneZa.Models
             // Created empty so code reading ComparDatas does not need a null check when nothing
             // was saved.
             this.ComparDatas = new ObservableCollection<ComparData>();
-            // RenderInfo gets a default instance for the same reason; OpenTinWinInfo and
-            // ImagePanelEleSetting get none.
+            // RenderInfo and ImagePanelEleSetting get a default instance for the same reason;
+            // OpenTinWinInfo gets none.
             this.RenderInfo = new SaveRenderInfo();
+            this.ImagePanelEleSetting = new ImagePanelElementSetting();
         }
     }
 }
