@@ -9,7 +9,7 @@ namespace Panorama.Views
     public partial class PasswordView : UserControl
     {
         /// <summary>
-        /// Caliburn.Micro binds the Password box and three buttons by name to view-model members.
+        /// Caliburn.Micro binds the Password box, three buttons and the Error text by name to view-model members.
         /// </summary>
         public PasswordView()
         {
