@@ -10,7 +10,7 @@ namespace PelneZa.ViewModels
     public class ImagePanelViewModel : ScreenEx
     {
         private SearchResInfo _searchCondition;
-        private int _itemPanelHeight;
+        private int _itemPanelHeight = 200;
         private int _viewMode = 1;
         private bool _isShowResInfo;
         private bool _isBusy;
