@@ -30,7 +30,7 @@ namespace PelneZa
             {
                 json = JObject.Parse(text);
             }
-            catch (Newtonsoft.Json.JsonReaderException)
+            catch (System.Exception e) when (text == null || e is Newtonsoft.Json.JsonReaderException)
             {
                 return WebResult.Failed(text);
             }
