@@ -110,6 +110,8 @@ namespace PelneZa.ViewModels.Max
                 // The file name is prefixed with the version, so a version of "2020" gives
                 // "2020RalriLiaShowScriptTool.mse".
                 var originFilePath = Path.Combine(path, $"{version}{ScriptName}");
+                // Before anything is downloaded there is no download folder; an empty one is searched.
+                Directory.CreateDirectory(GlobalData.DefaultDownloadPath);
                 GetFile(GlobalData.DefaultDownloadPath, originFilePath, async s =>
                 {
                     try
