@@ -46,8 +46,8 @@ namespace FirstPage.ViewModels.Start
             //获取营销区块数据
             var webResult = (WebResult<object>)await ApiClient.Instance.GetToolsMarketingAsync();
 
-            // Both a failed status and missing data leave the current collection untouched.
-            if (webResult.status != 1)
+            // No answer, a failed status and missing data leave the current collection untouched.
+            if (webResult?.status != 1)
                 return;
 
             if (webResult.data == null)
