@@ -26,6 +26,8 @@ namespace LocalManagement.Views.MyAdd.Windows
             _shortcutKeyUtil = new NewShortcutKeyUtil() { BigPictureVm = new BigPictureViewModel(thingInfo, this, currentImg) };
 
             DataContext = _shortcutKeyUtil.BigPictureVm;
+            // Joins PreviousPicture and NextPicture to the model's methods by name.
+            ViewModelBinder.Bind(_shortcutKeyUtil.BigPictureVm, this);
         }
 
         private void BigImage_KeyDown(object sender, KeyEventArgs e)
