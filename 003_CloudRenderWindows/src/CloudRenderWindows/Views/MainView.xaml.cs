@@ -21,6 +21,16 @@ namespace CloudRenderWindows.Views
             ViewInstance = this;
         }
 
+        private void Search1Txt_KeyDown(object sender, KeyEventArgs e)
+        {
+            ((ViewModels.MainViewModel)DataContext).KeyDown(sender, e);
+        }
+
+        private void Search1Txt3x_KeyDown(object sender, KeyEventArgs e)
+        {
+            ((ViewModels.MainViewModel)DataContext).KeyDown3x(sender, e);
+        }
+
         private void tabItem_PreviewMouseMove_1(object sender, System.Windows.Input.MouseEventArgs e)
         {
             System.Drawing.Point mousePos = System.Windows.Forms.Control.MousePosition;
