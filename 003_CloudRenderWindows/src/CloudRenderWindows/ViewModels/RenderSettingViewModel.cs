@@ -98,9 +98,9 @@ namespace CloudRenderWindows.ViewModels
             {
                 if (_type == 1)
                 {
-                    // _ids is a comma-separated list. Each id is parsed as Int64 and sent in its
-                    // own request.
-                    string[] ss = this._ids.Split(',');
+                    // _ids is a comma-separated list; the empty entries of tasks with no submit_id
+                    // are skipped. Each id is parsed as Int64 and sent in its own request.
+                    string[] ss = this._ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string s in ss)
                     {
                         var data = new { appcode = Settings.Default.appcode, timeout = this.TimeOut, ids = s };
@@ -130,7 +130,7 @@ namespace CloudRenderWindows.ViewModels
                 }
                 else
                 {
-                    string[] ss = this._ids.Split(',');
+                    string[] ss = this._ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string s in ss)
                     {
                         // The request is sent even when no local row exists for the id. Only the
