@@ -216,10 +216,9 @@ namespace FirstPage.ViewModels
                     DetailDownloadVM.InitData();
                     return;
                 }
-                // The download view model is created on the first visit only. It reads
-                // DynamicDetailInfo.ll_id_alias, so DynamicDetailInfo must be set before the
-                // download tab is first opened.
-                DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.ResType, OnlineResDetailInfo.ResName, DynamicDetailInfo.ll_id_alias, OnlineResDetailInfo);
+                // The download view model is created on the first visit only. A tab opened before
+                // the dynamic info has loaded gives no alias (the panel sets it when it loads).
+                DetailDownloadVM = new DetailDownloadViewModel(OnlineResDetailInfo.LLID, OnlineResDetailInfo.ResType, OnlineResDetailInfo.ResName, DynamicDetailInfo?.ll_id_alias, OnlineResDetailInfo);
                 InitEvent();
             }
             else if (tag.Equals("ComparTab"))
