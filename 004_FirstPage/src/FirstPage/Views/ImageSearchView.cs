@@ -19,5 +19,12 @@ namespace FirstPage.Views {
         private void ImageSearchView_Loaded(object sender, RoutedEventArgs e) {
             grid1.Focus();
         }
+
+        /// <summary>
+        /// A picture dropped on the window is searched by.
+        /// </summary>
+        private void grid1_Drop(object sender, DragEventArgs e) {
+            (DataContext as ImageSearchViewModel)?.PathGrid_OnDrop(sender, e);
+        }
     }
 }
