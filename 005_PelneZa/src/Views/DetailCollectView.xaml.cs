@@ -31,6 +31,14 @@ namespace PelneZa.Views
         {
             (DataContext as CollectViewModel)?.AddNewTag(box.Text);
         }
+        /// <summary>
+        /// A picked tag takes the detail's resource and then shows what it holds.
+        /// </summary>
+        private void Tags_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.AddedItems.Count > 0 && e.AddedItems[0] is TagInfo tag)
+                _ = (DataContext as CollectViewModel)?.SelectTag(tag);
+        }
         private void lines_MouseEnter(object sender, MouseEventArgs e)
         {
 
