@@ -36,7 +36,7 @@ namespace LocalManagement.Views.MyAdd
 
         #region 触显标签编辑器
         /// <summary>
-        /// Wired to the inner Grid around TagItemsBorder, not to the Grid named ZoomBorder.
+        /// Wired to the Grid named ZoomBorder, so the editor comes back whenever the detail is hovered.
         /// </summary>
         private void ZoomBorder_MouseEnter(object sender, MouseEventArgs e)
         {
