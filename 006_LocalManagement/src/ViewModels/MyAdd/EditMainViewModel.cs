@@ -140,10 +140,10 @@ namespace LocalManagement.ViewModels.MyAdd
                 }
                 else
                 {
-                    // Several renderers each get a "渲染N" subfolder; a single renderer uses the
-                    // resource folder itself.
+                    // Several renderers each get the "N_分段" subfolder CopyFiles writes; a single
+                    // renderer uses the resource folder itself.
                     var folder = isMultiRenderer
-                        ? Path.Combine(resPath, string.Format("渲染{0}", rendererPath.Number))
+                        ? Path.Combine(resPath, string.Format("{0}_分段", rendererPath.Number))
                         : resPath;
 
                     if (rendererPath.StructType == StructType.CompressPackage)
