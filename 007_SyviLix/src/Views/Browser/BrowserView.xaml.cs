@@ -10,8 +10,7 @@ namespace SyviLix.Views.Browser
     public partial class BrowserView : UserControl
     {
         /// <summary>
-        /// Empty grid host; browser content is supplied elsewhere, so the constructor only loads
-        /// the XAML.
+        /// Hosts the model's browser control; the constructor only loads the XAML.
         /// </summary>
         public BrowserView()
         {
