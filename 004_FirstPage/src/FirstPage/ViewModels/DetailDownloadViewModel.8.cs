@@ -142,7 +142,8 @@ namespace FirstPage.ViewModels
             // Old entries are cleared before the new folder is listed.
             FileItems.Clear();
 
-            await PelneZa.NasUtil.Execute<Task>(LoadData);
+            // Filled on the UI thread: both lists are bound.
+            await LoadData();
         }
     }
 }

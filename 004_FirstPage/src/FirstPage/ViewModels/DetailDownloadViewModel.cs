@@ -122,6 +122,8 @@ namespace FirstPage.ViewModels
             subFileList = new ObservableCollection<FileDetailInfo>();
             canGetSubFiles = true;
             lstErrorLinks = new ObservableCollection<string>();
+            FileItems = new ObservableCollection<FileDetailInfo>();
+            MaxVersionsModel = new ObservableCollection<CommonModel>();
             isCanGetErrs = true;
             LLID = llid;
             ResType = resType;
@@ -136,7 +138,19 @@ namespace FirstPage.ViewModels
         }
         public async void InitData()
         {
-            var rst = await HttpClientHelper.PrivateitniClient.GetAsync("api/LiuYunKu/GetDownLiuYunKuResInfo?type=1&llid=" + LLID);
+            // The saved record (rating, tags, remark, local files) or the pay info is loaded
+            // alongside, whatever the answer below.
+            LoadInfo();
+            HttpResponseMessage rst;
+            try
+            {
+                rst = await HttpClientHelper.PrivateitniClient.GetAsync("api/LiuYunKu/GetDownLiuYunKuResInfo?type=1&llid=" + LLID);
+            }
+            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException)
+            {
+                // A server that cannot be reached leaves the fields as they are.
+                return;
+            }
             // The body is read before the status check so that a non-OK response can show the
             // server's text. On that path nothing below runs and every field keeps its earlier
             // value.

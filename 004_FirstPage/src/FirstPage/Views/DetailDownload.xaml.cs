@@ -1,6 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using FirstPage.Model;
+using FirstPage.ViewModels;
 
 
 namespace FirstPage.Views
@@ -32,5 +34,24 @@ namespace FirstPage.Views
         private void b1_MouseWheel(object sender, MouseWheelEventArgs e)
         {
         }
+
+        private DetailDownloadViewModel Model => DataContext as DetailDownloadViewModel;
+
+        /// <summary>
+        /// A double click on a file runs it (the model ignores a single click).
+        /// </summary>
+        private void FileItem_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e) => Model?.MouseLeftButtonDownFile(e);
+
+        /// <summary>
+        /// A right click on a file opens the file menu.
+        /// </summary>
+        private void FileItems_OnMouseRightButtonUp(object sender, MouseButtonEventArgs e) => Model?.ShowFileListRightMenu();
+
+        /// <summary>
+        /// Opens the folder of the selected file.
+        /// </summary>
+        private void OpenCurrentPath_Click(object sender, RoutedEventArgs e) => Model?.OpenCurrentPath(new CommonModel { Data = Model.SelFileItem });
+
+        private void OpenMaxWithModel_Click(object sender, RoutedEventArgs e) => Model?.OpenMaxWithModel((CommonModel)((FrameworkElement)sender).DataContext);
     }
 }
