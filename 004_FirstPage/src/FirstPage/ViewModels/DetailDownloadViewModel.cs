@@ -139,8 +139,9 @@ namespace FirstPage.ViewModels
         public async void InitData()
         {
             // The saved record (rating, tags, remark, local files) or the pay info is loaded
-            // alongside, whatever the answer below.
-            LoadInfo();
+            // alongside, whatever the answer below, on the UI thread (the detail's tab refresh
+            // calls InitData from a worker thread; the file lists are bound).
+            Execute.OnUIThread(LoadInfo);
             HttpResponseMessage rst;
             try
             {

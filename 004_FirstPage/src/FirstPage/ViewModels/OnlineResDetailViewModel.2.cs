@@ -216,14 +216,6 @@ namespace FirstPage.ViewModels
                 CollectVM.RefreshSocial();
             }
 
-            // The icon is set before InitData so the download panel initialises with the current
-            // image.
-            if (DetailDownloadVM != null)
-            {
-                DetailDownloadVM.IconImage = OnlineResDetailInfo.ImageUrl;
-                DetailDownloadVM.InitData();
-            }
-
             // The download panel, once made, is retargeted only when its item, its type, or the
             // collection's selected type (once the collection is open) has changed.
             if (DetailDownloadVM != null && (DetailDownloadVM.LLID != OnlineResDetailInfo.LLID
@@ -234,6 +226,14 @@ namespace FirstPage.ViewModels
                 DetailDownloadVM.ResType = OnlineResDetailInfo.ResType;
                 DetailDownloadVM.IsDecompress = OnlineResDetailInfo.Decompress;
                 DetailDownloadVM.IsShowNext = OnlineResDetailInfo.IsShowNext;
+            }
+
+            // The icon is set and the panel retargeted before InitData, so the download panel
+            // loads the current item with the current image.
+            if (DetailDownloadVM != null)
+            {
+                DetailDownloadVM.IconImage = OnlineResDetailInfo.ImageUrl;
+                DetailDownloadVM.InitData();
             }
             // Comments are reloaded only when the item changes, so switching tabs on the same item
             // does not fetch them again.
