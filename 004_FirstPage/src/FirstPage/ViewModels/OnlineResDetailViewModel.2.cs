@@ -235,6 +235,7 @@ namespace FirstPage.ViewModels
                 DetailDownloadVM.IconImage = OnlineResDetailInfo.ImageUrl;
                 DetailDownloadVM.InitData();
             }
+
             // Comments are reloaded only when the item changes, so switching tabs on the same item
             // does not fetch them again.
             if (DetailCommnetVM != null && DetailCommnetVM.LLID != OnlineResDetailInfo.LLID)
