@@ -96,6 +96,20 @@ namespace Panorama.Tests
         }
 
         [Fact]
+        public async Task RequestToAClosedPortGivesTheFailedResult()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            ApiAddress.Main = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var page = await new PersonalPanorama().PanoramaList(0, 0, 0, 0, 1, 8, "hall");
+
+            Assert.False(page.IsOk);
+            Assert.Empty(page.data.list);
+        }
+
+        [Fact]
         public async Task CheckCompositingGivesTheServerStatusOrMinusOne()
         {
             using (var server = Serve("{\"code\":2,\"msg\":\"failed\",\"data\":null}"))

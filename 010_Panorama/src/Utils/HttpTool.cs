@@ -9,7 +9,7 @@ namespace Panorama.Utils
 {
     /// <summary>
     /// HTTP calls of the personal panorama API: JSON bodies posted to the Backstage endpoints,
-    /// and a multipart upload that reports its progress.
+    /// and a multipart upload that reports its progress. A request that can't be sent gives null.
     /// </summary>
     public static class HttpTool
     {
@@ -17,22 +17,45 @@ namespace Panorama.Utils
 
         public static async Task<string> PostAsync(string url, string json = null)
         {
-            var content = new StringContent(json ?? string.Empty, Encoding.UTF8, "application/json");
-            var response = await client.PostAsync(url, content);
-            return await response.Content.ReadAsStringAsync();
+            try
+            {
+                var content = new StringContent(json ?? string.Empty, Encoding.UTF8, "application/json");
+                var response = await client.PostAsync(url, content);
+                return await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return null;
+            }
         }
 
         public static async Task<string> GetAsync(string url)
         {
-            var response = await client.GetAsync(url);
-            return await response.Content.ReadAsStringAsync();
+            try
+            {
+                var response = await client.GetAsync(url);
+                return await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return null;
+            }
         }
 
         public static async Task<string> PostWithProgress(string url, HttpContent content, Action<UploadProgress> progress)
         {
-            var response = await client.PostAsync(url, new ProgressContent(content, progress));
-            return await response.Content.ReadAsStringAsync();
+            try
+            {
+                var response = await client.PostAsync(url, new ProgressContent(content, progress));
+                return await response.Content.ReadAsStringAsync();
+            }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return null;
+            }
         }
+
+        static bool SendFailed(Exception e) => e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException;
 
         /// <summary>
         /// Sends the wrapped content in blocks and reports the bytes written after each block.
