@@ -514,17 +514,14 @@ namespace CloudRenderWindows.Model
             }
         }
 
-        private string _submit_id;
-
+        /// <summary>
+        /// The task's id (TaskId), the id the 设置 dialog sends its timeout for.
+        /// </summary>
         public string submit_id
         {
             get
             {
-                return this._submit_id;
-            }
-            set
-            {
-                this._submit_id = value;
+                return this.TaskId.ToString();
             }
         }
 

@@ -98,8 +98,8 @@ namespace CloudRenderWindows.ViewModels
             {
                 if (_type == 1)
                 {
-                    // _ids is a comma-separated list; the empty entries of tasks with no submit_id
-                    // are skipped. Each id is parsed as Int64 and sent in its own request.
+                    // _ids is a comma-separated list of the rows' task ids (submit_id gives TaskId).
+                    // Each id is parsed as Int64 and sent in its own request.
                     string[] ss = this._ids.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (string s in ss)
                     {
