@@ -36,7 +36,8 @@ namespace PelneZa.Models
         /// load.
         /// </summary>
         [XmlIgnore]
-        public bool IsChecked { get; set; }
+        public bool IsChecked { get => _isChecked; set => Set(ref _isChecked, value); }
+        private bool _isChecked;
 
 
         [XmlIgnore]

@@ -5,7 +5,7 @@ namespace PelneZa.Models
     /// <summary>
     /// The id and name JSON keys map to ID and Name explicitly.
     /// </summary>
-    public class LightStyleResult
+    public class LightStyleResult : NotifyBase
     {
         [JsonProperty("id")]
         public int ID { get; set; }
@@ -13,6 +13,7 @@ namespace PelneZa.Models
         public string Name { get; set; }
 
         [JsonIgnore]
-        public bool IsCheck { get; set; }
+        public bool IsCheck { get => _isCheck; set => Set(ref _isCheck, value); }
+        private bool _isCheck;
     }
 }

@@ -5,7 +5,7 @@ namespace PelneZa.Models
     /// <summary>
     /// 模型风格类
     /// </summary>
-    public class ModelStyleResult
+    public class ModelStyleResult : NotifyBase
     {
         /// <summary>
         /// 风格ID
@@ -24,7 +24,8 @@ namespace PelneZa.Models
         /// 默认false
         /// </summary>
         [JsonIgnore]
-        public bool IsCheck { get; set; }
+        public bool IsCheck { get => _isCheck; set => Set(ref _isCheck, value); }
+        private bool _isCheck;
 
         /// <summary>
         /// 风格包（压缩包）地址

@@ -42,6 +42,7 @@ namespace PelneZa.ViewModels
             });
         }
 
-        public bool IsShow { get; set; } = true;
+        public bool IsShow { get => _isShow; set => Set(ref _isShow, value); }
+        private bool _isShow = true;
     }
 }
