@@ -43,7 +43,7 @@ namespace LocalManagement.ViewModels.MyAdd
         }
 
         /// <summary>
-        /// 删除资源及其源文件, one after another, each through DeleteThing
+        /// 删除资源及其源文件, one after another, each through DeleteThing; a deleted one leaves the list
         /// </summary>
         public async void DeleteSourceFile(params ThingInfo[] items)
         {
@@ -53,7 +53,8 @@ namespace LocalManagement.ViewModels.MyAdd
             }
             foreach (var item in items)
             {
-                await DeleteThing(item);
+                if (await DeleteThing(item))
+                    Items.Remove(item);
             }
         }
 
