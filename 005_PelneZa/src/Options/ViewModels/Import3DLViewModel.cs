@@ -363,11 +363,12 @@ namespace PelneZa.Options.ViewModels
         }
 
         /// <summary>
-        /// The command is created on first use and reused after that. It opens the material
-        /// directory through the shell.
+        /// The command is created on first use and reused after that. It makes the material
+        /// directory if missing and opens it through the shell.
         /// </summary>
         public RelayCommand ShowExplorerCommand =>
             this.showExplorerCommand ?? (this.showExplorerCommand = new RelayCommand(delegate (object p) {
+                Directory.CreateDirectory(ApplicationWorker.Storage.Application.MaterialDirectory);
                 System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(ApplicationWorker.Storage.Application.MaterialDirectory)
                 {
                     UseShellExecute = true

@@ -21,6 +21,7 @@ namespace PelneZa.Options.Views
         private void IsHoverButton(object sender, RoutedEventArgs e)
         {
             ContextMenu.PlacementTarget = StorgeButton;
+            ContextMenu.DataContext = DataContext;
             ContextMenu.IsOpen = true;
         }
     }

@@ -175,15 +175,22 @@ namespace SyviLix.ViewModels.Message
                 var aliossseckey = "<ACCESS_KEY_SECRET>";
                 oss.SetEndpoint(aliossendpoint, aliosskeyid, aliossseckey);
                 
-                // Images with no client are skipped, so they are left out of imagelist and the
-                // request.
+                // Images with no client or whose upload fails are skipped, so they are left out of
+                // imagelist and the request.
                 if (oss.client == null)
                 {
                     continue;
                 }
 
 
-                oss.client.PutObject(aliossbucket, location, item, null);
+                try
+                {
+                    oss.client.PutObject(aliossbucket, location, item, null);
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
 
                 index++;
                 imagelist.Add(locationbaseuri + location);
