@@ -748,7 +748,7 @@ namespace CloudRenderWindows.ViewModels
             get
             {
                 return renderPayCommand ??
-                    (renderPayCommand = new RelayCommand(async b => { }));
+                    (renderPayCommand = new RelayCommand(async b => { MessageBox.Show("拿啊啊阿"); }));
             }
         }
 
