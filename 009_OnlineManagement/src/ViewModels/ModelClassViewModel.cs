@@ -144,7 +144,8 @@ namespace OnlineManagement.ViewModels
             // 这里访问Json
             var list = LykApi.GetDownloadApi().GetClassifyList(
               (int)dt);
-            // The answer is flat (one category per key/label): it is handed on as the tab's root, its categories the root's children.
+            // The answer is flat (one category per key/label): it is handed on as the tab's root,
+            // its categories the root's children.
             return new List<Category> { new Category { CategoryType = (int)dt, ChildList = list.Select(c => new ChildListItem { ClassId = c.ClassId, Name = c.Name }).ToList() } };
         }
 
