@@ -98,12 +98,12 @@ namespace Panorama.ViewModels
             _TypeCollections = new ObservableCollection<PanoramaType>();
             _OwnerContent = "发布到本系统";
             TypeCollections = new ObservableCollection<PanoramaType>(panoramas);
-            // The first entry of the supplied type list is dropped. The list must therefore hold
-            // at least two items, or the First() call below throws on an empty collection.
-            TypeCollections.Remove(TypeCollections.First());
+            // The first entry of the supplied type list (the "None" entry) is dropped. With no
+            // types left, none is selected and ValidateInput asks for one.
+            TypeCollections.Remove(TypeCollections.FirstOrDefault());
 
             //默认选第一个
-            TypeSelected = TypeCollections.First();
+            TypeSelected = TypeCollections.FirstOrDefault();
             //是否是租户
             OwnerContent = GlobalInfo.IsEnterprise ? "发布到本系统" : "发布到本系统";
         }
@@ -301,9 +301,9 @@ namespace Panorama.ViewModels
 
             RenderCollections.Clear();
 
-            // The type list must be non-empty, or First() throws here. The default is the first
-            // remaining type, the same one chosen in the constructor.
-            TypeSelected = TypeCollections.First();
+            // The default is the first remaining type (none when the list is empty), the same one
+            // chosen in the constructor.
+            TypeSelected = TypeCollections.FirstOrDefault();
 
             PublishToOfficial = false;
 

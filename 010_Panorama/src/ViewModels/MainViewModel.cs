@@ -238,7 +238,7 @@ namespace Panorama.ViewModels
                 CoreUtil.ForEachEx(p.Select(r =>
                 {
                     // Index is the item's place in the list.
-                    PanoramaViewModel o = new PanoramaViewModel() { Model = r, Index = PanoramaCollections.Count + 1 };
+                    PanoramaViewModel o = new PanoramaViewModel(r) { Index = PanoramaCollections.Count + 1 };
                     // Marking an item reloads with the current filters and without resetting
                     // currentPage.
                     o._MarkedChanged += (s, e) => { LoadedData(); };

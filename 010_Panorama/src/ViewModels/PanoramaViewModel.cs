@@ -162,7 +162,7 @@ namespace Panorama.ViewModels
             this.EnterpriseMode = PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.VisitUserList);
             // This is checked before the Compositing test below, so a work with failed images is
             // marked PartiallyFailed and starts no timer, whatever state it arrived with.
-            if (this.Model.FailImages.Count > 0)
+            if (this.Model.FailImages?.Count > 0)
             {
                 this.Model.CompositionState = Models.PanoramaComposition.PartiallyFailed;
             }
@@ -265,9 +265,9 @@ namespace Panorama.ViewModels
         /// </summary>
         private void PollComposition()
         {
-            // Polls until the server reports success (1) or failure (2). Only status 0 waits a
-            // second and advances Consuming, so 30 pending answers give about 30 seconds of
-            // polling.
+            // Polls until the server reports success (1) or failure (2). Any other status (0
+            // pending, -1 no answer) waits a second and advances Consuming, so 30 such answers
+            // give about 30 seconds of polling.
             Caliburn.Micro.Execute.OnUIThreadAsync(async () =>
             {
                 while (this.Consuming < 30)
@@ -275,7 +275,7 @@ namespace Panorama.ViewModels
                     // Consuming is shared with StartConsumingTimer. If that timer is already
                     // running, both loops advance it and the 30 limit is reached sooner.
                     var status = await Panorama.API.Implements.GetAPI().PanoramaCheckCompositing(this.Model.Id);
-                    if (status == 0)
+                    if (status != 1 && status != 2)
                     {
                         await Task.Delay(TimeSpan.FromSeconds(1));
                         this.Consuming = this.Consuming + 1;
@@ -628,6 +628,11 @@ namespace Panorama.ViewModels
             // The Ignore request and this detail call run one after the other. The card's fields
             // and thumbnails are then replaced from the server's copy.
             var detail = await Panorama.API.Implements.GetAPI().PanoramaDetail(this.Model.Id);
+            if (detail == null)
+            {
+                PelneZa.GlobalInfo.Tip.ShowCenterTip("错误未知，请刷新重试");
+                return;
+            }
             this.Model.Views = detail.Views;
             this.Model.Time = detail.Time;
             this.Model.PublishOfficial = detail.PublishOfficial;

@@ -178,10 +178,9 @@ namespace Panorama.ViewModels
                     vr_name="",vr_id=0,vr_class_id=0, vr_explain="",
                 author_name="",tel="",wechat="",logo="",qrcode="" });
                 this.Name = data.vr_name;
-                // This relies on the category list loaded above containing the project's
-                // vr_class_id. First throws if no category matches, so the category request must
-                // finish before this point.
-                this.TypeSelected = PanoramaTypeCollections.First(f => f.Id == data.vr_class_id);
+                // The project's vr_class_id is matched against the category list loaded above; when
+                // none matches, no category is selected and Confirm asks for one.
+                this.TypeSelected = PanoramaTypeCollections.FirstOrDefault(f => f.Id == data.vr_class_id);
                 this.Description = data.vr_explain;
                 this.AuthorName = data.author_name;
                 this.ContactNumber = data.tel;
@@ -331,6 +330,11 @@ namespace Panorama.ViewModels
 
         public async void Confirm()
         {
+            if (this.TypeSelected == null)
+            {
+                GlobalInfo.Tip.ShowCenterTip("请选择类型。");
+                return;
+            }
             // The busy indicator is raised before the request and cleared once the request
             // returns, whatever the outcome.
             this.Indeterminate = true;
