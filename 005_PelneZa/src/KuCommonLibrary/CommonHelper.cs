@@ -120,7 +120,7 @@ namespace KuCommonLibrary
     public static class PathUtil
     {
         /// <summary>
-        /// 给出的文件与文件夹（含子目录）中，扩展名属于该数据类型的源文件
+        /// 给出的文件与文件夹（含子目录）中，扩展名属于该数据类型的源文件（File 类型为所有文件）
         /// </summary>
         public static List<string> GetResPaths(PelneZa.DataType dataType, string[] paths)
         {
@@ -129,7 +129,7 @@ namespace KuCommonLibrary
             foreach (var path in paths ?? new string[0])
             {
                 var files = Directory.Exists(path) ? Directory.GetFiles(path, "*", SearchOption.AllDirectories) : File.Exists(path) ? new[] { path } : new string[0];
-                result.AddRange(files.Where(f => extensions.Contains(Path.GetExtension(f).TrimStart('.'))));
+                result.AddRange(files.Where(f => dataType == PelneZa.DataType.File || extensions.Contains(Path.GetExtension(f).TrimStart('.'))));
             }
             return result;
         }

@@ -112,6 +112,7 @@ namespace PelneZa.ViewModels
             ResDtos = list.ConvertAll<ResDto>(oo => new ResDto()
             {
                 LLID = oo.LLID,
+                ResName = oo.ResName,
                 Img324Url = oo.Img324Url,
                 ResPath = oo.ResPath,
                 RarSize = oo.RarSize,

@@ -72,10 +72,18 @@ namespace FirstPage.ViewModels
                     {
                         namedPath = "BMCLAuncher.exe";
                     }
+                    try
+                    {
                     var result= Process.Start(namedPath, info.GetParam());
                 Debug.WriteLine($"Open{ResType}_NamedPath:" + namedPath);
                 Debug.WriteLine($"Open{ResType}_NamedArg:" + info.GetParam());
                 new IconNotification("打开", ResType.ToString()).Show();
+                    }
+                    catch (System.ComponentModel.Win32Exception e)
+                    {
+                        // No launcher (or no file at the path) to start: the reason is shown.
+                        GlobalInfo.Tip.ShowCenterTip(e.Message);
+                    }
                 }
             }
             
@@ -157,11 +165,19 @@ namespace FirstPage.ViewModels
                         {
                             namedPath = "BMCLAuncher.exe";
                         }
+                        try
+                        {
                         Process.Start(namedPath, info.GetParam());
 
                 Debug.WriteLine($"Open{ResType}_NamedPath:" + namedPath);
                 Debug.WriteLine($"Open{ResType}_NamedArg:" + info.GetParam());
                 new IconNotification("执行", ResType.ToString()).Show();
+                        }
+                        catch (System.ComponentModel.Win32Exception e)
+                        {
+                            // No launcher (or no file at the path) to start: the reason is shown.
+                            GlobalInfo.Tip.ShowCenterTip(e.Message);
+                        }
                     }
                 }
             });

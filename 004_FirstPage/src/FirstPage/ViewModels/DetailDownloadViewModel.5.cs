@@ -18,8 +18,8 @@ namespace FirstPage.ViewModels
         /// </summary>
         public async void OpenCurrentPath(CommonModel model)
         {
-            var id = LLID.ToString();
-            var dir = Path.Combine(GlobalData.DefaultDownloadPath, GlobalInfo.UserInfo.user_name, "", id);
+            // The folder the file list was read from (InitFilePath).
+            var dir = FilePaht;
 
             if (!Directory.Exists(dir))
             {

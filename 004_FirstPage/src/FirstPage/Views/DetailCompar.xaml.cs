@@ -19,5 +19,13 @@ namespace FirstPage.Views
         private void listbox_ScrollChanged(object sender, ScrollChangedEventArgs e)
         {
         }
+
+        /// <summary>
+        /// A row's 删除 takes that image off the compare list.
+        /// </summary>
+        private void DeleteItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            (DataContext as FirstPage.ViewModels.DetailComparViewModel)?.DeleteItem((PelneZa.Models.ComparData)((System.Windows.FrameworkElement)sender).DataContext);
+        }
     }
 }
