@@ -538,6 +538,11 @@ namespace LocalManagement.ViewModels
                 IsCheckMyAdd = true;
             }
 
+            // The tree may still be loading with its view (the box ticked by hand): waited for here,
+            // so SearchClassify's own wait does not hold the UI thread the load resumes on.
+            while (!LocalClassifyViewModel.IsInitFinished)
+                await Task.Delay(100);
+
             //执行搜索
             if (!LocalClassifyViewModel.SearchClassify(str))
             {

@@ -80,13 +80,15 @@ namespace LocalManagement.ViewModels.MyAdd
             // with two or more images.
             IsShowNextPictureBtn = ImageItems.Count > 1;
 
+            // Cleared first, as the images and renderers are, so a refresh (after an edit) shows the
+            // record's tags once.
+            TagItems.Clear();
             var tagNames = TagNode.SplitTagName(ResApiInfo.tagname_list);
             if (tagNames.Any())
             {
                 var tags = await GlobalCache.GetTagListAsync(dataType, true);
                 if (tags.Any())
                 {
-                    // TagItems is not cleared first, so repeated calls append the same tags again.
                     CoreUtil.AddRange(TagItems, tags.Where(t => tagNames.Contains(t.Name)));
                 }
             }

@@ -40,9 +40,9 @@ namespace LocalManagement.ViewModels.MyAdd
             // 未初始化完成不能搜索分类
             while (IsInitFinished == false)
             {
-                // The caller's thread is blocked until initialization finishes. If this runs on
-                // the UI thread and initialization needs that thread to finish, the loop never
-                // ends.
+                // The caller's thread is blocked until initialization finishes. The load resumes
+                // on the UI thread, so the callers there (AppViewModel and SelectLocalClassifyViewModel
+                // StartSearch) wait for IsInitFinished before calling.
                 Thread.Sleep(100); // 等待0.1秒后再次检查
             }
 

@@ -79,8 +79,14 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         /// 开始搜索
         /// </summary>
         /// <param name="str"></param>
-        public void StartSearch(string str)
+        public async void StartSearch(string str)
         {
+            // The tree loads with its view: waited for here, so SearchClassify's own wait does not
+            // hold the UI thread the load resumes on; only the latest text is searched then.
+            while (!LocalClassifyViewModel.IsInitFinished)
+                await Task.Delay(100);
+            if (str != SearchStr)
+                return;
             LocalClassifyViewModel.SearchClassify(str);
         }
 
