@@ -104,7 +104,7 @@ namespace CloudRenderWindows.ViewModels
             GlobalInfo.Service.Invoke("Dispatcher", "ShowSet", new RenderSettingViewModel(billTicket, SelectIndex, price), new Dictionary<string, object> { { "width", 245 }, { "height", 450 } });
         }
 
-        private void SearchFunc(object b)
+        public void SearchFunc(object b)
         {
             // A status filter applies only when its flag is still set, and choosing it clears the
             // other flag; any other input, or a cleared flag, drops the filter.
@@ -130,7 +130,7 @@ namespace CloudRenderWindows.ViewModels
             Render1VM.SearchData();
         }
 
-        private void Search3xFunc(object b)
+        public void Search3xFunc(object b)
         {
             if (Convert.ToString(b) == "渲染完成" && IsRenderFinish3x)
             {

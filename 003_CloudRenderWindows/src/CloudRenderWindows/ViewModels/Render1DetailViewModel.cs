@@ -281,6 +281,12 @@ namespace CloudRenderWindows.ViewModels
             {
                 return reSubmitCmd ?? (reSubmitCmd = new RelayCommand(async (value) =>
                 {
+                    // Nodes stays null until a load succeeds: with no frames there is nothing to
+                    // resubmit.
+                    if (Nodes == null)
+                    {
+                        return;
+                    }
                     if (!await GlobalInfo.MsgConfirm("确定要重新提交该任务吗？", "重新提交"))
                     {
                         return;

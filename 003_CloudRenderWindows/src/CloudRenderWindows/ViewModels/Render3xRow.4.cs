@@ -62,7 +62,7 @@ namespace CloudRenderWindows.ViewModels
                 cft_AppSign = (int)Render3xAppSign.RalriLiaClient,
                 this.TaskInfo.TaskId
             };
-            var bucketPortInfo = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(x => x.ex_No == this.TaskInfo.BucketPortNo);
+            var bucketPortInfo = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(x => x != null && x.ex_No == this.TaskInfo.BucketPortNo);
 
             var taskInfo = await GlobalInfo.Web.RenderAsyncEx<Render3xResultDto>(Render3xUrl.ReSubmitTaskUrl, reqObj, HttpMethod.Put);
             if (taskInfo == null) return;

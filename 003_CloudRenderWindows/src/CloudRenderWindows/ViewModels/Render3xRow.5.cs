@@ -72,12 +72,12 @@ namespace CloudRenderWindows.ViewModels
 
         private bool MatchesTaskLine(BucketPortInfo line)
         {
-            return line.ex_No == TaskInfo.BucketPortNo;
+            return line != null && line.ex_No == TaskInfo.BucketPortNo;
         }
 
         private bool MatchesUploadLine(BucketPortInfo line)
         {
-            return line.ex_No == TaskInfo.BucketPortNo;
+            return line != null && line.ex_No == TaskInfo.BucketPortNo;
         }
     }
 }

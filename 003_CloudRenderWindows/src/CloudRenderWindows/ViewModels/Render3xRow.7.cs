@@ -33,7 +33,7 @@ namespace CloudRenderWindows.ViewModels
                 list = !Render3xSetting.UseIndex ? "" : Render3xSetting.Instance.Index.ToString()
             };
 
-            var line = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(o => o.nodes.Any(t => t.bucket_tagid == TaskInfo.Label));
+            var line = Render3xViewModel.Instance.LineInfo.Values.FirstOrDefault(o => o != null && o.nodes != null && o.nodes.Any(t => t.bucket_tagid == TaskInfo.Label));
 
             var url = Render3xUrl.BackFeeTaskUrl;
 

@@ -141,8 +141,9 @@ namespace CloudRenderWindows.ViewModels
         {
             SetRenderAmount();
             // Nodes are rebuilt when they have not been built yet, either for status 200 or while
-            // the detail view is open. In that case the grid size is also worked out here.
-            if (TaskInfo.Status == 200 || IsOpenDetail)
+            // the detail view is open. In that case the grid size is also worked out here. A task
+            // listed with no nodes (no RenderTasks) has none to build, as in InitRowInfo.
+            if ((TaskInfo.Status == 200 || IsOpenDetail) && TaskInfo.NodeTaskLst != null)
             {
                 if (TaskInfo.TaskNodes == null)
                 {

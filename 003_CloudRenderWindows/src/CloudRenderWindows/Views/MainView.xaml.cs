@@ -31,6 +31,16 @@ namespace CloudRenderWindows.Views
             ((ViewModels.MainViewModel)DataContext).KeyDown3x(sender, e);
         }
 
+        private void Status1_Click(object sender, RoutedEventArgs e)
+        {
+            ((ViewModels.MainViewModel)DataContext).SearchFunc(((CheckBox)sender).Content);
+        }
+
+        private void Status3x_Click(object sender, RoutedEventArgs e)
+        {
+            ((ViewModels.MainViewModel)DataContext).Search3xFunc(((CheckBox)sender).Content);
+        }
+
         private void tabItem_PreviewMouseMove_1(object sender, System.Windows.Input.MouseEventArgs e)
         {
             System.Drawing.Point mousePos = System.Windows.Forms.Control.MousePosition;
