@@ -64,6 +64,18 @@ namespace OnlineManagement.Tests
         }
 
         [Fact]
+        public async Task TheCategoryPopupListsAllAndTheFlatAnswersCategories()
+        {
+            server.Reply = "{\"success\":true,\"data\":[{\"key\":12,\"label\":\"Chairs\"},{\"key\":14,\"label\":\"Lamps\"}]}";
+            var classVm = new ViewModels.ModelClassViewModel(DataType.Model);
+
+            await classVm.InitData();
+
+            Assert.Equal(new[] { "所有", "Chairs", "Lamps" }, classVm.ClassTree.Select(c => c.Name));
+            Assert.Equal(new[] { 0, 12, 14 }, classVm.ClassTree.Select(c => c.ClassId));
+        }
+
+        [Fact]
         public async Task TickingACostOnTheModelTabSearchesWithThatCost()
         {
             server.Reply = "{\"status\":1,\"data\":{\"page\":1,\"pageSize\":20,\"total\":1,\"list\":[{\"ll_id\":7}]}}";
