@@ -39,6 +39,7 @@ namespace DependNetLib.FreeImageUtil
             {
                 imageSize.Width = FreeImage.GetWidth(fiBitmap);
                 imageSize.Height = FreeImage.GetHeight(fiBitmap);
+                FreeImage.UnloadEx(ref fiBitmap);
             });
             return imageSize;
         }
