@@ -234,6 +234,32 @@ namespace DownloadManagement.Tests
         }
 
         [Fact]
+        public void ResumedPartBlockCountsOnlyItsBytesSoProgressEndsAtTheFileSize()
+        {
+            const int block = 1024 * 1024;
+            var data = RandomBytes(2 * block);
+            var dir = NewFolder();
+            var partial = Path.Combine(dir, "res.downloading");
+            var onDisk = new byte[data.Length];
+            Array.Copy(data, block, onDisk, block, block / 2);
+            File.WriteAllBytes(partial, onDisk);
+            using (var cache = File.Create(partial + ".blocks"))
+                Formatter.ByteSerialize(cache, new Block[] { null, new Block { Start = block, End = block + block / 2, Length = block, MaxLength = data.Length } });
+
+            using (var server = new RangeServer(data))
+            {
+                var url = new Uri(server.BaseUrl + "res.bin");
+                var file = new ServerDownloadFile { Id = 1, Url = url, OriginUrl = url, SavePath = Path.Combine(dir, "res.bin"), Suffix = ".bin" };
+                var download = new BlockDownload();
+                var result = download.InitializationDownload(file).Result;
+
+                Assert.True(result.Result);
+                Assert.Equal(data, File.ReadAllBytes(Path.Combine(dir, "res.bin")));
+                Assert.Equal(data.Length, download.DownloadSize);
+            }
+        }
+
+        [Fact]
         public void ServerErrorCodesGetTheirText()
         {
             Assert.StartsWith("http响应返回状态为：503service unavailable(", HttpCodeHelper.CodeString(503));

@@ -272,7 +272,7 @@ namespace DownloadManagement.BlockHelper
                     if (blocksRey != null && blocksRey.Length != 0)
                     {
                         OnDownloadLogEvent?.Invoke(id, "Loading cached download blocks " + blocksRey.Length);
-                        size = blocksRey.Sum(item => item == null ? 0 : item.Length);
+                        size = blocksRey.Sum(item => item == null ? 0 : item.End - item.Start);
                     }
                 }
             }
