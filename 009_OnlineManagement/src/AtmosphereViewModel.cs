@@ -35,6 +35,11 @@ namespace OnlineManagement
             // Loads the list only on the first open, because the check above returns once a list
             // exists, so selection state survives closing and reopening the popup.
             var info =await LykApi.GetDownloadApi().GetLigthtStyle();
+            // No answer (no server) leaves the list null, so the next open tries again.
+            if (info == null)
+            {
+                return;
+            }
             AtmosphereList =new ObservableCollection<LightStyleResult>(info.atmosphere_list);
         }
         public async void SelectAtmosphere(PelneZa.Models.LightStyleResult atmosphereInfo)

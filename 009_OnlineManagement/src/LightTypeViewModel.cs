@@ -50,6 +50,11 @@ namespace OnlineManagement
                 // The list is fetched only on the first open and reused afterwards; IsOpen is set
                 // first so the popup shows while the request runs.
                 LightInfoResult result = await LykApi.GetDownloadApi().GetLigthtStyle();
+                // No answer (no server) leaves the list null, so the next open tries again.
+                if (result == null)
+                {
+                    return;
+                }
                 StyleTypeList = new ObservableCollection<LightStyleResult>(result.type_list);
             }
         }

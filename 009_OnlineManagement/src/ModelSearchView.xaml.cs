@@ -65,6 +65,11 @@ namespace OnlineManagement
             viewModel.Search?.Invoke();
         }
 
+        /// <summary>
+        /// The picture button opens the client's picture search for the tab's type.
+        /// </summary>
+        private void SearchImageBtn_Click(object sender, RoutedEventArgs e) => (DataContext as ModelSearchViewModel)?.SearchImage?.Invoke();
+
         private void search_MouseLeave(object sender, MouseEventArgs e)
         {
             if (popup.IsOpen)

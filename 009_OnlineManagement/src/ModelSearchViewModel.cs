@@ -73,5 +73,10 @@ namespace OnlineManagement
         /// Searches the tab's list for StrSearch; set by the tab.
         /// </summary>
         public System.Action Search { get; set; }
+
+        /// <summary>
+        /// Opens the client's picture search for the tab's type; set by the tab.
+        /// </summary>
+        public System.Action SearchImage { get; set; }
     }
 }

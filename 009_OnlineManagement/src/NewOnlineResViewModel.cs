@@ -39,6 +39,8 @@ namespace OnlineManagement
 			ModelSearchVM . StrSearch = searchResInfo . keyword;
 			ClassVM = new OnlineManagement.ViewModels.ModelClassViewModel ( DataType );
 			ImagePanelVm = new OnlineImagePanel ( searchResInfo );
+			// The settings' slider starts at the list's item height.
+			m_ItemPanelHeight = ImagePanelVm . ItemPanelHeight;
 			// The filter popups of this type; each narrows ImagePanelVm's search.
 			CostVM = new CostViewModel ( DataType, this );
 			if ( DataType == PelneZa.DataType.Model || DataType == PelneZa.DataType.SU )
@@ -57,6 +59,8 @@ namespace OnlineManagement
 			}
 			ModelSearchVM . ClearFilters = ClearFilters;
 			ModelSearchVM . Search = SearchText;
+			// As 006's picture search asks it: online, this tab's type, no picture yet, not from the home page.
+			ModelSearchVM . SearchImage = ( ) => GlobalInfo.Service.Invoke ( "SearchInternetImg", new System.Collections.Generic.List<object> { true, DataType, "", false } );
 			// A category chosen in the class tree popup (its SelectItem2) filters the panel.
 			ClassVM . PropertyChanged += ( s, e ) =>
 			{

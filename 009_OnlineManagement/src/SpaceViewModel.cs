@@ -46,6 +46,11 @@ namespace OnlineManagement
             }
 
             var destinationMapInfoResult = await LykApi.GetDownloadApi().GetLigthtStyle();
+            // No answer (no server) leaves the list null, so the next open tries again.
+            if (destinationMapInfoResult == null)
+            {
+                return;
+            }
             SpaceList = new ObservableCollection<LightStyleResult>(destinationMapInfoResult
                 .space_list);
         }

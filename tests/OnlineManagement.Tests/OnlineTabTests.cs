@@ -95,6 +95,21 @@ namespace OnlineManagement.Tests
         }
 
         [Fact]
+        public async Task ALightFilterWithNoAnswerOpensEmpty()
+        {
+            server.Reply = "{\"status\":0}";
+            var tab = new NewOnlineResViewModel(new SearchResInfo(DataType.Light));
+            var context = (Xunit.Sdk.AsyncTestSyncContext)System.Threading.SynchronizationContext.Current;
+
+            // async void: what it throws (the null answer did) ends the client; xunit's context keeps it.
+            tab.SpaceVM.ShowPopup();
+
+            Assert.Null(await context.WaitForCompletionAsync());
+            Assert.True(tab.SpaceVM.IsOpen);
+            Assert.Null(tab.SpaceVM.SpaceList);
+        }
+
+        [Fact]
         public async Task APictureSearchsMatchesHandedToAnOpenTabAreWhatItShows()
         {
             var main = new MainViewModel(new SearchResInfo(DataType.Model));
