@@ -16,10 +16,12 @@ namespace SoldaLix.Tests
 
         public MaxUtilTests()
         {
+            // This run's own id, so a run beside it has its own script folder and answers (the result file stays shared).
+            var id = System.Diagnostics.Process.GetCurrentProcess().Id;
             GlobalInfo.MaxVersion = MaxVersion.Max2020;
-            GlobalInfo.MaxIntPtr = new IntPtr(4711);
-            GlobalInfo.CurProcessId = "4242";
-            scriptDir = Path.Combine(GlobalInfo.DataPath, "Script", "4711");
+            GlobalInfo.MaxIntPtr = new IntPtr(id);
+            GlobalInfo.CurProcessId = id.ToString();
+            scriptDir = Path.Combine(GlobalInfo.DataPath, "Script", id.ToString());
         }
 
         public void Dispose()
@@ -59,7 +61,7 @@ namespace SoldaLix.Tests
             GlobalInfo.WaitMaxShortTime = TimeSpan.FromSeconds(10);
             var max = AnswerAsMax(pid => pid + "#1");
             Assert.True(await MaxUtil.IsVrScenes());
-            Assert.Equal("IsVrScenes.exe 4242 -stdout:outlog.txt", await max);
+            Assert.Equal($"IsVrScenes.exe {GlobalInfo.CurProcessId} -stdout:outlog.txt", await max);
         }
 
         [Fact]

@@ -63,7 +63,7 @@ namespace SoldaLix.Models
                 {
                     // A failed create removes the node just like a blank name, so no node without
                     // an id is left in the tree.
-                    MainMessageBox.ShowDialog("提示", "重命名失败！");
+                    MainMessageBox.ShowDialog("重命名失败！", "提示");
                     if (Parent == null)
                     {
                         DeleteRootNode?.Invoke(this);

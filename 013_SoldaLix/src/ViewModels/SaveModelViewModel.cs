@@ -536,7 +536,7 @@ namespace SoldaLix.ViewModels
                 // Always stores the model type. The DataType property is only passed to the
                 // category dialog.
                 resInfo.DataType = DataType.Model;
-                resInfo.StyleId = SelFilterStyle.Id;
+                resInfo.StyleId = SelFilterStyle?.Id ?? -1;
                 resInfo.RendererId = SelRenderer;
                 resInfo.MaxVersion = SelMaxVersion;
 
