@@ -64,6 +64,19 @@ namespace PelneZa.Tests
         }
 
         [Fact]
+        public async Task DownloadInfoWithNoServerIsAFailedResult()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var ret = await WebRequestHelper.HttpResult<DownloadInfo>($"http://127.0.0.1:{port}/api/chrome/download_info", null, new WebHeaderCollection());
+
+            Assert.False(ret.IsOk);
+        }
+
+        [Fact]
         public async Task PayRequestNamesTheResourcesAndAnUnpaidReplyGivesNoLinks()
         {
             if (ApiAddress.Main == null)

@@ -15,13 +15,20 @@ namespace PelneZa.Helpers
         private static readonly HttpClient Http = new HttpClient();
 
         /// <summary>
-        /// POST 后把应答转成 WebResult&lt;T&gt;
+        /// POST 后把应答转成 WebResult&lt;T&gt;；请求发不出去（连不上、超时、地址为空或无效）时为失败的结果，同 ApiClient
         /// </summary>
         public static async Task<WebResult<T>> HttpResult<T>(string url, string body, WebHeaderCollection headers)
         {
-            using (var response = await Http.SendAsync(CreateRequest(url, body, headers)).ConfigureAwait(false))
+            try
             {
-                return JsonConvert.DeserializeObject<WebResult<T>>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                using (var response = await Http.SendAsync(CreateRequest(url, body, headers)).ConfigureAwait(false))
+                {
+                    return JsonConvert.DeserializeObject<WebResult<T>>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
+                }
+            }
+            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException)
+            {
+                return WebResult<T>.Failed(e.Message);
             }
         }
 

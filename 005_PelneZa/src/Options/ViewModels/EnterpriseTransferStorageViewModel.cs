@@ -23,9 +23,10 @@ namespace PelneZa.Options.ViewModels
         public EnterpriseTransferStorageViewModel()
         {
             DiskData local = null;
-            // Only a path with a drive separator can be turned into a DriveInfo. Anything else
-            // leaves local null and falls back to the default cache path.
-            if (ApplicationWorker.Storage.Application.StorageDrive.Contains(":\\"))
+            // Only a path with a drive separator, on a drive that is ready (a saved drive may be
+            // unplugged or disconnected), can be turned into a DiskData. Anything else leaves
+            // local null and falls back to the default cache path.
+            if (ApplicationWorker.Storage.Application.StorageDrive.Contains(":\\") && new DriveInfo(ApplicationWorker.Storage.Application.StorageDrive).IsReady)
             {
                 local = new DiskData(new DriveInfo(ApplicationWorker.Storage.Application.StorageDrive));
             }

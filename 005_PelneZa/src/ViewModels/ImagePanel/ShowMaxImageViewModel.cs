@@ -9,8 +9,8 @@ using System.Windows;
 namespace PelneZa.ViewModels.ImagePanel
 {   
     /// <summary>
-    /// Holds the pictures fetched for one item and which one is shown; the step commands expect
-    /// InitData to have filled ImageLst first.
+    /// Holds the pictures fetched for one item and which one is shown; until InitData fills
+    /// ImageLst (or when its request fails) the list is empty and the step commands do nothing.
     /// </summary>
     public class ShowMaxImageViewModel : NotifyBase
     {
@@ -141,7 +141,7 @@ namespace PelneZa.ViewModels.ImagePanel
             }
         }
 
-        private ObservableCollection<ResMaxImageInfo> _ImageLst;
+        private ObservableCollection<ResMaxImageInfo> _ImageLst = new ObservableCollection<ResMaxImageInfo>();
 
         public ObservableCollection<ResMaxImageInfo> ImageLst
         {
