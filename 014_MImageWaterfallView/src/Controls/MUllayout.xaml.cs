@@ -40,7 +40,7 @@ namespace MImageWaterfallView.Controls
 
         public double TopHeight
         {
-            get { return this.ccTop.ActualHeight; }
+            get { return this.ccTop.Height; }
             set { this.IosLayout(0); }
         }
 
@@ -167,7 +167,7 @@ namespace MImageWaterfallView.Controls
         {
             if (this.isAnimating)
                 return 0;
-            var listBox = this.DownContent == null ? null : MImageHelper.GetVisualChild<ListBox>(this.DownContent);
+            var listBox = MImageHelper.GetVisualChild<ListBox>(this.DownContent);
             // Target header offset: wheel delta times the step, added to the header's current Y.
             // With Delta -120, step 10, Y 0 and TopHeight 230 this gives -1200, past -230, so the
             // first branch runs.
