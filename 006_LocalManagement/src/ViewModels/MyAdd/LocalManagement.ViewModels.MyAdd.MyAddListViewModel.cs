@@ -283,7 +283,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 CancellationToken.None, TaskCreationOptions.None, taskScheduler);
         }
 
-        private void OnDownloadProgress(int id, float speed, string downTotal, float percent)
+        private void OnDownloadProgress(int id, float percent, string downTotal, float speed)
         {
             ProgressLookup lookup = new ProgressLookup();
             lookup.Owner = this;
