@@ -145,8 +145,8 @@ namespace OnlineManagement.ViewModels
             var list = LykApi.GetDownloadApi().GetClassifyList(
               (int)dt);
             // The answer is flat (one category per key/label): it is handed on as the tab's root,
-            // its categories the root's children.
-            return new List<Category> { new Category { CategoryType = (int)dt, ChildList = list.Select(c => new ChildListItem { ClassId = c.ClassId, Name = c.Name }).ToList() } };
+            // its categories the root's children. No answer (no server) stays null for InitData.
+            return list == null ? null : new List<Category> { new Category { CategoryType = (int)dt, ChildList = list.Select(c => new ChildListItem { ClassId = c.ClassId, Name = c.Name }).ToList() } };
         }
 
         /// <summary>
