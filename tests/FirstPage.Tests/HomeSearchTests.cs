@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Caliburn.Micro;
 using FirstPage.ViewModels.Start;
@@ -32,6 +34,19 @@ namespace FirstPage.Tests
             var info = Assert.IsType<SearchResInfo>(args[1]);
             Assert.Equal("chair", info.keyword);
             Assert.Equal(DataType.All, info.res_type);
+        }
+
+        [Fact]
+        public async Task APictureSearchUploadWithNoServerIsAFailedResult()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            var ret = await ApiClient.Instance.HttpUploadFile<ResLstDto>($"http://127.0.0.1:{port}/api/bimExtension/images", null, new { _Type = (int)DataType.Model });
+
+            Assert.False(ret.IsOk);
         }
     }
 }

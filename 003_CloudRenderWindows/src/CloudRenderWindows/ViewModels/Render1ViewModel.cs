@@ -79,8 +79,9 @@ namespace CloudRenderWindows.ViewModels
         {
             base.OnViewLoaded(view);
             // The user id is set before searching, and polling starts after the first search is
-            // issued.
-            this.searchUserId = GlobalInfo.UserInfo.UserId.ToString();
+            // issued. With no signed-in user (an offline start) it stays empty; RefData then skips
+            // its rounds.
+            this.searchUserId = GlobalInfo.UserInfo?.UserId.ToString() ?? "";
             SearchData();
             RefData();
         }

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using PelneZa;
 using PelneZa.Models;
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
@@ -46,7 +47,8 @@ namespace FirstPage
 
         /// <summary>
         /// Multipart POST: each file path goes under its key, each public property of fields as a
-        /// text part; the answer is read as WebResult&lt;T&gt;.
+        /// text part; the answer is read as WebResult&lt;T&gt;. A request that can't be sent (no server,
+        /// timeout, empty or invalid address) gives a failed result, as ApiClient's requests do.
         /// </summary>
         public static async Task<WebResult<T>> HttpUploadFile<T>(this ApiClient client, string url, Dictionary<string, List<string>> files, object fields)
         {
@@ -71,10 +73,17 @@ namespace FirstPage
                             content.Add(new ByteArrayContent(File.ReadAllBytes(path)), pair.Key, Path.GetFileName(path));
                     }
                 }
-                using (var response = await Http.PostAsync(client.GetUrl(url, null), content).ConfigureAwait(false))
+                try
                 {
-                    var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-                    return JsonConvert.DeserializeObject<WebResult<T>>(text);
+                    using (var response = await Http.PostAsync(client.GetUrl(url, null), content).ConfigureAwait(false))
+                    {
+                        var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                        return JsonConvert.DeserializeObject<WebResult<T>>(text);
+                    }
+                }
+                catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException)
+                {
+                    return WebResult<T>.Failed(e.Message);
                 }
             }
         }

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using PelneZa;
+using System;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -8,7 +9,7 @@ namespace FirstPage
 {
     /// <summary>
     /// The local download service (on this machine): JSON requests to its HTTP port. No answer (the
-    /// service is not running) gives null.
+    /// service is not running or does not answer in time, or an empty or invalid address) gives null.
     /// </summary>
     public class LDKSocket
     {
@@ -26,7 +27,7 @@ namespace FirstPage
                 var response = await Http.PostAsync(BaseUrl + path, content);
                 return JsonConvert.DeserializeObject<WebResult<object>>(await response.Content.ReadAsStringAsync());
             }
-            catch (HttpRequestException)
+            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException)
             {
                 return null;
             }

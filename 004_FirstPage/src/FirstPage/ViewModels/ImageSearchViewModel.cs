@@ -497,8 +497,8 @@ namespace FirstPage.ViewModels
         public async System.Threading.Tasks.Task OnlineSearch(DataType restype)
         {
             // Every return after this point must clear IsShowProgressBar, as the failure branch
-            // below does; an exception from the upload skips both resets and leaves the bar
-            // visible.
+            // below does; an upload that can't be sent (no server) comes back as a failed result
+            // and takes that branch.
             IsShowProgressBar = true;
 
             WebResult<ResLstDto> webResult = await GlobalInfo.Web.HttpUploadFile<ResLstDto>(ResUrl.SotuUrl,
