@@ -44,6 +44,19 @@ namespace LocalManagement.Tests
         }
 
         [Fact]
+        public async Task AddingATagOrAClassifyWithNoServerIsAFailedResult()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            ApiAddress.Main = $"http://127.0.0.1:{port}";
+
+            Assert.False((await new PersonalMyAddApi().AddTagAsync(DataType.Model, "metal")).IsOk);
+            Assert.False(new PersonalMyAddApi().AddClassify((int)DataType.Model, "chairs").IsOk);
+        }
+
+        [Fact]
         public async Task PersonalAddGoesIntoTheChosenDatabaseUnderTheDataPath()
         {
             GlobalInfo.ProgramStartupInfo = new PelneZa.Models.ProgramStartupInfo { CacheBasePath = _dir + Path.DirectorySeparatorChar };

@@ -9,11 +9,12 @@ namespace LocalManagement.Apis.MyAdd
     {
         /// <summary>
         /// Posts the parameter object's fields as a form to a personal-library call; the JSON reply
-        /// becomes T.
+        /// becomes T. A call that can't be sent (no server, empty address) gives an empty T, a failed
+        /// result (status 0), as the callers read it.
         /// </summary>
-        private static Task<T> HttpPostAsync<T>(string url, object param, bool encrypted = true)
+        private static async Task<T> HttpPostAsync<T>(string url, object param, bool encrypted = true) where T : class, new()
         {
-            return GlobalInfo.Web.PostAsync<T>(url, param, encrypted);
+            return await GlobalInfo.Web.PostAsync<T>(url, param, encrypted) ?? new T();
         }
 
         /// <summary>

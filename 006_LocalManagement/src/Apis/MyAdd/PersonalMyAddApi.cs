@@ -156,7 +156,8 @@ namespace LocalManagement.Apis.MyAdd
             // p_id is added only when a parent is given, so a top-level category sends no p_id key
             // at all rather than a null value.
             if (parentId != null) data["p_id"] = parentId;
-            return GlobalInfo.Web.Post<WebResult<LocalClassifyInfo>>(UrlMyAdd.AddClass, data, true);
+            // A call that can't be sent gives a failed result (status 0), as the callers read it.
+            return GlobalInfo.Web.Post<WebResult<LocalClassifyInfo>>(UrlMyAdd.AddClass, data, true) ?? new WebResult<LocalClassifyInfo>();
         }
 
         public async Task<bool> DeleteClassifyAsync(int classId)

@@ -220,8 +220,13 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 return new Tuple<bool, CommonModel>(false, null);
             }
 
-            // Falls back to the first item when nothing is selected; this throws if the list is
-            // empty.
+            // No style list came back (no server): nothing to pick, as Cancel.
+            if (!vm.Items.Any())
+            {
+                return new Tuple<bool, CommonModel>(false, null);
+            }
+
+            // Falls back to the first item when nothing is selected.
             var selItem = vm.Items.FirstOrDefault(t => t.IsSelected) ?? vm.Items.First();
             if (resInfos == null)
             {

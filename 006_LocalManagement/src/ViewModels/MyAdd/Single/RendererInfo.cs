@@ -299,7 +299,8 @@ namespace LocalManagement.ViewModels.MyAdd.Single
 
             var selRenderer = SelRenderer;
             var lastGroupMaxIndex = Paths.Count;
-            var del = SelRenderer.Value;
+            // No renderer to select when no renderer list came back (no server).
+            var del = SelRenderer?.Value;
 
             // When the entry already has paths, new files must use the current renderer. One known
             // renderer that differs rejects the whole batch, and nothing is added.

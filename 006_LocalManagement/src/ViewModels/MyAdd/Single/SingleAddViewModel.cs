@@ -239,7 +239,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                 var renderer = new RendererPath
                 {
                     Number = i + 1, //序号
-                    RendererId = item.SelRenderer.Id.ToString(), //选择的工作渲染器
+                    RendererId = item.SelRenderer?.Id.ToString(), //选择的工作渲染器
                     IsMultiPath = count > 1, //是多路径吗
                     StructType = StructType.Empty, //结构类型
                     MaxVersions = string.Join(",", item.Paths.Select(n => n.MaxVersion))

@@ -65,11 +65,11 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
         public TreeNode GetSelectClassify()
         {
             // Null means nothing is selected in the tree. The dialog then falls back to the
-            // default category, and First throws if no item is marked as the default node.
+            // default category; an empty tree (no classify list came back) gives null.
             var other = (TreeNode)LocalClassifyViewModel.GetSelectNode();
             if (other == null)
             {
-                return LocalClassifyViewModel.Items.First(t => t.IsDefaultNode);
+                return LocalClassifyViewModel.Items.FirstOrDefault(t => t.IsDefaultNode);
             }
 
             return other;
@@ -128,6 +128,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 return Tuple.Create(false, default(TreeNode));
 
             var selectNode = model.GetSelectClassify();
+            // An empty tree has no node to give: as Cancel.
+            if (selectNode == null)
+                return Tuple.Create(false, default(TreeNode));
             if (resInfos == null)
                 return Tuple.Create(true, selectNode);
 
