@@ -47,10 +47,10 @@ namespace Panorama.API
         public async Task<WebResult<List<PanoramaType>>> PanoramaClass()
         {
             // Categories are fetched by posting the member id as "authorization", read from the
-            // current signed-in user.
+            // current signed-in user (none on an offline start: sent empty, the answer fails).
             string url = $"{_panoramaClass}";
             JObject jo = new JObject() {
-                { "authorization", GlobalInfo.UserInfo.userId }
+                { "authorization", GlobalInfo.UserInfo?.userId }
             };
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             if (result.code > 0)
@@ -550,7 +550,7 @@ namespace Panorama.API
         {
             string url = $"{EndpointUrl8948}";
             JObject jo = new JObject();
-            jo.Add("authorization", GlobalInfo.UserInfo.userId);
+            jo.Add("authorization", GlobalInfo.UserInfo?.userId);
             jo.Add("id", id);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
             return result;

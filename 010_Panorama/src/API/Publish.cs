@@ -36,15 +36,23 @@ namespace Panorama.API
             form.Add(new StringContent(publishprivate ? "true" : "false"), "publishprivate");
             form.Add(new StringContent(uploadsource.ToString()), "uploadsource");
 
-            using (var message = new HttpRequestMessage(HttpMethod.Post, EnterprisePanorama.PanoramaUploadUrl))
+            try
             {
-                if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
-                    message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", GlobalInfo.UserToken);
-                message.Content = form;
-                using (var reply = await client.SendAsync(message))
+                using (var message = new HttpRequestMessage(HttpMethod.Post, EnterprisePanorama.PanoramaUploadUrl))
                 {
-                    return Response.Parse(await reply.Content.ReadAsStringAsync());
+                    if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
+                        message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", GlobalInfo.UserToken);
+                    message.Content = form;
+                    using (var reply = await client.SendAsync(message))
+                    {
+                        return Response.Parse(await reply.Content.ReadAsStringAsync());
+                    }
                 }
+            }
+            catch (Exception e) when (Request.SendFailed(e))
+            {
+                // No server: a failed result, which the upload shows as 上传失败.
+                return new Response { status = 0, msg = e.Message };
             }
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,17 +35,30 @@ namespace PelneZa.Net
 
         public async Task<Response> SendAsync()
         {
-            using (var message = new HttpRequestMessage(HttpMethod.Post, url))
+            try
             {
-                if (!string.IsNullOrEmpty(token))
-                    message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-                message.Content = new FormUrlEncodedContent(paras);
-                using (var reply = await client.SendAsync(message))
+                using (var message = new HttpRequestMessage(HttpMethod.Post, url))
                 {
-                    return Response.Parse(await reply.Content.ReadAsStringAsync());
+                    if (!string.IsNullOrEmpty(token))
+                        message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+                    message.Content = new FormUrlEncodedContent(paras);
+                    using (var reply = await client.SendAsync(message))
+                    {
+                        return Response.Parse(await reply.Content.ReadAsStringAsync());
+                    }
                 }
             }
+            catch (Exception e) when (SendFailed(e))
+            {
+                return new Response { status = 0, msg = e.Message };
+            }
         }
+
+        /// <summary>
+        /// The request can't be sent (no server, time-out, empty or bad address): the reply is a
+        /// failed one (status 0), as 005's ApiClient gives null.
+        /// </summary>
+        internal static bool SendFailed(Exception e) => e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException;
 
         static string ToText(object value)
         {

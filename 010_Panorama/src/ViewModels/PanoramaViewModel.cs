@@ -459,8 +459,8 @@ namespace Panorama.ViewModels
         internal bool HasModifyPermission()
         {
             // Editing another user's work needs ModifyAll. Editing your own work needs only
-            // ModifyOne.
-            if (this.Model.UserId.ToString() != PelneZa.GlobalInfo.UserInfo.UserId)
+            // ModifyOne. With nobody signed in (an offline start) no work is one's own.
+            if (this.Model.UserId.ToString() != PelneZa.GlobalInfo.UserInfo?.UserId)
             {
                 return PelneZa.GlobalInfo.IsHaveCompanyPermission(PelneZa.Permissions.ModifyAll, false, true);
             }
