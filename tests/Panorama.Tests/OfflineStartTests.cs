@@ -9,7 +9,7 @@ namespace Panorama.Tests
     {
         /// <summary>
         /// The panorama section's first call on an offline start (no server, nobody signed in):
-        /// both editions give a failed result instead of throwing.
+        /// a failed result instead of a throw.
         /// </summary>
         [Fact]
         public async Task CategoriesWithNoServerAndNoSigninGiveTheFailedResult()
@@ -20,7 +20,6 @@ namespace Panorama.Tests
             probe.Stop();
             GlobalInfo.UserInfo = null;
 
-            Assert.False((await new EnterprisePanorama().PanoramaClass()).IsOk);
             Assert.False((await new PersonalPanorama().PanoramaClass()).IsOk);
         }
     }

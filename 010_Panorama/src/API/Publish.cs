@@ -36,23 +36,15 @@ namespace Panorama.API
             form.Add(new StringContent(publishprivate ? "true" : "false"), "publishprivate");
             form.Add(new StringContent(uploadsource.ToString()), "uploadsource");
 
-            try
+            using (var message = new HttpRequestMessage(HttpMethod.Post, EnterprisePanorama.PanoramaUploadUrl))
             {
-                using (var message = new HttpRequestMessage(HttpMethod.Post, EnterprisePanorama.PanoramaUploadUrl))
+                if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
+                    message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", GlobalInfo.UserToken);
+                message.Content = form;
+                using (var reply = await client.SendAsync(message))
                 {
-                    if (!string.IsNullOrEmpty(GlobalInfo.UserToken))
-                        message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", GlobalInfo.UserToken);
-                    message.Content = form;
-                    using (var reply = await client.SendAsync(message))
-                    {
-                        return Response.Parse(await reply.Content.ReadAsStringAsync());
-                    }
+                    return Response.Parse(await reply.Content.ReadAsStringAsync());
                 }
-            }
-            catch (Exception e) when (Request.SendFailed(e))
-            {
-                // No server: a failed result, which the upload shows as 上传失败.
-                return new Response { status = 0, msg = e.Message };
             }
         }
     }

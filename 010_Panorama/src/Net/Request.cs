@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,30 +34,17 @@ namespace PelneZa.Net
 
         public async Task<Response> SendAsync()
         {
-            try
+            using (var message = new HttpRequestMessage(HttpMethod.Post, url))
             {
-                using (var message = new HttpRequestMessage(HttpMethod.Post, url))
+                if (!string.IsNullOrEmpty(token))
+                    message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+                message.Content = new FormUrlEncodedContent(paras);
+                using (var reply = await client.SendAsync(message))
                 {
-                    if (!string.IsNullOrEmpty(token))
-                        message.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
-                    message.Content = new FormUrlEncodedContent(paras);
-                    using (var reply = await client.SendAsync(message))
-                    {
-                        return Response.Parse(await reply.Content.ReadAsStringAsync());
-                    }
+                    return Response.Parse(await reply.Content.ReadAsStringAsync());
                 }
             }
-            catch (Exception e) when (SendFailed(e))
-            {
-                return new Response { status = 0, msg = e.Message };
-            }
         }
-
-        /// <summary>
-        /// The request can't be sent (no server, time-out, empty or bad address): the reply is a
-        /// failed one (status 0), as 005's ApiClient gives null.
-        /// </summary>
-        internal static bool SendFailed(Exception e) => e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException;
 
         static string ToText(object value)
         {
