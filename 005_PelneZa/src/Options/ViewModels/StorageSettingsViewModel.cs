@@ -77,7 +77,7 @@ namespace PelneZa.Options.ViewModels
         public string CachePath
         {
             get => m_CachePath;
-            set => m_CachePath = value;
+            set { m_CachePath = value; NotifyOfPropertyChange(); }
         }
 
         /// <summary>

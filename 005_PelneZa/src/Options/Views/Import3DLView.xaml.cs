@@ -24,5 +24,10 @@ namespace PelneZa.Options.Views
             ContextMenu.DataContext = DataContext;
             ContextMenu.IsOpen = true;
         }
+
+        /// <summary>
+        /// A folder dropped on the page becomes the import folder.
+        /// </summary>
+        private void ImportDrop(object sender, DragEventArgs e) => (DataContext as ViewModels.Import3DLViewModel)?.DragImportFiles(e);
     }
 }
