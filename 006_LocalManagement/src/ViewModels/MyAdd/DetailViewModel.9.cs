@@ -140,7 +140,7 @@ namespace LocalManagement.ViewModels.MyAdd
 
             IsPanorama = ResInfo.IsPanorama;
             RightMenuViewModel = new RightMenuViewModel(dataType, null, this);
-            // No view hosts this menu, so its items are created here rather than on view load.
+            // Its items are made here, before DetailView shows the menu's view, so a right-click finds them.
             RightMenuViewModel.LoadData();
             RightMenuViewModel.ResInfo = ResInfo;
         }

@@ -426,8 +426,9 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public void OpenRightMenu()
         {
-            // Uses whatever menu model is assigned at the time of the call.
-            this.RightMenuViewModel.UpdateMenuThingList();
+            // Uses whatever menu model is assigned at the time of the call; there is none until
+            // RefreshData has filled the page (no user signed in or no record: nothing opens).
+            this.RightMenuViewModel?.UpdateMenuThingList();
         }
 
         /// <summary>

@@ -20,6 +20,11 @@ namespace LocalManagement.Views.MyAdd
         /// </summary>
         private void ImageControl_OnMouseLeftButtonDown(object sender, MouseButtonEventArgs e) => Model?.OnMouseDownImage(sender, e);
 
+        /// <summary>
+        /// 右键图片：资源右键菜单
+        /// </summary>
+        private void ImageControl_OnMouseRightButtonUp(object sender, MouseButtonEventArgs e) => Model?.OpenRightMenu();
+
         private void DeleteResTag_Click(object sender, RoutedEventArgs e) => Model?.DeleteResTag((TagNode)((FrameworkElement)sender).DataContext);
 
         /// <summary>

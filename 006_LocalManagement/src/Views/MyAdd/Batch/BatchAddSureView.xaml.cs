@@ -24,5 +24,13 @@ namespace LocalManagement.Views.MyAdd.Batch
         {
             (DataContext as TextViewModel)?.CopyMapsAgents(((FrameworkElement)sender).Tag);
         }
+
+        /// <summary>
+        /// 压缩包的处理方式：所选项的 Tag（0/1/2）交给 SelectDecompressWay
+        /// </summary>
+        private void DecompressWay_Checked(object sender, RoutedEventArgs e)
+        {
+            (DataContext as LocalManagement.ViewModels.MyAdd.Batch.BatchAddSureViewModel)?.SelectDecompressWay(((FrameworkElement)sender).Tag);
+        }
     }
 }
