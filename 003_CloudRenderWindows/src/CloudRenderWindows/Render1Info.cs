@@ -63,10 +63,12 @@ namespace CloudRenderWindows
             set { Set(ref taskImgUrlBitmap, value); }
         }
 
+        private int status;
+
         /// <summary>
         /// 渲染管理类的状态
         /// </summary>
-        public int Status { get; set; }
+        public int Status { get { return status; } set { Set(ref status, value); } }
 
         /// <summary>
         /// 用户id

@@ -287,7 +287,7 @@ namespace Panorama.ViewModels
             // Users who are not owners are sent to the work site with their session tokens in the
             // query string, and owners go to the device page instead.
             if (!GlobalInfo.IsEnterprise)
-                IoC.Get<IBrowserService>().Open(ApiAddress.Work + $"/user/login?token={GlobalInfo.UserToken}&refresh_token={GlobalInfo.UserInfo.refresh_token}");
+                IoC.Get<IBrowserService>().Open(ApiAddress.Work + $"/user/login?token={GlobalInfo.UserToken}&refresh_token={GlobalInfo.UserInfo?.refresh_token}");
             else
                 IoC.Get<IBrowserService>().Open(ApiAddress.VR + "/user/device-client");
         }

@@ -361,7 +361,7 @@ namespace Panorama.ViewModels
                 Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open($"{PelneZa.ApiAddress.VR}{PelneZa.ApiAddress.Work}/{ApiCollections.PreVr_works_userid}/35", null);
                 return;
             }
-            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open($"{PelneZa.ApiAddress.Work}/{ApiCollections.PreVr_works_userid}/{PelneZa.GlobalInfo.UserInfo.UserId}", null);
+            Caliburn.Micro.IoC.Get<PelneZa.IBrowserService>().Open($"{PelneZa.ApiAddress.Work}/{ApiCollections.PreVr_works_userid}/{PelneZa.GlobalInfo.UserInfo?.UserId}", null);
         }
 
         /// <summary>
