@@ -53,5 +53,15 @@ namespace FirstPage.Views
         private void OpenCurrentPath_Click(object sender, RoutedEventArgs e) => Model?.OpenCurrentPath(new CommonModel { Data = Model.SelFileItem });
 
         private void OpenMaxWithModel_Click(object sender, RoutedEventArgs e) => Model?.OpenMaxWithModel((CommonModel)((FrameworkElement)sender).DataContext);
+
+        /// <summary>
+        /// Renames the download entry to the alias typed in its box (bound to ResNameAlias).
+        /// </summary>
+        private void ResNameAliasUpdate_Click(object sender, RoutedEventArgs e) => Model?.ResNameAliasUpdate(Model.ResNameAlias);
+
+        /// <summary>
+        /// Saves the remark typed in its box (bound to Remark).
+        /// </summary>
+        private void RemarkUpdate_Click(object sender, RoutedEventArgs e) => Model?.RemarkUpdate(Model.Remark);
     }
 }
