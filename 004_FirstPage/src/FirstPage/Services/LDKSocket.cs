@@ -9,7 +9,7 @@ namespace FirstPage
 {
     /// <summary>
     /// The local download service (on this machine): JSON requests to its HTTP port. No answer (the
-    /// service is not running or does not answer in time, or an empty or invalid address) gives null.
+    /// service is not running or does not answer in time) gives null.
     /// </summary>
     public class LDKSocket
     {
@@ -27,7 +27,7 @@ namespace FirstPage
                 var response = await Http.PostAsync(BaseUrl + path, content);
                 return JsonConvert.DeserializeObject<WebResult<object>>(await response.Content.ReadAsStringAsync());
             }
-            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException)
+            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException)
             {
                 return null;
             }
