@@ -186,9 +186,10 @@ namespace PelneZa
         }
 
         /// <summary>
-        /// 请求发不出去（连不上、超时、地址为空或无效）：调用方得到 null 文本 / default(T)
+        /// 请求发不出去（连不上、超时、地址为空或无效）：ApiClient 的调用方得到 null 文本 / default(T)；
+        /// WebRequestHelper、004 的上传和 010 的 HttpTool 也以它判断
         /// </summary>
-        private static bool SendFailed(Exception e) => e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException;
+        public static bool SendFailed(Exception e) => e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException;
 
         private static string Join(string a, string b)
         {

@@ -26,7 +26,7 @@ namespace PelneZa.Helpers
                     return JsonConvert.DeserializeObject<WebResult<T>>(await response.Content.ReadAsStringAsync().ConfigureAwait(false));
                 }
             }
-            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException)
+            catch (Exception e) when (ApiClient.SendFailed(e))
             {
                 return WebResult<T>.Failed(e.Message);
             }

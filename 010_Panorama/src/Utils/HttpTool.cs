@@ -23,7 +23,7 @@ namespace Panorama.Utils
                 var response = await client.PostAsync(url, content);
                 return await response.Content.ReadAsStringAsync();
             }
-            catch (Exception e) when (SendFailed(e))
+            catch (Exception e) when (PelneZa.ApiClient.SendFailed(e))
             {
                 return null;
             }
@@ -36,7 +36,7 @@ namespace Panorama.Utils
                 var response = await client.GetAsync(url);
                 return await response.Content.ReadAsStringAsync();
             }
-            catch (Exception e) when (SendFailed(e))
+            catch (Exception e) when (PelneZa.ApiClient.SendFailed(e))
             {
                 return null;
             }
@@ -49,13 +49,11 @@ namespace Panorama.Utils
                 var response = await client.PostAsync(url, new ProgressContent(content, progress));
                 return await response.Content.ReadAsStringAsync();
             }
-            catch (Exception e) when (SendFailed(e))
+            catch (Exception e) when (PelneZa.ApiClient.SendFailed(e))
             {
                 return null;
             }
         }
-
-        static bool SendFailed(Exception e) => e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException;
 
         /// <summary>
         /// Sends the wrapped content in blocks and reports the bytes written after each block.

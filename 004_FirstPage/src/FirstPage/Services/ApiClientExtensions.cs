@@ -81,7 +81,7 @@ namespace FirstPage
                         return JsonConvert.DeserializeObject<WebResult<T>>(text);
                     }
                 }
-                catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException || e is InvalidOperationException || e is UriFormatException)
+                catch (Exception e) when (ApiClient.SendFailed(e))
                 {
                     return WebResult<T>.Failed(e.Message);
                 }
