@@ -95,6 +95,9 @@ namespace Panorama.Tests
             }
         }
 
+        /// <summary>
+        /// An offline start (no server, nobody signed in): the section's categories and list give failed results, no throw.
+        /// </summary>
         [Fact]
         public async Task RequestToAClosedPortGivesTheFailedResult()
         {
@@ -102,9 +105,11 @@ namespace Panorama.Tests
             probe.Start();
             ApiAddress.Main = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            GlobalInfo.UserInfo = null;
 
             var page = await new PersonalPanorama().PanoramaList(0, 0, 0, 0, 1, 8, "hall");
 
+            Assert.False((await new PersonalPanorama().PanoramaClass()).IsOk);
             Assert.False(page.IsOk);
             Assert.Empty(page.data.list);
         }
