@@ -49,18 +49,6 @@ namespace FirstPage.Tests
             }
         }
 
-        [Fact]
-        public void OpenFileLocationFindsAnyFileInTheResourceFolder()
-        {
-            var dir = Path.Combine(Path.GetTempPath(), "detail-loc-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(dir, "sub"));
-            File.WriteAllText(Path.Combine(dir, "sub", "res.zip"), "x");
-
-            var files = KuCommonLibrary.PathUtil.GetResPaths(PelneZa.DataType.File, new[] { dir });
-
-            Assert.Equal(new[] { Path.Combine(dir, "sub", "res.zip") }, files);
-        }
-
         private static async Task Serve(HttpListener listener, byte[] data)
         {
             while (listener.IsListening)

@@ -73,7 +73,7 @@ namespace FirstPage.ViewModels
                 DetailDownloadVM.IsStartDownload = false;
                 DetailDownloadVM.DownState = DownLoadState.Downloading;
                 DetailDownloadVM.ProgressText = display;
-                DetailDownloadVM.SpeedText = $"{speed:f2} KB/s";
+                DetailDownloadVM.SpeedText = $"{speed * 1024:f2} KB/s";
 
                 // The progress value is assigned to the width unchanged, with no scaling or
                 // clamping.
