@@ -29,23 +29,33 @@ namespace MiddleNetWork.Tools
             var tcpPort = hostpot.Item2;
             // Added before the IP list fetch, so later calls see the host as known and start no
             // second lookup.
-            if (!ipcache.ContainsKey(tcpHost))
+            lock (ipcache)
             {
-                ipcache.Add(tcpHost, new List<TcpServerFettle>());
+                if (!ipcache.ContainsKey(tcpHost))
+                {
+                    ipcache.Add(tcpHost, new List<TcpServerFettle>());
+                }
             }
             var alilist = await TcpInfoHttpHelper.GetGlobalAliIps().ConfigureAwait(false);
             try
             {
                 {
+                    foreach (var item in alilist)
                     {
-                        foreach (var item in alilist)
+                        // Only IsTest entries; IPs already cached for this host are skipped.
+                        if (!item.IsTest)
+                            continue;
+                        lock (ipcache)
                         {
-                            // Only IsTest entries; IPs already cached for this host are skipped.
-                            if (item.IsTest && !ipcache[tcpHost].Any(x => x.Ip == item.IP))
-                            {
-                                var ds = new TvciDns(item.IP, tcpHost, tcpPort);
+                            if (ipcache[tcpHost].Any(x => x.Ip == item.IP))
+                                continue;
+                        }
+                        // Measured outside the lock: TvciDns makes up to three TCP connects.
+                        var ds = new TvciDns(item.IP, tcpHost, tcpPort);
+                        lock (ipcache)
+                        {
+                            if (!ipcache[tcpHost].Any(x => x.Ip == item.IP))
                                 ipcache[tcpHost].Add(ds);
-                            }
                         }
                     }
                 }
@@ -62,10 +72,19 @@ namespace MiddleNetWork.Tools
             var hostpot = TcpInfoHttpHelper.GetTcpClientByUrl(url).Result;
             var tcpHost = hostpot.Item1;
             List<TcpServerFettle> ttt;
-            if (ipcache.TryGetValue(tcpHost, out ttt))
+            bool cached;
+            lock (ipcache)
+            {
+                cached = ipcache.TryGetValue(tcpHost, out ttt);
+            }
+            if (cached)
             {
                 // Sorted copy, lowest DelayTime first.
-                var ipcachelist = ttt.OrderBy(x => x.DelayTime).ToList();
+                List<TcpServerFettle> ipcachelist;
+                lock (ipcache)
+                {
+                    ipcachelist = ttt.OrderBy(x => x.DelayTime).ToList();
+                }
                 for (int i = 0; i < ipcachelist.Count; i++)
                 {
                     yield return ipcachelist[i].Ip;
