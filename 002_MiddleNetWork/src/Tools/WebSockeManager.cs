@@ -18,6 +18,8 @@ namespace MiddleNetWork.Tools
         private int _port;
         private Uri _uri;
         private bool _needLive;
+        private readonly object _reconnectLock = new object();
+        private object _reconnectClaimed;
 
         public WebSockeManager(Uri uri)
         {
@@ -48,7 +50,19 @@ namespace MiddleNetWork.Tools
 
         private void WebSocket_OnClose(object sender, CloseEventArgs e)
         {
-            _ = ConnectWebsocketServiceAsync();
+            if (TryClaimReconnect(sender))
+                _ = ConnectWebsocketServiceAsync();
+        }
+
+        private bool TryClaimReconnect(object socket)
+        {
+            lock (_reconnectLock)
+            {
+                if (socket == null || !ReferenceEquals(socket, _webSocket) || ReferenceEquals(socket, _reconnectClaimed))
+                    return false;
+                _reconnectClaimed = socket;
+                return true;
+            }
         }
 
         private void WebSocket_OnMessage(object sender, MessageEventArgs e)
@@ -62,7 +76,8 @@ namespace MiddleNetWork.Tools
         {
             Console.WriteLine(e.Message);
 
-            _ = ConnectWebsocketServiceAsync();
+            if (TryClaimReconnect(sender))
+                _ = ConnectWebsocketServiceAsync();
         }
 
         private void _webSocket_OnOpen(object sender, EventArgs e)
@@ -84,11 +99,13 @@ namespace MiddleNetWork.Tools
         private async Task _LiveDetection()
         {
             // Polls every 15 seconds; once the socket is no longer open, a reconnect follows.
-            while (_needLive && _webSocket != null && _webSocket.ReadyState == WebSocketState.Open)
+            var socket = _webSocket;
+            while (_needLive && socket != null && ReferenceEquals(socket, _webSocket) && socket.ReadyState == WebSocketState.Open)
             {
                 await Task.Delay(1000 * 15);
             }
-            await ConnectWebsocketServiceAsync();
+            if (TryClaimReconnect(socket))
+                await ConnectWebsocketServiceAsync();
         }
         /// <summary>
         /// 连接websocket服务 支持失联重连
