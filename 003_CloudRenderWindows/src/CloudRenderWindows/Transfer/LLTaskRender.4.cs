@@ -45,8 +45,9 @@ namespace CloudRenderWindows.Transfer
                 }
 
                 // Capped at the part count, so extra finish reports never push the count past it.
-                if (FinishCount != Parts.Item1.Count)
-                    FinishCount++;
+                if (FinishCount == Parts.Item1.Count)
+                    return;
+                FinishCount++;
                 // Completion work runs only once every part has reported finished.
                 if (FinishCount != Parts.Item1.Count)
                     return;
