@@ -48,7 +48,7 @@ namespace CloudRenderWindows.Transfer
                     string fileName = System.IO.Path.Combine(localFilePath, text.Split('/').Last());
                     if (fileName.IndexOf(downInfo.TaskId.ToString()) < 0)
                     {
-                        fileName = string.Concat(downInfo.TaskId.ToString(), "_", fileName);
+                        fileName = System.IO.Path.Combine(localFilePath, string.Concat(downInfo.TaskId.ToString(), "_", text.Split('/').Last()));
                     }
                     // An existing file is deleted first so the download replaces it.
                     if (System.IO.File.Exists(fileName))
