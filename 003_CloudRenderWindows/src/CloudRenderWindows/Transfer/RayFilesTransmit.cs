@@ -125,7 +125,7 @@ namespace CloudRenderWindows.Transfer
         public int UploadAnalysisFile(string filePath) {
 
             // The path type is 2 when the path contains a backslash, otherwise 1.
-            string filePara = $"c:Runner/Sungrid.Ray::Sungrid.Ray.Runner.RunnerProxy -a \"{Domain}\" -e \"{_clientKey}\" -g {ConfigSid} -u {UserId} -f \"{filePath}\" -t {TaskId} -pathtype\"{(filePath.Contains("\\") ? 2 : 1)}\"";
+            string filePara = $"c:Runner/Sungrid.Ray::Sungrid.Ray.Runner.RunnerProxy -a \"{Domain}\" -e \"{_clientKey}\" -g {ConfigSid} -u {UserId} -f \"{filePath}\" -t {TaskId} -pathtype \"{(filePath.Contains("\\") ? 2 : 1)}\"";
             var file = AppDomain.CurrentDomain.BaseDirectory + @"Runner\Sungrid.Ray.Upload.exe";
             return RunExe(filePara, file);
         }
@@ -160,7 +160,7 @@ namespace CloudRenderWindows.Transfer
         /// <returns></returns>
         public int RunExe(string paramsStr, string exePath)
         {
-            // Returns the started process id, or -1 if starting or waiting throws.
+            // Returns the tool's exit code, or -1 if starting or waiting throws.
             int exitCode = -1;
             try
             {
@@ -191,7 +191,7 @@ namespace CloudRenderWindows.Transfer
                     var safeParams = string.IsNullOrEmpty(_clientKey) || paramsStr == null ? paramsStr : paramsStr.Replace(_clientKey, "***");
                     GlobalInfo.Log.Info(" paramsStr = " + safeParams);
                 }
-                exitCode = appPid;
+                exitCode = p.ExitCode;
             }
             catch (Exception ex)
             {
