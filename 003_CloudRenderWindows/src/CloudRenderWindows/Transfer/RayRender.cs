@@ -261,7 +261,17 @@ namespace CloudRenderWindows.Transfer
 
             var f = new { token = GlobalInfo.UserToken, render_id = downloadInfo.TaskId };
             var getBidTask = await GlobalInfo.Web.PostAsync<WebResult<TransferBid>>(RenderUrl.GetBidUrl, f, false);
-            // getBidTask is used without a null or IsOk check.
+            // A missing or not-ok transfer-server reply is treated as a failed download.
+            if (getBidTask == null || !getBidTask.IsOk)
+            {
+                GlobalInfo.Log.Error("", null);
+                Render1ViewModel.Instance.DownloadUpdataTask(downloadInfo.TaskId, Render1Status.DownloadFail, 0, "");
+                if (RenderData.downloadFail1Infos.FirstOrDefault(o => o.TaskId == downloadInfo.TaskId) == null)
+                {
+                    RenderData.downloadFail1Infos.Add(downloadInfo);
+                }
+                return;
+            }
             var rayBid = getBidTask.data;
             var downloadTask = new RayFilesTransmit(downloadInfo.TaskId, rayBid.domain, rayBid.input_bid,
                 rayBid.output_bid, rayBid.config_bid, rayBid.inUserId).Download(downloadInfo.SceneName, p);
