@@ -77,6 +77,7 @@ namespace CloudRenderWindows.Util
                 // Stdout is redirected, so it must be drained asynchronously, or a full pipe
                 // buffer could block the tool before WaitForExit returns.
                 p.BeginOutputReadLine();
+                p.BeginErrorReadLine();
                 p.WaitForExit();
 
                 // Only exit code 0 counts as success.
