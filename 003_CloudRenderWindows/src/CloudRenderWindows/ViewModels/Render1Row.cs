@@ -223,6 +223,7 @@ namespace CloudRenderWindows.ViewModels
             if (this.TaskInfo.Status == 120)
             {
                 SetTimeOutTip();
+                if (TaskInfo.imgs == null) return;
                 // TaskNodes is still null here when InitRowInfo skipped the grid, so it is built
                 // and sized on first use.
                 if (this.TaskInfo.TaskNodes == null)
@@ -700,7 +701,7 @@ namespace CloudRenderWindows.ViewModels
                     (customerCommand = new RelayCommand(
                     obj =>
                     {
-                        Process.Start(WebUrl.qqCustomer);
+                        Process.Start(new ProcessStartInfo(WebUrl.qqCustomer) { UseShellExecute = true });
                     }));
             }
         }
