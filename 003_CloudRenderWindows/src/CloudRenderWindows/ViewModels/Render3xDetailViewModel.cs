@@ -150,7 +150,7 @@ namespace CloudRenderWindows.ViewModels
                     continue;
                 if (string.IsNullOrEmpty(n.NodeSmallImgUrl))
                     continue;
-                if (n.NodeSmallImgUrl.StartsWith("http://") == false)
+                if (n.NodeSmallImgUrl.StartsWith("http://") == false && n.NodeSmallImgUrl.StartsWith(AppDomain.CurrentDomain.BaseDirectory) == false)
                 {
                     n.NodeSmallImgUrl = AppDomain.CurrentDomain.BaseDirectory + n.NodeSmallImgUrl;
                 }
@@ -184,7 +184,7 @@ namespace CloudRenderWindows.ViewModels
                     ;
                     Utils.HttpResult pth;
                     Utils.HttpItem fs = new Utils.HttpItem();
-                    if (mainNode.NodeSmallImgUrl.StartsWith("http://") == false)
+                    if (mainNode.NodeSmallImgUrl.StartsWith("http://") == false && mainNode.NodeSmallImgUrl.StartsWith(AppDomain.CurrentDomain.BaseDirectory) == false)
                     {
                         mainNode.NodeSmallImgUrl = AppDomain.CurrentDomain.BaseDirectory + mainNode.NodeSmallImgUrl;
                     }
