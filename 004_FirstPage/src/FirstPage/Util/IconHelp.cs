@@ -30,13 +30,30 @@ namespace FirstPage.Util
             // Any failure in the lookup or conversion yields null instead of throwing.
             try
             {
-                BitmapSource result = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(((Icon)Icon.FromHandle(GetHIcon(iconSize, SHGetHeaderIcon(path))).Clone()).ToBitmap().GetHbitmap(),
-                                                         IntPtr.Zero,
-                                                         System.Windows.Int32Rect.Empty,
-                                                         System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-                // Frozen so the image is read-only and usable from other threads.
-                result.Freeze();
-                return result;
+                IntPtr hIcon = GetHIcon(iconSize, SHGetHeaderIcon(path));
+                IntPtr hBitmap = IntPtr.Zero;
+                try
+                {
+                    using (Icon icon = (Icon)Icon.FromHandle(hIcon).Clone())
+                    using (Bitmap bitmap = icon.ToBitmap())
+                    {
+                        hBitmap = bitmap.GetHbitmap();
+                        BitmapSource result = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
+                                                                 IntPtr.Zero,
+                                                                 System.Windows.Int32Rect.Empty,
+                                                                 System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                        // Frozen so the image is read-only and usable from other threads.
+                        result.Freeze();
+                        return result;
+                    }
+                }
+                finally
+                {
+                    if (hBitmap != IntPtr.Zero)
+                        DeleteObject(hBitmap);
+                    if (hIcon != IntPtr.Zero)
+                        DestroyIcon(hIcon);
+                }
             }
             catch (Exception)
             {
@@ -51,6 +68,10 @@ namespace FirstPage.Util
         private const int SHIL_SMALL = 0x1;//16*16
         private const int SHIL_EXTRALARGE = 0x2;//48*48
         private const int SHIL_JUMBO = 0x4;//256*256
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         private static IntPtr GetHIcon(int iconSize, int iImage)
         {
             IImageList spiml = null;
