@@ -333,8 +333,8 @@ namespace FirstPage.ViewModels
                     // them.
                     if (!item.IsFolder)
                     {
-                        rst.DownLink = OnlineResDetailInfo.DownLiuYunKuLink;
-                        rst.DownPassword = OnlineResDetailInfo.DownPassword;
+                        rst.DownLink = OnlineResDetailInfo?.DownLiuYunKuLink;
+                        rst.DownPassword = OnlineResDetailInfo?.DownPassword;
                     }
                     subLst.Add(rst);
                 }
@@ -455,7 +455,7 @@ namespace FirstPage.ViewModels
                     KuCommonLibrary.CommonHelper.CopyFolder(string.Concat(MaxPluginHelper.ModelSourcePath, MaxPluginHelper.Config.CacheFolder, "", strId), MaxPluginHelper.ModelRootPath, true);
                 }
             }
-            var maxFiles = Directory.GetFiles(modelPath).Where(e => MaxPluginHelper.IsMaxFile(e)).ToArray();
+            var maxFiles = Directory.Exists(modelPath) ? Directory.GetFiles(modelPath).Where(e => MaxPluginHelper.IsMaxFile(e)).ToArray() : new string[0];
             if (!maxFiles.Any())
             {
                 GlobalInfo.Tip.ShowCenterTip("");
