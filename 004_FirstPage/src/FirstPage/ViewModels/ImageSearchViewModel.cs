@@ -432,10 +432,18 @@ namespace FirstPage.ViewModels
 
             // The image is opened only to read its dimensions and is disposed inside the using
             // block, so the file is not held open while the search runs.
-            using (System.Drawing.Image image = System.Drawing.Image.FromFile(SearchPicturePath))
+            try
             {
-                width = image.Width;
-                height = image.Height;
+                using (System.Drawing.Image image = System.Drawing.Image.FromFile(SearchPicturePath))
+                {
+                    width = image.Width;
+                    height = image.Height;
+                }
+            }
+            catch (Exception)
+            {
+                MessageBox.Show("不支持的图片格式");
+                return;
             }
 
             // Both edges must lie in 120..4000 inclusive; for example 120×4000 passes, while
