@@ -64,8 +64,12 @@ namespace FirstPage.ViewModels
             {
                 TaskQueue.DefaultTaskQueue.Do("打开集锦错误", async () =>
                 {
-                    // Dropping the current entry makes Last() the previous resource. Last() throws
-                    // if that removal leaves the list empty.
+                    // Dropping the current entry makes Last() the previous resource. Nothing is done
+                    // when no other entry remains.
+                    if (!this.OldResLst.Any(r => r != this.GetCurrentRes()))
+                    {
+                        return;
+                    }
                     this.OldResLst.Remove(this.GetCurrentRes());
                     this.SelectOldRes(this.OldResLst.Last());
                     await InitData();
