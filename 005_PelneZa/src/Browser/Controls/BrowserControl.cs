@@ -39,9 +39,9 @@ namespace PelneZa.Browser.Controls
             DefaultStyleKeyProperty.OverrideMetadata(typeof(BrowserControl), new FrameworkPropertyMetadata(typeof(BrowserControl)));
             // Tunnel routing runs from the root of the tree down to this control, so ancestor
             // handlers see the event before the control does and can mark it handled.
-            NavigationChangedEvent = EventManager.RegisterRoutedEvent("NavigationChanged", RoutingStrategy.Tunnel, typeof(EventHandler<string>), typeof(BrowserControl));
-            FaviconChangedEvent = EventManager.RegisterRoutedEvent("FaviconChanged", RoutingStrategy.Tunnel, typeof(EventHandler<string>), typeof(BrowserControl));
-            TitleChangedEvent = EventManager.RegisterRoutedEvent("TitleChanged", RoutingStrategy.Tunnel, typeof(EventHandler<string>), typeof(BrowserControl));
+            NavigationChangedEvent = EventManager.RegisterRoutedEvent("NavigationChanged", RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(BrowserControl));
+            FaviconChangedEvent = EventManager.RegisterRoutedEvent("FaviconChanged", RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(BrowserControl));
+            TitleChangedEvent = EventManager.RegisterRoutedEvent("TitleChanged", RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(BrowserControl));
         }
 
         public BrowserControl()
@@ -153,9 +153,21 @@ namespace PelneZa.Browser.Controls
 
         #region Events
 
-        public event RoutedEventHandler NavigationChanged;
-        public event RoutedEventHandler FaviconChanged;
-        public event RoutedEventHandler TitleChanged;
+        public event RoutedEventHandler NavigationChanged
+        {
+            add { AddHandler(NavigationChangedEvent, value); }
+            remove { RemoveHandler(NavigationChangedEvent, value); }
+        }
+        public event RoutedEventHandler FaviconChanged
+        {
+            add { AddHandler(FaviconChangedEvent, value); }
+            remove { RemoveHandler(FaviconChangedEvent, value); }
+        }
+        public event RoutedEventHandler TitleChanged
+        {
+            add { AddHandler(TitleChangedEvent, value); }
+            remove { RemoveHandler(TitleChangedEvent, value); }
+        }
 
 
         #endregion
