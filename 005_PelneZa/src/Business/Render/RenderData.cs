@@ -40,21 +40,22 @@ namespace PelneZa.Business.Render
         /// </summary>
         public static void Render1Enqueue(long taskId)
         {
-            // FindAll runs outside the lock, so the list can change while it is scanned; it
+            // FindAll runs under the same lock as the removal; it
             // returns an empty list, never null, when no entry has this task id.
-            List<UploadRenderInfo> uploadRender1List = UploadRender1Lst.FindAll(o => o.TaskId == taskId);
-            if (uploadRender1List == null || uploadRender1List.Count == 0)
-            {
-                return;
-            }
+            List<UploadRenderInfo> uploadRender1List;
             // Removal is locked on the list itself, so any other writer of UploadRender1Lst must
             // lock on the same object to stay consistent.
             lock (UploadRender1Lst)
             {
+                uploadRender1List = UploadRender1Lst.FindAll(o => o.TaskId == taskId);
                 foreach (UploadRenderInfo uploadRenderInfo in uploadRender1List)
                 {
                     UploadRender1Lst.Remove(uploadRenderInfo);
                 }
+            }
+            if (uploadRender1List == null || uploadRender1List.Count == 0)
+            {
+                return;
             }
             // Entries are queued only after they leave the pending list, so each one is queued
             // once even if this runs again for the same task.
@@ -71,17 +72,18 @@ namespace PelneZa.Business.Render
         {
             // Same steps as the 1.0 path, but for UploadRender3xLst and queue3x; a task id found
             // in neither list is left alone.
-            List<UploadRenderInfo> uploadRender3xList = UploadRender3xLst.FindAll(o => o.TaskId == taskId);
-            if (uploadRender3xList == null || uploadRender3xList.Count == 0)
-            {
-                return;
-            }
+            List<UploadRenderInfo> uploadRender3xList;
             lock (UploadRender3xLst)
             {
+                uploadRender3xList = UploadRender3xLst.FindAll(o => o.TaskId == taskId);
                 foreach (UploadRenderInfo uploadRenderInfo in uploadRender3xList)
                 {
                     UploadRender3xLst.Remove(uploadRenderInfo);
                 }
+            }
+            if (uploadRender3xList == null || uploadRender3xList.Count == 0)
+            {
+                return;
             }
             foreach (UploadRenderInfo uploadRenderInfo in uploadRender3xList)
             {
