@@ -91,6 +91,11 @@ namespace PelneZa
         {
             lock (objLock1)
             {
+                if (_liteloaderResList == null)
+                {
+                    GetDownloadResLst();
+                }
+
                 _liteloaderResList.Add(res);
             }
         }
@@ -102,7 +107,7 @@ namespace PelneZa
         {
             lock (objLock1)
             {
-                _liteloaderResList.RemoveAll(o => o.LLId == llid);
+                _liteloaderResList?.RemoveAll(o => o.LLId == llid);
             }
         }
 
@@ -324,8 +329,8 @@ namespace PelneZa
         public static async Task<LightInfoResult> GetLightStyle()
         {
             // The cache is considered filled once it is non-null. That includes the "获取中..."
-            // placeholder, so after a failed or incomplete fetch the placeholder is kept and the
-            // feed is not fetched again.
+            // placeholder used when "light_mod" is missing, which is kept so the feed is not
+            // fetched again. When the feed returns null, the placeholder is returned but not kept.
             switch (_lightVersion)
             {
                 case null:
@@ -377,6 +382,9 @@ namespace PelneZa
                         _lightVersion.ZipUrl = "获取中...";
                         _lightVersion.Author = "获取中...";
                         _lightVersion.DataSource = "获取中...";
+                        LightInfoResult placeholder = _lightVersion;
+                        _lightVersion = null;
+                        return placeholder;
                     }
 
 
