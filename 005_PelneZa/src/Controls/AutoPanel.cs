@@ -58,6 +58,7 @@ namespace PelneZa.Controls
                 else
                 {
                     // 当前宽度不能放下当前项目
+                    lineEndIndex = i;
                     DriveItemInLine(lineNumber, lineItems, lineWidth, lineHeight);
                     // The item that did not fit starts the next line without leading spacing, so
                     // later lines are measured one spacing narrower than the first.
@@ -74,6 +75,7 @@ namespace PelneZa.Controls
             {
                 // The final line never hits the wrap branch, so it has to be flushed here.
                 // Skipping this would leave the last row unpositioned.
+                lineEndIndex = items.Count();
                 DriveItemInLine(lineNumber, lineItems, lineWidth, lineHeight);
             }
 
@@ -94,6 +96,11 @@ namespace PelneZa.Controls
         /// 子项的数量源
         /// </summary>
         public IEnumerable<IAutoPanelItem> ItemSource => Children.OfType<IAutoPanelItem>();
+
+        /// <summary>
+        /// Index just past the last item of the line being arranged
+        /// </summary>
+        private int lineEndIndex;
 
         /// <summary>
         /// 测量布局时重写此方法
@@ -197,6 +204,7 @@ namespace PelneZa.Controls
                 else
                 {
                     // 当前宽度不能放下当前项目
+                    lineEndIndex = i;
                     DriveItemInLine(lineNumber, Math.Max(1, lineItems), lineWidth, lineHeight);
                     lineWidth = item.Width;
                     lineHeight = item.Height;
@@ -209,6 +217,7 @@ namespace PelneZa.Controls
             // 网格布局可是会缺少最后一行的，没关系，只要间距相同最后一行是看不出来的
             if (lineWidth > 0)
             {
+                lineEndIndex = items.Count();
                 DriveItemInLine(lineNumber, lineItems, lineWidth, lineHeight);
             }
 
@@ -224,12 +233,12 @@ namespace PelneZa.Controls
         /// <param name="lineHeight">总高度</param>
         private void DriveItemInLine(int lineNumber, int lineItems, double lineWidth, double lineHeight)
         {
-            // Items are taken counting back from the end of Children (Count - i), so the indices
-            // refer to the trailing lineItems children and not to this line's own position.
+            // Items are taken counting back from lineEndIndex, the index just past this line's
+            // last item, so the indices refer to this line's own children.
             for (int i = lineItems, rowIndex = 0; i >= 1; --i, ++rowIndex)
             {
                 // 驱动行内元素排布
-                var item = ItemSource.ElementAtOrDefault(this.Children.Count - i);
+                var item = ItemSource.ElementAtOrDefault(lineEndIndex - i);
                 if (item == null)
                 {
                     continue;
@@ -252,12 +261,12 @@ namespace PelneZa.Controls
                 switch (Orientation)
                 {
                     case Orientation.Vertical:
-                        item.ArrangeRect = new Rect(lineNumber * (itemWidth + HorizontalSpacing), rowIndex * lineHeight, itemWidth, lineHeight);
+                        item.ArrangeRect = new Rect((lineNumber - 1) * (itemWidth + HorizontalSpacing), rowIndex * lineHeight, itemWidth, lineHeight);
                         break;
                     default:
-                        // lineNumber starts at 1, so the first row is offset by one full line
-                        // height plus spacing.
-                        item.ArrangeRect = new Rect(rowIndex * (itemWidth + HorizontalSpacing), lineNumber * (lineHeight + VerticalSpacing), itemWidth, lineHeight);
+                        // lineNumber starts at 1, so one is subtracted to place the first row at
+                        // the top.
+                        item.ArrangeRect = new Rect(rowIndex * (itemWidth + HorizontalSpacing), (lineNumber - 1) * (lineHeight + VerticalSpacing), itemWidth, lineHeight);
                         break;
                 }
             }
