@@ -82,7 +82,7 @@ namespace PelneZa.Controls
             get { return (double)GetValue(HorizontalSpacingProperty); }
             set { SetValue(HorizontalSpacingProperty, value); }
         }
-        public static readonly DependencyProperty VerticalSpacingProperty = DependencyProperty.Register("VerticalSpacing", typeof(double), typeof(BalancedWrapPanel), new FrameworkPropertyMetadata(double.NaN, FrameworkPropertyMetadataOptions.AffectsMeasure));
+        public static readonly DependencyProperty VerticalSpacingProperty = DependencyProperty.Register("VerticalSpacing", typeof(double), typeof(BalancedWrapPanel), new FrameworkPropertyMetadata(0.0, FrameworkPropertyMetadataOptions.AffectsMeasure));
         public double VerticalSpacing
         {
             get { return (double)GetValue(VerticalSpacingProperty); }
@@ -295,8 +295,8 @@ namespace PelneZa.Controls
                     availableWidth = itemWidth * Columns;
                 else
                     availableWidth = constraint.Width;
-                // Holds ItemWidth × ItemProportions, and is NaN while ItemProportions is NaN.
-                double itemHeight = CalculateItemHeight(availableWidth);
+                // Holds ItemWidth × ItemProportions, or ItemHeight while ItemProportions is NaN.
+                double itemHeight = double.IsNaN(ItemProportions) ? ItemHeight : CalculateItemHeight(availableWidth);
                 // y is the top of the current row relative to the viewport, so rows scrolled above
                 // start at negative values.
                 double y = -VerticalOffset;
@@ -307,7 +307,7 @@ namespace PelneZa.Controls
                 {
                     // A row closes when it holds Columns items or when the next item would run
                     // past the available width.
-                    if (actualColumns == Columns || offsetX + itemWidth > availableWidth)
+                    if ((Columns > 0 && actualColumns == Columns) || offsetX + itemWidth > availableWidth)
                     {
                         if(actualRows == 1)
                             offsetX = (availableWidth - UIElementHelper.DoubleValueMax(actualColumns * (itemWidth + HorizontalSpacing) - HorizontalSpacing, 0)) / 2;
@@ -319,7 +319,7 @@ namespace PelneZa.Controls
                         y += itemHeight + VerticalSpacing;
                         actualRows++;
                         actualColumns = 0;
-                        offsetX = (availableWidth - UIElementHelper.DoubleValueMax(actualColumns * (itemWidth + HorizontalSpacing) - HorizontalSpacing, 0)) / 2;
+                        offsetX = 0;
                         continue;
                     }
                     bool newlyRealized = false;
@@ -341,6 +341,8 @@ namespace PelneZa.Controls
                     var itemProportions = ItemProportions;
                     if (!double.IsNaN(itemProportions))
                         itemHeight = itemWidth * itemProportions;
+                    else
+                        itemHeight = ItemHeight;
                     var s = new Size(itemWidth, itemHeight);
                     // Every child is measured at exactly one cell; ArrangeOverride later reads
                     // each DesiredSize.
@@ -368,9 +370,8 @@ namespace PelneZa.Controls
                 // constraint from MeasureOverride.
                 double available(UIElementCollection children, double childHeight)
                 {
-                    // The division is floating point, so Columns 0 makes this infinite, or NaN
-                    // with no children.
-                    double rows = Math.Ceiling(Convert.ToDouble(children.Count) / Columns);
+                    // With Columns 0 the number of rows opened by this pass is used instead.
+                    double rows = Columns > 0 ? Math.Ceiling(Convert.ToDouble(children.Count) / Columns) : Rows;
                     if(double.IsPositiveInfinity(constraint.Width))
                     {
                         // Under an infinite width, everything is treated as one row.
@@ -400,19 +401,20 @@ namespace PelneZa.Controls
                             return;
                         // Any Add drops every visual child and makes the insertion point the first
                         // item generated in the next measure.
+                        generator.RemoveAll();
                         uiElementCollection.Clear();
                         itemStart = args.Position.Index;
                         break;
                     case NotifyCollectionChangedAction.Remove:
                         for (int i = 0; i < args.ItemUICount; ++i)
                         {
-                            if (uiElementCollection.Count > 0)
+                            if (UIchildIndex < uiElementCollection.Count)
                             {
                                 // Removing at the same index repeatedly takes consecutive
-                                // children, since each removal shifts the rest down. The Count
-                                // check stops the loop once Children is empty.
+                                // children, since each removal shifts the rest down. The index
+                                // check stops the loop once no child is left at that index.
                                 uiElementCollection.RemoveAt(UIchildIndex);
-                                generator.Remove(new GeneratorPosition(args.Position.Index, 0), args.ItemUICount);
+                                generator.Remove(new GeneratorPosition(args.Position.Index, 0), 1);
                             }
                         }
                         break;
@@ -422,9 +424,12 @@ namespace PelneZa.Controls
                             if (uiElementCollection.Count > 0)
                             {
                                 uiElementCollection.RemoveAt(UIchildIndex);
-                                // A bare UIElement keeps the slot, so the child count and later
+                                // The new item's container takes the slot, so the child count and later
                                 // indices stay unchanged.
-                                uiElementCollection.Insert(UIchildIndex, new UIElement());
+                                bool newlyRealized;
+                                var child = generator.GenerateNext(out newlyRealized) as UIElement;
+                                uiElementCollection.Insert(UIchildIndex, child);
+                                generator.PrepareItemContainer(child);
                             }
                         }
                         break;
@@ -435,7 +440,7 @@ namespace PelneZa.Controls
                             {
                                 // A move is handled like a removal at the old position.
                                 uiElementCollection.RemoveAt(UIchildIndex);
-                                generator.Remove(new GeneratorPosition(args.Position.Index, 0), args.ItemUICount);
+                                generator.Remove(new GeneratorPosition(args.Position.Index, 0), 1);
                             }
                         }
                         break;
@@ -460,6 +465,7 @@ namespace PelneZa.Controls
         {
             double x = 0, y = 0;
             int columns = 0;
+            int perRow = 0;
             double actualColumns = 0;
             double actualItemWidth = 0;
             for (int i = 0; i < uiElementCollection.Count; ++i)
@@ -469,12 +475,14 @@ namespace PelneZa.Controls
                 if (columns++ == 0)
                 {
                     actualItemWidth = child.DesiredSize.Width;
-                    actualColumns = Columns * (child.DesiredSize.Width + HorizontalSpacing) - HorizontalSpacing;
+                    // With Columns 0 a row holds as many items as fit the width, as in MeasureOverride.
+                    perRow = Columns > 0 ? Columns : Math.Max(1, (int)((finalSize.Width + HorizontalSpacing) / (actualItemWidth + HorizontalSpacing)));
+                    actualColumns = perRow * (child.DesiredSize.Width + HorizontalSpacing) - HorizontalSpacing;
                 }
-                x = (finalSize.Width - UIElementHelper.DoubleValueMax(columns * (actualItemWidth + HorizontalSpacing) - HorizontalSpacing, 0)) / 2;
+                x = (finalSize.Width - UIElementHelper.DoubleValueMax(actualColumns, 0)) / 2 + (columns - 1) * (actualItemWidth + HorizontalSpacing);
                 // Same wrap rule as MeasureOverride, tested after x is computed for the current
                 // child.
-                if (columns == Columns || x + actualItemWidth > finalSize.Width)
+                if (columns == perRow || x + actualItemWidth > finalSize.Width)
                     columns = 0;
                 child.Arrange(new Rect(x, y, actualItemWidth, child.DesiredSize.Height));
                 // The row's last child is arranged before y moves down, so it shares the row's y.
@@ -633,10 +641,10 @@ namespace PelneZa.Controls
             // for ItemWidth.
             if (Double.IsNaN(value) || UIElementHelper.DoubleVeryClose(value, -1d) || double.IsPositiveInfinity(value))
                 value = (double)panel.GetValue(ItemWidthProperty);
-            // When proportions are set, the coerced result is ItemWidth × ItemProportions, e.g.
+            // When proportions are set, ItemHeight becomes the width × ItemProportions, e.g.
             // 100 × 1.5 = 150.
             if (!double.IsNaN(panel.ItemProportions))
-                value = panel.ItemWidth * panel.ItemProportions;
+                panel.ItemHeight = value * panel.ItemProportions;
             return value;
         }
         static object CoerceItemPropertionsValue(DependencyObject d, object baseValue)
