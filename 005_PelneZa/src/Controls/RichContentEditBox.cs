@@ -103,11 +103,10 @@ namespace PelneZa.Controls
                     // piece is dropped and shows nothing.
                     if (int.TryParse(item.Item2, out int code))
                     {
-                        // Each emoji goes into its own paragraph, while all text runs gather into
-                        // the single span. So the rendered text always follows every emoji instead
-                        // of keeping their original order.
+                        // Emoji and text runs gather into the single span, keeping their original
+                        // order.
                         var iml = new InlineUIContainer(CreateEmojiImage(item.Item2) as UIElement);
-                        flowDocument.Blocks.Add(new Paragraph(iml));
+                        p.Inlines.Add(iml);
                     }
                 }
                 else
@@ -115,7 +114,7 @@ namespace PelneZa.Controls
                     p.Inlines.Add(new Run(item.Item2));
                 }
             }
-            // An empty paragraph separates the emoji paragraphs from the text paragraph.
+            // An empty paragraph precedes the content paragraph.
             flowDocument.Blocks.Add(new Paragraph());
             flowDocument.Blocks.Add(new Paragraph(p));
             var richTextBlock = (RichTextBox)GetTemplateChild("Part_RichTextBlock");
@@ -138,11 +137,13 @@ namespace PelneZa.Controls
                 // The left-button preview follows the general preview and clears Handled again, so
                 // left presses still reach the list.
                 listImg.PreviewMouseLeftButtonDown += (_, __) => __.Handled = false; ;
-                listImg.Loaded += (_, __) =>
+                listImg.PreviewMouseLeftButtonUp += (_, __) =>
                 {
-                    // This fires once the list has loaded, not on a click. It carries every emoji
-                    // code found in the content, in order.
-                    RaiseEvent(new PicturesClickEventArgs() { RoutedEvent = PicturesClickEvent, Images = blocks.Where(s => s.Item1 == ContentType.ImageContent).Select(s => s.Item2).ToList() });
+                    // This fires when a picture in the list is clicked. It carries every emoji
+                    // code found in the content, in order, and the clicked picture.
+                    var clicked = __.OriginalSource is DependencyObject src ? ItemsControl.ContainerFromElement(listImg, src) as ListViewItem : null;
+                    if (clicked == null) return;
+                    RaiseEvent(new PicturesClickEventArgs() { RoutedEvent = PicturesClickEvent, Images = blocks.Where(s => s.Item1 == ContentType.ImageContent).Select(s => s.Item2).ToList(), Image = clicked.Content as string });
                 };
             }
         }
