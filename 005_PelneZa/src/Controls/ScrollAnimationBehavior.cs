@@ -12,9 +12,9 @@ namespace PelneZa.Controls
 
         static ScrollAnimationBehavior()
         {
-            // The attached property is registered under the name "Offset" but is exposed through
+            // The attached property is registered under the name "Animator" and is exposed through
             // the Animator accessors.
-            AnimatorProperty = DependencyProperty.RegisterAttached("Offset", typeof(ScrollViewerAnimator), typeof(ScrollAnimationBehavior), new PropertyMetadata(null, OnAnimatorPropertyChanged));
+            AnimatorProperty = DependencyProperty.RegisterAttached("Animator", typeof(ScrollViewerAnimator), typeof(ScrollAnimationBehavior), new PropertyMetadata(null, OnAnimatorPropertyChanged));
             VerticalOffsetProperty = DependencyProperty.RegisterAttached("VerticalOffset", typeof(double), typeof(ScrollAnimationBehavior), new UIPropertyMetadata(0.0, OnVerticalOffsetPropertyChanged));
         }
 
@@ -34,6 +34,11 @@ namespace PelneZa.Controls
             {
                 // A replaced animator is detached, so it stops animating the old ScrollViewer.
                 oldValue.ScrollViewer = null;
+            }
+
+            if (e.NewValue is ScrollViewerAnimator newValue && sender is ScrollViewer scrollViewer)
+            {
+                newValue.ScrollViewer = scrollViewer;
             }
         }
 
