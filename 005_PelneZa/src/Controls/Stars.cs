@@ -92,9 +92,10 @@ namespace PelneZa.Controls
             if (point.X > this.ActualWidth) return;//不改变颜色范围
             //确定是第几个star高亮
             var index = MouseShowStar(point.X);          
+            SelectedStarCount = index;
             // Stars before index take the hover colour, falling back to NormalColor when
             // MouseOverColor is null.
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < index && i < _normalStarPanel.Children.Count; i++)
             {
                 var path = _normalStarPanel.Children[i] as Path;
                 path.ToolTip = index;
@@ -102,7 +103,7 @@ namespace PelneZa.Controls
                 path.Stroke = MouseOverColor ?? NormalColor;              
             }
             // Requires the panel to hold at least StarTotal children, or indexing throws.
-            for (int i = index; i < StarTotal; i++)
+            for (int i = index; i < StarTotal && i < _normalStarPanel.Children.Count; i++)
             {
                 var path = _normalStarPanel.Children[i] as Path;
                 path.StrokeThickness = PathThickness;
@@ -155,16 +156,15 @@ namespace PelneZa.Controls
             // StarTotal only grows here, never shrinks.
             if (count > StarTotal)
                 StarTotal = count;
-            // Removes at most one star per call, the one at StarCount-1; a drop of several leaves
-            // extra children.
-            if (_normalStarPanel.Children.Count > count)
+            // Removes stars from the end until no more than count remain.
+            while (_normalStarPanel.Children.Count > count)
             { 
-                 Path path = _normalStarPanel.Children[StarCount-1] as Path;
+                 Path path = _normalStarPanel.Children[_normalStarPanel.Children.Count - 1] as Path;
                 _normalStarPanel.Children.Remove(path);
             
             }
-            // An empty panel is never repopulated here; CreateStarPath fills it on template apply.
-            if (_normalStarPanel.Children.Count == 0) return;
+            // Nothing to show when count is zero; otherwise missing stars are added below.
+            if (count == 0) return;
             for (int i = 0; i < count; i++)
             {
                 if(i < _normalStarPanel.Children.Count)
