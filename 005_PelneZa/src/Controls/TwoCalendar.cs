@@ -423,11 +423,11 @@ namespace PelneZa.Controls
         /// </summary>
         private static long ToTimestamp(DateTime dateTime)
         {
-            // The epoch is built as 1970-01-01 08:00 with Unspecified kind and passed through the
+            // The epoch is built as 1970-01-01 00:00 UTC and passed through the
             // current time zone's ToLocalTime. The result is the reference point that every
             // timestamp in this control counts from. ToTimestamp and FromTimestamp build it the
             // same way, so a round trip returns the same DateTime to the millisecond.
-            var dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Unspecified));
+            var dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
             // The result is whole milliseconds from that reference point, truncated toward zero by
             // the cast to long. Dates before the reference point give negative values.
             return
@@ -441,7 +441,7 @@ namespace PelneZa.Controls
         {
             // This must use the same reference point as ToTimestamp, or values stored in TimeRange
             // would land on different dates.
-            var dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Unspecified));
+            var dt = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc));
             // The milliseconds are rounded to the nearest whole number, then multiplied by 10000
             // ticks per millisecond. For example, 1500.4 becomes 1500 ms, which is 15,000,000
             // ticks, or 1.5 seconds after the reference point.
@@ -893,8 +893,8 @@ namespace PelneZa.Controls
             // it.
             for (var i = LeftDisplayDate.Year - 5; i < LeftDisplayDate.Year + 7; i += 1)
             {
-                ((DateButton)children[i + 5 - (LeftDisplayDate.Year - 5)]).Content = i;
-                ((DateButton)children[i + 5 - (LeftDisplayDate.Year - 5)]).Tag = i.ToString();
+                ((DateButton)children[i - (LeftDisplayDate.Year - 5)]).Content = i;
+                ((DateButton)children[i - (LeftDisplayDate.Year - 5)]).Tag = i.ToString();
             }
         }
 
@@ -942,10 +942,9 @@ namespace PelneZa.Controls
                 }
                 else
                 {
-                    // When the count grows, rows that already existed are enabled again. Rows that
-                    // become visible below are only shown here; their IsEnabled value is left as
-                    // it was.
-                    for (index = 0; index < oldCount; index += 1)
+                    // When the count grows, rows oldCount through newCount-1 are enabled here and
+                    // then shown below.
+                    for (index = oldCount; index < newCount; index += 1)
                     {
                         days[index, 0].IsEnabled = true;
                         days[index, 1].IsEnabled = true;
@@ -978,7 +977,7 @@ namespace PelneZa.Controls
             object child;
 
             // When display is true the left side's mode decides what happens. Otherwise the right
-            // side's mode decides. Both sides call the same SetEnvVal names.
+            // side's mode decides. From Years the right side moves to its own decade grid.
             if (display)
             {
                 if (LeftDisplayMode == DisplayType.MonthDays)
@@ -1012,7 +1011,13 @@ namespace PelneZa.Controls
             }
             else if (RightDisplayMode == DisplayType.Years)
             {
-                SetEnvVal("names2");
+                RightDisplayMode = DisplayType.Decades;
+                child = GetTemplateChild("Part_RightMonthGrid");
+                ((UniformGrid)child).Visibility = Visibility.Collapsed;
+                child = GetTemplateChild("Part_RightYearGrid");
+                ((UniformGrid)child).Visibility = Visibility.Collapsed;
+                child = GetTemplateChild("Part_RightDecadeGrid");
+                ((UniformGrid)child).Visibility = Visibility.Visible;
             }
             else
             {
