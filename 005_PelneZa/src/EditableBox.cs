@@ -113,15 +113,15 @@ namespace PelneZa
 
 		/// <summary>
 		/// Entering edit mode is idempotent: BeginEdit runs only on a false-to-true transition,
-		/// captured before the flag is set.
+		/// which the IsInEditMode change callback reports.
 		/// </summary>
 		async void BeginEditMode(bool isRegainFocus = true)
 		{
-			var _isInEditMode = this.IsInEditMode;
+			var _isInEditMode = isRegainFocus;
 
 			this.IsInEditMode = true;
-			// Setting IsInEditMode re-enters through its change callback with isRegainFocus false;
-			// that inner call sees the flag already true and skips BeginEdit, so the callback
+			// Setting IsInEditMode re-enters through its change callback with isRegainFocus false
+			// only on a real transition; that inner call runs BeginEdit, so the callback
 			// fires once.
 			if (this.IsInEditMode && !_isInEditMode && this.BeginEdit != null)
 			{
