@@ -66,9 +66,9 @@ namespace PelneZa
             {
                 StringBuilder buffer = new StringBuilder();
                 byte[] tmpHash = md5.ComputeHash(stream);
-                for (int i = 0; i < tmpHash.Length; i++)
+                for (int i = 4; i < 12; i++)
                 {
-                    buffer.Append(tmpHash[i].ToString("x").PadLeft(2, '0')[1]);
+                    buffer.Append(tmpHash[i].ToString("x2"));
                 }
                 return buffer.ToString();
             }
@@ -170,7 +170,7 @@ namespace PelneZa
                 DESCryptoServiceProvider des = new DESCryptoServiceProvider();
                 byte[] bKey = Encoding.ASCII.GetBytes(keys);
                 des.Key = Encoding.ASCII.GetBytes(Convert.ToBase64String(bKey).Substring(0, 8));
-                des.IV = Keys;
+                des.IV = Keys.Take(des.BlockSize / 8).ToArray();
 
                 byte[] inputByteArray = Encoding.UTF8.GetBytes(text);
 
@@ -181,8 +181,10 @@ namespace PelneZa
 
                 return Convert.ToBase64String(memoryStream.ToArray());
             }
-            catch
+            catch (Exception ex)
             {
+                ex.AddErrorLog();
+                return null;
             }
             finally
             {
@@ -211,7 +213,7 @@ namespace PelneZa
                 DESCryptoServiceProvider des = new DESCryptoServiceProvider();
                 byte[] bKey = Encoding.ASCII.GetBytes(keys);
                 des.Key = Encoding.ASCII.GetBytes(Convert.ToBase64String(bKey).Substring(0, 8));
-                des.IV = Keys;
+                des.IV = Keys.Take(des.BlockSize / 8).ToArray();
 
                 byte[] inputByteArray = Convert.FromBase64String(text);
                 memoryStream = new MemoryStream();
