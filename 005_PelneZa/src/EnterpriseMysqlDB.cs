@@ -402,11 +402,11 @@ namespace PelneZa
 
 
             // 查询想要添加的项中是否存在数据
-            string scr = "Select Count(*) from UserResTable Where LLID = @args";
-            // The existing row is found by LLID, and the result decides between an update and an
+            string scr = "Select Count(*) from UserResTable Where plCode = @args";
+            // The existing row is found by plCode, and the result decides between an update and an
             // insert. The count and the write are two separate statements with no transaction
             // around them.
-            var count = await mySqlHelper.Connection.ExecuteScalarAsync<int>(scr, new Dictionary<string, object> { { "@args", llUserRes.LLID } });
+            var count = await mySqlHelper.Connection.ExecuteScalarAsync<int>(scr, new Dictionary<string, object> { { "@args", llUserRes.plCode } });
 
             // When a row exists, every mapped column is overwritten from llUserRes, including null
             // values.
@@ -414,14 +414,14 @@ namespace PelneZa
             {
                 // 存在修改
                 string sql =
-                    "update UserResTable SET userId = @userId,givedUserId = @givedUserId,LLSourceType = @LLSourceType,LLStatusType = @LLStatusType,LLGivePlatformlType = @LLGivePlatformlType Where LLID = @LLID";
+                    "update UserResTable SET userId = @userId,givedUserId = @givedUserId,LLSourceType = @LLSourceType,LLStatusType = @LLStatusType,LLGivePlatformlType = @LLGivePlatformlType Where plCode = @plCode";
                 var result = await mySqlHelper.Connection.ExecuteAsync(sql, llUserRes);
                 return result;
             }
             else
             {
-                string sql = "insert into UserResTable(LLID,userId,givedUserId,LLSourceType,LLStatusType,LLGivePlatformlType)" +
-                                                             "value(@LLID,@userId,@givedUserId,@LLSourceType,@LLStatusType,@LLGivePlatformlType)";
+                string sql = "insert into UserResTable(plCode,userId,givedUserId,LLSourceType,LLStatusType,LLGivePlatformlType)" +
+                                                             "value(@plCode,@userId,@givedUserId,@LLSourceType,@LLStatusType,@LLGivePlatformlType)";
                 var result = await mySqlHelper.Connection.ExecuteAsync(sql, llUserRes);
                 return result;
             }
