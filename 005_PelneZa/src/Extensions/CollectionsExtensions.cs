@@ -310,7 +310,7 @@ namespace PelneZa.Extensions
                 dictionary.AddOrUpdate(key, item);
             }
             // The grouped lists stay mutable even though the dictionary is immutable.
-            return dictionary.ToImmutableDictionary();
+            return dictionary.ToImmutableDictionary(dictionary.Comparer);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -328,7 +328,7 @@ namespace PelneZa.Extensions
             }
             // Built in a plain Dictionary first, then copied so the concurrent one starts filled;
             // the lists inside are not thread-safe.
-            return new ConcurrentDictionary<TKey, List<TObj>>(dictionary);
+            return new ConcurrentDictionary<TKey, List<TObj>>(dictionary, dictionary.Comparer);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
