@@ -19,7 +19,7 @@ namespace PelneZa
         /// readonly fixes only the reference. The list itself is shared and mutable, so an Add or
         /// Remove anywhere changes it for every caller.
         /// </summary>
-        public static readonly List<string> PictureExtensions = new List<string> { ".jpg", ".webp", "*.png", "*.jpeg", "*.bmp", "*.gif", "*.emf", "*.exif", "*.ico", "*.tiff", "*.rle", "*.tif", "*.dib", };
+        public static readonly List<string> PictureExtensions = new List<string> { "*.jpg", "*.webp", "*.png", "*.jpeg", "*.bmp", "*.gif", "*.emf", "*.exif", "*.ico", "*.tiff", "*.rle", "*.tif", "*.dib", };
 
         /// <summary>
         /// NoInlining stops the JIT from folding a method into its callers, so each method here
