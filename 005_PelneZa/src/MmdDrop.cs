@@ -51,6 +51,7 @@ namespace PelneZa
             // PFilesOffset bytes past the start of the header.
             var ptr = Marshal.AllocHGlobal(headerSize + outputBytes.Length);
             var filesPtr = new IntPtr(ptr.ToInt64() + headerSize);
+            var posted = false;
             try
             {
                 DropFilesHeader _struct;
@@ -68,6 +69,7 @@ namespace PelneZa
 
                 //发送数据 (WM_DROPFILES)
                 var res = PostMessage(hWnd, 0x0233, ptr, IntPtr.Zero);
+                posted = res;
 
                 // On failure no window will connect, so every pipe server is disposed before
                 // throwing.
@@ -121,8 +123,9 @@ namespace PelneZa
             }
             finally
             {
-                // Runs on every path, including right after a successful post.
-                Marshal.FreeHGlobal(ptr);
+                // Frees the block only when it was not posted; after a successful post the
+                // target window owns it.
+                if (!posted) Marshal.FreeHGlobal(ptr);
             }
         }
     }
