@@ -2,6 +2,7 @@ using PelneZa.Enums;
 using PelneZa.Models;
 using PelneZa.ViewModels;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
 
@@ -32,8 +33,17 @@ namespace PelneZa.Models
         /// <summary>
         /// 视频的左侧菜单
         /// </summary>
-        [XmlArray]
+        [XmlIgnore]
         public ObservableCollection<HomeMenuInfo> CommonMenus { get => _commonMenus; set => _commonMenus = value; }
+        /// <summary>
+        /// Stores CommonMenus under the same element name; a loaded list replaces the default one.
+        /// </summary>
+        [XmlArray("CommonMenus")]
+        public HomeMenuInfo[] CommonMenusItems
+        {
+            get => _commonMenus?.ToArray();
+            set => _commonMenus = value == null ? null : new ObservableCollection<HomeMenuInfo>(value);
+        }
         /// <summary>
         /// 毛片里对应的各个parget对应的实际尺寸
         /// </summary>
