@@ -151,7 +151,8 @@ namespace PelneZa
             sql = $@"CREATE TABLE {className} (";
             foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(typeof(T)))
             {
-                sql += $"`{pd.Name}` {MySqlHelper.GetSqlTypeFromProperty(pd.PropertyType)},";
+                string dec = pd.PropertyType == typeof(decimal) ? "(16,2)" : "";
+                sql += $"`{pd.Name}` {MySqlHelper.GetSqlTypeFromProperty(pd.PropertyType)}{dec},";
             }
             // The trailing comma from the last column is removed before closing the list.
             sql = sql.TrimEnd(',') + ")";
