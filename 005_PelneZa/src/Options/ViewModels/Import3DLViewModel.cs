@@ -62,7 +62,7 @@ namespace PelneZa.Options.ViewModels
                             // The FileInfo constructor does not throw for a missing file, but
                             // reading Length does. That exception lands in the catch below, which
                             // leaves the handler unattached.
-                            if (((candidatePath != null) && (local.AvailableFreeSpace > new System.IO.FileInfo(candidatePath).Length)) && (this.ImportPath == null))
+                            if (((candidatePath != null) && File.Exists(candidatePath) && (local.AvailableFreeSpace > new System.IO.FileInfo(candidatePath).Length)) && (this.ImportPath == null))
                             {
                                 this.ImportPath = candidatePath;
                             }
@@ -132,7 +132,7 @@ namespace PelneZa.Options.ViewModels
             // The IsSelected flag keeps a second folder dialog from opening while one is already
             // showing. It is cleared at the end whether the user picks a folder or cancels. If
             // anything in between throws, the flag is never cleared.
-            if (!ImportJob.Instance.ImportSharedMemory.IsSelected)
+            if ((ImportJob.Instance != null) && !ImportJob.Instance.ImportSharedMemory.IsSelected)
             {
                 ImportJob.Instance.ImportSharedMemory.SetSelected(true);
                 FolderBrowserDialog dialog = new FolderBrowserDialog
