@@ -188,6 +188,7 @@ namespace PelneZa.Options.ViewModels
                         RightMenuSettingItem rightMenu = new RightMenuSettingItem();
                         apm.IsItemChecked = false;
                         rightMenu.ApplicationsMenuCollections.Add(apm);
+                        settingItem = rightMenu;
                         JSONFileReadWriteHelper.Save(settingItem);
                     }
                     else
@@ -297,9 +298,11 @@ namespace PelneZa.Options.ViewModels
             await Task.Delay(200);
             System.Windows.Forms.FolderBrowserDialog fbDialog = new System.Windows.Forms.FolderBrowserDialog();
             fbDialog.ShowNewFolderButton = false;
-            // The dialog result is ignored, so a cancel still continues with SelectedPath as it
-            // stands.
-            fbDialog.ShowDialog();
+            // A cancelled dialog ends here without storing anything.
+            if (fbDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+            {
+                return;
+            }
 
 
             var items = SoftwareHelper.GetSelectedMenu(RightMenuMode.EditTXTFile);
@@ -367,11 +370,12 @@ namespace PelneZa.Options.ViewModels
                 ApplicationsMenuCollections.Where(x => x.IsItemChecked).ToList().ForEach(x => x.IsItemChecked = false);
             };
             // The three steps run in order on the thread pool: install, report success, then clear
-            // the checks. ContinueWith runs each step even when the previous one faulted. Clearing
-            // IsItemChecked happens off the UI thread.
+            // the checks. Each later step runs only when the previous one completed; a failed
+            // install is logged. Clearing IsItemChecked happens off the UI thread.
             Task t2 = Task.Factory.StartNew(action, null);
-            Task t3 = t2.ContinueWith(action2);
-            Task t4 = t3.ContinueWith(action3);
+            t2.ContinueWith(t => NLogHelper.Error("安装出错:" + t.Exception.ToString()), TaskContinuationOptions.OnlyOnFaulted);
+            Task t3 = t2.ContinueWith(action2, TaskContinuationOptions.OnlyOnRanToCompletion);
+            Task t4 = t3.ContinueWith(action3, TaskContinuationOptions.OnlyOnRanToCompletion);
         }
         
 
