@@ -121,7 +121,9 @@ namespace PopupManagement
             var openers = OpenerWindows.Keys.ToList().Where(p =>
                 !(p is IWindowStateViewModel wm) || wm.WindowState == WindowState.Normal).OrderByDescending(p=>p.Area).FirstOrDefault()??popup;
 
-            PositionWin(windowRef, hWin, openers);
+            // A remembered position is kept; positioning runs only when there is none to reuse.
+            if (!isLastOpen || double.IsNaN(windowRef.Left) || double.IsNaN(windowRef.Top))
+                PositionWin(windowRef, hWin, openers);
             // The popup is registered before ShowDialog, because ShowDialog blocks until the
             // window closes and a repeated call must find it open.
             OpenerWindows[popup] = windowRef;
@@ -152,10 +154,15 @@ namespace PopupManagement
             else
             {
                 var sizeChanged = opener.Size - target.Width;
-                // Centres horizontally on the opener's host window; Left and Top throw if the
-                // opener has no host in WindowMapper.
-                target.Left = Left(opener) + (defaultMargin - 9) / 2d + (sizeChanged) / 2d;
-                target.Top = Top(opener) + (defaultMargin - 38) + (opener.ActualHeight - target.Height) / 2d;
+                // Centres horizontally on the opener's host window, or on body when the opener has
+                // no host in WindowMapper yet.
+                var host = PopupHostWindow(opener) ?? body;
+                target.Left = host.Left + (defaultMargin - 9) / 2d + (sizeChanged) / 2d;
+                var top = host.Top + (defaultMargin - 38);
+                target.Top = top;
+                // Height follows the content, so the vertical centring is applied once laid out.
+                target.Loaded += (s, e) =>
+                    target.Top = top + (opener.ActualHeight - target.ActualHeight) / 2d;
             }
         }
 
