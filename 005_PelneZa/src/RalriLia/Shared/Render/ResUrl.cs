@@ -27,10 +27,8 @@ namespace RalriLia.Shared.Render
         {
             get
             {
-                // DetailDynamicInfo already ends in "?id=", so this yields "...images?id=?id=";
-                // the appended value lands after the second "=".
-                return Render.ResUrl.DetailDynamicInfo + 
-                    "?id=";
+                // DetailDynamicInfo already ends in "?id=", so the appended value becomes the id.
+                return Render.ResUrl.DetailDynamicInfo;
             }
         }
 
@@ -38,9 +36,9 @@ namespace RalriLia.Shared.Render
         {
             get
             {
-                // Same base as LikeCountUrl, so a second query marker "?d=" follows the existing
-                // "?id=".
-                return Render.ResUrl.DetailDynamicInfo + "?d=";
+                // Same base as LikeCountUrl, so "d" is added as a further parameter after the
+                // existing "?id=".
+                return Render.ResUrl.DetailDynamicInfo + "&d=";
             }
         }
 
@@ -48,7 +46,7 @@ namespace RalriLia.Shared.Render
         {
             get
             {
-                return Render.ResUrl.DetailDynamicInfo + "?id=";
+                return Render.ResUrl.DetailDynamicInfo;
             }
         }
         /// <summary>
