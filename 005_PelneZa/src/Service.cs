@@ -146,7 +146,7 @@ namespace PelneZa
                 case "Func0Object":
                     return ((Func<object, Result>)_func)(null);
                 case "FuncTask":
-                    ((Func<Task>)_func)();
+                    ((Func<Task>)_func)().GetAwaiter().GetResult();
                     return null;
                 case "FuncTaskObject":
                     ((Func<object, Task>)_func)(null);
@@ -183,7 +183,7 @@ namespace PelneZa
                 case "Func0Object":
                     return ((Func<object, Result>)_func)(param);
                 case "FuncTask":
-                    ((Func<Task>)_func)();
+                    ((Func<Task>)_func)().GetAwaiter().GetResult();
                     return null;
                 case "FuncTaskObject":
                     ((Func<object, Task>)_func)(param);
