@@ -119,10 +119,9 @@ namespace PelneZa
             {
                 List<LLRes> LLRess = new List<LLRes>();
 
-                // A row whose Nas is NULL also fails this test in SQL, so only rows with a
-                // non-NULL Nas other than '1' are returned. Rows last written by AddOrUpdateRes
-                // have Nas set to NULL and are left out.
-                string SQL = $"SELECT * FROM LLReses where UserId = {studioId}  AND Nas <> '1' ORDER BY Gender";
+                // Rows whose Nas is NULL or any value other than '1' are returned. Rows last
+                // written by AddOrUpdateRes have Nas set to NULL and are included.
+                string SQL = $"SELECT * FROM LLReses where UserId = {studioId}  AND (Nas IS NULL OR Nas <> '1') ORDER BY Gender";
 
                 SQLiteHelper sqlitehelper = new SQLiteHelper(dbPath);
 
