@@ -1020,7 +1020,7 @@ namespace PelneZa
                         this.swatch105 = (Color)ColorConverter.ConvertFromString("#FCD08F");
                         this.swatch106 = (Color)ColorConverter.ConvertFromString("#FCCE8B");
                         this.swatch107 = (Color)ColorConverter.ConvertFromString("#FCD08E");
-                        this.swatch108 = (Color)ColorConverter.ConvertFromString("#FCCE8Ali");
+                        this.swatch108 = (Color)ColorConverter.ConvertFromString("#FCCE8A");
                         this.swatch109 = (Color)ColorConverter.ConvertFromString("#FFA149");
                         this.swatch110 = (Color)ColorConverter.ConvertFromString("#E58D2B");
                         this.swatch111 = (Color)ColorConverter.ConvertFromString("#cc8238");
