@@ -26,6 +26,8 @@ namespace PelneZa.Utils
         /// </summary>
         private bool _isDispose;
 
+        private readonly object _gate = new object();
+
         /// <summary>
         /// 执行
         /// </summary>
@@ -67,19 +69,23 @@ namespace PelneZa.Utils
         private async Task ProcessTask(object taskObj)
         {
             if (IsDisposed) return;
-            _taskQueue.Enqueue(taskObj);
+            lock (_gate)
+            {
+                _taskQueue.Enqueue(taskObj);
 
-            // Only the caller whose item made the queue non-empty drains it. Later callers return
-            // at once, and their work runs on that caller's loop, so their Do may finish before
-            // their work has run.
-            if (_taskQueue.Count > 1) return;
+                // Only the caller whose item made the queue non-empty drains it. Later callers return
+                // at once, and their work runs on that caller's loop, so their Do may finish before
+                // their work has run.
+                if (_taskQueue.Count > 1) return;
+            }
 
             // The semaphore is static, so one drain runs at a time across all instances of this
-            // class. If it is not acquired within 3 seconds, the item stays queued.
-            var acquired = await TaskLocker.WaitAsync(TimeSpan.FromSeconds(3));
+            // class. The wait has no time limit, so a queued item always gets its drain.
+            var acquired = await TaskLocker.WaitAsync(System.Threading.Timeout.InfiniteTimeSpan);
 
             if (!acquired) return;
 
+            Exception error = null;
             while (_taskQueue.Count > 0)
             {
 
@@ -91,14 +97,21 @@ namespace PelneZa.Utils
                 if (task == null) break;
 
 
-                if (task is Func<Task> taskFunc)
+                try
                 {
-                    await taskFunc();
+                    if (task is Func<Task> taskFunc)
+                    {
+                        await taskFunc();
+                    }
+                    else if (task is Action act)
+                    {
+                        // This runs synchronously on the draining caller's thread.
+                        act();//可能返回APP主线程消息
+                    }
                 }
-                else if (task is Action act)
+                catch (Exception ex)
                 {
-                    // This runs synchronously on the draining caller's thread.
-                    act();//可能返回APP主线程消息
+                    if (error == null) error = ex;
                 }
 
 
@@ -106,6 +119,7 @@ namespace PelneZa.Utils
                 _taskQueue.TryDequeue(out var finished);
             }
             TaskLocker.Release();
+            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
             return;
         }
     }
@@ -173,35 +187,42 @@ namespace PelneZa.Utils
             // Same rule as the queue: only the caller that pushed onto an empty stack drains it.
             if (_taskStack.Count > 1) return;
 
-            // The static semaphore is shared by every instance of this class, with a 30-second
-            // wait.
-            await TaskLocker.WaitAsync(TimeSpan.FromSeconds(30));//加太长等待时间一定要注意 view层线程安全 上个任务未完成会占用线程 new Dialog之类应在Dispatcher中使用
+            // The static semaphore is shared by every instance of this class, with no time limit
+            // on the wait.
+            await TaskLocker.WaitAsync(System.Threading.Timeout.InfiniteTimeSpan);//加太长等待时间一定要注意 view层线程安全 上个任务未完成会占用线程 new Dialog之类应在Dispatcher中使用
 
+            Exception error = null;
             while (_taskStack.Count > 0)
             {
 
-                // Peeking the top gives the newest pushed item, so newer work runs before older
+                // Popping the top gives the newest pushed item, so newer work runs before older
                 // work still waiting.
-                var task = _taskStack.TryPeek(out var peeked) ? peeked : null;
+                var task = _taskStack.TryPop(out var popped) ? popped : null;
 
                 if (task == null) break;
 
 
-                if (task is Func<Task> taskFunc)
+                try
                 {
-                    await taskFunc();
+                    if (task is Func<Task> taskFunc)
+                    {
+                        await taskFunc();
+                    }
+                    else if (task is Action act)
+                    {
+                        act();//可能返回APP主线程消息
+                    }
                 }
-                else if (task is Action act)
+                catch (Exception ex)
                 {
-                    act();//可能返回APP主线程消息
+                    if (error == null) error = ex;
                 }
 
 
 
-                // Popping after the run keeps Count above zero while the item executes.
-                _taskStack.TryPop(out var finished);
             }
             TaskLocker.Release();
+            if (error != null) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
             return;
         }
     }
