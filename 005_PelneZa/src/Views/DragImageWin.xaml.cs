@@ -35,9 +35,10 @@ namespace PelneZa.Views
                 dragWin = new DragImageWin();
 
             // Loads the picture off the UI thread.
+            var win = dragWin;
             Task.Run(() =>
             {
-                dragWin.BindPicture(picture);
+                win.BindPicture(picture);
             });
         }
 
@@ -79,6 +80,8 @@ namespace PelneZa.Views
             // Setting Source and calling Show must run on the window's UI thread.
             Dispatcher.Invoke(() =>
             {
+                if (dragWin != this)
+                    return;
                 this.DragImage.Source = json;
                 this.Show();
                 this.Topmost = true;
