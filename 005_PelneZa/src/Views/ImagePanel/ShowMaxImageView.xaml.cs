@@ -147,9 +147,10 @@ namespace PelneZa.Views.ImagePanel
                 }
                 else if (b.LeftButton == MouseButtonState.Pressed)
                 {
-                    // A new move handler is added on every left press and never removed, so
-                    // handlers pile up over repeated drags.
-                    PreviewMouseMove += (a1, b1) =>
+                    // The move handler from the previous press is replaced on every left press, so
+                    // only one is attached at a time.
+                    PreviewMouseMove -= dragMoveHandler;
+                    dragMoveHandler = (a1, b1) =>
                     {
                         // The first move after a press records the start point; later moves shift
                         // the window by the offset from it.
@@ -193,6 +194,7 @@ namespace PelneZa.Views.ImagePanel
                             dragStartPoint = b.GetPosition(this);//鼠标指针现在的
                         }
                     };
+                    PreviewMouseMove += dragMoveHandler;
                     //按住拖动 -x-y
                 }
 
@@ -201,13 +203,15 @@ namespace PelneZa.Views.ImagePanel
 
             this.MouseLeftButtonUp += (a, b) =>
             {
-                // Clearing the start point ends the drag; the stacked move handlers then only wait
+                // Clearing the start point ends the drag; the move handler then only waits
                 // for the next press.
                 dragStartPoint = null;
             };
         }
 
         private Point? dragStartPoint;
+
+        private MouseEventHandler dragMoveHandler;
 
         /// <summary>
         /// The button text names the mode the next click switches to, not the current one.
