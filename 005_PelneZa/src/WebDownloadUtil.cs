@@ -143,9 +143,9 @@ namespace PelneZa
             WebRequest request = WebRequest.Create(downUrl);
             request.Method = "GET";
             request.Timeout = WebDownloadHelperUtils.WebClientTimeout;
-            var response = request.GetResponse();
+            using var response = request.GetResponse();
             byte[] notImagekk;
-            var notImageStream = response.GetResponseStream();
+            using var notImageStream = response.GetResponseStream();
             notImagekk = CommonUtil.GetBuffer(notImageStream);
             return notImagekk;
         }
@@ -158,11 +158,11 @@ namespace PelneZa
             try
             {
                 NLog.LogManager.GetCurrentClassLogger().Log(NLog.LogLevel.Debug, "Begin DownloadImageAsync2");
-                WebClient webClient = new WebClient();
+                using WebClient webClient = new WebClient();
                 string uaTestStr = "Dalvik/2.1.0 (Linux; U; Android 5.1.1; vivo X7 Build/LMY47V)";
                 webClient.Headers.Add("Referer", downUrl);
                 webClient.Headers.Add("User-Agent", uaTestStr);
-                var httpStr = webClient.OpenRead(downUrl);
+                using var httpStr = webClient.OpenRead(downUrl);
                 var webStreamBuffer = CommonUtil.GetBuffer(httpStr);
                 BufferInfo bufferInfo = new BufferInfo
                 {
@@ -206,9 +206,9 @@ namespace PelneZa
                 request.Method = "GET";
 
                 request.Timeout = WebDownloadHelperUtils.WebClientTimeout;
-                var response = request.GetResponse();
+                using var response = request.GetResponse();
                 Byte[] arr;
-                var dataStream = response.GetResponseStream();
+                using var dataStream = response.GetResponseStream();
                 arr = CommonUtil.GetBuffer(dataStream);
                 BufferInfo bufferInfo = new BufferInfo
                 {
@@ -253,7 +253,7 @@ namespace PelneZa
         {
             try
             {
-                WebClient webClient = new WebClient
+                using WebClient webClient = new WebClient
                 {
                     Headers =
                     {
@@ -261,7 +261,7 @@ namespace PelneZa
                         {"User-Agent", WebDownloadHelperUtils.WebUserAgent }
                     }
                 };
-                var httpStr = webClient.OpenRead(downUrl);
+                using var httpStr = webClient.OpenRead(downUrl);
                 // OpenRead can yield no stream. In that case nothing is written and null is
                 // returned.
                 if (httpStr != null)
