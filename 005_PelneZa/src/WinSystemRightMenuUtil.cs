@@ -118,8 +118,8 @@ namespace PelneZa
                     RegDir.RegisterSubMenu(addProjectName, addProjectName, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")) + icoStr, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")));
 
                     RegDirTop.RegisterRightMenu(true);
-                    RegDir.RegisterSubMenu(addProjectName, addProjectName, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")) + icoStr, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")));
-                    RegDir.RegisterSubMenu(addProjectName, addProjectName, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")) + icoStr, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")));
+                    RegDirTop.RegisterSubMenu(addProjectName, addProjectName, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")) + icoStr, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")));
+                    RegDirTop.RegisterSubMenu(addProjectName, addProjectName, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")) + icoStr, MyFileUtils.CombinePath('\\', PlatformUtils.SelfManageFullPath, PlatformUtils.AssemblyProductName + Languages.Translate("_关联资产.vbs")));
 
                     // The background entry is keyed by the script's file name without extension,
                     // so renaming the quick-create script changes the registry key.
@@ -141,6 +141,7 @@ namespace PelneZa
             RegMenu RegFolder = new RegMenu(null, ERegMenu.ShellFolder);
             RegMenu RegDir = new RegMenu(null, ERegMenu.ShellDir);
             RegMenu RegDirBack = new RegMenu(null, ERegMenu.ShellDirBack);
+            RegMenu RegDirTop = new RegMenu(null, ERegMenu.ShellTop);
             try
             {
                 // Each scope is removed in its own try so a failure in one scope still lets the
@@ -160,6 +161,11 @@ namespace PelneZa
                     RegDirBack.DeleteRightMenu();
                 }
                 catch { }
+                try
+                {
+                    RegDirTop.DeleteRightMenu();
+                }
+                catch { }
                 // These sub-menu deletions share the outer try, so the first one that throws skips
                 // all the ones after it.
                 RegFolder.DeleteZipMenu(zipMenuName);
@@ -168,6 +174,7 @@ namespace PelneZa
                 RegFolder.DeleteAddProjectMenu(addProjectName);
                 RegDir.DeleteAddProjectMenu(addProjectName);
                 RegDirBack.DeleteAddProjectMenu(addProjectName);
+                RegDirTop.DeleteAddProjectMenu(addProjectName);
                 RegFolder.DeleteNewMenu(quickCreateName);
                 RegDir.DeleteNewMenu(quickCreateName);
                 RegDirBack.DeleteNewMenu(quickCreateName);
@@ -364,6 +371,7 @@ namespace PelneZa
                 try
                 {
                     var msgType = SaveParams[0]["msgType"].CastToValueType<int>();
+                    var current = SaveParams[0];
                     if (msgType == MsgTypeCmd.Cmd_Main_AddWin.CastToValueType<int>())
                     {
                         // 判断是否需要执行
@@ -375,29 +383,33 @@ namespace PelneZa
                         {
                             return;
                         }
-                        if (new DirectoryInfo(SaveParams[0]["path"].ToStr()).Parent.Name.Contains("_" + Languages.Translate("快速创建")))
+                        if (new DirectoryInfo(current["path"].ToStr()).Parent.Name.Contains("_" + Languages.Translate("快速创建")))
                         {
                             ZeroInputReady(true);
-                            var (dataType, isSupport) = JudgeFileType(SaveParams[0]["path"].ToStr());
+                            var (dataType, isSupport) = JudgeFileType(current["path"].ToStr());
                             if (isSupport)
                             {
                                 var filter = "scrollTable_KuMiFind";
-                                if (SaveParams.Count > 0)
+                                if (current != null)
                                 {
                                     // More items than QuickOpenBatchAddCount switch to the batch
                                     // window over the parent folder of the first path. Otherwise a
                                     // single add window opens.
-                                    if (SaveParams.Count > QuickOpenBatchAddCount)
+                                    if (SaveParams.Count + 1 > QuickOpenBatchAddCount)
                                     {
                                         // 同时处理多个选项
-                                        QuickOpenBatchAddWin(dataType, MyFileUtils.GetParentPath(SaveParams[0]["path"].ToStr()));
+                                        var batchDir = MyFileUtils.GetParentPath(current["path"].ToStr());
+                                        System.Windows.Application.Current.Dispatcher.Invoke(() => QuickOpenBatchAddWin(dataType, batchDir));
+                                        while (SaveParams.Count > 0 && MyFileUtils.GetParentPath(SaveParams[0]["path"].ToStr()) == batchDir)
+                                        {
+                                            SaveParams.RemoveAt(0);
+                                        }
                                     }
                                     else
                                     {
                                         // 仅处理1个选项
-                                        QuickOpenAddWin(dataType, SaveParams[0]["path"].ToStr());
+                                        System.Windows.Application.Current.Dispatcher.Invoke(() => QuickOpenAddWin(dataType, current["path"].ToStr()));
                                     }
-                                    SaveParams.RemoveAt(0);
                                 }
                                 // Waits until the log shows the filter, so the next item is not
                                 // opened over the current one.
@@ -417,15 +429,14 @@ namespace PelneZa
                         {
                             return;
                         }
-                        if (new DirectoryInfo(SaveParams[0]["path"].ToStr()).Parent.Name.Contains("_" + Languages.Translate("关联资产")))
+                        if (new DirectoryInfo(current["path"].ToStr()).Parent.Name.Contains("_" + Languages.Translate("关联资产")))
                         {
                             ZeroInputReady(true);
-                            var (dataType, isSupport) = JudgeFileType(SaveParams[0]["path"].ToStr());
+                            var (dataType, isSupport) = JudgeFileType(current["path"].ToStr());
                             if (isSupport)
                             {
-                                QuickOpenRelProjectWin(SaveParams[0]["path"].ToStr());
+                                System.Windows.Application.Current.Dispatcher.Invoke(() => QuickOpenRelProjectWin(current["path"].ToStr()));
                             }
-                            SaveParams.RemoveAt(0);
                         }
                     }
                 }
