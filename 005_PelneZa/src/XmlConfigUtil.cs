@@ -277,10 +277,11 @@ namespace PelneZa
 			{
 				try
 				{
-					XElement xRoot = XElement.Parse(Properties.Resources.Settings);
+					XElement xRoot = XElement.Load(configFile);
 					if (xRoot.Elements(elementName).Any())
 					{
 						xRoot.Element(elementName).SetValue(value);
+						xRoot.Save(configFile);
 					}
 					return true;
 				}
