@@ -14,7 +14,7 @@ namespace LocalManagement.Apis.Inspiration
     /// configured, the regular online URL otherwise. A configuration change applies from the next
     /// call.
     /// </summary>
-    public class InspirationApi : IInspirationApi
+    public partial class InspirationApi : IInspirationApi
     {
         /// <summary>
         /// 添加分组
