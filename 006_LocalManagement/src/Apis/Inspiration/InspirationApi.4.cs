@@ -16,7 +16,7 @@ namespace LocalManagement.Apis.Inspiration
     /// Every call reads the signed-in account's admin flag afresh, so a change of account switches
     /// between the enterprise and standard addresses on the next request.
     /// </summary>
-    public class InspirationApi : IInspirationApi
+    public partial class InspirationApi : IInspirationApi
     {
         public async Task<WebResult> RequestDel(int id)
         { 
