@@ -11,7 +11,7 @@ using LocalManagement.Contants;
 
 namespace LocalManagement.Apis.MyAdd
 {
-    public class EnterpriseMyAddApi : IMyAddApi
+    public partial class EnterpriseMyAddApi : IMyAddApi
     {
         /// <summary>
         /// 获取可以上传内容
