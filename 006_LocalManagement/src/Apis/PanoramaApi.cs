@@ -17,9 +17,9 @@ namespace LocalManagement.Apis
             try
             {
                 using HttpClient client = new HttpClient();
-                // This timeout covers the whole send, including every image, not each file
-                // separately.
-                client.Timeout = System.TimeSpan.FromSeconds(30);
+                // The send covers every image, not each file separately, so it is given no
+                // overall time limit.
+                client.Timeout = System.Threading.Timeout.InfiniteTimeSpan;
                 using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, GlobalInfo.IsEnterprise ? UrlMyAddEnterprise.VrUpload : UrlMyAdd.VrUpload);
                 long userId = System.Convert.ToInt64(GlobalInfo.UserInfo?.userId);
                 request.Headers.Add(ResourceStrings.ResourceLookup.GetResource(54160), ClientInfo.Platform);
