@@ -173,7 +173,7 @@ namespace CategoryDragDrop
 
             Grid b = new Grid();
             b.Margin = new Thickness(15, 0, 0, 0);
-            b.Background = GridTextBrush as System.Windows.Media.Brush;
+            b.Background = System.Windows.Media.Brushes.Transparent;
             // Both blocks share the grid's single cell, so their margins and alignment keep the
             // label and the name from overlapping.
             b.Children.Add(toBlock);
