@@ -144,6 +144,7 @@ public partial class CacheImage : Image
             return null;
         });
 
-        memoryImage.Source = imgCache;
+        if (memoryImage.CacheImageUrl == url)
+            memoryImage.Source = imgCache;
     }
 }
