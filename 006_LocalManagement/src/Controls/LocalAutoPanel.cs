@@ -52,7 +52,7 @@ public class LocalAutoPanel : WrapPanel{
         if (lineWidth > 0) {
             // The last row is not stretched; it keeps ActualWidth as its height.
             LayoutGridIfy(startIndex, ItemSource.Count(), childWidht, availableSize.Width);
-            maxHeight += childWidht + VerticalSpacing;
+            maxHeight += childWidht + VerticalSpacing + 22;
         }
         // Only height is reported, so the panel takes whatever width its parent gives.
         return new Size(0, maxHeight);
