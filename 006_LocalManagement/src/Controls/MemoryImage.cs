@@ -43,8 +43,8 @@ namespace LocalManagement.Controls {
                         if (containerWidth > 0 || containerHeight > 0) {
                           System.Windows.Size pixelSize =
                               PelneZa.ImageUtil.GetImageSize(fileName);
-                          if (pixelSize.Width > containerWidth ||
-                              pixelSize.Height > containerHeight) {
+                          if ((containerWidth > 0 && pixelSize.Width > containerWidth) ||
+                              (containerHeight > 0 && pixelSize.Height > containerHeight)) {
                             stretch = System.Windows.Media.Stretch.Uniform;
                           } else {
                             stretch = System.Windows.Media.Stretch.None;
@@ -66,6 +66,9 @@ namespace LocalManagement.Controls {
                       });
                   // The await resumes on the dispatcher context captured by the callback, so
                   // Source and Stretch can be set here.
+                  if (!string.Equals(e.NewValue as string, i.MemoryImageUrl)) {
+                    return;
+                  }
                   i.Source = result.Item1;
                   i.Stretch = result.Item2;
                 })));
