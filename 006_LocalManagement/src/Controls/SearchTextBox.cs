@@ -259,6 +259,7 @@ namespace LocalManagement.Controls
                 //为搜索区域设置MouseMove事件
                 searchGrid.MouseMove += (e, i) =>
                 {
+                    if (PART_SearchPath1 == null) return;
                     PART_SearchPath1.Stroke = PathMouseOverBrush;
                     PART_SearchPath1.Fill = PathMouseOverBrush;
                 };
@@ -268,6 +269,7 @@ namespace LocalManagement.Controls
                 {
                     // Leaving restores PathBrush. If PathBrush is unset it is null, and the icon
                     // is then painted with nothing.
+                    if (PART_SearchPath1 == null) return;
                     PART_SearchPath1.Stroke = PathBrush;
                     PART_SearchPath1.Fill = PathBrush;
                 };
@@ -286,6 +288,7 @@ namespace LocalManagement.Controls
                 //为PART_PromptTextBox设置MouseMove事件
                 promptGrid.MouseMove += (e, i) =>
                 {
+                    if (PART_SearchPath2 == null) return;
                     PART_SearchPath2.Stroke = PathMouseOverBrush;
                     PART_SearchPath2.Fill = PathMouseOverBrush;
                 };
@@ -295,6 +298,7 @@ namespace LocalManagement.Controls
                 {
                     // Same hover rule as the search icon, so an unset PathBrush also leaves this
                     // icon unpainted after the mouse leaves.
+                    if (PART_SearchPath2 == null) return;
                     PART_SearchPath2.Stroke = PathBrush;
                     PART_SearchPath2.Fill = PathBrush;
                 };
