@@ -350,7 +350,8 @@ namespace LocalManagement.Utils.DataBase
         {
             if (_isNas)
                 NasUtil.Execute(action);
-            action();
+            else
+                action();
         }
 
         /// <summary>
