@@ -112,7 +112,7 @@ namespace LocalManagement.Utils.DataBase
             try
             {
                 mySqlHelper = CreateHelper();
-                return await mySqlHelper.ExecuteScalarAsync<int>($"SELECT COUNT( * ) FROM localres_table WHERE UserId = {userId} OR FromUserId = {userId} AND State = 1");
+                return await mySqlHelper.ExecuteScalarAsync<int>($"SELECT COUNT( * ) FROM localres_table WHERE (UserId = {userId} OR FromUserId = {userId}) AND State = 1");
             }
             finally
             {
