@@ -97,9 +97,9 @@ namespace LocalManagement.Utils.DataBase
                         }
                         if (totalList.Count > 0)
                         {
-                            // Ascending ticks put the earliest written file first. With write
-                            // times of 100 and 200 ticks, the 100-tick file is returned.
-                            totalList = totalList.OrderBy(t => new FileInfo(t).LastWriteTime.Ticks).ToList();
+                            // Descending ticks put the latest written file first. With write
+                            // times of 100 and 200 ticks, the 200-tick file is returned.
+                            totalList = totalList.OrderByDescending(t => new FileInfo(t).LastWriteTime.Ticks).ToList();
                             return totalList[0];
                         }
                         else
