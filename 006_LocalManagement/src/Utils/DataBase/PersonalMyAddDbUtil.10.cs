@@ -154,14 +154,14 @@ namespace LocalManagement.Utils.DataBase
                     catch (Exception ex)
                     {
                         KeyLogger.KeyLogHelper.writeLog(ResourceStrings.ResourceLookup.GetResource(53844) + dbPath + ResourceStrings.ResourceLookup.GetResource(33446), ex);
+                        continue;
                     }
 
                     try
                     {
                         string backupPath = Path.Combine(Path.Combine(resDbDir, ResourceStrings.ResourceLookup.GetResource(53886)),
                             string.Format(ResourceStrings.ResourceLookup.GetResource(51942), Path.GetFileNameWithoutExtension(dbPath), DateTime.Now));
-                        // The file is archived even when the merge step above failed and was only
-                        // logged.
+                        // The file is archived only when the merge step above succeeded.
                         File.Move(dbPath, backupPath);
                     }
                     catch (Exception ex)
