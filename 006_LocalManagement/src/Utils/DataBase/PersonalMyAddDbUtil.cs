@@ -35,9 +35,9 @@ namespace LocalManagement.Utils.DataBase
         {
             try
             {
-                // The folder checked is diskName and _relDir joined with a backslash. Only *.db
-                // files directly inside it count; subfolders are not searched.
-                var resRelDirPath = $@"{diskName}\{_relDir}";
+                // The folder checked is diskName and _relDir without its root, joined with a
+                // backslash. Only *.db files directly inside it count; subfolders are not searched.
+                var resRelDirPath = $@"{diskName}\{_relDir.Substring(Path.GetPathRoot(_relDir).Length)}";
                 if (!Directory.Exists(resRelDirPath))
                     return false;
                 var dbFileList = Directory.GetFiles(resRelDirPath, "*.db").ToList();
