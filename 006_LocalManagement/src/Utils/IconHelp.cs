@@ -12,6 +12,12 @@ namespace LocalManagement.Utils
         private const uint SHGFI_USEFILEATTRIBUTES = 0x10;
         private const uint SHGFI_SYSICONINDEX = 0x4000;
 
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// SHGFI_USEFILEATTRIBUTES resolves the icon from the path with attributes 0, so the file
         /// need not exist.
@@ -55,17 +61,33 @@ namespace LocalManagement.Utils
         public static BitmapSource GetSystemIconByPath(int iconSize, string path)
         {
             BitmapSource bitmapSource = null;
+            IntPtr hIcon = IntPtr.Zero;
+            IntPtr hBitmap = IntPtr.Zero;
             try
             {
-               var bitmap = Imaging.CreateBitmapSourceFromHBitmap(
-                    ((Icon) Icon.FromHandle(GetIntPtr2(iconSize, GetIIcon(path))).Clone()).ToBitmap().GetHbitmap(),
-                    IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
-               bitmap.Freeze();
-               bitmapSource = bitmap;
+               hIcon = GetIntPtr2(iconSize, GetIIcon(path));
+               using (var icon = Icon.FromHandle(hIcon))
+               using (var clone = (Icon) icon.Clone())
+               using (var bmp = clone.ToBitmap())
+               {
+                   hBitmap = bmp.GetHbitmap();
+                   var bitmap = Imaging.CreateBitmapSourceFromHBitmap(
+                        hBitmap,
+                        IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                   bitmap.Freeze();
+                   bitmapSource = bitmap;
+               }
             }
             catch (Exception ex)
             {
                 bitmapSource = null;
+            }
+            finally
+            {
+                if (hBitmap != IntPtr.Zero)
+                    DeleteObject(hBitmap);
+                if (hIcon != IntPtr.Zero)
+                    DestroyIcon(hIcon);
             }
             return bitmapSource;
         }
