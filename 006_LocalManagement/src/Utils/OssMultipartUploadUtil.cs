@@ -7,6 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Windows;
+using System.Xml;
 using System.Xml.Linq;
 #pragma warning disable CS1591
 
@@ -229,7 +230,7 @@ namespace LocalManagement.Utils
         private string GetRecordPartNumberXPath()
         {
             // Each config path gets its own node, so several uploads can share one record file.
-            return string.Format("File_{0}", _ossConfigPath);
+            return string.Format("File_{0}", XmlConvert.EncodeLocalName(_ossConfigPath));
         }
         /// <summary>
         /// 上传任务Id属性名
