@@ -166,9 +166,10 @@ namespace LocalManagement.Utils
                 }
                 catch (Exception ex)
                 {
-                    // The error is written to the error output, and the returned task still
-                    // completes normally.
+                    // The error is written to the error output, and the returned task then
+                    // faults with it.
                     Console.Error.WriteLine(ex);
+                    throw;
                 }
             });
         }
