@@ -177,7 +177,7 @@ namespace LocalManagement.Utils
                     // starts with a dash, e.g. "-a.x".
                     var simpleName = rendererTypeList.FirstOrDefault(rendererType => rendererType.RenderTypeId == rendererPath.RendererId)?.SimpleName;
 
-                    var rendererPath1 = Path.Combine(resRootDir, $"{@"\"}{rendererPath.Number}{@"\"}");
+                    var rendererPath1 = Path.Combine(resRootDir, $"{rendererPath.Number}{@"\"}");
                     var resPaths = CoreUtil.GetCurrentPathResDirs(dataType, new[] { rendererPath1 });
                     foreach (var resPath in dataType.ResChoosePath(resPaths))
                     {
@@ -266,7 +266,7 @@ namespace LocalManagement.Utils
                 // The indexer assumes every returned web entry is one of the keys passed in. Any
                 // other entry would throw.
                 var commonModel = resUuid2CommonModel[webPath];
-                var path = isSimulate ? Path.Combine(resInfo.ResPath, $"{@"\"}{commonModel.Id}{@"\"}") : resInfo.ResPath;
+                var path = isSimulate ? Path.Combine(resInfo.ResPath, $"{commonModel.Id}{@"\"}") : resInfo.ResPath;
                 path = Path.Combine(path, webPath.GetName());
                 if (path.IsLocal())
                 {
