@@ -108,12 +108,12 @@ namespace LocalManagement.Utils
                     var callbackHolder = new DropCallbackHolder();
                     callbackHolder.OnMessage = new Action<string>(holder.LoadDataTypeFiles);
 
-                    // Only this branch loads the files before the code below runs; the other is
-                    // started on a background task without waiting.
+                    // One branch loads the files directly; the other loads them on a background
+                    // task that is awaited before the code below runs.
                     if (IsLocalMode && !CachedResInfo.ResPath.StartsWith((string)ResourceStrings.ResourceLookup.GetResource(16478)))
                         callbackHolder.OnMessage(CachedResInfo.ResPath);
                     else
-                        Task.Run(new Action(callbackHolder.RaiseMessage));
+                        await Task.Run(new Action(callbackHolder.RaiseMessage));
                 }
 
                 #region 显示资源类型处理界面
