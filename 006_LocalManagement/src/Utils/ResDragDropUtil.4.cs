@@ -135,7 +135,7 @@ namespace LocalManagement.Utils
                     if (handle != IntPtr.Zero)
                     {
                         ProcessThingInfo(thingInfo);
-                        SendToTargetWindow(DataType.Model, p, handle);
+                        SendToTargetWindow(DataType, p, handle);
                     }
                 }
             }
