@@ -78,6 +78,7 @@ namespace LocalManagement.Utils
 
         public static void QueryContinueDrag(object obj)
         {
+            bool ownsDrag = false;
             try
             {
                 // Tag read mode turns off dragging entirely.
@@ -99,6 +100,7 @@ namespace LocalManagement.Utils
                 if (isDragPending) return;
 
                 isDragPending = true;
+                ownsDrag = true;
 
                 var resInfo = obj as ThingInfo;
 
@@ -189,6 +191,10 @@ namespace LocalManagement.Utils
             {
   LogUtil.Debug("----------------QueryContinueDrag--------------" + e.Message);
             }
+            finally
+            {
+                if (ownsDrag) isDragPending = false;
+            }
         }
 
         public static bool IsDragRelatedRes(ThingInfo resInfo)
@@ -247,10 +253,12 @@ namespace LocalManagement.Utils
 
         private static void HandleDragOver(object e)
         {
+            bool ownsDrag = false;
             try
             {
                 if (isDragPending) return;
                 isDragPending = true;
+                ownsDrag = true;
 
                 var thingInfo = e as ThingInfo;
 
@@ -316,6 +324,10 @@ namespace LocalManagement.Utils
             catch (Exception ex)
             {
   LogUtil.Debug("----------------QueryContinueDrag--------------" + ex.Message);
+            }
+            finally
+            {
+                if (ownsDrag) isDragPending = false;
             }
         }
     }
