@@ -67,7 +67,7 @@ namespace LocalManagement.Utils.SearchImage
                 await Task.Run(() => WriteDownLog(filePath));
         }
 
-        private async void WriteDownLog(string downLogFile)
+        private async Task WriteDownLog(string downLogFile)
         {
             SearchImageServiceUtil service = null;
             SearchImageDbUtil dbService = null;
