@@ -43,19 +43,22 @@ namespace LocalManagement.Utils {
 
         private async void TryDequeue () {
             await m_SemaphoreSlim.WaitAsync();
-            if (m_TaskQueue.TryPeek(out Object data)) {
-                if (data is Func<Task>) {
-                    var task = data as Func<Task>;
-                    await task();
-                } else if (data is Action) {
-                    var action = data as Action;
-                    action();
+            try {
+                if (m_TaskQueue.TryPeek(out Object data)) {
+                    if (data is Func<Task>) {
+                        var task = data as Func<Task>;
+                        await task();
+                    } else if (data is Action) {
+                        var action = data as Action;
+                        action();
+                    }
                 }
+            } finally {
+                // Clearing after the run empties the queue, which holds at most one job, so the next
+                // job can be accepted.
+                m_TaskQueue.Clear();
+                m_SemaphoreSlim.Release();
             }
-            // Clearing after the run empties the queue, which holds at most one job, so the next
-            // job can be accepted.
-            m_TaskQueue.Clear();
-            m_SemaphoreSlim.Release();
         }
 
         public void Dispose () {
