@@ -72,7 +72,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // loaded, so call this on a shown window.
             var item = this.Items.First(t => (t as AddWayViewModel).DataType == dataType);
             this.ActivateItemAsync(item);
-            var       vm = (item as AddWayViewModel).Items.First(t => t is Single.SingleAddViewModel) as Single.SingleAddViewModel;
+            var       vm = (item as AddWayViewModel).Items.FirstOrDefault(t => t is Single.SingleAddViewModel) as Single.SingleAddViewModel;
             vm?.TextViewModel.AddImage(pictures.ToArray());
 
             if (vm == null) return;
