@@ -1,3 +1,4 @@
+using System;
 using PelneZa;
 using LocalManagement.Apis.MyAdd;
 using System.Linq;
@@ -30,7 +31,14 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             // The dialog is confirmed only after the URLs have been received.
             base.Determine();
             Application.Current.MainWindow?.Activate();
-            await Task.Run(() => DownloadLocalRes(urls));
+            try
+            {
+                await Task.Run(() => DownloadLocalRes(urls));
+            }
+            catch (Exception ex)
+            {
+                ShowMessage(ex.Message);
+            }
         }
     }
 }

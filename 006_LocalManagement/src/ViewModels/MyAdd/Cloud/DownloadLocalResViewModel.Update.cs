@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 
 namespace LocalManagement.ViewModels.MyAdd.Cloud
 {
@@ -17,7 +18,7 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
         /// 批量下载并且更新资源
         /// </summary>
         /// <param name="resDownUrlList">资源的下载地址</param>
-        async void DownloadLocalRes(List<LocalResDownUrlApiInfo> resDownUrlList)
+        async Task DownloadLocalRes(List<LocalResDownUrlApiInfo> resDownUrlList)
         {
             // 批量获取下载的拼接（id,url）
             Dictionary<string, string> piUrl = new Dictionary<string, string>();
