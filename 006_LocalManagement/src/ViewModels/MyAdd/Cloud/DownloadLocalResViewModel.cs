@@ -110,6 +110,13 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             {
 
                 Set(ref selSelPayTypeItem, value);
+                if (selSelPayTypeItem == null)
+                {
+                    IsShowRechargeTip = false;
+                    QrCodeScript = null;
+                    QrCodeUrl = null;
+                    return;
+                }
                 // Pay types 4 and 5 never show the recharge tip. Any other type shows it only when
                 // the server reports can_pay as 0.
                 if (selSelPayTypeItem.pay_type == 4 || selSelPayTypeItem.pay_type == 5)
