@@ -23,6 +23,8 @@ namespace LocalManagement.ViewModels.MyAdd
         public async void CopyPanoramaLink()
         {
             var maybe = MessageBootstrapper.Instance.Show("正加载分享链接...");
+            try
+            {
             await Task.Run(async () =>
             {
                 var data = await HttpBussIPTVService.Instance.PanoramaShare(resInfoAll.res_id, GlobalConfig.Instance.UserInfo.uid);
@@ -33,11 +35,16 @@ namespace LocalManagement.ViewModels.MyAdd
                 share = share.Replace("{name}", resInfoAll.res_name);
                 share = share.Replace("{res_id}", resInfoAll.res_id);
                 // The loading message is closed before the copy, so it never shows next to the
-                // confirmation; if the request throws, this line is not reached.
+                // confirmation; if the request throws, the handler below closes it instead.
                 maybe.Close();
                 LocalUtils.CopyText(share);
                 MessageBootstrapper.Instance.Show("已复制分享链接到剪贴板！");
             });
+            }
+            catch (Exception)
+            {
+                maybe.Close();
+            }
         }
     }
 }
