@@ -122,7 +122,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 }
             }
             // The tool path comes from info.Data and the file to open is passed as its argument.
-            Process.Start(info.Data?.ToString() ?? "", selection.Keyword);
+            Process.Start(info.Data?.ToString() ?? "", selection.Keyword == null ? null : "\"" + selection.Keyword + "\"");
         }
 
         #endregion
