@@ -269,10 +269,11 @@ namespace LocalManagement.ViewModels.MyAdd
 
                             // Old entries are matched by position (index + 1 == Number). A missing
                             // old entry makes the comparison differ, which counts as a renderer
-                            // change.
+                            // change. An item with no renderer selected (its stored id matched no
+                            // listed type) is not counted as a change.
                             var lastRenderInfo = lastRendererList.FirstOrDefault(t => t.Number == index + 1);
 
-                            if (lastRenderInfo?.RendererId != rendererInfo.SelRenderer.Id.ToString())
+                            if (rendererInfo.SelRenderer != null && lastRenderInfo?.RendererId != rendererInfo.SelRenderer.Id.ToString())
                             {
                                 isModifyRenderer = true;
                                 break;
