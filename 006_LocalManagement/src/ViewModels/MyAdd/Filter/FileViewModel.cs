@@ -153,6 +153,10 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 return;
             }
             AppViewModel appViewModel = GlobalCache.GetAppViewModel(DataType);
+            if (appViewModel == null)
+            {
+                return;
+            }
             // Only the online/local toggles pass true, so only they switch off the download and
             // my-add views and clear both category selections. The cover toggles only refresh the
             // list.
