@@ -375,6 +375,19 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                 {
                     foreach (var imgOssInfo in res.data.image_list)
                     {
+                        if (!cloudFileDict.ContainsKey(imgOssInfo.img_md5) || imgOssInfo.need_upload ||
+                            imgOssInfo.img_id == 0)
+                        {
+                            continue;
+                        }
+
+                        var localInfoList = cloudFileDict[imgOssInfo.img_md5];
+                        if (localInfoList.Count > 1 &&
+                            (imgOssInfo.cover_need_upload || imgOssInfo.cover_img_id == 0))
+                        {
+                            continue;
+                        }
+
                         idList.Add(Tuple.Create(imgOssInfo.img_id, imgOssInfo.cover_img_id));
                     }
                 }
