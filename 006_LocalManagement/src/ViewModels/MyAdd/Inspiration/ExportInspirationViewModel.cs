@@ -122,9 +122,17 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
             // The name has one-second precision, so two exports in the same second share one
             // folder.
             var exportRootPath = Path.Combine(ExportPath, string.Format("INSPI_{0:yyyyMMddHHmmss}", DateTime.Now));
-            if (!Directory.Exists(exportRootPath))
+            try
             {
-                Directory.CreateDirectory(exportRootPath);
+                if (!Directory.Exists(exportRootPath))
+                {
+                    Directory.CreateDirectory(exportRootPath);
+                }
+            }
+            catch (Exception ex)
+            {
+                ShowSnackMsg("创建导出目录[" + exportRootPath + "]失败：" + ex.Message);
+                return;
             }
 
             // This is set before the copy starts, so repeated clicks and reloads are rejected
@@ -173,9 +181,11 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                             var inspirationRootPath = Path.Combine(exportRootPath, inspirationCode);
                             Directory.CreateDirectory(inspirationRootPath);
 
+                            var matchIndex = 0;
                             foreach (var dirInfo in copyRoolPath)
                             {
-                                var destInfo = Path.Combine(inspirationRootPath, inspirationCode + Path.GetFileName(dirInfo));
+                                matchIndex++;
+                                var destInfo = Path.Combine(inspirationRootPath, inspirationCode + Path.GetFileName(dirInfo) + "_" + matchIndex);
 
                                 KuCommonLibrary.CommonHelper.CopyFolder(dirInfo, destInfo, true);
                             }
