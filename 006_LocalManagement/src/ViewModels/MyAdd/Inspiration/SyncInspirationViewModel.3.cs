@@ -14,6 +14,8 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
         /// </summary>
         private async void SyncOnlineRelation(IMyAddApi api, IMyAddDb database, CollectionInfo collection, ThingInfo thing)
         {
+            try
+            {
             // Only the first page of up to 50 entries for this collection is fetched; the first
             // entry's update_time is taken as the latest.
             var syncInfo = await api.PullSyncList(1, 50, collection.coll_id);
@@ -29,6 +31,11 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
             // least two characters long.
             await database.UpdateInspirationOnlineRel(thing.ResPath.Substring(0, 2),
                 (string)thing.ResDetailInfo.Id, lastGetTime.ToString()); //记录关系表
+            }
+            catch (Exception ex)
+            {
+                GlobalInfo.Log.Error("记录灵感线上关系出错", ex);
+            }
         }
     }
 }
