@@ -80,7 +80,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration {
                     }
                     // Collections that are newer in the cloud are skipped even after the user
                     // agreed, so only items with no conflict are posted.
-                    if (syncItem.update_time > relationItem.Value.LastDate) {
+                    if (relationItem.Value.LastDate != 0 && syncItem.update_time > relationItem.Value.LastDate) {
                         continue;
                     }
                     var syncResult = await SyncItemToCloud(syncItem, allLocalThing.Values.ToList(), relationItem.Value, isSyncToCloud, apiService, relationDic, collectionDic, ob);
