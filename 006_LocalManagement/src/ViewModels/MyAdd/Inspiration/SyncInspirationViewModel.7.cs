@@ -60,10 +60,14 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
 
         /// <summary>
         /// async void, so callers cannot await it or see its exceptions. Returns with an empty list
-        /// and zero count when nobody is logged in or a sync is running.
+        /// and zero count when nobody is logged in, and leaves the list untouched while a sync is running.
         /// </summary>
         public async void InitList(bool isShowTip)
         {
+            if (IsSyncing)
+            {
+                return;
+            }
             ResList.Clear();
             LocalCount = 0;
             if (MainViewModel.UserInfo == null)
