@@ -85,36 +85,41 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                     var description = thing.ResDetailInfo.ResDescription ?? "";
 
                     var payload = new Dictionary<string, object>();
-                    // Each differing field is copied from the cloud onto the local details and
-                    // recorded in payload, so an empty payload means the text details already
-                    // match.
+                    // Each differing field is recorded in payload and, when downloading, copied
+                    // from the cloud onto the local details, so an empty payload means the text
+                    // details already match.
                     if (collection.name != localName)
                     {
-                        thing.ResDetailInfo.ResName = collection.name;
+                        if (!isSyncToCloud)
+                            thing.ResDetailInfo.ResName = collection.name;
                         payload[ResourceStrings.ResourceLookup.GetResource(16698)] = collection.name;
                     }
 
                     if (collection.style_id.ToString() != styleId)
                     {
-                        thing.ResDetailInfo.StyleId = collection.style_id.ToString();
+                        if (!isSyncToCloud)
+                            thing.ResDetailInfo.StyleId = collection.style_id.ToString();
                         payload[ResourceStrings.ResourceLookup.GetResource(47470)] = collection.style_id;
                     }
 
                     if (collection.class_id.ToString() != classifyId)
                     {
-                        thing.ResDetailInfo.ClassifyId = collection.class_id;
+                        if (!isSyncToCloud)
+                            thing.ResDetailInfo.ClassifyId = collection.class_id;
                         payload[ResourceStrings.ResourceLookup.GetResource(47488)] = collection.class_id;
                     }
 
                     if (collection.tags != keyWords)
                     {
-                        thing.ResDetailInfo.KeyWords = collection.tags;
+                        if (!isSyncToCloud)
+                            thing.ResDetailInfo.KeyWords = collection.tags;
                         payload[ResourceStrings.ResourceLookup.GetResource(29056)] = collection.tags;
                     }
 
                     if (collection.extra != description)
                     {
-                        thing.ResDetailInfo.ResDescription = collection.extra;
+                        if (!isSyncToCloud)
+                            thing.ResDetailInfo.ResDescription = collection.extra;
                         payload[ResourceStrings.ResourceLookup.GetResource(47518)] = collection.extra;
                     }
 
@@ -126,9 +131,8 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration
                     {
                         SetOperationMessage(ResourceStrings.ResourceLookup.GetResource(47550), thing.ResPath);
 
-                        // In this direction, local values captured before the cloud overwrite
-                        // (localName, styleId, classifyId, keyWords, description) are what get
-                        // uploaded.
+                        // In this direction, the local values (localName, styleId, classifyId,
+                        // keyWords, description) are what get uploaded.
                         var onlineImages = new List<ImageOnlineInfo>();
                         foreach (var img in thing.ImageList)
                         {
