@@ -83,7 +83,12 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                 {
                     // In append mode the entered text is a format string with the current name as
                     // {0}, so "{0}-v2" turns "Sky" into "Sky-v2".
-                    string name = append ? string.Format(newName, item.ResName) : newName;
+                    string name = newName;
+                    if (append)
+                    {
+                        try { name = string.Format(newName, item.ResName); }
+                        catch (FormatException) { name = newName.Replace("{0}", item.ResName); }
+                    }
                     item.ResName = name;
                     item.ApiInfo.inspiration_name = name;
                 }
