@@ -153,7 +153,7 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
             ResName = apiInfo.name;
 
             var insClassifyProvider = GlobalCache.GetDataTypeContentPanel(DataType.Inspiration)?.InsClassifyContent?.InsClassifyViewModel;
-            if (insClassifyProvider != null)
+            if (insClassifyProvider != null && apiInfo.class_id.HasValue)
             {
                 SelClassify = await insClassifyProvider.GetTreeNodeById(apiInfo.class_id.Value);
             }
