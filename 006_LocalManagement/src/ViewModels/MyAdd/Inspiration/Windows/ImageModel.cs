@@ -65,9 +65,9 @@ namespace LocalManagement.ViewModels.MyAdd.Inspiration.Windows
                     //已有缓存，直接加载
                     url = GlobalCache.GetCacheImageUrl(false, link);
                 }
-                // Any url other than the Default.Background resource string replaces the cover URL
-                // and ends the work. The later check runs only when url matches that resource.
-                if (url != "Default.Background".FindStaticResources() as string)
+                // Any non-null url other than the Default.Background resource string replaces the cover URL
+                // and ends the work. The later check runs only when url is null or matches that resource.
+                if (url != null && url != "Default.Background".FindStaticResources() as string)
                 {
                     //获取到加载成功的索引
                     Thumbnail = url;
