@@ -110,6 +110,9 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             // 存储当前实例的引用
             var me = this;
+            // 拖到自身上时不处理
+            if (dragNode == dropNode)
+                return;
             // 检查并获取操作权限
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.MOVE, true))
                 return;
