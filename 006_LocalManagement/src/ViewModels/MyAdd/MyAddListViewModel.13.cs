@@ -59,6 +59,11 @@ namespace LocalManagement.ViewModels.MyAdd
                         continue;
                     }
 
+                    if (resApiInfo == null)
+                    {
+                        continue;
+                    }
+
                     it.IsShowDefaultCover = await GlobalCache.PictureIsDefaultCover(resApiInfo.res_img_flow);
                     it.ResAddDate = resApiInfo.local_add_time.ConvertToDateTime().ToString("yyyy-MM-dd HH:mm");
 
