@@ -96,17 +96,18 @@ namespace LocalManagement.ViewModels.MyAdd
                 var downloadPath = "";
 
                 {
+                    var path1Candidates = fileListResult.ToList();
                     while (true)
                     {
-                        // Each pass removes the first summary with a non-null Path1, so the loop
-                        // ends once none remain. The first whose Path1 exists as a directory
-                        // becomes the download path; summaries checked before it are also dropped
-                        // from fileListResult.
-                        ThingInfo path1File = fileListResult.FirstOrDefault(c => c.Path1 != null);
+                        // Each pass removes the first summary with a non-null Path1 from a copy of
+                        // the listing, so the loop ends once none remain. The first whose Path1
+                        // exists as a directory becomes the download path; fileListResult itself
+                        // is left whole.
+                        ThingInfo path1File = path1Candidates.FirstOrDefault(c => c.Path1 != null);
 
                         if (path1File != null)
                         {
-                            fileListResult.Remove(path1File);
+                            path1Candidates.Remove(path1File);
                             if (Directory.Exists(path1File.Path1))
                             {
                                 downloadPath = path1File.Path1;
@@ -134,8 +135,8 @@ namespace LocalManagement.ViewModels.MyAdd
 
                 NasCacheResourceStock nasCacheResourceStock = new NasCacheResourceStock();
 
-                // The stock is built from fileListResult after the loop, so any summaries removed
-                // while searching for a Path1 directory are not included.
+                // The stock is built from fileListResult after the loop; the search for a Path1
+                // directory works on a copy, so every listed file is included.
                 nasCacheResourceStock.PopulateFromFiles(fileListResult);
 
                 LocalResourceStock localResourceStock = nasCacheResourceStock.ConvertToLocalCache(downloadPath);
