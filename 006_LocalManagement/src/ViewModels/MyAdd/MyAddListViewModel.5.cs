@@ -49,14 +49,16 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             ThreadPool.QueueUserWorkItem(state =>
             {
-                // Unlike DownIng, these assignments run directly on the pool thread, not through
-                // the Dispatcher.
-                var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
-                if (o != null)
+                // The lookup and these assignments run on the UI thread through the Dispatcher.
+                Application.Current.Dispatcher.Invoke(() =>
                 {
-                    o.Status = status;
-                    o.DownloadWait = downloadWait;
-                }
+                    var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
+                    if (o != null)
+                    {
+                        o.Status = status;
+                        o.DownloadWait = downloadWait;
+                    }
+                });
             });
 
         }
