@@ -83,17 +83,17 @@ namespace LocalManagement.ViewModels.MyAdd
 					// Duplicate thing ids keep the last item.
 					dictionary[item.ThingId] = item;
 				}
-				return new Tuple<Dictionary<string, string>, Dictionary<string, ThingInfo>>(item2: (await myAddDb.GetAllThingResByThingIds(from o in thingInfoList
+				return new Tuple<Dictionary<string, string>, Dictionary<string, ThingInfo>>(item1: (await myAddDb.GetAllThingResByThingIds(from o in thingInfoList
 				select o.ThingId)).Select(delegate(ThingRes o)
 				{
 					Dictionary<string, string> obj2 = new Dictionary<string, string> { { o.ResId, o.ThingId } };
 					return obj2;
-				}).Aggregate(delegate(Dictionary<string, string> item1, Dictionary<string, string> item2)
+				}).Aggregate(new Dictionary<string, string>(), delegate(Dictionary<string, string> item1, Dictionary<string, string> item2)
 				{
 					Dictionary<string, string> dictionary3 = new Dictionary<string, string>(item1);
 					dictionary3.AddRange(item2, replaceCommon: true);
 					return dictionary3;
-				}), item1: dictionary);
+				}), item2: dictionary);
 			});
 		}
 	}
