@@ -34,14 +34,14 @@ namespace LocalManagement.ViewModels.MyAdd
                 var size = GetImageSize(FilePath);
                 var width = (int) size.Width;
                 var height = (int) size.Height;
-                // This must come before the ratio test, or a zero height would throw a
-                // divide-by-zero there.
+                // This must come before the ratio test, or a zero width and height would
+                // pass it.
                 if (width == 0 || height == 0)
                 {
                     return false;
                 }
 
-                if (width / height != 2)
+                if (width != height * 2)
                 {
                     return false;
                 }
