@@ -85,11 +85,10 @@ namespace LocalManagement.ViewModels.MyAdd {
         first.IsLikeOnlineRes = !first.IsLikeOnlineRes;
       }
 
-      DoLikeRes(infos.ToArray());
-
       // A single item has already been toggled above, so the shared like state below applies only
       // to two or more items.
       if (infos.Count <= 1) {
+        DoLikeRes(infos.ToArray());
         return;
       }
 
@@ -99,6 +98,8 @@ namespace LocalManagement.ViewModels.MyAdd {
       CoreUtil.ForEachEx(infos, (info) => {
         info.IsLikeOnlineRes = isLike;
       });
+
+      DoLikeRes(infos.ToArray());
     }
 
     public void CompareMany() {
