@@ -40,7 +40,8 @@ namespace LocalManagement.ViewModels.MyAdd
                         continue;
                     }
 
-                    Directory.Delete((string)GetResPath(context.Thing), true);
+                    if (Directory.Exists((string)GetResPath(context.Thing)))
+                        Directory.Delete((string)GetResPath(context.Thing), true);
                     var done = NasUtil.Execute<bool>(context.ThingFileExists);
                     // The packaged copy is removed only when the restore reports success; on
                     // failure it stays for another attempt.
