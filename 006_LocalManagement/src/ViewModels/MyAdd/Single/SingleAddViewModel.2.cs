@@ -151,16 +151,15 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                                 // added by the copy, extraction and flattening below get zipped
                                 // and then deleted.
                                 var excludedNames = Directory.GetFiles(dir, "*");
-                                // EndsWith here is case-sensitive, so only lower-case ".zip" or
-                                // ".rar" paths are copied or extracted; anything else adds
-                                // nothing.
-                                if (path.EndsWith(".zip"))
+                                // EndsWith here ignores case, so only ".zip" or ".rar" paths
+                                // are copied or extracted; anything else adds nothing.
+                                if (path.EndsWith(".zip", StringComparison.OrdinalIgnoreCase))
                                 {
                                     // File.Copy without overwrite throws if a file of that name
                                     // already exists in dir.
                                     File.Copy(path, $@"{dir}\{Path.GetFileName(path)}");
                                 }
-                                else if (path.EndsWith(".rar"))
+                                else if (path.EndsWith(".rar", StringComparison.OrdinalIgnoreCase))
                                 {
                                     ZipUtil.UnzipRar(path, dir);
                                 }
