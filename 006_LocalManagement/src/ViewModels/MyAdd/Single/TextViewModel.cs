@@ -295,10 +295,10 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             {
                 Set(ref _stars, value);
                 // The stored rating is on half the scale of Stars, so a stored 3 matches Stars 6.
-                // Unlike the other setters, this one can also reset IsModify to false.
+                // Unlike the other setters, this one sets IsModify only when the rating differs.
                 // ResDetailInfo is read only in modify view, so a new entry never touches the null
                 // ResInfo.
-                IsModify = IsModifyView && value != ResInfo.ResDetailInfo!.Stars * 2;
+                IsModify = IsModify || (IsModifyView && value != ResInfo.ResDetailInfo!.Stars * 2);
             }
         }
 
@@ -437,7 +437,7 @@ namespace LocalManagement.ViewModels.MyAdd.Single
             SelImageItem = null;
             ImageItems.Clear();
             // Tags, classification and style are left as they are. In modify view, Stars = 0
-            // recomputes IsModify against the stored rating.
+            // sets IsModify when it differs from the stored rating.
             Stars = 0;
         }
 
