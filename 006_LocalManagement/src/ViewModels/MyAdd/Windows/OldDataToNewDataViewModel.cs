@@ -100,11 +100,11 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 await TryCloseAsync(true);
                 return;
             }
+            // Guards against a second click while a conversion is still running. The button
+            // text alone does not stop re-entry, because "转换中" is not checked.
+            if (IsConverting) return;
             try
             {
-                // Guards against a second click while a conversion is still running. The button
-                // text alone does not stop re-entry, because "转换中" is not checked.
-                if (IsConverting) return;
                 DetermineText = "转换中";
                 IsConverting = true;
                 // New columns are added to every database before any record is converted, so that
@@ -334,7 +334,7 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                     var typeInfo = rendererTypeInfos[dataType];
 
                     var rendererPaths = new List<RendererPath>();
-                    if (item.IsRelated)
+                    if (dataType == DataType.PanoramicTour)
                     {
                         rendererPaths.AddRange(GetPanoRendererPaths(dataType, item, typeInfo));
                     }
