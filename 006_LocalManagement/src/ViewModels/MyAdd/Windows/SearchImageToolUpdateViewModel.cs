@@ -274,6 +274,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 // 下载更新一键查图工具
                 if (await UpdateSearchImageToolAsync() == false)
                 {
+                    WarmPrompt = "";
+                    IsShowRestartBtn = true;
+                    isTaskEnd = true;
                     return;
                 }
 
@@ -330,6 +333,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
                 // 同步查图素材
                 if (await SyncSearchImagesAsync() == false)
                 {
+                    WarmPrompt = "";
+                    IsShowRestartBtn = true;
+                    isTaskEnd = true;
                     return;
                 }
 
@@ -484,7 +490,12 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
 
                 if (cancellationTokenSource.IsCancellationRequested || failedCount != 0)
                 {
-                    return true;
+                    if (failedCount != 0)
+                    {
+                        TipMsg = "下载失败";
+                    }
+
+                    return cancellationTokenSource.IsCancellationRequested || failedCount == 0;
                 }
 
                 // 更新本地版本记录
