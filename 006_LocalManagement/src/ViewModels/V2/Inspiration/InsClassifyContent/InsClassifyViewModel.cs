@@ -361,8 +361,8 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         {
             var stack = new Stack<InspirationNode>();
 
-            // The first folder is excluded from the totals. Only top-level folders are pushed, so
-            // children are never visited here.
+            // The first folder is excluded from the totals. Top-level folders are pushed here, and
+            // child folders are pushed as their parent is visited.
             CoreUtil.ForEachEx(Items.Skip(1), e => { stack.Push(e); });
 
             while (stack.Any())
@@ -374,6 +374,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 // also go through SetSelfCount with 0.
                 if (item.Children.Any())
                 {
+                    CoreUtil.ForEachEx(item.Children, e => { stack.Push(e); });
                     continue;
                 }
 
