@@ -453,9 +453,9 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsImageListContent
                     resList = new List<InspirationApiInfo>();
                 }
 
-                // An empty page after the first marks the end of the data, so later next page
-                // calls return early. An empty first page never sets this flag.
-                if (!resList.Any() && listParam.PageIndex > 1)
+                // An empty page after the first from a successful request marks the end of the
+                // data, so later next page calls return early. An empty first page never sets this flag.
+                if (rt.IsOk && !resList.Any() && listParam.PageIndex > 1)
                 {
                     listParam.IsDataEnd = true;
                 }
