@@ -249,6 +249,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.RightMenu
 
         private void ShowMenu()
         {
+            if (ResInfo == null)
+            {
+                return;
+            }
+
             // An item that is not initialised is refused with the no-permission tip before any
             // classify check.
             if (!ResInfo.IsInit)
