@@ -95,6 +95,13 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
         private async void DropToParent(TreeNode dropNode, TreeNode dragNode)
         {
+            // Placing a node beside its own descendant would make a cycle.
+            if (dragNode.GetDescendants().Contains(dropNode))
+            {
+                ShowSnackMsg("父节点不能拖到自己的子节点下面");
+                return;
+            }
+
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.ManagementClassification, true))
             {
                 return;
