@@ -97,7 +97,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                   }
               }
           }
-          classifyNode.Count = 0;
+          classifyNode.Count = list == null || list.Count == 0 ? 0 : resInfos.Where(r => list.Any(t => t.Url == r.Url)).Count();
       }
     }
 }
