@@ -67,7 +67,10 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 
             Content = GlobalCache.GetDataTypeContentPanel(ResInfo.DataType);
 
-            Content.ResInfo = ResInfo;
+            if (Content != null)
+            {
+                Content.ResInfo = ResInfo;
+            }
 
             switch (Content)
             {
