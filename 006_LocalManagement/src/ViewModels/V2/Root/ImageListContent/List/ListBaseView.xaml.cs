@@ -57,7 +57,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                     return Task.FromResult(url);
                 }
                 var dataHml = e.Data.GetData(DataFormats.Html)?.ToString();
-                var src = await GetH5ImageUrl(dataHml);
+                var src = await GetH5ImageUrl(dataHml ?? string.Empty);
                 // HTML without a src attribute adds nothing, and the add dialog stays closed.
                 if (string.IsNullOrEmpty(src))
                 {
