@@ -51,7 +51,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 					string szBaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 					string szDataFilePath = szBaseDirectory + "LocalData.db";
 					string szBackupFilePath = szBaseDirectory + "LocalData.db.bak";
-					if (File.Exists(szDataFilePath))
+					if (File.Exists(szDataFilePath) && File.Exists(szBackupFilePath))
 					{
 						FileHelper.Delete(szDataFilePath, false, false);
 					}
@@ -59,7 +59,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 					if (File.Exists(szBackupFilePath))
 					{
 						// Copy without overwrite throws if the data file still exists, so the
-						// delete must come first; with no backup, no data file remains.
+						// delete must come first; with no backup, the data file is kept.
 						File.Copy(szBackupFilePath, szDataFilePath);
 					}
 				}
