@@ -68,7 +68,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
                 }
 
                 string keyWords = thing.ResDetailInfo.KeyWords + KeyWordsMarker;
-                if (keyWords == thing.ResDetailInfo.KeyWords)
+                if (thing.ResDetailInfo.KeyWords != null && thing.ResDetailInfo.KeyWords.EndsWith(KeyWordsMarker, System.StringComparison.Ordinal))
                 {
                     continue;
                 }
