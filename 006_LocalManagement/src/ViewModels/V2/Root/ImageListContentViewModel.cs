@@ -178,6 +178,7 @@ namespace LocalManagement.ViewModels.V2.Root
 
             ImageFilterViewModel = new ImageFilterViewModel(DataType, Root);
             var imageViewModel = new ImageViewModel(this) { ImageAreaHeight = ImageAreaHeight, TextAreaHeight = 24 };
+            var oldImageViewModel = ImageViewModel;
             ImageViewModel = imageViewModel;
 
             //等待分类加载完成
@@ -188,8 +189,21 @@ namespace LocalManagement.ViewModels.V2.Root
             await isLoadDataEnd.WaitUntil(10, 50);
 
             // Delegate.Combine appends this list's handler and keeps the ones already attached, so
-            // selecting a node still runs the tree's own logic first. Each run of LoadData appends
-            // another copy.
+            // selecting a node still runs the tree's own logic first. Each run of LoadData first
+            // removes the handlers it attached for the previous list view model.
+            if (oldImageViewModel != null)
+            {
+                classifyContent.MyAddClassifyViewModel.SelNodeAction = (Action<TreeNode>)Delegate.Remove(
+                classifyContent.MyAddClassifyViewModel.SelNodeAction,
+                new Action<TreeNode>(oldImageViewModel.ShowLocalClassifyResList));
+                classifyContent.MyCollectClassifyViewModel.SelNodeAction = (Action<FavoritesNode>)Delegate.Remove(
+                classifyContent.MyCollectClassifyViewModel.SelNodeAction,
+                new Action<FavoritesNode>(oldImageViewModel.ShowCollectClassifyResList));
+                classifyContent.MyDownClassifyViewModel.SelNodeAction = (Action<TreeNode>)Delegate.Remove(
+                classifyContent.MyDownClassifyViewModel.SelNodeAction,
+                new Action<TreeNode>(oldImageViewModel.ShowOnlineClassifyResList));
+            }
+
             classifyContent.MyAddClassifyViewModel
             .SelNodeAction = (Action<TreeNode>)Delegate.Combine(
             classifyContent.MyAddClassifyViewModel.SelNodeAction,
