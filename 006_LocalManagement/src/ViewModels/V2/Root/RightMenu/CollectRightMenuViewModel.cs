@@ -431,7 +431,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             HideMenu();
             if (IsLike)
             {
-                ResInfos.ForEachEx(t => t.IsLikeOnlineRes = true);
+                ResInfos.ForEachEx(t => t.IsLikeOnlineRes = false);
                 RightMenuViewModel.DoLikeRes(ResInfos.ToArray());
                 await Task.Delay(1000);
             }
