@@ -105,7 +105,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     context.Names.AddRange(collector.Paths);
                 }
 
-                context.Pattern = filePath1 + (this.ResInfo.ResDetailInfo.Id + ".zip");
+                context.Pattern = filePath1 + "\\" + (this.ResInfo.ResDetailInfo.Id + ".zip");
                 if (!await NasUtil.ExecuteTask<bool>(context.ContainsName))
                 {
                     InformUtil.Error(this, statusMsg + "失败");
