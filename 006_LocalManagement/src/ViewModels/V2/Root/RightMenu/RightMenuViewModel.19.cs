@@ -28,7 +28,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             HideMenu(true);
             // Returns before the try, so the status message is neither shown nor hidden on this
             // path.
-            if (!PermissionUtil.IsCanOperate(DataType, OperateType.read, true))
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Delete, true))
             {
                 return;
             }
