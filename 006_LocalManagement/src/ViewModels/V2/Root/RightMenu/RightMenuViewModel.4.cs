@@ -75,7 +75,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 				}  else {
 				    id = ModelUtil.GetThingType(ResInfo).ToString();
 				}
-			} else if (ResInfos != null && ResInfos.Any(p => p.JalvoDorIdAlias.IsNullOrEmptyThis())) {
+			} else if (ResInfos != null && ResInfos.Any(p => p.JalvoDorIdAlias.IsNotNullOrEmptyThis())) {
 				id = "Images_" + ResInfos.Where(p => p.JalvoDorIdAlias.IsNotNullOrEmptyThis()).Select(p => p.JalvoDorIdAlias).Join();
 			}
 			// Nothing is logged or copied when no id was built.
@@ -170,7 +170,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 					MessageUtil.Add(result.Message);
 					return;
 				}
-				ResInfo.RelationCount = -1;
+				ResInfo.RelationCount = isTop ? -1 : 0;
 			});
 		}
 
@@ -235,7 +235,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu {
 					MessageUtil.Add(result.Message);
 					return;
 				}
-				ResInfo.RelationLevel = 5;
+				ResInfo.RelationLevel = isStar ? 5 : 0;
 			});
 		}
 
