@@ -304,7 +304,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 return;
             }
 
-            await ResInfos.ToArray().Compress().ConfigureAwait(true);
+            await resInfoList.ToArray().Compress().ConfigureAwait(true);
         }
         /// <summary>
         /// 批量解压
