@@ -71,7 +71,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         }
                         else
                         {
-                            renderer.StructType = StructType.CompressPackage;
+                            continue;
                         }
                         n++;
                     }
