@@ -19,10 +19,9 @@ namespace SyviLix.Controls
             InitializeComponent();
             if (owner != null)
             {   //在父窗体居中显示
-                // Centres on the owner's Width and Height. For example, owner Left 100 and Width
-                // 1200 with a 400-wide box gives Left 100 + 400 = 500.
-                Left = owner.Left + (owner.Width - Width) / 2;
-                Top = owner.Top + (owner.Height - Height) / 2;
+                // Centres on the owner's visible bounds, including when the owner is maximized.
+                Owner = owner;
+                WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
                 // Returns focus to the owner whether the box closes from the button or from the
                 // timer.
@@ -79,7 +78,7 @@ namespace SyviLix.Controls
 
 
             // Stays null, and nothing is shown, when parentWin is null or not a Window.
-            a?.Show();
+            if (a != null) await a.Dispatcher.InvokeAsync(a.Show);
                     
 
             // The continuation may resume on another thread, so Close goes through the box's own
