@@ -24,28 +24,35 @@ namespace SyviLix.Implements
 
         public async void DoCampaign(Activity data, string windowId)
         {
-            // Only one video is downloaded. When none match, the download is skipped.
-            var video = data.Campaigns.SelectMany(x => x.Pages.SelectMany(y => y.Elements.Where(z => z.Type == ElementType.Video))).FirstOrDefault(Utils.GetFirstElement);
-            if (video != null)
+            try
             {
-                var videoPath = Path.Combine(AppConfig.TempNoWebRootPath, "campaign_movie.m4v");
-                if (File.Exists(videoPath))
-                    Utils.TryDelete(videoPath);
+                // Only one video is downloaded. When none match, the download is skipped.
+                var video = data.Campaigns.SelectMany(x => x.Pages.SelectMany(y => y.Elements.Where(z => z.Type == ElementType.Video))).FirstOrDefault(Utils.GetFirstElement);
+                if (video != null)
+                {
+                    var videoPath = Path.Combine(AppConfig.TempNoWebRootPath, "campaign_movie.m4v");
+                    if (File.Exists(videoPath))
+                        Utils.TryDelete(videoPath);
 
-                var videoUrl = Path.Combine($"{video.VideoUrl}");
-                await Utils.DownloadFileAsync(videoUrl, videoPath);
+                    var videoUrl = Path.Combine($"{video.VideoUrl}");
+                    await Utils.DownloadFileAsync(videoUrl, videoPath);
+                }
+                var w = ShareInstance.GetWindow(windowId);
+                var activityPath = Path.Combine(AppConfig.TempActivityPath, "index.js");
+                if (File.Exists(activityPath))
+                    Utils.TryDelete(activityPath);
+                // index.html reads the campaign from this global, so the file must exist before Source
+                // is set.
+                var dataText = $"window.ACTIVITY_DATA = {data.ToJson()}";
+                File.WriteAllText(activityPath, dataText);
+                w.Source = new Uri(Path.Combine(AppConfig.TempActivityPath, "index.html"));
+                w.Show();
+                w.DevTools();
             }
-            var w = ShareInstance.GetWindow(windowId);
-            var activityPath = Path.Combine(AppConfig.TempActivityPath, "index.js");
-            if (File.Exists(activityPath))
-                Utils.TryDelete(activityPath);
-            // index.html reads the campaign from this global, so the file must exist before Source
-            // is set.
-            var dataText = $"window.ACTIVITY_DATA = {data.ToJson()}";
-            File.WriteAllText(activityPath, dataText);
-            w.Source = new Uri(Path.Combine(AppConfig.TempActivityPath, "index.html"));
-            w.Show();
-            w.DevTools();
+            catch (Exception ex)
+            {
+                ShareInstance.ShowErrorMessageBox("DoCampaign", ex);
+            }
         }
 
         public void ClientPage(string value)
@@ -62,9 +69,9 @@ namespace SyviLix.Implements
         {
             try
             {
-                // Blocks the calling thread until the previous push releases. It sits inside the
+                // Waits asynchronously until the previous push releases. It sits inside the
                 // try, so the finally below releases even when this call fails.
-                _pushSemaphore.Wait();
+                await _pushSemaphore.WaitAsync();
                 Debug.WriteLine($"{DateTime.Now} 推送申请成功,进行推送");
                 if (Application.Current.MainWindow == null)
                     throw new Exception($"Application.Current.MainWindow为空");
