@@ -19,12 +19,11 @@ namespace SyviLix.SharedCore
         [MethodImpl(MethodImplOptions.NoInlining)]
         static ViewHost()
         {
-            // Directory.GetDirectories throws if this folder is missing, which fails the type
-            // initializer and leaves ViewHost unusable for the rest of the process.
+            // When this folder is missing, no add-ons are loaded.
             var pluginsDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins");
 
             // create plugin loaders
-            var pluginsDirs = Directory.GetDirectories(pluginsDir);
+            var pluginsDirs = Directory.Exists(pluginsDir) ? Directory.GetDirectories(pluginsDir) : Array.Empty<string>();
             foreach (var dir in pluginsDirs)
             {
                 var dirName = Path.GetFileName(dir);
