@@ -27,11 +27,12 @@ namespace SyviLix.ViewModels.MaxScriptTool
             PriceApiPath = "MaxscriptsToolApi/BuildPriceApi";
             BuyApiPath = "MaxscriptsToolApi/BuildAllPriceApi";
             PayTypeItems = new ObservableCollection<MaxScriptPayTypeApiInfo>();
-            if (IsVip) CheapPrice = NoblePrice;
+            CheapPrice = IsVip ? NoblePrice : Price;
             // CheapPrice keeps the lowest instalment price below its current value; for a
-            // non-member it starts at 0, so it only changes if a staging price is negative.
+            // non-member it starts at the full price.
             foreach (MaxScriptPayTypeApiInfo item in toolInfo.PayTypeApiMsg)
             {
+                PayTypeItems.Add(item);
                 if (item.IsStaging)
                 {
                     // Equal or higher instalment prices are skipped, e.g. member price 80 with
