@@ -112,19 +112,20 @@ namespace SyviLix.ViewModels.Message
         /// </summary>
         public void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
-            this.scrollViewer.Cursor = Cursors.Arrow;
-            this.scrollViewer.ReleaseMouseCapture();
+            this.scrollViewer.Cursor = Cursors.SizeAll;
+            this.scrollViewer.CaptureMouse();
 
-            this.lastDragPoint = null;
+            this.lastDragPoint = e.GetPosition(this.scrollViewer);
+            this.lastScrollPosition = new Point(this.scrollViewer.ContentHorizontalOffset, this.scrollViewer.ContentVerticalOffset);
         }
         /// <summary>
         /// 当鼠标指针在此元素中移动时发生
         /// </summary>
         public void OnMouseMove(MouseEventArgs e)
         {
-            // Panning uses the right button and needs both a drag start and a scroll position. The
+            // Panning uses the left button, whose press records the drag start and scroll position. The
             // offset moves opposite to the mouse: a 30-pixel move right scrolls 30 pixels left.
-            if (Mouse.RightButton == MouseButtonState.Pressed && this.lastDragPoint.HasValue && this.lastScrollPosition.HasValue)
+            if (Mouse.LeftButton == MouseButtonState.Pressed && this.lastDragPoint.HasValue && this.lastScrollPosition.HasValue)
             {
                 var position = Mouse.GetPosition(this.scrollViewer);
                 this.scrollViewer.ScrollToHorizontalOffset(this.lastScrollPosition.Value.X - (position.X - this.lastDragPoint.Value.X));
