@@ -83,7 +83,7 @@ namespace Panorama.API
         {
             // The image list travels inside the form object alongside the other fields. Progress
             // reports go to the given callback, which receives a double and two ints.
-            return await BaseService.GetHttpService().PostFileAsync<WebResult>(PanoramaActionConst.newPanorama, new { name,typeid, publishofficial, publishprivate, uploadsource,imgs },new PanoramaDataImage[] { }, progress);
+            return await BaseService.GetHttpService().PostFileAsync<WebResult>(PanoramaActionConst.newPanorama, new { name,typeid, publishofficial, publishprivate, uploadsource,imgs },imgs?.ToArray() ?? new PanoramaDataImage[] { }, progress);
         }
         #endregion
     }
