@@ -64,7 +64,7 @@ namespace Panorama.API
             // This is the only call here that goes to the shared function endpoint, and it picks
             // the operation by the Function field. It also passes false as the last argument where
             // the other calls pass true.
-            return await m.PostAsync<WebResult>(ApiVersionAndFunction(), new { Function = Function_UploadPanorama, password, Ids = string.Join(",", ids), encrypt = encrypt ? "true" : "false" }, false);
+            return await m.PostAsync<WebResult>(ApiVersionAndFunction(), new { Function = Function_UploadPanorama, bytes, password, Ids = string.Join(",", ids), encrypt = encrypt ? "true" : "false" }, false);
         }
 
         /// <summary>
