@@ -40,8 +40,8 @@ namespace Panorama.API
 		}
 
         /// <summary>
-        /// The whole loop runs on a pool thread and any exception is swallowed, so a failed upload
-        /// never faults the returned task.
+        /// The whole loop runs on a pool thread and any exception faults the returned task, so a
+        /// failed upload is reported to the caller.
         /// </summary>
         protected override Task SerializeToStreamAsync(Stream stream, TransportContext context)
         {
@@ -56,7 +56,7 @@ namespace Panorama.API
 					stream.Write( buffer, 0, read ); var progress = Math.Round( (double)uploaded / (double)totalBytes * 100, 0 ); if ( progress < 1 ) progress = 1;
 					// The source stream is disposed after one pass, so a retry after a completed
 					// send would read a disposed stream.
-					if( progressHandler != null ) progressHandler( progress, total, index ); } } finally { if( uploadStream != null ) uploadStream.Dispose(); } } catch ( Exception ) { } } );
+					if( progressHandler != null ) progressHandler( progress, total, index ); } } finally { if( uploadStream != null ) uploadStream.Dispose(); } } catch ( Exception ) { throw; } } );
 		}
 
         void Prepare()
