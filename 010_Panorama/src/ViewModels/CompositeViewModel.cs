@@ -171,9 +171,10 @@ namespace Panorama.ViewModels
         /// <param name="e"></param>
         public async void DragImportFiles(DragEventArgs e)
         {
-            // GetData returns null when the drop is not a file list, and the loop below would then
-            // throw.
+            // GetData returns null when the drop is not a file list, and nothing is imported then.
             var files = (string[])e.Data.GetData(DataFormats.FileDrop);
+            if (files == null)
+                return;
             var list = new List<string>();
 
             foreach (var file in files)
@@ -342,14 +343,24 @@ namespace Panorama.ViewModels
         private bool IsValidPanoramaImage(string filePath)
         {
             // The file is opened and decoded in full just to read its dimensions. A file that is
-            // not a valid image makes Image.FromStream throw, and nothing here catches that.
+            // not a valid image makes Image.FromStream throw, and such a file is rejected.
             using (FileStream fileStream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
-                var pngImage = Image.FromStream(fileStream);
-                // Integer division truncates, so any width from 2x to just under 3x the height
-                // passes. A 4000x1999 image gives 2 and is accepted, while 3999x2000 gives 1 and
-                // is rejected. The divisor is never checked, so a zero height would throw.
-                bool b2 = (pngImage.Width / pngImage.Height) == 2;
+                bool b2;
+                try
+                {
+                    using (var pngImage = Image.FromStream(fileStream))
+                    {
+                        // Integer division truncates, so any width from 2x to just under 3x the height
+                        // passes. A 4000x1999 image gives 2 and is accepted, while 3999x2000 gives 1 and
+                        // is rejected. The divisor is never checked, so a zero height would throw.
+                        b2 = (pngImage.Width / pngImage.Height) == 2;
+                    }
+                }
+                catch (ArgumentException)
+                {
+                    return false;
+                }
                 if (!b2)
                 {
                     // This method runs on a worker thread, so message boxes must be marshalled
