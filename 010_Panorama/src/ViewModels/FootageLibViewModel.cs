@@ -79,7 +79,7 @@ namespace Panorama.ViewModels
                 _ = TryCloseAsync(false);
                 return;
             }
-            if (dts.status == 1)
+            if (dts != null && dts.status == 1)
             { 
                 // 增量式 页面
                 await Task.Run(() =>
@@ -175,9 +175,9 @@ namespace Panorama.ViewModels
             if (height == 0)
                 return;
             // With ScrollableHeight 1000, offset 950 gives remain 50 and diff 1050, so it loads;
-            // offset 960 gives remain 40 and returns. Loads fire only between 100 and 50 pixels
-            // from the bottom.
-            if (remain < top / 2)
+            // offset 960 gives remain 40 and also loads. Loads fire anywhere within 100 pixels
+            // of the bottom.
+            if (remain > top)
                 return;
             if (diff >= height)
             {
