@@ -105,6 +105,10 @@ namespace Panorama.ViewModels
             // The list is cleared first, so search results replace the previous list instead of
             // being added to it.
             PanoramaCollections.Clear();
+            if (jsonResult?.data?.list == null)
+            {
+                return;
+            }
             foreach (var item in jsonResult?.data?.list)
             {
                 // Each item is added through the dispatcher so the bound collection changes on the
