@@ -65,7 +65,7 @@ namespace Panorama.ViewModels
         public async void LoadAds()
         {
             var result = await API.Implements.GetAPI().TextAd();
-            if (result.status != 1)
+            if (result == null || result.status != 1)
             {
                 return;
             }
