@@ -27,6 +27,7 @@ namespace Panorama.ViewModels {
                 GlobalInfo.Tip.ShowCenterTip(ResourceHost.ResourceLookup.RID((int)LangKeyEnums.ServerConnectError));
                 currentPage = 1;
                 isInitialized = true;
+                Indeterminate = false;
                 return;
             }
 
