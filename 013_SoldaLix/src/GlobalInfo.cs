@@ -71,7 +71,7 @@ namespace SoldaLix
             try
             {
 
-                tempDir = Environment.GetFolderPath(Environment.SpecialFolder.System) + Path.DirectorySeparatorChar + "Temp";
+                tempDir = DataPath + "Temp";
                 // If creation fails, the path is still returned even though the folder may not
                 // exist.
                 if (Directory.Exists(tempDir) == false)
