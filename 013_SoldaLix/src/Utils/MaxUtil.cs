@@ -111,7 +111,7 @@ namespace SoldaLix.Utils
             // The name is used only for the preview image file name.
             var image = Path.Combine(saveDir, "Old-NzP_Style", $"{name}_Mat.png");
 
-            ExecuteScript($"SaveMat.exe {GlobalInfo.CurProcessId} {saveDir} {image} -stdout:outlog.txt");
+            ExecuteScript($"SaveMat.exe {GlobalInfo.CurProcessId} \"{saveDir}\" \"{image}\" -stdout:outlog.txt");
 
             var result = await WaitMaxResultFile(GlobalInfo.WaitMaxLongTime);
 
