@@ -384,13 +384,14 @@ namespace SoldaLix.ViewModels
                 // Screenshots reuse the direct-capture file name; the folder was just emptied, so
                 // no earlier file remains.
                 string url = saveDir + $@"\{MaxUtil.tempFileName}testImage.jpg";
-                var bitmap = new Bitmap(image.PixelWidth, image.PixelHeight, PixelFormat.Format32bppPArgb);
+                var bitmap = new Bitmap(image.PixelWidth, image.PixelHeight, PixelFormat.Format32bppRgb);
                 var data = bitmap.LockBits(new Rectangle(System.Drawing.Point.Empty, bitmap.Size),
-                    ImageLockMode.WriteOnly, PixelFormat.Format32bppPArgb);
+                    ImageLockMode.WriteOnly, PixelFormat.Format32bppRgb);
+                var converted = new FormatConvertedBitmap(image, System.Windows.Media.PixelFormats.Bgr32, null, 0);
                 // Int32Rect.Empty copies the whole image; the buffer size and row stride come from
                 // the locked GDI+ data, e.g. 200x100 pixels at 4 bytes gives stride 800 and 80000
                 // bytes.
-                image.CopyPixels(Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
+                converted.CopyPixels(Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
                 // Must run before Save, which cannot use a bitmap whose bits are still locked.
                 bitmap.UnlockBits(data);
                 bitmap.Save(url);
