@@ -643,7 +643,7 @@ namespace SoldaLix.ViewModels
         private async void GetFilterStyleList()
         {
             // Gives the binding a value while the list loads. This item is never added to
-            // FilterStyleItems and is replaced once the fetch returns.
+            // FilterStyleItems and is replaced once the fetch returns any styles.
             SelFilterStyle = new ComBoxItemInfo(-1, "无", "无");
 
             List<ComBoxItemInfo> styles = await LiuYunKuUtil.GetStyleListAsync();
@@ -653,7 +653,7 @@ namespace SoldaLix.ViewModels
                 FilterStyleItems.Add(style);
             }
 
-            SelFilterStyle = FilterStyleItems.FirstOrDefault();
+            SelFilterStyle = FilterStyleItems.FirstOrDefault() ?? SelFilterStyle;
         }
 
 
