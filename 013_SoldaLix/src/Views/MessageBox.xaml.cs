@@ -42,7 +42,8 @@ namespace SoldaLix.Views
         private void WindowBorder_MouseDown(object sender, MouseButtonEventArgs e)
         {
             // DragMove works only while the left mouse button is down and throws otherwise.
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left && e.ButtonState == MouseButtonState.Pressed)
+                this.DragMove();
         }
 
         /// <summary>
