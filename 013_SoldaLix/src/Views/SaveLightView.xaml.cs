@@ -47,7 +47,8 @@ namespace SoldaLix.Views
         /// <param name="e"></param>
         private void WindowBorder_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left && e.LeftButton == MouseButtonState.Pressed)
+                this.DragMove();
         }
 
         //模型名称输入框获取焦点
