@@ -42,7 +42,8 @@ namespace SoldaLix.Views
         /// <param name="e"></param>
         private void WindowBorder_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            this.DragMove();
+            if (e.ChangedButton == MouseButton.Left)
+                this.DragMove();
         }
     }
 }
