@@ -898,7 +898,7 @@ namespace MImageWaterfallView
                     // Focus goes to the lowest in-view index. If nothing was in view,
                     // firstItemIndex stays 0.
                     focusOnItem = layoutItems[firstItemIndex];
-                    focusOnItem.OffDiff = viewportTop - focusOnItem.ItemRect.Top;
+                    focusOnItem.OffDiff = point.Y - focusOnItem.ItemRect.Top;
 
                     FirstItemIndex = firstItemIndex;
                     FirstItemIndex_real = firstItemIndex;
