@@ -48,9 +48,15 @@ namespace MImageWaterfallView.Tools
             return Task.Run(() =>
             {
                 var bn = new System.Windows.Media.Imaging.BitmapImage();
+                byte[] data;
+                using (var client = new System.Net.WebClient())
+                {
+                    client.CachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.CacheIfAvailable);
+                    data = client.DownloadData(new System.Uri(imgUrl, System.UriKind.Absolute));
+                }
                 bn.BeginInit();
                 bn.UriCachePolicy = new System.Net.Cache.RequestCachePolicy(System.Net.Cache.RequestCacheLevel.CacheIfAvailable);
-                bn.UriSource = new System.Uri(imgUrl, System.UriKind.Absolute);
+                bn.StreamSource = new System.IO.MemoryStream(data);
                 bn.DecodePixelWidth = (int)mwidth;
                 bn.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
                 bn.EndInit();
