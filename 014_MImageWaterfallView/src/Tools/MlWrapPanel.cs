@@ -66,7 +66,7 @@ namespace MImageWaterfallView.Tools
 
             int itemCount = ItemsControl.GetItemsOwner(this).Items.Count;
 
-            double maxDesiredWidth = ActualWidth;
+            double maxDesiredWidth = double.IsInfinity(availableSize.Width) ? ActualWidth : availableSize.Width;
 
             double totalHeight = 0d;
 
@@ -87,9 +87,9 @@ namespace MImageWaterfallView.Tools
 
                 for (int j = i; j < itemCount; j++)
                 {
-                    // The loop reads Children by item index, so it assumes every item already has
+                    // The loop realizes each item's container as it reads it, so every item has
                     // a container in Children at the same index.
-                    double aspectRatio = GetAspectRatio(this.Children[j]);
+                    double aspectRatio = GetAspectRatio(RealizeChild(gen, j));
 
                     // The predicted width comes from the target height, which is stored in the
                     // property registered as "ExpectedWidth", with a default of 250.
@@ -162,6 +162,7 @@ namespace MImageWaterfallView.Tools
                         UIElement child = (UIElement)gen.GenerateNext(out newlyRealized);
                         if (newlyRealized)
                         {
+                            InsertInternalChild(i, child);
                             gen.PrepareItemContainer(child);
                         }
                     }
@@ -177,6 +178,22 @@ namespace MImageWaterfallView.Tools
             return new Size(maxDesiredWidth, totalHeight);
         }
 
+
+        private UIElement RealizeChild(IItemContainerGenerator gen, int index)
+        {
+            GeneratorPosition position = gen.GeneratorPositionFromIndex(index);
+            using (gen.StartAt(position, GeneratorDirection.Forward, true))
+            {
+                bool newlyRealized;
+                UIElement child = (UIElement)gen.GenerateNext(out newlyRealized);
+                if (newlyRealized)
+                {
+                    InsertInternalChild(index, child);
+                    gen.PrepareItemContainer(child);
+                }
+                return child;
+            }
+        }
 
         protected override Size ArrangeOverride(Size finalSize)
         {
