@@ -173,6 +173,7 @@ namespace MImageWaterfallView.Tools
                 // property so the next wheel or key step starts from the real position.
                 if (animation != null) return;
                 scrollViewer.SetValue(ScrollAnimationBehavior.VerticalOffsetProperty, scrollViewer.VerticalOffset);
+                scrollViewer.BeginAnimation(ScrollAnimationBehavior.VerticalOffsetProperty, null);
             };
         }
 
