@@ -62,7 +62,10 @@ namespace Streams
             m_Stream.Write(buffer, offset, count);
             // Advanced only after the inner write returns, so a failed write leaves the entry
             // unchanged.
-            m_StorageEntry.Size += count;
+            if (m_Stream.CanSeek)
+                m_StorageEntry.Size = m_Stream.Length;
+            else
+                m_StorageEntry.Size += count;
             m_StorageEntry.LastWriteTime = DateTime.Now;
         }
 
