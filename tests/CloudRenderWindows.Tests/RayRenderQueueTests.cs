@@ -15,5 +15,14 @@ namespace CloudRenderWindows.Tests
 
             Assert.Equal(1, RayRender.downloadQueue.Count(o => o.TaskId == 5207));
         }
+
+        [Fact]
+        public void TransferToolRunReturnsItsExitCode()
+        {
+            var transmit = new RayFilesTransmit(5208, "d", 1, 2, 3, 4);
+
+            Assert.Equal(0, transmit.RunExe("", "/bin/true"));
+            Assert.Equal(1, transmit.RunExe("", "/bin/false"));
+        }
     }
 }
