@@ -156,7 +156,7 @@ namespace Panorama.ViewModels
             // The categories are requested before the profile so that TypeSelected can be matched
             // against a filled collection.
             var rest = await Implements.GetAPI().PanoramaClass();
-            if (rest.status == 1)
+            if (rest != null && rest.status == 1)
             {
                 this.PanoramaTypeCollections.AddRange(rest.data);
             }
