@@ -70,7 +70,7 @@ namespace SoldaLix.Utils
         /// <returns></returns>
         public static async Task<bool> SaveMaxScenes(string saveDir, string name, int saveVersion)
         {
-            ExecuteScript(string.Format("SaveMaxScenes.exe {0} {1} {2} {3} -stdout:outlog.txt",
+            ExecuteScript(string.Format("SaveMaxScenes.exe {0} \"{1}\" \"{2}\" {3} -stdout:outlog.txt",
                 GlobalInfo.CurProcessId, saveDir, name, saveVersion));
 
             var result = await WaitMaxResultFile(GlobalInfo.WaitMaxLongTime);
@@ -132,7 +132,7 @@ namespace SoldaLix.Utils
         /// <returns></returns>
         public static async Task<bool> SaveLightCase(string saveDir, string name, int saveVersion)
         {
-            ExecuteScript(string.Format("SaveLightCase.exe {0} {1} {2} {3} -stdout:outlog.txt",
+            ExecuteScript(string.Format("SaveLightCase.exe {0} \"{1}\" \"{2}\" {3} -stdout:outlog.txt",
                 GlobalInfo.CurProcessId, saveDir, name, saveVersion));
 
             var result = await WaitMaxResultFile(GlobalInfo.WaitMaxLongTime);
