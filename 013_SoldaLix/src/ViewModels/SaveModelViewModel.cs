@@ -785,13 +785,14 @@ namespace SoldaLix.ViewModels
                 FolderHelper.DeleteFolder(destDir, false);
 
                 string photoPath = Path.Combine(destDir, string.Format("capture_{0:yyyyMMddHHmmss}.png", DateTime.Now));
-                // The target is always 32-bit ARGB. The source pixels are copied as-is into its
-                // buffer.
-                System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(source.PixelWidth, source.PixelHeight, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
-                System.Drawing.Imaging.BitmapData data = bmp.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, bmp.Size), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                // The target is always 32-bit RGB. The source pixels are converted to Bgr32 before
+                // they are copied into its buffer.
+                System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(source.PixelWidth, source.PixelHeight, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+                System.Drawing.Imaging.BitmapData data = bmp.LockBits(new System.Drawing.Rectangle(System.Drawing.Point.Empty, bmp.Size), System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+                var converted = new FormatConvertedBitmap(source, System.Windows.Media.PixelFormats.Bgr32, null, 0);
                 // Int32Rect.Empty copies the whole image. For 400×300 the stride is 1600 bytes and
                 // the buffer is 480000 bytes.
-                source.CopyPixels(Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
+                converted.CopyPixels(Int32Rect.Empty, data.Scan0, data.Height * data.Stride, data.Stride);
                 bmp.UnlockBits(data);
                 bmp.Save(photoPath);
 
