@@ -159,5 +159,28 @@ namespace Panorama.Tests
                 Assert.Equal(100, reported[reported.Count - 1]);
             }
         }
+
+        /// <summary>
+        /// A source whose read fails partway, as a file on a lost network drive does.
+        /// </summary>
+        sealed class FailingSource : MemoryStream
+        {
+            public FailingSource() : base(new byte[10000]) { }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                if (Position > 0)
+                    throw new IOException("read failed");
+                return base.Read(buffer, offset, count);
+            }
+        }
+
+        [Fact]
+        public async Task UploadPartWhoseSourceFailsFaultsItsTask()
+        {
+            var part = new ProgressHttpContent(1, 1, new FailingSource(), 10000);
+
+            await Assert.ThrowsAnyAsync<Exception>(() => part.CopyToAsync(new MemoryStream()));
+        }
     }
 }

@@ -57,5 +57,15 @@ namespace SyviLix.Tests
                 GlobalInfo.SigninData = null;
             }
         }
+
+        [Fact]
+        public void NonMemberCanPickAPayTypeAndSeesTheCheapestStaging()
+        {
+            GlobalInfo.SigninData = null;
+            var vm = new BuyScriptViewModel(Script());
+
+            Assert.Equal(2, vm.PayTypeItems.Count);
+            Assert.Equal(60, vm.CheapPrice);
+        }
     }
 }
