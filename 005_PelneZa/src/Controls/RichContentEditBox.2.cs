@@ -18,8 +18,8 @@ namespace PelneZa.Controls
         static RichContentEditBox()
         {
             // Tunnel routing means handlers on ancestors run before this control's own; the
-            // registered handler type is EventHandler<string>, not RoutedEventHandler.
-            SendClickEvent = EventManager.RegisterRoutedEvent("SendClick", RoutingStrategy.Tunnel, typeof(EventHandler<string>), typeof(RichContentEditBox));
+            // registered handler type is RoutedEventHandler, as SendClick's.
+            SendClickEvent = EventManager.RegisterRoutedEvent("SendClick", RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(RichContentEditBox));
             // Without this override the control picks up no default template from the theme, and
             // OnApplyTemplate finds no parts.
             DefaultStyleKeyProperty.OverrideMetadata(typeof(RichContentEditBox), new FrameworkPropertyMetadata(typeof(RichContentEditBox)));
@@ -74,10 +74,13 @@ namespace PelneZa.Controls
         {
         }
         /// <summary>
-        /// This is a plain CLR event, distinct from SendClickEvent; routed handlers added through
-        /// AddHandler never see it.
+        /// Handlers are added to SendClickEvent, so they run when that routed event is raised.
         /// </summary>
-        public event RoutedEventHandler SendClick;
+        public event RoutedEventHandler SendClick
+        {
+            add { AddHandler(SendClickEvent, value); }
+            remove { RemoveHandler(SendClickEvent, value); }
+        }
 
         public string SendButtonContent
         {

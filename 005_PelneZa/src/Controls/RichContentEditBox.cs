@@ -75,8 +75,8 @@ namespace PelneZa.Controls
             RichContentProperty = DependencyProperty.Register(nameof(RichContent), typeof(string), typeof(RichContentBlock), new PropertyMetadata(string.Empty));
             ImageSourceProperty = DependencyProperty.Register(nameof(ImageSource), typeof(IEnumerable<string>), typeof(RichContentBlock), new PropertyMetadata((PropertyChangedCallback)null));
             ImageLimitProperty = DependencyProperty.Register(nameof(ImageLimit), typeof(int), typeof(RichContentBlock), new PropertyMetadata(0, OnImageLimitChange));
-            PicturesClickEvent = EventManager.RegisterRoutedEvent(nameof(PicturesClick), RoutingStrategy.Tunnel, typeof(EventHandler<string>), typeof(RichContentBlock));
-            MoreClickEvent = EventManager.RegisterRoutedEvent(nameof(MoreClick), RoutingStrategy.Tunnel, typeof(EventHandler<bool>), typeof(RichContentBlock));
+            PicturesClickEvent = EventManager.RegisterRoutedEvent(nameof(PicturesClick), RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(RichContentBlock));
+            MoreClickEvent = EventManager.RegisterRoutedEvent(nameof(MoreClick), RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(RichContentBlock));
         }
 
         /// <summary>

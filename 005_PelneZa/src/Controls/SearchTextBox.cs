@@ -91,10 +91,10 @@ namespace PelneZa.Controls
         }
 
         /// <summary>
-        /// The handler type names RoutedPropertyChangedEventArgs of object, so handlers must accept
-        /// that signature. This class itself never raises the event.
+        /// The handler type is RoutedEventHandler, as StartSearch's. This class itself never
+        /// raises the event.
         /// </summary>
-        public static readonly RoutedEvent StartSearchEvent = EventManager.RegisterRoutedEvent("StartSearch", RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventArgs<object>), typeof(SearchTextBox));
+        public static readonly RoutedEvent StartSearchEvent = EventManager.RegisterRoutedEvent("StartSearch", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(SearchTextBox));
         public static readonly DependencyProperty BorderMouseOverBrushProperty = DependencyProperty.Register("BorderMouseOverBrush", typeof(Brush), typeof(SearchTextBox), new PropertyMetadata(null));
         public static readonly DependencyProperty BorderRadiusProperty = DependencyProperty.Register("BorderRadius", typeof(CornerRadius), typeof(SearchTextBox), new PropertyMetadata(new CornerRadius()));
         /// <summary>
