@@ -149,7 +149,7 @@ namespace PelneZa
                     ((Func<Task>)_func)().GetAwaiter().GetResult();
                     return null;
                 case "FuncTaskObject":
-                    ((Func<object, Task>)_func)(null);
+                    ((Func<object, Task>)_func)(null).GetAwaiter().GetResult();
                     return null;
                 case "FuncTaskResult":
                     // GetAwaiter().GetResult() blocks until the task finishes. It rethrows the
@@ -186,7 +186,7 @@ namespace PelneZa
                     ((Func<Task>)_func)().GetAwaiter().GetResult();
                     return null;
                 case "FuncTaskObject":
-                    ((Func<object, Task>)_func)(param);
+                    ((Func<object, Task>)_func)(param).GetAwaiter().GetResult();
                     return null;
                 case "FuncTaskResult":
                     return ((Func<Task<Result>>)_func)().GetAwaiter().GetResult();
