@@ -141,6 +141,8 @@ namespace PelneZa.Utils
         /// </summary>
         private bool _isDisposed;
 
+        private readonly object _gate = new object();
+
         /// <summary>
         /// 执行
         /// </summary>
@@ -182,10 +184,13 @@ namespace PelneZa.Utils
         private async Task ProcessTask(object taskObj)
         {
             if (IsDisposed) return;
-            _taskStack.Push(taskObj);
+            lock (_gate)
+            {
+                _taskStack.Push(taskObj);
 
-            // Same rule as the queue: only the caller that pushed onto an empty stack drains it.
-            if (_taskStack.Count > 1) return;
+                // Same rule as the queue: only the caller that pushed onto an empty stack drains it.
+                if (_taskStack.Count > 1) return;
+            }
 
             // The static semaphore is shared by every instance of this class, with no time limit
             // on the wait.
