@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using PelneZa.Utils;
 using Xunit;
@@ -14,6 +15,18 @@ namespace PelneZa.Tests
             await queue.Do(() => runs++);
             queue.Dispose();
             await queue.Do(() => runs++);
+            Assert.Equal(1, runs);
+        }
+
+        [Fact]
+        public async Task WorkAfterAFailingItemStillRuns()
+        {
+            var queue = new TaskQueueUtil();
+            await Assert.ThrowsAsync<InvalidOperationException>(() => queue.Do(new Action(() => throw new InvalidOperationException())));
+
+            var runs = 0;
+            var next = queue.Do(() => runs++);
+            await Task.WhenAny(next, Task.Delay(5000));
             Assert.Equal(1, runs);
         }
 

@@ -23,5 +23,16 @@ namespace PelneZa.Tests
             config.RemoveElement("Zoom");
             Assert.Null(config.GetElement("Zoom"));
         }
+
+        [Fact]
+        public void SetValueIsSavedInTheFile()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "cfg-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, "<Settings><Zoom>1</Zoom></Settings>");
+
+            Assert.True(new XmlConfigUtil(file, "Settings").SetValue("Zoom", 2));
+
+            Assert.Equal("2", XElement.Load(file).Element("Zoom").Value);
+        }
     }
 }
