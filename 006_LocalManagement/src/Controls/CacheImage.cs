@@ -72,7 +72,7 @@ public partial class CacheImage : Image
 
         var result = await LoadCachedImageAsync(url, isOnline, isInspiration, isFixedSize, memoryImage);
         // True means the cache hit or the URL is a default cover; either way Source is already
-        // set.
+        // set, unless the URL changed meanwhile.
         if (result.Item1)
             return;
 
@@ -99,7 +99,7 @@ public partial class CacheImage : Image
             return Tuple.Create(false, cachePath, null as BitmapSource);
         });
 
-        if (result.Item1)
+        if (result.Item1 && memoryImage.CacheImageUrl == url)
             memoryImage.Source = result.Item3;
 
         return result;
