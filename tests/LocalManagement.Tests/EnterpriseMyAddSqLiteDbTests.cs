@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using LocalManagement;
 using LocalManagement.Utils.DataBase;
+using PelneZa;
 using Xunit;
 
 namespace LocalManagement.Tests
@@ -56,6 +58,25 @@ namespace LocalManagement.Tests
             Assert.Null(await db.GetNewestLocalResImage(res));
             await db.DeleteLocalRes(res);
             Assert.Empty(await db.GetLocalResByUserId(null, 7));
+        }
+
+        [Fact]
+        public void NasModeRunsTheActionOnce()
+        {
+            var wasMySql = NasUtil.IsUseMySql;
+            NasUtil.IsUseMySql = false;
+            try
+            {
+                var runs = 0;
+                new EnterpriseMyAddDbUtil(true).NasExecute(new Action(() => Interlocked.Increment(ref runs)));
+
+                Thread.Sleep(500);
+                Assert.Equal(1, runs);
+            }
+            finally
+            {
+                NasUtil.IsUseMySql = wasMySql;
+            }
         }
     }
 }

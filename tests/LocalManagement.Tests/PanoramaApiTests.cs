@@ -1,5 +1,8 @@
+using System;
+using System.IO;
 using System.Threading.Tasks;
 using LocalManagement.Apis;
+using LocalManagement.Utils;
 using PelneZa;
 using Xunit;
 
@@ -23,6 +26,21 @@ namespace LocalManagement.Tests
                 Assert.Equal("id=7", request.Body);
                 Assert.Equal(2, result.data);
             }
+        }
+
+        [Fact]
+        public async Task AnImageThatFailsToReadFailsTheUploadBody()
+        {
+            var content = new ProgressHttpContent(1, 1, new FailingStream(), 10, null);
+
+            await Assert.ThrowsAnyAsync<Exception>(() => content.CopyToAsync(new MemoryStream()));
+        }
+
+        private sealed class FailingStream : MemoryStream
+        {
+            public FailingStream() : base(new byte[10]) { }
+
+            public override int Read(byte[] buffer, int offset, int count) => throw new IOException("read failed");
         }
     }
 }

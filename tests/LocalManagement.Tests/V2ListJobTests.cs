@@ -1,6 +1,9 @@
+using System;
+using System.Threading;
 using System.Threading.Tasks;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
+using LocalManagement.Utils;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
 using PelneZa;
 using PelneZa.ViewModels.UserViewModels;
@@ -28,6 +31,32 @@ namespace LocalManagement.Tests
                 Assert.Contains("42", request.Body);
                 Assert.True(thing.IsOftenUse);
                 Assert.True(thing.ResApiInfo.is_common_use);
+            }
+        }
+
+        [Fact]
+        public async Task AFailedPageJobDoesNotBlockTheNextOne()
+        {
+            var queue = new TaskQueueUtil();
+            // The queue runs its job in an async void method, so the job's error goes to the
+            // caller's context; this one drops it.
+            var previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new DropErrorsContext());
+            var failed = queue.Do(new Action(() => throw new InvalidOperationException("page failed")));
+            SynchronizationContext.SetSynchronizationContext(previous);
+            await failed;
+
+            var runs = 0;
+            await queue.Do(new Action(() => runs++));
+
+            Assert.Equal(1, runs);
+        }
+
+        private sealed class DropErrorsContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                try { d(state); } catch (InvalidOperationException) { }
             }
         }
     }
