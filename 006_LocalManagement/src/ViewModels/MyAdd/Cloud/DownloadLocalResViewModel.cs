@@ -253,7 +253,14 @@ namespace LocalManagement.ViewModels.MyAdd.Cloud
             LocalResDownUrlApiInfo downUrl = new LocalResDownUrlApiInfo { ll_id = ThingInfos.First().ResApiInfo.ll_id.ToString() };
             downUrl.urls = new List<string> { downInfo.url };
             resDownUrlList.Add(downUrl);
-            await Task.Run(() => DownloadLocalRes(resDownUrlList));
+            try
+            {
+                await Task.Run(() => DownloadLocalRes(resDownUrlList));
+            }
+            catch (Exception ex)
+            {
+                ShowMessage(ex.Message);
+            }
         }
 
 
