@@ -45,7 +45,7 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 				}
 			}
 			// A null Data is written as an empty string.
-			System.Diagnostics.Process.Start(info.Data?.ToString() ?? "", searchState.Keyword);
+			System.Diagnostics.Process.Start(info.Data?.ToString() ?? "", searchState.Keyword == null ? null : "\"" + searchState.Keyword + "\"");
 		}
 
 		public async void OpenPanorama()
