@@ -23,21 +23,20 @@ namespace LocalManagement.ViewModels.MyAdd
             ThreadPool.QueueUserWorkItem(state =>
             {
                 // Only the first item whose ll_id matches gets updated; if no item matches, the
-                // call has no effect.
-                var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
-                if (o != null)
+                // call has no effect. Invoke blocks this pool thread until the UI thread has found
+                // the item and applied all three values together.
+                Application.Current.Dispatcher.Invoke(() =>
                 {
-                    // Invoke blocks this pool thread until the UI thread has applied all three
-                    // values together.
-                    Application.Current.Dispatcher.Invoke(() =>
+                    var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
+                    if (o != null)
                     {
                         o.DlPercent = dlPercent;
 
                         o.Speed = downloadTotalSize;
 
                         o.DownTotal = donwtotal;
-                    });
-                }
+                    }
+                });
             });
 
         }
@@ -72,11 +71,14 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             ThreadPool.QueueUserWorkItem(state =>
             {
-                var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
-                if (o != null)
+                Application.Current.Dispatcher.Invoke(() =>
                 {
-                    o.Decompress = true;
-                }
+                    var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
+                    if (o != null)
+                    {
+                        o.Decompress = true;
+                    }
+                });
             });
 
         }
@@ -87,11 +89,10 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             ThreadPool.QueueUserWorkItem(state =>
             {
-                var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
-                // The lookup runs on the pool thread and the changes are applied on the UI thread;
-                // a missing item is checked there.
+                // The lookup and the changes run on the UI thread; a missing item is checked there.
                 Application.Current.Dispatcher.Invoke(() =>
                 {
+                    var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
                     if (o != null)
                     {
                         // Clearing Decompress after the path is set ends the unpacking state with
@@ -112,9 +113,9 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             ThreadPool.QueueUserWorkItem(state =>
             {
-                var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
                 Application.Current.Dispatcher.Invoke(() =>
                 {
+                    var o = Items.FirstOrDefault(o => o.ResApiInfo.ll_id == llid);
                     if (o != null)
                     {
                         o.Status = (int)DownloadStatus.Error;
