@@ -176,11 +176,11 @@ namespace LocalManagement.ViewModels.MyAdd.Single
                         {
                             if (isCopy)
                             {
-                                if (path.EndsWith(".zip"))
+                                if (path.EndsWith(".zip", StringComparison.OrdinalIgnoreCase))
                                 {
                                     File.Copy(path, $@"{dir}\{Path.GetFileName(path)}");
                                 }
-                                else if (path.EndsWith(".rar"))
+                                else if (path.EndsWith(".rar", StringComparison.OrdinalIgnoreCase))
                                 {
                                     ZipUtil.UnzipRar(path, dir);
                                 }
