@@ -38,6 +38,9 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                 return;
             }
 
+            // Dropping a node beside itself moves nothing.
+            if (dragNode == dropNode) return;
+
             var isAbove = TargetInsertPosition == InsertionPosition.AboveItem;
 
             var (moveId, parentId, dragStartId) = (

@@ -113,6 +113,12 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 return;
             }
 
+            // Dropping a node beside itself moves nothing.
+            if (dragNode == dropNode)
+            {
+                return;
+            }
+
             var isAboveTarget = TargetInsertPosition == InsertionPosition.AboveItem;
 
             var classifyId = Convert.ToInt32(dragNode.Id);
