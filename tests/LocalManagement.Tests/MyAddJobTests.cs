@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using LocalManagement.Apis.MyAdd;
 using LocalManagement.Models.Api;
@@ -70,6 +71,19 @@ namespace LocalManagement.Tests
             Assert.Equal("lamp", Assert.Single(await new MyAddDbUtil(false).Db.GetLocalResByUserId(null, 5)).ResName);
             // The related resources keep their own database.
             Assert.Empty(await new MyAddDbUtil(true).Db.GetLocalResByUserId(null, 5));
+        }
+
+        [Fact]
+        public void DownloadDialogWithAnEmptyPayTypeListSelectsNothing()
+        {
+            // LoadData selects the first pay type the server listed; the list can be empty.
+            var vm = new LocalManagement.ViewModels.MyAdd.Cloud.DownloadLocalResViewModel();
+
+            vm.SelPayTypeItem = vm.PayTypeItems.FirstOrDefault();
+
+            Assert.Null(vm.SelPayTypeItem);
+            Assert.False(vm.IsShowRechargeTip);
+            Assert.Null(vm.QrCodeUrl);
         }
 
         [Fact]
