@@ -113,6 +113,12 @@ namespace LocalManagement.ViewModels.MyAdd
             // 拖到自身上时不处理
             if (dragNode == dropNode)
                 return;
+            // 不能移动到自己的子孙节点旁边
+            if (dragNode.GetDescendants().Contains(dropNode))
+            {
+                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43432), me);
+                return;
+            }
             // 检查并获取操作权限
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.MOVE, true))
                 return;

@@ -29,6 +29,13 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
         public async void MoveClassify(InspirationNode dropNode, InspirationNode dragNode)
         {
+            // Placing a node beside its own descendant would make a cycle.
+            if (dragNode.GetDescendants().Contains(dropNode))
+            {
+                ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(64094));
+                return;
+            }
+
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.Modify, true)) return;
 
             if (dropNode.IsDefaultNode && TargetInsertPosition == default)
