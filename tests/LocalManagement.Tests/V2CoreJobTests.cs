@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
+using LocalManagement.Models;
 using LocalManagement.ViewModels.V2.Root.ClassifyContent;
 using PelneZa;
 using PelneZa.ViewModels.UserViewModels;
@@ -34,6 +36,31 @@ namespace LocalManagement.Tests
                 Assert.Equal("椅子", child.Name);
                 Assert.Equal(4, child.Count);
                 Assert.Same(vm.Items[1], child.Parent);
+            }
+        }
+
+        [Fact]
+        public async Task AFolderIsNotPlacedBesideItsOwnChild()
+        {
+            using (var server = new LoopbackServer("{\"status\":1,\"msg\":\"ok\"}"))
+            {
+                ApiAddress.Main = server.Url;
+                GlobalInfo.UserInfo = new UserViewModel { userId = "u1" };
+                var vm = new MyAddClassifyViewModel(DataType.MAX, false);
+                var parent = new TreeNode(DataType.MAX, "家具", 3);
+                var child = new TreeNode(DataType.MAX, "椅子", 31, parent) { ParentId = 3 };
+                parent.Children.Add(child);
+                vm.Items.Add(parent);
+
+                // Dragging 家具 to sit beside its own child 椅子 (the tree's drop handler calls this).
+                typeof(MyAddClassifyViewModel).GetMethod("DropToParent", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(vm, new object[] { child, parent });
+                await Task.Delay(500);
+
+                Assert.Empty(server.Requests);
+                Assert.Same(parent, Assert.Single(vm.Items));
+                Assert.Null(parent.Parent);
+                Assert.Same(child, Assert.Single(parent.Children));
             }
         }
     }
