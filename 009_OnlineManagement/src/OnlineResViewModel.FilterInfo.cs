@@ -160,16 +160,16 @@ namespace OnlineManagement
 
         public List<string> StyleLst
         {
-            get { return rendererNames; }
-            set { this.Set(ref rendererNames, value); }
+            get { return styleItems; }
+            set { this.Set(ref styleItems, value); }
         }
 
         public string StrStyleInfo
         {
-            get { return colorText; }
+            get { return styleInfoText; }
             set
             {
-                this.Set(ref colorText, value);
+                this.Set(ref styleInfoText, value);
                 if (StrStyleInfo == (string)LookupString(1540) || StrStyleInfo == "")
                 {
                     ImagePanelVm.SearchInfo.StyleIds = "";
@@ -208,25 +208,25 @@ namespace OnlineManagement
 
         public Visibility VisStyle
         {
-            get { return modelVisibility; }
+            get { return styleVisibility; }
             set
             {
-                this.Set(ref modelVisibility, value);
+                this.Set(ref styleVisibility, value);
             }
         }
 
         public List<string> ListhStyle1Lst
         {
-            get { return modelNames; }
-            set { this.Set(ref modelNames, value); }
+            get { return listStyle1Value; }
+            set { this.Set(ref listStyle1Value, value); }
         }
 
         public string StrLightStyleInfo
         {
-            get { return descriptionText; }
+            get { return strLightStyleValue; }
             set
             {
-                this.Set(ref descriptionText, value);
+                this.Set(ref strLightStyleValue, value);
                 if (StrLightStyleInfo == "")
                 {
                     ImagePanelVm.SearchInfo.LightStyleIds = "";

@@ -36,10 +36,10 @@ namespace OnlineManagement
 
         public string StrLight2StyleInfo
         {
-            get => keywordText;
+            get => strLight2StyleValue;
             set
             {
-                Set(ref keywordText, value);
+                Set(ref strLight2StyleValue, value);
                 // An empty string clears the id filter rather than matching nothing. Splitting ""
                 // would give one empty entry, which would keep only styles whose Style is empty.
                 if (StrLight2StyleInfo != "")
@@ -138,12 +138,12 @@ namespace OnlineManagement
 
         public Visibility VisLightStyle
         {
-            get => tipVisibility;
+            get => lightStyleVisibility;
             set
             {
                 // The explicit inequality check means Set runs only when the value really changes.
-                if (value != tipVisibility)
-                    Set(ref tipVisibility, value);
+                if (value != lightStyleVisibility)
+                    Set(ref lightStyleVisibility, value);
             }
         }
 
@@ -188,18 +188,18 @@ namespace OnlineManagement
             {
                 // Created lazily on first access and then reused, so every binding shares one
                 // command instance.
-                return searchCommand
-                    ?? (searchCommand = new RelayCommand(ResetSearchState));
+                return selectChangedCommand
+                    ?? (selectChangedCommand = new RelayCommand(ResetSearchState));
             }
         }
 
         public bool IsOpen
         {
-            get => isChecked;
+            get => isOpen;
             set
             {
-                if (value != isChecked)
-                    Set(ref isChecked, value);
+                if (value != isOpen)
+                    Set(ref isOpen, value);
             }
         }
 
@@ -207,8 +207,8 @@ namespace OnlineManagement
         {
             get
             {
-                return clearCommand
-                    ?? (clearCommand = new RelayCommand(PreloadResourcesAsync));
+                return searchCmdValue
+                    ?? (searchCmdValue = new RelayCommand(PreloadResourcesAsync));
             }
         }
 
@@ -252,10 +252,10 @@ namespace OnlineManagement
 
         public string SearchPicturePath
         {
-            get => previewText;
+            get => searchPicturePath;
             set
             {
-                Set(ref previewText, value);
+                Set(ref searchPicturePath, value);
                 // Each path change builds a new bitmap. The path must be an absolute URI, because
                 // new Uri throws on a relative path or an empty string.
                 SearchPictureBitmap = new BitmapImage(new Uri(SearchPicturePath));
@@ -265,11 +265,11 @@ namespace OnlineManagement
 
         public BitmapImage SearchPictureBitmap
         {
-            get => iusorBC7a;
+            get => searchBitmapImage;
             set
             {
-                if (value != iusorBC7a)
-                    Set(ref iusorBC7a, value);
+                if (value != searchBitmapImage)
+                    Set(ref searchBitmapImage, value);
             }
         }
 
@@ -304,18 +304,18 @@ namespace OnlineManagement
         {
             get
             {
-                return deleteCommand
-                    ?? (deleteCommand = new RelayCommand(ResetSelectRender));
+                return testCmdValue
+                    ?? (testCmdValue = new RelayCommand(ResetSelectRender));
             }
         }
 
         public Visibility VisImageSearch
         {
-            get => panelVisibility;
+            get => imageSearchVisibility;
             set
             {
-                if (value != panelVisibility)
-                    Set(ref panelVisibility, value);
+                if (value != imageSearchVisibility)
+                    Set(ref imageSearchVisibility, value);
             }
         }
 
