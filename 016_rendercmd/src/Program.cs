@@ -76,13 +76,12 @@ namespace rendercmd
             try
             {
                 mmfRead = MemoryMappedFile.OpenExisting("mmf2");
-                mmvStreamRead = mmfRead.CreateViewStream(0, 1024);
+                mmvStreamRead = mmfRead.CreateViewStream(0, MMF_VIEW_SIZE);
                 // The whole 1024-byte view is read; a payload larger than the view cannot be
                 // decoded.
-                byte[] len = new byte[1024];
-                mmvStreamRead.Read(len, 0, 1024);
-                var strk = ReadSerializedString(new MemoryStream(len));
-                return JsonConvert.DeserializeObject<CmdLinkDto>(strk);
+                byte[] buffer = new byte[MMF_VIEW_SIZE];
+                mmvStreamRead.Read(buffer, 0, MMF_VIEW_SIZE);
+                return JsonConvert.DeserializeObject<CmdLinkDto>(ReadSerializedString(new MemoryStream(buffer)));
             }
             catch (Exception)
             {
@@ -114,8 +113,8 @@ namespace rendercmd
             {
                 // CreateOrOpen reuses the mapping when it already exists, so request and reply
                 // share the one "mmf2" region.
-                mmfWrite = MemoryMappedFile.CreateOrOpen("mmf2", 1024, MemoryMappedFileAccess.ReadWrite);
-                mmvStreamWrite = mmfWrite.CreateViewStream(0, 1024);
+                mmfWrite = MemoryMappedFile.CreateOrOpen("mmf2", MMF_MAX_SIZE, MemoryMappedFileAccess.ReadWrite);
+                mmvStreamWrite = mmfWrite.CreateViewStream(0, MMF_VIEW_SIZE);
                 var dto = new CmdLinkDto();
                 dto.CmdType = type;
                 dto.ReceiveMsg = msg;
@@ -136,9 +135,9 @@ namespace rendercmd
 
         public static bool CheckRalriLia()
         {
-            Process[] tmpPro = Process.GetProcessesByName("syvilix");
+            Process[] processes = Process.GetProcessesByName("syvilix");
 
-            if (tmpPro.Length == 0) return false;
+            if (processes.Length == 0) return false;
             return true;
         }
     }
