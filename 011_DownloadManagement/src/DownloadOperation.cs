@@ -293,8 +293,8 @@ namespace DownloadManagement
                 _showDownloadSize = $"{size.ToString("f1")}KB";
                 return;
             }
-            var diffTotalFileSize = size / 1024f;
-            _showDownloadSize = $"{diffTotalFileSize.ToString("f1")}MB";
+            var sizeInMb = size / 1024f;
+            _showDownloadSize = $"{sizeInMb.ToString("f1")}MB";
         }
 
         private void Download_OnDownloadLogEvent(int id, string msg)
@@ -330,11 +330,10 @@ namespace DownloadManagement
                     {
                         // Bytes in the last interval converted to MB. For example, 2,097,152 gives
                         // a rate of 2.0.
-                        var rate = _diffTotalFileSize / 1024f / 1024f;
-                        _downloadRate = rate;
-                        var obj = OnDownloadUpdated;
-                        if (obj != null)
-                            obj(_id, _percent, _showDownloadSize, _downloadRate);
+                        _downloadRate = _diffTotalFileSize / 1024f / 1024f;
+                        var handler = OnDownloadUpdated;
+                        if (handler != null)
+                            handler(_id, _percent, _showDownloadSize, _downloadRate);
                         _diffTotalFileSize = 0f;
                         // Sleeping inside the lock spaces reports about one second apart.
                         Thread.Sleep(1000);
