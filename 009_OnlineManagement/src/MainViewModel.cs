@@ -119,8 +119,7 @@ namespace OnlineManagement
         public async void InitAd()
         {
             // Requests the banner for an image or default slot depending on UseData.IsShowImageAd.
-            var jopMain = GlobalInfo.Web;
-            var res = await jopMain.PostAsync<WebResult<RalriLia.Shared.Model.AdInfoDto>>(RalriLia.Shared.RenderUrl.RenderAd, new { Url = UseData.IsShowImageAd ? "br_ad_image" : "br_ad_default" }, true);
+            var res = await GlobalInfo.Web.PostAsync<WebResult<RalriLia.Shared.Model.AdInfoDto>>(RalriLia.Shared.RenderUrl.RenderAd, new { Url = UseData.IsShowImageAd ? "br_ad_image" : "br_ad_default" }, true);
 
             // A missing response, missing data or a failed result all hide the banner, so no empty
             // banner is left visible.

@@ -45,13 +45,13 @@ namespace OnlineManagement
                 return;
             }
 
-            var destinationMapInfoResult = await LykApi.GetDownloadApi().GetLigthtStyle();
+            var lightStyleInfo = await LykApi.GetDownloadApi().GetLigthtStyle();
             // No answer (no server) leaves the list null, so the next open tries again.
-            if (destinationMapInfoResult == null)
+            if (lightStyleInfo == null)
             {
                 return;
             }
-            SpaceList = new ObservableCollection<LightStyleResult>(destinationMapInfoResult
+            SpaceList = new ObservableCollection<LightStyleResult>(lightStyleInfo
                 .space_list);
         }
 

@@ -184,10 +184,9 @@ namespace OnlineManagement.ViewModels
             // no parent link.
             var list = entity.ChildList;
             //Insert  自定义列表的第一项添加
-            var index = 0;
             ChildListItem c = new ChildListItem();
             c.Name = "所有";
-            list.Insert(index, c);
+            list.Insert(0, c);
             return entity.ChildList;
         }
 

@@ -96,8 +96,7 @@ namespace OnlineManagement.ViewModels
                 var tmpLLRes = await LykApi.GetSqlLiteDBApi().GetRes(int.Parse(GlobalInfo.UserInfo.UserId));
                 if (tmpLLRes.Count > 0)
                 {
-                    string localLLResId = string.Join(",", tmpLLRes.Select(p => p.LLID));
-                    return localLLResId;
+                    return string.Join(",", tmpLLRes.Select(p => p.LLID));
                 }
                 return "";
             }
