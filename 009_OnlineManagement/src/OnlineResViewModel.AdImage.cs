@@ -18,35 +18,33 @@ namespace OnlineManagement
         private async void AdImage_Loaded(object e, RoutedEventArgs args)
         {
 
-            var o = "api/ad/MediaAdA?id=4";
+            var result = await Preference.ApiConfigService.HttpPost<MediaAdvertising>("api/ad/MediaAdA?id=4");
 
-            var t = await Preference.ApiConfigService.HttpPost<MediaAdvertising>(o);
-
-            if (t != null)
+            if (result != null)
             {
                 // Status 1 with data present is the only case that shows the image; otherwise it
                 // stays as it was.
-                if (t.data != null && t.status == 1)
+                if (result.data != null && result.status == 1)
                 {
-                    var @as = args.Source as Image;
+                    var image = args.Source as Image;
                     BitmapImage bi = new BitmapImage();
                     bi.BeginInit();
-                    bi.UriSource = new Uri(t.data.Url);
+                    bi.UriSource = new Uri(result.data.Url);
                     bi.EndInit();
                     // Only a .gif extension on the URL path goes through WpfAnimatedGif, which
                     // plays it at twice normal speed.
                     if (Path.GetExtension(bi.UriSource.AbsolutePath) == ".gif")
                     {
-                        ImageBehavior.SetAnimatedSource(@as, bi);
-                        ImageBehavior.SetAnimationSpeedRatio(@as, 2);
+                        ImageBehavior.SetAnimatedSource(image, bi);
+                        ImageBehavior.SetAnimationSpeedRatio(image, 2);
                     }
                     else
                     {
-                        @as.Source = bi;
+                        image.Source = bi;
                     }
                     // Tag keeps the ad data on the image for later handlers.
-                    @as.Tag = t.data;
-                    @as.Visibility = Visibility.Visible;
+                    image.Tag = result.data;
+                    image.Visibility = Visibility.Visible;
                 }
             }
         }

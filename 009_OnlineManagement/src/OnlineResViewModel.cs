@@ -322,18 +322,18 @@ namespace OnlineManagement
         {
             await Task.Factory.StartNew(delegate
             {
-                int num;
+                int height;
                 // An icon length of 0 falls back to 200, the same default the constructor uses.
                 if (IoC.Get<IOptionsService>().CurrentThemeMessage.IconLength == 0)
                 {
-                    num = 200;
+                    height = 200;
                 }
                 else
                 {
                     double? iconLength = IoC.Get<IOptionsService>().CurrentThemeMessage.IconLength;
-                    num = (int)iconLength.GetValueOrDefault();
+                    height = (int)iconLength.GetValueOrDefault();
                 }
-                ItemPanelHeight = num;
+                ItemPanelHeight = height;
             });
         }
 
