@@ -108,8 +108,7 @@ namespace HttpServerLite
             // Captured in the constructor so the route scan in InitializeRoutes also covers the
             // assembly that created this server, not just this library and the entry assembly.
             _Assembly = Assembly.GetCallingAssembly();
-            WebserverSettings settings = new WebserverSettings();
-            Settings = settings;
+            Settings = new WebserverSettings();
             Events = new WebserverEvents();
             Routes = new WebserverRoutes(defaultRoute);
             Pages = new WebserverPages();
@@ -147,8 +146,7 @@ namespace HttpServerLite
             if (defaultRoute == null) throw new ArgumentNullException(nameof(defaultRoute));
 
             _Assembly = Assembly.GetCallingAssembly();
-            WebserverSettings settings = new WebserverSettings(hostname, port);
-            Settings = settings;
+            Settings = new WebserverSettings(hostname, port);
             Events = new WebserverEvents();
             Routes = new WebserverRoutes(defaultRoute);
             Pages = new WebserverPages();
@@ -167,8 +165,7 @@ namespace HttpServerLite
         public Webserver(string hostname, int port, bool ssl, string pfxCertFilename, string pfxCertPassword, Func<HttpContext, Task> defaultRoute)
         {
             _Assembly = Assembly.GetCallingAssembly();
-            WebserverSettings settings = new WebserverSettings(hostname, port, ssl, pfxCertFilename, pfxCertPassword);
-            Settings = settings;
+            Settings = new WebserverSettings(hostname, port, ssl, pfxCertFilename, pfxCertPassword);
             Events = new WebserverEvents();
             Routes = new WebserverRoutes(defaultRoute);
             Pages = new WebserverPages();
@@ -368,14 +365,13 @@ namespace HttpServerLite
 
         private double GetDuration(DateTime start)
         {
-            DateTime end = DateTime.Now;
-            TimeSpan total = end - start;
+            TimeSpan total = DateTime.Now - start;
             // Both branches return milliseconds. For example, 15,000 ticks gives 15,000 × 100 /
             // 1,000,000 = 1.5 in one branch and 15,000 / 10,000 = 1.5 in the other.
             if (Settings.EnableHighResolutionTimestamps)
                 return ((double)(total.Ticks * 100) / 1000000);
             else
-                return ((double)total.Ticks / (double)TimeSpan.TicksPerMillisecond);
+                return ((double)total.Ticks / TimeSpan.TicksPerMillisecond);
         }
         
         #endregion
