@@ -42,12 +42,12 @@ namespace ObreDor
                     return;
                 }
 
-                var erFile = Path.Combine(installDir, "SoldaLix.exe");
-                if (File.Exists(erFile))
+                var exportToolFile = Path.Combine(installDir, "SoldaLix.exe");
+                if (File.Exists(exportToolFile))
                 {
                     var p = new Process
                     {
-                        StartInfo = { UseShellExecute = false, FileName = erFile }
+                        StartInfo = { UseShellExecute = false, FileName = exportToolFile }
                     };
                     bool themeFlag = false;
                     var themeFile = Path.Combine(Path.GetTempPath(), "LiuYunKuTheme.txt");
