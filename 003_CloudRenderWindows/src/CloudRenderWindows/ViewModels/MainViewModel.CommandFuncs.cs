@@ -16,28 +16,28 @@ namespace CloudRenderWindows.ViewModels
 {
     public partial class MainViewModel : Screen, IApp
     {
-        private Member Di3xwRpmE9;
-        private int rF7xNVlwNE = 1;
+        private Member currentCompanyMember3x;
+        private int memberPickStage3x = 1;
 
         public Member CurrentCompanyMember3x
         {
-            get { return Di3xwRpmE9; }
+            get { return currentCompanyMember3x; }
             set
             {
-                Set(ref Di3xwRpmE9, value);
+                Set(ref currentCompanyMember3x, value);
                 if (CurrentCompanyMember3x != null)
                 {
                     Render3xVM.searchUserId = CurrentCompanyMember3x.user_id;
-                    // While rF7xNVlwNE is 1 the member change only records the user id and skips
+                    // While memberPickStage3x is 1 the member change only records the user id and skips
                     // the reload; after the first non-null member it is set to 2, so later changes
                     // reset to page 1, clear and search again.
-                    if (rF7xNVlwNE != 1)
+                    if (memberPickStage3x != 1)
                     {
                         Render3xVM.pageIndex = 1;
                         Render3xVM.ClearTask();
                         Render3xVM.SearchData();
                     }
-                    rF7xNVlwNE = 2;
+                    memberPickStage3x = 2;
                 }
                 else
                 {

@@ -19,38 +19,38 @@ namespace CloudRenderWindows.ViewModels
     /// </summary>
     public partial class MainViewModel : Screen, IApp
     {
-        private Render1ViewModel IOqx0id5Oa;
-        private Render3xViewModel f4nxjeBxtx;
-        private AppType pe1xD1k5RY;
-        private RelayCommand ou3xLOT6KD;
-        private RelayCommand svAxfv66R3;
-        private RelayCommand vV5xYog8qa;
-        private int WWWxZPx7jS;
-        private bool UswxI5GpD8;
-        private bool vkRxShaeAY;
-        private string snqxbLSlPV;
-        private RelayCommand T8qxBQn8Kw;
-        private int FrWxvVlxoV;
-        private bool N6Yx6KGX0n;
-        private bool mv5xHIWejG;
-        private string PLuxgUS4gT;
-        private int qLyxUwLDAk;
-        private Visibility x6nxsBJ3EF;
-        private ObservableCollection<Member> DPkx1Likun;
-        private Member UwrxcwlFtO;
-        private Visibility opHx5d9WDe;
-        private ObservableCollection<Member> cHHxXx1AJ3;
-        private int w7AxQLOFIn = 1;
+        private Render1ViewModel render1VM;
+        private Render3xViewModel render3xVM;
+        private AppType appType;
+        private RelayCommand deleteCmd;
+        private RelayCommand settingCmd;
+        private RelayCommand filterCommand;
+        private int dateTimeTypeIndex;
+        private bool isRenderFinish;
+        private bool isRendering;
+        private string search1Txt;
+        private RelayCommand filter3xCommand;
+        private int dateTimeType3xIndex;
+        private bool isRenderFinish3x;
+        private bool isRendering3x;
+        private string search1Txt3x;
+        private int selectIndex;
+        private Visibility visCompany;
+        private ObservableCollection<Member> companyMemberLst;
+        private Member currentCompanyMember;
+        private Visibility visCompany3x;
+        private ObservableCollection<Member> companyMemberLst3x;
+        private int memberPickStage = 1;
 
         /// <summary>
         /// 渲染1ViewModel
         /// </summary>
         public Render1ViewModel Render1VM
         {
-            get => IOqx0id5Oa;
+            get => render1VM;
             set
             {
-                Set(ref IOqx0id5Oa, value);
+                Set(ref render1VM, value);
             }
         }
 
@@ -59,10 +59,10 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public Render3xViewModel Render3xVM
         {
-            get => f4nxjeBxtx;
+            get => render3xVM;
             set
             {
-                Set(ref f4nxjeBxtx, value);
+                Set(ref render3xVM, value);
             }
         }
 
@@ -77,12 +77,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public AppType AppType
         {
-            get => pe1xD1k5RY;
+            get => appType;
             set
             {
-                if (pe1xD1k5RY != value)
+                if (appType != value)
                 {
-                    pe1xD1k5RY = value;
+                    appType = value;
                 }
             }
         }
@@ -101,14 +101,14 @@ namespace CloudRenderWindows.ViewModels
             get
             {
                 // The command is created lazily once and the same instance is returned afterwards.
-                if (ou3xLOT6KD == null)
+                if (deleteCmd == null)
                 {
-                    ou3xLOT6KD = new RelayCommand((btn) =>
+                    deleteCmd = new RelayCommand((btn) =>
                     {
                         SetRenderQueueWork(btn);
                     });
                 }
-                return ou3xLOT6KD;
+                return deleteCmd;
             }
         }
 
@@ -119,14 +119,14 @@ namespace CloudRenderWindows.ViewModels
         {
             get
             {
-                if (svAxfv66R3 == null)
+                if (settingCmd == null)
                 {
-                    svAxfv66R3 = new RelayCommand((obj) =>
+                    settingCmd = new RelayCommand((obj) =>
                     {
                         RenderSettingFunc(obj);
                     });
                 }
-                return svAxfv66R3;
+                return settingCmd;
             }
         }
 
@@ -193,9 +193,9 @@ namespace CloudRenderWindows.ViewModels
         {
             get
             {
-                if (vV5xYog8qa == null)
+                if (filterCommand == null)
                 {
-                    vV5xYog8qa = new RelayCommand((obj) =>
+                    filterCommand = new RelayCommand((obj) =>
                     {
                         Render1VM.keyword = Search1Txt;
                         Render1VM.pageIndex = 1;
@@ -207,7 +207,7 @@ namespace CloudRenderWindows.ViewModels
                         Render1VM.SearchData();
                     });
                 }
-                return vV5xYog8qa;
+                return filterCommand;
             }
         }
 
@@ -233,12 +233,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public int DateTimeTypeIndex
         {
-            get => WWWxZPx7jS;
+            get => dateTimeTypeIndex;
             set
             {
                 // Store the new index first, because ShowSearchTime reads DateTimeTypeIndex. Every
                 // set reruns the search from page 1, even when the value is unchanged.
-                Set(ref WWWxZPx7jS, value);
+                Set(ref dateTimeTypeIndex, value);
                 Render1VM.keyword = Search1Txt;
                 Render1VM.pageIndex = 1;
                 ShowSearchTime();
@@ -270,10 +270,10 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public bool IsRenderFinish
         {
-            get => UswxI5GpD8;
+            get => isRenderFinish;
             set
             {
-                Set(ref UswxI5GpD8, value);
+                Set(ref isRenderFinish, value);
             }
         }
 
@@ -282,12 +282,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public bool IsRendering
         {
-            get => vkRxShaeAY;
+            get => isRendering;
             set
             {
-                if (vkRxShaeAY != value)
+                if (isRendering != value)
                 {
-                    Set(ref vkRxShaeAY, value);
+                    Set(ref isRendering, value);
                 }
             }
         }
@@ -297,12 +297,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public string Search1Txt
         {
-            get => snqxbLSlPV;
+            get => search1Txt;
             set
             {
-                if (snqxbLSlPV != value)
+                if (search1Txt != value)
                 {
-                    Set(ref snqxbLSlPV, value);
+                    Set(ref search1Txt, value);
                 }
             }
         }
@@ -314,9 +314,9 @@ namespace CloudRenderWindows.ViewModels
         {
             get
             {
-                if (T8qxBQn8Kw == null)
+                if (filter3xCommand == null)
                 {
-                    T8qxBQn8Kw = new RelayCommand((obj) =>
+                    filter3xCommand = new RelayCommand((obj) =>
                     {
                         Render3xVM.keyword = Search1Txt3x;
                         Render3xVM.pageIndex = 1;
@@ -325,7 +325,7 @@ namespace CloudRenderWindows.ViewModels
                         Render3xVM.SearchData();
                     });
                 }
-                return T8qxBQn8Kw;
+                return filter3xCommand;
             }
         }
 
@@ -350,11 +350,11 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public int DateTimeType3xIndex
         {
-            get => FrWxvVlxoV;
+            get => dateTimeType3xIndex;
             set
             {
                 // Store the new index first, because ShowSearchTime3x reads DateTimeType3xIndex.
-                Set(ref FrWxvVlxoV, value);
+                Set(ref dateTimeType3xIndex, value);
                 Render3xVM.keyword = Search1Txt3x;
                 Render3xVM.pageIndex = 1;
                 ShowSearchTime3x();
@@ -385,10 +385,10 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public bool IsRenderFinish3x
         {
-            get => N6Yx6KGX0n;
+            get => isRenderFinish3x;
             set
             {
-                Set(ref N6Yx6KGX0n, value);
+                Set(ref isRenderFinish3x, value);
             }
         }
 
@@ -397,12 +397,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public bool IsRendering3x
         {
-            get => mv5xHIWejG;
+            get => isRendering3x;
             set
             {
-                if (mv5xHIWejG != value)
+                if (isRendering3x != value)
                 {
-                    Set(ref mv5xHIWejG, value);
+                    Set(ref isRendering3x, value);
                 }
             }
         }
@@ -412,12 +412,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public string Search1Txt3x
         {
-            get => PLuxgUS4gT;
+            get => search1Txt3x;
             set
             {
-                if (PLuxgUS4gT != value)
+                if (search1Txt3x != value)
                 {
-                    Set(ref PLuxgUS4gT, value);
+                    Set(ref search1Txt3x, value);
                 }
             }
         }
@@ -427,12 +427,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public int SelectIndex
         {
-            get => qLyxUwLDAk;
+            get => selectIndex;
             set
             {
-                if (qLyxUwLDAk != value)
+                if (selectIndex != value)
                 {
-                    Set(ref qLyxUwLDAk, value);
+                    Set(ref selectIndex, value);
                 }
             }
         }
@@ -442,12 +442,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public Visibility VisCompany
         {
-            get => x6nxsBJ3EF;
+            get => visCompany;
             set
             {
-                if (x6nxsBJ3EF != value)
+                if (visCompany != value)
                 {
-                    Set(ref x6nxsBJ3EF, value);
+                    Set(ref visCompany, value);
                 }
             }
         }
@@ -457,10 +457,10 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public ObservableCollection<Member> CompanyMemberLst
         {
-            get => DPkx1Likun;
+            get => companyMemberLst;
             set
             {
-                Set(ref DPkx1Likun, value);
+                Set(ref companyMemberLst, value);
             }
         }
 
@@ -469,14 +469,14 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public Member CurrentCompanyMember
         {
-            get => UwrxcwlFtO;
+            get => currentCompanyMember;
             set
             {
-                Set(ref UwrxcwlFtO, value);
+                Set(ref currentCompanyMember, value);
 
                 // A null member or a list not yet loaded clears the user filter without rerunning
                 // the search; the cleared filter applies on the next search.
-                if (UwrxcwlFtO == null || CompanyMemberLst == null)
+                if (currentCompanyMember == null || CompanyMemberLst == null)
                 {
                     Render1VM.searchUserId = "";
                 }
@@ -485,13 +485,13 @@ namespace CloudRenderWindows.ViewModels
                     // The filter is the selected member's user_id as text. The first, programmatic
                     // pick only records it; later picks restart at the first page and search.
                     Render1VM.searchUserId = CurrentCompanyMember.user_id.ToString();
-                    if (w7AxQLOFIn != 1)
+                    if (memberPickStage != 1)
                     {
                         Render1VM.pageIndex = 1;
                         Render1VM.SearchData();
                     }
 
-                    w7AxQLOFIn = 2;
+                    memberPickStage = 2;
                 }
 
                 return;
@@ -503,12 +503,12 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public Visibility VisCompany3x
         {
-            get => opHx5d9WDe;
+            get => visCompany3x;
             set
             {
-                if (opHx5d9WDe != value)
+                if (visCompany3x != value)
                 {
-                    Set(ref opHx5d9WDe, value);
+                    Set(ref visCompany3x, value);
                 }
             }
         }
@@ -518,10 +518,10 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public ObservableCollection<Member> CompanyMemberLst3x
         {
-            get => cHHxXx1AJ3;
+            get => companyMemberLst3x;
             set
             {
-                Set(ref cHHxXx1AJ3, value);
+                Set(ref companyMemberLst3x, value);
             }
         }
     }
