@@ -15,7 +15,7 @@ namespace CloudRenderWindows.ViewModels
 {
     public partial class Render3xRow : NotifyBase
     {
-        private void UserControl_Loaded(object b)
+        private void ToggleFeeInfo(object b)
         {
             // With no payment data the fee details stay in their current state, so the toggle
             // never shows an empty panel.
@@ -34,16 +34,16 @@ namespace CloudRenderWindows.ViewModels
             }
         }
 
-        private bool GiveUp1(UploadRenderInfo b)
+        private bool IsThisTask(UploadRenderInfo b)
         {
             return b.TaskId == TaskInfo.TaskId;
         }
 
-        private void upload_Click_1(object b)
+        private void EnqueueUpload(object b)
         {
             // Acts only when this row's task is in the upload queue; FirstOrDefault returns null
             // when no queued entry matches.
-            if (RenderData.UploadRender3xLst.FirstOrDefault(GiveUp1) == null)
+            if (RenderData.UploadRender3xLst.FirstOrDefault(IsThisTask) == null)
             {
                 return;
             }

@@ -16,21 +16,21 @@ namespace CloudRenderWindows.ViewModels
     public partial class Render3xRow : NotifyBase
     {
         #region 成员变量
-        private bool Ijtjx2y5rf;
-        private Task3xInfo M6oj0Iep3P;
-        private string MTijjUNIV7;
-        private bool v3IjLfYlus;
-        private double iy9jfMuUG4;
-        private double X63jY88dmM;
-        private string mkejZ7v03j;
-        private bool GbwjIcCC8M;
-        private RelayCommand PWqjbJ8sgx;
-        private RelayCommand TW4jv3F8lR;
-        private RelayCommand r7cjHHKpoV;
-        private RelayCommand i9FjgSaesA;
-        private RelayCommand aYtjUe9YG2;
-        private RelayCommand MjjjsJXnoS;
-        private RelayCommand kuMjQ9m4Mf;
+        private bool isSelected;
+        private Task3xInfo taskInfo;
+        private string renderAmount;
+        private bool visFeeInfo;
+        private double uploadProgress;
+        private double downloadProgress;
+        private string strTimeOverTip;
+        private bool blnTimeOverTipColor;
+        private RelayCommand feeClickCommand;
+        private RelayCommand delete2Command;
+        private RelayCommand appointSubmitCommand;
+        private RelayCommand uploadCommand;
+        private RelayCommand customerCommand;
+        private RelayCommand abandonCommand;
+        private RelayCommand lookCommand;
 
         public double PanelWidth
         {
@@ -40,8 +40,8 @@ namespace CloudRenderWindows.ViewModels
 
         public bool IsSelected
         {
-            get => Ijtjx2y5rf;
-            set => Set(ref Ijtjx2y5rf, value);
+            get => isSelected;
+            set => Set(ref isSelected, value);
         }
 
         /// <summary>
@@ -49,10 +49,10 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public Task3xInfo TaskInfo
         {
-            get => M6oj0Iep3P;
+            get => taskInfo;
             set
             {
-                Set(ref M6oj0Iep3P, value);
+                Set(ref taskInfo, value);
             }
         }
 
@@ -61,8 +61,8 @@ namespace CloudRenderWindows.ViewModels
         /// </summary>
         public string RenderAmount
         {
-            get => MTijjUNIV7;
-            set => Set(ref MTijjUNIV7, value);
+            get => renderAmount;
+            set => Set(ref renderAmount, value);
         }
 
         public Model.RenderPayInfo RenderPayInfoDto
@@ -92,20 +92,20 @@ namespace CloudRenderWindows.ViewModels
 
         public bool VisFeeInfo
         {
-            get => v3IjLfYlus;
-            set => Set(ref v3IjLfYlus, value);
+            get => visFeeInfo;
+            set => Set(ref visFeeInfo, value);
         }
 
         public double UploadProgress
         {
-            get => iy9jfMuUG4;
-            set => Set(ref iy9jfMuUG4, value);
+            get => uploadProgress;
+            set => Set(ref uploadProgress, value);
         }
 
         public double DownloadProgress
         {
-            get => X63jY88dmM;
-            set => Set(ref X63jY88dmM, value);
+            get => downloadProgress;
+            set => Set(ref downloadProgress, value);
 
         }
 
@@ -154,14 +154,14 @@ namespace CloudRenderWindows.ViewModels
 
         public string StrTimeOverTip
         {
-            get => mkejZ7v03j;
-            set => Set(ref mkejZ7v03j, value);
+            get => strTimeOverTip;
+            set => Set(ref strTimeOverTip, value);
         }
 
         public bool BlnTimeOverTipColor
         {
-            get => GbwjIcCC8M;
-            set => Set(ref GbwjIcCC8M, value);
+            get => blnTimeOverTipColor;
+            set => Set(ref blnTimeOverTipColor, value);
 
         }
 
@@ -179,7 +179,7 @@ namespace CloudRenderWindows.ViewModels
         /// <summary>
         /// 费用情况提示
         /// </summary>
-        public RelayCommand FeeClick => PWqjbJ8sgx ??= new RelayCommand(UserControl_Loaded);
+        public RelayCommand FeeClick => feeClickCommand ??= new RelayCommand(ToggleFeeInfo);
 
         /// <summary>
         /// 删除记录
@@ -189,7 +189,7 @@ namespace CloudRenderWindows.ViewModels
         /// <summary>
         /// 删除记录
         /// </summary>
-        public RelayCommand Delete2Command => TW4jv3F8lR ??= new RelayCommand(b => Cancel());
+        public RelayCommand Delete2Command => delete2Command ??= new RelayCommand(b => Cancel());
 
         public RelayCommand DownloadCommand => downloadCommand ??= new RelayCommand(b => RenderComplete());
 
@@ -197,11 +197,11 @@ namespace CloudRenderWindows.ViewModels
         /// <summary>
         /// 预约提交
         /// </summary>
-        public RelayCommand AppointSubmitCommand => r7cjHHKpoV ??= new RelayCommand(b => SubmitButon_Click(b, null));
+        public RelayCommand AppointSubmitCommand => appointSubmitCommand ??= new RelayCommand(b => SubmitButon_Click(b, null));
 
-        public RelayCommand UploadCommand => i9FjgSaesA ??= new RelayCommand(upload_Click_1);
+        public RelayCommand UploadCommand => uploadCommand ??= new RelayCommand(EnqueueUpload);
 
-        public RelayCommand CustomerCommand => aYtjUe9YG2 ??= new RelayCommand(b =>
+        public RelayCommand CustomerCommand => customerCommand ??= new RelayCommand(b =>
         {
            
         });
@@ -212,14 +212,14 @@ namespace CloudRenderWindows.ViewModels
         #endregion
 
         #region 方法
-        public RelayCommand AbandonCommand => MjjjsJXnoS ??= new RelayCommand(b => DeleteUpload());
+        public RelayCommand AbandonCommand => abandonCommand ??= new RelayCommand(b => DeleteUpload());
 
         public RelayCommand RenderPayCommand => payCommand ??= new RelayCommand(b => Start());
 
         /// <summary>
         /// 前往审图
         /// </summary>
-        public RelayCommand LookCommand => kuMjQ9m4Mf ??= new RelayCommand(Look);
+        public RelayCommand LookCommand => lookCommand ??= new RelayCommand(Look);
 
         /// <summary>
         /// 复制任务ID
