@@ -27,28 +27,27 @@ namespace ConsoleHost
             try
             {
 
-                int server_p = 6662;
+                int port = 6662;
                 if (args.Length != 0)
                 {
                     // A first argument that is not a number makes TryParse set the port to 0, not
                     // keep 6662. A valid number, such as "8080", replaces the default.
-                    int.TryParse(args[0], out server_p);
+                    int.TryParse(args[0], out port);
                 }
-                KuSocketServer _socket_server = new KuSocketServer(IPAddress.Any, server_p)
+                KuSocketServer socketServer = new KuSocketServer(IPAddress.Any, port)
                 {
                 };
                 // Requests under "/" are answered from the local "wwwroot" folder.
-                _socket_server.AddStaticContent(path: "/", contentPath: "wwwroot");
+                socketServer.AddStaticContent(path: "/", contentPath: "wwwroot");
                 Console.WriteLine("MiddleNetWork->WebSocket服务启动成功");
-                _socket_server.Start();
+                socketServer.Start();
                 Console.WriteLine("<message unavailable>");
             }
             catch (Exception ex)
             {
                 // Any exception from building or starting the server is logged here instead of
                 // ending the process.
-                NLog.Logger rs = LogManager.GetCurrentClassLogger();
-                rs.Error(ex);
+                LogManager.GetCurrentClassLogger().Error(ex);
             }
             // Keeps the process alive after start-up or after a logged failure, because Main would
             // otherwise return and end the host. The 10 ms sleep stops the loop from spinning a

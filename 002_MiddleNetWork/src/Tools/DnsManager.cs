@@ -24,9 +24,9 @@ namespace MiddleNetWork.Tools
         /// </summary>
         public static async void NewUrlParseNds(string urlhost)
         {
-            var hostpot = await TcpInfoHttpHelper.GetTcpClientByUrl(urlhost).ConfigureAwait(false);
-            var tcpHost = hostpot.Item1;
-            var tcpPort = hostpot.Item2;
+            var hostPort = await TcpInfoHttpHelper.GetTcpClientByUrl(urlhost).ConfigureAwait(false);
+            var tcpHost = hostPort.Item1;
+            var tcpPort = hostPort.Item2;
             // Added before the IP list fetch, so later calls see the host as known and start no
             // second lookup.
             lock (ipcache)
@@ -69,13 +69,13 @@ namespace MiddleNetWork.Tools
         public static IEnumerable<string> GetIpByUrl(string url)
         {
             // Iterator body: this blocking lookup runs on first enumeration, not at call time.
-            var hostpot = TcpInfoHttpHelper.GetTcpClientByUrl(url).Result;
-            var tcpHost = hostpot.Item1;
-            List<TcpServerFettle> ttt;
+            var hostPort = TcpInfoHttpHelper.GetTcpClientByUrl(url).Result;
+            var tcpHost = hostPort.Item1;
+            List<TcpServerFettle> cachedList;
             bool cached;
             lock (ipcache)
             {
-                cached = ipcache.TryGetValue(tcpHost, out ttt);
+                cached = ipcache.TryGetValue(tcpHost, out cachedList);
             }
             if (cached)
             {
@@ -83,7 +83,7 @@ namespace MiddleNetWork.Tools
                 List<TcpServerFettle> ipcachelist;
                 lock (ipcache)
                 {
-                    ipcachelist = ttt.OrderBy(x => x.DelayTime).ToList();
+                    ipcachelist = cachedList.OrderBy(x => x.DelayTime).ToList();
                 }
                 for (int i = 0; i < ipcachelist.Count; i++)
                 {

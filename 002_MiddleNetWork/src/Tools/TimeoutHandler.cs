@@ -56,14 +56,12 @@ namespace MiddleNetWork.Tools
             var col1Score = col1.Count(n => mInner.IndexOf(n) != -1) * 0.1;
             var col2Score = col2.Count(n => mInner.IndexOf(n) != -1) * 0.1;
             var secScore = sec.Count(n => mInner.IndexOf(n) != -1) * 0.01;
-            var finalScore = col1Score + col2Score + secScore;
-            return finalScore;
+            return col1Score + col2Score + secScore;
         }
 
-        string FindMostSimiero(string m, double o)
+        string FindMostSimilar(string m, double o)
         {
-            var oriKey = oris.Select(n => new { k = n.Key, s = GetScore(n.Key) }).OrderByDescending(n => n.s).FirstOrDefault(n => n.s < o)?.k;
-            return oriKey;
+            return oris.Select(n => new { k = n.Key, s = GetScore(n.Key) }).OrderByDescending(n => n.s).FirstOrDefault(n => n.s < o)?.k;
         }
 
         async Task<bool> CheckLocation()
@@ -71,7 +69,7 @@ namespace MiddleNetWork.Tools
             var endPointAddr = MiddleNetWork.Machine.AttributionHelper.GetEndpointAttribution();
             var endPointOri = string.Join(",", endPointAddr);
             var str = await MiddleNetWork.Machine.AttributionHelper.GetGoogleEndpointAttribution();
-            var lastAttribution = FindMostSimiero(str, 90);
+            var lastAttribution = FindMostSimilar(str, 90);
 
             return (lastAttribution == endPointOri);
         }
@@ -89,8 +87,7 @@ namespace MiddleNetWork.Tools
 #endif
                 request.RequestUri = uri;
             }
-            var r = await base.SendAsync(request, cancellationToken);
-            return r;
+            return await base.SendAsync(request, cancellationToken);
         }
     }
 }
