@@ -38,8 +38,8 @@ namespace CloudRenderWindows.ViewModels
             await Task.Delay(TimeSpan.FromSeconds(0.5D));
 
             // The casts throw if either Instance holds some other type or is not yet set.
-            Render3xVM = (Render3xViewModel)Render3xViewModel.Instance;
-            Render1VM = (Render1ViewModel)Render1ViewModel.Instance;
+            Render3xVM = Render3xViewModel.Instance;
+            Render1VM = Render1ViewModel.Instance;
             Render1VM.Progress = 100;
 
             // Runs RefreshData on the UI thread and blocks until it completes.

@@ -315,7 +315,7 @@ namespace CloudRenderWindows.ViewModels
                         {
                             RenderSettingInfo.Renders.Remove(m);
                         }
-                        ((Render1ViewModel)Render1ViewModel.Instance).InsertOrUpdateTask(null, Render1Status.PlanRender, 0, "", this.id, 0);
+                        Render1ViewModel.Instance.InsertOrUpdateTask(null, Render1Status.PlanRender, 0, "", this.id, 0);
                     }
                     else
                     {
