@@ -44,7 +44,7 @@ namespace CloudRenderWindows.ViewModels
         {
             // The payload is "access_token" only when IsThreeAD is set, and an empty string
             // otherwise.
-            var postData = new r<string>(ConfigVariable.LoginInfo.IsThreeAD ? "access_token" : "");
+            var postData = new ValueParam<string>(ConfigVariable.LoginInfo.IsThreeAD ? "access_token" : "");
 
             var postResult = await GlobalInfo.Web.PostAsync<WebResult<RenderAdResult>>(RenderUrl.RenderAd, postData, true);
             // A missing response, missing data or a result that is not OK returns early, so the

@@ -3,9 +3,9 @@ namespace CloudRenderWindows
     /// <summary>
     /// 只带一个值的请求参数
     /// </summary>
-    public class r<T>
+    public class ValueParam<T>
     {
-        public r(T value)
+        public ValueParam(T value)
         {
             this.value = value;
         }
