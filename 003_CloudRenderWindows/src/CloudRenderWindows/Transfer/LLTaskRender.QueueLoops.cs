@@ -43,7 +43,7 @@ namespace CloudRenderWindows.Transfer
                         {
                             GlobalInfo.Log.Info("开始下载3x渲染文件 " + info.DownloadPath);
                             await CreateDownTask(info);
-                            downloadQueue.TryDequeue(out RenderDownloadInfo info2);//下载完成三下队列
+                            downloadQueue.TryDequeue(out _);//下载完成三下队列
                         }
                         catch (Exception ex)
                         {
@@ -52,7 +52,7 @@ namespace CloudRenderWindows.Transfer
                             Render3xViewModel.Instance.DownloadUpdataTask(info.TaskId, Render3xStatus.DownloadFail, 0);
                             // A failed item is dequeued too, so one bad file never blocks the rest
                             // of the queue.
-                            downloadQueue.TryDequeue(out RenderDownloadInfo info3);//下载失败三下队列
+                            downloadQueue.TryDequeue(out _);//下载失败三下队列
                         }
                     }
 
@@ -104,7 +104,7 @@ namespace CloudRenderWindows.Transfer
                         {
                             // Deleted items are skipped without uploading, and the loop moves
                             // straight to the next head.
-                            RenderData.queue3x.TryDequeue(out UploadRenderInfo info2);//将这一个完成的，删除队列
+                            RenderData.queue3x.TryDequeue(out _);//将这一个完成的，删除队列
                             continue;
                         }
 
@@ -113,7 +113,7 @@ namespace CloudRenderWindows.Transfer
 
                         //上传完成，重置当前上传任务Id
                         CurrentUploadTaskId = 0;
-                        RenderData.queue3x.TryDequeue(out UploadRenderInfo info3);//将这一个完成的，删除队列
+                        RenderData.queue3x.TryDequeue(out _);//将这一个完成的，删除队列
                     }
                 }
                 catch (Exception ex)

@@ -34,9 +34,8 @@ namespace CloudRenderWindows.Transfer
             BucketPortInfo line = Render3xViewModel.Instance.LineInfo.Values
                 .FirstOrDefault(X => X.Port == uploadRenderDto.SpecifiedPort);
             var data = new { userId = GlobalInfo.UserInfo.UserId, nodeId = nodeId, json = json };
-            var renderResult = GlobalInfo.Web
+            Render3xResultDto result = await GlobalInfo.Web
                     .RenderAsyncEx<Render3xResultDto>(Render3xUrl.SubmitTaskUrl, data, CancellationToken.None);
-            Render3xResultDto result = await renderResult;
             if (result != null && result.ApiResult)
             {
                 Render3xViewModel.Instance.InsertOrUpdateTask(uploadRenderDto, Render3xStatus.PlanRender, 0d, 0L);
