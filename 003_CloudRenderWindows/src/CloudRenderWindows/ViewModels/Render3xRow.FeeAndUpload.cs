@@ -1,4 +1,5 @@
 using Caliburn.Micro;
+using CloudRenderWindows.Enum;
 using CloudRenderWindows.Model;
 using CloudRenderWindows.Upload.OssSdk.Ucloud;
 using CloudRenderWindows.Util;
@@ -49,7 +50,7 @@ namespace CloudRenderWindows.ViewModels
             }
             RenderData.Render3xEnqueue(TaskInfo.TaskId);
             // 3010 is the status this row uses for "uploading"; it is set once the task is queued.
-            TaskInfo.Status = 3010;
+            TaskInfo.Status = (int)Render3xStatus.Uploading;
         }
     }
 }

@@ -1,3 +1,4 @@
+using CloudRenderWindows.Enum;
 using CloudRenderWindows.Model;
 using CloudRenderWindows.Transfer;
 using RalriLia.Shared;
@@ -49,7 +50,7 @@ namespace CloudRenderWindows.ViewModels
             }
 
             // Marked complete before the download is queued.
-            TaskInfo.Status = 1009;
+            TaskInfo.Status = (int)Render3xStatus.Downloading;
 
             PelneZa.Business.Render.RenderDownloadInfo renderDownloadInfo = new PelneZa.Business.Render.RenderDownloadInfo();
             renderDownloadInfo.TaskId = TaskInfo.TaskId;

@@ -1,4 +1,5 @@
 using System.Net.Http;
+using CloudRenderWindows.Enum;
 using CloudRenderWindows.Model;
 using CloudRenderWindows.Transfer;
 using CloudRenderWindows.ViewModels;
@@ -61,7 +62,7 @@ namespace CloudRenderWindows.ViewModels
                         // and passes; a negative span passes too.
                         if (span.Days <= 15)
                         {
-                            node.TaskInfo.Status = 1009;//下载发送中
+                            node.TaskInfo.Status = (int)Render3xStatus.Downloading;//下载发送中
 
                             var ldi = new RenderDownloadInfo();
 
