@@ -20,16 +20,16 @@ namespace CloudRenderWindows.Transfer
     {
         public async Task<bool> AliDownload(RenderDownloadInfo downInfo, string localFilePath, CancellationTokenSource tokenSource)
         {
-            var ma = await Api.AutoUniSceneTransferData(
+            var credentials = await Api.AutoUniSceneTransferData(
               new TransferDataPayload(downInfo.TaskId, downInfo.TaskId));
 
-            var m1 = new TransferData
+            var transferData = new TransferData
             {
-                AccessKeyId = ma.raw.Credentials.AccessKeyId,
-                AccessKeySecret = ma.raw.Credentials.AccessKeySecret,
-                Bucket = ma.raw.S3Bucket,
-                ObjectKey = ma.raw.S3ObjectKey,
-                Md5 = ma.raw.Md5,
+                AccessKeyId = credentials.raw.Credentials.AccessKeyId,
+                AccessKeySecret = credentials.raw.Credentials.AccessKeySecret,
+                Bucket = credentials.raw.S3Bucket,
+                ObjectKey = credentials.raw.S3ObjectKey,
+                Md5 = credentials.raw.Md5,
                 Account = GlobalInfo.UserInfo.UserId,
                 AccountType = GlobalInfo.SoftwareMode.ToString(),
                 SourcePath = downInfo.ServerFilePath,
@@ -43,7 +43,7 @@ namespace CloudRenderWindows.Transfer
                 File.Delete(localFilePath);
             }
 
-                var isFinish = await UniSceneTransfer.Download(tokenSource, m1, localFilePath);
+                var isFinish = await UniSceneTransfer.Download(tokenSource, transferData, localFilePath);
             try
             {
                 var fileName = Path.GetFileName(localFilePath);
@@ -63,16 +63,16 @@ namespace CloudRenderWindows.Transfer
         public async Task<bool> CosDownload(RenderDownloadInfo downInfo, string localFilePath)
         {
 
-            var ma = await Api.AutoUniSceneTransferData(
+            var credentials = await Api.AutoUniSceneTransferData(
               new TransferDataPayload(downInfo.TaskId, downInfo.TaskId));
-            var m1 = new TransferData
+            var transferData = new TransferData
             {
-                AccessKeyId = ma.raw.Credentials.AccessKeyId,
-                AccessKeySecret = ma.raw.Credentials.AccessKeySecret,
-                Bearer_token = ma.raw.Credentials.Bearer_token,
-                Bucket = ma.raw.S3Bucket,
-                ObjectKey = ma.raw.S3ObjectKey,
-                Md5 = ma.raw.Md5,
+                AccessKeyId = credentials.raw.Credentials.AccessKeyId,
+                AccessKeySecret = credentials.raw.Credentials.AccessKeySecret,
+                Bearer_token = credentials.raw.Credentials.Bearer_token,
+                Bucket = credentials.raw.S3Bucket,
+                ObjectKey = credentials.raw.S3ObjectKey,
+                Md5 = credentials.raw.Md5,
                 Account = "EXAMPLE-ACCOUNT/SAMPLE-USER/new-folder/",
                 AccountType = GlobalInfo.SoftwareMode.ToString(),
                 SourcePath = downInfo.ServerFilePath,
@@ -88,7 +88,6 @@ namespace CloudRenderWindows.Transfer
 
             bool isSuccessful = false;
 
-                var ma = downInfo;
                 try
                 {
                     long sTotalFileBytes = 0L;
@@ -123,9 +122,9 @@ namespace CloudRenderWindows.Transfer
                         var fileName = item.Key.Split('/').Last();
                         // The task id is added to the front of names that lack it, so that files
                         // from different tasks placed in one folder stay apart.
-                        if (fileName.IndexOf(ma.TaskId.ToString()) < 0)
+                        if (fileName.IndexOf(downInfo.TaskId.ToString()) < 0)
                         {
-                            fileName = ma.TaskId.ToString() + "<name-separator>" + fileName;
+                            fileName = downInfo.TaskId.ToString() + "<name-separator>" + fileName;
                         }
 
                         // The handler is replaced for each file, but sTotalBytes is captured once,
