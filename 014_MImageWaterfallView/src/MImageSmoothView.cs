@@ -1026,7 +1026,7 @@ namespace MImageWaterfallView
 
             toBorder(finalSize);
 
-            var toleranceValue = (decimal)realizeHeight * (decimal)finalSize.Width * (decimal)finalSize.Height;
+            var toleranceValue = realizeHeight * (decimal)finalSize.Width * (decimal)finalSize.Height;
 
             if (equalToleranceValue == decimal.Zero)
             {

@@ -13,18 +13,18 @@ namespace MImageWaterfallView
 		/// Nothing here relates AspectRatio to ImageWidth and ImageHeight; each is set
 		/// independently.
 		/// </summary>
-		public double AspectRatio { get => (double)aspectRatio; set { aspectRatio = value; } }
-		public int ImageWidth { get => (int)imageWidth; set { imageWidth = value; } }
-		public int ImageHeight { get => (int)imageHeight; set { imageHeight = value; } }
+		public double AspectRatio { get => aspectRatio; set { aspectRatio = value; } }
+		public int ImageWidth { get => imageWidth; set { imageWidth = value; } }
+		public int ImageHeight { get => imageHeight; set { imageHeight = value; } }
 		/// <summary>
 		/// Only a change of BitmapImage raises PropertyChanged, so bound views refresh when the
 		/// picture finishes loading. Assigning the same reference returns early and raises nothing;
 		/// setting the other properties never notifies.
 		/// </summary>
-		public ImageSource BitmapImage { get => bitmapImage as global::System.Windows.Media.ImageSource; set { if (bitmapImage == value) return; bitmapImage = value; OnPropertyChanged(Bootstrap2.InitGuard.h8lCLJemrT(620)); } }
-		public string Url { get => url as string; set { url = value; } }
-		public string ImageUrl { get => imageUrl as string; set { imageUrl = value; } }
-		public string ImageIndex { get => imageIndex as string; set { imageIndex = value; } }
+		public ImageSource BitmapImage { get => bitmapImage; set { if (bitmapImage == value) return; bitmapImage = value; OnPropertyChanged(Bootstrap2.InitGuard.h8lCLJemrT(620)); } }
+		public string Url { get => url; set { url = value; } }
+		public string ImageUrl { get => imageUrl; set { imageUrl = value; } }
+		public string ImageIndex { get => imageIndex; set { imageIndex = value; } }
 
 		private double aspectRatio;
 		private int imageWidth;

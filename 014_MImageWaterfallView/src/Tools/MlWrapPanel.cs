@@ -142,7 +142,7 @@ namespace MImageWaterfallView.Tools
                 // also drives the outer loop.
                 for (; i <= lastIndexInRow; i++)
                 {
-                    UIElement childElement = (UIElement)this.Children[i];
+                    UIElement childElement = this.Children[i];
 
                     double childWidth = GetAspectRatio(childElement) * columnWidth + PaddingWidth;
 
