@@ -401,7 +401,7 @@ namespace SoldaLix.ViewModels
             if (result == true)
             {
                 //得到选中的分类
-                SelClassify = selTreeViewModel.GetSelectNode() as TreeNode;
+                SelClassify = selTreeViewModel.GetSelectNode();
 
             }
 
