@@ -75,9 +75,7 @@ namespace PelneZa
         /// <param name="credentials">移动控制权NetworkCredentials</param>
         public bool Connection(string networkPath, NetworkCredential credentials)
         {
-            bool bResult = SafeLogon(networkPath, credentials);
-
-            return bResult;
+            return SafeLogon(networkPath, credentials);
         }
 
         /// <summary>

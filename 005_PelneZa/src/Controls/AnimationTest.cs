@@ -124,8 +124,7 @@ namespace PelneZa.Controls
         {
             // Example: a=1, b=10, c=4, d=20, e=10 gives 10 + 0.25 * 10 = 12.5. With c at 0 the
             // result is infinite or NaN.
-            var result = b + (a / c) * (d - e);
-            return result;
+            return b + (a / c) * (d - e);
         }
 
         private Task AnimationStep()

@@ -199,8 +199,7 @@ namespace PelneZa.Controls
             // cursor at 50 yields (int)(50/24) = 2.
             var  pathWidth = this.ActualWidth / StarTotal;
             // StarTotal of zero makes pathWidth infinite and the result 0.
-            var okCount = (int)(cursorX / (StarPadding + pathWidth));
-            return okCount;
+            return (int)(cursorX / (StarPadding + pathWidth));
         }
 
         #region  set star color path
