@@ -13,7 +13,7 @@ namespace PelneZa
 		public static readonly DependencyProperty TextTrimmingProperty = DependencyProperty.Register(nameof(TextTrimming), typeof(TextTrimming), typeof(EditableBox), new PropertyMetadata(TextTrimming.WordEllipsis));
 		public static readonly DependencyProperty IsEditableProperty = DependencyProperty.Register(nameof(IsEditable), typeof(bool), typeof(EditableBox), new PropertyMetadata(true, IsEditableProperty_PropertyChanged));
 		public static readonly DependencyProperty IsInEditModeProperty = DependencyProperty.Register(nameof(IsInEditMode), typeof(bool), typeof(EditableBox), new PropertyMetadata(false, IsInEditModeProperty_PropertyChanged));
-		public static readonly DependencyProperty BeginEditProperty = DependencyProperty.Register(nameof(BeginEdit), typeof(Func<string, Task<string>>), typeof(EditableBox), new PropertyMetadata((PropertyChangedCallback)null));
+		public static readonly DependencyProperty BeginEditProperty = DependencyProperty.Register(nameof(BeginEdit), typeof(Func<string, Task<string>>), typeof(EditableBox), new PropertyMetadata(null));
 		public static readonly DependencyProperty EndEditProperty = DependencyProperty.Register(nameof(EndEdit), typeof(Action<string>), typeof(EditableBox), new PropertyMetadata(null));
 		public static readonly DependencyProperty TextMaxLengthProperty = DependencyProperty.Register(nameof(TextMaxLength), typeof(int), typeof(EditableBox), new PropertyMetadata(0));
 		public static readonly DependencyProperty CaretBrushProperty = DependencyProperty.Register(nameof(CaretBrush), typeof(System.Windows.Media.Brush), typeof(EditableBox), new PropertyMetadata(null));

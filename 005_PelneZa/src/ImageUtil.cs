@@ -77,7 +77,7 @@ namespace PelneZa
         {
             try
             {
-                BitmapEncoder encoder = isJpg ? new JpegBitmapEncoder() : (BitmapEncoder)new PngBitmapEncoder();
+                BitmapEncoder encoder = isJpg ? new JpegBitmapEncoder() : new PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(bitmapSource));
                 using (var stream = System.IO.File.Create(filePath))
                     encoder.Save(stream);

@@ -24,7 +24,7 @@ namespace PelneZa
         }
         public static PageApiBase GetHomePageApi()
         {
-            return GlobalInfo.IsEnterprise ? (PageApiBase)new EnterpreisePageApi() : PersonPageApi.CachedInstance;
+            return GlobalInfo.IsEnterprise ? new EnterpreisePageApi() : PersonPageApi.CachedInstance;
         }
 
         public static SqlliteDB GetSqlLiteDBApi()
@@ -61,7 +61,7 @@ namespace PelneZa
         }
         public static IGeneral GetGeneralApi()
         {
-            return GlobalInfo.IsEnterprise ? (IGeneral)new EnterpriseGeneral() : new PersonalGeneral();
+            return GlobalInfo.IsEnterprise ? new EnterpriseGeneral() : new PersonalGeneral();
         }
         #endregion
 

@@ -78,7 +78,7 @@ namespace PelneZa
             {
                 FrameworkElement ele = sender as FrameworkElement;
                 if (ele == null) return;
-                Window win = (Window)Window.GetWindow(ele);
+                Window win = Window.GetWindow(ele);
                 win.DataContext.GetType().GetMethod(actionName)
                     .Invoke(win.DataContext, pList.Select(t => {
                         if (t == "") return null;

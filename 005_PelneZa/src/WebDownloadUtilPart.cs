@@ -122,7 +122,7 @@ namespace PelneZa.Utils
                 return;
             }
             var resized = new TransformedBitmap(frame, new System.Windows.Media.ScaleTransform(scale, scale));
-            BitmapEncoder encoder = format == WebDownloadUtil.ImageFormat.Png ? (BitmapEncoder)new PngBitmapEncoder() : new JpegBitmapEncoder();
+            BitmapEncoder encoder = format == WebDownloadUtil.ImageFormat.Png ? new PngBitmapEncoder() : new JpegBitmapEncoder();
             encoder.Frames.Add(BitmapFrame.Create(resized));
             using (var output = new MemoryStream())
             {

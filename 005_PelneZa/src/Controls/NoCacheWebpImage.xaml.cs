@@ -35,7 +35,7 @@ namespace PelneZa.Controls
                 // nothing is reused between loads.
                 BitmapImage cachebmpImg = await Task<BitmapImage>.Run(() =>
                 {
-                    var imgBytes = imgUri.AbsoluteUri.DownloadByte(jsessionId: string.Empty,autoSwitchSSL:false) as byte[];
+                    var imgBytes = imgUri.AbsoluteUri.DownloadByte(jsessionId: string.Empty,autoSwitchSSL:false);
                     // A null or empty download returns null, which keeps the previous Source
                     // rather than clearing it.
                     if (imgBytes?.Length > 0)

@@ -73,7 +73,7 @@ namespace PelneZa.Controls
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(RichContentBlock), new FrameworkPropertyMetadata(typeof(RichContentBlock)));
             RichContentProperty = DependencyProperty.Register(nameof(RichContent), typeof(string), typeof(RichContentBlock), new PropertyMetadata(string.Empty));
-            ImageSourceProperty = DependencyProperty.Register(nameof(ImageSource), typeof(IEnumerable<string>), typeof(RichContentBlock), new PropertyMetadata((PropertyChangedCallback)null));
+            ImageSourceProperty = DependencyProperty.Register(nameof(ImageSource), typeof(IEnumerable<string>), typeof(RichContentBlock), new PropertyMetadata(null));
             ImageLimitProperty = DependencyProperty.Register(nameof(ImageLimit), typeof(int), typeof(RichContentBlock), new PropertyMetadata(0, OnImageLimitChange));
             PicturesClickEvent = EventManager.RegisterRoutedEvent(nameof(PicturesClick), RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(RichContentBlock));
             MoreClickEvent = EventManager.RegisterRoutedEvent(nameof(MoreClick), RoutingStrategy.Tunnel, typeof(RoutedEventHandler), typeof(RichContentBlock));

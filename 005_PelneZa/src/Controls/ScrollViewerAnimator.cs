@@ -116,7 +116,7 @@ namespace PelneZa.Controls
             e.Handled = true;
             // Only the sign of Delta is used, so every wheel notch moves exactly PointsToScroll
             // regardless of how large the delta is.
-            double y = this.ScrollViewer.VerticalOffset - (double)System.Math.Sign(e.Delta) * this.PointsToScroll;
+            double y = this.ScrollViewer.VerticalOffset - System.Math.Sign(e.Delta) * this.PointsToScroll;
             // The target is clamped to [0, ScrollableHeight] so the animation never overshoots the
             // content.
             y = Math.Max(0.0, Math.Min(y, this.ScrollViewer.ScrollableHeight));

@@ -40,7 +40,7 @@ namespace PelneZa.Controls
         }
         public object PathData
         {
-            get { return (object)GetValue(PathDataProperty); }
+            get { return GetValue(PathDataProperty); }
             set { SetValue(PathDataProperty, value); }
         }
         public double PathWidth

@@ -46,24 +46,24 @@ namespace PelneZa.Controls
             MouseOverFillProperty = DependencyProperty.Register((string)ResolvePropertyName(79274), typeof(Brush), typeof(StarScore), new PropertyMetadata((object)null));
             // Width and height default to 0.0, so a star is only visible once a template or style
             // gives it a size.
-            PathWidthProperty = DependencyProperty.Register((string)ResolvePropertyName(78538), typeof(double), typeof(StarScore), new PropertyMetadata((object)0.0));
-            PathHeightProperty = DependencyProperty.Register(RuntimeBootstrap.Bootstrap.kcCrrJFK0Q(78560), typeof(double), typeof(StarScore), new PropertyMetadata((object)0.0));
+            PathWidthProperty = DependencyProperty.Register((string)ResolvePropertyName(78538), typeof(double), typeof(StarScore), new PropertyMetadata(0.0));
+            PathHeightProperty = DependencyProperty.Register(RuntimeBootstrap.Bootstrap.kcCrrJFK0Q(78560), typeof(double), typeof(StarScore), new PropertyMetadata(0.0));
             // With Stretch.None as the default, path data is drawn at its own coordinates and
             // ignores PathWidth and PathHeight until another mode is chosen.
-            StretchProperty = DependencyProperty.Register((string)ResolvePropertyName(79038), typeof(Stretch), typeof(StarScore), new PropertyMetadata((object)Stretch.None));
+            StretchProperty = DependencyProperty.Register((string)ResolvePropertyName(79038), typeof(Stretch), typeof(StarScore), new PropertyMetadata(Stretch.None));
             // StarCount defaults to 0, so the control shows no stars until a count is set.
-            StarCountProperty = DependencyProperty.Register((string)ResolvePropertyName(79078), typeof(int), typeof(StarScore), new PropertyMetadata((object)0));
-            IsReadOnlyProperty = DependencyProperty.Register((string)ResolvePropertyName(79138), typeof(bool), typeof(StarScore), new PropertyMetadata((object)false));
+            StarCountProperty = DependencyProperty.Register((string)ResolvePropertyName(79078), typeof(int), typeof(StarScore), new PropertyMetadata(0));
+            IsReadOnlyProperty = DependencyProperty.Register((string)ResolvePropertyName(79138), typeof(bool), typeof(StarScore), new PropertyMetadata(false));
             // StarPadding is an int, so spacing between stars comes only in whole
             // device-independent units.
-            StarPaddingProperty = DependencyProperty.Register((string)ResolvePropertyName(79162), typeof(int), typeof(StarScore), new PropertyMetadata((object)0));
+            StarPaddingProperty = DependencyProperty.Register((string)ResolvePropertyName(79162), typeof(int), typeof(StarScore), new PropertyMetadata(0));
             // The event bubbles up the tree and its handlers take
             // RoutedPropertyChangedEventHandler<object>, so listeners receive an old and a new
             // value as object and must cast them.
             MouseMoveShowNewValueEvent = EventManager.RegisterRoutedEvent((string)ResolvePropertyName(79304), RoutingStrategy.Bubble, typeof(RoutedPropertyChangedEventHandler<object>), typeof(StarScore));
             // Overriding the default style key makes WPF find the template by this type in the
             // theme resources, and that template supplies the PART_ elements listed on the class.
-            DefaultStyleKeyProperty.OverrideMetadata(typeof(StarScore), new FrameworkPropertyMetadata((object)typeof(StarScore)));
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(StarScore), new FrameworkPropertyMetadata(typeof(StarScore)));
         }
         /// <summary>
         /// 创建一个 System.Windows.Controls.Primitives.RangeBase 类的新实例。
