@@ -89,16 +89,13 @@ namespace MImageWaterfallView.Controls
             // Only UIElements can hold a CacheMode. Other targets and non-bool values are ignored.
             if (element == null)
                 return;
-            var b = e.NewValue;
-            UIElement element1= element;
-
-            if (b is bool v)
+            if (e.NewValue is bool v)
             {
                 if (v)
                 {
                     // Caches the element as a bitmap at 1:1 scale with ClearType and pixel
                     // snapping, so redraws reuse the bitmap.
-                    element1.CacheMode = new BitmapCache()
+                    element.CacheMode = new BitmapCache()
                     {
                         EnableClearType = true,
                         RenderAtScale = 1,
@@ -106,7 +103,7 @@ namespace MImageWaterfallView.Controls
                     };
                 }
                 else
-                    element1.CacheMode = null;
+                    element.CacheMode = null;
             }
         }
 
@@ -140,8 +137,7 @@ namespace MImageWaterfallView.Controls
                     // wheel handling and never move the header.
                     if (GetSelfWheel(element))
                         return;
-                    var a = MImageHelper.GetVisualParent<MGrid>(element);
-                    if (a != null)
+                    if (MImageHelper.GetVisualParent<MGrid>(element) != null)
                         return;
                     if (this.IosLayout(args.Delta) == 1)
                         return;
@@ -163,7 +159,7 @@ namespace MImageWaterfallView.Controls
         /// Returns 1 when the wheel event should be left unhandled and 0 when the caller marks it
         /// handled. While an animation is running it returns 0 and does nothing.
         /// </summary>
-        private int IosLayout(int e)
+        private int IosLayout(int delta)
         {
             if (this.isAnimating)
                 return 0;
@@ -171,10 +167,10 @@ namespace MImageWaterfallView.Controls
             // Target header offset: wheel delta times the step, added to the header's current Y.
             // With Delta -120, step 10, Y 0 and TopHeight 230 this gives -1200, past -230, so the
             // first branch runs.
-            double l = this.wheelStep * e + this.downTransform.Y;
+            double offset = this.wheelStep * delta + this.downTransform.Y;
             // Header scrolled fully out: pin it at -TopHeight and the list at 0, then let the list
             // take wheel input again once the slide ends.
-            if (l <= -this.TopHeight)
+            if (offset <= -this.TopHeight)
             {
                 this.Animate(-this.TopHeight, 0, () =>
                 {
@@ -185,15 +181,15 @@ namespace MImageWaterfallView.Controls
             }
             // A positive offset means scrolling back toward the header. The list is moved up
             // first, and the header slides back down only once the list is at its top.
-            if (l > 0)
+            if (offset > 0)
             {
                 if (listBox is null)
                     return 1;
-                var w = MImageHelper.GetVisualChild<MImageSmoothView>(listBox);
-                if (w != null)
+                var smoothView = MImageHelper.GetVisualChild<MImageSmoothView>(listBox);
+                if (smoothView != null)
                 {
-                    w.MouseWheelUp();
-                    if (w.VerticalOffset == 0)
+                    smoothView.MouseWheelUp();
+                    if (smoothView.VerticalOffset == 0)
                     {
                         this.Animate(0, this.TopHeight, () => { });
                         return 1;
@@ -204,9 +200,9 @@ namespace MImageWaterfallView.Controls
             }
             // An offset of exactly zero shows the header in full and places the list directly
             // below it.
-            if (l == 0)
+            if (offset == 0)
             {
-                this.Animate(l, this.TopHeight + l);
+                this.Animate(offset, this.TopHeight + offset);
                 return 1;
             }
             if (listBox is null)
@@ -215,7 +211,7 @@ namespace MImageWaterfallView.Controls
             if (MImageSmoothView.GetIsWheelEnable(listBox))
                 return 1;
             this.isAnimating = true;
-            this.Animate(l, this.TopHeight + l);
+            this.Animate(offset, this.TopHeight + offset);
             return 0;
         }
 
@@ -237,15 +233,15 @@ namespace MImageWaterfallView.Controls
         }
 
         /// <summary>
-        /// The same animation object drives both transforms: first to e for the header, then To is
-        /// set to m for the list. Compose hands off from any running slide instead of snapping.
+        /// The same animation object drives both transforms: first to downTo for the header, then To is
+        /// set to topTo for the list. Compose hands off from any running slide instead of snapping.
         /// </summary>
-        private void Animate(double e, double m, Action o = null)
+        private void Animate(double downTo, double topTo, Action completed = null)
         {
-            var w = new DoubleAnimation();
-            w.To = e;
-            w.Duration = new Duration(TimeSpan.FromMilliseconds(200));
-            w.Completed += (sender, args) =>
+            var animation = new DoubleAnimation();
+            animation.To = downTo;
+            animation.Duration = new Duration(TimeSpan.FromMilliseconds(200));
+            animation.Completed += (sender, args) =>
             {
                 //将标记设置为可以滚动
                 var uiC = this.Dispatcher;
@@ -254,13 +250,13 @@ namespace MImageWaterfallView.Controls
                 Task.Run(() => uiC.InvokeAsync(() =>
                 {
                     this.isAnimating = false;
-                    o?.Invoke();
+                    completed?.Invoke();
                 }));
             };
 
-            this.downTransform.BeginAnimation(TranslateTransform.YProperty, w, HandoffBehavior.Compose);
-            w.To = m;
-            this.topTransform.BeginAnimation(TranslateTransform.YProperty, w, HandoffBehavior.Compose);
+            this.downTransform.BeginAnimation(TranslateTransform.YProperty, animation, HandoffBehavior.Compose);
+            animation.To = topTo;
+            this.topTransform.BeginAnimation(TranslateTransform.YProperty, animation, HandoffBehavior.Compose);
         }
 
         private void iosLayout()
