@@ -631,9 +631,7 @@ namespace SoldaLix.ViewModels
 
 
 
-            KeyValuePair<int, string> f = MaxVersionItems.Last();
-
-            SelMaxVersion = f.Key;
+            SelMaxVersion = MaxVersionItems.Last().Key;
 
 
 

@@ -185,9 +185,9 @@ namespace SoldaLix.ViewModels
                 return;
             }
             //添加一个孩子
-            var temp = new TreeNode(this.dataType, null, null, node.Id, node);
-            temp.IsRename = true;
-            node.Children.Add(temp);
+            var child = new TreeNode(this.dataType, null, null, node.Id, node);
+            child.IsRename = true;
+            node.Children.Add(child);
             // Expanding the parent keeps the new child, which is in rename mode, visible.
             node.IsExpanded = true;
         }
