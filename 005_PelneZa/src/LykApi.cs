@@ -81,8 +81,8 @@ namespace PelneZa
         public static TR GetApi<TR,T1,T2,T3,T4>() where T1: TR where T2:TR where T3:TR where T4:TR
         {
             // Needs GetUserApi to return a user; a null result throws here.
-            var u = LykApi.GetUserApi().GetLykUser();
-            switch ((ApiAddress.ApiType)u.UseApi)
+            var user = LykApi.GetUserApi().GetLykUser();
+            switch ((ApiAddress.ApiType)user.UseApi)
             {
 
                 case ApiAddress.ApiType.Auto:

@@ -18,10 +18,10 @@ namespace PelneZa.Converts
         }
 
         static readonly string[] _sizes = { "B", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
-        private static string DoFormatBytes(long a, int b = 1)
+        private static string DoFormatBytes(long bytes, int decimals = 1)
         {
             // Zero is handled first because Log(0) is negative infinity.
-            if (a == 0)
+            if (bytes == 0)
             {
                 return "0B";
             }
@@ -29,12 +29,12 @@ namespace PelneZa.Converts
             {
                 // Sign is stripped so Log gets a positive input; negative byte counts print their
                 // magnitude with no minus sign.
-                var c = a < 0 ? -1.0 : 1.0;
-                var d = c * a;
+                var sign = bytes < 0 ? -1.0 : 1.0;
+                var magnitude = sign * bytes;
                 // Unit index is floor(log base 1024 of the magnitude), e.g. 1536 gives log ratio
-                // about 1.06, so e = 1 and "1.5 KB".
-                var e = (int)System.Math.Floor(System.Math.Log(d) / System.Math.Log(1024.0));
-                return $"{Math.Round(d / Math.Pow(1024, e), b)} {_sizes[e]}";
+                // about 1.06, so unit = 1 and "1.5 KB".
+                var unit = (int)System.Math.Floor(System.Math.Log(magnitude) / System.Math.Log(1024.0));
+                return $"{Math.Round(magnitude / Math.Pow(1024, unit), decimals)} {_sizes[unit]}";
             }
             catch (Exception)
             {

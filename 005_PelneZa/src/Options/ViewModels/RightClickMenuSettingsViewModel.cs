@@ -224,23 +224,23 @@ namespace PelneZa.Options.ViewModels
                 {
                     foreach (var item in res)
                     {
-                        var a = ApplicationsMenuCollections.Where(x => x.ValueName == item.DisplayName).ToList();
-                        if (a.Count > 0)
+                        var matches = ApplicationsMenuCollections.Where(x => x.ValueName == item.DisplayName).ToList();
+                        if (matches.Count > 0)
                         {
-                            if (a[0].ValueName == "01_File_OpenedUseSoftware")
+                            if (matches[0].ValueName == "01_File_OpenedUseSoftware")
                             {
                                 // Substring from LastIndexOf keeps the leading backslash, so
                                 // "A\B\C" yields "\C". A path without a backslash gives index -1
                                 // and throws.
                                 string strTempName = item.RegKeyPath.Substring(item.RegKeyPath.LastIndexOf(@"\"));
-                                a[0].Description = string.Format(Strings.RightClickMenuDesc__OpenedUseSelected, strTempName);
+                                matches[0].Description = string.Format(Strings.RightClickMenuDesc__OpenedUseSelected, strTempName);
                             }
-                            if (a[0].ValueName == "11_File_OpenedPath")
+                            if (matches[0].ValueName == "11_File_OpenedPath")
                             {
                                 var temppath = item.RegKeyPath.Substring(item.RegKeyPath.LastIndexOf(@"\"));
-                                a[0].Description = temppath;
+                                matches[0].Description = temppath;
                             }
-                            a[0].IsPublicItem = false;
+                            matches[0].IsPublicItem = false;
                         }
                         else
                         {
