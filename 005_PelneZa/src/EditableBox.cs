@@ -125,10 +125,9 @@ namespace PelneZa
 			// fires once.
 			if (this.IsInEditMode && !_isInEditMode && this.BeginEdit != null)
 			{
-				var t = BeginEdit(this.Text);
 				// The awaited result replaces Text, so BeginEdit must return the text to keep, not
 				// null, unless clearing is intended.
-				this.Text = await t;
+				this.Text = await BeginEdit(this.Text);
 			}
 		}
 

@@ -83,8 +83,7 @@ namespace PelneZa
                 return -1;
             }
             Uri uri = new Uri(fileUrl);
-            WebRequest a = WebRequest.Create(uri);
-            HttpWebRequest request = (HttpWebRequest)a;
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
             request.Referer = referer;
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             HttpStatusCode statusCode = response.StatusCode;

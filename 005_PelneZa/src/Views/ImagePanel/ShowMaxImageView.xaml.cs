@@ -160,32 +160,30 @@ namespace PelneZa.Views.ImagePanel
                             var offX = ptNow.X - dragStartPoint.Value.X;//偏移量 
                             var offY = ptNow.Y - dragStartPoint.Value.Y;//偏移量 
 
-                            var f = this.Left;
-                            var t = this.Top;
-                            var nf = f + offX;
-                            var nt = t + offY;
+                            var newLeft = this.Left + offX;
+                            var newTop = this.Top + offY;
                             // The window snaps to an edge within 10 units. For example, Left at 7
                             // becomes 0, and with a 1920 work area and a width of 800, Left at
                             // 1115 becomes 1120.
-                            if (Math.Abs(nf) < 10)
+                            if (Math.Abs(newLeft) < 10)
                             {
-                                nf = 0;
+                                newLeft = 0;
                             }
-                            if (Math.Abs(nt) < 10)
+                            if (Math.Abs(newTop) < 10)
                             {
-                                nt = 0;
-                            }
-
-
-                            if (Math.Abs(nf + this.Width - SystemParameters.WorkArea.Width) < 10)
-                            {
-                                nf = SystemParameters.WorkArea.Width - this.Width;
+                                newTop = 0;
                             }
 
 
+                            if (Math.Abs(newLeft + this.Width - SystemParameters.WorkArea.Width) < 10)
+                            {
+                                newLeft = SystemParameters.WorkArea.Width - this.Width;
+                            }
 
-                            this.Left = nf;
-                            this.Top = nt;
+
+
+                            this.Left = newLeft;
+                            this.Top = newTop;
        
 
                         }
