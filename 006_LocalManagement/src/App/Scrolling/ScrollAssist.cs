@@ -1,6 +1,7 @@
 namespace App.Scrolling {
     using System.Windows;
     using System.Windows.Controls;
+    using System.Windows.Media;
 
     /// <summary>
     /// 指针靠近左右边缘时自动滚动
@@ -15,15 +16,15 @@ namespace App.Scrolling {
             if (e == null) return;
             ScrollViewer? t = FindChild<ScrollViewer>(e);
             if (t == null) return;
-            Point s = PointTransformer.WhEkt0agJ(i, (IInputElement)e, PointTransformer.P0BGkBRnXZ);
-            double r = SplitPane.WhEkt0agJ(ref s, SplitPane.Vertical);
+            Point s = ((DragEventArgs)i).GetPosition((IInputElement)e);
+            double r = s.Y;
             // The 10 threshold is both the edge band width and the step size, so each call moves
             // the offset by 10 while the pointer stays inside the band.
             if (r < 10d) {
-                Command.WhEkt0agJ(t, ReportBuilder.WhEkt0agJ(t, ReportBuilder.Title) - 10d, Command.Cut);
+                t.ScrollToVerticalOffset(t.VerticalOffset - 10d);
             }
-            else if (r > ReportBuilder.WhEkt0agJ(e, ReportBuilder.Chapter) - 10d) {
-                Command.WhEkt0agJ(t, ReportBuilder.WhEkt0agJ(t, ReportBuilder.Title) + 10d, Command.Cut);
+            else if (r > ((FrameworkElement)e).ActualHeight - 10d) {
+                t.ScrollToVerticalOffset(t.VerticalOffset + 10d);
             }
         }
 
@@ -34,10 +35,10 @@ namespace App.Scrolling {
         private static T? FindChild<T>(object? e) where T : DependencyObject {
             if (e == null) return null;
             //遍历元素的子控件
-            for (int i = 0; i < CommandPalette.WhEkt0agJ((DependencyObject)e, CommandPalette.Commands); i++) {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount((DependencyObject)e); i++) {
                 // The search is depth-first: a matching child is returned before its siblings'
                 // subtrees are searched.
-                DependencyObject? o = VisualTreeChildren.WhEkt0agJ((DependencyObject)e, i, VisualTreeChildren.YskG3ul7go);
+                DependencyObject? o = VisualTreeHelper.GetChild((DependencyObject)e, i);
                 if (o != null && o is T) return (T)o;
                 T? r = FindChild<T>(o);
                 if (r != null) return r;
