@@ -609,7 +609,7 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
                 // FindResource throws when the key is missing from the application resources, so
                 // both icon lookups need the key to exist.
                 DropFeedbackIcon = Application.Current.FindResource("DragDrop.DropIcon.Move") as Geometry;
-                DropFeedbackText = (string)el.Name;
+                DropFeedbackText = el.Name;
                 return;
             }
 
@@ -626,7 +626,7 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
             {
                 if (InsertPosition == InsertionPosition.IntoItem)
                 {
-                    DropFeedbackText = (string)el.Name;
+                    DropFeedbackText = el.Name;
                 }
                 else
                 {
@@ -635,11 +635,11 @@ namespace LocalManagement.Utils.DragDropUtils.BehaviorUtils
             }
             else if (InsertPosition == InsertionPosition.IntoItem)
             {
-                DropFeedbackText = (string)el.Name;
+                DropFeedbackText = el.Name;
             }
             else
             {
-                DropFeedbackText = (string)el.Parent.Name;
+                DropFeedbackText = el.Parent.Name;
             }
         }
 
