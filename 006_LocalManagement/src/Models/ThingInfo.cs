@@ -1284,8 +1284,7 @@ namespace LocalManagement.Models
         public string GetCoverCachePath()
         {
             // Derived from CoverImageUrl, so it changes whenever the cover url changes.
-            var cachePath = GlobalCache.GetCacheImageUrl(false, this.CoverImageUrl);
-            return cachePath;
+            return GlobalCache.GetCacheImageUrl(false, this.CoverImageUrl);
         }
 
 

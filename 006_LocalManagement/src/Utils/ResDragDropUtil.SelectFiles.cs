@@ -56,8 +56,7 @@ namespace LocalManagement.Utils
             bool? selected = await w;
             if (selected == true)
             {
-                var list = vm.GetSelectedItems();
-                return list;
+                return vm.GetSelectedItems();
             }
             else
             {

@@ -486,8 +486,7 @@ namespace LocalManagement.Utils
             else
             {
                 //文件夹资源 需要把文件夹全部多少大小记下
-                var size = NasUtil.GetDirectoryLength(resDir);
-                return size;
+                return NasUtil.GetDirectoryLength(resDir);
             }
         }
         //主版本大小

@@ -34,8 +34,7 @@ namespace LocalManagement.Apis.Inspiration
                 }
             }
 
-            var result = await GlobalInfo.Web.PostAsync<WebResult<PageData<InspirationApiInfo>>>(url, paramInfo.GetDictionary(), true);
-            return result;
+            return await GlobalInfo.Web.PostAsync<WebResult<PageData<InspirationApiInfo>>>(url, paramInfo.GetDictionary(), true);
         }
 
         /// <summary>
@@ -72,8 +71,7 @@ namespace LocalManagement.Apis.Inspiration
         {
             string url = GlobalInfo.IsEnterprise ? UrlInspirationEnterprise.EditClassName : UrlInspiration.EditClassName;
             // The anonymous object's property names are the field names the request sends.
-            var result = await GlobalInfo.Web.PostAsync<WebResult>(url, new { recId = classId, name = newName }, true);
-            return result;
+            return await GlobalInfo.Web.PostAsync<WebResult>(url, new { recId = classId, name = newName }, true);
         }
     }
 }

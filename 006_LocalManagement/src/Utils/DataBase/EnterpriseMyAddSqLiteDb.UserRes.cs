@@ -19,8 +19,7 @@ namespace LocalManagement.Utils.DataBase
             try
             {
                 sqLiteHelper = new SQLiteHelper(dbPath);
-                var resInfo = await sqLiteHelper.GetListAsync<LocalRes>($"WHERE userId = {userId}", null);
-                return resInfo;
+                return await sqLiteHelper.GetListAsync<LocalRes>($"WHERE userId = {userId}", null);
             }
             finally
             {
@@ -37,8 +36,7 @@ namespace LocalManagement.Utils.DataBase
             {
                 sqLiteHelper = new SQLiteHelper(dbPath);
                 // No filter is applied, so images for every user are returned.
-                var resInfo = await sqLiteHelper.GetListAsync<LocalResImg>();
-                return resInfo;
+                return await sqLiteHelper.GetListAsync<LocalResImg>();
             }
             finally
             {

@@ -541,8 +541,7 @@ namespace LocalManagement.Utils.DataBase
             {
                 // If resId has no wildcard characters, at most one folder can match, so the count
                 // is 0 or 1.
-                var count = Directory.GetDirectories(logDir, resId, SearchOption.TopDirectoryOnly).Length;
-                return count;
+                return Directory.GetDirectories(logDir, resId, SearchOption.TopDirectoryOnly).Length;
             }
             else
             {

@@ -84,8 +84,7 @@ namespace LocalManagement.Utils.SearchImage
                 {
                     cs.Write(inputByteArray, 0, inputByteArray.Length);
                     cs.FlushFinalBlock();
-                    var ret = Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
-                    return ret;
+                    return Encoding.UTF8.GetString(ms.ToArray(), 0, (int)ms.Length);
                 }
             }
             catch (Exception e)
