@@ -1323,7 +1323,7 @@ namespace LocalManagement.Models
             {
                 // Only AspectRatio is forced here; PerCentum keeps the ratio computed from the
                 // real cover.
-                AspectRatio = 1.28;
+                AspectRatio = CutImageUtil.CoverAspectRatio;
             }
 
             return true;
