@@ -664,9 +664,9 @@ namespace LocalManagement
                         {
                             list.Add(value.AppViewModel);
                         }
-                        if (item is AppViewModel value2)
+                        if (item is AppViewModel appViewModel)
                         {
-                            list.Add(value2);
+                            list.Add(appViewModel);
                         }
                     }
                 }

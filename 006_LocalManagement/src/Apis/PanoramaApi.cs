@@ -38,16 +38,16 @@ namespace LocalManagement.Apis
                 multipartFormDataContent.Add(new StringContent(publishofficial ? "1" : "0"), "\"publishofficial\"");
                 multipartFormDataContent.Add(new StringContent(publishprivate ? "1" : "0"), "\"publishprivate\"");
                 multipartFormDataContent.Add(new StringContent(uploadsource.ToString()), "\"uploadsource\"");
-                int num = 0;
+                int index = 0;
                 foreach (var item in imgList)
                 {
                     // The counter is incremented before use, so progress is 1-based: the first of
                     // three images reports 1 of 3.
-                    num++;
+                    index++;
                     var fileStream = new FileStream(item, FileMode.Open, FileAccess.Read);
                     // The file name is URL-encoded so the part header stays ASCII; for example, a
                     // space becomes '+'.
-                    multipartFormDataContent.Add(new ProgressHttpContent(num, imgList.Count, fileStream, fileStream.Length, null), "\"img\"", HttpUtility.UrlEncode(Path.GetFileName(item)));
+                    multipartFormDataContent.Add(new ProgressHttpContent(index, imgList.Count, fileStream, fileStream.Length, null), "\"img\"", HttpUtility.UrlEncode(Path.GetFileName(item)));
                     // Each image is followed by its own "0" field, so the form holds one of these
                     // per image.
                     multipartFormDataContent.Add(new StringContent("0"), ResourceStrings.ResourceLookup.GetResource(54570));

@@ -130,15 +130,15 @@ public partial class CacheImage : Image
                     return null;
             }
 
-            var s = true;
+            var isImageReady = true;
             if (isFixedSize)
             {
                 var thumbnailPath = GlobalCache.GetCacheImageUrl(true, url, "缓存图.cache", isInspiration);
-                s = ImageUtil.MakeThumbnail(cachePath, thumbnailPath, 325, 254, "Width");
+                isImageReady = ImageUtil.MakeThumbnail(cachePath, thumbnailPath, 325, 254, "Width");
             }
 
             // imgPath is the thumbnail when isFixedSize, otherwise this same full-size copy.
-            if (s)
+            if (isImageReady)
                 return ImageUtil.GetBitmapImage(imgPath);
 
             return null;

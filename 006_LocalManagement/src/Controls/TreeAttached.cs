@@ -130,8 +130,8 @@ public class TreeAttached : DependencyObject
 		EmbeddedAssemblyLoader.AssemblyLoader.EnsureInitialized();
 	}
 
-	internal static object GetStringResource(int P_0)
+	internal static object GetStringResource(int id)
 	{
-		return ResourceStrings.ResourceLookup.GetResource(P_0);
+		return ResourceStrings.ResourceLookup.GetResource(id);
 	}
 }

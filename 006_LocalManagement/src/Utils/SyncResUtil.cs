@@ -348,7 +348,7 @@ namespace LocalManagement.Utils
 
                     // An object already in the bucket only counts once the server records it here;
                     // if this fails, null is still returned.
-                    var result2 = await MyAddApi.GetMyAddApi().SetResCoverOssInfoAsync(
+                    var coverResult = await MyAddApi.GetMyAddApi().SetResCoverOssInfoAsync(
                         fileExt,
                         fileSize,
                         EncryptHelp.GetMD5HashFromFile(fileName),
@@ -356,7 +356,7 @@ namespace LocalManagement.Utils
                         imgHeight,
                         result.file_url);
 
-                    if (!result2.IsOk)
+                    if (!coverResult.IsOk)
                     {
                         if (isShowTip)
                         {
