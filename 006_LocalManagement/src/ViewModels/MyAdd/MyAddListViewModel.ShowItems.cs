@@ -8,7 +8,7 @@ using LocalManagement.Utils;
 namespace LocalManagement.ViewModels.MyAdd
 {
     /// <summary>
-    /// The list member RequestListAsync calls, which only the piece kept out (MyAddListViewModel.13,
+    /// The list member RequestListAsync calls, which only the piece kept out (MyAddListViewModel.OnlineState,
     /// whose online-status query runs on another product's API) did the work of.
     /// </summary>
     public partial class MyAddListViewModel : ScreenEx

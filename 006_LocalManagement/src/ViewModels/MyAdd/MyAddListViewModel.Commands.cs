@@ -11,7 +11,7 @@ namespace LocalManagement.ViewModels.MyAdd
 {
     /// <summary>
     /// The list members the menus, the drop handler, the list view and GlobalCache call, which only
-    /// the piece kept out (MyAddListViewModel.2, another product's bodies) or V2's empty-list tip
+    /// the piece kept out (MyAddListViewModel.FileActions, another product's bodies) or V2's empty-list tip
     /// defined.
     /// </summary>
     public partial class MyAddListViewModel : ScreenEx
@@ -105,7 +105,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public static void WriteWarningText(string resDirPath)
         {
-            // The first-commit body stays out of the build in MyAddListViewModel.2.cs: it rests on
+            // The first-commit body stays out of the build in MyAddListViewModel.FileActions.cs: it rests on
             // another product's helpers (warning switch, meme-picture filter, comment-file writer)
             // that this tree lacks, so nothing is written here.
         }
