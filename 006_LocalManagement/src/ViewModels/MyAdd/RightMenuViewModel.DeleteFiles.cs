@@ -5,7 +5,7 @@ using PelneZa;
 namespace LocalManagement.ViewModels.MyAdd
 {
     /// <summary>
-    /// The file work RemoveRendererToRes (RightMenuViewModel.19) hands off to a pool thread.
+    /// The file work RemoveRendererToRes (RightMenuViewModel.RemoveRenderer) hands off to a pool thread.
     /// </summary>
     public partial class RightMenuViewModel : ScreenEx
     {

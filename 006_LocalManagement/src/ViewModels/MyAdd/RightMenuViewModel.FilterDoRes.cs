@@ -8,8 +8,8 @@ using LocalManagement.Models;
 namespace LocalManagement.ViewModels.MyAdd
 {
     /// <summary>
-    /// The members other menu pieces call, which only the pieces kept out (RightMenuViewModel.4,
-    /// .5 and .6, another product's bodies) defined.
+    /// The members other menu pieces call, which only the pieces kept out (RightMenuViewModel.SourceFile.Aside,
+    /// .ResActions.Aside and .DoRes, another product's bodies) defined.
     /// </summary>
     public partial class RightMenuViewModel : ScreenEx
     {
