@@ -9,7 +9,7 @@ using LocalManagement.Utils.DataBase;
 namespace LocalManagement.ViewModels.MyAdd.Single
 {
     /// <summary>
-    /// Members that CopyFiles (.2) and SaveRelSameBatch (.5) call and that no piece defines,
+    /// Members that CopyFiles (.CopyFiles) and SaveRelSameBatch (.SaveToDb) call and that no piece defines,
     /// written from those callers.
     /// </summary>
     public partial class SingleAddViewModel : ScreenEx
