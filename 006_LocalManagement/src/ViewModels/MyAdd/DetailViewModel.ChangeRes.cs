@@ -115,7 +115,7 @@ namespace LocalManagement.ViewModels.MyAdd
                     {
                         return;
                     }
-                    var files = Directory.GetFiles(dir, (string)ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories);
+                    var files = Directory.GetFiles(dir, ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories);
                     // Keeps the first file under the directory that matches the keyword; with no
                     // match the tool starts with a null argument.
                     selection.Keyword = files.FirstOrDefault(selection.MatchesKeyword);

@@ -41,7 +41,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // cloud.
             if (!result)
             {
-                GlobalInfo.Tip.ShowCenterTip(string.Concat((string)ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, (string)ResourceStrings.ResourceLookup.GetResource(42642)));
+                GlobalInfo.Tip.ShowCenterTip(string.Concat(ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, ResourceStrings.ResourceLookup.GetResource(42642)));
                 return;
             }
             ResApiInfo.tagname_list = newTagNameList;
@@ -56,7 +56,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // the new value, so the tag is still removed.
                 if (failedList.Any())
                 {
-                    GlobalInfo.Tip.ShowCenterTip(string.Concat((string)ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, (string)ResourceStrings.ResourceLookup.GetResource(42668)));
+                    GlobalInfo.Tip.ShowCenterTip(string.Concat(ResourceStrings.ResourceLookup.GetResource(42628), tag.Name, ResourceStrings.ResourceLookup.GetResource(42668)));
                 }
             }
             TagItems.Remove(tag);

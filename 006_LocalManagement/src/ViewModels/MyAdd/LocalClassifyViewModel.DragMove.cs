@@ -38,13 +38,13 @@ namespace LocalManagement.ViewModels.MyAdd
             if (dropNode.IsDefaultNode)
             {
                 // The message is built from two resource strings placed around the target's name.
-                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43416) + dropNode.Name + (string)ResourceStrings.ResourceLookup.GetResource(18366), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43416) + dropNode.Name + ResourceStrings.ResourceLookup.GetResource(18366), me);
                 return;
             }
             // 不能移动到自己的子孙节点中
             if (dragNode.GetDescendants().Contains(dropNode))
             {
-                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43432), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43432), me);
                 return;
             }
             // 检查是否有操作权限
@@ -60,7 +60,7 @@ namespace LocalManagement.ViewModels.MyAdd
             var successed = await api.MoveClassifyAsync(itemId, newParentId, null, null);
             if (!successed)
             {
-                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43462), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43462), me);
                 return;
             }
 
@@ -116,7 +116,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // 不能移动到自己的子孙节点旁边
             if (dragNode.GetDescendants().Contains(dropNode))
             {
-                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43432), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43432), me);
                 return;
             }
             // 检查并获取操作权限
@@ -125,7 +125,7 @@ namespace LocalManagement.ViewModels.MyAdd
             // 默认分类之上不能插入
             if (dropNode.IsDefaultNode && me.TargetInsertPosition == InsertionPosition.AboveItem)
             {
-                GlobalInfo.Tip.ShowCenterTip((string)ResourceStrings.ResourceLookup.GetResource(43516) + dropNode.Name + (string)ResourceStrings.ResourceLookup.GetResource(43530), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43516) + dropNode.Name + ResourceStrings.ResourceLookup.GetResource(43530), me);
                 return;
             }
 
@@ -139,8 +139,8 @@ namespace LocalManagement.ViewModels.MyAdd
             // The position string sent to the server comes from a resource lookup and depends only
             // on whether the drop is above or below.
             var position = isAboveItem
-                ? (string)ResourceStrings.ResourceLookup.GetResource(43554)
-                : (string)ResourceStrings.ResourceLookup.GetResource(43542);
+                ? ResourceStrings.ResourceLookup.GetResource(43554)
+                : ResourceStrings.ResourceLookup.GetResource(43542);
 
             IMyAddApi api = MyAddApi.GetMyAddApi();
             var successed = await api.MoveClassifyAsync(itemId, newParentId, targetLocationId, position);

@@ -42,8 +42,8 @@ namespace LocalManagement.ViewModels.MyAdd
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.Compress, true)) return;
             // Stops unless the confirmation returns true, so a declined prompt compresses nothing.
             if (!LoopController.Iterations(InstanceHolder08.InstanceSlot11(),
-                    (string)ResourceStrings.ResourceLookup.GetResource(44404),
-                    (string)ResourceStrings.ResourceLookup.GetResource(28814),
+                    ResourceStrings.ResourceLookup.GetResource(44404),
+                    ResourceStrings.ResourceLookup.GetResource(28814),
                     ResourceStrings.ResourceLookup.GetResource(28822),
                     ResourceStrings.ResourceLookup.GetResource(28830),
                     null)) return;

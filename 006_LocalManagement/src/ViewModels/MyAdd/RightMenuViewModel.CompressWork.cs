@@ -33,7 +33,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // This title prefixes every status message for the item. Inside the renderer loop
                 // it is replaced with a per-renderer title, so a failure message names the
                 // renderer it belongs to.
-                var title = (string)ResourceStrings.ResourceLookup.GetResource(21888);
+                var title = ResourceStrings.ResourceLookup.GetResource(21888);
 
                 if (GetIsOnline(state.Thing))
                 {
@@ -50,13 +50,13 @@ namespace LocalManagement.ViewModels.MyAdd
                     if (!Directory.Exists(state.Thing.ResPath))
                     {
                         state.Thing.ShowStatusMsg(title + ResourceStrings.ResourceLookup.GetResource(22342),
-                            (string)ResourceStrings.ResourceLookup.GetResource(22352), false);
+                            ResourceStrings.ResourceLookup.GetResource(22352), false);
                         continue;
                     }
 
-                    state.Thing.ShowStatusMsg(title + (string)ResourceStrings.ResourceLookup.GetResource(22376), null, false);
+                    state.Thing.ShowStatusMsg(title + ResourceStrings.ResourceLookup.GetResource(22376), null, false);
                     pathInfo.Suffixes = Directory.GetFiles((string)GetResPath(state.Thing),
-                        (string)ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories);
+                        ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories);
                     // The folder is revealed in the file explorer only when the match succeeds.
                     // The status message is shown either way, carrying the match result.
                     var matched = NasUtil.Execute<bool>(pathInfo.MatchesSuffix);
@@ -65,7 +65,7 @@ namespace LocalManagement.ViewModels.MyAdd
                         System.Diagnostics.Process.Start("explorer", "/select,\"" + state.Thing.ResPath + "\"");
                     }
 
-                    state.Thing.ShowStatusMsg(title + (string)ResourceStrings.ResourceLookup.GetResource(22342),
+                    state.Thing.ShowStatusMsg(title + ResourceStrings.ResourceLookup.GetResource(22342),
                         ResourceStrings.ResourceLookup.GetResource(22398), matched);
                     continue;
                 }
@@ -74,7 +74,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // it.
                 if (!GetHasSourceFile(state.Thing))
                 {
-                    state.Thing.ShowStatusMsg(title + (string)ResourceStrings.ResourceLookup.GetResource(22342),
+                    state.Thing.ShowStatusMsg(title + ResourceStrings.ResourceLookup.GetResource(22342),
                         ResourceStrings.ResourceLookup.GetResource(22420), false);
                     continue;
                 }
@@ -115,8 +115,8 @@ namespace LocalManagement.ViewModels.MyAdd
                         if (!Directory.Exists(operation.RootPath))
                         {
                             operation.RendererSelection.Selection.Thing.ShowStatusMsg(
-                                title + (string)ResourceStrings.ResourceLookup.GetResource(22342),
-                                string.Concat((string)ResourceStrings.ResourceLookup.GetResource(22500), operation.RootPath,
+                                title + ResourceStrings.ResourceLookup.GetResource(22342),
+                                string.Concat(ResourceStrings.ResourceLookup.GetResource(22500), operation.RootPath,
                                     ResourceStrings.ResourceLookup.GetResource(18366)), false);
                             continue;
                         }
@@ -134,18 +134,18 @@ namespace LocalManagement.ViewModels.MyAdd
                             var batch = new BatchState();
                             batch.Folder = operation;
                             batch.Folder.RendererSelection.Selection.Thing.ShowStatusMsg(
-                                title + (string)ResourceStrings.ResourceLookup.GetResource(22376), null, false);
+                                title + ResourceStrings.ResourceLookup.GetResource(22376), null, false);
                             batch.Names = new List<string>();
                             if (batch.Folder.RendererSelection.Selection.IncludeSubFolders)
                             {
                                 batch.Names.AddRange(Directory.GetFiles(batch.Folder.RootPath,
-                                    (string)ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories));
+                                    ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories));
                             }
                             else
                             {
                                 var collector = new ImageCollector2();
                                 collector.Items = Directory.GetFiles(batch.Folder.RootPath,
-                                    (string)ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories).ToList();
+                                    ResourceStrings.ResourceLookup.GetResource(22388), SearchOption.AllDirectories).ToList();
                                 CoreUtil.ForEachEx<LocalResImg>(
                                     batch.Folder.RendererSelection.Selection.Thing.ImageList,
                                     collector.RemoveImagePath);
@@ -157,8 +157,8 @@ namespace LocalManagement.ViewModels.MyAdd
                             if (!NasUtil.Execute<bool>(batch.IsFolderMatched))
                             {
                                 batch.Folder.RendererSelection.Selection.Thing.ShowStatusMsg(
-                                    title + (string)ResourceStrings.ResourceLookup.GetResource(22342),
-                                    (string)ResourceStrings.ResourceLookup.GetResource(22518), false);
+                                    title + ResourceStrings.ResourceLookup.GetResource(22342),
+                                    ResourceStrings.ResourceLookup.GetResource(22518), false);
                                 continue;
                             }
                         }
@@ -173,8 +173,8 @@ namespace LocalManagement.ViewModels.MyAdd
                     {
                         GlobalInfo.Log.Error(
                             title + ResourceStrings.ResourceLookup.GetResource(22540), ex);
-                        context.Selection.Thing.ShowStatusMsg(title + (string)ResourceStrings.ResourceLookup.GetResource(22342),
-                            (string)ResourceStrings.ResourceLookup.GetResource(22540) + ex.Message, false);
+                        context.Selection.Thing.ShowStatusMsg(title + ResourceStrings.ResourceLookup.GetResource(22342),
+                            ResourceStrings.ResourceLookup.GetResource(22540) + ex.Message, false);
                     }
                 }
 

@@ -17,10 +17,10 @@ public partial class RightMenuViewModel : ScreenEx
         // Stops before confirmation when the user lacks edit permission for this DataType.
         if (!PermissionUtil.IsCanOperate(DataType, OperateType.Edit, true)) return;
 
-        if (!GlobalInfo.Tip.ShowDialog((string)ResourceStrings.ResourceLookup.GetResource(44524),
-                (string)ResourceStrings.ResourceLookup.GetResource(28814),
-                (string)ResourceStrings.ResourceLookup.GetResource(28822),
-                (string)ResourceStrings.ResourceLookup.GetResource(28830), WindowUtil.GetMainWindow())) return;
+        if (!GlobalInfo.Tip.ShowDialog(ResourceStrings.ResourceLookup.GetResource(44524),
+                ResourceStrings.ResourceLookup.GetResource(28814),
+                ResourceStrings.ResourceLookup.GetResource(28822),
+                ResourceStrings.ResourceLookup.GetResource(28830), WindowUtil.GetMainWindow())) return;
 
         // ProcessResources runs on a thread-pool thread so the window stays responsive; any
         // UI-bound state it touches must be marshalled back.

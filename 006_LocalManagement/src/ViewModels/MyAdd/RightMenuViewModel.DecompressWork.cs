@@ -25,18 +25,18 @@ namespace LocalManagement.ViewModels.MyAdd
                 context.Thing = res;
                 // Related items are skipped entirely and get no status message.
                 if (context.Thing.IsRelated) continue;
-                var statusMsg = (string)ResourceStrings.ResourceLookup.GetResource(21906);
+                var statusMsg = ResourceStrings.ResourceLookup.GetResource(21906);
 
                 if (GetIsOnline(context.Thing))
                 {
                     var dir  = Path.GetDirectoryName((string)GetResPath(context.Thing));
                     var name = Path.GetFileNameWithoutExtension((string)GetResPath(context.Thing));
-                    context.ResourcePath = Path.Combine(dir ?? "", name + (string)ResourceStrings.ResourceLookup.GetResource(21924));
+                    context.ResourcePath = Path.Combine(dir ?? "", name + ResourceStrings.ResourceLookup.GetResource(21924));
                     // The folder at the resource path is only deleted once the packaged copy is
                     // known to exist, so a missing copy leaves the resource untouched.
                     if (!File.Exists(context.ResourcePath))
                     {
-                        context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22554), false);
+                        context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22554), false);
                         continue;
                     }
 
@@ -47,13 +47,13 @@ namespace LocalManagement.ViewModels.MyAdd
                     // failure it stays for another attempt.
                     if (done)
                         File.Delete(context.ResourcePath);
-                    context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22578), done);
+                    context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22578), done);
                     continue;
                 }
 
                 if (!GetHasSourceFile(context.Thing))
                 {
-                    context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), (string)ResourceStrings.ResourceLookup.GetResource(22420), false);
+                    context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22420), false);
                     continue;
                 }
 
@@ -75,17 +75,17 @@ namespace LocalManagement.ViewModels.MyAdd
                         var pathBuilder = new PathBuilder();
                         var pNum        = matcher.Location.Number;
                         pathBuilder.SecondPath = canBeModified
-                            ? Path.Combine(path, string.Format((string)ResourceStrings.ResourceLookup.GetResource(22438), pNum))
+                            ? Path.Combine(path, string.Format(ResourceStrings.ResourceLookup.GetResource(22438), pNum))
                             : path;
                         // The renderer type may not match, so its name in the status text can be
                         // null.
                         var rendererType = rendererTypes.FirstOrDefault(matcher.MatchesRendererType);
-                        statusMsg        = string.Format((string)ResourceStrings.ResourceLookup.GetResource(22600), pNum, rendererType?.SimpleName);
+                        statusMsg        = string.Format(ResourceStrings.ResourceLookup.GetResource(22600), pNum, rendererType?.SimpleName);
 
                         if (!Directory.Exists(pathBuilder.SecondPath))
                         {
-                            context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342),
-                                string.Format((string)ResourceStrings.ResourceLookup.GetResource(22500), pathBuilder.SecondPath, ResourceStrings.ResourceLookup.GetResource(18366)), false);
+                            context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342),
+                                string.Format(ResourceStrings.ResourceLookup.GetResource(22500), pathBuilder.SecondPath, ResourceStrings.ResourceLookup.GetResource(18366)), false);
                             continue;
                         }
 
@@ -94,10 +94,10 @@ namespace LocalManagement.ViewModels.MyAdd
 
                         if (matcher.Location.StructType == StructType.CompressPackage)
                         {
-                            context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22376), null, false);
+                            context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22376), null, false);
                             if (!File.Exists(pathBuilder.FirstPath))
                             {
-                                context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22636), false);
+                                context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22636), false);
                                 continue;
                             }
 
@@ -105,7 +105,7 @@ namespace LocalManagement.ViewModels.MyAdd
                             // is deleted, otherwise the package would be lost.
                             if (!NasUtil.Execute<bool>(pathBuilder.ArePathsEqual))
                             {
-                                context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22656), false);
+                                context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22656), false);
                                 continue;
                             }
 
@@ -132,8 +132,8 @@ namespace LocalManagement.ViewModels.MyAdd
                     {
                         // An exception affects only this renderer; the loop continues with the
                         // next one and this renderer is not counted.
-                        GlobalInfo.Log.Error(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22540), e);
-                        context.Thing.ShowStatusMsg(statusMsg + (string)ResourceStrings.ResourceLookup.GetResource(22342), (string)ResourceStrings.ResourceLookup.GetResource(22540) + e.Message, false);
+                        GlobalInfo.Log.Error(statusMsg + ResourceStrings.ResourceLookup.GetResource(22540), e);
+                        context.Thing.ShowStatusMsg(statusMsg + ResourceStrings.ResourceLookup.GetResource(22342), ResourceStrings.ResourceLookup.GetResource(22540) + e.Message, false);
                     }
                 }
 

@@ -32,7 +32,7 @@ namespace LocalManagement.ViewModels.MyAdd
         {
             if (!GetMenuVisible())
             {
-                MessageBox.Show(WindowUtil.GetMainWindow(), (string)ResourceStrings.ResourceLookup.GetResource(45152), null);
+                MessageBox.Show(WindowUtil.GetMainWindow(), ResourceStrings.ResourceLookup.GetResource(45152), null);
                 return;
             }
 

@@ -104,19 +104,19 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 paramInfo.DataSource = null;
                 if (IsCheckOnline && IsCheckLocal)
                 {
-                    filterName = (string)ResourceStrings.ResourceLookup.GetResource(26574);
+                    filterName = ResourceStrings.ResourceLookup.GetResource(26574);
                 }
             }
             else
             {
                 if (IsCheckOnline)
                 {
-                    paramInfo.DataSource = (string)ResourceStrings.ResourceLookup.GetResource(18516);
+                    paramInfo.DataSource = ResourceStrings.ResourceLookup.GetResource(18516);
                     filterName = "DownFileParam";
                 }
                 else if (IsCheckLocal)
                 {
-                    paramInfo.DataSource = (string)ResourceStrings.ResourceLookup.GetResource(18522);
+                    paramInfo.DataSource = ResourceStrings.ResourceLookup.GetResource(18522);
                     filterName = "LocalFileParam";
                 }
             }
