@@ -20,7 +20,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <summary>
         /// 文件夹和压缩包同时存在时,只保留压缩包
         /// </summary>
-        void ProcessResInfos2()
+        void KeepPackagesOnly()
         {
             var rendererTypeList = GlobalCache.GetRendererTypeList(DataType, true);
             foreach (var source in ResInfos)
