@@ -21,7 +21,6 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
             DataType = dataType;
 
             //计算已有的tag
-            var enumerable = thingInfos;
             {
                 Items = new ObservableCollection<TagNode>();
                 TagNames = new List<string>();
@@ -29,7 +28,7 @@ namespace LocalManagement.ViewModels.MyAdd.Filter
                 // TagNames may hold duplicates when several items share a tag; it is only used for
                 // Contains, so they do no harm. With no items it stays empty and the existing-tag
                 // list shows nothing.
-                foreach (ThingInfo thingInfo in enumerable)
+                foreach (ThingInfo thingInfo in thingInfos)
                 {
                     TagNames.AddRange(thingInfo.GetTagNames());
                 }

@@ -87,10 +87,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             foreach (var item in this.Items.Where(t => t.IsSelected))
             {
                 var url = item.Data as string;
-                string arg = url;
                 // Links with no '?' part are counted as mismatched. Otherwise the "type" query
                 // value picks the bucket, and anything other than "0", "1" or "2" is mismatched.
-                var args = arg?.Split('?');
+                var args = url?.Split('?');
 
                 //不匹配的数据统计
                 var errorIds = args?.Length is null or 1 ? errorData : System.Web.HttpUtility.ParseQueryString(args[1])["type"] switch
