@@ -15,18 +15,17 @@ namespace LocalManagement.ViewModels.MyAdd
         /// </summary>
         public async Task GotoResListNextPage()
         {
-            MyAddListViewModel that = this;
             // Once the last page has arrived no further request is made, so repeated scroll
             // triggers at the end of the list cost nothing.
-            if (that.listParam2.IsDataEnd)
+            if (currentListParam.IsDataEnd)
                 return;
 
             // The page index is advanced before the request, so the request fetches the page after
             // the last one loaded.
-            that.listParam2.PageIndex++;
+            currentListParam.PageIndex++;
 
             //获取数据
-            await that.RequestListAsync(that.listParam2);
+            await RequestListAsync(currentListParam);
         }
 
         /// <summary>
@@ -35,10 +34,9 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <param name="listParam"></param>
         private async Task HandMyListAsync(ListParamInfo listParam)
         {
-            MyAddListViewModel that = this;
 
             // Wrapping the request in the shared task queue makes loads run one after another.
-            await that.taskStack.Schedule(new Func<Task>(() => that.RequestListAsync(listParam)));
+            await taskStack.Schedule(new Func<Task>(() => RequestListAsync(listParam)));
         }
     }
 }

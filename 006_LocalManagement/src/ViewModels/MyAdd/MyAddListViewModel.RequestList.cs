@@ -32,11 +32,11 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 IsNoData = false;
                 //列表请求模型
-                listParam2 = listParam;
+                currentListParam = listParam;
                 if (Application.Current == null)
                     return;
                 //已加载全部
-                if (listParam2.IsDataEnd)
+                if (currentListParam.IsDataEnd)
                     return;
                 GlobalInfo.Tip.ShowProgressBar(true);
                 if (IsDebug)

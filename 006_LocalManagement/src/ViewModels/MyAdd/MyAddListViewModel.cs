@@ -45,7 +45,7 @@ namespace LocalManagement.ViewModels.MyAdd
         /// <summary>
         /// 列表请求参数
         /// </summary>
-        private volatile ListParamInfo listParam2;
+        private volatile ListParamInfo currentListParam;
 
         /// <summary>
         /// 任务栈
