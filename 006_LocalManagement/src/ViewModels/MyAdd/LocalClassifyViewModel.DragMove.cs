@@ -27,7 +27,6 @@ namespace LocalManagement.ViewModels.MyAdd
         private async void MoveAsync(TreeNode dragNode, TreeNode dropNode)
         {
             // 存储当前实例的引用
-            var me = this;
             // 拖到自身或原来的父节点上时不处理
             if (dragNode == dropNode)
                 return;
@@ -38,13 +37,13 @@ namespace LocalManagement.ViewModels.MyAdd
             if (dropNode.IsDefaultNode)
             {
                 // The message is built from two resource strings placed around the target's name.
-                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43416) + dropNode.Name + ResourceStrings.ResourceLookup.GetResource(18366), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43416) + dropNode.Name + ResourceStrings.ResourceLookup.GetResource(18366), this);
                 return;
             }
             // 不能移动到自己的子孙节点中
             if (dragNode.GetDescendants().Contains(dropNode))
             {
-                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43432), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43432), this);
                 return;
             }
             // 检查是否有操作权限
@@ -60,7 +59,7 @@ namespace LocalManagement.ViewModels.MyAdd
             var successed = await api.MoveClassifyAsync(itemId, newParentId, null, null);
             if (!successed)
             {
-                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43462), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43462), this);
                 return;
             }
 
@@ -71,13 +70,13 @@ namespace LocalManagement.ViewModels.MyAdd
                 // 在新的父节点中设置展开状态
                 dropNode.IsExpanded = true;
                 // 从旧的列表中移除拖动节点
-                var list = dragNode.Parent?.Children ?? me.Items;
+                var list = dragNode.Parent?.Children ?? Items;
                 // If the node is not in the list its Parent points to, the tree is reloaded
                 // instead of patched.
                 var oldIndex = list.IndexOf(dragNode);
                 if (oldIndex == -1)
                 {
-                    me.SetDropNodeAsync(dropNode);
+                    SetDropNodeAsync(dropNode);
                     return;
                 }
 
@@ -89,7 +88,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // 确保拖动节点的父节点属性更新
                 dragNode.Parent = dropNode;
                 // 更新视图
-                me.RebuildTreeNodes();
+                RebuildTreeNodes();
             }
             catch (Exception e)
             {
@@ -97,7 +96,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // around the drop target.
                 GlobalInfo.Log.Error("ShowUpdateViewError", e);
                 // 从视图中实时更新一下
-                me.SetDropNodeAsync(dropNode);
+                SetDropNodeAsync(dropNode);
             }
         }
 
@@ -109,27 +108,26 @@ namespace LocalManagement.ViewModels.MyAdd
         private async void MoveAsyncAtTargetPosition(TreeNode dragNode, TreeNode dropNode)
         {
             // 存储当前实例的引用
-            var me = this;
             // 拖到自身上时不处理
             if (dragNode == dropNode)
                 return;
             // 不能移动到自己的子孙节点旁边
             if (dragNode.GetDescendants().Contains(dropNode))
             {
-                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43432), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43432), this);
                 return;
             }
             // 检查并获取操作权限
             if (!PermissionUtil.IsCanOperate(DataType, OperateType.MOVE, true))
                 return;
             // 默认分类之上不能插入
-            if (dropNode.IsDefaultNode && me.TargetInsertPosition == InsertionPosition.AboveItem)
+            if (dropNode.IsDefaultNode && TargetInsertPosition == InsertionPosition.AboveItem)
             {
-                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43516) + dropNode.Name + ResourceStrings.ResourceLookup.GetResource(43530), me);
+                GlobalInfo.Tip.ShowCenterTip(ResourceStrings.ResourceLookup.GetResource(43516) + dropNode.Name + ResourceStrings.ResourceLookup.GetResource(43530), this);
                 return;
             }
 
-            var isAboveItem = me.TargetInsertPosition == InsertionPosition.AboveItem;
+            var isAboveItem = TargetInsertPosition == InsertionPosition.AboveItem;
             // 根据拖动节点和目标节点获取它们的 ID
             var itemId = Convert.ToInt32(dragNode.Id);
             // The dragged node becomes a sibling of the target, so the new parent is the target's
@@ -153,15 +151,15 @@ namespace LocalManagement.ViewModels.MyAdd
             try
             {
                 // 查找拖动节点和目标节点在各自列表中的索引
-                var oldList = dragNode.Parent?.Children ?? me.Items;
+                var oldList = dragNode.Parent?.Children ?? Items;
                 var oldIndex = oldList.IndexOf(dragNode);
-                var newList = dropNode.Parent?.Children ?? me.Items;
+                var newList = dropNode.Parent?.Children ?? Items;
                 var targetIndex = newList.IndexOf(dropNode);
                 // If either node is missing from the list its Parent points to, the local tree is
                 // out of step with the server and is reloaded rather than patched.
                 if (oldIndex == -1 || targetIndex == -1)
                 {
-                    me.SetDropNodeAsync(dropNode);
+                    SetDropNodeAsync(dropNode);
                     return;
                 }
 
@@ -171,7 +169,7 @@ namespace LocalManagement.ViewModels.MyAdd
                 // the list no longer matches the position, so the tree is reloaded instead.
                 if (newList.Count < newIndex)
                 {
-                    me.SetDropNodeAsync(dropNode);
+                    SetDropNodeAsync(dropNode);
                     return;
                 }
 
@@ -197,7 +195,7 @@ namespace LocalManagement.ViewModels.MyAdd
             {
                 GlobalInfo.Log.Error("ShowUpdateViewError", e);
                 // 从视图中实时更新一下
-                me.SetDropNodeAsync(dropNode);
+                SetDropNodeAsync(dropNode);
             }
         }
 
