@@ -25,7 +25,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
     public partial class RightMenuViewModel : ScreenEx
     {
         /// <summary>
-        /// 复制ID: the item's id, or the ids of the selected items one a line. (RightMenuViewModel.4,
+        /// 复制ID: the item's id, or the ids of the selected items one a line. (RightMenuViewModel.ItemActions,
         /// which held this menu's other actions, is another product's and stays out.)
         /// </summary>
         public void CopyId()
@@ -136,7 +136,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         }
 
         /// <summary>
-        /// 是否能进行合成全景图 (RightMenuViewModel.4, which held it, is another product's and
+        /// 是否能进行合成全景图 (RightMenuViewModel.ItemActions, which held it, is another product's and
         /// stays out): a resource that is not a panorama already and has an image.
         /// </summary>
         public bool CanCompositePanorama()
@@ -147,7 +147,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         }
 
         // InitializeMenuItems, UpdateMultipleMenuState and UpdateOnlineNotDownMenu were moved here
-        // from RightMenuViewModel.3, whose other members are another product's and stay out.
+        // from RightMenuViewModel.MenuItems, whose other members are another product's and stay out.
 
         /// <summary>
         /// 构建右键菜单项
@@ -356,7 +356,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             CollectMgntModel.IsEnabled = true;
         }
 
-        // The menu's actions below were moved here from RightMenuViewModel.5, whose remaining
+        // The menu's actions below were moved here from RightMenuViewModel.ManyActions, whose remaining
         // members (export, compress, decompress, folder cleaning, merge) are another product's and
         // stay out.
 
