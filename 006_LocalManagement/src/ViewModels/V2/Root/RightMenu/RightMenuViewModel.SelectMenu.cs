@@ -45,7 +45,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             internal async Task<string> AddResApi()
             {
                 var result =
-                    await SingleAddViewModel.SaveToDb(SHrdC4H25A, Vt2dXseVoA, wlLdoJtqnb, ccGdBo0iNt, true, false);
+                    await SingleAddViewModel.SaveToDb(Database, Path, Resource, Images, true, false);
 
                 // Only the message in Item1 is returned.
                 return result.Item1;
@@ -55,7 +55,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             internal async Task DeleteNode()
             {
                 var db = new MyAddDbUtil(false);
-                foreach (var item in xIvdhE60LV)
+                foreach (var item in Things)
                 {
                     var sourceApi = MyAddApi.GetMyAddApi();
                     //从api删除
