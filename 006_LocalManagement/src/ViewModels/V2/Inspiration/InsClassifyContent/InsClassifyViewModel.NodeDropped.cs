@@ -16,7 +16,6 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         /// </summary>
         public async void ExecuteNodeDropped(InspirationNode dragNode, InspirationNode dropNode)
         {
-            InsClassifyViewModel model = this;
             if (Equals(dragNode, dropNode))
             {
                 return;
@@ -29,16 +28,16 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
             }
             if (dropNode.IsDefaultNode)
             {
-                model.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(63158) + dropNode.Name + ResourceHost.StringTable.paDV34NEFW(27620));
+                ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(63158) + dropNode.Name + ResourceHost.StringTable.paDV34NEFW(27620));
                 return;
             }
             // Moving a node beneath one of its own descendants would create a cycle in the tree.
             if (dragNode.GetDescendants().Contains(dropNode))//不能将某节点下挪至它的子节点下
             {
-                model.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(64094));
+                ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(64094));
                 return;
             }
-            if (!LocalManagement.Utils.PermissionUtil.IsCanOperate(model.DataType, PelneZa.Enums.OperateType.Modify, true))
+            if (!LocalManagement.Utils.PermissionUtil.IsCanOperate(DataType, PelneZa.Enums.OperateType.Modify, true))
                 return;
             int dragNodeId = Convert.ToInt32(dragNode.Id);
             int dropNodeId = Convert.ToInt32(dropNode.Id);
@@ -47,7 +46,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
             if (!webResult.IsOk)
             {
-                model.ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(63694) + webResult.msg);
+                ShowSnackMsg(ResourceHost.StringTable.paDV34NEFW(63694) + webResult.msg);
                 return;
             }
 
@@ -59,8 +58,8 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
                 // 2.将dragNode消除
                 InspirationNode dragNodeParent = dragNode.Parent;
-                // Top-level nodes have no parent and live directly in model.Items.
-                ObservableCollection<InspirationNode> items = dragNodeParent?.Children ?? model.Items;
+                // Top-level nodes have no parent and live directly in Items.
+                ObservableCollection<InspirationNode> items = dragNodeParent?.Children ?? Items;
                 int count = items.IndexOf(dragNode);
                 if (count != -1)
                 {
@@ -71,7 +70,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                     // The node is not where its Parent says, so the local edit is abandoned and
                     // RecursionLoadAppendNodeExpanded is used instead, although the server has already accepted
                     // the move.
-                    model.RecursionLoadAppendNodeExpanded(dropNode);
+                    RecursionLoadAppendNodeExpanded(dropNode);
                     return;
                 }
 
@@ -84,14 +83,14 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
                 // Counts are recalculated only after Parent is updated, so they reflect the new
                 // position.
-                model.RecalculateNodeCounts();
+                RecalculateNodeCounts();
             }
             catch (Exception ex)
             {
                 LogUtil.Logger.Error(ex, ResourceHost.StringTable.paDV34NEFW(63238));
                 // The server move has already succeeded here, so the local tree may be partly
                 // changed when this runs.
-                model.RecursionLoadAppendNodeExpanded(dropNode);
+                RecursionLoadAppendNodeExpanded(dropNode);
             }
             #endregion
         }

@@ -441,7 +441,6 @@ namespace LocalManagement.ViewModels.V2.Root.Collect
         /// </summary>
         public async void Show()
         {
-            var selectCollectFolderViewModel = this;
 
             var pair = new Dictionary<string, object>()
             {
@@ -449,7 +448,7 @@ namespace LocalManagement.ViewModels.V2.Root.Collect
                 ["Height"] = 330,
                 ["ResizeMode"] = System.Windows.ResizeMode.NoResize
             };
-            var result = await WindowUtil.ShowDialogAsync(selectCollectFolderViewModel, pair);
+            var result = await WindowUtil.ShowDialogAsync(this, pair);
 
             // Nothing is refreshed unless Determine completed a copy or move.
             if (this.ExecuteResult == false)

@@ -26,24 +26,23 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
     public partial class ImageViewModel : OnlineResFunction
     {
         public async Task HandleList(ListParamInfo listParam) {
-            var thisVm = this;
             //隐藏右键菜单
-            thisVm.RightMenuViewModel?.HideMenu(false);
-            thisVm.CollectRightMenuViewModel?.HideMenu(false);
+            RightMenuViewModel?.HideMenu(false);
+            CollectRightMenuViewModel?.HideMenu(false);
             //不管什么情况都隐藏图片加载提示
-            thisVm.NoDataTipViewModel.HideTip();
+            NoDataTipViewModel.HideTip();
             // When the image search handler returns true, the page load is queued through
             // taskStack and this method returns, so the no-results branch below never runs.
             if (await new SearchImageUtil().HandleSearchImage(listParam)) {
-                await thisVm.taskStack.Do(() => thisVm.RunLoadAsync(listParam));
+                await taskStack.Do(() => RunLoadAsync(listParam));
                 return;
             }
             // Reached only when the handler returned false; an empty SearchImage leaves the list
             // as it is, with no notice shown.
             if (!listParam.SearchImage.IsNullOrEmpty()) {
                 //赋值当前搜索关键词
-                thisVm.ListFilterInfo = listParam;
-                thisVm.NoDataTipViewModel.ShowTip(Enums.ListSearchType.SearchImage);
+                ListFilterInfo = listParam;
+                NoDataTipViewModel.ShowTip(Enums.ListSearchType.SearchImage);
             }
         }
     }

@@ -16,14 +16,13 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
     {
         private async void DecompressRenderer(CommonModel info)
         {
-            var model = this;
             var context = new MenuContext3();
             context.ViewModel = this;
             context.Model = info;
             // Hiding the menu comes before the permission checks, so the menu also closes when the
             // action is refused.
-            model.HideMenu(true);
-            if (!PermissionUtil.IsCanOperate(model.DataType, OperateType.Quote, true))
+            HideMenu(true);
+            if (!PermissionUtil.IsCanOperate(DataType, OperateType.Quote, true))
             {
                 return;
             }
@@ -38,13 +37,13 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             {
                 var matcher = new FolderMatcher();
                 matcher.Owner = context;
-                if (model.ResInfo.IsRelated)
+                if (ResInfo.IsRelated)
                 {
-                    model.ShowMessage("关联资源不支持该操作");
+                    ShowMessage("关联资源不支持该操作");
                     return;
                 }
 
-                if (model.ResInfo.IsOnline)
+                if (ResInfo.IsOnline)
                 {
                     var continuation = new ContinuationClosure();
                     continuation.Context = matcher;
@@ -55,7 +54,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
 
-                var rendererType = GlobalCache.GetRendererTypeList(model.ResInfo.IsOnline, model.DataType)
+                var rendererType = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType)
                     .FirstOrDefault(matcher.Owner.MatchesModelType);
                 if (rendererType == null)
                 {
@@ -72,22 +71,22 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // Placeholders are swapped: {1} is the renderer name and {0} the number, e.g.
                 // number 3 gives "添加<name>中3，请稍后——".
                 key = string.Format("添加{1}中{0}，请稍后——", matcher.Number, rendererType.SimpleName);
-                model.ResInfo.ShowStatusMsg(key + "...", null, false);
+                ResInfo.ShowStatusMsg(key + "...", null, false);
 
                 // With several renderers each package sits in a subfolder named by its number,
                 // e.g. resPath\3; with one it sits directly in resPath.
-                bool hasMany = model.ResInfo.RendererList.Count > 1;
-                string resPath = model.ResInfo.ResPath;
+                bool hasMany = ResInfo.RendererList.Count > 1;
+                string resPath = ResInfo.ResPath;
                 matcher.Pattern = hasMany
                     ? Path.Combine(resPath, string.Format("{0}", matcher.Number))
                     : resPath;
                 if (!Directory.Exists(matcher.Pattern))
                 {
-                    model.ShowMessage("目录" + matcher.Pattern + "路径不存在");
+                    ShowMessage("目录" + matcher.Pattern + "路径不存在");
                     return;
                 }
 
-                var rendererPath = model.ResInfo.RendererList.FirstOrDefault(matcher.MatchesNumber);
+                var rendererPath = ResInfo.RendererList.FirstOrDefault(matcher.MatchesNumber);
                 if (rendererPath == null)
                 {
                     return;
@@ -95,20 +94,20 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
 
                 // The package file is the resource Id plus the renderer's compression extension.
                 matcher.FolderPath = Path.Combine(matcher.Pattern,
-                    ((LocalResBase)model.ResInfo.ResDetailInfo).Id + rendererPath.GetCompressExt());
+                    ((LocalResBase)ResInfo.ResDetailInfo).Id + rendererPath.GetCompressExt());
                 if (!File.Exists(matcher.FolderPath))
                 {
-                    model.ShowMessage("压缩包" + matcher.FolderPath + "路径不存在");
+                    ShowMessage("压缩包" + matcher.FolderPath + "路径不存在");
                     return;
                 }
 
                 if (!await NasUtil.ExecuteTask<bool>(matcher.FolderExists))
                 {
-                    model.ShowMessage(key + " 失败");
+                    ShowMessage(key + " 失败");
                     return;
                 }
 
-                var pathInfos = DataTypeResolver.Resolve(model.DataType, new[] { matcher.Pattern })
+                var pathInfos = DataTypeResolver.Resolve(DataType, new[] { matcher.Pattern })
                     .Select(DelegateCache.Instance.CreatePathInfo)
                     .ToList();
                 // Duplicate version texts collapse to one before joining with commas.
@@ -120,22 +119,22 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 }
 
                 // Runs even when no versions were found.
-                await model.UpdateRendererStructAsync(key, rendererPath, StructType.FolderAndCompressPackage);
+                await UpdateRendererStructAsync(key, rendererPath, StructType.FolderAndCompressPackage);
 
                 if (pathSet.Any())
                 {
-                    model.ResInfo.RefreshMaxInfo();
+                    ResInfo.RefreshMaxInfo();
                 }
             }
             catch (Exception ex)
             {
                 LogHelper.WriteError(LogModule.UnKnow, key + "失败", ex);
-                model.ShowMessage(key + " 失败");
+                ShowMessage(key + " 失败");
             }
             finally
             {
                 // Runs on every exit from the try, including the early returns.
-                model.ResInfo.HideStatusMsg();
+                ResInfo.HideStatusMsg();
             }
         }
     }
