@@ -188,7 +188,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
         /// </summary>        
         private int GetThingInfoStatusByDMState(DownloadManagement.State state)
         {
-            // Waiting and Complete both map to 1, a raw value of 9999 maps to 4, and every other
+            // Waiting and Complete both map to 1, Error maps to 4, and every other
             // state maps to -1.
             if (state == DownloadManagement.State.Waiting)//排队中
             {
@@ -198,7 +198,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             {
                 return 1;
             }
-            else if ((int)state == 9999)//下载失败
+            else if (state == DownloadManagement.State.Error)//下载失败
             {
                 return 4;
             }
