@@ -100,7 +100,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
 
         internal static string GetResourceString(int id)
         {
-            return (string)ResourceHost.StringTable.paDV34NEFW(id);
+            return ResourceHost.StringTable.paDV34NEFW(id);
         }
 
         /// <summary>

@@ -265,7 +265,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             // name.
             if (GetIsDefaultNode(node))
             {
-                MessageBox.Show(node.Name + (string)GetResourceString(33436), MsgTitle1, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(node.Name + GetResourceString(33436), MsgTitle1, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 
@@ -303,7 +303,7 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
             // Default nodes cannot be renamed.
             if (GetIsDefaultNode(node))
             {
-                MessageBox.Show(node.Name + (string)GetResourceString(33456), MsgTitle1, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(node.Name + GetResourceString(33456), MsgTitle1, MessageBoxButton.OK, MessageBoxImage.Warning);
                 return;
             }
 

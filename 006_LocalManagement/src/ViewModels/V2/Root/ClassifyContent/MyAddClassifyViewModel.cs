@@ -91,7 +91,7 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		}
 		set
 		{
-			Set(ref items, value, (string)GetResourceString(22912));
+			Set(ref items, value, GetResourceString(22912));
 		}
 	}
 
@@ -104,7 +104,7 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		set
 		{
 			// Also copies the total onto the "all" node, if the tree has one.
-			Set(ref resTotal, value, (string)GetResourceString(24004));
+			Set(ref resTotal, value, GetResourceString(24004));
 			TreeNode treeNode = System.Linq.Enumerable.FirstOrDefault(Items, DelegateCache.IsAllNodeFilter ?? (DelegateCache.IsAllNodeFilter = DelegateCache.SharedInstance.MatchesAllNode));
 			if (treeNode != null)
 			{
@@ -121,7 +121,7 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		}
 		set
 		{
-			Set(ref targetInsertPosition, value, (string)GetResourceString(33346));
+			Set(ref targetInsertPosition, value, GetResourceString(33346));
 		}
 	}
 
@@ -133,7 +133,7 @@ public partial class MyAddClassifyViewModel : ScreenEx
 		}
 		set
 		{
-			Set(ref dropTarget, value, (string)GetResourceString(33390));
+			Set(ref dropTarget, value, GetResourceString(33390));
 		}
 	}
 

@@ -173,12 +173,12 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             if (GlobalCache.IsNasMode)
             {
                 LookNasCacheSourceFileModel.IsSelected = true;
-                LookSourceFileModel.Name = (string)GetResourceString(26886);
+                LookSourceFileModel.Name = GetResourceString(26886);
             }
             else
             {
                 LookNasCacheSourceFileModel.IsSelected = false;
-                LookSourceFileModel.Name = (string)GetResourceString(26498);
+                LookSourceFileModel.Name = GetResourceString(26498);
             }
 
             // 以图查图菜单项
@@ -187,7 +187,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             {
                 // Each version item carries the asset's source-file flag, so no version can be
                 // opened without source files.
-                MaxVersionItems.Add(new CommonModel(version.Item1, string.Format((string)GetResourceString(26908), version.Item1), true, ResInfo.IsHaveSourceFile, version.Item2, null));
+                MaxVersionItems.Add(new CommonModel(version.Item1, string.Format(GetResourceString(26908), version.Item1), true, ResInfo.IsHaveSourceFile, version.Item2, null));
             }
 
             var defaultEnableYun = ResInfo.IsOnline;
@@ -211,10 +211,10 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             // the numbered renderer submenus, and panorama composition and editing stay disabled.
             if (ResInfo.IsOnline)
             {
-                var folderItem = new CommonModel(0, (string)GetResourceString(26934), true, false, null, null);
-                var rarItem = new CommonModel(0, (string)GetResourceString(26952), true, false, null, null);
-                var compressItem = new CommonModel(0, (string)GetResourceString(26970), true, false, null, null);
-                var decompressItem = new CommonModel(0, (string)GetResourceString(26988), true, false, null, null);
+                var folderItem = new CommonModel(0, GetResourceString(26934), true, false, null, null);
+                var rarItem = new CommonModel(0, GetResourceString(26952), true, false, null, null);
+                var compressItem = new CommonModel(0, GetResourceString(26970), true, false, null, null);
+                var decompressItem = new CommonModel(0, GetResourceString(26988), true, false, null, null);
 
                 RendererFolderItems.Add(folderItem);
                 RendererRarItems.Add(rarItem);
@@ -232,7 +232,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // string makes the package path relative to the current directory.
                 var directory = Path.GetDirectoryName(ResInfo.ResPath) ?? "";
                 var fileName = Path.GetFileNameWithoutExtension(ResInfo.ResPath);
-                var packagePath = Path.Combine(directory, fileName + (string)GetResourceString(27006));
+                var packagePath = Path.Combine(directory, fileName + GetResourceString(27006));
                 var isExistPackage = File.Exists(packagePath);
                 var isExistFolder = Directory.Exists(ResInfo.ResPath);
 
@@ -290,22 +290,22 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     continue;
                 }
 
-                var displayName = string.Format((string)GetResourceString(27016), expectedNumber, rendererType.SimpleName);
+                var displayName = string.Format(GetResourceString(27016), expectedNumber, rendererType.SimpleName);
 
                 // 输出到文件菜单
-                var folderItem = new CommonModel(rendererType.Id, (string)GetResourceString(27042) + displayName + (string)GetResourceString(27050), true, false, expectedNumber, null);
+                var folderItem = new CommonModel(rendererType.Id, GetResourceString(27042) + displayName + GetResourceString(27050), true, false, expectedNumber, null);
                 folderItem.IsEnabled = path.StructType == StructType.FolderAndCompressPackage;
 
                 // 输出到压缩包菜单
-                var rarItem = new CommonModel(rendererType.Id, (string)GetResourceString(27042) + displayName + (string)GetResourceString(27060), true, false, expectedNumber, null);
+                var rarItem = new CommonModel(rendererType.Id, GetResourceString(27042) + displayName + GetResourceString(27060), true, false, expectedNumber, null);
                 rarItem.IsEnabled = path.StructType == StructType.FolderAndCompressPackage;
 
                 // 压缩菜单
-                var compressItem = new CommonModel(rendererType.Id, (string)GetResourceString(27070) + displayName + (string)GetResourceString(27050), true, false, expectedNumber, null);
+                var compressItem = new CommonModel(rendererType.Id, GetResourceString(27070) + displayName + GetResourceString(27050), true, false, expectedNumber, null);
                 compressItem.IsEnabled = path.StructType == StructType.Folder;
 
                 // 解压菜单
-                var decompressItem = new CommonModel(rendererType.Id, (string)GetResourceString(27078) + displayName + (string)GetResourceString(27060), true, false, expectedNumber, null);
+                var decompressItem = new CommonModel(rendererType.Id, GetResourceString(27078) + displayName + GetResourceString(27060), true, false, expectedNumber, null);
                 decompressItem.IsEnabled = path.StructType == StructType.CompressPackage;
 
                 RendererFolderItems.Add(folderItem);

@@ -34,15 +34,15 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     PathMatcher matcher = new PathMatcher();
                     string first = PathHelper.Invoke((string)GetResPath(item.Thing), PathHelper.Slot1);
                     string second = PathHelper.Invoke((string)GetResPath(item.Thing), PathHelper.Slot2);
-                    matcher.Name = StringFormatter.Invoke(first ?? "", StringFormatter.Invoke(second, (string)GetResourceString(27006), StringFormatter.Slot1), StringFormatter.Slot2);
+                    matcher.Name = StringFormatter.Invoke(first ?? "", StringFormatter.Invoke(second, GetResourceString(27006), StringFormatter.Slot1), StringFormatter.Slot2);
                     if (!StringHelper.Invoke(item.Thing.ResPath, StringHelper.Slot1))
                     {
-                        item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), ResourceHost.StringTable.GetString(27454), false);
+                        item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, GetResourceString(27444), StringFormatter.Slot1), ResourceHost.StringTable.GetString(27454), false);
                         continue;
                     }
 
                     item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, ResourceHost.StringTable.GetString(27478), StringFormatter.Slot1), null, false);
-                    matcher.Patterns = FileSearcher.Invoke((string)GetResPath(item.Thing), (string)GetResourceString(27490), SearchOption.AllDirectories, FileSearcher.Slot1);
+                    matcher.Patterns = FileSearcher.Invoke((string)GetResPath(item.Thing), GetResourceString(27490), SearchOption.AllDirectories, FileSearcher.Slot1);
                     // The status flag is the match result, and the path call runs only when the
                     // match succeeded.
                     bool matched = NasUtil.Execute<bool>(new Func<bool>(matcher.MatchesPatterns));
@@ -51,14 +51,14 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         SingletonHolder9.Invoke((string)GetResPath(item.Thing), true, SingletonHolder9.Slot1);
                     }
 
-                    item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), (string)GetResourceString(27500), matched);
+                    item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, GetResourceString(27444), StringFormatter.Slot1), GetResourceString(27500), matched);
                     // Online items end here and never reach the per-renderer packing below.
                     continue;
                 }
 
                 if (!HasSourceFile(item.Thing))
                 {
-                    item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, ResourceHost.StringTable.GetString(27444), StringFormatter.Slot1), (string)GetResourceString(27522), false);
+                    item.Thing.ShowStatusMsg(StringFormatter.Invoke(message, ResourceHost.StringTable.GetString(27444), StringFormatter.Slot1), GetResourceString(27522), false);
                     continue;
                 }
 
@@ -87,17 +87,17 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         collector.Renderer = binding;
                         int number = collector.Renderer.RendererPath.Number;
                         collector.Folder = collector.Renderer.Holder.HasImages
-                            ? StringFormatter.Invoke(resPath, TextFormatter.Invoke((string)GetResourceString(27540), number, TextFormatter.Slot1), StringFormatter.Slot2)
+                            ? StringFormatter.Invoke(resPath, TextFormatter.Invoke(GetResourceString(27540), number, TextFormatter.Slot1), StringFormatter.Slot2)
                             : resPath;
                         RendererTypeInfo rendererType = rendererTypes.FirstOrDefault(collector.Renderer.IsRendererValid);
                         // The message is rebuilt for each renderer and names its number.
                         // rendererType may be null when no entry passes IsRendererValid, and then
                         // a null simple name is passed.
-                        message = NameFormatter.Invoke((string)GetResourceString(27566), number, rendererType?.SimpleName, NameFormatter.Slot1);
+                        message = NameFormatter.Invoke(GetResourceString(27566), number, rendererType?.SimpleName, NameFormatter.Slot1);
 
                         if (!StringHelper.Invoke(collector.Folder, StringHelper.Slot1))
                         {
-                            collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), StringFormatter2.Invoke((string)GetResourceString(27602), collector.Folder, (string)GetResourceString(27620), StringFormatter2.Slot1), false);
+                            collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, GetResourceString(27444), StringFormatter.Slot1), StringFormatter2.Invoke(GetResourceString(27602), collector.Folder, GetResourceString(27620), StringFormatter2.Slot1), false);
                             continue;
                         }
 
@@ -108,19 +108,19 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         {
                             FileNameMatcher nameMatcher = new FileNameMatcher();
                             nameMatcher.Collector = collector;
-                            nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27478), StringFormatter.Slot1), null, false);
+                            nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, GetResourceString(27478), StringFormatter.Slot1), null, false);
                             nameMatcher.Names = new List<string>();
                             // With several renderers, every file found in the renderer folder is
                             // kept. With a single renderer, each entry of Thing.ImageList first
                             // goes through RemoveImage, and only the remaining names are kept.
                             if (nameMatcher.Collector.Renderer.Holder.HasImages)
                             {
-                                nameMatcher.Names.AddRange(FileSearcher.Invoke(nameMatcher.Collector.Folder, (string)GetResourceString(27490), SearchOption.AllDirectories, FileSearcher.Slot1));
+                                nameMatcher.Names.AddRange(FileSearcher.Invoke(nameMatcher.Collector.Folder, GetResourceString(27490), SearchOption.AllDirectories, FileSearcher.Slot1));
                             }
                             else
                             {
                                 ImageFileCollector4 imageNames = new ImageFileCollector4();
-                                imageNames.Names = FileSearcher.Invoke(nameMatcher.Collector.Folder, (string)GetResourceString(27490), SearchOption.AllDirectories, FileSearcher.Slot1).ToList();
+                                imageNames.Names = FileSearcher.Invoke(nameMatcher.Collector.Folder, GetResourceString(27490), SearchOption.AllDirectories, FileSearcher.Slot1).ToList();
                                 CoreUtil.ForEachEx<LocalResImg>(nameMatcher.Collector.Renderer.Holder.Thing.ImageList, new Action<LocalResImg>(imageNames.RemoveImage));
                                 nameMatcher.Names.AddRange(imageNames.Names);
                             }
@@ -128,7 +128,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                             // A failed match skips only this renderer.
                             if (!NasUtil.Execute<bool>(new Func<bool>(nameMatcher.Matches)))
                             {
-                                nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), (string)GetResourceString(27628), false);
+                                nameMatcher.Collector.Renderer.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, GetResourceString(27444), StringFormatter.Slot1), GetResourceString(27628), false);
                                 continue;
                             }
                         }
@@ -143,7 +143,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     catch (Exception ex)
                     {
                         Logger.Invoke(BinderFactory.Invoke(BinderFactory.Slot1), StringFormatter.Invoke(message, ResourceHost.StringTable.GetString(27650), StringFormatter.Slot1), ex, Logger.Slot1);
-                        binding.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, (string)GetResourceString(27444), StringFormatter.Slot1), StringFormatter.Invoke((string)GetResourceString(27650), ExceptionFormatter.Invoke(ex, ExceptionFormatter.Slot1), StringFormatter.Slot1), false);
+                        binding.Holder.Thing.ShowStatusMsg(StringFormatter.Invoke(message, GetResourceString(27444), StringFormatter.Slot1), StringFormatter.Invoke(GetResourceString(27650), ExceptionFormatter.Invoke(ex, ExceptionFormatter.Slot1), StringFormatter.Slot1), false);
                     }
                 }
 

@@ -25,15 +25,15 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
 
                 // Reset for each item because the variant loop below overwrites the prefix with
                 // variant-specific text.
-                prefix = (string)GetResourceString(26988);
+                prefix = GetResourceString(26988);
                 if (IsThingOnline(res.Host))
                 {
                     var folder = PathHelper.Invoke(res.Host.ResPath, PathHelper.DirectoryPart);
                     var name = PathHelper.Invoke(res.Host.ResPath, PathHelper.NamePart);
-                    res.TargetPath = Path.Combine(folder ?? "", name + (string)GetResourceString(27006));
+                    res.TargetPath = Path.Combine(folder ?? "", name + GetResourceString(27006));
                     if (!File.Exists(res.TargetPath))
                     {
-                        res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27444), (string)GetResourceString(27664), false);
+                        res.Host.ShowStatusMsg(prefix + GetResourceString(27444), GetResourceString(27664), false);
                         continue;
                     }
 
@@ -45,13 +45,13 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         // item keeps its archive for another attempt.
                         File.Delete(res.TargetPath);
                     }
-                    res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27444), (string)GetResourceString(27688), done);
+                    res.Host.ShowStatusMsg(prefix + GetResourceString(27444), GetResourceString(27688), done);
                     continue;
                 }
 
                 if (!HasSourceFile(res.Host))
                 {
-                    res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27444), (string)GetResourceString(27522), false);
+                    res.Host.ShowStatusMsg(prefix + GetResourceString(27444), GetResourceString(27522), false);
                     continue;
                 }
 
@@ -77,31 +77,31 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                         // With more than one variant, each one lives in its own subfolder built
                         // from its number; a single variant uses the resource path itself.
                         pending.Source = multiple
-                            ? Path.Combine(resPath, string.Format((string)GetResourceString(27540), number))
+                            ? Path.Combine(resPath, string.Format(GetResourceString(27540), number))
                             : resPath;
                         var typeInfo = typeList.FirstOrDefault(itemContext.Matches);
                         // The type lookup can miss, in which case the simple name is null and
                         // formats as empty text.
-                        prefix = string.Format((string)GetResourceString(27710), number, typeInfo?.SimpleName);
+                        prefix = string.Format(GetResourceString(27710), number, typeInfo?.SimpleName);
                         if (!Directory.Exists(pending.Source))
                         {
-                            res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27444), (string)GetResourceString(27602) + pending.Source + (string)GetResourceString(27620), false);
+                            res.Host.ShowStatusMsg(prefix + GetResourceString(27444), GetResourceString(27602) + pending.Source + GetResourceString(27620), false);
                             continue;
                         }
 
                         pending.Destination = Path.Combine(pending.Source, detail.Id + itemContext.Item.GetCompressExt());
                         if (GetStructType(itemContext.Item) == StructType.CompressPackage)
                         {
-                            res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27478), null, false);
+                            res.Host.ShowStatusMsg(prefix + GetResourceString(27478), null, false);
                             if (!File.Exists(pending.Destination))
                             {
-                                res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27444), (string)GetResourceString(27746), false);
+                                res.Host.ShowStatusMsg(prefix + GetResourceString(27444), GetResourceString(27746), false);
                                 continue;
                             }
 
                             if (!NasUtil.Execute<bool>(pending.Run))
                             {
-                                res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27444), (string)GetResourceString(27766), false);
+                                res.Host.ShowStatusMsg(prefix + GetResourceString(27444), GetResourceString(27766), false);
                                 continue;
                             }
 
@@ -133,8 +133,8 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     {
                         // The catch is per variant, so one failure is logged and reported while
                         // the remaining variants still run.
-                        Logger.Invoke(BinderFactory.Invoke(BinderFactory.Default), prefix + (string)GetResourceString(27650), e, Logger.ErrorLevel);
-                        res.Host.ShowStatusMsg(prefix + (string)GetResourceString(27444), (string)GetResourceString(27650) + ExceptionFormatter.Invoke(e, ExceptionFormatter.Describe), false);
+                        Logger.Invoke(BinderFactory.Invoke(BinderFactory.Default), prefix + GetResourceString(27650), e, Logger.ErrorLevel);
+                        res.Host.ShowStatusMsg(prefix + GetResourceString(27444), GetResourceString(27650) + ExceptionFormatter.Invoke(e, ExceptionFormatter.Describe), false);
                     }
                 }
 

@@ -211,7 +211,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
         internal static string GetResourceString(int id)
         {
-            return (string)ResourceHost.StringTable.GetString(id);
+            return ResourceHost.StringTable.GetString(id);
         }
     }
 }
