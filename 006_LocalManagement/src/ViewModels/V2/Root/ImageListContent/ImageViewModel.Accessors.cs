@@ -32,14 +32,14 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 		{
 			// The usage event is recorded before any check, so it counts even when no menu opens.
 			GlobalCache.RecordUserBehavior(BehaviorUid.List13);
-			if (this.GetListType2() == ListType.MyCollect)
+			if (this.GetListType() == ListType.MyCollect)
 			{
 				// In the saved-items list, the selected folder is found by walking from the
 				// content view model through Root, its ClassifyContent and the collect classify
 				// view model. Any link of the wrong type throws, as does a selected node that is
 				// not a FavoritesNode. The walk runs before the menu null check, so it can throw
 				// even when no menu would be shown.
-				FavoritesNode selectNode = (FavoritesNode)ImageViewModel.GetSelectNode2(ImageViewModel.GetMyCollectClassifyViewModel(ImageViewModel.GetClassifyContent(ImageViewModel.GetRoot(this.GetContentViewModel()))));
+				FavoritesNode selectNode = (FavoritesNode)ImageViewModel.GetSelectNode(ImageViewModel.GetMyCollectClassifyViewModel(ImageViewModel.GetClassifyContent(ImageViewModel.GetRoot(this.GetContentViewModel()))));
 				CollectRightMenuViewModel collectRightMenuViewModel = this.CollectRightMenuViewModel;
 				if (collectRightMenuViewModel == null)
 				{
@@ -83,7 +83,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 			return ((ImageListContentViewModel)e).Root;
 		}
 
-		internal static ListType GetListType3(object e)
+		internal static ListType GetListType(object e)
 		{
 			return ((ClassifyContentViewModel)e).GetListType();
 		}
@@ -128,7 +128,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 			((ThingInfo)e).IsRelated = value;
 		}
 
-		internal static object GetResPath2(object e)
+		internal static object GetResPath(object e)
 		{
 			return ((ThingInfo)e).ResPath;
 		}
@@ -260,7 +260,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 			return ((ClassifyContentViewModel)e).MyCollectClassifyViewModel;
 		}
 
-		internal static object GetSelectNode2(object e)
+		internal static object GetSelectNode(object e)
 		{
 			return ((MyCollectClassifyViewModel)e).GetSelectNode();
 		}

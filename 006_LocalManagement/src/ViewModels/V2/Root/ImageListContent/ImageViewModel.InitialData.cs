@@ -37,7 +37,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 PanoramaUtil.PanoramaTaskToken = token;
 
                 //确定列表类型
-                var listType = GetListType2();
+                var listType = GetListType();
 
                 //按图片地址分组
                 var dic = new Dictionary<string, List<ThingInfo>>();

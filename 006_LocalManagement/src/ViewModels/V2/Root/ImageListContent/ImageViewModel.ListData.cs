@@ -34,7 +34,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 var loadMyAdd = false;
                 // MyOftenUse and MyAdd fill the local cache; MyCollect and MyDown use the
                 // download cache (see below), and any other type loads nothing.
-                switch (GetListType2())
+                switch (GetListType())
                 {
                     case ListType.MyOftenUse:
                         loadMyAdd = true;

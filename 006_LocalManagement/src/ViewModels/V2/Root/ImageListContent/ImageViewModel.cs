@@ -51,9 +51,9 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             imageView = value;
         }
 
-        private ListType GetListType2()
+        private ListType GetListType()
         {
-            return GetListType3(((DataTypeContent)GetRoot(GetContentViewModel())).ClassifyContent);
+            return GetListType(((DataTypeContent)GetRoot(GetContentViewModel())).ClassifyContent);
         }
 
         public ListSearchType ListSearchType
@@ -96,7 +96,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
             Items.Clear();
 
-            var listParam = new ListParamInfo(GetListType2(), DataType);
+            var listParam = new ListParamInfo(GetListType(), DataType);
 
 
             if (!string.IsNullOrEmpty(keyword))
@@ -181,7 +181,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
         private async Task ReloadCurrentAsync()
         {
             // With no earlier load, falls back to unfiltered parameters for the current list type.
-            await LoadListAsync(ListFilterInfo ?? new ListParamInfo(GetListType2(), DataType));
+            await LoadListAsync(ListFilterInfo ?? new ListParamInfo(GetListType(), DataType));
         }
 
         private void FillThingDetails(ThingInfo item)
@@ -227,7 +227,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
                 var localItem = MyAddDataCacheDic[localResId];
 
                 SetIsRelated(item, GetIsRelated(localItem));
-                SetResPath(item, GetResPath2(localItem));
+                SetResPath(item, GetResPath(localItem));
                 item.ImageList = localItem.ImageList;
                 item.ResDetailInfo = (LocalRes)GetResDetailInfo(localItem);
                 item.RendererList = localItem.RendererList;
@@ -281,7 +281,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
             var classifyContentViewModel = (ClassifyContentViewModel)GetClassifyContent(GetRoot(GetContentViewModel()));
 
-            var listParam = new ListParamInfo(GetListType2(), DataType);
+            var listParam = new ListParamInfo(GetListType(), DataType);
 
             // Only a keyword search carries the image filter values into the query; any other
             // search type clears them.
