@@ -598,14 +598,14 @@ namespace LocalManagement.ViewModels.V2.Root
 
             // The MyAdd and MyDown trees are returned to their default node. The current node is
             // deselected before the default is selected.
-            var treeNode1 = MyAddClassifyViewModel.GetSelectNode();
-            if (treeNode1 != null) { treeNode1.SetNodeIsSelect(false, false); }
-            var treeNode2 = MyAddClassifyViewModel.GetDefaultSelectNode();
-            if (treeNode2 != null) { treeNode2.SetNodeIsSelect(true, false); }
-            var treeNode5 = MyDownClassifyViewModel.GetSelectNode();
-            if (treeNode5 != null) { treeNode5.SetNodeIsSelect(false, false); }
-            var treeNode6 = MyDownClassifyViewModel.GetDefaultSelectNode();
-            if (treeNode6 != null) { treeNode6.SetNodeIsSelect(true, false); }
+            var myAddSelected = MyAddClassifyViewModel.GetSelectNode();
+            if (myAddSelected != null) { myAddSelected.SetNodeIsSelect(false, false); }
+            var myAddDefault = MyAddClassifyViewModel.GetDefaultSelectNode();
+            if (myAddDefault != null) { myAddDefault.SetNodeIsSelect(true, false); }
+            var myDownSelected = MyDownClassifyViewModel.GetSelectNode();
+            if (myDownSelected != null) { myDownSelected.SetNodeIsSelect(false, false); }
+            var myDownDefault = MyDownClassifyViewModel.GetDefaultSelectNode();
+            if (myDownDefault != null) { myDownDefault.SetNodeIsSelect(true, false); }
         }
 
         public void KeepClickOftenUse()

@@ -85,7 +85,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 			}
 
 			InspirationNode upNode = cilSrc.GetSelectInspirationClassify();
-			InspirationNode dropNode1 = null;
+			InspirationNode targetNode = null;
 			if (upNode != null)
 			{
 				if (upNode.IsDefaultNode)
@@ -93,12 +93,12 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 					ShowMessage(ResourceHost.StringTable.GetString(63158) + upNode.Name + ResourceHost.StringTable.GetString(27620));
 					return;
 				}
-				// Only positive Ids are looked up. Otherwise dropNode1 stays null, and that null
+				// Only positive Ids are looked up. Otherwise targetNode stays null, and that null
 				// is passed to ExecuteNodeDropped as the target.
 				if (upNode.Id > 0)
 				{
-					dropNode1 = await GetTreeNodeById(Convert.ToInt32(upNode.Id));
-					if (dropNode1 == null)
+					targetNode = await GetTreeNodeById(Convert.ToInt32(upNode.Id));
+					if (targetNode == null)
 					{
 						ShowMessage(ResourceHost.StringTable.GetString(64174));
 						return;
@@ -108,11 +108,11 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
 			// A node already at the top level (ParentId 0) with no resolved target stays where it
 			// is, so the method returns without a message.
-			if (selectNode.ParentId == 0 && dropNode1 == null)
+			if (selectNode.ParentId == 0 && targetNode == null)
 			{
 				return;
 			}
-			ExecuteNodeDropped(selectNode, dropNode1);
+			ExecuteNodeDropped(selectNode, targetNode);
 		}
 
 		public async void LoadView(bool isFirstLoadView, object view)

@@ -73,18 +73,18 @@ namespace LocalManagement.ViewModels.V2.Root.Detail
 
             PanoramaDetailApiInfo data = await GetPanoramaDetail(this.ResInfo);
 
-            string url2;
+            string url;
 
             if (data == null)
             {
-                url2 = null;
+                url = null;
             }
             else
             {
-                url2 = data.edit_url;
+                url = data.edit_url;
             }
 
-            GlobalCache.OpenBrowserUrl(url2, OpenBrowserType.OpenWithSignin);
+            GlobalCache.OpenBrowserUrl(url, OpenBrowserType.OpenWithSignin);
         }
 
         /// <summary>

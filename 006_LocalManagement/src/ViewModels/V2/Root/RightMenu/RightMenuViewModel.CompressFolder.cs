@@ -83,29 +83,29 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 // With several renderers each has a subfolder named by its number, e.g. ResPath
                 // "D:\Res" and number 2 give "D:\Res\2"; with one renderer the resource root is
                 // used.
-                string filePath1 = rendererTypeCount ? resPath + string.Format("\\{0}", context.Number) : resPath;
-                if (!Directory.Exists(filePath1))
+                string folderPath = rendererTypeCount ? resPath + string.Format("\\{0}", context.Number) : resPath;
+                if (!Directory.Exists(folderPath))
                 {
-                    InformUtil.Error(this, "目录" + filePath1 + "不存在");
+                    InformUtil.Error(this, "目录" + folderPath + "不存在");
                     return;
                 }
 
                 context.Names = new List<string>();
                 if (rendererTypeCount)
                 {
-                    context.Names.AddRange(Directory.GetFileSystemEntries(filePath1, "*", SearchOption.AllDirectories));
+                    context.Names.AddRange(Directory.GetFileSystemEntries(folderPath, "*", SearchOption.AllDirectories));
                 }
                 else
                 {
                     ImageFileCollector2 collector = new ImageFileCollector2();
-                    collector.Paths = Directory.GetFileSystemEntries(filePath1, "*", SearchOption.AllDirectories).ToList();
+                    collector.Paths = Directory.GetFileSystemEntries(folderPath, "*", SearchOption.AllDirectories).ToList();
                     // The root folder also holds the resource's images, so ImageList is passed to
                     // the collector before its Paths are taken.
                     this.ResInfo.ImageList.ForEachEx(collector.RemovePath);
                     context.Names.AddRange(collector.Paths);
                 }
 
-                context.Pattern = filePath1 + "\\" + (this.ResInfo.ResDetailInfo.Id + ".zip");
+                context.Pattern = folderPath + "\\" + (this.ResInfo.ResDetailInfo.Id + ".zip");
                 if (!await NasUtil.ExecuteTask<bool>(context.ContainsName))
                 {
                     InformUtil.Error(this, statusMsg + "失败");

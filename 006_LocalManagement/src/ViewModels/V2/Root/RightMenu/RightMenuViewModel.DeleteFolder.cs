@@ -55,8 +55,8 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     await Task.Run(operation.RunResourceOperation);
                     return;
                 }
-                RendererTypeInfo info2 = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType).FirstOrDefault(matcher.MatchesModelType);
-                if (info2 == null)
+                RendererTypeInfo rendererType = GlobalCache.GetRendererTypeList(ResInfo.IsOnline, DataType).FirstOrDefault(matcher.MatchesModelType);
+                if (rendererType == null)
                 {
                     return;
                 }
@@ -67,7 +67,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                     return;
                 }
                 processor.ExpectedNumber = number;
-                res = string.Format(ResourceHost.StringTable.GetString(60544), processor.ExpectedNumber, info2.SimpleName);
+                res = string.Format(ResourceHost.StringTable.GetString(60544), processor.ExpectedNumber, rendererType.SimpleName);
                 ResInfo.ShowStatusMsg(res + ResourceHost.StringTable.GetString(27478), null, false);
                 string path = ResInfo.ResPath;
                 // With more than one renderer, each variant lives in its own numbered subfolder.
@@ -89,7 +89,7 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
                 string packagePath = Path.Combine(path, ResInfo.ResDetailInfo.Id + renderer.GetCompressExt());
                 if (!File.Exists(packagePath))
                 {
-                    ShowMessage(string.Format(ResourceHost.StringTable.GetString(60604), processor.ExpectedNumber, info2.SimpleName));
+                    ShowMessage(string.Format(ResourceHost.StringTable.GetString(60604), processor.ExpectedNumber, rendererType.SimpleName));
                     return;
                 }
                 processor.Paths = new List<string>();

@@ -218,11 +218,11 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
             resInfos = ResInfos.Where(info =>
             {
                 //不是可编辑的类型
-                if (!(info is OnlineResInfo resInfo2))
+                if (!(info is OnlineResInfo onlineRes))
                     return false;
 
                 //不是自己的资源
-                if (resInfo2.UserId != UserUtil.UserId)
+                if (onlineRes.UserId != UserUtil.UserId)
                     return false;
 
                 //需要喜欢

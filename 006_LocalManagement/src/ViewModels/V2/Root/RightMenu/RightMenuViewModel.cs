@@ -167,11 +167,11 @@ namespace LocalManagement.ViewModels.V2.Root.RightMenu
         public CommonModel DeleteSourceFileModel { get => deleteSourceFileModel; set { Set(ref deleteSourceFileModel, value); } }
 
         /// <summary>
-        /// The backing field is named stars2. The setter accepts any int with no range check, so
+        /// The setter accepts any int with no range check, so
         /// callers must keep the rating within what the view can show.
         /// </summary>
-        private int stars2;
-        public int Stars { get => stars2; set { Set(ref stars2, value); } }
+        private int stars;
+        public int Stars { get => stars; set { Set(ref stars, value); } }
 
         private bool isShowOnlineFuncBtn;
         /// <summary>

@@ -17,7 +17,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 {
     public partial class ListBaseViewModel : ScreenEx
     {
-        protected virtual async void DeleteItemInternal2(params ThingInfo[] items)
+        protected virtual async void DeleteItemInternal(params ThingInfo[] items)
         {
             // With no items, no permission check or dialog is shown.
             if (!items.Any()) return;

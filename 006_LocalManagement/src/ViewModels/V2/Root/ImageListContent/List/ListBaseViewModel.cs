@@ -19,11 +19,11 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
     {
         #region C#属性
 
-        private DataType dataType4;
+        private DataType dataType;
         private RightMenuViewModel rightMenuViewModel;
         private CollectRightMenuViewModel collectRightMenuViewModel;
 
-        private ObservableCollection<ThingInfo> items2;
+        private ObservableCollection<ThingInfo> items;
 
 
         private NoDataTipViewModel? noDataTipViewModel;
@@ -37,10 +37,10 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
         public DataType DataType
         {
-            get => dataType4;
+            get => dataType;
             set
             {
-                dataType4 = value;
+                dataType = value;
 
             }
         }
@@ -70,8 +70,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
         /// </summary>
         public ObservableCollection<ThingInfo> Items
         {
-            get => items2;
-            set => Set(ref items2, value);
+            get => items;
+            set => Set(ref items, value);
         }
 
         /// <summary>
@@ -205,8 +205,8 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
 
         public void DeleteSourceFile(params ThingInfo[] items)
         {
-            // DeleteItemInternal2 asks for confirmation; nothing is deleted unless the user confirms.
-            DeleteItemInternal2(items);
+            // DeleteItemInternal asks for confirmation; nothing is deleted unless the user confirms.
+            DeleteItemInternal(items);
         }
 
         /// <summary>
