@@ -305,7 +305,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
         /// 节点上移或下移
         /// </summary>
         /// <param name="isUp">上移：true,下移：false</param>
-        private async void MoveClassify2(bool isUp)
+        private async void MoveUpOrDown(bool isUp)
         {
             var selectClassify = GetSelectNode();
             if (selectClassify == null)

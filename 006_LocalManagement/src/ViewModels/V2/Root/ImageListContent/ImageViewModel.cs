@@ -275,7 +275,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
 
         public void ResListFilter()
         {
-            var c = (ImageFilterViewModel)GetImageFilterViewModel(GetContentViewModel());
+            var imageFilter = (ImageFilterViewModel)GetImageFilterViewModel(GetContentViewModel());
 
             Items.Clear();
 
@@ -287,14 +287,14 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent
             // search type clears them.
             if (ListSearchType == ListSearchType.SearchKeyword)
             {
-                c.SetFilterParams(listParam);
+                imageFilter.SetFilterParams(listParam);
             }
             else
             {
-                c.ResetValue();
+                imageFilter.ResetValue();
             }
 
-            var filterContent = GetContentViewModel(c);
+            var filterContent = GetContentViewModel(imageFilter);
 
             InvokeSetFilterParams(filterContent, listParam);
 

@@ -21,18 +21,18 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
         public async Task YouWantDel()
         {
             List<string> repeat = new List<string>();
-            var d = new Dictionary<string, List<ThingInfo>>();
+            var itemsById = new Dictionary<string, List<ThingInfo>>();
             foreach (var item in Items)
             {
                 var local_res_id = item.ResApiInfo.local_res_id;
-                if (!d.ContainsKey(local_res_id))
-                    d[local_res_id] = new List<ThingInfo>();
+                if (!itemsById.ContainsKey(local_res_id))
+                    itemsById[local_res_id] = new List<ThingInfo>();
 
-                d[local_res_id].Add(item);
+                itemsById[local_res_id].Add(item);
 
                 // An id with three copies is added here twice, so repeat counts the extra copies
                 // and can hold one id more than once.
-                if (d[local_res_id].Count > 1)
+                if (itemsById[local_res_id].Count > 1)
                     repeat.Add(local_res_id);
             }
 
@@ -53,7 +53,7 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.List
             foreach (var item in hs)
             {
                 // The first copy in Items order is kept and only the later ones are deleted.
-                var dup = d[item].Skip(1).ToList();
+                var dup = itemsById[item].Skip(1).ToList();
                 foreach (var i in dup)
                 {
                     var r = await MyAddApi.GetMyAddApi().DeleteLocalResAsync(i.ResApiInfo.ll_id.ToString());

@@ -68,10 +68,10 @@ namespace LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part
             _selectedItem = clickNode;
             //点击过滤按钮
             //重新获取列表
-            var o = GlobalCache.GetDataTypeContentPanel(DataType);
+            var panel = GlobalCache.GetDataTypeContentPanel(DataType);
             // With no content panel for this data type there is no list to refresh.
-            if (o == null) return;
-            o.GetImageListContent()?.RefreshImageList();
+            if (panel == null) return;
+            panel.GetImageListContent()?.RefreshImageList();
         }
 
         public void ResetValue()
