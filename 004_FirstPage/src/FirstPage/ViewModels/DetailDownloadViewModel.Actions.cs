@@ -15,18 +15,18 @@ namespace FirstPage.ViewModels
 {
     public partial class DetailDownloadViewModel : Caliburn.Micro.Screen
     {
-        private ObservableCollection<CommonModel> X4dwP6fGgV;
-        private bool KXjwZbxAXa;
-        private FileDetailInfo HluwtpCanm;
-        private string ea5wjKSqho;
-        private ObservableCollection<FileDetailInfo> bvEwr7QUrU;
-        private string LLcwRI2cgg;
-        private int rpBwBh1tIS;
-        private ObservableCollection<string> RoYw3xFt0V;
-        private string xvWwHp0N0v;
-        private string NsdwgG6qq2;
-        private DownloadInfo W3Fw1eTQVw;
-        private RelayCommand WiswFfCAbh;
+        private ObservableCollection<CommonModel> maxVersionsModel;
+        private bool isShowFileListRightMenu;
+        private FileDetailInfo selFileItem;
+        private string resNameAlias;
+        private ObservableCollection<FileDetailInfo> fileItems;
+        private string styleInfo;
+        private int stars;
+        private ObservableCollection<string> tagLst;
+        private string remark;
+        private string classInfo;
+        private DownloadInfo infoDto;
+        private RelayCommand downloadCmd;
 
         /// <summary>
         /// For a Map, the selected file's name goes into NetUrl, so without a selection nothing is
@@ -106,14 +106,14 @@ namespace FirstPage.ViewModels
 
         public ObservableCollection<CommonModel> MaxVersionsModel
         {
-            get => X4dwP6fGgV;
-            set => Set(ref X4dwP6fGgV, value);
+            get => maxVersionsModel;
+            set => Set(ref maxVersionsModel, value);
         }
 
         public bool IsShowFileListRightMenu
         {
-            get => KXjwZbxAXa;
-            set => Set(ref KXjwZbxAXa, value);
+            get => isShowFileListRightMenu;
+            set => Set(ref isShowFileListRightMenu, value);
         }
 
         public void MouseLeftButtonDownFile(MouseButtonEventArgs e)
@@ -185,8 +185,8 @@ namespace FirstPage.ViewModels
 
         public FileDetailInfo SelFileItem
         {
-            get => HluwtpCanm;
-            set => Set(ref HluwtpCanm, value);
+            get => selFileItem;
+            set => Set(ref selFileItem, value);
         }
 
         public async void OpenTagView()
@@ -243,30 +243,30 @@ namespace FirstPage.ViewModels
 
         public string ResNameAlias
         {
-            get => ea5wjKSqho;
-            set => Set(ref ea5wjKSqho, value);
+            get => resNameAlias;
+            set => Set(ref resNameAlias, value);
         }
 
         public ObservableCollection<FileDetailInfo> FileItems
         {
-            get => bvEwr7QUrU;
-            set => Set(ref bvEwr7QUrU, value);
+            get => fileItems;
+            set => Set(ref fileItems, value);
         }
 
         public string StyleInfo
         {
-            get => LLcwRI2cgg;
-            set => Set(ref LLcwRI2cgg, value);
+            get => styleInfo;
+            set => Set(ref styleInfo, value);
         }
 
         public int Stars
         {
-            get => rpBwBh1tIS;
+            get => stars;
             // Set's result is ignored, so every assignment sends a rating, even when the value is
             // unchanged.
             set
             {
-                Set(ref rpBwBh1tIS, value);
+                Set(ref stars, value);
                 StarsMark();
             }
         }
@@ -283,20 +283,20 @@ namespace FirstPage.ViewModels
 
         public ObservableCollection<string> TagLst
         {
-            get => RoYw3xFt0V;
-            set => Set(ref RoYw3xFt0V, value);
+            get => tagLst;
+            set => Set(ref tagLst, value);
         }
 
         public string Remark
         {
-            get => xvWwHp0N0v;
-            set => Set(ref xvWwHp0N0v, value);
+            get => remark;
+            set => Set(ref remark, value);
         }
 
         public string ClassInfo
         {
-            get => NsdwgG6qq2;
-            set => Set(ref NsdwgG6qq2, value);
+            get => classInfo;
+            set => Set(ref classInfo, value);
         }
 
         public void CorrectWin()
@@ -330,8 +330,8 @@ namespace FirstPage.ViewModels
 
         public DownloadInfo InfoDto
         {
-            get => W3Fw1eTQVw;
-            set => Set(ref W3Fw1eTQVw, value);
+            get => infoDto;
+            set => Set(ref infoDto, value);
         }
 
         /// <summary>
@@ -339,7 +339,7 @@ namespace FirstPage.ViewModels
         /// always enabled.
         /// </summary>
         public RelayCommand DownloadCmd =>
-            WiswFfCAbh ?? (WiswFfCAbh =
+            downloadCmd ?? (downloadCmd =
                 new RelayCommand(ExecuteDownload, null));
 
         private void ExecuteDownload(object obj)

@@ -9,16 +9,16 @@ namespace FirstPage.ViewModels
 {
     public partial class DetailDownloadViewModel : Screen
     {
-        private bool wBAw6ExVvq;
-        private string E0CwUWLsys;
-        private string AgowC7PykY;
-        private string lQswxQWKwD;
-        private string cZ8wMaa6oM;
-        private string D9SweP8CGE;
-        private string ky5wAEnvUq;
-        private string C8MwTfnaPm;
-        private PelneZa.Models.DownloadPayType fWewDB9grg;
-        private bool mrCwWYEm2b;
+        private bool blnShowPay;
+        private string price1;
+        private string price2;
+        private string strRenderInfo;
+        private string resName;
+        private string resDetailInfo;
+        private string strVipInfo;
+        private string strDownloadPrice;
+        private PelneZa.Models.DownloadPayType currentPayType;
+        private bool isUnDownload;
 
 
         /// <summary>
@@ -26,8 +26,8 @@ namespace FirstPage.ViewModels
         /// </summary>
         public bool BlnShowPay
         {
-            get { return wBAw6ExVvq; }
-            set { Set(ref wBAw6ExVvq, value); }
+            get { return blnShowPay; }
+            set { Set(ref blnShowPay, value); }
         }
 
 
@@ -36,8 +36,8 @@ namespace FirstPage.ViewModels
         /// </summary>
         public string Price1
         {
-            get { return E0CwUWLsys; }
-            set { Set(ref E0CwUWLsys, value); }
+            get { return price1; }
+            set { Set(ref price1, value); }
         }
 
 
@@ -46,15 +46,15 @@ namespace FirstPage.ViewModels
         /// </summary>
         public string Price2
         {
-            get { return AgowC7PykY; }
-            set { Set(ref AgowC7PykY, value); }
+            get { return price2; }
+            set { Set(ref price2, value); }
         }
 
 
         public string StrRenderInfo
         {
-            get { return lQswxQWKwD; }
-            set { Set(ref lQswxQWKwD, value); }
+            get { return strRenderInfo; }
+            set { Set(ref strRenderInfo, value); }
         }
 
 
@@ -63,8 +63,8 @@ namespace FirstPage.ViewModels
         /// </summary>
         public string ResName
         {
-            get { return cZ8wMaa6oM; }
-            set { Set(ref cZ8wMaa6oM, value); }
+            get { return resName; }
+            set { Set(ref resName, value); }
         }
 
         /// <summary>
@@ -72,8 +72,8 @@ namespace FirstPage.ViewModels
         /// </summary>
         public string ResDetailInfo
         {
-            get { return D9SweP8CGE; }
-            set { Set(ref D9SweP8CGE, value); }
+            get { return resDetailInfo; }
+            set { Set(ref resDetailInfo, value); }
         }
 
         /// <summary>
@@ -81,15 +81,15 @@ namespace FirstPage.ViewModels
         /// </summary>
         public string StrVipInfo
         {
-            get { return ky5wAEnvUq; }
-            set { Set(ref ky5wAEnvUq, value); }
+            get { return strVipInfo; }
+            set { Set(ref strVipInfo, value); }
         }
 
 
         public string StrDownloadPrice
         {
-            get { return C8MwTfnaPm; }
-            set { Set(ref C8MwTfnaPm, value); }
+            get { return strDownloadPrice; }
+            set { Set(ref strDownloadPrice, value); }
         }
 
         /// <summary>
@@ -97,8 +97,8 @@ namespace FirstPage.ViewModels
         /// </summary>
         public PelneZa.Models.DownloadPayType CurrentPayType
         {
-            get { return fWewDB9grg; }
-            set { Set(ref fWewDB9grg, value); }
+            get { return currentPayType; }
+            set { Set(ref currentPayType, value); }
         }
 
 
@@ -107,8 +107,8 @@ namespace FirstPage.ViewModels
         /// </summary>
         public bool IsUnDownload
         {
-            get { return mrCwWYEm2b; }
-            set { Set(ref mrCwWYEm2b, value); }
+            get { return isUnDownload; }
+            set { Set(ref isUnDownload, value); }
         }
 
         public void Recharge()

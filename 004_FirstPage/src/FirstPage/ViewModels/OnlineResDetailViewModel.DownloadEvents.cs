@@ -22,9 +22,9 @@ namespace FirstPage.ViewModels
 {
     public partial class OnlineResDetailViewModel : Screen
     {
-        private TaskScheduler NOw2Bx0tjc = TaskScheduler.Default;
-        private RelayCommand l1t2HVkWDF;
-        private int yiP2gHwk6C;
+        private TaskScheduler downloadScheduler = TaskScheduler.Default;
+        private RelayCommand doubleClickCmd;
+        private int itemIndex;
 
 
         private void DownloadOperation_OnDownloadLog(int flag_id, string msg)
@@ -52,7 +52,7 @@ namespace FirstPage.ViewModels
                 resType = 4;
             }
 
-            // Runs on the scheduler held in NOw2Bx0tjc, so the view-model updates happen wherever
+            // Runs on the scheduler held in downloadScheduler, so the view-model updates happen wherever
             // that scheduler executes rather than on the event's thread. The state object passed
             // in is not read by the delegate.
             Task.Factory.StartNew(state2 =>
@@ -60,7 +60,7 @@ namespace FirstPage.ViewModels
                 this.DetailDownloadVM.isNeedUpdateProgress = true;
                 DetailDownloadVM.DownState = (DownLoadState)resType;
                 DetailDownloadVM.IsStartDownload = isStartDownload;
-            }, new { flag_id, resType, isStartDownload }, CancellationToken.None, TaskCreationOptions.None, NOw2Bx0tjc);
+            }, new { flag_id, resType, isStartDownload }, CancellationToken.None, TaskCreationOptions.None, downloadScheduler);
         }
 
         private void DownloadOperation_OnDownloadUpdated(int flag, float progress, string display, float speed)
@@ -79,7 +79,7 @@ namespace FirstPage.ViewModels
                 // clamping.
                 DetailDownloadVM.ProgressWidth = progress;
                 DetailDownloadVM.isNeedUpdateProgress = true;
-            }, new { flag, progress, display, speed }, CancellationToken.None, TaskCreationOptions.None, NOw2Bx0tjc);
+            }, new { flag, progress, display, speed }, CancellationToken.None, TaskCreationOptions.None, downloadScheduler);
         }
 
         private bool Filter(ResDto arg)
@@ -111,13 +111,13 @@ namespace FirstPage.ViewModels
         public RelayCommand DoubleClickCmd
         {
             // The command is created on first access and then reused.
-            get => l1t2HVkWDF ?? (l1t2HVkWDF = new RelayCommand(Setection));
+            get => doubleClickCmd ?? (doubleClickCmd = new RelayCommand(Setection));
 
         }
         public int ItemIndex
         {
-            get { return yiP2gHwk6C; }
-            set { Set(ref yiP2gHwk6C, value); }
+            get { return itemIndex; }
+            set { Set(ref itemIndex, value); }
         }
 
         private void Setection(object obj)

@@ -16,17 +16,17 @@ namespace FirstPage.ViewModels
 {
     public partial class OnlineResDetailViewModel : Screen
     {
-        private bool xT62nTOuW8;
-        private bool VDB2mYgKpQ;
-        private ObservableCollection<DetailImageInfo> YF62Og2Kg0;
-        private DetailImageInfo kIQ2PqUunT;
-        private RelayCommand QOH2ZBg6Vc;
-        private RelayCommand pvI2trOI1Y;
-        private ImagePanelRightViewModel SSs2oNfq10;
-        private OnlineResDetailDto dFE2jRDi3B;
-        private ObservableCollection<ResDto> pJv2r8LACm = new ObservableCollection<ResDto>();
-        private RelayCommand wK02RdnLU5;
-        private System.Windows.Visibility ajR2vcdvuU;
+        private bool isShowPreviousPictureBtn;
+        private bool isShowNextPictureBtn;
+        private ObservableCollection<DetailImageInfo> imageItems;
+        private DetailImageInfo selImageItem;
+        private RelayCommand nextCmd;
+        private RelayCommand beforeCmd;
+        private ImagePanelRightViewModel imagePanelRightVM;
+        private OnlineResDetailDto onlineResDetailInfo;
+        private ObservableCollection<ResDto> oldResLst = new ObservableCollection<ResDto>();
+        private RelayCommand oldResCmd;
+        private System.Windows.Visibility visImageSearch;
 
         /// <summary>
         /// Called while a drag is in progress: pins the download count, records the drag-out
@@ -69,20 +69,20 @@ namespace FirstPage.ViewModels
 
         public bool IsShowPreviousPictureBtn
         {
-            get { return xT62nTOuW8; }
-            set { Set(ref xT62nTOuW8, value); }
+            get { return isShowPreviousPictureBtn; }
+            set { Set(ref isShowPreviousPictureBtn, value); }
         }
 
         public bool IsShowNextPictureBtn
         {
-            get { return VDB2mYgKpQ; }
-            set { Set(ref VDB2mYgKpQ, value); }
+            get { return isShowNextPictureBtn; }
+            set { Set(ref isShowNextPictureBtn, value); }
         }
 
         public ObservableCollection<DetailImageInfo> ImageItems
         {
-            get { return YF62Og2Kg0; }
-            set { Set(ref YF62Og2Kg0, value); }
+            get { return imageItems; }
+            set { Set(ref imageItems, value); }
         }
 
         /// <summary>
@@ -90,10 +90,10 @@ namespace FirstPage.ViewModels
         /// </summary>
         public DetailImageInfo SelImageItem
         {
-            get { return kIQ2PqUunT; }
+            get { return selImageItem; }
             set
             {
-                if (Set(ref kIQ2PqUunT, value))
+                if (Set(ref selImageItem, value))
                     RefMaxImage();
             }
         }
@@ -123,7 +123,7 @@ namespace FirstPage.ViewModels
         {
             get
             {
-                return QOH2ZBg6Vc ?? (QOH2ZBg6Vc = new RelayCommand((e) =>
+                return nextCmd ?? (nextCmd = new RelayCommand((e) =>
                 {
                     int index = ImageItems.IndexOf(SelImageItem);
                     if (index < ImageItems.Count - 1)
@@ -139,7 +139,7 @@ namespace FirstPage.ViewModels
         {
             get
             {
-                return pvI2trOI1Y ?? (pvI2trOI1Y = new RelayCommand((e) =>
+                return beforeCmd ?? (beforeCmd = new RelayCommand((e) =>
                 {
                     int index = ImageItems.IndexOf(SelImageItem);
                     if (index > 0)
@@ -150,25 +150,25 @@ namespace FirstPage.ViewModels
 
         public ImagePanelRightViewModel ImagePanelRightVM
         {
-            get { return SSs2oNfq10; }
-            set { Set(ref SSs2oNfq10, value); }
+            get { return imagePanelRightVM; }
+            set { Set(ref imagePanelRightVM, value); }
         }
 
         public OnlineResDetailDto OnlineResDetailInfo
         {
-            get { return dFE2jRDi3B; }
-            set { Set(ref dFE2jRDi3B, value); }
+            get { return onlineResDetailInfo; }
+            set { Set(ref onlineResDetailInfo, value); }
         }
 
         public ObservableCollection<ResDto> OldResLst
         {
-            get { return pJv2r8LACm; }
-            set { Set(ref pJv2r8LACm, value); }
+            get { return oldResLst; }
+            set { Set(ref oldResLst, value); }
         }
 
         public RelayCommand OldResCmd
         {
-            get { return wK02RdnLU5 ?? (wK02RdnLU5 = new RelayCommand((e) => OldResRefTab(), null)); }
+            get { return oldResCmd ?? (oldResCmd = new RelayCommand((e) => OldResRefTab(), null)); }
         }
         /// <summary>
         /// Syncs the collection, download and comment panels with the current item, then refreshes
@@ -343,8 +343,8 @@ namespace FirstPage.ViewModels
 
         public System.Windows.Visibility VisImageSearch
         {
-            get { return ajR2vcdvuU; }
-            set { Set(ref ajR2vcdvuU, value); }
+            get { return visImageSearch; }
+            set { Set(ref visImageSearch, value); }
         }
 
         /// <summary>
