@@ -12,7 +12,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult<Advertising>> GetAdvertising()
         {
-            return await GlobalInfo.Web.PostAsync<WebResult<Advertising>>(EndpointUrl7010, new { ad_type = "10286" }, true);
+            return await GlobalInfo.Web.PostAsync<WebResult<Advertising>>(TextAdUrl, new { ad_type = "10286" }, true);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Panorama.API
                 using (HttpClient httpClient = new HttpClient())
                 {
                     httpClient.Timeout = AlphaHolder.mosr1Cyhw(30d, AlphaHolder.Second);
-                    using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(ResourceHost.ResourceLookup.D5kEwOrq2Q(10318)), EndpointUrl7162()))
+                    using (HttpRequestMessage request = new HttpRequestMessage(new HttpMethod(ResourceHost.ResourceLookup.D5kEwOrq2Q(10318)), GetPanoramaInformationUrl()))
                     {
                         // The timestamp is computed once so the two headers that carry it (at 32
                         // and 34) are built from the same value.

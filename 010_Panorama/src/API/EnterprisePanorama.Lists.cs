@@ -18,7 +18,7 @@ namespace Panorama.API
         public async Task<WebResult<System.Collections.Generic.List<PanoramaType>>> getTypeList()
         {
             // An empty object is posted because this call takes no filter.
-            return await BaseService.GetHttpService().PostAsync<WebResult<System.Collections.Generic.List<PanoramaType>>>(EndpointUrl6826(), new { }, true);
+            return await BaseService.GetHttpService().PostAsync<WebResult<System.Collections.Generic.List<PanoramaType>>>(PanoramaDetailUrl(), new { }, true);
         }
         #endregion
 
@@ -29,7 +29,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<PanoramaData> getInfo(int id)
         {
-            var result = await BaseService.GetHttpService().PostAsync<WebResult<PanoramaData>>(EndpointUrl6738(), new { id }, true);
+            var result = await BaseService.GetHttpService().PostAsync<WebResult<PanoramaData>>(EnterpriseMembersUrl(), new { id }, true);
             // Only data is returned, so any status or message carried by the result is dropped
             // here. If the call yields a null result, reading data throws.
             return result.data;
@@ -47,7 +47,7 @@ namespace Panorama.API
         {
             // The paging values are sent under the names pageindex and pagecount; renaming the
             // parameters renames the fields.
-            return await BaseService.GetHttpService().PostAsync<WebResult<System.Collections.Generic.List<Footage>>>(EndpointUrl6962(), new { pageindex ,pagecount}, true);
+            return await BaseService.GetHttpService().PostAsync<WebResult<System.Collections.Generic.List<Footage>>>(PanoramaLibraryUrl(), new { pageindex ,pagecount}, true);
         }
         #endregion
 
@@ -63,7 +63,7 @@ namespace Panorama.API
             // The anonymous object's property names become the request field names, so renaming
             // any of these parameters changes what the server receives. The time values are passed
             // through unchanged, with no unit conversion.
-            return await BaseService.GetHttpService().PostAsync<WebPageResult<PanoramaData>>(EndpointUrl6696(), new { keyword,typeid ,memberid,starttime,endtime,pageindex, pagecount }, true);
+            return await BaseService.GetHttpService().PostAsync<WebPageResult<PanoramaData>>(TypeListUrl(), new { keyword,typeid ,memberid,starttime,endtime,pageindex, pagecount }, true);
         }
         #endregion
 

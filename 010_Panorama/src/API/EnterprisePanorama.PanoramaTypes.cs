@@ -19,7 +19,7 @@ namespace Panorama.API
 
         public static async Task<WebResult> UserHandpiece(int id)
         {
-            return await SpurHolder.mosr1Cyhw(SpurHolder.D5ATYEK5Wr).PostAsync<WebResult>(EndpointUrl7010(), new IdPayload<int>(id), true);
+            return await SpurHolder.mosr1Cyhw(SpurHolder.D5ATYEK5Wr).PostAsync<WebResult>(TextAdUrl(), new IdPayload<int>(id), true);
         }
 
         public static async Task<WebResult> GetPanoramaTypeNew(int id)
@@ -34,7 +34,7 @@ namespace Panorama.API
 
         public static async Task<WebResult> Search(int id)
         {
-            return await SpurHolder.mosr1Cyhw(SpurHolder.D5ATYEK5Wr).PostAsync<WebResult>(EndpointUrl7812(), new IdPayload<int>(id), true);
+            return await SpurHolder.mosr1Cyhw(SpurHolder.D5ATYEK5Wr).PostAsync<WebResult>(DeleteUrl(), new IdPayload<int>(id), true);
         }
 
         /// <summary>

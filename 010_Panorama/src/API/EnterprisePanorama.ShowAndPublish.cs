@@ -10,7 +10,7 @@ namespace Panorama.API
 		public async Task<WebResult> ShowOnPanorama(List<int> ids, bool display)
 		{
 			MgWeb client = MainConfig.GetMgWeb(EnvManager.DefaultServer);
-			object obj = EndpointUrl7412();
+			object obj = SetWatermarkUrl();
 			// Ids are sent as one comma-joined string, so [3, 7] becomes "3,7" and an empty list
 			// sends an empty string.
 			string tmpalId = string.Join(",", ids);
@@ -25,7 +25,7 @@ namespace Panorama.API
 		public async Task<WebResult> ShowOnPanorama(string password, List<int> ids, bool encrypt)
 		{
 			MgWeb client = MainConfig.GetMgWeb(EnvManager.DefaultServer);
-			object obj = EndpointUrl7468();
+			object obj = SetPhoneTimeUrl();
 			string tmpalId = string.Join(",", ids);
 			object encryptObj = encrypt ? ResourceHost.ResourceLookup.GetString(10230) : ResourceHost.ResourceLookup.GetString(10224);
 			// Only an exact empty string sends the request without a password field; any other
@@ -39,7 +39,7 @@ namespace Panorama.API
 		public async Task<WebResult> Reset(List<int> ids, int language, bool autorotate, int speed, bool openshow, bool preview)
 		{
 			MgWeb client = MainConfig.GetMgWeb(EnvManager.DefaultServer);
-			object obj = EndpointUrl7062();
+			object obj = GetSettingsUrl();
 			string obj2 = string.Join(",", ids);
 			int obj3 = language;
 			object obj4 = autorotate ? ResourceHost.ResourceLookup.GetString(10230) : ResourceHost.ResourceLookup.GetString(10224);
@@ -53,7 +53,7 @@ namespace Panorama.API
 		public async Task<WebResult> Publish(int id, int time)
 		{
 			MgWeb client = MainConfig.GetMgWeb(EnvManager.DefaultServer);
-			return await client.PostAsync<WebResult>((string)EndpointUrl7314(), new IdTimeRequest<int, int>(id, time), needAuth: true);
+			return await client.PostAsync<WebResult>((string)SetLanguageUrl(), new IdTimeRequest<int, int>(id, time), needAuth: true);
 		}
 	}
 }

@@ -46,7 +46,7 @@ namespace Panorama.API
                         }
                         // The dictionary is the request body for the settings endpoint, and the
                         // result comes back as a plain WebResult with no payload type.
-                        taskAwaiter = GlobalObjects.HttpClient.PostAsync<WebResult>(EnterprisePanorama.EndpointUrl7856(), (object)dictionary, true).GetAwaiter();
+                        taskAwaiter = GlobalObjects.HttpClient.PostAsync<WebResult>(EnterprisePanorama.IgnoreUrl(), (object)dictionary, true).GetAwaiter();
                         if (!taskAwaiter.IsCompleted)
                         {
                             // State 0 marks a suspended await; the awaiter is stored in a field so
@@ -174,7 +174,7 @@ namespace Panorama.API
                     {
                         // The single id is wrapped in aa<int> to form the request body for this
                         // call.
-                        taskAwaiter = GlobalObjects.HttpClient.PostAsync<WebResult>(EnterprisePanorama.EndpointUrl7896(), (object)new aa<int>(id), true).GetAwaiter();
+                        taskAwaiter = GlobalObjects.HttpClient.PostAsync<WebResult>(EnterprisePanorama.DisplaySettingUrl(), (object)new aa<int>(id), true).GetAwaiter();
                         if (!taskAwaiter.IsCompleted)
                         {
                             state = (num = 0);
@@ -228,7 +228,7 @@ namespace Panorama.API
                     {
                         // This history request also takes no parameters and sends an EmptyRequest
                         // body.
-                        taskAwaiter = GlobalObjects.HttpClient.PostAsync<WebResult>(EnterprisePanorama.EndpointUrl7210(), (object)new EmptyRequest(), true).GetAwaiter();
+                        taskAwaiter = GlobalObjects.HttpClient.PostAsync<WebResult>(EnterprisePanorama.SavePanoramaInformationUrl(), (object)new EmptyRequest(), true).GetAwaiter();
                         if (!taskAwaiter.IsCompleted)
                         {
                             state = (num = 0);

@@ -19,33 +19,33 @@ namespace Panorama.API
         /// These are expression-bodied properties, so the URL is rebuilt from ApiAddress.Main on
         /// every access and follows any change to the base address at run time.
         /// </summary>
-        static string EndpointUrl6696 => $"{ApiAddress.Main}{"/v3/panorama/gettypelist"}";
-        static string EndpointUrl6738 => $"{ApiAddress.Main}{"/v3/panorama/enterprisemembers"}";
-        static string EndpointUrl6782 => $"{ApiAddress.Main}{"/v3/panorama/panoramalist"}";
-        static string EndpointUrl6826 => $"{ApiAddress.Main}{"/v3/panorama/panoramadetail"}";
+        static string TypeListUrl => $"{ApiAddress.Main}{"/v3/panorama/gettypelist"}";
+        static string EnterpriseMembersUrl => $"{ApiAddress.Main}{"/v3/panorama/enterprisemembers"}";
+        static string PanoramaListUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramalist"}";
+        static string PanoramaDetailUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramadetail"}";
         internal static string PanoramaUploadUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramaupload"}";
         static string PanoramaCheckCompositingUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramacheckcompositing"}";
-        static string EndpointUrl6962 => $"{ApiAddress.Main}{"/v3/panorama/panoramalibrary"}";
-        static string EndpointUrl7010 => $"{ApiAddress.Main}{"/v3/panorama/textad"}";
-        static string EndpointUrl7062 => $"{ApiAddress.Main}{"/v3/panorama/getsettings"}";
-        static string EndpointUrl7116 => $"{ApiAddress.Main}{"/v3/panorama/savesetting"}";
-        static string EndpointUrl7162 => $"{ApiAddress.Main}{"/v3/panorama/getpanoramainfomation"}";
-        static string EndpointUrl7210 => $"{ApiAddress.Main}{"/v3/panorama/savepanoramainfomation"}";
-        static string EndpointUrl7274 => $"{ApiAddress.Main}{"/v3/panorama/getlogoandqrcodehistory"}";
-        static string EndpointUrl7314 => $"{ApiAddress.Main}{"/v3/panorama/setlanguage"}";
-        static string EndpointUrl7362 => $"{ApiAddress.Main}{"/v3/panorama/setburntime"}";
-        static string EndpointUrl7412 => $"{ApiAddress.Main}{"/v3/panorama/setwatermark"}";
-        static string EndpointUrl7468 => $"{ApiAddress.Main}{"/v3/panorama/setphonetime"}";
-        static string EndpointUrl7516 => $"{ApiAddress.Main}{"/v3/panorama/setpassword"}";
-        static string EndpointUrl7576 => $"{ApiAddress.Main}{"/v3/panorama/publishtoofficial"}";
-        static string EndpointUrl7634 => $"{ApiAddress.Main}{"/v3/panorama/publishtoprivate"}";
-        static string EndpointUrl7678 => $"{ApiAddress.Main}{"/v3/panorama/deletepanoramalibrary"}";
-        static string EndpointUrl7718 => $"{ApiAddress.Main}{"/v3/panorama/copy"}";
-        static string EndpointUrl7774 => $"{ApiAddress.Main}{"/v3/panorama/copycount"}";
-        static string EndpointUrl7812 => $"{ApiAddress.Main}{"/v3/panorama/delete"}";
-        static string EndpointUrl7856 => $"{ApiAddress.Main}{"/v3/panorama/ignore"}";
-        static string EndpointUrl7896 => $"{ApiAddress.Main}{"/v3/panorama/displaysetting"}";
-        static string EndpointUrl7960 => $"{ApiAddress.Main}{"/v3/panorama/getenterprisename"}";
+        static string PanoramaLibraryUrl => $"{ApiAddress.Main}{"/v3/panorama/panoramalibrary"}";
+        static string TextAdUrl => $"{ApiAddress.Main}{"/v3/panorama/textad"}";
+        static string GetSettingsUrl => $"{ApiAddress.Main}{"/v3/panorama/getsettings"}";
+        static string SaveSettingUrl => $"{ApiAddress.Main}{"/v3/panorama/savesetting"}";
+        static string GetPanoramaInformationUrl => $"{ApiAddress.Main}{"/v3/panorama/getpanoramainfomation"}";
+        static string SavePanoramaInformationUrl => $"{ApiAddress.Main}{"/v3/panorama/savepanoramainfomation"}";
+        static string LogoAndQrcodeHistoryUrl => $"{ApiAddress.Main}{"/v3/panorama/getlogoandqrcodehistory"}";
+        static string SetLanguageUrl => $"{ApiAddress.Main}{"/v3/panorama/setlanguage"}";
+        static string SetBurnTimeUrl => $"{ApiAddress.Main}{"/v3/panorama/setburntime"}";
+        static string SetWatermarkUrl => $"{ApiAddress.Main}{"/v3/panorama/setwatermark"}";
+        static string SetPhoneTimeUrl => $"{ApiAddress.Main}{"/v3/panorama/setphonetime"}";
+        static string SetPasswordUrl => $"{ApiAddress.Main}{"/v3/panorama/setpassword"}";
+        static string PublishToOfficialUrl => $"{ApiAddress.Main}{"/v3/panorama/publishtoofficial"}";
+        static string PublishToPrivateUrl => $"{ApiAddress.Main}{"/v3/panorama/publishtoprivate"}";
+        static string DeletePanoramaLibraryUrl => $"{ApiAddress.Main}{"/v3/panorama/deletepanoramalibrary"}";
+        static string CopyUrl => $"{ApiAddress.Main}{"/v3/panorama/copy"}";
+        static string CopyCountUrl => $"{ApiAddress.Main}{"/v3/panorama/copycount"}";
+        static string DeleteUrl => $"{ApiAddress.Main}{"/v3/panorama/delete"}";
+        static string IgnoreUrl => $"{ApiAddress.Main}{"/v3/panorama/ignore"}";
+        static string DisplaySettingUrl => $"{ApiAddress.Main}{"/v3/panorama/displaysetting"}";
+        static string EnterpriseNameUrl => $"{ApiAddress.Main}{"/v3/panorama/getenterprisename"}";
 
         #endregion
 
@@ -58,7 +58,7 @@ namespace Panorama.API
         public async Task<WebResult<List<PanoramaType>>> PanoramaClass()
         {
             // Every call here sends the current user's token from UserInfo.Instance.
-            var req = new PelneZa.Net.Request(EndpointUrl6696, GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(TypeListUrl, GlobalInfo.UserToken);
             var res = await req.SendAsync();
             return res.GetResult<List<PanoramaType>>();
         }
@@ -68,7 +68,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult<List<MemberData>>> EnterpriseMembers()
         {
-            var req = new PelneZa.Net.Request(EndpointUrl6738, GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(EnterpriseMembersUrl, GlobalInfo.UserToken);
             var res = await req.SendAsync();
             return res.GetResult<List<MemberData>>();
         }
@@ -88,7 +88,7 @@ namespace Panorama.API
         {
             // The filters are sent as given; the documented value 0 for typeid and memberid means
             // no filter.
-            var req = new PelneZa.Net.Request(EndpointUrl6782, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(PanoramaListUrl, GlobalInfo.UserToken)
                 .AddPara("typeid", typeid)
                 .AddPara("memberid", memberid)
                 .AddPara("starttime", starttime)
@@ -108,7 +108,7 @@ namespace Panorama.API
         /// <param name="id">全景ID</param>
         public async Task<PanoramaData> PanoramaDetail(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl6826, GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(PanoramaDetailUrl, GlobalInfo.UserToken);
             req
                 .AddPara("id", id);
 
@@ -170,7 +170,7 @@ namespace Panorama.API
         {
             // The library is requested page by page; pageindex and pagecount are passed through
             // without checks.
-            var req = new PelneZa.Net.Request(EndpointUrl6962, GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(PanoramaLibraryUrl, GlobalInfo.UserToken);
             req
                 .AddPara("pageindex", pageindex)
                 .AddPara("pagecount", pagecount)
@@ -184,7 +184,7 @@ namespace Panorama.API
         {
             // This request is built without the user token, so the text ad can be fetched before
             // anyone has signed in.
-            var req = new PelneZa.Net.Request(EndpointUrl7010);
+            var req = new PelneZa.Net.Request(TextAdUrl);
 
             var res = await req.SendAsync();
             return res.GetResult<Advertising>();
@@ -197,7 +197,7 @@ namespace Panorama.API
         {
             // Unlike most methods here, the raw response is returned without GetResult, so callers
             // must parse the settings themselves.
-            var req = new PelneZa.Net.Request(EndpointUrl7062,GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(GetSettingsUrl,GlobalInfo.UserToken);
             req
                 .AddPara("id", id);
 
@@ -216,7 +216,7 @@ namespace Panorama.API
         public async Task<WebResult> SaveSettings(List<int> ids, int language, bool autorotate, int speed, bool openshow, bool preview)
         {
             // The same language, rotation and preview values are applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7116, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(SaveSettingUrl, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("language", language)
                 .AddPara("autorotate", autorotate)
@@ -235,7 +235,7 @@ namespace Panorama.API
         {
             // The raw response is returned without GetResult, so the caller reads the information
             // fields itself.
-            var req = new PelneZa.Net.Request(EndpointUrl7162, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(GetPanoramaInformationUrl, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -257,7 +257,7 @@ namespace Panorama.API
         public async Task<WebResult> SavePanoramaInfomation(int userid, int id, string name,
             int type, string description, string authorname, string phone, string wechat, HistoryImg qrcode, HistoryImg logo)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7210, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(SavePanoramaInformationUrl, GlobalInfo.UserToken)
                 .AddPara("userid", userid)
                 .AddPara("id", id)
                 .AddPara("name", name)
@@ -278,7 +278,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> GetLogoAndQrcodeHistory()
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7274, GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(LogoAndQrcodeHistoryUrl, GlobalInfo.UserToken);
 
             var res = await req.SendAsync();
             return res.GetResult();
@@ -292,7 +292,7 @@ namespace Panorama.API
         public async Task<WebResult> SetBurnTime(int id,int time)
         {
             // time is a schedule code from 0 to 9 as listed above, not a number of minutes.
-            var req = new PelneZa.Net.Request(EndpointUrl7362, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(SetBurnTimeUrl, GlobalInfo.UserToken)
                 .AddPara("id", id)
                 .AddPara("time", time);
 
@@ -308,7 +308,7 @@ namespace Panorama.API
         public async Task<WebResult> SetPhoneDisplay(List<int> ids, bool display)
         {
             // The same display flag is applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7468, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(SetPhoneTimeUrl, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("display", display);
 
@@ -321,7 +321,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> SetPassword(List<int> ids, bool encrypt, string password = "")
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7516, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(SetPasswordUrl, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("encrypt", encrypt)
                 .AddPara("password", password);
@@ -337,7 +337,7 @@ namespace Panorama.API
         public async Task<WebResult> PublishToOfficial(List<int> ids, bool release)
         {
             // The same release flag is applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7576, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(PublishToOfficialUrl, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("release", release);
 
@@ -353,7 +353,7 @@ namespace Panorama.API
         public async Task<WebResult> PublishToPrivate(List<int> ids, bool release)
         {
             // The same release flag is applied to every id in the list.
-            var req = new PelneZa.Net.Request(EndpointUrl7634, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(PublishToPrivateUrl, GlobalInfo.UserToken)
                 .AddPara("ids", ids)
                 .AddPara("release", release);
 
@@ -367,7 +367,7 @@ namespace Panorama.API
         public async Task<WebResult> DeletePanoramaLibrary(int id)
         {
             // The raw response is returned without GetResult.
-            var req = new PelneZa.Net.Request(EndpointUrl7678, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(DeletePanoramaLibraryUrl, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -384,7 +384,7 @@ namespace Panorama.API
         public async Task<WebResult> Copy(int id, string name, int copytype = 0, int? companyid = 0)
         {
             // copytype follows the codes listed above: 0 default, 1 phone, 2 WeChat.
-            var req = new PelneZa.Net.Request(EndpointUrl7718, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(CopyUrl, GlobalInfo.UserToken)
                 .AddPara("id", id)
                 .AddPara("name", name)
                 .AddPara("copytype", copytype);
@@ -406,7 +406,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> CopyCount(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7774, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(CopyCountUrl, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -419,7 +419,7 @@ namespace Panorama.API
         public async Task<WebResult> Delete(List<int> ids)
         {
             // All listed panoramas are deleted in one request.
-            var req = new PelneZa.Net.Request(EndpointUrl7812, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(DeleteUrl, GlobalInfo.UserToken)
                 .AddPara("ids", ids);
 
             var res = await req.SendAsync();
@@ -431,7 +431,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> Ignore(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7856, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(IgnoreUrl, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();
@@ -443,7 +443,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> DisplaySetting(List<int> ids, bool? publishofficial, bool? publishprivate, bool? displayphone)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7896, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(DisplaySettingUrl, GlobalInfo.UserToken)
                 .AddPara("ids", ids);
 
             // Each visibility flag is added only when it has a value, so a null argument leaves
@@ -471,7 +471,7 @@ namespace Panorama.API
 
         public async Task<WebResult> SetLanguage()
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7314, GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(SetLanguageUrl, GlobalInfo.UserToken);
 
             var res = await req.SendAsync();
             return res.GetResult();
@@ -479,7 +479,7 @@ namespace Panorama.API
 
         public async Task<WebResult> SetWatermark()
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7412, GlobalInfo.UserToken);
+            var req = new PelneZa.Net.Request(SetWatermarkUrl, GlobalInfo.UserToken);
 
             var res = await req.SendAsync();
             return res.GetResult();
@@ -490,7 +490,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> GetEnterpriseName(int id)
         {
-            var req = new PelneZa.Net.Request(EndpointUrl7960, GlobalInfo.UserToken)
+            var req = new PelneZa.Net.Request(EnterpriseNameUrl, GlobalInfo.UserToken)
                 .AddPara("id", id);
 
             var res = await req.SendAsync();

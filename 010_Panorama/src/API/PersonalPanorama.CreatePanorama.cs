@@ -21,7 +21,7 @@ namespace Panorama.API
             var m = CreateMgWeb();
             // Ids are sent as one comma-joined string, so [1,3,5] becomes "1,3,5". An empty list
             // sends an empty string.
-            return await m.PostAsync<WebResult>(EndpointUrl8846(), new { Ids = string.Join(",", ids), release = release ? "true" : "false" }, true);
+            return await m.PostAsync<WebResult>(PublishToOfficialUrl(), new { Ids = string.Join(",", ids), release = release ? "true" : "false" }, true);
         }
         /// <summary>
         /// 保存全景
@@ -36,7 +36,7 @@ namespace Panorama.API
         {
             var m = CreateMgWeb();
             // language包括：['中文','英文','日本','泰文','韩文', '印尼']
-            return await m.PostAsync<WebResult>(EndpointUrl8332(), new { Ids = string.Join(",", ids), language, autorotate = autorotate ? "true" : "false", speed, openshow = openshow ? "true" : "false", preview = preview ? "true" : "false" }, true);
+            return await m.PostAsync<WebResult>(GetSettingUrl(), new { Ids = string.Join(",", ids), language, autorotate = autorotate ? "true" : "false", speed, openshow = openshow ? "true" : "false", preview = preview ? "true" : "false" }, true);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Panorama.API
             var m = CreateMgWeb();
             // The same call either adds or removes the bookmark. The time value selects the period
             // and is passed through without any range check.
-            return await m.PostAsync<WebResult>(EndpointUrl8584(), new { id, time }, true);
+            return await m.PostAsync<WebResult>(SetLanguageUrl(), new { id, time }, true);
         }
         /// <summary>
         /// 上传全景缩略图或者logo或者二维码图片等

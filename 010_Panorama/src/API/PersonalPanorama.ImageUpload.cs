@@ -28,7 +28,7 @@ namespace Panorama.API
 
                 client.Timeout = TimeSpan.FromSeconds(30);
 
-                using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, EndpointUrl8094());
+                using HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, PanoramaDetailUrl());
 
                 // One timestamp is computed once so the header built from it and the plain
                 // timestamp header carry the same value.

@@ -25,7 +25,7 @@ namespace Panorama.API
         {
             // The anonymous object's member names become the request field names, so renaming id
             // or name changes what the service receives.
-            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(EndpointUrl8948(),new
+            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(IgnoreUrl(),new
             {
                 id,
                 name
@@ -39,7 +39,7 @@ namespace Panorama.API
         /// <param name="id">作品ID</param>
         public async Task<WebResult> Delete(int id)
         {
-            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(EndpointUrl8988(), new { id }, true);
+            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(DeletePanoramaLibraryUrl(), new { id }, true);
             return result;
         }
         
@@ -51,7 +51,7 @@ namespace Panorama.API
         {
             // The ids are sent as one comma-joined string, so three ids 4, 7, 9 go out as "4,7,9";
             // an empty list sends an empty string, and a null list throws before any request.
-            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(EndpointUrl9044(), new { idstr = string.Join(",", ids) }, true);
+            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(CopyUrl(), new { idstr = string.Join(",", ids) }, true);
             return result;
         }
 
@@ -63,7 +63,7 @@ namespace Panorama.API
         {
             // The id here names an earlier image, not the work itself, unlike the other methods in
             // this class.
-            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(EndpointUrl8904(), new{ id = id }, true);
+            var result = await HttpClientDemo.Instance.PostAsync<WebResult>(DeleteUrl(), new{ id = id }, true);
             return result;
         }
     }

@@ -58,7 +58,7 @@ namespace Panorama.API
             // The ids are sent as one comma-separated string, so an empty list posts an empty
             // value. The release flag chooses the operation: true sends "release" and false sends
             // "remove".
-            return await Ky.AppWebService.PostAsync<WebResult>(EndpointUrl8786(), new { ids = string.Join(",", ids), opertype = release ? "release" : "remove" }, true);
+            return await Ky.AppWebService.PostAsync<WebResult>(PublishToPrivateUrl(), new { ids = string.Join(",", ids), opertype = release ? "release" : "remove" }, true);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Panorama.API
         {
             // The response is returned unchecked, so a null result or a non-success status reaches
             // the caller as is.
-            var res = await Common.GetWeb().PostAsync<WebResult>(EndpointUrl9082(), new { id = id }, true);
+            var res = await Common.GetWeb().PostAsync<WebResult>(CopyCountUrl(), new { id = id }, true);
             return res;
         }
 
@@ -32,7 +32,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<int> DeletePanorama(int id)
         {
-            var res = await Common.GetWeb().PostAsync<WebResult>(EndpointUrl8190(), new { id = id }, true);
+            var res = await Common.GetWeb().PostAsync<WebResult>(CheckCompositingUrl(), new { id = id }, true);
             // Only status 1 counts as success; a null response or any other status is reported as
             // 0, so 0 cannot be told apart from a deleted count of zero.
             if (res != null && res.status == 1)
@@ -52,7 +52,7 @@ namespace Panorama.API
         /// <returns>全景类型列表</returns>
         public async Task<WebResult<List<PanoramaType>>> getpanoramatype()
         {
-            var res = await Common.GetWeb().PostAsync<WebResult<List<PanoramaType>>>(EndpointUrl8138(), new { }, true);
+            var res = await Common.GetWeb().PostAsync<WebResult<List<PanoramaType>>>(PanoramaUploadUrl(), new { }, true);
             return res;
         }
         /// <summary>
@@ -62,7 +62,7 @@ namespace Panorama.API
         /// <returns>全景数据</returns>
         public async Task<PanoramaData> getpanoramavideobaid(int id)
         {
-            var res = await Common.GetWeb().PostAsync<WebResult<PanoramaData>>(EndpointUrl8050(), new { id = id }, true);
+            var res = await Common.GetWeb().PostAsync<WebResult<PanoramaData>>(PanoramaListUrl(), new { id = id }, true);
             // Throws if the response is null; a failed request with null data returns null.
             return res.data;
         }

@@ -28,14 +28,14 @@ namespace Panorama.API
                 dic.Add("publishprivate", (bool)publishprivate ? "1" : "0");
             if (displayphone != null)
                 dic.Add("displayphone", (bool)displayphone ? "1" : "0");
-            return await ApiHost.PostAsync<WebResult>(EndpointUrl9126(), dic, true);
+            return await ApiHost.PostAsync<WebResult>(DisplaySettingUrl(), dic, true);
         }
 
 
         /// <summary> 获取已使用灾情列表 </summary>
         public async Task<WebResult> GetPanoramaListUsedAsync()
         {
-            return await ApiHost.PostAsync<WebResult>(EndpointUrl8480(), new EmptyRequest(), true);
+            return await ApiHost.PostAsync<WebResult>(SavePanoramaInformationUrl(), new EmptyRequest(), true);
         }
 
         /// <summary> 获取单个灾情的二维码 </summary>
@@ -51,7 +51,7 @@ namespace Panorama.API
 
         public async Task<WebResult> PostPanoramaIdAsync(int id)
         {
-            return await ApiHost.PostAsync<WebResult>(EndpointUrl8280(), new IdPayload<int>(id), true);
+            return await ApiHost.PostAsync<WebResult>(TextAdUrl(), new IdPayload<int>(id), true);
         }
     }
 }

@@ -16,30 +16,30 @@ namespace Panorama.API
     public partial class PersonalPanorama : IPanorama
     {
         private static string _panoramaClass => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaClass";
-        private static string EndpointUrl8050 => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaList";
-        private static string EndpointUrl8094 => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaDetail";
-        private static string EndpointUrl8138 => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaUpload";
-        private static string EndpointUrl8190 => $"{ApiAddress.Main}/VirtualMember/Backstage/CheckCompositing";
-        private static string EndpointUrl8232 => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaLibrary";
-        private static string EndpointUrl8280 => $"{ApiAddress.Main}/VirtualMember/Backstage/TextAd";
-        private static string EndpointUrl8332 => $"{ApiAddress.Main}/VirtualMember/Backstage/GetSetting";
-        private static string EndpointUrl8386 => $"{ApiAddress.Main}/VirtualMember/Backstage/SaveSetting";
-        private static string EndpointUrl8432 => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaInfomation";
-        private static string EndpointUrl8480 => $"{ApiAddress.Main}/VirtualMember/Backstage/SavePanoramaInfomation";
-        private static string EndpointUrl8544 => $"{ApiAddress.Main}/VirtualMember/Backstage/GetLogoAndQrcodeHistory";
-        private static string EndpointUrl8584 => $"{ApiAddress.Main}/VirtualMember/Backstage/SetLanguage";
-        private static string EndpointUrl8632 => $"{ApiAddress.Main}/VirtualMember/Backstage/SetWatermark";
-        private static string EndpointUrl8682 => $"{ApiAddress.Main}/VirtualMember/Backstage/SetPhoneDisplay";
-        private static string EndpointUrl8738 => $"{ApiAddress.Main}/VirtualMember/Backstage/SetPassword";
-        private static string EndpointUrl8786 => $"{ApiAddress.Main}/VirtualMember/Backstage/PublishToPrivate";
-        private static string EndpointUrl8846 => $"{ApiAddress.Main}/VirtualMember/Backstage/PublishToOfficial";
-        private static string EndpointUrl8904 => $"{ApiAddress.Main}/VirtualMember/Backstage/Delete";
-        private static string EndpointUrl8948 => $"{ApiAddress.Main}/VirtualMember/Backstage/Ignore";
-        private static string EndpointUrl8988 => $"{ApiAddress.Main}/VirtualMember/Backstage/DeletePanoramaLibrary";
-        private static string EndpointUrl9044 => $"{ApiAddress.Main}/VirtualMember/Backstage/Copy";
-        private static string EndpointUrl9082 => $"{ApiAddress.Main}/VirtualMember/Backstage/CopyCount";
-        private static string EndpointUrl9126 => $"{ApiAddress.Main}/VirtualMember/Backstage/DisplaySetting";
-        private static string EndpointUrl7960 => $"{ApiAddress.Main}/VirtualMember/Backstage/SetBurnTime";
+        private static string PanoramaListUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaList";
+        private static string PanoramaDetailUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaDetail";
+        private static string PanoramaUploadUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaUpload";
+        private static string CheckCompositingUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/CheckCompositing";
+        private static string PanoramaLibraryUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaLibrary";
+        private static string TextAdUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/TextAd";
+        private static string GetSettingUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/GetSetting";
+        private static string SaveSettingUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/SaveSetting";
+        private static string PanoramaInformationUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/PanoramaInfomation";
+        private static string SavePanoramaInformationUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/SavePanoramaInfomation";
+        private static string LogoAndQrcodeHistoryUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/GetLogoAndQrcodeHistory";
+        private static string SetLanguageUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/SetLanguage";
+        private static string SetWatermarkUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/SetWatermark";
+        private static string SetPhoneDisplayUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/SetPhoneDisplay";
+        private static string SetPasswordUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/SetPassword";
+        private static string PublishToPrivateUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/PublishToPrivate";
+        private static string PublishToOfficialUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/PublishToOfficial";
+        private static string DeleteUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/Delete";
+        private static string IgnoreUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/Ignore";
+        private static string DeletePanoramaLibraryUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/DeletePanoramaLibrary";
+        private static string CopyUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/Copy";
+        private static string CopyCountUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/CopyCount";
+        private static string DisplaySettingUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/DisplaySetting";
+        private static string SetBurnTimeUrl => $"{ApiAddress.Main}/VirtualMember/Backstage/SetBurnTime";
 
         #region 作品
 
@@ -78,7 +78,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebPageResult<PanoramaData>> PanoramaList(int typeid, int memberid, long starttime, long endtime, int pageindex, int pagecount, string keyword = "")
         {
-            string url = $"{EndpointUrl8050}";
+            string url = $"{PanoramaListUrl}";
 
             JObject jo = new JObject
             {
@@ -113,7 +113,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<PanoramaData> PanoramaDetail(int id)
         {
-            string url = $"{EndpointUrl8094}?id=" + id;
+            string url = $"{PanoramaDetailUrl}?id=" + id;
             var result = JsonToWebResult.Do(await HttpTool.GetAsync(url));
             if (result.code > 0)
             {
@@ -137,7 +137,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> PanoramaUpload(string name, int typeid, List<PanoramaDataImage> imgs, bool publishofficial, bool publishprivate, int uploadsource, Action<double, int, int> progress)
         {
-            string url = $"{EndpointUrl8138}";
+            string url = $"{PanoramaUploadUrl}";
 
             System.Net.Http.MultipartFormDataContent multipartFormDataContent = new System.Net.Http.MultipartFormDataContent();
             // Only images with id 0 go into the multipart body; images that already have a server
@@ -200,7 +200,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<int> PanoramaCheckCompositing(int id)
         {
-            string url = $"{EndpointUrl8190}";
+            string url = $"{CheckCompositingUrl}";
             //名称                 类型       说明
             //id                   string      作品ID,多个id 使用英文逗号隔开
 
@@ -229,7 +229,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult<List<Footage>>> PanoramaLibrary(int pageindex, int pagecount)
         {
-            string url = $"{EndpointUrl8232}";
+            string url = $"{PanoramaLibraryUrl}";
 
             JObject jo = new JObject();
             jo.Add("pageindex", pageindex);
@@ -252,7 +252,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult<Advertising>> TextAd()
         {
-            string url = $"{EndpointUrl8280}";
+            string url = $"{TextAdUrl}";
             JObject jo = new JObject();
             jo.Add("authorization", GlobalInfo.UserInfo.userId);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
@@ -275,7 +275,7 @@ namespace Panorama.API
             // The reply's data stays JSON; callers read the settings from it.
             string url = null;
             JObject jo = null;
-            url = $"{EndpointUrl8332}";
+            url = $"{GetSettingUrl}";
             jo = new JObject();
             jo.Add("id", id);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
@@ -301,7 +301,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> SaveSettings(List<int> ids, int language, bool autorotate, int speed, bool openshow, bool preview)
         {
-            string url = $"{EndpointUrl8386}";
+            string url = $"{SaveSettingUrl}";
             JObject jo = new JObject();
             // Ids are joined with commas, for example 3, 7 and 9 become "3,7,9". An empty list
             // sends an empty string.
@@ -329,7 +329,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> GetPanoramaInfomation(int id)
         {
-            string url = $"{EndpointUrl8432}";
+            string url = $"{PanoramaInformationUrl}";
             JObject jo = new JObject();
             jo.Add("id", id);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
@@ -359,7 +359,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> SavePanoramaInfomation(int userid, int id, string name, int type, string description, string authorname, string phone, string wechat, HistoryImg qrcode, HistoryImg logo)
         {
-            string url = $"{EndpointUrl8480}";
+            string url = $"{SavePanoramaInformationUrl}";
             JObject jo = new JObject();
             jo.Add("userLogId", userid);
             jo.Add("id", id);
@@ -398,7 +398,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> GetLogoAndQrcodeHistory()
         {
-            string url = $"{EndpointUrl8544}";
+            string url = $"{LogoAndQrcodeHistoryUrl}";
             // This call sends no body and no authorization field, unlike the category and ad
             // calls.
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url));
@@ -420,7 +420,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> SetBurnTime(int id, int time)
         {
-            string url = $"{EndpointUrl7960}";
+            string url = $"{SetBurnTimeUrl}";
             // A single id is wrapped in a list only to reuse the comma-joined id format. For id 5
             // the id sent is "5".
             System.Collections.Generic.List<int> ids = new List<int>() { id };
@@ -441,7 +441,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> SetPhoneDisplay(List<int> ids, bool display)
         {
-            string url = $"{EndpointUrl8682}";
+            string url = $"{SetPhoneDisplayUrl}";
             JObject jo = new JObject();
             jo.Add("id", string.Join(",", ids.ToArray()));
             // Phone display is sent as 1 or 0, not as a bool, unlike the display flags in
@@ -467,7 +467,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> SetPassword(List<int> ids, bool encrypt, string password = "")
         {
-            string url = $"{EndpointUrl8738}";
+            string url = $"{SetPasswordUrl}";
             JObject jo = new JObject();
             jo.Add("id", string.Join(",", ids.ToArray()));
             jo.Add("encrypt", encrypt);
@@ -493,7 +493,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> PublishToOfficial(List<int> ids, bool release)
         {
-            string url = $"{EndpointUrl8846}";
+            string url = $"{PublishToOfficialUrl}";
             JObject jo = new JObject();
             jo.Add("id", string.Join(",", ids.ToArray()));
             jo.Add("release", release);
@@ -514,7 +514,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> PublishToPrivate(List<int> ids, bool release)
         {
-            string url = $"{EndpointUrl8786}";
+            string url = $"{PublishToPrivateUrl}";
             JObject jo = new JObject();
             jo.Add("id", string.Join(",", ids.ToArray()));
             jo.Add("release", release);
@@ -536,7 +536,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> Delete(List<int> ids)
         {
-            string url = $"{EndpointUrl8904}";
+            string url = $"{DeleteUrl}";
             JObject jo = new JObject();
             // The member id travels in the body as "authorization", read from GlobalSign.User when
             // the call runs, so a user must be signed in first.
@@ -548,7 +548,7 @@ namespace Panorama.API
 
         public async Task<WebResult> Ignore(int id)
         {
-            string url = $"{EndpointUrl8948}";
+            string url = $"{IgnoreUrl}";
             JObject jo = new JObject();
             jo.Add("authorization", GlobalInfo.UserInfo?.userId);
             jo.Add("id", id);
@@ -563,7 +563,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> DeletePanoramaLibrary(int id)
         {
-            string url = $"{EndpointUrl8988}";
+            string url = $"{DeletePanoramaLibraryUrl}";
             JObject jo = new JObject();
             jo.Add("authorization", GlobalInfo.UserInfo.userId);
             jo.Add("id", id);
@@ -581,7 +581,7 @@ namespace Panorama.API
         /// <returns></returns>
         public async Task<WebResult> Copy(int id, string name, int copytype = 0, int? companyid = 0)
         {
-            string url = $"{EndpointUrl9044}";
+            string url = $"{CopyUrl}";
             JObject jo = new JObject();
             jo.Add("id", id);
             jo.Add("name", name);
@@ -600,7 +600,7 @@ namespace Panorama.API
 
         public async Task<WebResult> CopyCount(int id)
         {
-            string url = $"{EndpointUrl9082}";
+            string url = $"{CopyCountUrl}";
             JObject jo = new JObject();
             jo.Add("id", id);
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url, jo.ToString()));
@@ -620,7 +620,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> DisplaySetting(List<int> ids, bool? publishofficial, bool? publishprivate, bool? displayphone)
         {
-            string url = $"{EndpointUrl9126}";
+            string url = $"{DisplaySettingUrl}";
             JObject jo = new JObject();
             jo.Add("id", string.Join(",", ids.ToArray()));
             if (publishofficial != null)
@@ -644,7 +644,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> SetLanguage()
         {
-            string url = $"{EndpointUrl8584}";
+            string url = $"{SetLanguageUrl}";
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url));
             return result;
         }
@@ -654,7 +654,7 @@ namespace Panorama.API
         /// </summary>
         public async Task<WebResult> SetWatermark()
         {
-            string url = $"{EndpointUrl8632}";
+            string url = $"{SetWatermarkUrl}";
             var result = JsonToWebResult.Do(await HttpTool.PostAsync(url));
             return result;
         }
