@@ -84,8 +84,7 @@ namespace FirstPage.ViewModels
 
         private bool Filter(ResDto arg)
         {
-            // Throws if OnlineResDetailInfo cannot be cast to ResDto.
-            return arg.Id == ((ResDto)OnlineResDetailInfo).Id;
+            return arg.Id == OnlineResDetailInfo.Id;
         }
         private bool Filter(LLRes arg)
         {

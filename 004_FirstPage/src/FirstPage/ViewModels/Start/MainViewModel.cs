@@ -314,7 +314,7 @@ namespace FirstPage.ViewModels.Start
             // The menu screen for the app type is asked for first; if it is already a ScreenEx the
             // search is run in place, otherwise the info is handed to the resource detail service
             // when registered, or to the user info selection.
-            Result<object> result = (Result<object>)await GlobalInfo.Service.InvokeAsync("【MENU】SCREEN", appType);
+            Result<object> result = await GlobalInfo.Service.InvokeAsync("【MENU】SCREEN", appType);
             if (result.IsOk && result.Data is ScreenEx screen)
             {
                 screen.ActivateViewRefreshData(info);
@@ -332,7 +332,7 @@ namespace FirstPage.ViewModels.Start
         public async void OpenOnlineRes(MainShowMenuControlInfo menuInfo)
         {
             AppType appType = AppType.MainModule;
-            Result<object> result = (Result<object>)await GlobalInfo.Service.InvokeAsync("【MENU】SCREEN", appType);
+            Result<object> result = await GlobalInfo.Service.InvokeAsync("【MENU】SCREEN", appType);
             // With no main module screen available the request always goes to user info selection,
             // whatever its search or specify flags say; the flags are only checked once a screen
             // exists.

@@ -44,7 +44,7 @@ namespace FirstPage.ViewModels.Start
         private async void LoadMarketingBlocks()
         {
             //获取营销区块数据
-            var webResult = (WebResult<object>)await ApiClient.Instance.GetToolsMarketingAsync();
+            var webResult = await ApiClient.Instance.GetToolsMarketingAsync();
 
             // No answer, a failed status and missing data leave the current collection untouched.
             if (webResult?.status != 1)
