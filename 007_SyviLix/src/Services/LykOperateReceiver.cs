@@ -107,7 +107,7 @@ namespace SyviLix.Services
                 case LykOperate.GetClassifyList:
                     {
                         // 006 answers (DataType, id, name, parent id) tuples; SoldaLix reads TreeNode's names.
-                        var result = GlobalInfo.Service.Invoke("MyAdd.GetAllClassify", (object)(int)param["dataType"]);
+                        var result = GlobalInfo.Service.Invoke("MyAdd.GetAllClassify", (int)param["dataType"]);
                         var list = JArray.FromObject(result.Data).Select(t => new { DataType = t["Item1"], Id = t["Item2"], Name = t["Item3"], ParentId = t["Item4"] });
                         return Transform(JsonHelper.JsonSerializer(list));
                     }
@@ -115,13 +115,13 @@ namespace SyviLix.Services
                     {
                         // A root folder comes with parent id -1, which 006 takes as no parent.
                         var classify = new { DataType = (int)param["dataType"], Name = (string)param["name"], Level = (int)param["parentId"] };
-                        var result = GlobalInfo.Service.Invoke("MyAdd.AddClassify", (object)classify);
+                        var result = GlobalInfo.Service.Invoke("MyAdd.AddClassify", classify);
                         return result.IsOk ? result.Data.ToString() : "-1";
                     }
                 case LykOperate.SaveInfoToDb:
                     {
                         // 006's tool import (MainViewModel.GetUrl) takes SoldaLix's JSON as it is.
-                        var result = GlobalInfo.Service.Invoke("MyAdd.SaveInfoToDb", (object)text);
+                        var result = GlobalInfo.Service.Invoke("MyAdd.SaveInfoToDb", text);
                         return (result?.IsOk == true).ToString();
                     }
                 case LykOperate.GetStyleList:

@@ -138,7 +138,7 @@ namespace SyviLix.ViewModels
         IApp ShowSection(object param)
         {
             var first = param is object[] args && args.Length > 0 ? args[0] : param;
-            AppType? appType = first is AppType type ? type : first is DataType dataType ? (AppType)((int)dataType + 100) : (AppType?)null;
+            AppType? appType = first is AppType type ? type : first is DataType dataType ? (AppType)((int)dataType + 100) : null;
             var section = Items.OfType<IApp>().FirstOrDefault(s => s.AppType == appType);
             if (section != null)
                 _ = ActivateItemAsync(section);

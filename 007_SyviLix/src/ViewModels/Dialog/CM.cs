@@ -42,7 +42,7 @@ namespace SyviLix.ViewModels.Dialog
         /// </summary>
         public static bool? Dialog<TContent, TLoading>(bool loading = false, int delay = 0) where TContent : UIElement, new() where TLoading : UIElement, new()
         {
-            var window = CreateDialog(loading ? (UIElement)new TLoading() : new TContent());
+            var window = CreateDialog(loading ? new TLoading() : new TContent());
             if (loading)
             {
                 window.Loaded += async (s, e) =>

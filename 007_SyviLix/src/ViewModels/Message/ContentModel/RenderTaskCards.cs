@@ -33,7 +33,7 @@ namespace SyviLix.ViewModels.Message.ContentModel
             var itemjobject = JsonConvert.DeserializeObject<TaskChatDeserializeModel>(extra);
             // The Task list is read dynamically, so a missing property or field fails only at
             // runtime.
-            var items = (itemjobject.extra as dynamic).Task as dynamic;
+            var items = (itemjobject.extra as dynamic).Task;
             foreach(var item in items)
             {
                 // Only entries of type Task, state Running and code TaskRunning fill the card;
