@@ -53,7 +53,7 @@ namespace Panorama.API
 					// Percent is taken against the length passed in, not the stream; for example
 					// 2048 of 409600 bytes rounds to 0 and is lifted to 1, so after the first
 					// write the handler never reports 0.
-					stream.Write( buffer, 0, read ); var progress = Math.Round( (double)uploaded / (double)totalBytes * 100, 0 ); if ( progress < 1 ) progress = 1;
+					stream.Write( buffer, 0, read ); var progress = Math.Round( (double)uploaded / totalBytes * 100, 0 ); if ( progress < 1 ) progress = 1;
 					// The source stream is disposed after one pass, so a retry after a completed
 					// send would read a disposed stream.
 					if( progressHandler != null ) progressHandler( progress, total, index ); } } finally { if( uploadStream != null ) uploadStream.Dispose(); } } catch ( Exception ) { throw; } } );

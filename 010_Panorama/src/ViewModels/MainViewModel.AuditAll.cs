@@ -46,7 +46,7 @@ namespace Panorama.ViewModels
             }
             // One request carries every selected DataId; a null option means that setting is left
             // unchanged.
-            var e = await ((API.IPanorama)API.Implements.GetAPI()).DisplaySetting(g.Select(x => x.Model.Id).ToList(), dsv.PublishToOfficial, dsv.PublishToPrivate, dsv.DisplayPhone);
+            var e = await API.Implements.GetAPI().DisplaySetting(g.Select(x => x.Model.Id).ToList(), dsv.PublishToOfficial, dsv.PublishToPrivate, dsv.DisplayPhone);
             if (e == null)
             {
                 GlobalInfo.Tip.ShowCenterTip("操作失败");

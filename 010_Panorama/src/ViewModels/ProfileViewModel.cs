@@ -230,8 +230,8 @@ namespace Panorama.ViewModels
             {
                 // Selected is cast with as, so anything other than a HistoryImg becomes null in
                 // both fields.
-                this.QRCodeImage = model.Selected as HistoryImg;
-                this._selectedQRCodeImage = model.Selected as HistoryImg;
+                this.QRCodeImage = model.Selected;
+                this._selectedQRCodeImage = model.Selected;
             }
             model = null;
         }
@@ -266,8 +266,8 @@ namespace Panorama.ViewModels
             var rest = await GlobalInfo.WindowManager.ShowDialogAsync(model, null, dic);
             if (rest == true)
             {
-                this.LogoImage = model.Selected as HistoryImg;
-                this._selectedLogoImage = model.Selected as HistoryImg;
+                this.LogoImage = model.Selected;
+                this._selectedLogoImage = model.Selected;
             }
             model = null;
         }
