@@ -19,45 +19,45 @@ namespace Panorama.ViewModels
         {
             // Cleared so nothing treats the lists as ready while they are being rebuilt.
             isLoaded = false;
-            var a = await Implements.GetAPI().PanoramaClass();
-            if (a == null)
+            var types = await Implements.GetAPI().PanoramaClass();
+            if (types == null)
             {
                 MessageBox.Show(Application.Current.MainWindow, "Unable to load panorama types.");
                 Indeterminate = false;
                 return;
             }
 
-            if (a.status == 1)
+            if (types.status == 1)
             {
                 PanoramaTypeCollections.Clear();
                 // A "None" entry with Id 0 always comes first, so a selection exists before the
                 // server items are appended.
                 PanoramaTypeCollections.Add(new PanoramaType {Id = 0, Name = Resources.None});
                 TypeSelected = PanoramaTypeCollections.First();
-                CoreUtil.AddRange(PanoramaTypeCollections, a.data);
+                CoreUtil.AddRange(PanoramaTypeCollections, types.data);
             }
 
             if (GlobalInfo.IsEnterprise)
             {
-                var b = await ((EnterprisePanorama)Implements.GetAPI()).EnterpriseMembers();
-                if (b == null)
+                var members = await ((EnterprisePanorama)Implements.GetAPI()).EnterpriseMembers();
+                if (members == null)
                 {
                     MessageBox.Show(Application.Current.MainWindow, "Unable to load members.");
                     Indeterminate = false;
                     return;
                 }
 
-                if (b.status == 1)
+                if (members.status == 1)
                 {
                     MemberCollections.Clear();
                     MemberCollections.Add(new MemberData {Id = 0, Name = Resources.None});
 
                     // SingleOrDefault throws if two members share the signed-in Jid.
-                    var default1 = b.data.SingleOrDefault(c => c.Jid == GlobalInfo.UserInfo.UserId);
+                    var signedInMember = members.data.SingleOrDefault(c => c.Jid == GlobalInfo.UserInfo.UserId);
                     // Falls back to the "None" entry when the signed-in member is not in the list.
-                    MemberSelected = default1 ?? MemberCollections.First();
+                    MemberSelected = signedInMember ?? MemberCollections.First();
 
-                    CoreUtil.AddRange(MemberCollections, b.data);
+                    CoreUtil.AddRange(MemberCollections, members.data);
                 }
             }
 

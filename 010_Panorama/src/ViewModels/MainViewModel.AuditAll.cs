@@ -24,41 +24,41 @@ namespace Panorama.ViewModels
             {
                 return;
             }
-            var g = GetList();
+            var selected = GetList();
             // A null from GetPanoramas means there is nothing to act on, so the method stops
             // before opening the dialog.
-            if (g == null)
+            if (selected == null)
             {
                 return;
             }
-            var d = new Dictionary<string, object>() {
+            var settings = new Dictionary<string, object>() {
                 { "Width" , 320},
                 { "Height" , 224},
                 { "ShowInTaskbar" , true},
                 { "ResizeMode" , ResizeMode.NoResize}
             };
             var dsv = new DisplayViewModel();
-            var c = await GlobalInfo.WindowManager.ShowDialogAsync(dsv, null, d);
+            var confirmed = await GlobalInfo.WindowManager.ShowDialogAsync(dsv, null, settings);
             // Cancelling or closing the dialog sends nothing to the backend.
-            if (!c.Value)
+            if (!confirmed.Value)
             {
                 return;
             }
             // One request carries every selected DataId; a null option means that setting is left
             // unchanged.
-            var e = await API.Implements.GetAPI().DisplaySetting(g.Select(x => x.Model.Id).ToList(), dsv.PublishToOfficial, dsv.PublishToPrivate, dsv.DisplayPhone);
-            if (e == null)
+            var result = await API.Implements.GetAPI().DisplaySetting(selected.Select(x => x.Model.Id).ToList(), dsv.PublishToOfficial, dsv.PublishToPrivate, dsv.DisplayPhone);
+            if (result == null)
             {
                 GlobalInfo.Tip.ShowCenterTip("操作失败");
                 return;
             }
             // Local models change only when the backend reports status 1, so the view never shows
             // settings the backend rejected.
-            if (e.status != 1)
+            if (result.status != 1)
             {
                 return;
             }
-            foreach (var y in g)
+            foreach (var panorama in selected)
             {
                 // Official publishing also drives the audit state: turning it on puts each
                 // panorama under audit, turning it off sets it back to pending.
@@ -66,25 +66,25 @@ namespace Panorama.ViewModels
                 {
                     if (dsv.PublishToOfficial.Value)
                     {
-                        y.Model.AuditState = PanoramaAudit.UnderAudit;
-                        y.Model.PublishOfficial = true;
+                        panorama.Model.AuditState = PanoramaAudit.UnderAudit;
+                        panorama.Model.PublishOfficial = true;
                     }
                     else
                     {
-                        y.Model.AuditState = PanoramaAudit.PendingAudit;
-                        y.Model.PublishOfficial = false;
+                        panorama.Model.AuditState = PanoramaAudit.PendingAudit;
+                        panorama.Model.PublishOfficial = false;
                     }
                 }
                 if (dsv.PublishToPrivate.HasValue)
                 {
-                    y.Model.PublishPrivate = dsv.PublishToPrivate.Value;
+                    panorama.Model.PublishPrivate = dsv.PublishToPrivate.Value;
                 }
                 if (dsv.DisplayPhone.HasValue)
                 {
-                    y.Model.PhoneDisplay = dsv.DisplayPhone.Value;
+                    panorama.Model.PhoneDisplay = dsv.DisplayPhone.Value;
                 }
             }
-            GlobalInfo.Tip.ShowCenterTip(e.msg);
+            GlobalInfo.Tip.ShowCenterTip(result.msg);
         }
     }
 
