@@ -167,16 +167,16 @@ namespace FirstPage.ViewModels
         }
 
 
-        private void test()
+        private void ExecuteSelectedFile()
         {
-            string p;
+            string folderName;
 
             // The local folder is AppFileBasePath followed by LLID.WithComma(). Any change to that
             // formatting changes which folder is looked up.
-            p = LLID.WithComma();
+            folderName = LLID.WithComma();
             // When the folder is missing, the method reports OpenFail through HintOrCreate and
             // returns before SelFileItem is touched.
-            if (Directory.Exists(AppFileBasePath + p) == false)
+            if (Directory.Exists(AppFileBasePath + folderName) == false)
             {
                 AppCraeteException.Instance.HintOrCreate(ErrMessageEnum.OpenFail, 8636, string.Empty);
                 return;
@@ -184,19 +184,17 @@ namespace FirstPage.ViewModels
 
             // Here the selected item's path goes through GetPath() before it is opened.
             // MenuItem_Click opens SelFileItem.Path directly.
-            var z = SelFileItem.Path.GetPath();
-
-            z.ExecuteLocal();
+            SelFileItem.Path.GetPath().ExecuteLocal();
 
             return;
         }
 
         private void MenuItem_Click()
         {
-            string p;
+            string folderName;
 
-            p = LLID.WithComma();
-            if (Directory.Exists(AppFileBasePath + p) == false)
+            folderName = LLID.WithComma();
+            if (Directory.Exists(AppFileBasePath + folderName) == false)
             {
                 AppCraeteException.Instance.HintOrCreate(ErrMessageEnum.OpenFail, 8636, string.Empty);
                 return;

@@ -14,10 +14,10 @@ namespace FirstPage.ViewModels
         private async void doOpenCollect(string s)
         {
             await RefDetail(s);
-            var c = this.OldResLst.FirstOrDefault(b => b == this.GetCurrentRes());
-            if (c != null)
+            var current = this.OldResLst.FirstOrDefault(b => b == this.GetCurrentRes());
+            if (current != null)
             {
-                this.OldResLst.Remove(c);
+                this.OldResLst.Remove(current);
             }
             this.OldResLst.Add(this.GetCurrentRes());
         }
@@ -25,23 +25,21 @@ namespace FirstPage.ViewModels
         private async void doDownMMTo(string s)
         {
             await RefDetail(s);
-            OnlineResDetailViewModel a = this;
-            PelneZa.ViewModels.DetailCollectViewModel CollectVM = this.CollectVM;
-            var b = new System.Collections.Generic.List<ResDto>();
-            b.Add(new ResDto
+            var currentRess = new System.Collections.Generic.List<ResDto>();
+            currentRess.Add(new ResDto
             {
                 LLID = this.OnlineResDetailInfo.LLID,
                 ResName = this.OnlineResDetailInfo.ResName,
             });
             // The collect target is replaced by a one-item list holding only the resource just
             // loaded.
-            CollectVM.CurrentRess = b;
-            var c = System.Linq.Enumerable.FirstOrDefault(this.OldResLst, r => r == this.GetCurrentRes());
-            if (c != null)
+            CollectVM.CurrentRess = currentRess;
+            var current = System.Linq.Enumerable.FirstOrDefault(this.OldResLst, r => r == this.GetCurrentRes());
+            if (current != null)
             {
-                a.OldResLst.Remove(c);
+                this.OldResLst.Remove(current);
             }
-            a.OldResLst.Add(a.GetCurrentRes());
+            this.OldResLst.Add(this.GetCurrentRes());
         }
 
         /// <summary>

@@ -251,8 +251,8 @@ namespace FirstPage.ViewModels.Start
             // 006's picture search (isOnline, type, picture path, isHome) opens this page's picture search.
             GlobalInfo.Service.Register(new Service("SearchInternetImg", new Func<object, Result>(p =>
             {
-                var a = (List<object>)p;
-                Searcher.ShowImageSearch((bool)a[3], (DataType)a[1], (string)a[2], (bool)a[0], !(bool)a[0]);
+                var args = (List<object>)p;
+                Searcher.ShowImageSearch((bool)args[3], (DataType)args[1], (string)args[2], (bool)args[0], !(bool)args[0]);
                 return new Result(true, null, null);
             })));
             GlobalInfo.Context.AddLoginedEventHandler(RefreshEnterpriseSettled);
