@@ -37,10 +37,10 @@ namespace SyviLix.Controls
             // The shell is the default owner. A Window passed as parentWin replaces it after
             // construction.
             Window owner = GlobalInfo.MainWindow;
-            int num = string.IsNullOrEmpty(message) ? 0 : (message.StartsWith("@") ? 1 : 0);
-            string message1 = num == 0 ? message : message.Substring(1);
-            int fontSpace = num == 0 ? 0 : -1;
-            MainMessageBox mainMessageBox = new MainMessageBox(message1, fontSpace, owner, determineText, cancelText, title);
+            int atPrefixed = string.IsNullOrEmpty(message) ? 0 : (message.StartsWith("@") ? 1 : 0);
+            string text = atPrefixed == 0 ? message : message.Substring(1);
+            int fontSpace = atPrefixed == 0 ? 0 : -1;
+            MainMessageBox mainMessageBox = new MainMessageBox(text, fontSpace, owner, determineText, cancelText, title);
             if (parentWin is Window parent)
             {
                 mainMessageBox.Owner = parent;
