@@ -47,7 +47,7 @@ namespace FirstPage.ViewModels
                 resType = 1;
                 isStartDownload = true;
             }
-            else if ((int)state == 9999)
+            else if (state == DownloadManagement.State.Error)
             {
                 resType = 4;
             }
