@@ -49,12 +49,11 @@ namespace Panorama.API
                         content.Add(new StringContent(d.order.ToString()), "imageIds");
                 }
                 httpRequestMessage.Content = content;
-                using HttpResponseMessage view = await httpClient.SendAsync(httpRequestMessage);
-                if (view.IsSuccessStatusCode)
+                using HttpResponseMessage response = await httpClient.SendAsync(httpRequestMessage);
+                if (response.IsSuccessStatusCode)
                 {
-                    string result1 = await view.Content.ReadAsStringAsync();
-                    PelneZa.WebResult result2 = PelneZa.JsonHelper.JsonDeserialize<PelneZa.WebResult>(result1);
-                    return result2;
+                    string json = await response.Content.ReadAsStringAsync();
+                    return PelneZa.JsonHelper.JsonDeserialize<PelneZa.WebResult>(json);
                 }
             }
             catch { }
