@@ -705,7 +705,7 @@ namespace PelneZa
                         this.swatch119 = (Color)ColorConverter.ConvertFromString("#EAEAEC");
                         this.swatch120 = (Color)ColorConverter.ConvertFromString("#C8B7F1");
                         this.swatch121 = (Color)ColorConverter.ConvertFromString("#CBB4F4");
-                        this.swatch122 = (Color)ColorConverter.ConvertFromString("#D6CLif");
+                        this.swatch122 = (Color)ColorConverter.ConvertFromString("#D6C1FF");
                         this.swatch123 = (Color)ColorConverter.ConvertFromString("#F7BE72");
                         this.swatch124 = (Color)ColorConverter.ConvertFromString("#EDB160");
                         this.swatch125 = (Color)ColorConverter.ConvertFromString("#F8E1D3");
