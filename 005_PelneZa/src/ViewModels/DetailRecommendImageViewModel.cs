@@ -241,7 +241,7 @@ namespace PelneZa.ViewModels
                 {
                     PageIndex = PageIndex + 1;
                     InitData();
-                });
+                }, CancellationToken.None, TaskCreationOptions.None, TaskScheduler.FromCurrentSynchronizationContext());
 
             }
         }
