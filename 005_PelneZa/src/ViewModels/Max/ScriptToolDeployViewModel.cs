@@ -139,9 +139,9 @@ namespace PelneZa.ViewModels.Max
                             GlobalData.DefaultMaxInfo.RemoveAll(p => true);
                             list.ForEach(t => GlobalData.DefaultMaxInfo.Add(t));
                             Launcher.Instance.Close();
-                            TryCloseManage();
+                            Execute.OnUIThread(TryCloseManage);
                             await Task.Delay(100);
-                            Application.Current.Shutdown();
+                            Execute.OnUIThread(() => Application.Current.Shutdown());
                         }
                     }
                 });
