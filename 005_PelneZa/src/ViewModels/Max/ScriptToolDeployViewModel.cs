@@ -256,11 +256,11 @@ namespace PelneZa.ViewModels.Max
                 list.ForEach(t => GlobalData.DefaultMaxInfo.Add(t));
                 Launcher.Instance.Close();
                 TryCloseManage();
-                // Shutdown is called from a continuation after a short pause; it runs on whichever
-                // thread the continuation gets.
+                // Shutdown is called from a continuation after a short pause, handed to the UI
+                // thread.
                 Task.Delay(100).ContinueWith((t) =>
                 {
-                    Application.Current.Shutdown();
+                    Execute.OnUIThread(() => Application.Current.Shutdown());
                 });
             }
         }
