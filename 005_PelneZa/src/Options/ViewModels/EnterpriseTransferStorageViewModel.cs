@@ -176,10 +176,8 @@ namespace PelneZa.Options.ViewModels
                         // Each file path is rebased from the view-model path onto the stored path,
                         // so the regex is tested against the stored prefix.
                         string strA = str4.Replace(cachePath, ApplicationWorker.Storage.Application.CachePath);
-                        // A file is deleted only when the rebased path differs from the original,
-                        // ignoring case. So when the two cache paths are the same, nothing is
-                        // deleted.
-                        if ((string.Compare(strA, str4, StringComparison.OrdinalIgnoreCase) != 0) && regex.IsMatch(strA))
+                        // A file is deleted when the rebased path matches the cache pattern.
+                        if (regex.IsMatch(strA))
                         {
                             File.Delete(str4);
                             // The thumbnail cache entry is keyed by the rebased path, not the path
