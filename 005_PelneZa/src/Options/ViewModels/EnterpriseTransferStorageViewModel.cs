@@ -157,12 +157,12 @@ namespace PelneZa.Options.ViewModels
                     {
                         cachePath = cachePath + str;
                     }
-                    // The regex is built from the stored path with each backslash doubled. Other
-                    // regex metacharacters in the path, such as '.', '(' and '+', are left
-                    // unescaped. The pattern matches a subfolder of one alphanumeric character,
-                    // then any character, then two alphanumeric characters, and then a file ending
-                    // in dat or one of the listed extensions.
-                    string pattern = $@"^{ApplicationWorker.Storage.Application.CachePath.Replace(@"\", @"\\")}[0-9a-zA-Z]{{1}}.[0-9a-zA-Z]{{2}}\\{{1}}.*.(dat";
+                    // The regex is built from the stored path, escaped so that its backslashes and
+                    // characters such as '.', '(' and '+' match themselves. The pattern matches a
+                    // subfolder of one alphanumeric character, then any character, then two
+                    // alphanumeric characters, and then a file ending in dat or one of the listed
+                    // extensions.
+                    string pattern = $@"^{Regex.Escape(ApplicationWorker.Storage.Application.CachePath)}[0-9a-zA-Z]{{1}}.[0-9a-zA-Z]{{2}}\\{{1}}.*.(dat";
                     foreach (string str3 in strArray2)
                     {
                         pattern = pattern + $@"|{str3}";
