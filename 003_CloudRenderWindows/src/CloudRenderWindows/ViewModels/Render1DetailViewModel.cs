@@ -138,7 +138,7 @@ namespace CloudRenderWindows.ViewModels
 
             PanelHeight = height;
             PanelWidth = width;
-            // Only single frames and square grids of 4, 9, 16, 25 and 36 parts set a column count.
+            // Single frames and square grids of 4, 9, 16, 25 and 36 parts get their own column count.
             int columns = 0;
             int nodesCount = Nodes.Count;
             // 只有一帧
@@ -179,6 +179,13 @@ namespace CloudRenderWindows.ViewModels
                 ImgWidth = (width - width % 6) / 6;
                 ImgHeight = (height - height % 6) / 6;
                 columns = 6;
+            }
+            else
+            {
+                // Any other count gets the smallest square grid that holds every part.
+                columns = (int)Math.Ceiling(Math.Sqrt(nodesCount));
+                ImgWidth = (width - width % columns) / columns;
+                ImgHeight = (height - height % columns) / columns;
             }
             // Leave a 10-unit margin inside the cell for the info text.
             RenderInfoWidth = ImgWidth - 10;
