@@ -170,6 +170,12 @@ namespace CloudRenderWindows.ViewModels
                     ImgHeight = (y - y % 6) / 6;
                     k = 6;
                     break;
+                default:
+                    // Any other count gets the smallest square grid that holds every node.
+                    k = (int)Math.Ceiling(Math.Sqrt(TaskInfo.TaskNodes.Count));
+                    ImgWidth = (x - x % k) / k;
+                    ImgHeight = (y - y % k) / k;
+                    break;
             }
 
             foreach (ChildTaskInfo item in TaskInfo.TaskNodes)
