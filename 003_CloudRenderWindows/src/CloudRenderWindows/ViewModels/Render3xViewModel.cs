@@ -237,7 +237,7 @@ namespace CloudRenderWindows.ViewModels
 
             // Each task is deleted with its own request. selectObjs is a lazy query, so it is
             // evaluated again on every enumeration.
-            List<bool> results = new List<bool>();
+            List<long> results = new List<long>();
             foreach (Render3xRow r in selectObjs)
             {
                 var deleteParam = new
@@ -247,17 +247,15 @@ namespace CloudRenderWindows.ViewModels
                 };
                 BucketPortInfo line = LineInfo.Values.FirstOrDefault();
                 RalriLia.Shared.Model.Render3xResultDto deleteResult = await GlobalInfo.Web.RenderAsyncEx<RalriLia.Shared.Model.Render3xResultDto>(RalriLia.Shared.Render.Render3xUrl.DeleteTaskUrl, (object)deleteParam, HttpMethod.Delete);
-                results.Add(deleteResult != null && deleteResult.ApiResult);
+                if (deleteResult != null && deleteResult.ApiResult)
+                    results.Add(r.TaskInfo.TaskId);
             }
-            // If every request failed, the list is left unchanged. Once at least one succeeds,
-            // every selected row is removed below.
-            if (!results.Any(o => o))
+            // If every request failed, the list is left unchanged. Otherwise only the rows whose
+            // delete succeeded are removed below.
+            if (!results.Any())
                 return;
 
-            // The ids are copied into an array first, because removing rows while the lazy query
-            // enumerates TaskInfos would throw.
-            long[] taskIds = selectObjs.Select(o => o.TaskInfo.TaskId).ToArray();
-            foreach (long taskId in taskIds)
+            foreach (long taskId in results)
             {
                 Render3xRow row = TaskInfos.FirstOrDefault(o => o.TaskInfo.TaskId == taskId);
                 if (row != null)
