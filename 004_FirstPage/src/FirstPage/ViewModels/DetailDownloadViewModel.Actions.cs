@@ -64,7 +64,7 @@ namespace FirstPage.ViewModels
                     // attempt, so it reaches only the command line.
                     if (ResType == DataType.Skin || ResType == DataType.ZipMap)
                     {
-                        info.NetUrl = SelFileItem.Name;
+                        info.NetUrl = SelFileItem?.Name;
                         var localAppDataPath = KuCommonLibrary.AppDirectory.LocalValueDir;
                     namedPath=$@"{localAppDataPath}\{info.TypeId}\{info.ResPath}";
                     }
