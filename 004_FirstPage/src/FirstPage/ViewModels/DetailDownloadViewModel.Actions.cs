@@ -157,7 +157,7 @@ namespace FirstPage.ViewModels
                         string namedPath;
                         if (ResType == DataType.Skin || ResType == DataType.ZipMap)
                         {
-                            info.NetUrl = SelFileItem.Name;
+                            info.NetUrl = SelFileItem?.Name;
                             var localAppDataPath = KuCommonLibrary.AppDirectory.LocalValueDir;
                             namedPath=$@"{localAppDataPath}\{info.TypeId}\{info.ResPath}";
                         }
