@@ -63,5 +63,18 @@ namespace LocalManagement.Tests
                 Assert.Same(child, Assert.Single(parent.Children));
             }
         }
+
+        [Fact]
+        public async Task ANestedCategoryIsFoundByItsId()
+        {
+            var vm = new MyAddClassifyViewModel(DataType.MAX, false);
+            var parent = new TreeNode(DataType.MAX, "家具", 3);
+            var child = new TreeNode(DataType.MAX, "椅子", 31, parent) { ParentId = 3 };
+            parent.Children.Add(child);
+            vm.Items.Add(parent);
+
+            // New() looks up the category the user picked as the move target this way.
+            Assert.Same(child, await vm.GetTreeNodeById(31));
+        }
     }
 }

@@ -47,8 +47,8 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
         public async Task<TreeNode> GetTreeNodeById(int id)
         {
             // This is kept as a delegate so the same lookup can run again after the tree is
-            // reloaded.
-            Func<TreeNode> findNode = () => Items.FirstOrDefault(t => t.Id == id);
+            // reloaded. Every level is searched, so a nested category is found too.
+            Func<TreeNode> findNode = () => Items.SelectMany(t => t.GetDescendants().Prepend(t)).FirstOrDefault(t => t.Id == id);
             var res = findNode();
             if (res == null)
             {
