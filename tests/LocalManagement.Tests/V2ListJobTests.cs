@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using LocalManagement.Models;
 using LocalManagement.Models.Api;
 using LocalManagement.Utils;
+using LocalManagement.ViewModels.V2.Root.ImageListContent.Filter.Part;
 using LocalManagement.ViewModels.V2.Root.ImageListContent.List;
 using PelneZa;
 using PelneZa.ViewModels.UserViewModels;
@@ -58,6 +59,44 @@ namespace LocalManagement.Tests
             {
                 try { d(state); } catch (InvalidOperationException) { }
             }
+        }
+
+        [Fact]
+        public void DeletingABlankTagRowNotYetSavedTakesItOffTheList()
+        {
+            var tip = GlobalInfo.Tip;
+            var previous = SynchronizationContext.Current;
+            GlobalInfo.Tip = new ConfirmingTip();
+            GlobalInfo.UserInfo = new UserViewModel { userId = "u1" };
+            var vm = new TagViewModel(DataType.MAX, null);
+            var saved = new TagNode(DataType.MAX, 7, "wood");
+            vm.Items.Add(saved);
+            vm.AddTag(saved);
+            try
+            {
+                // DeleteTag is async void: an error it raises goes to this context, which drops it.
+                SynchronizationContext.SetSynchronizationContext(new DropErrorsContext());
+                vm.DeleteTag(vm.Items[1]);
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
+                GlobalInfo.Tip = tip;
+            }
+
+            Assert.Same(saved, Assert.Single(vm.Items));
+        }
+
+        private sealed class ConfirmingTip : IMgTip
+        {
+            public bool ShowDialog(string message, string title = "提示", string determineText = "确定", string cancelText = "取消", object owner = null) => true;
+            public void ShowBottomLeftTip(string message) { }
+            public void ShowCenterTip(string message, object owner = null) { }
+            public void ShowCenterTopTip(string message) { }
+            public void ShowProgressBar(bool isShow) { }
+            public void AddReplaceMsg(string key, string value) { }
+            public Task<bool> EnsureLogin() => Task.FromResult(true);
+            public void Dispose() { }
         }
     }
 }

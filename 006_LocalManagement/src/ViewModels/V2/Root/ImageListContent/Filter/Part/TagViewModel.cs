@@ -414,6 +414,13 @@ public class TagViewModel : ScreenEx, LocalManagement.Utils.ITagListViewModel
                     LanguageManager.GetValue("Pop_DeleteTag2")), LanguageManager.GetValue("Pop_Title"), LanguageManager.GetValue("Btn_Ok"), LanguageManager.GetValue("Btn_Cancel"), null))
             return;
 
+        // A blank row added by AddTag and not saved yet has no Id: it is only taken off the list.
+        if (!selNode.Id.HasValue)
+        {
+            this.Items.Remove(selNode);
+            return;
+        }
+
         if (this.DataType == DataType.Work)
         {
             // Id.Value throws for a node without an Id, so only tags that have one can reach this
