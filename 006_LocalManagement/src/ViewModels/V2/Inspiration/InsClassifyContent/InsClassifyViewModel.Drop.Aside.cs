@@ -74,10 +74,12 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                             // before each one. The flag is cleared only when the queue is empty.
                             System.Threading.Thread.Sleep(500);
                             var obj = GlobalStaticObject.MoveNodeCache.First();
+                            var node = (InspirationNode)obj.Key;
                             // Takes the text after the first comma and adds back the 100
-                            // subtracted when the entry was queued.
-                            dragNode.Sort = int.Parse(obj.Value.Substring(obj.Value.IndexOf(',') + 1)) + 100;
-                            BaseDataService.Instance.ModifyNode(obj.Key, Node_Update.Move, dropNode); //Sort
+                            // subtracted when the entry was queued. Each entry's node is moved
+                            // under its own drop target, kept as its PreviousNode when queued.
+                            node.Sort = int.Parse(obj.Value.Substring(obj.Value.IndexOf(',') + 1)) + 100;
+                            BaseDataService.Instance.ModifyNode(node, Node_Update.Move, node.PreviousNode); //Sort
 
                             GlobalStaticObject.MoveNodeCache.Remove(obj);
                         }
