@@ -193,7 +193,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                                 System.Threading.Thread.Sleep(500);
                                 var obj = GlobalStaticObject.MoveNodeCache.First();
                                 //更新当前处理分类的排序值
-                                dragNode.Sort = int.Parse(obj.Value.Substring(obj.Value.IndexOf(',') + 1)) + 100;
+                                ((InspirationNode)obj.Key).Sort = int.Parse(obj.Value.Substring(obj.Value.IndexOf(',') + 1)) + 100;
                                 BaseDataService.Instance.ModifyNode(obj.Key, Node_Update.Sort, operateType: operateType); //Sort
 
                                 GlobalStaticObject.MoveNodeCache.Remove(obj);
