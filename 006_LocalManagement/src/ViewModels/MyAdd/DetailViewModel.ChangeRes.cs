@@ -34,7 +34,7 @@ namespace LocalManagement.ViewModels.MyAdd
             if (ResInfo != null)
             {
                 // Waits for the category picker; Item1 reports whether a category was chosen and
-                // Item2 holds it.
+                // saved, and Item2 holds it.
                 var sele = await SelectLocalClassifyViewModel.OpenClassifyView(new List<ThingInfo>()
                 {
                     ResInfo

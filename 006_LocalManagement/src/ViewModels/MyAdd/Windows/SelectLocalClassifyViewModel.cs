@@ -141,9 +141,9 @@ namespace LocalManagement.ViewModels.MyAdd.Windows
             if (!web.IsOk)
             {
                 GlobalInfo.Tip.ShowCenterTip($"保存资源分类信息失败。\n{web.msg}");
-                // When the server call fails, this still returns true with the chosen node, but no
-                // local data has been changed.
-                return Tuple.Create(true, selectNode);
+                // When the server call fails, no local data has been changed, so this returns false
+                // and callers keep the old category.
+                return Tuple.Create(false, selectNode);
             }
 
             foreach (var res in resInfos)
