@@ -192,11 +192,12 @@ namespace LocalManagement.ViewModels.V2.Root.ClassifyContent
                 var classifyId = Convert.ToInt32(selectClass.Id);
 
                 var resModifyRsp = await MyAddApi.GetMyAddApi().BatchSetResInfoAsync(ResEditType.Classify, classifyId.ToString(), resInfos.ToArray());
-                // On server failure nothing local changes, yet the method still returns true with
-                // the chosen node; the warning is the only sign of failure.
+                // On server failure nothing local changes, so the method returns false and callers
+                // keep the old category.
                 if (!resModifyRsp.IsOk)
                 {
                     GlobalInfo.Tip.ShowCenterTip("修改分类失败：" + resModifyRsp.msg);
+                    return Tuple.Create<bool, TreeNode>(false, selectClass);
                 }
                 else
                 {
