@@ -28,5 +28,15 @@ namespace LocalManagement.Tests
 
             Assert.Equal("VR:V2020,2018", label);
         }
+
+        [Fact]
+        public void StatusWriteKeepsLocalItemsSourceFile()
+        {
+            var thing = new ThingInfo { IsOnline = false, IsHaveSourceFile = true };
+
+            thing.Status = 0;
+
+            Assert.True(thing.IsLocalResAndHaveSourceFile());
+        }
     }
 }

@@ -837,10 +837,9 @@ namespace LocalManagement.Models
             set
             {
                 Set(ref _Status, value);
-                // Recomputed on every Status assignment, so for a local item any Status write
-                // clears IsHaveSourceFile. Set IsOnline before Status, and set IsHaveSourceFile
-                // after Status when a local item needs it kept true.
-                IsHaveSourceFile = IsOnline && _Status == 3;
+                // Recomputed on every Status assignment of an online item (downloaded when 3); a
+                // local item keeps its IsHaveSourceFile. Set IsOnline before Status.
+                if (IsOnline) IsHaveSourceFile = _Status == 3;
             }
         }
 
