@@ -83,6 +83,7 @@ namespace LocalManagement.Utils
             _ossObjectFullPath = ossObjectFullPath;
             //oss文件信息配置路径
             _ossConfigPath = ossConfigPath;
+            _ossConfigUtil = XmlConfigUtil.Open(ossConfigPath);
             //初始化参数
             _ossClient = new OssClient(Commons.OssConfig.EndPoint, Commons.OssConfig.AccessKeyId, Commons.OssConfig.AccessKeySecret);
             _partSize = CollectErrorUtil.PartSize;
