@@ -86,6 +86,7 @@ namespace LocalManagement.Utils
             _ossConfigUtil = XmlConfigUtil.Open(ossConfigPath);
             //初始化参数
             _ossClient = new OssClient(Commons.OssConfig.EndPoint, Commons.OssConfig.AccessKeyId, Commons.OssConfig.AccessKeySecret);
+            _bucketName = Commons.OssConfig.BucketName;
             _partSize = CollectErrorUtil.PartSize;
         }
         /// <summary>
