@@ -112,5 +112,17 @@ namespace LocalManagement.Tests
                 Assert.Equal(Color.Blue.ToArgb(), img.GetPixel(255, 100).ToArgb());
             }
         }
+
+        [Fact]
+        public void RendererListWithNoServerIsEmpty()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            ApiAddress.Main = $"http://127.0.0.1:{port}";
+
+            Assert.Empty(new PersonalMyAddApi().GetRendererList(DataType.Model));
+        }
     }
 }

@@ -242,7 +242,7 @@ namespace LocalManagement.Apis.MyAdd
             }, true);
             var list = new List<Tuple<int, string, bool>>();
             // A failed call or missing data returns an empty list rather than null.
-            if (!result.IsOk || result.data == null) return list;
+            if (result?.IsOk != true || result.data == null) return list;
             foreach (var o in result.data)
             {
                 // An entry is kept only when id, name and is_sign are all present. An is_sign of 1
