@@ -124,5 +124,17 @@ namespace LocalManagement.Tests
 
             Assert.Empty(new PersonalMyAddApi().GetRendererList(DataType.Model));
         }
+
+        [Fact]
+        public async Task RenamingAClassWithNoServerIsFalse()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            ApiAddress.Main = $"http://127.0.0.1:{port}";
+
+            Assert.False(await new PersonalMyAddApi().ChangeClassName(3, "chairs"));
+        }
     }
 }

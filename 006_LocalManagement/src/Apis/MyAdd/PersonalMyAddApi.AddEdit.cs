@@ -19,7 +19,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <returns></returns>
         public async Task<WebResult<int?>> AddRenderer(DataType dataType, string name)
         {
-            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.AddRenderer, new
+            var r = await HttpPostAsync<WebResult>(UrlMyAdd.AddRenderer, new
             {
                 type = (int)dataType,
                 name
@@ -77,7 +77,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <returns></returns>
         public async Task<WebResult<int?>> AddTag(DataType dataType, string name)
         {
-            var r = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.AddTag, new
+            var r = await HttpPostAsync<WebResult>(UrlMyAdd.AddTag, new
             {
                 type = (int)dataType,
                 name

@@ -20,7 +20,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<List<Tuple<int, string>>> GetClassNameList(DataType dataType)
         {
             //发出http请求
-            var result = await GlobalInfo.Web.PostAsync<WebResult<List<object>>>(UrlMyAdd.TagList, new { type = (int)dataType }, true);
+            var result = await HttpPostAsync<WebResult<List<object>>>(UrlMyAdd.TagList, new { type = (int)dataType }, true);
 
             //new()运算符
             List<Tuple<int, string>> tuples = new List<Tuple<int, string>>();
@@ -54,7 +54,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<bool> ChangeClassName(int classId, string newName)
         {
             //发出http请求
-            var result = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.EditClassName, new { tagId = classId, nameTag = newName}, true);
+            var result = await HttpPostAsync<WebResult>(UrlMyAdd.EditClassName, new { tagId = classId, nameTag = newName}, true);
 
             // Only the success flag is passed on; any server message is dropped.
             return result.IsOk;
@@ -84,7 +84,7 @@ namespace LocalManagement.Apis.MyAdd
                 res[ResourceStrings.ResourceLookup.GetResource(54886)] = direction;
             }
             //发出http请求
-            var result = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.MoveClass, res, true);
+            var result = await HttpPostAsync<WebResult>(UrlMyAdd.MoveClass, res, true);
 
             // Only the success flag is passed on; any server message is dropped.
             return result.IsOk;
@@ -98,7 +98,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<PullResApiInfo> PullRes(int resId)
         {
             //发出http请求
-            var result = await GlobalInfo.Web.PostAsync<WebResult<PullResApiInfo>>(UrlMyAdd.PullRes, new { resId = resId}, true);
+            var result = await HttpPostAsync<WebResult<PullResApiInfo>>(UrlMyAdd.PullRes, new { resId = resId}, true);
 
             // IsOk is not checked here, so callers receive data as returned and should expect
             // null.

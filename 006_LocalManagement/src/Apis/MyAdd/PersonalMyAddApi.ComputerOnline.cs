@@ -43,7 +43,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <param name="id"></param>
         public async Task<bool> SetComputerOnlineAndRemark(int id, string remark)
         {
-            var res = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.SetComputerRemark, new { ID = id, Remark = remark }, true);
+            var res = await HttpPostAsync<WebResult>(UrlMyAdd.SetComputerRemark, new { ID = id, Remark = remark }, true);
             return res.IsOk;
         }
         /// <summary>
@@ -87,7 +87,7 @@ namespace LocalManagement.Apis.MyAdd
             {
                 data[nameof(coll_id)] = coll_id;
             }
-            var res = await GlobalInfo.Web.PostAsync<WebResult<SyncInfo>>(url, data, true);
+            var res = await HttpPostAsync<WebResult<SyncInfo>>(url, data, true);
             // Stays null when the request fails, so callers must check for null.
             SyncInfo info = null;
             if (res.IsOk)

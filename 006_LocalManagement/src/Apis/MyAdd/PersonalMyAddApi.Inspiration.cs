@@ -17,7 +17,7 @@ namespace LocalManagement.Apis.MyAdd
         {
             // Field names in the anonymous object are the wire names the server reads, so renaming
             // a parameter here changes the request body.
-            var result = await GlobalInfo.Web.PostAsync<WebResult<SyncResult>>(UrlMyAdd.UploadInspiration,
+            var result = await HttpPostAsync<WebResult<SyncResult>>(UrlMyAdd.UploadInspiration,
                 new
                 {
                     coll_id = coll_id,
@@ -31,8 +31,8 @@ namespace LocalManagement.Apis.MyAdd
                     file_size = file_size,
                 }
                 );
-            // A false result means the server answered but did not report success; an exception
-            // from PostAsync is not caught here and reaches the caller.
+            // A false result means the call could not be sent or the server did not report
+            // success; any other exception from the post is not caught here and reaches the caller.
             if (result.IsOk)
             {
                 return true;
@@ -49,7 +49,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<bool> UpOrDownClass(int classId, bool isUp)
         {
             // The direction is sent as the string "up" or "down", never as a boolean.
-            var result = await GlobalInfo.Web.PostAsync<WebResult>(UrlMyAdd.UpOrDownClass,
+            var result = await HttpPostAsync<WebResult>(UrlMyAdd.UpOrDownClass,
                 new
                 {
                     id = classId,
@@ -94,7 +94,7 @@ namespace LocalManagement.Apis.MyAdd
             }
             // Only the endpoint depends on isOnline; both branches send the same body, a single id
             // field, so the flag picks the URL and nothing else.
-            var result = await GlobalInfo.Web.PostAsync<WebResult>(url,
+            var result = await HttpPostAsync<WebResult>(url,
                 data
                 );
 

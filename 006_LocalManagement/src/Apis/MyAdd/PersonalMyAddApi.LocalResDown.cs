@@ -49,7 +49,7 @@ namespace LocalManagement.Apis.MyAdd
 
         public async Task<LocalResDownDetailApiInfo> GetLocalResDownInfo(string idList)
         {
-            var item = await GlobalInfo.Web.PostAsync<WebResult<LocalResDownDetailApiInfo>>(UrlMyAdd.GetLocalResDownInfo, new
+            var item = await HttpPostAsync<WebResult<LocalResDownDetailApiInfo>>(UrlMyAdd.GetLocalResDownInfo, new
             {
                 idList
             }, true);

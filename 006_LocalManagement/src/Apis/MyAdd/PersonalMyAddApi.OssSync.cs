@@ -29,7 +29,7 @@ namespace LocalManagement.Apis.MyAdd
         public async Task<SyncResult> SyncInspiration(int coll_id, string coll_name, string style_id, string class_id,
             string tags, string extra, List<ImageOnlineInfo> list)
         {
-            var res = await GlobalInfo.Web.PostAsync<WebResult<SyncResult>>(UrlMyAdd.SyncInspiration,
+            var res = await HttpPostAsync<WebResult<SyncResult>>(UrlMyAdd.SyncInspiration,
                 new { coll_id, coll_name, style_id, class_id, tags, extra, list }, true);
             // A failed result gives null instead of the WebResult, so callers must check for null
             // and never see the server's message.

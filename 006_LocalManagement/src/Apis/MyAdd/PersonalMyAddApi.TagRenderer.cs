@@ -17,7 +17,7 @@ namespace LocalManagement.Apis.MyAdd
         /// </summary>
         public async Task<List<PictureInfo>?> DelSuiJiBuDaSource(int coll_id)
         {
-            var res = await GlobalInfo.Web.PostAsync<WebResult<List<PictureInfo>>>(UrlMyAdd.GetResInspiration, new { coll_id }, true);
+            var res = await HttpPostAsync<WebResult<List<PictureInfo>>>(UrlMyAdd.GetResInspiration, new { coll_id }, true);
 
             // The payload is returned only when IsOk is set. Otherwise the caller gets null
             // instead of the failing WebResult, so the reason for the failure is dropped.

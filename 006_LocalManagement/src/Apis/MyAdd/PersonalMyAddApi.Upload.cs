@@ -25,7 +25,7 @@ namespace LocalManagement.Apis.MyAdd
         /// <param name="fileSize">上传文件的文件大小KB为单位，向上取整</param>
         /// <param name="fileHash">上传文件的HASH</param>
         public async Task<Models.Api.GetCoverApiInfo> GetResFileTokenAsync(string fileExt, long fileSize, string fileHash) {
-            var ovos = await GlobalInfo.Web.PostAsync<WebResult<Models.Api.GetCoverApiInfo>>(UrlMyAdd.GetResFileOss, new {
+            var ovos = await HttpPostAsync<WebResult<Models.Api.GetCoverApiInfo>>(UrlMyAdd.GetResFileOss, new {
                 FileExt = fileExt,
                 FileSize = fileSize,
                 FileHash = fileHash
