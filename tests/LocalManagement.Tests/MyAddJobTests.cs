@@ -45,7 +45,7 @@ namespace LocalManagement.Tests
         }
 
         [Fact]
-        public async Task AddingATagOrAClassifyWithNoServerIsAFailedResult()
+        public async Task MyAddCallsWithNoServerGiveFailedResults()
         {
             var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             probe.Start();
@@ -55,6 +55,8 @@ namespace LocalManagement.Tests
 
             Assert.False((await new PersonalMyAddApi().AddTagAsync(DataType.Model, "metal")).IsOk);
             Assert.False(new PersonalMyAddApi().AddClassify((int)DataType.Model, "chairs").IsOk);
+            Assert.False(await new PersonalMyAddApi().ChangeClassName(3, "chairs"));
+            Assert.Empty(new PersonalMyAddApi().GetRendererList(DataType.Model));
         }
 
         [Fact]
@@ -111,30 +113,6 @@ namespace LocalManagement.Tests
                 Assert.Equal(Color.Blue.ToArgb(), img.GetPixel(0, 100).ToArgb());
                 Assert.Equal(Color.Blue.ToArgb(), img.GetPixel(255, 100).ToArgb());
             }
-        }
-
-        [Fact]
-        public void RendererListWithNoServerIsEmpty()
-        {
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            ApiAddress.Main = $"http://127.0.0.1:{port}";
-
-            Assert.Empty(new PersonalMyAddApi().GetRendererList(DataType.Model));
-        }
-
-        [Fact]
-        public async Task RenamingAClassWithNoServerIsFalse()
-        {
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            ApiAddress.Main = $"http://127.0.0.1:{port}";
-
-            Assert.False(await new PersonalMyAddApi().ChangeClassName(3, "chairs"));
         }
     }
 }
