@@ -2,6 +2,7 @@ using Caliburn.Micro;
 using Panorama.Tests;
 using PelneZa;
 using SyviLix.ViewModels.Lottery;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
 using Xunit;
@@ -27,6 +28,28 @@ namespace SyviLix.Tests
                 Assert.Equal(30, vm.Reward);
                 Assert.Equal(1.5, vm.Multiplicative);
             }
+        }
+
+        [Fact]
+        public void RetryFromTheLostScreenTakesTheNewBalanceForAPrize()
+        {
+            using (var server = new BackstageServer("{\"status\":0,\"data\":{\"prize_id\":2,\"user_balance\":{\"user_lb\":7,\"zeng_dian\":0}}}"))
+            {
+                ApiAddress.Main = server.Address;
+                if (GlobalInfo.Aggregator == null)
+                    GlobalInfo.Aggregator = new EventAggregator();
+                GlobalInfo.WindowManager = new NoWindows();
+                var data = new LotteryData { Price = 10, Balance = new Balance { user_lb = 10 } };
+                typeof(LotteryData).GetProperty("Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, data);
+                new LostViewModel().OneMoreTime();
+                Assert.Equal(7, data.Balance.user_lb);
+            }
+        }
+
+        class NoWindows : IWindowManager
+        {
+            public Task<bool?> ShowDialogAsync(object rootModel, object context = null, IDictionary<string, object> settings = null) => Task.FromResult<bool?>(null);
+            public Task ShowWindowAsync(object rootModel, object context = null, IDictionary<string, object> settings = null) => Task.CompletedTask;
         }
 
         [Fact]

@@ -36,15 +36,37 @@ namespace SyviLix.ViewModels.Lottery
                         msg_type = "lottery_balance",
                         msg_content = webResult.Data.Balance
                     });
-                    // Here only id 0 updates the cached balance and opens the free-draw screen,
-                    // whereas the win screen sends 0 to the pack screen. Any other id just pushes
-                    // the balance and closes.
+                    // Same ids as the win screen: each listed id updates the cached balance and
+                    // opens its prize screen. Any other id just pushes the balance and closes.
                     switch (webResult.Data.Id)
                     {
                         // 免费一次
-                        case 0:
+                        case 1:
+                        case 3:
+                        case 5:
+                        case 10:
+                        case 12:
                             LotteryData.Instance.Balance = webResult.Data.Balance;
                             XamlGlobal.FreeOne();
+                            break;
+                        case 2:
+                        case 6:
+                        case 9:
+                            LotteryData.Instance.Balance = webResult.Data.Balance;
+                            XamlGlobal.Integral();
+                            break;
+                        case 4:
+                        case 7:
+                        case 8:
+                        case 11:
+                            LotteryData.Instance.Balance = webResult.Data.Balance;
+                            XamlGlobal.Experience();
+                            break;
+                        case 13:
+                        case 14:
+                        case 0:
+                            LotteryData.Instance.Balance = webResult.Data.Balance;
+                            XamlGlobal.Pack();
                             break;
                     }
                     TryCloseAsync();
