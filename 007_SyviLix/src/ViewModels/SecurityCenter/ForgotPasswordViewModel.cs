@@ -71,7 +71,7 @@ namespace SyviLix.ViewModels.SecurityCenter {
                 var result = await UserAPIHelper.Auth.GetCaptcha(
                     new GetCaptchaArgs() {
                         PhoneNumber = PhoneNumber,
-                        AreaCode = "86",
+                        AreaCode = CountryCodes.Code,
                         Type = Type + 5
                     });
                 if (!result.IsOk) {
