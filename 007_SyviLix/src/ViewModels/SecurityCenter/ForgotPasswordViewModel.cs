@@ -95,7 +95,7 @@ namespace SyviLix.ViewModels.SecurityCenter {
                 var result = await UserAPIHelper.Auth.GetCaptcha(
                     new GetCaptchaArgs() {
                         PhoneNumber = PhoneNumber,
-                        AreaCode = "86",
+                        AreaCode = CountryCodes.Code,
                         Method = "voice",
                         Type = Type + 5
                     }
