@@ -178,6 +178,11 @@ namespace SyviLix.ViewModels.Message.ContentModel
                                             ResultObject = null
                                         };
                                     }
+                                    // A failed reply shows its message, as the feedback form does.
+                                    if (web_result.Code != 0)
+                                    {
+                                        ViewManager.ShowMessageBox(web_result.Message + "");
+                                    }
                                     break;
                                 }
                             case CardType.FeedBackComment:
