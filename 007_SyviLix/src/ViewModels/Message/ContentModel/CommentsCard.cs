@@ -240,6 +240,10 @@ namespace SyviLix.ViewModels.Message.ContentModel
                                             ResultObject = null
                                         };
                                     }
+                                    if (web_result.Code != 0)
+                                    {
+                                        ViewManager.ShowMessageBox(web_result.Message + "");
+                                    }
                                     break;
                                 }
                         }
