@@ -27,9 +27,9 @@ namespace OnlineManagement
             // The count is read before the refresh below, so it reflects the list as it stood.
             McVm.ClassTxtInfo = $"模型: {CurrentResDtoLst.Count} 个";
 
-            // Only these three types switch to the image search panel; for other types both
-            // visibilities keep whatever values they already had.
-            if (this.dataTypeTag == DataType.Preset || this.dataTypeTag == DataType.Mood || this.dataTypeTag == DataType.Manual)
+            // Only model, texture and picture types switch to the image search panel; for other
+            // types both visibilities keep whatever values they already had.
+            if (this.dataTypeTag == DataType.Model || this.dataTypeTag == DataType.Texture || this.dataTypeTag == DataType.Picture)
             {
                 this.VisImageSearch = Visibility.Visible;
                 this.VisImageInfo = Visibility.Collapsed;
