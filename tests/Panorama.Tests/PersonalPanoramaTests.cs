@@ -160,6 +160,19 @@ namespace Panorama.Tests
             }
         }
 
+        [Fact]
+        public async Task EnterpriseObjUploadPostsToTheApiAddress()
+        {
+            using (var server = Serve("{\"status\":1,\"msg\":\"ok\"}"))
+            {
+                var images = new List<PanoramaDataImage> { new PanoramaDataImage { id = 12, order = 3 } };
+                var result = await new EnterprisePanorama().UploadObjAsync("Hall", 1, true, false, 2, images, null);
+
+                Assert.Equal("/api/v1/enterprise_panorama_object", server.Path);
+                Assert.Equal(1, result.status);
+            }
+        }
+
         /// <summary>
         /// A source whose read fails partway, as a file on a lost network drive does.
         /// </summary>

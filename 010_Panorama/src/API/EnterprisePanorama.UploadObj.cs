@@ -21,7 +21,7 @@ namespace Panorama.API
                 using HttpClient httpClient = new HttpClient();
                 // This limit covers the whole request, including every file body.
                 httpClient.Timeout = TimeSpan.FromSeconds(30.0);
-                using HttpRequestMessage httpRequestMessage = new HttpRequestMessage(new HttpMethod("POST"), "api/v1/enterprise_panorama_object");
+                using HttpRequestMessage httpRequestMessage = new HttpRequestMessage(new HttpMethod("POST"), $"{ApiAddress.Main}/api/v1/enterprise_panorama_object");
                 httpRequestMessage.Headers.Add("tags", "normeno_201");
                 using var content = new MultipartFormDataContent();
                 content.Add(new StringContent(Description), "title1");
