@@ -24,5 +24,20 @@ namespace CloudRenderWindows.Tests
             Assert.Equal(0, transmit.RunExe("", "/bin/true"));
             Assert.Equal(1, transmit.RunExe("", "/bin/false"));
         }
+
+        [Fact]
+        public void DownloadLineGivesSpeedAndProgressInTheirSlots()
+        {
+            string speed = null, progress = null;
+            RayFilesTransmit.sendMsg2 = (status, taskId, s, p) => { speed = s; progress = p; };
+            try
+            {
+                new RayFilesTransmit(5209, "d", 1, 2, 3, 4).RunExe("-c \"echo 'a Down 42.5 % Speed:1.2M/s' >&2\"", "/bin/sh");
+            }
+            finally { RayFilesTransmit.sendMsg2 = null; }
+
+            Assert.Equal("1.2M", speed);
+            Assert.Equal("42.5", progress);
+        }
     }
 }

@@ -286,7 +286,7 @@ namespace CloudRenderWindows.Transfer
                 var callback = sendMsg2;
                 if (callback != null)
                 {
-                    callback(Render1Status.Downloading, TaskId, one, speed);
+                    callback(Render1Status.Downloading, TaskId, speed, one);
                 }
             }
         }
