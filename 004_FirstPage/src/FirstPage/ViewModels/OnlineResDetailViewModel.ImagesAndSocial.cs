@@ -181,14 +181,19 @@ namespace FirstPage.ViewModels
             if (Tag.Equals(CommonUtils.ConvertResTypeToString(ResType.theDetailRecommend)) && CollectVM == null || Tag.Equals(CommonUtils.ConvertResTypeToString(ResType.communityDetailRecommend)))
             {
                 // CurrentRess is replaced with a single entry for this item, so later checks can
-                // compare CurrentRess[0].LLID against the current LLID.
+                // compare CurrentRess[0].LLID against the current LLID. With no collection panel
+                // yet, the panel is made for this item (as the collection tab makes it).
                 if (CollectVM == null || OnlineResDetailInfo.LLID != CollectVM.CurrentRess[0].LLID)
                 {
-                    CollectVM.CurrentRess = new List<ResDto>() {
+                    var currentRess = new List<ResDto>() {
                 new ResDto{
                     Metas = OnlineResDetailInfo.Metas,LLID=OnlineResDetailInfo.LLID
                 }
             };
+                    if (CollectVM == null)
+                        CollectVM = new DetailCollectViewModel(currentRess, doDownMMTo);
+                    else
+                        CollectVM.CurrentRess = currentRess;
                 }
             }
 
