@@ -37,8 +37,9 @@ namespace PelneZa.Controls
                 BitmapImage cachebmpImg = await Task<BitmapImage>.Run(() =>
                   LoadImgWithCache(lowimgUrl)
                 );
-                // A null result leaves whatever Source was shown before.
-                if (cachebmpImg != null)
+                // A null result leaves whatever Source was shown before, and so does a load that
+                // finishes after the URL has changed again.
+                if (cachebmpImg != null && imgurl == marketingCenterItem.CacheImageUrl)
                 {
                     marketingCenterItem.Source = cachebmpImg;
                 }
