@@ -52,7 +52,8 @@ namespace PelneZa.Controls
                     return null;
                     
                 });
-                if (cachebmpImg != null)
+                // A load that finishes after the URL has changed again is dropped.
+                if (cachebmpImg != null && imgurl == item.ImageUrl)
                 {
                     item.Source = cachebmpImg;
                 }
