@@ -87,7 +87,10 @@ namespace PelneZa
                                               `ICCID` nvarchar(255) DEFAULT NULL COMMENT 'ICCID',
                                               `ADSL` nvarchar(255) DEFAULT NULL COMMENT '宽带账户',
                                               `ADSLPWD` nvarchar(255) DEFAULT NULL COMMENT '宽带账户密码',
+                                              `PHONEPWD` nvarchar(255) DEFAULT NULL,
+                                              `PWON` nvarchar(255) DEFAULT NULL,
                                               `USIM` nvarchar(255) DEFAULT NULL COMMENT 'USIM',
+                                              `PHONESim` nvarchar(255) DEFAULT NULL,
                                               `StandardIMEI` nvarchar(255) DEFAULT NULL COMMENT '标准机身码',
                                               `SIMLL` int(11) DEFAULT NULL COMMENT '卡流量',
                                               `SIMLLCirculate` int(11) DEFAULT NULL COMMENT '卡流量周期',
@@ -101,6 +104,16 @@ namespace PelneZa
                                               `SBModel` nvarchar(255) DEFAULT NULL COMMENT '手机型号',
                                               `PhoneNumber` nvarchar(255) DEFAULT NULL COMMENT '电话',
                                               `Kname` nvarchar(255) DEFAULT NULL COMMENT 'K名',
+                                              `WifiSSID` nvarchar(255) DEFAULT NULL COMMENT '无线Wifi名',
+                                              `WifiPassword` nvarchar(255) DEFAULT NULL COMMENT '无线Wifi密码',
+                                              `AppLoginID` nvarchar(255) DEFAULT NULL COMMENT 'APP登录账号',
+                                              `AppLoginPassword` nvarchar(255) DEFAULT NULL COMMENT 'APP登录密码',
+                                              `casAccountID` nvarchar(255) DEFAULT NULL COMMENT 'CAS登录账号',
+                                              `casAccountPassword` nvarchar(255) DEFAULT NULL COMMENT 'CAS登录密码',
+                                              `andriodid` nvarchar(255) DEFAULT NULL,
+                                              `UC_SUID` nvarchar(255) DEFAULT NULL,
+                                              `plCode` nvarchar(255) DEFAULT NULL,
+                                              `bindingMobile` nvarchar(255) DEFAULT NULL,
                                               PRIMARY KEY(`LLID`) USING BTREE
                                             ) ENGINE = InnoDB AUTO_INCREMENT = 1 DEFAULT CHARSET = utf8;";
                 MySqlCommand createScrCom = new MySqlCommand(createScr, mySqlHelper.Connection);
