@@ -119,7 +119,7 @@ namespace PelneZa
 
         /// <summary>
         /// async void returns nothing to the caller, so an exception thrown by a queued task never
-        /// reaches the code that called Do.
+        /// reaches the code that called Do; the loop drops it and goes on.
         /// </summary>
         private async void Execute(string taskName)
         {
@@ -131,10 +131,17 @@ namespace PelneZa
                 // Peek, not Dequeue: the running task stays at the head until it finishes. A queue
                 // with entries therefore means work is in progress, which DoLast relies on.
                 var task = queue.Peek();
-                if (task is Func<Task> method)
-                    await method();
-                else if (task is Action action)
-                    action();
+                // A task that throws is dropped like one that finished, so the tasks behind it still run.
+                try
+                {
+                    if (task is Func<Task> method)
+                        await method();
+                    else if (task is Action action)
+                        action();
+                }
+                catch (Exception)
+                {
+                }
                 queue.Dequeue();
             }
             // Removing the emptied queue lets the next task with this name create a fresh queue

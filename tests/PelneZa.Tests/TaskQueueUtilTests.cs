@@ -56,5 +56,17 @@ namespace PelneZa.Tests
             Assert.Equal(1, firstRuns);
             Assert.Equal(1, secondRuns);
         }
+
+        [Fact]
+        public async Task TasksAfterAFailingTaskStillRun()
+        {
+            var queue = new TaskQueue();
+            var runs = 0;
+            queue.Do("q", async () => { await Task.Yield(); throw new InvalidOperationException(); });
+            queue.Do("q", () => { runs++; });
+            for (int i = 0; i < 100 && runs == 0; i++)
+                await Task.Delay(20);
+            Assert.Equal(1, runs);
+        }
     }
 }
