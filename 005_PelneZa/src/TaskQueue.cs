@@ -157,10 +157,17 @@ namespace PelneZa
             while (queue.Count > 0)
             {
                 var task = queue.Dequeue();
-                if (task is Func<Task> method)
-                    await method();
-                else if (task is Action action)
-                    action();
+                // A task that throws is dropped, so the tasks behind it still run.
+                try
+                {
+                    if (task is Func<Task> method)
+                        await method();
+                    else if (task is Action action)
+                        action();
+                }
+                catch (Exception)
+                {
+                }
             }
             if(m_allTasks.ContainsKey(taskName))
                 m_allTasks.Remove(taskName);
