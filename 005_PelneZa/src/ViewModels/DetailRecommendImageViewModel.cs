@@ -189,6 +189,9 @@ namespace PelneZa.ViewModels
                 PartsDistributeContext.Current.PublishType = PublishType.Detail;
                 PartsDistributeContext.Current.IsJuageSearch = true;
 
+                // Waits for a running load to end and gives the lock straight back, so the release
+                // always follows a held wait.
+                await loadLock.WaitAsync();
                 loadLock.Release();
             }
 
