@@ -39,6 +39,7 @@ namespace PelneZa
             _CollectResCommand = new RelayCommand(o => { if (o is ResDto r) ShowCollectResList(r); else OpenCollect(ToResList(o)); });
             _DownloadResWinCommand = new RelayCommand(o => ShowDownloadDialog(o));
             _ToWebsiteDownloadCmd = new RelayCommand(o => ToResList(o).ForEach(r => IoC.Get<IBrowserService>().OpenWithSignin(r.web_down_url)));
+            _LaterProcessCmd = new RelayCommand(o => ToResList(o).ForEach(r => r.Status = 0));
             _CopyInfoCmd = new RelayCommand(o => System.Windows.Clipboard.SetText(string.Join(Environment.NewLine, ToResList(o).Select(r => r.web_down_url))));
             SingletonWindowAction = o => IoC.Get<PelneZa.ViewModels.Detail.ResDetailMainViewModel>().SetTop();
         }

@@ -34,5 +34,13 @@ namespace PelneZa.Tests
                 }
             }
         }
+
+        [Fact]
+        public void TheLaterProcessCommandPutsTheResourceBackToWaiting()
+        {
+            var res = new ResDto { Status = 3 };
+            CommonStaticProperty.Instance.LaterProcessCmd.Execute(res);
+            Assert.Equal(0, res.Status);
+        }
     }
 }
