@@ -58,28 +58,26 @@ namespace Aliyun.OSS
 
         public ObjectListing ListObjects(ListObjectsRequest request)
         {
+            // One page per call, as the SDK gives it: while IsTruncated, the caller sends NextMarker back as Marker.
             var listing = new ObjectListing();
-            string marker = null;
-            do
+            var query = "prefix=" + Uri.EscapeDataString(request.Prefix ?? "") + (string.IsNullOrEmpty(request.Marker) ? "" : "&marker=" + Uri.EscapeDataString(request.Marker));
+            XDocument doc;
+            using (var response = Send("GET", request.BucketName, "", query, null, null, null))
+                doc = XDocument.Load(response.GetResponseStream());
+            var root = doc.Root;
+            XNamespace ns = root.Name.Namespace;
+            foreach (var item in root.Elements(ns + "Contents"))
             {
-                var query = "prefix=" + Uri.EscapeDataString(request.Prefix ?? "") + (marker == null ? "" : "&marker=" + Uri.EscapeDataString(marker));
-                XDocument doc;
-                using (var response = Send("GET", request.BucketName, "", query, null, null, null))
-                    doc = XDocument.Load(response.GetResponseStream());
-                var root = doc.Root;
-                XNamespace ns = root.Name.Namespace;
-                foreach (var item in root.Elements(ns + "Contents"))
+                listing.ObjectSummaries.Add(new OssObjectSummary
                 {
-                    listing.ObjectSummaries.Add(new OssObjectSummary
-                    {
-                        BucketName = request.BucketName,
-                        Key = (string)item.Element(ns + "Key"),
-                        Size = (long?)item.Element(ns + "Size") ?? 0,
-                        ETag = (string)item.Element(ns + "ETag"),
-                    });
-                }
-                marker = (string)root.Element(ns + "IsTruncated") == "true" ? (string)root.Element(ns + "NextMarker") : null;
-            } while (!string.IsNullOrEmpty(marker));
+                    BucketName = request.BucketName,
+                    Key = (string)item.Element(ns + "Key"),
+                    Size = (long?)item.Element(ns + "Size") ?? 0,
+                    ETag = (string)item.Element(ns + "ETag"),
+                });
+            }
+            listing.IsTruncated = (string)root.Element(ns + "IsTruncated") == "true";
+            listing.NextMarker = (string)root.Element(ns + "NextMarker");
             return listing;
         }
 

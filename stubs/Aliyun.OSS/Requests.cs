@@ -60,11 +60,14 @@ namespace Aliyun.OSS
 
         public string BucketName { get; }
         public string Prefix { get; set; }
+        public string Marker { get; set; }
     }
 
     public class ObjectListing : GenericResult
     {
         public List<OssObjectSummary> ObjectSummaries { get; } = new List<OssObjectSummary>();
+        public bool IsTruncated { get; internal set; }
+        public string NextMarker { get; internal set; }
     }
 
     public class OssObjectSummary

@@ -9,13 +9,18 @@ using System.Threading.Tasks;
 namespace LocalManagement.Tests
 {
     /// <summary>
-    /// An HTTP server on 127.0.0.1 that answers every request with one fixed body and keeps what it got.
+    /// An HTTP server on 127.0.0.1 that answers every request with one fixed body (or the body chosen by
+    /// its path and query) and keeps what it got.
     /// </summary>
     public sealed class LoopbackServer : IDisposable
     {
         private readonly HttpListener _listener = new HttpListener();
 
-        public LoopbackServer(string replyBody)
+        public LoopbackServer(string replyBody) : this(_ => replyBody)
+        {
+        }
+
+        public LoopbackServer(Func<string, string> reply)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -34,7 +39,7 @@ namespace LocalManagement.Tests
                     using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                         body = reader.ReadToEnd();
                     Requests.Enqueue(new Received(context.Request.HttpMethod, context.Request.Url.PathAndQuery, context.Request.ContentType, body));
-                    var bytes = Encoding.UTF8.GetBytes(replyBody);
+                    var bytes = Encoding.UTF8.GetBytes(reply(context.Request.Url.PathAndQuery));
                     context.Response.ContentType = "application/json";
                     context.Response.ContentLength64 = bytes.Length;
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);

@@ -126,15 +126,22 @@ namespace LocalManagement.Utils
                 {
                     Prefix = serverPath
                 };
-                var result = new OssClient(_ossInfo.Endpoint, _ossInfo.AccessKeyId, _ossInfo.AccessKeySecret, _ossInfo.SecurityToken).ListObjects(listRequest);
-
-                // totalSize is the sum of the listed object sizes in bytes. For example, objects
-                // of 100 and 250 bytes give 350.
-                foreach (var summary in result.ObjectSummaries)
+                var ossClient = new OssClient(_ossInfo.Endpoint, _ossInfo.AccessKeyId, _ossInfo.AccessKeySecret, _ossInfo.SecurityToken);
+                ObjectListing result;
+                // The listing comes one page at a time; the next page starts at NextMarker.
+                do
                 {
-                    pathList.Add(summary.Key);
-                    totalSize += summary.Size;
-                }
+                    result = ossClient.ListObjects(listRequest);
+
+                    // totalSize is the sum of the listed object sizes in bytes. For example, objects
+                    // of 100 and 250 bytes give 350.
+                    foreach (var summary in result.ObjectSummaries)
+                    {
+                        pathList.Add(summary.Key);
+                        totalSize += summary.Size;
+                    }
+                    listRequest.Marker = result.NextMarker;
+                } while (result.IsTruncated);
             }
             catch (Exception ex)
             {
