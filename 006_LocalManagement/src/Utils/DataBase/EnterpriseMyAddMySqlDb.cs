@@ -191,12 +191,12 @@ namespace LocalManagement.Utils.DataBase
 
                 if (await mySqlHelper.InsertAsync<LocalRes>(resInfo, true) > 0)
                 {
-                    // The path is built from resInfo.Id after the insert, with no separator
-                    // between directory and Id. For example, ResRelDir "D:/res/素材库/維尚素材库" and Id
-                    // 42 give "D:/res/素材库/維尚素材库42". With an empty ResRelDir the result is just
+                    // The path is built from resInfo.Id after the insert, with a slash between
+                    // directory and Id. For example, ResRelDir "D:/res/素材库/維尚素材库" and Id
+                    // 42 give "D:/res/素材库/維尚素材库/42". With an empty ResRelDir the result is just
                     // "42".
-                    resInfo.ResRelativePath = $"{ResRelDir}{resInfo.Id}";
-                    return $"{ResRelDir}{resInfo.Id}";
+                    resInfo.ResRelativePath = string.IsNullOrEmpty(ResRelDir) ? resInfo.Id : $"{ResRelDir}/{resInfo.Id}";
+                    return resInfo.ResRelativePath;
                 }
 
                 return "";
