@@ -17,7 +17,7 @@ namespace LocalManagement.Utils.DataBase
                 // empty one throws.
                 var file = await GetDbFilePath(dbFilePath?.Substring(0, 1), false);
                 helper = new SQLiteHelper(file);
-                var res = await helper.GetListAsync<LocalResImg>("select * from tb");
+                var res = await helper.GetListAsync<LocalResImg>();
                 return res;
             }
             finally
