@@ -138,7 +138,7 @@ namespace LocalManagement.Utils.DataBase
                 // The column name cannot be passed as a parameter, so it goes through
                 // QuoteIdentifier. userId and resType are ints and are formatted straight into the
                 // text.
-                return await mySqlHelper.GetListAsync<T>($"SELECT distinct {QuoteIdentifier(field)} FROM localres_table WHERE UserId in ({userId}) AND resType = {resType}");
+                return await mySqlHelper.GetListAsync<T>($"SELECT distinct {QuoteIdentifier(field)} FROM LocalRes WHERE UserId in ({userId}) AND resType = {resType}");
             }
             finally
             {
@@ -221,7 +221,7 @@ namespace LocalManagement.Utils.DataBase
                 int count = await mySqlHelper.DeleteAsync<LocalRes>(resInfo);
                 // Image rows for the record are deleted even when no LocalRes row was removed. The
                 // return value reflects only the LocalRes delete.
-                await mySqlHelper.ExecuteAsync("delete from localresimg_table where ResId=@ResId", new { ResId = resInfo.Id });
+                await mySqlHelper.ExecuteAsync("delete from LocalResImg where ResId=@ResId", new { ResId = resInfo.Id });
                 return count > 0;
             }
             finally
@@ -278,7 +278,7 @@ namespace LocalManagement.Utils.DataBase
             try
             {
                 mySqlHelper = CreateHelper();
-                return await mySqlHelper.GetListAsync<LocalResImg>("SELECT * FROM localresimg_table");
+                return await mySqlHelper.GetListAsync<LocalResImg>("SELECT * FROM LocalResImg");
             }
             finally
             {
@@ -297,7 +297,7 @@ namespace LocalManagement.Utils.DataBase
             try
             {
                 mySqlHelper = CreateHelper();
-                return await mySqlHelper.GetListAsync<LocalResImg>("SELECT * FROM localresimg_table WHERE ResId=@ResId", new { ResId = resInfo.Id });
+                return await mySqlHelper.GetListAsync<LocalResImg>("SELECT * FROM LocalResImg WHERE ResId=@ResId", new { ResId = resInfo.Id });
             }
             finally
             {
@@ -335,7 +335,7 @@ namespace LocalManagement.Utils.DataBase
             try
             {
                 mySqlHelper = CreateHelper();
-                string sql = "delete from localresimg_table where ResId=@ResId";
+                string sql = "delete from LocalResImg where ResId=@ResId";
                 // Without an imageId, every image row of the record is deleted. ImageId is still
                 // passed but is not referenced by the SQL.
                 if (!string.IsNullOrEmpty(imageId))
@@ -429,8 +429,8 @@ namespace LocalManagement.Utils.DataBase
             try
             {
                 mySqlHelper = CreateHelper();
-                // This counts localres_table rows whose Id equals resId, passed as a parameter.
-                return await mySqlHelper.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM localres_table WHERE Id = @ResId", new { ResId = resId });
+                // This counts LocalRes rows whose Id equals resId, passed as a parameter.
+                return await mySqlHelper.ExecuteScalarAsync<int>("SELECT COUNT(*) FROM LocalRes WHERE Id = @ResId", new { ResId = resId });
             }
             finally
             {
