@@ -92,7 +92,7 @@ namespace LocalManagement.Utils.DataBase
             {
                 mySqlHelper = CreateHelper();
                 // dbPath is not used. The query always targets the database in MySqlInfo.
-                return await mySqlHelper.GetListAsync<LocalRes>($"and UserId in ({userId})");
+                return await mySqlHelper.GetListAsync<LocalRes>("SELECT * FROM LocalRes WHERE UserId=@UserId", new { UserId = userId });
             }
             finally
             {
