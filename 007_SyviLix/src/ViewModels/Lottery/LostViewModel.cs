@@ -36,11 +36,13 @@ namespace SyviLix.ViewModels.Lottery
                         msg_type = "lottery_balance",
                         msg_content = webResult.Data.Balance
                     });
-                    // Same ids as the win screen: each listed id updates the cached balance and
-                    // opens its prize screen. Any other id just pushes the balance and closes.
+                    // The win screen's ids, except that 0 opens the free-draw screen here: each
+                    // listed id updates the cached balance and opens its prize screen. Any other id
+                    // just pushes the balance and closes.
                     switch (webResult.Data.Id)
                     {
                         // 免费一次
+                        case 0:
                         case 1:
                         case 3:
                         case 5:
@@ -64,7 +66,6 @@ namespace SyviLix.ViewModels.Lottery
                             break;
                         case 13:
                         case 14:
-                        case 0:
                             LotteryData.Instance.Balance = webResult.Data.Balance;
                             XamlGlobal.Pack();
                             break;
