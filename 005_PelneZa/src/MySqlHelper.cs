@@ -144,11 +144,8 @@ namespace PelneZa
         {
             var className = typeof(T).Name;
             var sql = $@"";
-            // The existing table is dropped first, so all rows of this type are lost on every
-            // call.
-            sql = $@"DROP TABLE if exists {className}";
-            _connection.Execute(sql);
-            sql = $@"CREATE TABLE {className} (";
+            // An existing table is kept with its rows.
+            sql = $@"CREATE TABLE IF NOT EXISTS {className} (";
             foreach (PropertyDescriptor pd in TypeDescriptor.GetProperties(typeof(T)))
             {
                 string dec = pd.PropertyType == typeof(decimal) ? "(16,2)" : "";
