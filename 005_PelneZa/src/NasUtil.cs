@@ -493,7 +493,7 @@ public abstract class NasUtil
             ///x-Extract with full paths
             var result = AppHelper.ExecuteNoDialog(AppDirectory.Rar, $"x \"{sourceFile}\" \"{targetDir}\" -y");
 
-            return true;
+            return result == 0;
         }
         catch (Exception e)
         {

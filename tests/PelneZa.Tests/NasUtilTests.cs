@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using KuCommonLibrary;
 using PelneZa;
 using Xunit;
 
@@ -22,6 +23,23 @@ namespace PelneZa.Tests
             var copied = Directory.GetFiles(dest, "*", SearchOption.AllDirectories)
                 .Select(f => f.Substring(dest.Length + 1).Replace('\\', '/')).OrderBy(f => f).ToArray();
             Assert.Equal(new[] { "a.jpg", "sub/c.mp4" }, copied);
+        }
+
+        [Fact]
+        public void DecompressReportsFailureWhenTheToolFails()
+        {
+            var archive = Path.GetTempFileName();
+            var rar = AppDirectory.Rar;
+            AppDirectory.Rar = "/bin/false";
+            try
+            {
+                Assert.False(NasUtil.CmdDecompress(archive, Path.GetTempPath()));
+            }
+            finally
+            {
+                AppDirectory.Rar = rar;
+                File.Delete(archive);
+            }
         }
     }
 }
