@@ -524,7 +524,7 @@ public abstract class NasUtil
             ///-r 递归保存子文件夹
             var result = AppHelper.ExecuteNoDialog(AppDirectory.Rar,
                 $"a -m5 -r -ep1 \"{targetFile}\" {fileLinks}");
-            return true;
+            return result == 0;
         }
         catch (Exception e)
         {
