@@ -114,5 +114,18 @@ namespace LocalManagement.Tests
                 Assert.Equal(Color.Blue.ToArgb(), img.GetPixel(255, 100).ToArgb());
             }
         }
+
+        [Fact]
+        public void BatchQueryWithEmptyPixelAndSizeBoxesKeepsThePictures()
+        {
+            // The pixel and size boxes start empty; the query still ranks the pictures.
+            var vm = new LocalManagement.ViewModels.MyAdd.Batch.FeatureBatchAddViewModel(DataType.Model);
+            var pic = Path.Combine(_dir, "chair.jpg");
+
+            var ret = (System.Collections.Generic.List<string>)vm.GetType().GetMethod("FiltersPictures", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(vm, new object[] { new System.Collections.Generic.List<string> { pic }, "chair", null });
+
+            Assert.Equal(pic, Assert.Single(ret));
+        }
     }
 }

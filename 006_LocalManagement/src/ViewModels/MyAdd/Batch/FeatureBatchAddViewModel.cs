@@ -365,12 +365,12 @@ namespace LocalManagement.ViewModels.MyAdd.Batch
     /// <summary>
     /// Ranks candidate pictures for one source. An exact name match goes to the front, a name
     /// similarity of 0.75 or more is appended, and any other picture is kept only if its name is no
-    /// longer than ImgNameMaxLength and it passes the pixel and byte limits. NumberPixel and
-    /// NumberSize must hold integer text, since int.Parse runs on every call.
+    /// longer than ImgNameMaxLength and it passes the pixel and byte limits. An empty or
+    /// non-integer NumberPixel or NumberSize counts as 0, which is no limit.
     /// </summary>
     private List<string> FiltersPictures(List<string> picList, string source, params string[] maxFiles) {
-      var number = int.Parse(NumberPixel);
-      var size   = int.Parse(NumberSize);
+      int.TryParse(NumberPixel, out var number);
+      int.TryParse(NumberSize, out var size);
       var ret    = new List<string>();
       foreach (var file in picList) {
         var withoutExtension = Path.GetFileNameWithoutExtension(file);
