@@ -160,8 +160,8 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
 
                     //用户行为记录
                     var dragNodeBehavior = new BehaviorUid(oldIndex, OperateType.CreateItem);
-                    // Transfer when the sort is unchanged, Sort otherwise. The worker passes this
-                    // to ModifyNode.
+                    // Transfer when the sort is unchanged, Sort otherwise. It is queued with the
+                    // entry, and the worker passes each entry's own type to ModifyNode.
                     OperateType operateType = oldIndex == index ? OperateType.Transfer : OperateType.Sort;
 
                     GlobalCache.RecordUserBehavior(dragNodeBehavior);
@@ -174,8 +174,8 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                     }
 
                     // Uses the same "Id,sort-100" packing as DropNodeAsync, but with the index
-                    // itself rather than index + 1.
-                    KeyValuePair<object, string> keyValuePair = new KeyValuePair<object, string>(dragNode, $"{dragNode.Id},{index - 100}");
+                    // itself rather than index + 1, and this move's operation type after the Id.
+                    KeyValuePair<object, string> keyValuePair = new KeyValuePair<object, string>(dragNode, $"{dragNode.Id}:{(int)operateType},{index - 100}");
 
                     if (Parameter.IsMovingFiles)
                     {
@@ -194,7 +194,7 @@ namespace LocalManagement.ViewModels.V2.Inspiration.InsClassifyContent
                                 var obj = GlobalStaticObject.MoveNodeCache.First();
                                 //更新当前处理分类的排序值
                                 ((InspirationNode)obj.Key).Sort = int.Parse(obj.Value.Substring(obj.Value.IndexOf(',') + 1)) + 100;
-                                BaseDataService.Instance.ModifyNode(obj.Key, Node_Update.Sort, operateType: operateType); //Sort
+                                BaseDataService.Instance.ModifyNode(obj.Key, Node_Update.Sort, operateType: (OperateType)int.Parse(obj.Value.Split(':', ',')[1])); //Sort
 
                                 GlobalStaticObject.MoveNodeCache.Remove(obj);
                             }
