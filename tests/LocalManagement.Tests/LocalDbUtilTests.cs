@@ -55,5 +55,18 @@ namespace LocalManagement.Tests
             Assert.False(await db.DeleteRecord(9));
             Assert.Equal(10, Assert.Single(await db.GetRecordList(null)).RecordId);
         }
+
+        [Fact]
+        public async Task BackupCleanupErrorReachesItsCaller()
+        {
+            var backupDir = Directory.CreateDirectory(Path.Combine(_dir, "databackupdir")).FullName;
+            for (int i = 0; i < 30; i++)
+                File.WriteAllText(Path.Combine(backupDir, i + ".db"), "");
+            // A file name that is not UTF-8 is listed, but its length cannot be read.
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("sh", "-c \"touch $(printf 'x\\377.db')\"") { WorkingDirectory = backupDir, UseShellExecute = false }).WaitForExit();
+
+            var cleanup = typeof(DbBackUpUtil).GetMethod("BackHandleJobDataBaseFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            await Assert.ThrowsAnyAsync<IOException>(() => (Task)cleanup.Invoke(new DbBackUpUtil(), new object[] { backupDir }));
+        }
     }
 }

@@ -139,7 +139,7 @@ namespace LocalManagement.Utils.DataBase
                         foreach (var dbFile in myAddDbFilePath)
                         {
                             if (File.Exists(dbFile))
-                                BackHandleJobDataBaseFile(Path.Combine(Path.GetDirectoryName(dbFile), BackupDir));
+                                await BackHandleJobDataBaseFile(Path.Combine(Path.GetDirectoryName(dbFile), BackupDir));
                         }
                     }
                     catch (Exception ex)
@@ -154,7 +154,7 @@ namespace LocalManagement.Utils.DataBase
                 {
                     string dbFile = await new EnterpriseMyAddSqLiteDb().GetDbFilePath(null, true);
                     if (File.Exists(dbFile))
-                        BackHandleJobDataBaseFile(Path.Combine(Path.GetDirectoryName(dbFile), BackupDir));
+                        await BackHandleJobDataBaseFile(Path.Combine(Path.GetDirectoryName(dbFile), BackupDir));
                 }
                 catch (Exception ex)
                 {
@@ -167,7 +167,7 @@ namespace LocalManagement.Utils.DataBase
         /// 清理备份目录中的数据库文件
         /// </summary>
         /// <param name="backupDir">备份目录</param>
-        private async void BackHandleJobDataBaseFile(string backupDir)
+        private async Task BackHandleJobDataBaseFile(string backupDir)
         {
             // Folders holding 30 or fewer .db files are left untouched.
             int minBackupCount = 30;
