@@ -75,10 +75,9 @@ namespace LocalManagement.Utils
             {
                 if ((key.VirtualKey & 0xFFFF) == currentVirtualKey)
                 {
-                    // HasFlag only asks that the configured modifiers be held, so extra modifiers
-                    // still match. A shortcut set to ModifierKeys.None matches under any
-                    // modifiers, e.g. with Ctrl held as well.
-                    return Keyboard.Modifiers.HasFlag(key.ModifierKeys);
+                    // The held modifiers must be exactly the configured ones, so a shortcut set to
+                    // ModifierKeys.None does not match while Ctrl or Shift is held as well.
+                    return Keyboard.Modifiers == key.ModifierKeys;
                 }
             }
             return false;
