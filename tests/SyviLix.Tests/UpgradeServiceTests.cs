@@ -120,5 +120,24 @@ namespace SyviLix.Tests
                     return 0;
                 });
         }
+
+        // The daemon names the plugin and its command in one JSON message; "exit" stops the plugin and
+        // starts its program again when it starts by itself ("RunExe Key A1").
+        [Fact]
+        public void ExitPushRestartsTheAutoStartPlugin()
+        {
+            string script = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sh"), marker = script + ".ran";
+            File.WriteAllText(script, "echo \"$1\" > '" + marker + "'\n");
+            using (var server = new BackstageServer("{}"))
+                With(server, tip =>
+                {
+                    var service = new UpgradeService();
+                    service.Plugins.Add(new PluginInfo { AppId = 5, Key = script, AutoStart = 1, RunExe = "/bin/sh" });
+                    service.PushUpdateForPlugin("{\"AppId\":\"5\",\"ForceUpdate\":\"exit\"}");
+                    for (int i = 0; i < 50 && !File.Exists(marker); i++) System.Threading.Thread.Sleep(100);
+                    Assert.True(File.Exists(marker));
+                    return 0;
+                });
+        }
     }
 }

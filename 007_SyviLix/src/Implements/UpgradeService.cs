@@ -256,7 +256,7 @@ namespace SyviLix.Implements
             {
                 return;
             }
-            if ("exit".Equals(data))
+            if ("exit".Equals(pdata.ForceUpdate))
             {
                 // 直接退出
                 IdentifyService.ExitByA3(plugin.Key); // 插件退出
