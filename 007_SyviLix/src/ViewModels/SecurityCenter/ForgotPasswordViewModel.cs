@@ -63,6 +63,10 @@ namespace SyviLix.ViewModels.SecurityCenter {
                 MessageBox.Show(Application.Current.GetTranslate("手机号不能为空"));
                 return;
             }
+            if (CountryCodes == null) {
+                MessageBox.Show(Application.Current.GetTranslate("区号不能为空"));
+                return;
+            }
 
             // A code is requested only when the phone is reported as bound to the current account.
             // Otherwise the user is told it is not bound.
@@ -88,6 +92,10 @@ namespace SyviLix.ViewModels.SecurityCenter {
         public async void GetVoiceVerification() {
             if (PhoneNumber is null) {
                 MessageBox.Show(Application.Current.GetTranslate("手机号不能为空"));
+                return;
+            }
+            if (CountryCodes == null) {
+                MessageBox.Show(Application.Current.GetTranslate("区号不能为空"));
                 return;
             }
 
