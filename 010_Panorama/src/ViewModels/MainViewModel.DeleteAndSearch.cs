@@ -40,9 +40,9 @@ namespace Panorama.ViewModels
                 {
                     MessageAlignment = TextAlignment.Center,
                     Message = (string)H5PlayBinding.Binding("confirmViewModel_Message"),
-                    CancelButtonContent = AppKit.GetTranslation((decimal)Language.确定),
+                    CancelButtonContent = AppKit.GetTranslation((decimal)Language.取消),
                     CancelButtonForeground = AppKit.GetColor((decimal)Color.警告),
-                    SubmitButtonContent = AppKit.GetTranslation((decimal)Language.取消),
+                    SubmitButtonContent = AppKit.GetTranslation((decimal)Language.确定),
                     SubmitButtonForeground = AppKit.GetColor((decimal)Color.主色)
                 };
                 // The result may be null, so anything other than an explicit true is treated as a
