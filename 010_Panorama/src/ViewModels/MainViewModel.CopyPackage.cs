@@ -41,7 +41,7 @@ namespace Panorama.ViewModels
 
 			if (GlobalInfo.IsEnterprise)
 			{
-				if (result.Value)
+				if (result == true)
 				{
 					// The third argument is 0 when copying to the owner and 1 otherwise; a missing
 					// EnterpriseID is sent as 0.
@@ -66,7 +66,7 @@ namespace Panorama.ViewModels
 			}
 			else
 			{
-				if (result.Value)
+				if (result == true)
 				{
 					// Non-enterprise users always copy to the owner, so both target arguments are
 					// 0.
