@@ -122,8 +122,8 @@ namespace Panorama.ViewModels
             settings.Add("ShowInTaskbar", true);
 
             var result = await GlobalInfo.WindowManager.ShowDialogAsync(footageLib, null, settings);
-            // A null dialog result makes .Value throw. Only an explicit true continues.
-            if (!result.Value)
+            // Only an explicit true continues; false or a null dialog result returns.
+            if (result != true)
                 return;
 
             Mouse.OverrideCursor = Cursors.Wait;

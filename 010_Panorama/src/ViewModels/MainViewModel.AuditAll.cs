@@ -40,7 +40,7 @@ namespace Panorama.ViewModels
             var dsv = new DisplayViewModel();
             var confirmed = await GlobalInfo.WindowManager.ShowDialogAsync(dsv, null, settings);
             // Cancelling or closing the dialog sends nothing to the backend.
-            if (!confirmed.Value)
+            if (confirmed != true)
             {
                 return;
             }
