@@ -138,6 +138,8 @@ namespace SyviLix.Tests
                     Assert.True(File.Exists(marker));
                     return 0;
                 });
+            File.Delete(script);
+            File.Delete(marker);
         }
     }
 }
